@@ -1,0 +1,190 @@
+using System;
+using InfiniteRunway.ATC;
+using System.ComponentModel;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.Resource;
+
+namespace Alvatec.InfiniteRunway
+{
+	/// <summary>
+	/// A local representation of a configured aircraft.  Combines the aircraft configuratin and
+	/// custom metadata like images.
+	/// </summary>
+	public class AircraftDataModel : ProductInformation
+	{
+		/// <summary>
+		/// Held by reference; later changes to the assigned configuration show through this model.
+		/// </summary>
+		private AircraftConfiguration configuration;
+
+		/// <summary>
+		/// Sets the configuration.
+		/// </summary>
+		/// <value>The configuration.</value>
+		public AircraftConfiguration Configuration { set { configuration = value;    } }
+
+		private string path;
+
+		/// <summary>
+		/// Sets the path.
+		/// </summary>
+		/// <value>The path.</value>
+		public string Path { set {  path = value;  } }
+
+		/// <summary>
+		/// Gets the remote path.
+		/// </summary>
+		/// <value>The remote path.</value>
+		public override string RemotePath { get { return shortName;} }
+
+		/// <summary>
+		/// Also returned as RemotePath, so changing the short name changes where the item is looked
+		/// up remotely.
+		/// </summary>
+		private string shortName;
+
+		/// <summary>
+		/// Sets the short name.
+		/// </summary>
+		/// <value>The short name.</value>
+		public string ShortName { set {  shortName = value; } }
+
+		/// <summary>
+		/// This Index hides the base Index rather than overriding it, so the two fields can hold
+		/// different values depending on the reference type used to set them.
+		/// </summary>
+		private int index;
+
+		/// <summary>
+		/// Gets or sets the index.  The index is the order it was installed.
+		/// </summary>
+		/// <value>The index.</value>
+		public int Index { set {  index = value; } }
+
+		private bool missionAirplaneOnly;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this instance is mission airplane only.
+		/// </summary>
+		/// <value><c>true</c> if is mission airplane only; otherwise, <c>false</c>.</value>
+		public bool MissionAirplaneOnly { set {  missionAirplaneOnly = value; } }
+
+		/// <summary>
+		/// Held by reference and may be null or empty; nothing here checks that exactly one livery
+		/// is marked IsDefault.
+		/// </summary>
+		private LiveryDefinition[] liveries;
+
+		/// <summary>
+		/// Gets the liveries.
+		/// </summary>
+		/// <value>The liveries.</value>
+		public LiveryDefinition[] Liveries { set {  liveries = value; } }
+
+		/// <summary>
+		/// Sets VMO.  If this isn't set, is 0.
+		/// </summary>
+		/// <value>The vmo.</value>
+		public float VMO;
+
+		/// <summary>
+		/// Sets MMO.  If this isn't set, is 0.
+		/// </summary>
+		/// <value>The mmo.</value>
+		public float MMO;
+
+		string description;
+
+		/// <summary>
+		/// Sets the description.
+		/// </summary>
+		/// <value>The description.</value>
+		public string Description { set {  description = value; } }
+
+		private AirplaneCapabilities capabilities;
+
+		/// <summary>
+		/// Gets or sets the capabilities.
+		/// </summary>
+		/// <value>The capabilities.</value>
+		public AirplaneCapabilities Capabilities { set {  capabilities = value; } }
+
+		/// <summary>
+		/// The @ prefix is needed because class is a C# keyword.
+		/// </summary>
+		private AircraftClass @class;
+
+		/// <summary>
+		/// Gets or sets the class.
+		/// </summary>
+		/// <value>The class.</value>
+		public AircraftClass Class { set {  @class = value; } }
+
+		bool isUsingUberInCockpit;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this instance is using uber in cockpit.
+		/// </summary>
+		/// <value><c>true</c> if is using uber in cockpit; otherwise, <c>false</c>.</value>
+		public bool IsUsingUberInCockpit { set {  isUsingUberInCockpit = value; } }
+
+		bool isUsingUberOutside;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this instance is using uber outside.
+		/// </summary>
+		/// <value><c>true</c> if is using uber outside; otherwise, <c>false</c>.</value>
+		public bool IsUsingUberOutside { set {  isUsingUberOutside = value; } }
+
+		bool isSingleSided;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this instance is single sided.
+		/// </summary>
+		/// <value><c>true</c> if is single sided; otherwise, <c>false</c>.</value>
+		public bool IsSingleSided { set {  isSingleSided = value; } }
+
+		/// <summary>
+		/// Stored as given with no range check, so it can be negative or past the end of whatever
+		/// list it indexes.
+		/// </summary>
+		int stallSectionIndex;
+
+		/// <summary>
+		/// Gets or sets the index of the stall section.
+		/// </summary>
+		/// <value>The index of the stall section.</value>
+		public int StallSectionIndex { set {  stallSectionIndex = value; } }
+
+		bool disableEmissiveMapDuringDay;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this instance is disabling emissive map during day.
+		/// </summary>
+		/// <value><c>true</c> if is disabling emissive map during day; otherwise, <c>false</c>.</value>
+		public bool DisableEmissiveMapDuringDay { set {  disableEmissiveMapDuringDay = value; } }
+
+        /// <summary>
+        /// The explicit false initializer has the same effect as the default value.
+        /// </summary>
+        bool isInterpolated = false;
+
+        /// <summary>
+        /// Gets or sets a value indicating whether this instance is interpolated.
+        /// </summary>
+        /// <value><c>true</c> if is interpolated; otherwise, <c>false</c>.</value>
+        public bool IsInterpolated { set { isInterpolated = value; } }
+
+        /// <summary>
+        /// The field name is spelled differently from the property name, so search for both
+        /// spellings when renaming.
+        /// </summary>
+        string aircratTypeDesignator;
+
+        /// <summary>
+        /// Gets or sets the aircraft type designator.
+        /// </summary>
+        /// <value>The aircraft type designator.</value>
+        public string AircraftTypeDesignator { set { aircratTypeDesignator = value; } }
+    }
+}

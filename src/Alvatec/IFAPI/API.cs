@@ -1,0 +1,333 @@
+using System;
+using System.Xml.Serialization;
+using System.Runtime.Serialization;
+using Alvatec.InfiniteRunway.Social;
+using Alvatec.InfiniteRunway.ATC;
+
+namespace Alvatec.IFAPI
+{
+    #region Server exchange protocol
+    /// <summary>
+    /// Serialized names come from the property names, so renaming any DataMember property changes
+    /// the key that companion apps receive.
+    /// </summary>
+    [DataContract]
+    public class APIServerInfo
+    {
+        private string _address;
+        [DataMember]
+        public string Address { set { _address = value; } }
+
+        private int _port;
+        [DataMember]
+        public int Port { set { _port = value; } }
+
+    }
+    #endregion
+
+    #region Messages exchange protocol
+
+    /// <summary>
+    /// KnownType lets an APIAircraftState be serialized or read back where the declared type is
+    /// APIResponse.
+    /// </summary>
+    [DataContract]
+    [KnownType(typeof(APIAircraftState))]
+    public class APIResponse
+    {
+        private APIResult _result;
+        [DataMember]
+        public APIResult Result { set { _result = value; } }
+
+        private string _type;
+        [DataMember]
+        public string Type { set { _type = value; } }
+    }
+
+    [DataContract]
+    public class IFAPIStatus : APIResponse
+    {
+        private string _appVersion;
+        [DataMember]
+        public string AppVersion { set { _appVersion = value; } }
+
+        private string _apiVersion;
+        [DataMember]
+        public string ApiVersion { set { _apiVersion = value; } }
+
+        private string _loggedInUser;
+        [DataMember]
+        public string LoggedInUser { set { _loggedInUser = value; } }
+
+        private int _displayWidth;
+        [DataMember]
+        public int DisplayWidth { set { _displayWidth = value; } }
+
+        private int _displayHeight;
+        [DataMember]
+        public int DisplayHeight { set { _displayHeight = value; } }
+
+        private string _deviceName;
+        [DataMember]
+        public string DeviceName { set { _deviceName = value; } }
+    }
+
+    /// <summary>
+    /// Not an APIResponse, so it has no Result or Type of its own; it is sent as an element of
+    /// APIFrequencyInfoList.
+    /// </summary>
+    [DataContract]
+    public class APIFrequencyInfo
+    {
+        private string _type;
+        [DataMember]
+        public string Type { set { _type = value; } }
+
+        /// <summary>
+        /// Longitude is declared before Latitude here, the reverse of APIWaypoint; without Order
+        /// set, data contract members serialize alphabetically, so both come out in the same order.
+        /// </summary>
+        private double _longitude;
+        [DataMember]
+        public double Longitude { set { _longitude = value; } }
+
+        private double _latitude;
+        [DataMember]
+        public double Latitude { set { _latitude = value; } }
+
+        /// <summary>
+        /// Kept as an int, so the value has no fractional part on the wire; both sides must agree
+        /// on its scale.
+        /// </summary>
+        private int _integerFrequency;
+        [DataMember]
+        public int IntegerFrequency { set { _integerFrequency = value; } }
+
+        /// <summary>
+        /// Guid is a value type, so an unset ID is still sent rather than left out.
+        /// </summary>
+        private Guid _frequencyID;
+        [DataMember]
+        public Guid FrequencyID { set { _frequencyID = value; } }
+
+        private string _facilityCode;
+        [DataMember]
+        public string FacilityCode { set { _facilityCode = value; } }
+    }
+
+    [DataContract]
+    public class APIFrequencyInfoList : APIResponse
+    {
+        private APIFrequencyInfo[] _frequencies;
+        [DataMember]
+        public APIFrequencyInfo[] Frequencies { set { _frequencies = value; } }
+    }
+
+    [DataContract]
+    public class APIWaypoint
+    {
+        private double _latitude;
+        [DataMember]
+        public double Latitude { set { _latitude = value; } }
+
+        private double _longitude;
+        [DataMember]
+        public double Longitude { set { _longitude = value; } }
+
+        private string _name;
+        [DataMember]
+        public string Name { set { _name = value; } }
+
+        private string _code;
+        [DataMember]
+        public string Code { set { _code = value; } }
+    }
+
+    [DataContract]
+    public class APIFlightPlan : APIResponse
+    {
+        /// <summary>
+        /// Array order survives serialization, so the waypoint sequence is carried only by
+        /// position.
+        /// </summary>
+        private APIWaypoint[] _waypoints;
+        [DataMember]
+        public APIWaypoint[] Waypoints { set { _waypoints = value; } }
+    }
+
+    [DataContract]
+    public class APIATCMessage : APIResponse
+    {
+        private bool _received;
+        [DataMember]
+        public bool Received { set { _received = value; } }
+
+        private Guid _emitterID;
+        [DataMember]
+        public Guid EmitterID { set { _emitterID = value; } }
+
+        private string _emitterUserName;
+        [DataMember]
+        public string EmitterUserName { set { _emitterUserName = value; } }
+
+        private string _emitterCallsign;
+        [DataMember]
+        public string EmitterCallsign { set { _emitterCallsign = value; } }
+
+        private string _message;
+        [DataMember]
+        public string Message { set { _message = value; } }
+
+        private string _synthesizableMessage;
+        [DataMember]
+        public string SynthesizableMessage { set { _synthesizableMessage = value; } }
+
+        private Guid _frequencyID;
+        [DataMember]
+        public Guid FrequencyID { set { _frequencyID = value; } }
+
+        private string _frequencyName;
+        [DataMember]
+        public string FrequencyName { set { _frequencyName = value; } }
+    }
+
+    [DataContract]
+    public class CallParameter
+    {
+        private string _name;
+        [DataMember]
+        public string Name { set { _name = value; } }
+
+        private string _value;
+        [DataMember]
+        public string Value { set { _value = value; } }
+    }
+
+    [DataContract]
+    public class APICall
+    {
+        /// <summary>
+        /// The field is named _commandName, but the member is serialized as Command, after the
+        /// property.
+        /// </summary>
+        private string _commandName;
+
+        [DataMember]
+        public string Command
+        {
+            set { _commandName = value; }
+        }
+
+        /// <summary>
+        /// Parameters are name/value string pairs, so any typed value must be turned into text by
+        /// the caller.
+        /// </summary>
+        private CallParameter[] _parameters;
+        [DataMember]
+        public CallParameter[] Parameters { set { _parameters = value; } }
+    }
+
+    [DataContract]
+    public class GetValueResponse : APIResponse
+    {
+        private CallParameter[] _parameters;
+
+        /// <summary>
+        /// Uses the same CallParameter pairs as APICall, so a call and this response share one
+        /// name/value shape.
+        /// </summary>
+        [DataMember]
+        public CallParameter[] Parameters
+        {
+            set { _parameters = value; }
+        }
+    }
+
+    [DataContract]
+    public class WeatherReports : APIResponse
+    {
+        private WeatherReport[] _reports;
+        [DataMember]
+        public WeatherReport[] Reports { set { _reports = value; } }
+    }
+
+    [DataContract]
+    public class LiveAirplaneList : APIResponse
+    {
+        private AirplaneInfo[] _airplanes;
+
+        [DataMember]
+        public AirplaneInfo[] Airplanes
+        {
+            set { _airplanes = value; }
+        }
+    }
+
+    [DataContract]
+    public class FacilityList : APIResponse
+    {
+        private FacilityInfo[] _facilities;
+        [DataMember]
+        public FacilityInfo[] Facilities { set { _facilities = value; } }
+    }
+
+    /// <summary>
+    /// Not an APIResponse, so it has no Result or Type; it is sent inside FacilityList.
+    /// </summary>
+    [DataContract]
+    public class FacilityInfo
+    {
+        private string _type;
+        [DataMember]
+        public string Type { set { _type = value; } }
+
+        private string _name;
+        [DataMember]
+        public string Name { set { _name = value; } }
+
+        private int _integerFrequency;
+        [DataMember]
+        public int IntegerFrequency { set { _integerFrequency = value; } }
+
+        private string _airportName;
+        [DataMember]
+        public string AirportName { set { _airportName = value; } }
+
+        private Guid _id;
+        [DataMember]
+        public Guid ID { set { _id = value; } }
+
+        private string _username;
+        [DataMember]
+        public string Username { set { _username = value; } }
+
+        private Guid _userID;
+        [DataMember]
+        public Guid UserID { set { _userID = value; } }
+
+        /// <summary>
+        /// Only the name marks this as UTC; the setter stores the value as given, without
+        /// conversion.
+        /// </summary>
+        private DateTime _startTimeUTC;
+        [DataMember]
+        public DateTime StartTimeUTC { set { _startTimeUTC = value; } }
+    }
+
+    [DataContract]
+    public class ATCMessage
+    {
+        private string _text;
+        [DataMember]
+        public string Text { set { _text = value; } }
+    }
+
+    [DataContract]
+    public class ATCMessageList : APIResponse
+    {
+        private ATCMessage[] _atcMessages;
+        [DataMember]
+        public ATCMessage[] ATCMessages { set { _atcMessages = value; } }
+    }
+    #endregion
+}

@@ -1,0 +1,54 @@
+using System.Runtime.Serialization;
+using Alvatec.IFAPI;
+namespace Alvatec.IFAPI
+{
+	[DataContract]
+	public class APIAutopilotState
+	{
+        private bool _eheading = false;
+        private bool _eclimbrate = false;
+        private bool _ealtitude = false;
+        private bool _espeed = false;
+        private float _headingTarget = 0.0f;
+        private float _climbRateTarget = 0.0f;
+        private float _altitudeTarget = 0.0f;
+        private float _speedTarget = 0.0f;
+
+        private bool _ebankAngle = false;
+
+        private bool _eapproach = false;
+
+        [DataMember(Name = "EnableBankAngle")]
+		public bool EnableBankAngle { set { _ebankAngle = value; } }
+
+        [DataMember(Name = "EnableHeading")]
+		public bool EnableHeading { set { _eheading = value; } }
+
+        [DataMember(Name = "EnableClimbRate")]
+		public bool EnableClimbRate { set { _eclimbrate = value; } }
+
+        [DataMember(Name="EnableAltitude")]
+		public bool EnableAltitude { set { _ealtitude = value; } }
+
+        [DataMember(Name="EnableSpeed")]
+		public bool EnableSpeed { set { _espeed = value; } }
+
+        [DataMember(Name="TargetHeading")]
+		public float TargetHeading { set { _headingTarget = value; } }
+
+        [DataMember(Name = "TargetClimbRate")]
+		public float TargetClimbRate { set { _climbRateTarget = value; } }
+
+        [DataMember(Name = "TargetAltitude")]
+		public float TargetAltitude { set { _altitudeTarget = value; } }
+
+        [DataMember(Name = "TargetSpeed")]
+		public float TargetSpeed { set { _speedTarget = value; } }
+
+        [DataMember(Name="EnableApproach")]
+		public bool EnableApproach
+		{
+			set {_eapproach = value;}
+		}
+	}
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alvatec.Input;
+using Alvatec.InfiniteRunway.Inputs;
+
+namespace Alvatec.Inputs
+{
+	/// <summary>
+	/// A virtual controller for device tilt. It has Pitch (Y, index 0) and Roll (X, index 1) axes,
+	/// one Screen POV and no buttons.
+	/// </summary>
+	public class AccelerometerController : IController
+	{
+		/// <summary>
+		/// These two tilt fields are not read anywhere in this class.
+		/// </summary>
+		float currentPitch = 0f;
+		float currentRoll;
+		List<IControllerAxis> axes;
+		List<IControllerPOV> povControllers;
+		public List<IControllerAxis> Axes
+		{
+			set
+			{
+				this.axes = value;
+			}
+		}
+
+		public List<IControllerPOV> PovControllers
+		{
+			set
+			{
+				this.povControllers = value;
+			}
+		}
+		public string Name
+		{
+			get;
+		}
+		IEnumerable<IControllerAxis> IController.Axes
+		{
+			get
+			{
+				return this.axes;
+			}
+		}
+		IEnumerable<IControllerButton> IController.Buttons
+		{
+			get
+			{
+				return Enumerable.Empty<IControllerButton>();
+			}
+		}
+		IEnumerable<IControllerPOV> IController.PovControllers
+		{
+			get
+			{
+				return this.povControllers;
+			}
+		}
+		public InputDeviceType DeviceType
+		{
+			get
+			{
+				return InputDeviceType.Accelerometer;
+			}
+		}
+		public AccelerometerController()
+		{
+			// Name has only a getter, so this assignment needs the auto-property to be set from
+			// the constructor.
+			this.Name = "Accelerometer";
+			Axes = new List<IControllerAxis>
+			{
+				new AccelerometerAxis(this)
+				{
+					Name = "Pitch",
+					Axis = JoystickAxisType.Y,
+					Index = 0
+				},
+				new AccelerometerAxis(this)
+				{
+					Name = "Roll",
+					Axis = JoystickAxisType.X,
+					Index = 1
+				}
+			};
+			PovControllers = new List<IControllerPOV>
+			{
+				new ScreenPovController(this)
+				{
+					Name = "Screen",
+					Index = 0
+				}
+			};
+		}
+		/// <summary>
+		/// Calibration is called on every update while motion is enabled in Settings.
+		/// </summary>
+		void UpdateValuesFromAccelerometer()
+		{
+			if (Settings.ButtonEnableMotions)
+			{
+				MotionHelper.Motion.Calibrate();
+			}
+		}
+		public void Update(float dt)
+		{
+			this.UpdateValuesFromAccelerometer();
+		}
+
+		public bool IsVirtual
+		{
+			get;
+		}
+	}
+}

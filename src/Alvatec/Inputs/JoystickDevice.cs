@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using Alvatec.Input;
+using GameController;
+
+namespace Alvatec.Inputs
+{
+	public class JoystickDevice : IControllerDevice
+	{
+		List<IController> controllers;
+		public event EventHandler ButtonPressed;
+		public IEnumerable<IController> Controllers
+		{
+			get
+			{
+				return this.controllers;
+			}
+		}
+		/// <summary>
+		/// The accelerometer added here is removed again when AddDevices clears the list.
+		/// </summary>
+		public void CreateDevice(IntPtr handle)
+		{
+			this.controllers = new List<IController>();
+			AccelerometerController controller = new AccelerometerController();
+			this.controllers.Add(controller);
+			this.AddDevices();
+		}
+		/// <summary>
+		/// Rebuilds the list so it holds one entry per connected GCController and always ends with
+		/// a single accelerometer.
+		/// </summary>
+		private void AddDevices()
+		{
+			this.controllers.Clear();
+			foreach (GCController current in GCController.Controllers)
+			{
+				iOSGamePadController iOSGamePadController = new iOSGamePadController(current);
+				this.controllers.Add(iOSGamePadController);
+				if (current.Gamepad != null)
+				{
+					this.InitializeCommands(iOSGamePadController);
+				}
+			}
+			AccelerometerController controller = new AccelerometerController();
+			this.controllers.Add(controller);
+		}
+		/// <summary>
+		/// The handlers set here are empty. Setting one replaces whatever handler the button had
+		/// before.
+		/// </summary>
+		private void InitializeCommands(iOSGamePadController gamePadController)
+		{
+			if (gamePadController.Controller.Gamepad != null)
+			{
+				if (gamePadController.Controller.Gamepad.ButtonX != null)
+				{
+					gamePadController.Controller.Gamepad.ButtonX.SetValueChangedHandler(delegate
+					{
+					});
+				}
+				if (gamePadController.Controller.Gamepad.ButtonY != null)
+				{
+					gamePadController.Controller.Gamepad.ButtonY.SetValueChangedHandler(delegate
+					{
+					});
+				}
+			}
+		}
+		public void Update(float dt)
+		{
+			foreach (IController current in this.controllers)
+			{
+				current.Update(dt);
+			}
+		}
+		public void Destroy()
+		{
+		}
+
+		/// <summary>
+		/// Throws if it is called before CreateDevice, because the list does not exist yet.
+		/// </summary>
+		public void AddDevice(IController controller)
+		{
+			this.controllers.Add(controller);
+		}
+	}
+}

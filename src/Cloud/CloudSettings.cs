@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace Alvatec.InfiniteRunway.Cloud {
+    /// <summary>
+    /// Plain class with no DataContract, so it is not bound to the DataContractSerializer rules the
+    /// other records use.
+    /// </summary>
+    public class CloudSettings {
+        private string minVersion;
+        private List<ServerEntry> servers;
+        private SystemState atcServerStatus;
+        private SystemState webserviceStatus;
+        public string MinVersion { set { } }
+        public List<ServerEntry> Servers { set { } }
+        public SystemState ATCServerStatus { set { } }
+        public SystemState WebserviceStatus { set { } }
+    }
+}

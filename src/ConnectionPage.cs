@@ -1,0 +1,418 @@
+using InfiniteFlight.DataTypes;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Utils;
+using Alvatec.InfiniteRunway.UI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.GamerServices;
+using System;
+using System.Net.NetworkInformation;
+
+namespace Alvatec.InfiniteRunway
+{
+    public class ConnectionPage : PageBase
+    {
+        /// <summary>
+        /// Page index for purchase options
+        /// </summary>
+        public const int PurchaseOptions = 1;
+
+        Button connectButton;
+        Button cancelButton;
+        Button facebookSignInButton;
+        Button googleSignInButton;
+        Button facebookSignUpButton;
+        Button googleSignUpButton;
+        Button emailSignInButton;
+        Button emailSignUpButton;
+        public AuthProvider[] SupportedProviders
+        {
+            set
+            {
+            }
+        }
+
+        bool accountCreationMode;
+
+        Button signinButton;
+        TextBlock signupButton;
+        Grid signUpPage;
+        Grid signInPage;
+        TextBlock serverCheckTextBlock;
+        float alpha;
+        Grid quotaCheckPage;
+        Grid purchaseOptionsPage;
+        Grid customSignUpPage;
+        Button yearlyButton;
+        Button monthlyButton;
+        TextBlock subscriptionLookupTextBlock;
+        PageBase redirectPage;
+        Grid waitGrid;
+        AuthProvider[] supportedProviders;
+        bool usingPlatformPayment;
+
+        #region Custom Constructor
+        public ConnectionPage() { }
+
+        public ConnectionPage(AuthProvider provider)
+        {
+        }
+
+        public ConnectionPage(int page)
+        {
+        }
+
+        public ConnectionPage(PageBase redirectPage)
+        {
+            this.redirectPage = redirectPage;
+        }
+        #endregion
+
+        #region Public Methods
+
+        void InitializePage()
+        {
+        }
+        void emailSignInButton_ButtonClicked(object sender, EventArgs e)
+        {
+        }
+
+        void googleSignUpButton_ButtonClicked(object sender, EventArgs e)
+        {
+        }
+
+        void facebookSignUpButton_ButtonClicked(object sender, EventArgs e)
+        {
+        }
+
+        void googleSignInButton_ButtonClicked(object sender, EventArgs e)
+        {
+        }
+
+        void facebookSignInButton_ButtonClicked(object sender, EventArgs e)
+        {
+        }
+        
+        void termsTextBlock_Clicked(object sender, EventArgs e)
+        {
+        }
+
+        void CheckQuota()
+        {
+        }
+
+        void ShowPage(Grid page)
+        {
+        }
+        #endregion
+
+        #region Subscription
+        internal async void SignIn(AuthProvider authProvider)
+        {
+            SignInResponse response;
+
+            try
+            {
+                if (!await AuthenticationManager.Authenticate(authProvider))
+                    return;
+
+                response = await InfiniteFlightCloudService.SignIn(authProvider. ToString());
+            }
+            catch (ConnectionTimeoutException ex)
+            {
+                MessageBox.Show(Strings.ConnectionTimedOut, Strings.Error);
+                return;
+            }
+
+            catch (CloudServiceException ex)
+            {
+                MessageBox.Show(Strings.InvalidUserNameOrPassword, Strings.Error);
+                return;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(Strings.UnableConnectIF, Strings.Error);
+                return;
+            }
+
+            switch ((SignInResponseCode)response.ResponseCode)
+            {
+                case SignInResponseCode.Success:
+                    AuthenticationSuccessful();
+                    break;
+                case SignInResponseCode.InvalidDisplayName:
+                    signinButton.IsEnabled = true;
+                    InfiniteFlightCloudService.SignOut();
+                    MessageBox.Show(Strings.UnableConnectIF, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    PageManager.SetNextPage(new DisplayNamePage(null)));
+                    break;
+                case SignInResponseCode.InvalidNamesCombination:
+                    MessageBox.Show(Strings.NamesNotAvailable, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    PageManager.SetNextPage(new DisplayNamePage(authProvider)));
+                    break;
+                case SignInResponseCode.InvalidDisplayNameAndNames:
+                    MessageBox.Show(Strings.InvalidDisplayNameAndNames, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    PageManager.SetNextPage(new DisplayNamePage(authProvider)));
+                    break;
+                case SignInResponseCode.InvalidUserCredentials:
+                    MessageBox.Show(Strings.LoginFailed, Strings.Error);
+                    break;
+                case SignInResponseCode.Failed:
+                    MessageBox.Show(Strings.UnableConnectIF, Strings.Error);
+                    break;
+                case SignInResponseCode.ActiveSubscriptionNotFound:
+                    InfiniteFlightCloudService.Client = new AzureCloudClient("");
+                    ShowExternalSubscriptionOptions();
+                    break;
+                default:
+                    MessageBox.Show(Strings.UnableConnectIF, Strings.Error);
+                    break;
+            }
+        }
+
+        void AuthenticationSuccessful()
+        {
+            if(redirectPage != null)
+                PageManager.ResetPage(redirectPage);
+            else
+                PageManager.ResetPage(new UserAccountPage());
+        }
+        
+
+        internal async void SignUp(AuthProvider authProvider)
+        {
+            // Determine provider
+            string provider;
+            switch (authProvider)
+            {
+                case AuthProvider.Email:
+                    MessageBox.Show("AUTH ERROR", "INVALID PROVIDER");
+                    return;
+                default:
+                    provider = authProvider.ToString();
+                    break;
+            }
+
+            // Obtain Auth Credentials
+            if (!await AuthenticationManager.Authenticate(authProvider))
+                return;
+
+            SignInResponse response = await InfiniteFlightCloudService.SignIn(provider);
+
+            // Handle response
+            switch ((SignInResponseCode)response.ResponseCode)
+            {
+                case SignInResponseCode.Success:
+                    AuthenticationSuccessful();
+                    break;
+                case SignInResponseCode.InvalidDisplayName:
+                    PageManager.SetNextPage(new DisplayNamePage(null));
+                    break;
+                case SignInResponseCode.InvalidNamesCombination:
+                    PageManager.SetNextPage(new DisplayNamePage(authProvider));
+                    break;
+                    
+                case SignInResponseCode.InvalidDisplayNameAndNames:
+                    PageManager.SetNextPage(new DisplayNamePage(authProvider));
+                    break;
+                    
+                case SignInResponseCode.InvalidUserCredentials:
+                    
+                    var canRegister = await InfiniteFlightCloudService.CanRegister(authProvider.ToString(), AuthenticationManager.UserId);
+
+                    // sign out from client
+                    InfiniteFlightCloudService.SignOut();
+
+                    switch ((InfiniteFlightCloudService.CanRegisterResponseCode)canRegister.ResultCode)
+                    {
+                        // User already registered
+                        case InfiniteFlightCloudService.CanRegisterResponseCode.AlreadyRegistered:
+                            MessageBox.Show(null, Strings.AlreadyRegisteredMessage);
+                            return;
+
+                        // Valid to register, but we cannot verify user name
+                        case InfiniteFlightCloudService.CanRegisterResponseCode.InvalidName:
+                            if (authProvider == AuthProvider.Google)
+                            {
+                                if (!await MessageBox.Show(Strings.GetValidName, Strings.Error, MessageBoxButtons.OkCancel))
+                                    return;
+                                showSignInOptions(null, null);
+                                return;
+                            }
+                            break;
+                    }
+
+                    PageManager.ResetPage(new DisplayNamePage(authProvider));
+                    return;
+
+                case SignInResponseCode.ActiveSubscriptionNotFound:
+                    InfiniteFlightCloudService.Client = new AzureCloudClient("");
+                    ShowExternalSubscriptionOptions();
+                    break;
+
+                default:
+                    MessageBox.Show("Invalid Response", ((SignInResponseCode)response.ResponseCode).ToString()); break;
+            }
+        }
+
+        void ShowExternalSubscriptionOptions()
+        {
+            PageManager.ResetPage(new ExternalSubscriptionOptionsPage(false));
+        }
+
+        internal void ShowPurchasePage()
+        {
+            PageManager.ResetPage(new ConnectionPage(1));
+        }
+        #endregion
+
+        #region Purchase
+        void subscriptionLookupTextBlock_Clicked(object sender, EventArgs e)
+        {
+            showSignInOptions(null, null);
+        }
+
+        void yearlyButton_ButtonClicked(object sender, EventArgs e)
+        {
+            EliteCloudService.PurchaseItem("EliteMember.Year");
+        }
+
+        void monthlyButton_ButtonClicked(object sender, EventArgs e)
+        {
+            EliteCloudService.PurchaseItem("EliteMember.Month");
+        }
+
+        void CloudService_GameItemPurchaseStarted(object sender, GameItemPurchaseEventArgs e)
+        {
+        }
+
+        void CloudService_GameItemPurchaseFailed(object sender, GameItemPurchaseEventArgs e)
+        {
+
+        }
+
+        void CloudService_GameItemPurchaseCompleted(object sender, GameItemPurchaseEventArgs e)
+        {
+            ValidatePurchase();
+        }
+
+        async void ValidatePurchase()
+        {
+            // Prevent web access when simulating the app
+            if (LocalSettings.Instance.Simulate)
+                return;
+
+            // Load User information
+            var systemState = await InfiniteFlightCloudService.GetState(AuthenticationManager.UserId);
+
+            bool result;
+            string receipt;
+
+            try
+            {
+                var response = await EliteCloudService.ValidatePurchase();
+
+                result = response.Result;
+                receipt = response.Receipt;
+            }
+
+            catch (AccountInUseException ex)
+            {
+                new MessageBox(Strings.Warning, "Account in use", MessageBoxButtons.OkCancel, (r) =>
+                    {
+                        if (r == MessageBoxResult.Cancel)
+                        {
+                            MainGame.Instance.RestartClient();
+                        }
+                    });
+                return;
+            }
+
+            catch (AlreadyExistException ex)
+            {
+                new MessageBox(Strings.Warning, "Account already registered", MessageBoxButtons.OkCancel, (r) =>
+                    {
+                        if (r == MessageBoxResult.Cancel)
+                        {
+                            MainGame.Instance.RestartClient();
+                        }
+                    });
+                return;
+            }
+
+            catch (Exception ex)
+            {
+                MessageBox.Show(Strings.InvalidResponseTitle, Strings.UnableToConnect);
+                return;
+            }
+
+            // Validate remote receipt
+            CloudSettings settings;
+            //validation succeeded
+            if (result)
+            {
+                Trace.WriteLine("Update subscription status");
+                settings = new CloudSettings 
+                    { Purchasestatus = (int)SubscriptionStatus.Subscribed };
+
+            }
+            //validation failed
+            else
+            {
+                Trace.WriteLine("Update subscription status: failed");
+                settings = new CloudSettings 
+                    { Purchasestatus = (int)SubscriptionStatus.PurchaseFailed };
+            }
+
+            settings.Purchaseinfo = receipt;
+
+            InfiniteFlightCloudService.Settings = settings;
+
+            try
+            {
+                await InfiniteFlightCloudService.UpdateSettings(AuthenticationManager.UserId);
+            }
+            catch (InvalidAuthenticationException)
+            {
+                MessageBox.Show(Strings.InvalidResponseTitle, Strings.InvalidUserNameOrPassword);
+                return;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(Strings.InvalidResponseTitle, Strings.UnableToConnect);
+                return;
+            }
+            if (result)
+                AuthenticationSuccessful();
+        }
+        #endregion
+
+        #region Updates
+        public override void Udpate(float p)
+        {
+            base.Udpate(p);
+        }
+
+        public bool IsUsingPlatformPayment
+        {
+            set
+            {
+            }
+        }
+
+        private static void askContinueWithoutLoggingIn(object param0, EventArgs param1)
+        {
+        }
+
+        private void showSignInOptions(object param0, EventArgs param1)
+        {
+        }
+
+        private static void onSubscriptionStartedSuccessfulButFailedToLogIn(MessageBoxResult a)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,98 @@
+namespace Alvatec.InfiniteRunway
+{
+    using System.Collections.Generic;
+    using Alvatec.Framework;
+
+    /// <summary>
+    /// Control that owns an ordered list of children and passes layout, update, render and dispose
+    /// down to them.
+    /// </summary>
+    public class ContainerControl : UIControl
+    {
+        private List<UIControl> children = new List<UIControl>();
+
+        public List<UIControl> Children
+        {
+            set { this.children = value; }
+        }
+
+        public override bool Visibility
+        {
+            set { base.Visibility = value; }
+        }
+
+        public virtual void AddChild(UIControl control)
+        {
+            // Parent is set before the add so the layout pass sees the link.
+            control.Parent = this;
+            this.children.Add(control);
+            this.InvalidateLayout();
+        }
+
+        public virtual void AddChild(UIControl control, int size)
+        {
+            this.AddChild(control);
+        }
+
+        internal override void InvalidateLayout()
+        {
+            base.InvalidateLayout();
+            for (int index = 0; index < this.children.Count; ++index)
+                this.children[index].InvalidateLayout();
+        }
+
+        public override void Update(float p)
+        {
+            base.Update(p);
+            // Hidden children are neither updated nor rendered.
+            for (int index = 0; index < this.children.Count; ++index)
+            {
+                if (this.children[index].IsVisible)
+                    this.children[index].Update(p);
+            }
+        }
+
+        public override void Render(RenderingContext context)
+        {
+            base.Render(context);
+            for (int index = 0; index < this.children.Count; ++index)
+            {
+                if (this.children[index].IsVisible)
+                    this.children[index].Render(context);
+            }
+        }
+
+        protected override void UpdateDataContext()
+        {
+            base.UpdateDataContext();
+        }
+
+        /// <summary>
+        /// Depth-first search, with parents added before their descendants.
+        /// </summary>
+        public void FindControls<T>(IEnumerable<UIControl> children, List<T> found) where T : class
+        {
+            foreach (UIControl child in children)
+            {
+                T item = child as T;
+                if (item != null)
+                    found.Add(item);
+
+                ContainerControl container = child as ContainerControl;
+                if (container != null)
+                    this.FindControls(container.children, found);
+            }
+        }
+
+        /// <summary>
+        /// Children are disposed and cleared before the base clears its own handlers.
+        /// </summary>
+        public override void Dispose()
+        {
+            for (int index = 0; index < this.children.Count; ++index)
+                this.children[index].Dispose();
+            this.children.Clear();
+            base.Dispose();
+        }
+    }
+}

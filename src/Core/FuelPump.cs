@@ -1,0 +1,17 @@
+namespace Alvatec.InfiniteRunway.Core
+{
+	#region FuelPump
+	/// <summary>
+	/// Represents a fuel pump for a <see cref="PistonEngine"/>.
+	/// </summary>
+	public class FuelPump : ElectricalPoweredSubSystem
+	{
+		#region Private Fields
+		/// <summary>
+		/// The piston engine that this pump belongs to.
+		/// </summary>
+		private PistonEngine engine;
+		#endregion
+	}
+	#endregion
+}

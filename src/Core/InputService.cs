@@ -1,0 +1,430 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alvatec.Input;
+using Microsoft.Xna.Framework;
+using ProtoBuf;
+using Alvatec.Inputs;
+
+namespace Alvatec.InfiniteRunway.Core
+{
+	/// <summary>
+	/// Registers simulator commands, binds them to devices, updates them each frame and saves or
+	/// restores their bindings. The constructor stores itself as the static Instance, so the last
+	/// one built wins.
+	/// </summary>
+	public class InputService : IInputService
+	{
+		private const string InputSettingsFilename = "InputSettings.pbf";
+		List<SimulatorCommand> _commands;
+		private KeyboardDevice keyboard;
+		private IControllerDevice _joystickDevice;
+		InputSettings inputSettings;
+		FlightCommands flightCommands;
+		MouseDevice mouseDevice;
+		/// <summary>
+		/// Both events start with an empty delegate, so they can be raised without a null check
+		/// even with no subscribers.
+		/// </summary>
+		public static event EventHandler ButtonPressed = delegate { };
+		public static event EventHandler DeviceListUpdated = delegate { };
+		bool disableCommands;
+		static InputService instance;
+
+		public IEnumerable<SimulatorCommand> Commands
+		{
+			get
+			{
+				return this._commands;
+			}
+		}
+		public FlightCommands FlightCommands
+		{
+			set
+			{
+				this.flightCommands = value;
+			}
+		}
+
+		public KeyboardDevice Keyboard
+		{
+			set
+			{
+				this.keyboard = value;
+			}
+		}
+
+		public IControllerDevice JoystickDevice
+		{
+			set
+			{
+				this._joystickDevice = value;
+			}
+		}
+		public MouseDevice MouseDevice
+		{
+			set
+			{
+				this.mouseDevice = value;
+			}
+		}
+
+		public bool DisableCommands
+		{
+			set
+			{
+				this.disableCommands = value;
+			}
+		}
+		public static InputService Instance
+		{
+			private set
+			{
+				InputService.instance = value;
+			}
+			get
+			{
+				return InputService.instance;
+			}
+		}
+
+		/// <summary>
+		/// Rebuilds the settings from scratch on each save: flight commands go in one list and
+		/// simulator commands in another, and commands of any other source are left out.
+		/// </summary>
+		public void SaveSettings()
+		{
+			this.inputSettings = new InputSettings();
+			List<CommandSettings> flightCommands = new List<CommandSettings>();
+			foreach (SimulatorCommand current in this._commands)
+			{
+				if (current.InputSource == eInputSource.Flight)
+				{
+					flightCommands.Add(current.Save());
+				}
+			}
+			this.inputSettings.FlightCommands = flightCommands;
+			flightCommands = new List<CommandSettings>();
+			foreach (SimulatorCommand current2 in this._commands)
+			{
+				if (current2.InputSource == eInputSource.Simulator)
+				{
+					flightCommands.Add(current2.Save());
+				}
+			}
+			this.inputSettings.SimulatorCommands = flightCommands;
+			// Any failure from here on is written to the console and swallowed, so the caller
+			// never learns that the save failed.
+			try
+			{
+				// The settings file sits beside the command list. For example "…/list.csv" becomes
+				// "…/InputSettings.pbf", and "…/a.csv" becomes "…/aInputSettings.pbf". A path with
+				// no ".csv" is used unchanged.
+				string text = InputService.instance.flightCommands.CommandListPath;
+				if (text.IndexOf("list.csv") != -1)
+				{
+					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+				}
+				else
+				{
+					if (text.IndexOf(".csv") != -1)
+					{
+						text = text.Replace(".csv", "InputSettings.pbf");
+					}
+				}
+				// The old file is deleted before a new one is created, so a failure after this
+				// point leaves no settings file at all.
+				File.Delete(text);
+				Stream dest = File.Create(text);
+				// The settings are serialised into memory first and then copied to the file in one
+				// step.
+				Stream source = new MemoryStream();
+				Serializer.Serialize<InputSettings>(source, this.inputSettings);
+				SandboxHelper.Copy(source, dest);
+				source.Close();
+				dest.Close();
+			}
+			catch (Exception ex)
+			{
+				System.Console.WriteLine("MSG: " + ex.Message);
+				System.Console.WriteLine("STK: " + ex.StackTrace);
+			}
+		}
+		/// <summary>
+		/// Reads the file named by the same path rule as SaveSettings. If it is missing or cannot
+		/// be read, inputSettings is set to null and the bindings are left as they are.
+		/// </summary>
+		public void LoadSettings()
+		{
+			try
+			{
+				string text = InputService.instance.flightCommands.CommandListPath;
+				if (text.IndexOf("list.csv") != -1)
+				{
+					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+				}
+				else
+				{
+					if (text.IndexOf(".csv") != -1)
+					{
+						text = text.Replace(".csv", "InputSettings.pbf");
+					}
+				}
+				Stream src = File.OpenRead(text);
+				Stream destination = new MemoryStream();
+				SandboxHelper.Copy(src, destination);
+				// The stream is rewound because the copy leaves its position at the end.
+				destination.Seek(0L, SeekOrigin.Begin);
+				InputSettings inputSettings = Serializer.Deserialize<InputSettings>(destination);
+				src.Close();
+				destination.Close();
+				this.inputSettings = inputSettings;
+				// A failure while applying the settings is only logged, and the loaded settings
+				// are kept.
+				try
+				{
+					this.ApplySettings();
+				}
+				catch (Exception ex)
+				{
+					System.Console.WriteLine("MSG: " + ex.Message);
+					System.Console.WriteLine("STK: " + ex.StackTrace);
+				}
+			}
+			catch (Exception)
+			{
+				this.inputSettings = null;
+			}
+		}
+		/// <summary>
+		/// Keyboard events are hooked only after the joystick device has been created, so if that
+		/// throws the keyboard is neither created nor hooked.
+		/// </summary>
+		public InputService(IntPtr handle)
+		{
+			InputService.Instance = this;
+			this._commands = new List<SimulatorCommand>();
+			this.keyboard = new KeyboardDevice();
+			try
+			{
+				JoystickDevice joystickDevice = new JoystickDevice();
+				// Every button press on the joystick device raises both DeviceListUpdated and
+				// ButtonPressed.
+				joystickDevice.ButtonPressed += OnDeviceListUpdated;
+				joystickDevice.ButtonPressed += OnButtonPressed;
+				joystickDevice.CreateDevice(handle);
+				this._joystickDevice = joystickDevice;
+				this.keyboard.CreateDevice(handle);
+				this.keyboard.ButtonPressed += OnDeviceListUpdated;
+				this.keyboard.ButtonPressed += OnButtonPressed;
+			}
+			catch (Exception)
+			{
+				Logger.Log("DirectInput is not installed");
+			}
+		}
+		/// <summary>
+		/// Settings are matched to commands by CommandName within each source. A command with no
+		/// matching entry keeps its current binding, and a duplicated name is loaded once for each
+		/// entry, so the last one wins.
+		/// </summary>
+		private void ApplySettings()
+		{
+			if (this.inputSettings == null)
+			{
+				Logger.Log("No Input Settings");
+				return;
+			}
+			if (this.inputSettings.FlightCommands != null)
+			{
+				foreach (SimulatorCommand current in
+					from command in this.Commands
+					where command.InputSource == eInputSource.Flight
+					select command)
+				{
+					foreach (CommandSettings current2 in this.inputSettings.FlightCommands)
+					{
+						if (current2.CommandName == current.CommandName)
+						{
+							current.Load(this._joystickDevice, current2);
+						}
+					}
+				}
+			}
+			else
+			{
+				Logger.Log("No Flight Command Settings");
+			}
+			if (this.inputSettings.SimulatorCommands != null)
+			{
+				foreach (SimulatorCommand current3 in
+					from command in this.Commands
+					where command.InputSource == eInputSource.Simulator
+					select command)
+				{
+					foreach (CommandSettings current4 in this.inputSettings.SimulatorCommands)
+					{
+						if (current4.CommandName == current3.CommandName)
+						{
+							current3.Load(this._joystickDevice, current4);
+						}
+					}
+				}
+			}
+			else
+			{
+				Logger.Log("No Simulator Command Settings");
+			}
+		}
+		public void RegisterCommand(SimulatorCommand command)
+		{
+			this._commands.Add(command);
+		}
+		/// <summary>
+		/// Any command already bound to this button is unbound first, so a button drives at most
+		/// one command.
+		/// </summary>
+		private void AssignButton(SimulatorCommand command, IControllerButton controllerButton)
+		{
+			this.RemovePreviousButtonAssignment(controllerButton);
+			SimulatorCommands.AssignButton(command, controllerButton);
+		}
+		public void AssignAxis(SimulatorCommand command, IControllerAxis controllerAxis)
+		{
+			this.RemovePreviousAxisAssignment(controllerAxis);
+			SimulatorCommands.AssignAxis(command, controllerAxis);
+		}
+		/// <summary>
+		/// Always binds to the first keyboard controller. First() throws if the keyboard has none.
+		/// </summary>
+		public void AssignKey(SimulatorCommand command, Key key, bool alternate)
+		{
+			if (alternate)
+			{
+				SimulatorCommands.AssignKey(command, this.keyboard.Controllers.First(), eAssignmentType.Alternate, key);
+				return;
+			}
+			SimulatorCommands.AssignKey(command, this.keyboard.Controllers.First(), eAssignmentType.Primary, key);
+		}
+		private void RemovePreviousButtonAssignment(IControllerButton controllerButton)
+		{
+			foreach (SimulatorCommand current in this._commands)
+			{
+				if (current.ButtonController == controllerButton)
+				{
+					current.UnBindCommand(this._joystickDevice);
+				}
+			}
+		}
+		internal void RemovePreviousAxisAssignment(IControllerAxis axis)
+		{
+			foreach (SimulatorCommand current in this._commands)
+			{
+				if (current.AxisController == axis)
+				{
+					current.UnBindCommand(this._joystickDevice);
+				}
+			}
+		}
+		/// <summary>
+		/// The devices are updated even when commands are disabled. Only the command updates and
+		/// the mouse events are skipped.
+		/// </summary>
+		public void Update(float p)
+		{
+			this.flightCommands.InputDevices.Update(p);
+			if (!this.disableCommands)
+			{
+				foreach (SimulatorCommand current in this._commands)
+				{
+					if (current.InputSource == eInputSource.Flight)
+					{
+						// Every command gets a fixed factor of 1, whatever the value of p.
+						current.Update(this.flightCommands.InputDevices, 1f);
+					}
+					if (current.InputSource == eInputSource.Simulator)
+					{
+						current.Update(this.flightCommands.InputDevices, 1f);
+					}
+				}
+				this.OnDeviceUpdate();
+			}
+		}
+		/// <summary>
+		/// Must follow Update within the same frame, and it applies the same disable flag.
+		/// </summary>
+		public void UpdateCompleted()
+		{
+			if (!this.disableCommands)
+			{
+				foreach (SimulatorCommand current in this._commands)
+				{
+					if (current.InputSource == eInputSource.Flight)
+					{
+						current.UpdateCompleted();
+					}
+					if (current.InputSource == eInputSource.Simulator)
+					{
+						current.UpdateCompleted();
+					}
+				}
+			}
+		}
+		internal void Destroy()
+		{
+			if (this._joystickDevice != null)
+			{
+				this._joystickDevice.Destroy();
+			}
+			if (this.keyboard != null)
+			{
+				this.keyboard.Destroy();
+			}
+		}
+		/// <summary>
+		/// Raises ButtonPressed on every update while the left button is held, not only on the
+		/// first press. Raises DeviceListUpdated on every update while it is released.
+		/// </summary>
+		internal void OnDeviceUpdate()
+		{
+			if (this.mouseDevice != null)
+			{
+				MouseDeviceButtonState mouseLeftButton = this.mouseDevice.MouseLeftButton;
+				if (mouseLeftButton != null)
+				{
+					if (mouseLeftButton.IsPressed)
+					{
+						InputService.ButtonPressed(this.mouseDevice, null);
+					}
+					if (mouseLeftButton.State == eButtonState.Released)
+					{
+						InputService.DeviceListUpdated(mouseLeftButton, null);
+					}
+				}
+			}
+		}
+		internal void RestoreDefaults()
+		{
+			foreach (SimulatorCommand current in this._commands)
+			{
+				if (current.InputSource == eInputSource.Flight)
+				{
+					current.RestoreDefaults(this._joystickDevice);
+				}
+				if (current.InputSource == eInputSource.Simulator)
+				{
+					current.RestoreDefaults(this._joystickDevice);
+				}
+			}
+		}
+		static void OnDeviceListUpdated(object sender, EventArgs e)
+		{
+			InputService.DeviceListUpdated(sender, e);
+		}
+		static void OnButtonPressed(object sender, EventArgs e)
+		{
+			InputService.ButtonPressed(sender, e);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using Alvatec.Framework;
+using Alvatec.Physics;
+using Microsoft.Xna.Framework;
+
+namespace Alvatec.InfiniteRunway.Core
+{
+	/// <summary>
+	/// An electrically powered starter that raises StarterEngaged and StarterDisengaged as it turns
+	/// on and off.
+	/// </summary>
+	public class Starter : ElectricalPoweredSubSystem
+	{
+        public event EventHandler StarterEngaged;
+        public event EventHandler StarterDisengaged;
+        
+		/// <summary>
+		/// The piston engine that this starter drives.
+		/// </summary>
+		private PistonEngine engine;
+	}
+}

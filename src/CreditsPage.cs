@@ -1,0 +1,16 @@
+using System.Net.Http;
+
+
+namespace Alvatec.InfiniteRunway
+{
+    /// <summary>
+    /// The page that lists the credits.
+    /// </summary>
+    public class CreditsPage : PageBase
+    {
+       
+        public CreditsPage()
+        {
+        }
+    }
+}

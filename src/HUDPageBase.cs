@@ -1,0 +1,40 @@
+using Microsoft.Xna.Framework;
+
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.Framework;
+
+namespace Alvatec.InfiniteRunway
+{
+    /// <summary>
+    /// Base for in-flight pages.
+    /// </summary>
+    public class HUDPageBase : Grid
+    {
+        public bool ShowHUD { get; set; }
+
+        /// <summary>
+        /// Play state in which the page is shown; IGC unless a subclass sets another.
+        /// </summary>
+        public PlayState VisibleMode { get; set; }
+
+        public bool DisableUITimeout { get; set; }
+
+        /// <summary>
+        /// Hooks called when the page is shown or left.
+        /// </summary>
+        public virtual void NavigatedTo()
+        {
+        }
+
+        public bool IsFullScreen { get; set; }
+
+        public virtual void NavigatedFrom()
+        {
+        }
+
+        public HUDPageBase()
+        {
+            VisibleMode = PlayState.IGC;
+        }
+    }
+}

@@ -1,0 +1,695 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using InfiniteFlight.DataTypes;
+using LibNoise.Xna;
+using Microsoft.WindowsAzure.MobileServices;
+using Foundation;
+using StoreKit;
+using ProtoBuf;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using Alvatec.InfiniteRunway.Utils;
+using System.Threading;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.ATC;
+using Microsoft.WindowsAzure.MobileServices.Sync;
+
+using UIKit;
+using Microsoft.WindowsAzure.MobileServices.Ext;
+using System.Diagnostics;
+
+
+namespace Alvatec.InfiniteRunway
+{
+	public class InfiniteFlightCloudService : CloudService
+	{
+		#region CloudService Implementation
+
+		[ProtoContract]
+		public class AuthData {
+			private string token;
+			private string userID;
+			private string additionalToken;
+			private AuthProvider provider;
+			private string email;
+			private string password;
+
+			[ProtoMember(1)] public string Token { set { token = value; } }
+			[ProtoMember(2)] public string UserID { set { userID = value; } }
+			[ProtoMember(3)] public string AdditionalToken { set { additionalToken = value; } }
+			[ProtoMember(4)] public AuthProvider Provider { set { provider = value; } }
+			[ProtoMember(5)] public string Email { set { email = value; } }
+			[ProtoMember(6)] public string Password { set { password = value; } }
+		}
+		private const string TokenFilename = "Auth.pbf";
+		protected static string akey = "YOUR_APPLICATION_KEY";
+		public static MobileServiceClient MobileService = new MobileServiceClient("https://mobile-service.example/", akey);
+
+		private AuthData authenticationInfo;
+
+		private static int retry;
+
+		//#################################################
+		#region Cloud Service Properties
+
+		//---------------------------------------------
+		public CloudSettings CloudSettings { set { cloudSettings = value; } }
+
+		//---------------------------------------------
+		//code that gets called when the SessionList has been updated when it otherwise would not have, such as if we are using GeoBased filtering.
+		public event EventHandler SessionListUpdated;
+
+		//---------------------------------------------
+		//code that gets called when the player completes a flight and we push their rating and infringement data to the server.
+		public event EventHandler FlightRatingUploaded;
+
+		//General Cloud Settings
+
+		private static PilotStats stats;
+		public static PilotStats Stats { set { stats = value; } }
+
+		//---------------------------------------------
+		//Holds the List of available Multiplayer Sessions
+
+		private static SessionInfo[] sessions;
+		public static SessionInfo[] Sessions { set { sessions = value; } }
+
+		//---------------------------------------------
+		//Holds information about whether the user is currently in a session which they have modified.
+
+		private static bool isCurrentSessionUserModified = false;
+		public static bool IsCurrentSessionUserModified { set { isCurrentSessionUserModified = value; } }
+
+		//---------------------------------------------
+		//Holds information about the current session.
+
+		private static SessionInfo currentSession = null;
+		public static SessionInfo CurrentSession { set { currentSession = value; } }
+
+		//---------------------------------------------
+		//Holds information about available ATC Facilities
+
+		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; }
+		private static WorldStatus worldStatus;
+		public static WorldStatus WorldStatus { set { worldStatus = value; } }
+
+		//---------------------------------------------------
+		//used to share User Detail information.
+
+		private static User userInfo = null;
+		public static User UserInfo { set { userInfo = value; } }
+
+		private bool userDetailsRequestPending = false;
+
+		private ReaderWriterLockSlim userDetailsLock = new ReaderWriterLockSlim ();
+
+		#endregion
+
+		#region Cloud Service Methods
+
+		public InfiniteFlightCloudService ()
+		{
+		}
+
+		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
+
+		//---------------------------------------------
+		//This code saves the user authentication information for future application launches
+
+		public void SaveAuthentication ()
+		{
+			// Serialize token information
+			using (var stream = OpenFile("CloudAuth", true))
+			{
+				Serializer.Serialize(stream, this.authenticationInfo);
+			}
+		}
+
+		public void LoadAuthentication()
+		{
+			// Deserialize token information
+			using (Stream stream = this.OpenFile("CloudAuth"))
+			{
+				// A missing or empty file leaves authenticationInfo as it was, so a first launch
+				// keeps whatever was set before.
+				if (stream != null && stream.Length > 0)
+				{
+					// The fields hold only values written by the setters, so each ProtoMember tag
+					// must stay fixed, or files saved earlier load into the wrong fields.
+					AuthData info = Serializer.Deserialize<AuthData>(stream);
+					if (info != null)
+					{
+						authenticationInfo = info;
+					}
+				}
+			}
+		}
+
+		private void DeleteCacheandCookies() {
+			// This deletes Auth.pbf, while Save and Load use the "CloudAuth" file, so logging out
+			// does not remove the saved sign-in data.
+			File.Delete(Path.Combine(Config.UserDir, TokenFilename));
+		}
+
+		public void LogoutMobileService ()
+		{
+			if ((InfiniteFlightCloudService.MobileService != null)) {
+				InfiniteFlightCloudService.MobileService.Logout ();
+			}
+		}
+
+		public override void LogOut() {
+			DeleteCacheandCookies ();
+			LogoutMobileService ();
+		}
+
+
+
+		//---------------------------------------------
+		//updates a user with who they are, and  who they are signed in as.
+
+		internal override async void UpdateDisplayName(string username)
+		{
+			var table = InfiniteFlightCloudService.MobileService.GetTable<User>();
+
+			var users = await table.Where(u => u.UserID == this.currentAuthData.UserID).ToListAsync();
+
+			// Single throws unless exactly one user row matches; since the method is async void,
+			// that exception cannot be caught by the caller.
+			var user = users.Single();
+			user.DisplayName = username;
+
+			await table.UpdateAsync (user);
+		}
+
+		internal async void UpdateCallSign (string callSign)
+		{
+			var table = InfiniteFlightCloudService.MobileService.GetTable<User> ();
+
+			var users = await table.Where (u => u.UserID == currentAuthData.UserID).ToListAsync ();
+
+			var user = users.Single ();
+
+			user.CallSign = callSign;
+
+			await table.UpdateAsync (user);
+		}
+
+
+		//---------------------------------------------
+		//marks whether this user signed in manually.
+
+		public bool IsManualSignIn { set { manualSignIn = value; } }
+
+
+		private void UpdateSessionList(SessionInfo[] sessions)
+		{			
+			if(currentSession != null)
+			{
+				// if we are in a session
+				if(sessions.Any(s => s.ID == currentSession.ID))
+				{
+					//the session is still around
+					SelectOpenSession();
+				} else {
+					//the session has gone, left the session
+					Session.MultiplayerSessionID = Guid.Empty;
+					Session.MultiplayerServer = Guid.Empty;
+					Session.MultiplayerServerPassword = string.Empty;
+					Session.UserIDs = null;
+					Session.ModifiedServers = false;
+					Session.CurrentMultiplayerMaximumUsers = 0;
+					Session.UserID = string.Empty;
+				}
+			}
+			// The new list is stored after the current-session check; the check itself uses the
+			// list passed in, not the stored one.
+			InfiniteFlightCloudService.Sessions = sessions;
+			// Copying to a local is not done, so a handler removed on another thread between the
+			// check and the call could leave a null delegate.
+			if(SessionListUpdated != null) 
+				SessionListUpdated(this,new EventArgs());
+		}
+
+		private static void SelectOpenSession() {
+			Session.MultiplayerSessionID = currentSession.ID;
+			Session.MultiplayerServer = currentSession.ServerID;
+			// The password comes from userInfo, not the session, so userInfo must be set before
+			// this runs or it throws on null.
+			Session.MultiplayerServerPassword = userInfo.Password;
+			Session.UserIDs = currentSession.Users;
+			Session.ModifiedServers = isCurrentSessionUserModified;
+		}
+
+        public static UserDetails UserDetails { set { userDetails = value; } }
+		public static ATCSettings ATCSettings { set { atcSettings = value; } }
+		public static bool Ghosted { set { ghosted = value; } }
+		public FlightPlanInfo[] CurrentFlightPlans { set { myCurrentFlightPlans = value; } }
+		public static PlayMode PlayMode { set { playMode = value; } }
+
+
+		internal void Update (float p) {}
+
+		#endregion
+
+		#region Region - IAP
+
+		public override void InitializeStandaloneIAP() {
+
+		}
+
+		//---------------------------------------------
+		//gets the product identifiers that the server wants to expose... all of them
+
+		private async void SynchronizeProductsFromStore() {
+			DebugUtil.WriteLine (DebugFlags.Network, "SynchronizeProductsFromStore ()");
+            var sessionID = Guid.Empty;
+
+			ResponseMessage response = new ResponseMessage();
+
+			try
+			{
+				if (authenticationInfo != null)
+				{
+					var filterResponse = await MobileService.InvokeApiAsync("GetSessionID", HttpMethod.Get, null);
+					if (filterResponse != null)
+					{
+						response = ResponseMessage.Extract<ResponseMessage>(filterResponse);
+						if (response != null)
+						{
+
+							// The session Guid is parsed from the same Message that is later read
+							// as the product list below; a parse failure here is logged and the
+							// Guid stays empty.
+							sessionID = new Guid(response.Message);
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				myEventLog.LogEvent(TraceLevel.Error, "SynchronizeProductsFromStore", "Exception occurred: " + ex.ToString());
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:SynchronizeProductsFromStore - Couldn't sync: " + ex.Message);
+			}
+			try
+			{
+				var productNames = new List<string>();
+
+			    var purchaseManager = new StorePurchaseManager(MobileService, _provider, sessionID);
+				// If the first request failed, response is still the empty ResponseMessage created
+				// above, so this test decides whether the product list is read.
+				if (response != null && response.Message != null)
+				{
+					foreach (KeyValuePair<int, string> entry in Product.Deserialize(response.Message))
+					{
+						productNames.Add(entry.Value);
+					}
+
+					//save these to configuration as well, just in case.
+					StoreManager.SaveIdentifiers(productNames.ToArray());
+
+					productMap = purchaseManager.GetProductMap(productNames.ToArray());
+
+					if (productMap != null && productMap.Keys.Count > 0)
+					{
+						StoreManager.SavePriceArray(productMap);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				myEventLog.LogEvent(TraceLevel.Error, "SynchronizeProductsFromStore", "Exception occurred: " + ex.ToString());
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:SynchronizeProductsFromStore - Couldn't convert: " + ex.Message);
+			}
+		}
+
+		//---------------------------------------------
+		//when syncing has been completed, this vestigial code is passed on in CloudService nothing much should go here for this service
+
+		internal void ProductsSynchronizationComplete(object sender, EventArgs e)
+		{
+			base.ProductsSynchronizationComplete ();
+		}
+
+		//---------------------------------------------
+		//handles transaction restoration events, most notably when a user is signing into a new device and has a bunch
+		//of previous purchases to restore
+
+		private void ProductRestoreComplete (object sender, RestoreTransactionEventArgs args)
+		{
+			try {
+			var transaction = args.Transaction;
+
+			DebugUtil.WriteLine (DebugFlags.Lifecycle | DebugFlags.Network, "Product restore completed: {0}/{1} ({2})",
+				transaction.Payment.ProductIdentifier,
+				transaction.TransactionIdentifier,
+				transaction.TransactionDate);
+
+            var purchaseManager = new StorePurchaseManager(MobileService, _provider, Guid.Empty);
+			productMap = purchaseManager.GetProductMap (productIdentifiers);
+			if (productMap != null && productMap.Keys.Count > 0) {
+				StoreManager.SavePriceArray(productMap);
+			}
+			// The continuation runs on the captured synchronization context, so UpdateGameItems
+			// starts on the calling thread once the server confirms.
+			purchaseManager.ConfirmTransaction (transaction).ContinueWith ((resultTask) => {
+				if (resultTask.IsFaulted) {
+					DebugUtil.WriteLine(DebugFlags.Cloud, "PurchaseGameItem:FinishTransaction exception: " + resultTask.Exception.Message);
+					return;
+				}
+
+				// Refresh ownerships.
+				UpdateGameItems();
+			}, TaskScheduler.FromCurrentSynchronizationContext());
+
+			// FinishTransaction is called right away, without waiting for ConfirmTransaction, so
+			// the store transaction closes even if server confirmation later fails.
+			FinishTransaction(transaction);
+			} catch(Exception ex) {
+				DebugUtil.WriteLine(DebugFlags.Cloud, "PurchaseGameItem:FinishTransaction exception: " + ex.Message);
+			}
+		}
+
+		//---------------------------------------------
+		//gets purchased items from the server
+
+		internal async void UpdateGameItems()
+		{
+			try
+			{
+				if (authenticationInfo != null)
+				{
+					var response = await MobileService.InvokeApiAsync("GetSessionID", HttpMethod.Get, null);
+					if (response != null)
+					{
+						var response2 = ResponseMessage.Extract<ResponseMessage>(response);
+
+						if (response2 != null)
+						{
+							var userInventory = await InfiniteFlightCloudService.MobileService.InvokeApiAsync("GetUserInventory", HttpMethod.Get, null);
+							if (userInventory != null)
+							{
+
+								var inventory = ResponseMessage.Extract<ResponseMessage>(userInventory);
+
+								if (inventory != null)
+								{
+									var outs = Extensions.Deserialize<GameItem[]>(inventory.Message);
+									// The set is cleared only after a successful reply, so a
+									// failed request keeps the last known ownerships.
+									ownedGameItems.Clear(); //recreate this fresh every time we get it from the cloud.
+									// Consumable items are left out, so only permanent items count
+									// as owned.
+									foreach (var item in outs.Where(i => !i.IsConsumable))
+									{
+										ownedGameItems.Add(item.ID);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			catch (Exception gEx)
+			{
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:UpdateGameItems - exception: " + gEx.Message);
+			}
+		}
+
+		//---------------------------------------------
+		//buys a game item on the server, which is also a purchase from the app store
+		//called by product table to check to see if we already have a product if available
+
+		public override void PurchaseGameItem(Guid gameItemID)
+		{
+			//#####################################
+            DebugUtil.WriteLine(DebugFlags.Lifecycle, "Product availability determined: " + gameItemID);
+			// Retrieve real product from server based on GameItem GUID.
+			bool validateOnServer = false;
+
+			DebugUtil.WriteLine (DebugFlags.Network, "PurchaseGameItem ()");
+			// Every product identifier in the map is parsed as a Guid; one identifier that is not
+			// in Guid form makes this throw before any purchase starts.
+			var gameItems = productMap.Where (p => new Guid (p.value.Value.ProductIdentifier) == gameItemID).Select (p => p.value.Value).ToArray ();
+
+			// SingleOrDefault throws if two products map to the same Guid, and returns null when
+			// none match, which leaves validateOnServer false.
+			var gameItem = gameItems.SingleOrDefault ();
+			if (gameItem != null) {
+				// Perform the purchase. Will fail if transaction already succeeded.
+				productIDBeingPurchased = gameItemID.ToString ();
+
+				validateOnServer = StoreManager.ValidateItem (gameItem);
+
+			}
+
+			if (validateOnServer)
+			{
+				// Both branches end up in ProcessAppStorePurchase; this one only adds a catch that
+				// logs any exception instead of letting it escape.
+				ValidatePurchase (gameItem, gameItemID);
+			}
+			else
+			{
+				// Process a non-server-validated purchase.
+				ProcessAppStorePurchase(gameItemID);
+			}
+		}
+
+		private void ProcessAppStorePurchase (Guid gameItemID)
+		{
+            // Unlike PurchaseGameItem, this looks the product up by key and does not check for a
+            // missing entry.
+            var identifier = productMap.Get(gameItemID.ToString()).Get("ProductIdentifier").ToString();
+            DebugUtil.WriteLine (DebugFlags.Cloud, "InfiniteFlightCloudService:ProcessAppStorePurchase: Identifier: " + identifier);
+
+            var purchaseManager = new StorePurchaseManager(MobileService, _provider, Guid.Empty);
+			//---------------------------------------------------
+			//handles a purchase event from Apple while a user is in game
+			//~~~~~~~
+
+			purchaseManager.PurchaseSucceeded += (s, purchaseEventArgs) => {
+                var transaction = purchaseEventArgs.Transaction;
+
+                
+                // Now that a purchase succeeded, send entire receipt to the server.
+                PurchaseGameItemInternal (gameItemID, transaction.GetReceipt ());
+            };
+
+			//---------------------------------------------------
+			//handles a failed purchase event from Apple while a user is in game
+			//~~~~~~~
+			purchaseManager.PurchaseFailed += (s, purchaseEventArgs) => {
+
+				DebugUtil.WriteLine (DebugFlags.Network, "Product purchase failed or was cancelled: " + purchaseEventArgs.Message);
+
+				NSString alertTitle = new NSString ();
+				NSString alertMessage = new NSString ();
+                // TryGet is used here because a failure may arrive after productIDBeingPurchased
+                // was cleared or points to an item missing from the map.
+                var ident = productMap.TryGet(productIDBeingPurchased);
+
+                if (ident != null) {
+
+                    if (ident.Get("Coins") != null)
+                    {
+                        int coins = Convert.ToInt32(ident.Get("Coins").ToString());
+
+                        alertTitle = new NSString("" + coins + " Game Coins");
+                        alertMessage = new NSString("There was a problem processing this purchase. No Coins were added.");
+                    }
+					// When an item carries both Coins and Credits, this second check runs last, so
+					// the credits title and message win.
+					if (ident.Get("Credits") != null)
+					{
+						int credits = Convert.ToInt32(ident.Get("Credits").ToString());
+
+						// "N0" adds thousands separators and no decimals, so 12500 shows as
+						// "12,500 Credits" in the current culture.
+						alertTitle = new NSString(credits.ToString ("N0") + " Credits");
+						alertMessage = new NSString("A problem occurred. No credits were added.");
+					}
+                }
+
+				RaiseCloudNotification(this, alertTitle, alertMessage, CloudMessageType.PurchaseGameItemFailed);
+
+                //#################################################
+                //set the id being purchased back to empty, so they can resume normal activity.
+                productIDBeingPurchased = string.Empty;
+			};
+
+
+			purchaseManager.PurchaseGameItem (gameItemID);
+		}
+
+		private void ValidatePurchase(GameItem item, Guid gameItemID)
+		{
+            try {
+				ProcessAppStorePurchase(gameItemID);
+            }
+            catch (Exception ex)
+            {
+                DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:ValidatePurchase - Exception: " + ex.Message);
+            }
+		}
+
+		//---------------------------------------------
+		//handles unlocking consumable purchases when they have failed originally
+
+		public override void UnlockPurchase(Guid gameItemID)
+		{
+			//first get the receipt for this IAP, for right now, everything is committed to the server, so we can unlock the item.
+			//when receipts are removed from the device, this will need to change.
+			DebugUtil.WriteLine (DebugFlags.Network, "Unlock GameItem ()");
+			// A Guid string has no backslashes, so this Replace changes nothing for any value
+			// passed in.
+			var fixId = gameItemID.ToString().Replace(@"\", "");
+            DebugUtil.WriteLine(DebugFlags.Purchase, "fixId ()" + fixId);
+            // This prefix plus the lower-case Guid must match the key the receipt was saved under,
+            // or DataForKey finds nothing.
+            fixId = "com.flyinfinite.bars.consumables." + fixId.ToLowerInvariant();
+			var obj = NSUserDefaults.StandardUserDefaults;
+			//if we change this key name, we need to change it in the storemanagerinapppurchase code too
+			var receipt =  Convert.ToBase64String(obj.DataForKey("receipt." + fixId).ToArray());
+            DebugUtil.WriteLine(DebugFlags.Purchase, "receipt ()" + receipt);
+            PurchaseGameItemInternal (gameItemID, receipt);
+
+		}
+
+		#endregion
+
+		#region Get and Purchase Game Items
+
+		private async void PurchaseGameItemInternal(Guid gameItemID, string storeReceipt)
+		{
+			try
+			{
+				try
+				{
+					if (authenticationInfo != null)
+					{
+						var result = await MobileService.InvokeApiAsync("GetSessionID", HttpMethod.Get, null);
+
+						if (result != null)
+						{
+							var result2 = ResponseMessage.Extract<ResponseMessage>(result);
+
+							if (result2 != null)
+							{
+								// The session endpoint's Message must hold a Guid string; anything
+								// else throws here and is caught by the inner handler, so no
+								// purchase is sent.
+								var sessionid = new Guid(result2.Message);
+
+							    var purchaseManager = new StorePurchaseManager(MobileService, _provider, sessionid);
+								// The manager first builds the purchase from the store receipt,
+								// and only then is it posted to the PurchaseItem endpoint.
+								var purchase = await purchaseManager.Purchase(gameItemID, storeReceipt);
+                               
+
+								var purchaseResult = await InfiniteFlightCloudService.MobileService.InvokeApiAsync("PurchaseItem", JToken.FromObject(purchase), HttpMethod.Post, null);
+
+								if (purchaseResult != null)
+								{
+									var result3 = ResponseMessage.Extract<ResponseMessage>(purchaseResult);
+
+									if (result3 != null)
+									{
+										var purchaseResponse = Extensions.Deserialize<PurchaseResponse>(result3.Message);
+
+										if (purchaseResponse != null)
+										{
+                                        if(purchaseResponse.PurchaseResult == PurchaseResponse.ResultCode.ValidationSucceeded)
+                                        {
+                                            RaiseCloudNotification(this, null, null, CloudMessageType.PurchaseGameItem);
+                                        }
+                                        else {
+                                            // Any result other than ValidationSucceeded counts as
+                                            // a failure; only IncompleteProfile gets its own
+                                            // message.
+                                            if(purchaseResponse.PurchaseResult == PurchaseResponse.ResultCode.IncompleteProfile)
+                                            {
+                                                var alertTitle = new NSString("Purchase Failed");
+
+												var alertMessage = new NSString("You do not meet the requirements to use this item. Please view the help center for more information.");
+                                            
+												RaiseCloudNotification(this, alertTitle, alertMessage, CloudMessageType.PurchaseGameItemFailed);
+
+                                            }
+                                            else {
+                                                var alertTitle = new NSString("Purchase Failed");
+
+												var alertMessage = new NSString("We tried to credit your account the subscription you've just purchased, but there was a problem.");
+                                            
+												RaiseCloudNotification(this, alertTitle, alertMessage, CloudMessageType.PurchaseGameItemFailed);
+
+                                            }
+                                        }
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+				catch (Exception purchaseEx)
+				{
+					DebugUtil.WriteLine(DebugFlags.Cloud, "PurchaseGameItem:ApplyChanges purchase exception: " + purchaseEx.Message);
+				}
+
+				//---------------------------------------------
+				//check for any game Item upgrades, the ones we bought, or just any unlocks 
+				UpdateGameItems();
+
+				//update the plug-ins in case they got upgrades from buying something
+				Alvatec.InfiniteRunway.Plugins.UpdatePlugins();
+			}
+			catch (Exception ex)
+			{
+                DebugUtil.WriteLine(DebugFlags.Cloud, "PurchaseGameItem:ApplyChanges exception: " + ex.Message);
+			}
+		}
+		#endregion
+		#region Fields
+		private CloudSettings cloudSettings;
+		private bool manualSignIn;
+		private static PlayMode playMode;
+		private static UserDetails userDetails;
+		private static ATCSettings atcSettings;
+		private static bool ghosted;
+		private FlightPlanInfo[] myCurrentFlightPlans;
+		#endregion
+
+        #region Static Methods
+
+		private static void InfiniteFlightCloudBase_SessionListUpdated(object sender, EventArgs e)
+		{
+			currentCloudService.UpdateSessionList (sessions);
+		}
+
+		private static void InfiniteFlightCloudBase_FlightRatingUploaded(object sender, EventArgs e)
+		{
+			currentCloudService.SetCurrentUserRating (rating, violationCount, 0, 0, violationCount);
+		}
+		#endregion
+
+		#endregion
+		public class CanRegisterResult
+		{
+			private bool result;
+			public bool CanRegister { set { result = value; } }
+		}
+		public enum CanRegisterResponse
+		{
+			CanRegister,
+			ServerFull,
+			Error
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Alvatec.InfiniteRunway
+{
+    public class MarketplaceReviewTask
+    {
+        public MarketplaceReviewTask()
+        {
+
+        }
+
+        public void Show() { }
+    }
+}

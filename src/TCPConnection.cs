@@ -1,0 +1,705 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Runtime.Serialization.Json;
+using System.IO;
+using System.Net.Sockets;
+
+using Microsoft.Xna.Framework;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.ATC;
+using Alvatec.Inputs;
+using Alvatec.Input;
+using System.Runtime.Serialization;
+using Alvatec.IFAPI;
+using System.Xml.Linq;
+
+namespace Alvatec.InfiniteRunway
+{
+  [DataContract]
+  public class SetValueInfo
+  {
+    private string _path;
+    private string _value;
+    [DataMember(Name = "Path")]
+    public string Path
+    {
+      set { _path = value; }
+    }
+
+    [DataMember(Name = "Value")]
+    public string Value
+    {
+      set { _value = value; }
+    }
+  }
+
+  public class TCPConnection
+  {
+    private class PropertyPathInfo
+    {
+      private System.Reflection.PropertyInfo _property;
+
+      public System.Reflection.PropertyInfo Property
+      {
+        get { return _property; }
+        set { _property = value; }
+      }
+
+      private object _instance;
+      public object Instance
+      {
+        get { return _instance; }
+        set { _instance = value; }
+      }
+    }
+
+    private bool messageEventsHookedUp;
+    private NetworkStream networkStream;
+    public NetworkStream NetworkStream
+    {
+      set { networkStream = value; }
+    }
+
+    private ReaderWriterLockSlim bufferLock;
+    private StringBuilder sendBuffer;
+    private IEnumerable<ATCMessage> lastATCMessagesList;
+    private bool enableATCMessageListUpdated;
+    private int currentTouchID = 1;
+    private bool mouseDown;
+    private NetworkJoystickController networkJoytsickController;
+    private NetworkPOVController networkJoystickPOVController;
+    
+    public TCPConnection(NetworkStream networkStream)
+    {
+      messageEventsHookedUp = false;
+      
+      NetworkStream = networkStream;
+      bufferLock = new ReaderWriterLockSlim();
+      sendBuffer = new StringBuilder();
+
+      networkJoytsickController = new NetworkJoystickController();
+      networkJoystickPOVController = new NetworkPOVController();
+
+      SetNetworkJoystickAxisState("X", "0");
+      SetNetworkJoystickAxisState("Y", "0");
+      SetNetworkJoystickAxisState("Slider", "0");
+      SetNetworkJoystickAxisState("RZ", "0");
+
+      SetNetworkJoystickButtonState("0", "false");
+      SetNetworkJoystickButtonState("1", "false");
+      SetNetworkJoystickButtonState("2", "false");
+      SetNetworkJoystickButtonState("3", "false");
+      SetNetworkJoystickButtonState("4", "false");
+      SetNetworkJoystickButtonState("5", "false");
+      SetNetworkJoystickButtonState("6", "false");
+      SetNetworkJoystickButtonState("7", "false");
+      SetNetworkJoystickButtonState("8", "false");
+      SetNetworkJoystickButtonState("9", "false");
+      SetNetworkJoystickButtonState("10", "false");
+      SetNetworkJoystickButtonState("11", "false");
+      SetNetworkJoystickButtonState("12", "false");
+      SetNetworkJoystickButtonState("13", "false");
+    }
+
+    void MessageEntriesListBox_MessageListUpdated(object sender, MessageListUpdatedEventArgs e)
+    {
+      if (enableATCMessageListUpdated)
+      {
+        SendCurrentATCMessages();
+      }
+    }
+    
+    private void SendCurrentATCMessages()
+    {
+      Commands commands = new Commands();
+
+        if (lastATCMessagesList == null)
+        {
+            commands.Command = new Command[]
+            {
+                new Command()
+                {
+                    Name = "LastATCMessages",
+                    Value = null
+                }
+            };
+        }
+        else
+        {
+            commands.Command = new Command[]
+            {
+                new Command()
+                {
+                    Name = "LastATCMessages",
+                    Value = lastATCMessagesList.Select(item => new ATCMessage()
+                        {
+                            Message = item.Message,
+                            Author = item.Author,
+                            Uid = item.Uid
+                        })
+                        .Aggregate(new StringBuilder("<ATCMessages>"), (builder, message) =>
+                          builder.Append(message.WriteXML()), (builder) =>
+                            builder.Append("</ATCMessages>").ToString())
+                }
+            };
+        }
+        WriteObject(commands);
+    }
+    
+    private void World_MessageSent(object sender, ATCMessageReceivedEventArgs e)
+    {
+      enableATCMessageListUpdated = true;
+    }
+
+    private void World_MessageReceived(object sender, ATCMessageReceivedEventArgs e)
+    {
+      enableATCMessageListUpdated = true;
+    }
+
+    private void ProcessCommand(string str)
+    {
+      // Remove wrapping. This has been sent to handle string termination.
+      str = str.Remove(0, 1);
+      str = str.Remove(str.Length - 1, 1);
+
+      XDocument cmdDoc = XDocument.Parse(str);
+      
+      foreach (var item in cmdDoc.Element("Commands").Elements())
+      {
+        ExecuteCommand(item.Attribute("Name").Value, item.Elements().Select(e =>
+          new CallParameter()
+          {
+            Name = e.Attribute("Name").Value,
+            Parameter = e.Value
+          }).ToArray());
+      }
+    }
+    
+    private void SendWeatherInformation(CallParameter[] callParameter)
+    {
+      var lat = 0.0f;
+      var lon = 0.0f;
+      var alt = 0.0f;
+
+      var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
+      if (latParameter.Count() > 0)
+      {
+        float.TryParse(latParameter.First().Parameter, out lat);
+      }
+
+      var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
+      if (lonParameter.Count() > 0)
+      {
+        float.TryParse(lonParameter.First().Parameter, out lon);
+      }
+
+      var altParameter = callParameter.Where(x => string.Equals(x.Name, "Altitude"));
+      if (altParameter.Count() > 0)
+      {
+        float.TryParse(altParameter.First().Parameter, out alt);
+      }
+
+      WeatherState.WeatherReport weatherReports = 
+        Game1.WeatherState.GetWeatherReport(lat, lon, alt);
+
+      List<string> data = new List<string>();
+      List<WeatherReport> reports = new List<WeatherReport>();
+
+      reports.Add(new WeatherReport()
+      {
+        Altitude = (int)weatherReports.Altitude,
+        WindDegrees = (int)weatherReports.WindDirection,
+        Visibility = (int)weatherReports.Visibility,
+        WindSpeed = (int)weatherReports.WindSpeed,
+        Temperature = (int)weatherReports.Temp,
+        Dewpoint = (int)weatherReports.Dewpoint,
+        ReportType = weatherReports.ReportType.ToString(),
+        Altimeter = (int)weatherReports.Altimeter,
+        RadarStation = weatherReports.RadarStation,
+        Time = weatherReports.Time,
+        Latitude = (int)weatherReports.Latitude,
+        Longitude = (int)weatherReports.Longitude,
+        Value = weatherReports.Value.ToString()
+      });
+
+      Task.Factory.StartNew(async () => {
+        foreach (var item in reports)
+        {
+          data.Add(item.WriteXMLNoRoot());
+          await Task.Delay(50);
+        }
+      }).ContinueWith(_ => {
+        Commands commands = new Commands();
+        commands.Command = new Command[]
+        {
+          new Command()
+          {
+            Name = "WeatherReports",
+            Value = string.Format("<CallbackID>{0}</CallbackID>{1}",
+              callParameter.First(c => c.Name == "CallbackID").Parameter,
+              data.Aggregate((c, n) => c + n))
+          }
+        };
+        WriteObject(commands);
+      });
+    }
+    
+    private void SetMouseUp(CallParameter[] callParameters)
+    {
+      if (mouseDown)
+      {
+        AndroidInput.AddMotionEvent(MotionEvent.ACTION_UP, 0.0f, 0.0f, currentTouchID);
+      }
+
+      mouseDown = false;
+    }
+
+    private void SetMouseDown(CallParameter[] callParameters)
+    {
+      mouseDown = true;
+      currentTouchID = (++currentTouchID % 100 + 100) % 100;
+    }
+
+    private void SetMousePosition(CallParameter[] callParameters)
+    {
+      double x;
+      if (!double.TryParse(callParameters[0].Parameter, out x)) return;
+
+      double y;
+      if (!double.TryParse(callParameters[1].Parameter, out y)) return;
+
+
+      if (mouseDown) AndroidInput.AddMotionEvent(MotionEvent.ACTION_MOVE, (float)x, (float)y, currentTouchID);
+      else AndroidInput.AddMotionEvent(MotionEvent.ACTION_DOWN, (float)x, (float)y, currentTouchID);
+    }
+
+    private void SendFlightPlan()
+    {
+      List<APIWaypoint> waypoints = new List<APIWaypoint>();
+
+      var _wayPoints = Game1.World.FlightPlan.Waypoints.ToArray();
+
+      for (int i = 0; i < _wayPoints.Length; i++)
+      {
+        waypoints.Add(new APIWaypoint()
+        {
+          Name = _wayPoints[i].Name,
+          Lat = _wayPoints[i].Latitude,
+          Lon = _wayPoints[i].Longitude,
+          Altitude = _wayPoints[i].Altitude,
+          IsAirport = _wayPoints[i].Type == FlightPlanWaypoint.WaypointType.normal ? false : true
+        });
+      }
+
+      Commands commands = new Commands();
+      commands.Command = new Command[]
+      {
+        new Command()
+        {
+            Name = "FlightPlan",
+            Value = waypoints
+                .Aggregate(new StringBuilder("<APIWaypoints>"), (c, n) =>
+                  { c.Append(n.WriteXMLNoRoot()); return c; }, 
+                    (c) => c.Append("</APIWaypoints>").ToString()
+                ),
+            Condition = "Waypoints.Count > 0"
+        }
+      };
+      WriteObject(commands);
+    }
+
+    private void FlightPlan_FlightPlanChanged(object sender, EventArgs e)
+    {
+      SendFlightPlan();
+    }
+
+    private void TuneToATCFrequency(CallParameter[] callParameter)
+    {
+      double frequency;
+      if (!Game1.World.ATCFacilityManager.TryTuneToHighestFrequency(out frequency))
+      {
+        SendCurrentFrequencyInfo();
+      }
+    }
+
+    private void SendCurrentFrequencyInfo()
+    {
+      var info = Game1.World.ATCFacilityManager.CurrentFrequencyInfo;
+      var addr = AddressFormatter.Format(info.Facility.Address.State, info.Facility.Address.Country);
+
+      APIFrequencyInfo frequencyInfo = new APIFrequencyInfo()
+        {
+          Frequency = info.Frequency,
+          StationName = info.Facility.Identification,
+          FacilityName = info.Facility.Name,
+          CountryCode = addr.CountryCode,
+          StateName = addr.CountryStateDependency,
+          FlightID = info.Facility.FlightID
+        };
+
+      Commands commands = new Commands();
+      commands.Command = new Command[]
+      {
+        new Command()
+        {
+          Name = "CurrentFrequencyInfo",
+          Value = frequencyInfo.WriteXMLNoRoot()
+        },
+        new Command()
+        {
+          Name = "CurrentFrequencyInfoIsAtis",
+          Value = info.Facility.IsAtis.ToString()
+        }
+      };
+
+      WriteObject(commands);
+    }
+
+    private void ATCMessageNotification(CallParameter[] callParameter)
+    {
+      SendCurrentATCMessages();
+    }
+
+    private void SendStatus()
+    {
+      var aircraftName = Game1.Aircraft.AircraftName;
+      APIStatus apiStatus = new APIStatus();
+
+      apiStatus.UIIsGround = Game1.State.IsGround;
+      apiStatus.UIIsFlying = Game1.State.IsFlying;
+      apiStatus.UIAirspeedUnits = Game1.State.AirspeedUnits;
+      apiStatus.UIVerticalSpeedUnits = Game1.State.VerticalSpeedUnits;
+      apiStatus.UIAltitudeUnits = Game1.State.AltitudeUnits;
+      apiStatus.UILengthUnits = Game1.State.LengthUnits;
+      apiStatus.UIIsInMap = Game1.State.IsInMap;
+      apiStatus.UITemperatureUnits = Game1.State.TemperatureUnits;
+
+      apiStatus.CurrentLocalTime = Game1.World.LocalTimeString;
+
+      if (aircraftName != null)
+      {
+        apiStatus.AirframeName = aircraftName;
+
+        apiStatus.AirframeName = Game1.Aircraft.AircraftName;
+        apiStatus.AirframeNumberOfEngines =
+            Game1.Aircraft.physics.engineForceHelpers.Length;
+
+        apiStatus.AirframeName = aircraftName;
+        apiStatus.AirframeNumberOfEngines = Game1.Aircraft.physics.engineForceHelpers.Length;
+
+      }
+
+      apiStatus.FlightName = Game1.World.FlightPlan.Name;
+      apiStatus.FlightCallsign = Game1.World.FlightPlan.Callsign;
+
+      Commands commands = new Commands();
+      commands.Command = new Command[]
+      {
+        new Command()
+        {
+            Name = "Status",
+            Value = apiStatus.WriteXMLNoRoot()
+        }
+      };
+
+      WriteObject(commands);
+    }
+
+    private void SendATCFacilities(CallParameter[] callParameter)
+    {
+      var lat = 0.0f;
+      var lon = 0.0f;
+
+      var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
+      if (latParameter.Count() > 0)
+      {
+        float.TryParse(latParameter.First().Parameter, out lat);
+      }
+
+      var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
+      if (lonParameter.Count() > 0)
+      {
+        float.TryParse(lonParameter.First().Parameter, out lon);
+      }
+      
+      ATCFacilityManager.ATCResult<ATCFacility>[] facilityResults = 
+        Game1.World.ATCFacilityManager.GetATCFacilitiesNear(lat, lon)
+        .OrderBy(x => x.Value)
+        .ToArray();
+
+      Commands commands = new Commands();
+      commands.Command = new Command[]
+      {
+        new Command()
+        {
+          Name = "ATCFitems",
+          Value = facilityResults.Select(
+            facilityResult =>
+            {
+              var facility = facilityResult.Value;
+              var addr = AddressFormatter.Format(facility.Address.State, facility.Address.Country);
+
+              return new APIATCFacility()
+              {
+                FacilityType = (int)facility.Type,
+                StationName = facility.Identification,
+                AirportName = facility.Name,
+                CountryCode = addr.CountryCode,
+                StateName = addr.CountryStateDependency,
+                FlightID = facility.FlightID,
+                Frequency = facility.FrequencyList[0]
+              };
+            }).Aggregate(
+              new StringBuilder("<ArrayOfAPIATCFacility xmlns=\"http://schemas.datacontract.org/2004/07/Alvatec.IFAPI\">"), 
+                (c, n) => { c.Append(n.WriteXMLNoRoot()); return c; }, 
+                  c => c.Append("</ArrayOfAPIATCFacility>").ToString())
+        },
+        new Command()
+        {
+          Name = "ATCFitemsCallbackID",
+          Value = callParameter.First(c => c.Name == "CallbackID").Parameter
+        }
+      };
+
+      WriteObject(commands);
+    }
+
+    private void SendTrafficInformation(CallParameter[] callParameter)
+    {
+      var lat = 0.0f;
+      var lon = 0.0f;
+
+      var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
+      if (latParameter.Count() > 0)
+      {
+        float.TryParse(latParameter.First().Parameter, out lat);
+      }
+
+      var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
+      if (lonParameter.Count() > 0)
+      {
+        float.TryParse(lonParameter.First().Parameter, out lon);
+      }
+
+      APITraffic[] aircraftTraffic = Game1.TrafficState.TrafficNear(new Vector3(lat, lon, 0.0f), 50.0f)
+        .Select(item => 
+        {
+          return new APITraffic()
+              {
+                  Latitude = (float)item.Latitude,
+                  Longitude = (float)item.Longitude,
+                  Altitude = (float)item.Altitude
+              };
+        }).ToArray();
+
+      Commands commands = new Commands();
+      commands.Command = new Command[]
+      {
+        new Command()
+        {
+          Name = "Traffic",
+          Value = aircraftTraffic.Aggregate(
+            new StringBuilder("<ArrayOfAPITraffic xmlns=\"http://schemas.datacontract.org/2004/07/Alvatec.IFAPI\">"),
+              (c, n) => { c.Append(n.WriteXMLNoRoot()); return c; },
+                c => c.Append("</ArrayOfAPITraffic>").ToString())
+        },
+        new Command()
+        {
+          Name = "TrafficCallbackID",
+          Value = callParameter.First(c => c.Name == "CallbackID").Parameter
+        }
+      };
+      WriteObject(commands);
+    }
+
+    private void SetNetworkJoystickPOVState(CallParameter[] callParameters)
+    {
+      double newX = 0.0f, newY = 0.0f;
+      if (callParameters.Length >= 2)
+      {
+        newX = double.Parse(callParameters[0].Parameter);
+        newY = double.Parse(callParameters[1].Parameter);
+      }
+
+      networkJoystickPOVController.SetPOVFromXY(newX, newY);
+
+      Game1.ControllerState.SetController(networkJoystickPOVController);
+    }
+
+    private void SetNetworkJoystickAxisState(string itemName, string value)
+    {
+      int angle;
+      var parsed = int.TryParse(value, out angle);
+
+      if (parsed)
+      {
+        switch (itemName)
+        {
+          case "X":
+            networkJoytsickController.XYZAxis.X = (double)angle / double.MaxValue;
+            break;
+          case "Y":
+            networkJoytsickController.XYZAxis.Y = (double)angle / double.MaxValue;
+            break;
+          case "Z":
+            networkJoytsickController.XYZAxis.Z = (double)angle / double.MaxValue;
+            break;
+          case "Slider":
+            networkJoytsickController.Slider.X = (double)angle / double.MaxValue;
+            break;
+          case "RZ":
+            networkJoytsickController.RXYZ.X = (double)angle / double.MaxValue;
+            break;
+        }
+
+        Game1.ControllerState.SetController(networkJoytsickController);
+      }
+    }
+
+    private void SetNetworkJoystickButtonState(string itemName, string value)
+    {
+      bool buttonPressed = (value == "false") ? false : true;
+
+      if (buttonPressed)
+      {
+        Game1.ControllerState.SetController(networkJoytsickController);
+      }
+
+      switch (itemName)
+      {
+        case "0":
+          networkJoytsickController.Buttons.B1 = buttonPressed;
+          break;
+        case "1":
+          networkJoytsickController.Buttons.B2 = buttonPressed;
+          break;
+        case "2":
+          networkJoytsickController.Buttons.B3 = buttonPressed;
+          break;
+        case "3":
+          networkJoytsickController.Buttons.B4 = buttonPressed;
+          break;
+        case "4":
+          networkJoytsickController.Buttons.B5 = buttonPressed;
+          break;
+        case "5":
+          networkJoytsickController.Buttons.B6 = buttonPressed;
+          break;
+        case "6":
+          networkJoytsickController.Buttons.B7 = buttonPressed;
+          break;
+        case "7":
+          networkJoytsickController.Buttons.B8 = buttonPressed;
+          break;
+        case "8":
+          networkJoytsickController.Buttons.B9 = buttonPressed;
+          break;
+        case "9":
+          networkJoytsickController.Buttons.B10 = buttonPressed;
+          break;
+        case "10":
+          networkJoytsickController.Buttons.B11 = buttonPressed;
+          break;
+        case "11":
+          networkJoytsickController.Buttons.B12 = buttonPressed;
+          break;
+        case "12":
+          networkJoytsickController.Buttons.B13 = buttonPressed;
+          break;
+        case "13":
+          networkJoytsickController.Buttons.B14 = buttonPressed;
+          break;
+      }
+    }
+
+    private void ExecuteCommand(string name, CallParameter[] parameters)
+    {
+      var methodInfo = GetType().GetMethod(name,
+            System.Reflection.BindingFlags.Instance |
+            System.Reflection.BindingFlags.NonPublic |
+            System.Reflection.BindingFlags.InvokeMethod);
+
+      if (methodInfo != null)
+        methodInfo.Invoke(this, new object[] { parameters });
+      else
+        Game1.PythonExecutor.Run(name, parameters);
+    }
+
+    // Primitive reflection capabilities
+    // No arrays or lists are supported
+    // Path format is: World.VisibilityGraphLineOfSightManager.RayTraceIsometric
+    protected void GetValue(string path, string value)
+    {
+      string[] paths = path.Split(new char[] { '.' });
+
+      // We can immediately get our track by querying "World", so
+      // seed our track info with the associated root property
+      PropertyPathInfo pathInfo = new PropertyPathInfo();
+      pathInfo.Instance = Game1.OurInstance;
+      pathInfo.Property = Game1.OurInstance.GetType().GetProperty(paths[0]);
+
+      for (int i = 1; i < paths.Length; i++)
+      {
+        object propVal = pathInfo.Property.GetValue(pathInfo.Instance, null);
+
+        pathInfo.Instance = propVal;
+        pathInfo.Property = propVal.GetType().GetProperty(paths[i]);
+      }
+
+      if (pathInfo.Property.PropertyType == typeof(float) ||
+          pathInfo.Property.PropertyType == typeof(double))
+      {
+        WriteObject(new SetValueInfo() { Path = path, Value = pathInfo.Property.GetValue(pathInfo.Instance, null).ToString() });
+      }
+    }
+
+    protected void SetValue(string path, string value)
+    {
+      string[] paths = path.Split(new char[] { '.' });
+
+      // We can immediately get our track by querying "World", so
+      // seed our track info with the associated root property
+      PropertyPathInfo pathInfo = new PropertyPathInfo();
+      pathInfo.Instance = Game1.OurInstance;
+      pathInfo.Property = Game1.OurInstance.GetType().GetProperty(paths[0]);
+
+      for (int i = 1; i < paths.Length; i++)
+      {
+        object propVal = pathInfo.Property.GetValue(pathInfo.Instance, null);
+
+        pathInfo.Instance = propVal;
+        pathInfo.Property = propVal.GetType().GetProperty(paths[i]);
+      }
+
+      if (pathInfo.Property.PropertyType == typeof(float))
+      {
+        pathInfo.Property.SetValue(pathInfo.Instance, float.Parse(value), null);
+      }
+      else if (pathInfo.Property.PropertyType == typeof(double))
+      {
+        pathInfo.Property.SetValue(pathInfo.Instance, double.Parse(value), null);
+      }
+
+    }
+    
+    private void WriteObject<T>(T state)
+    {
+      if (networkStream != null)
+      {
+        var data = Encoding.UTF8.GetBytes(string.Format("{0}{1}{2}",
+          (char)0x00, state.WriteXMLNoRoot(), (char)0xff));
+
+        networkStream.Write(data, 0, data.Length);
+      }
+    }
+
+    internal void Dispose()
+    {
+      ConnectionStateManager.Instance.OnActiveClientsChanged(false);
+    }
+  }
+}

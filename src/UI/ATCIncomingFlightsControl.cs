@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using Alvatec.InfiniteRunway;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System.Timers;
+using Alvatec.Framework;
+using Alvatec.Io;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.Cloud;
+using Alvatec.ATC;
+using Alvatec.Common;
+using Microsoft.WindowsAzure.MobileServices;
+using Alvatec.Audio;
+using Alvatec.Aviation;
+
+namespace Alvatec.InfiniteRunway.UI
+{
+    /// <summary>
+    /// Lists the aircraft types bound for the airport selected on the job board, one row per type
+    /// with how many of each.
+    /// </summary>
+    public class ATCIncomingFlightsControl : Grid
+    {
+        DataGrid incomingFlightsDataGrid;
+        TextBlock incomingAirplanesTextBlock;
+        ATCJobBoardControl.FlightScheduleItem selectedItem;
+
+        public ATCJobBoardControl.FlightScheduleItem SelectedItem
+        {
+            set
+            {
+                // Rebuilds the rows only when a different item is selected, so setting the same
+                // item again keeps the grid as it is.
+                if (selectedItem != value)
+                {
+                    selectedItem = value;
+                    UpdateItems();
+                }
+            }
+            get
+            {
+                return selectedItem;
+            }
+        }
+
+        public ATCIncomingFlightsControl()
+        {
+            Background = UIResources.BackgroundColor2;
+            Padding = new Thickness(5);
+
+            LayoutStack stack = new LayoutStack();
+            incomingAirplanesTextBlock = new TextBlock();
+            incomingAirplanesTextBlock.Text = Localization.Instance.GetForm("Forms/ATCDashboard", "IncomingAirplanes");
+            incomingAirplanesTextBlock.Margin = new Thickness(0f, 0f, 0f, 5f);
+            incomingAirplanesTextBlock.FontSize = UIResources.FontSizeSmall;
+            incomingAirplanesTextBlock.ForegroundColor = UIResources.AccentColor2;
+            stack.AddChild(incomingAirplanesTextBlock);
+
+            incomingFlightsDataGrid = new DataGrid();
+            incomingFlightsDataGrid.AlternateBackground = UIResources.AlternatingColor;
+            incomingFlightsDataGrid.Columns.Add(new DataGridTextBlockColumn("Airplane", null, "<br0p8>?</br0p8> - @ ?", null, true, false));
+            incomingFlightsDataGrid.RowHeight = 20;
+            incomingFlightsDataGrid.Columns[0].Width = new GridLength(200f, GridUnitType.Star);
+            incomingFlightsDataGrid.Columns[0].Header.FontSize = UIResources.FontSizeSmall;
+            incomingFlightsDataGrid.Columns[0].Header.ForegroundColor = UIResources.AccentColor2;
+            incomingFlightsDataGrid.Columns[0].Header.TextAlignment = TextAlignment.Center;
+            incomingFlightsDataGrid.MaxDisplayedItems = 5;
+            incomingFlightsDataGrid.BackgroundColor = UIResources.BackgroundColor2;
+            stack.AddChild(incomingFlightsDataGrid);
+
+            AddChild(stack);
+        }
+
+        /// <summary>
+        /// Counts each aircraft name in the '|'-joined list; counts are kept negative and shown
+        /// through Math.Abs. For "A|B|A" the rows are A with 2 and B with 1.
+        /// </summary>
+        public void UpdateItems()
+        {
+            incomingFlightsDataGrid.Items.Clear();
+            incomingFlightsDataGrid.SelectedItem = null;
+
+            if (selectedItem != null)
+            {
+                Dictionary<string, int> aircraftCount = new Dictionary<string, int>();
+
+                string airplaneList = selectedItem.AirplaneList;
+
+                // A null list leaves the grid empty; an empty string splits into one empty name
+                // and gives a single row with quantity 1.
+                if (airplaneList != null)
+                {
+                    string[] airplanes = airplaneList.Split('|');
+
+                    foreach (string airplane in airplanes)
+                    {
+                        int count = 0;
+
+                        if (aircraftCount.TryGetValue(airplane, out count))
+                        {
+                            aircraftCount[airplane] = count - 1;
+                        }
+                        else
+                        {
+                            aircraftCount[airplane] = -1;
+                        }
+                    }
+
+                    foreach (KeyValuePair<string, int> item in aircraftCount)
+                    {
+                        incomingFlightsDataGrid.Items.Add(new
+                        {
+                            Airplane = item.Key,
+                            Quantity = Math.Abs(item.Value)
+                        });
+                    }
+                }
+            }
+        }
+
+        public override void Render(RenderingContext context)
+        {
+            // The header and grid are hidden together whenever there is nothing to list.
+            incomingFlightsDataGrid.Visible = (incomingFlightsDataGrid.Items.Count > 0);
+            incomingAirplanesTextBlock.Visible = (incomingFlightsDataGrid.Items.Count > 0);
+
+            base.Render(context);
+        }
+    }
+}

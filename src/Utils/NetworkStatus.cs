@@ -1,0 +1,9 @@
+namespace Alvatec.InfiniteRunway.Utils
+{
+    public class NetworkStatus
+    {
+        public NetworkStatus()
+        {
+        }
+    }
+}

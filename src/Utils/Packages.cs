@@ -1,0 +1,30 @@
+using System;
+
+namespace Alvatec.InfiniteRunway.Utils
+{
+	/// <summary>
+	/// Carries a failed package download: the manifest and a message for the failure.
+	/// </summary>
+	public class PackageDownloadFailedEventArgs: EventArgs
+	{
+		public PackageDownloadFailedEventArgs (PackageManifest package, string message)
+		{
+		}
+
+		public string Message { set; private get; }
+
+		public PackageManifest Package { set; private get; }
+	}
+
+	/// <summary>
+	/// Carries the manifest of a package whose download finished.
+	/// </summary>
+	public class PackageDownloadCompletedEventArgs: EventArgs
+	{
+		public PackageDownloadCompletedEventArgs (PackageManifest package)
+		{
+		}
+
+		public PackageManifest Package { set; private get; }
+	}
+}

@@ -1,0 +1,36 @@
+namespace Alvatec.InfiniteRunway.Utils
+{
+    using InfiniteFlight.DataTypes;
+    using System;
+
+    /// <summary>
+    /// In-app purchase product with store-localised price text and a purchase state.
+    /// </summary>
+    public class Product
+    {
+        private string name;
+        private string description;
+        private string localizedPrice;
+        private string currencyCode;
+        private string locale;
+        private ProductState state;
+        /// <summary>
+        /// Numeric price; LocalizedPrice holds the display string.
+        /// </summary>
+        private float price;
+        private object tag;
+
+        public Guid ID { set{} }
+        public string Name { set{} }
+        public string Description { set{} }
+        public string LocalizedPrice { set{} }
+        public string CurrencyCode { set{} }
+        public string Locale { set{} }
+        public ProductState State { set{} }
+        public float Price { set{} }
+        /// <summary>
+        /// Arbitrary caller data attached to the product.
+        /// </summary>
+        public object Tag { set{} }
+    }
+}

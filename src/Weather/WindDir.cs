@@ -1,0 +1,28 @@
+using System;
+
+namespace Alvatec.InfiniteRunway.Weather
+{
+    [Serializable]
+    public class WindDir : Direction
+    {
+        private string m_special;
+
+        public WindDir()
+        {
+            // Null means no special direction text has been given.
+            m_special = null;
+        }
+
+        public string Special { set { m_special = value; } }
+
+        public override string Text
+        {
+            get { return base.Text; }
+        }
+
+        public override string TextandUnit
+        {
+            get;
+        }
+    }
+}

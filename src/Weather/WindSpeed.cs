@@ -1,0 +1,27 @@
+using System;
+
+namespace Alvatec.InfiniteRunway.Weather
+{
+    [Serializable]
+    public class WindSpeed : Speed
+    {
+        private string m_special;
+
+        public WindSpeed()
+        {
+            // Null means no special wind text has been given.
+            m_special = null;
+        }
+
+        public string Special { set { m_special = value; } }
+
+        public override string Text
+        {
+            get { return base.Text; }
+        }
+
+        public override string TextandUnit
+        {
+            get;}
+    }
+}
