@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.ATC;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -30,6 +31,14 @@ namespace Alvatec.InfiniteRunway
 
         public ATCPage()
         {
+        }
+
+        /// <summary>
+        /// Tells of air traffic control on the live servers before the job board is opened.
+        /// </summary>
+        public static void ShowPromotion()
+        {
+            MessageBox.Show(Strings.ATCPromotionMessage, Strings.ATCPromotionTitle, MessageBoxButton.OK, null);
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace Alvatec.InfiniteRunway
 
         public List<UIControl> Children
         {
+            get { return this.children; }
             set { this.children = value; }
         }
 
@@ -26,6 +27,13 @@ namespace Alvatec.InfiniteRunway
             // Parent is set before the add so the layout pass sees the link.
             control.Parent = this;
             this.children.Add(control);
+            this.InvalidateLayout();
+        }
+
+        public virtual void RemoveChild(UIControl control)
+        {
+            if (this.children.Remove(control))
+                control.Parent = null;
             this.InvalidateLayout();
         }
 

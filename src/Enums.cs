@@ -477,6 +477,7 @@ namespace Alvatec.InfiniteRunway
         Record = 0,
         Replay = 1,
         Disabled = 2,
+        IGC = 3,
     }
 
     public enum PopoutAlignment

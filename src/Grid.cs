@@ -14,14 +14,16 @@ namespace Alvatec.InfiniteRunway
         private List<GridItem> items = new List<GridItem>();
         private bool measured;
         private Size currentSize = new Size(0, 0);
-        private List<ColumnDefinition> columnDefinitions;
-        private List<RowDefinition> rowDefinitions;
+        private List<ColumnDefinition> columnDefinitions = new List<ColumnDefinition>();
+        private List<RowDefinition> rowDefinitions = new List<RowDefinition>();
+        private int arrangedCount;
         private bool disableSmartScaling;
         private bool showLines;
         private bool layoutEnabled;
 
         public List<ColumnDefinition> ColumnDefinitions
         {
+            get { return this.columnDefinitions; }
             set
             {
                 this.columnDefinitions = value;
@@ -32,6 +34,7 @@ namespace Alvatec.InfiniteRunway
 
         public List<RowDefinition> RowDefinitions
         {
+            get { return this.rowDefinitions; }
             set
             {
                 this.rowDefinitions = value;
@@ -115,8 +118,74 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        protected override void OnBoundsChanged()
+        {
+            base.OnBoundsChanged();
+            this.measured = false;
+        }
+
+        internal override void InvalidateLayout()
+        {
+            base.InvalidateLayout();
+            this.measured = false;
+        }
+
+        /// <summary>
+        /// Sizes the rows and columns from their definitions (a star takes its share of the space
+        /// the others leave; no definitions make one cell) and places each child in its cell,
+        /// inside its margin and, when it has a size of its own, by its alignment. A child hidden
+        /// after it was placed stays hidden.
+        /// </summary>
+        private void Arrange()
+        {
+            this.measured = true;
+            this.arrangedCount = this.Children.Count;
+            if (!this.layoutEnabled)
+                return;
+            Rectangle bounds = this.Bounds;
+            int[] columnStarts, columnSizes, rowStarts, rowSizes;
+            GridDefinitionBase.Measure(this.columnDefinitions, bounds.Width, out columnStarts, out columnSizes);
+            GridDefinitionBase.Measure(this.rowDefinitions, bounds.Height, out rowStarts, out rowSizes);
+            foreach (UIControl control in this.Children)
+            {
+                GridItem item = this.items.Find(i => i.Control == control) ?? new GridItem { Control = control, ColumnSpan = 1, RowSpan = 1 };
+                int lastColumn = Math.Min(item.Column + Math.Max(1, item.ColumnSpan), columnStarts.Length) - 1;
+                int lastRow = Math.Min(item.Row + Math.Max(1, item.RowSpan), rowStarts.Length) - 1;
+                Margin margin = control.Margin;
+                int x = bounds.X + columnStarts[item.Column] + margin.Left;
+                int y = bounds.Y + rowStarts[item.Row] + margin.Top;
+                int width = columnStarts[lastColumn] + columnSizes[lastColumn] - columnStarts[item.Column] - margin.Left - margin.Right;
+                int height = rowStarts[lastRow] + rowSizes[lastRow] - rowStarts[item.Row] - margin.Top - margin.Bottom;
+                if (control.Width > 0 && control.HorizontalAlignment != HorizontalAlignment.Stretch && control.Width < width)
+                {
+                    int free = width - (int)control.Width;
+                    x += control.HorizontalAlignment == HorizontalAlignment.Center ? free / 2 : control.HorizontalAlignment == HorizontalAlignment.Right ? free : 0;
+                    width = (int)control.Width;
+                }
+                if (control.Height > 0 && control.VerticalAlignment != VerticalAlignment.Stretch && control.Height < height)
+                {
+                    int free = height - (int)control.Height;
+                    y += control.VerticalAlignment == VerticalAlignment.Center ? free / 2 : control.VerticalAlignment == VerticalAlignment.Bottom ? free : 0;
+                    height = (int)control.Height;
+                }
+                bool hidden = !control.IsVisible && control.Bounds != Rectangle.Empty;
+                control.Bounds = new Rectangle(x, y, Math.Max(0, width), Math.Max(0, height));
+                if (hidden)
+                    control.Visibility = false;
+            }
+        }
+
+        public override void Update(float p)
+        {
+            if (!this.measured || this.arrangedCount != this.Children.Count)
+                this.Arrange();
+            base.Update(p);
+        }
+
         public override void Render(RenderingContext context)
         {
+            if (!this.measured || this.arrangedCount != this.Children.Count)
+                this.Arrange();
             base.Render(context);
             if (!this.showLines)
                 return;
@@ -156,11 +225,11 @@ namespace Alvatec.InfiniteRunway
             private UIControl control;
             private int columnSpan;
             private int rowSpan;
-            public int Column { set { this.column = value; } }
-            public int Row { set { this.row = value; } }
+            public int Column { get { return this.column; } set { this.column = value; } }
+            public int Row { get { return this.row; } set { this.row = value; } }
             public UIControl Control { get { return this.control; } set { this.control = value; } }
-            public int ColumnSpan { set { this.columnSpan = value; } }
-            public int RowSpan { set { this.rowSpan = value; } }
+            public int ColumnSpan { get { return this.columnSpan; } set { this.columnSpan = value; } }
+            public int RowSpan { get { return this.rowSpan; } set { this.rowSpan = value; } }
         }
     }
 }

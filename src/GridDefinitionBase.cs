@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -11,15 +12,66 @@ namespace Alvatec.InfiniteRunway
 
         public bool HasStar
         {
+            get { return hasStar; }
             set
             {
+                hasStar = value;
             }
         }
 
         public double Percentage 
         {
+            get { return percentage; }
             set
             {
+                percentage = value;
+            }
+        }
+
+        /// <summary>
+        /// The size in pixels of a definition that is neither a star nor a share of the total.
+        /// </summary>
+        internal virtual int FixedSize { get { return 0; } }
+
+        internal virtual void SetActual(int start, int size)
+        {
+        }
+
+        /// <summary>
+        /// Shares out total pixels: a fixed definition takes its size, a percentage its share of
+        /// the total, and stars split what is left by their percentage (1 when none is given).
+        /// No definitions give one part holding everything.
+        /// </summary>
+        internal static void Measure<T>(List<T> definitions, int total, out int[] starts, out int[] sizes) where T : GridDefinitionBase
+        {
+            if (definitions.Count == 0)
+            {
+                starts = new[] { 0 };
+                sizes = new[] { total };
+                return;
+            }
+            sizes = new int[definitions.Count];
+            starts = new int[definitions.Count];
+            int used = 0;
+            double stars = 0;
+            for (int i = 0; i < definitions.Count; i++)
+            {
+                T definition = definitions[i];
+                if (definition.HasStar)
+                    stars += definition.Percentage > 0 ? definition.Percentage : 1;
+                else
+                    sizes[i] = definition.Percentage > 0 ? (int)(definition.Percentage * total) : definition.FixedSize;
+                used += sizes[i];
+            }
+            int start = 0;
+            for (int i = 0; i < definitions.Count; i++)
+            {
+                T definition = definitions[i];
+                if (definition.HasStar)
+                    sizes[i] = (int)(Math.Max(0, total - used) * (definition.Percentage > 0 ? definition.Percentage : 1) / stars);
+                starts[i] = start;
+                start += sizes[i];
+                definition.SetActual(starts[i], sizes[i]);
             }
         }
     }
@@ -30,25 +82,56 @@ namespace Alvatec.InfiniteRunway
         int width;
         int actualWidth;
 
+        public ColumnDefinition()
+        {
+        }
+
+        /// <summary>
+        /// A column of width pixels, or of percentage of the grid when that is not zero.
+        /// </summary>
+        public ColumnDefinition(float width, float percentage, bool hasStar = false)
+        {
+            Width = (int)width;
+            Percentage = percentage;
+            HasStar = hasStar;
+        }
+
         public int Start
         {
+            get { return start; }
             set
             {
+                start = value;
             }
         }
 
         public int Width 
         {
+            get { return width; }
             set
             {
+                width = value;
             }
         }
 
         public int ActualWidth
         {
+            get { return actualWidth; }
             set
             {
+                actualWidth = value;
             }
+        }
+
+        public int Left { get { return start; } }
+        public int Right { get { return start + actualWidth; } }
+
+        internal override int FixedSize { get { return width; } }
+
+        internal override void SetActual(int start, int size)
+        {
+            Start = start;
+            ActualWidth = size;
         }
     }
 

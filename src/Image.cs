@@ -20,19 +20,24 @@ namespace Alvatec.InfiniteRunway
         float rotation;
         float scale;
 
+        Rectangle drawBounds;
+
         public Stretch Stretch
         {
-            set { }
+            set { stretch = value; FitBitmap(); }
         }
 
         public Color Color
         {
-            set { }
+            set { color = value; }
         }
 
+        /// <summary>
+        /// Name of the picture, loaded through the pages' shared content cache.
+        /// </summary>
         public string Source
         {
-            set { }
+            set { _source = value; Bitmap = PageBase.ContentCache.Load<Texture2D>(value); }
         }
 
         /// <summary>
@@ -40,33 +45,64 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         protected override void OnBoundsChanged()
         {
+            base.OnBoundsChanged();
+            FitBitmap();
+        }
+
+        void FitBitmap()
+        {
+            Rectangle bounds = Bounds;
+            drawBounds = bounds;
+            if (stretch != Stretch.Fill && bitmap != null && bounds.Height > 0)
+            {
+                float boundsRatio = (float)bounds.Width / bounds.Height;
+                var size = stretch == Stretch.None ? new Point(bitmap.Width, bitmap.Height)
+                    : currentAspectRatio > boundsRatio ? new Point(bounds.Width, (int)(bounds.Width / currentAspectRatio))
+                    : new Point((int)(bounds.Height * currentAspectRatio), bounds.Height);
+                drawBounds = new Rectangle(bounds.Center.X - size.X / 2, bounds.Center.Y - size.Y / 2, size.X, size.Y);
+            }
         }
 
         public override void Render(RenderingContext context)
         {
+            if (bitmap == null)
+                return;
+            Rectangle target = drawBounds;
+            target.Inflate((scale - 1) * target.Width / 2, (scale - 1) * target.Height / 2);
+            context.SpriteBatch.Draw(bitmap, new Rectangle(target.Center.X, target.Center.Y, target.Width, target.Height), null, color * context.Opacity,
+                rotation, new Vector2(bitmap.Width / 2f, bitmap.Height / 2f), SpriteEffects.None, 0);
         }
 
         public Image()
         {
+            stretch = Stretch.Uniform;
+            color = Color.White;
+            scale = 1;
         }
 
         public override void Dispose()
         {
+            base.Dispose();
         }
 
         public Texture2D Bitmap
         {
-            set { }
+            set
+            {
+                bitmap = value;
+                currentAspectRatio = value == null ? 1 : (float)value.Width / value.Height;
+                FitBitmap();
+            }
         }
 
         public float Rotation
         {
-            set { }
+            set { rotation = value; }
         }
 
         public float Scale
         {
-            set { }
+            set { scale = value; }
         }
     }
 }

@@ -1,8 +1,8 @@
+using Alvatec.Framework;
 using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.GamerServices;
 using System;
 
 namespace Alvatec.InfiniteRunway
@@ -18,6 +18,35 @@ namespace Alvatec.InfiniteRunway
         #region Ctor
         public IntroPage()
         {
+            soloButton = new Button(null, true);
+            multiplayerButton = new Button(null, true);
+            atcButton = new Button(null, true);
+            facebookButton = new Button(Strings.Facebook, false);
+            twitterButton = new Button(Strings.Twitter, false);
+
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(400f, 0f));
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            mainGrid.RowDefinitions.Add(new RowDefinition(0f, 0.3f));
+            foreach (Button button in new[] { soloButton, multiplayerButton, atcButton })
+            {
+                button.Margin = new Margin(0, 10);
+                button.FontSize = 28;
+                mainGrid.RowDefinitions.Add(new RowDefinition(90f, 0f));
+                mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, button);
+            }
+            mainGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            mainGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
+
+            var socialGrid = new Grid();
+            socialGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            socialGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            socialGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            facebookButton.Margin = new Margin(10, 10);
+            twitterButton.Margin = new Margin(10, 10);
+            socialGrid.AddChild(0, 0, facebookButton);
+            socialGrid.AddChild(1, 0, twitterButton);
+            mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, socialGrid);
         }
         #endregion
         #region Implementations
@@ -60,7 +89,7 @@ namespace Alvatec.InfiniteRunway
                     Abacus.ReportEvent("FacebookButton");
                     MessageBox.Show(Strings.OpenFacebookMessage,
                         Strings.OpenPageTitle,
-                        MessageBoxButtons.OkCancel,
+                        MessageBoxButton.OKCancel,
                         (MessageBoxResult result) =>
                         {
                             if (result == MessageBoxResult.Cancel)
@@ -74,7 +103,7 @@ namespace Alvatec.InfiniteRunway
                     Abacus.ReportEvent("TwitterButton");
                     MessageBox.Show(Strings.OpenTwitterMessage,
                     Strings.OpenPageTitle,
-                    MessageBoxButtons.OkCancel,
+                    MessageBoxButton.OKCancel,
                      (MessageBoxResult result) =>
                      {
                          if (result == MessageBoxResult.Cancel)

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Alvatec.InfiniteRunway.UI;
 
 using System.Runtime.CompilerServices;
-using Alvatec.InfiniteRunway.UI.Controls;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -32,9 +31,25 @@ namespace Alvatec.InfiniteRunway
 
 		UIManager uiManager;
 
+        /// <summary>
+        /// The page's controls; the page fills the screen with it.
+        /// </summary>
+        protected internal Grid mainGrid = new Grid();
+
         public Vector2 AdPosition { set { } }
-        public Texture2D BackgroundImage { set { } }
-        public Rectangle Bounds { set { } }
+        public Texture2D BackgroundImage { set { backgroundImage = value; } }
+
+        public Rectangle Bounds
+        {
+            get { return new Rectangle(0, 0, width, height); }
+            set
+            {
+                width = value.Width;
+                height = value.Height;
+                mainGrid.Bounds = value;
+                Resize(width, height);
+            }
+        }
 
         public bool Visible
         {
@@ -48,17 +63,23 @@ namespace Alvatec.InfiniteRunway
 
         public UIManager UIManager
         {
+            get { return uiManager; }
             set { uiManager = value; }
         }
 
 		public PageBase()
-        { }
+        {
+            if (MainBackgroundImage == null && ContentCache != null)
+                MainBackgroundImage = ContentCache.Load<Texture2D>("Textures/Background");
+        }
 
 		/// <summary>
 		/// Overrides must match this spelling, Udpate. A method named Update would not override it.
 		/// </summary>
 		public virtual void Udpate(float dt)
-        { }
+        {
+            mainGrid.Update(dt);
+        }
 
         public virtual void Resize(int width, int height)
 		{
@@ -66,10 +87,16 @@ namespace Alvatec.InfiniteRunway
 
 		public virtual void Render(RenderingContext context)
 		{
+            RenderBackground(context);
+            mainGrid.Render(context);
 		}
 
         protected virtual void RenderBackground(RenderingContext context)
-        { }
+        {
+            Texture2D image = backgroundImage ?? MainBackgroundImage;
+            if (showBackground && image != null)
+                context.Draw(image, Bounds, Color.White);
+        }
 
         public virtual void OnNavigatedTo()
         { }
@@ -86,6 +113,7 @@ namespace Alvatec.InfiniteRunway
 
         public virtual void Destroy()
 		{
+            mainGrid.Dispose();
 		}
 
 		protected void LoadFromXaml(string path)

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using int32=System.Int32;
-using UIKit;
 using Alvatec.Framework.Threading;
 using numf = System.Single;
 
@@ -45,7 +44,7 @@ namespace Alvatec.InfiniteRunway
 		public TextWrapping TextWrapping { set { this.textWrapping = value; } }
 		public bool ClipToBounds { set { this.clipToBounds = value; } }
 		public bool DisableEllipsis { set { disableEllipsis = value; } }
-		public string Text { set { UpdateText ( value ); } }
+		public string Text { get { return text; } set { UpdateText ( value ); } }
 
 		/// <summary>
 		/// Splits text into lines no wider than the bounds; a word wider than the bounds is broken
@@ -148,14 +147,22 @@ namespace Alvatec.InfiniteRunway
 		
 		public TextBlock ()
 		{
+			foreground = UIResources.TextForegroundColor;
 		}
 
 		internal override void OnTap ( TouchActionEventArgs e )
 		{
+			base.OnTap ( e );
+			Clicked ( this, EventArgs.Empty );
 		}
 
 		private void UpdateText ( string text )
 		{
+			if ( this.text == text )
+				return;
+			this.text = text;
+			textDirty = true;
+			TextChanged ( this, EventArgs.Empty );
 		}
 
 		internal override void InvalidateLayout ()
@@ -170,6 +177,7 @@ namespace Alvatec.InfiniteRunway
 
 		public override void Update ( float p )
 		{
+			base.Update ( p );
 		}
 
 		void Callback ( IAsyncResult ar )
@@ -180,8 +188,39 @@ namespace Alvatec.InfiniteRunway
 		{
 		}
 
+		/// <summary>
+		/// Draws the background and outline when shown, then the lines placed by the vertical
+		/// alignment, each aligned by TextAlignment.
+		/// </summary>
 		public override void Render ( RenderingContext context )
 		{
+			Rectangle bounds = Bounds;
+			if ( showbackground )
+				context.DrawRectangle ( bounds, backgroundColor );
+			if ( showOutline )
+			{
+				context.DrawRectangle ( new Rectangle ( bounds.X, bounds.Y, bounds.Width, 1 ), outlineColor );
+				context.DrawRectangle ( new Rectangle ( bounds.X, bounds.Bottom - 1, bounds.Width, 1 ), outlineColor );
+			}
+			if ( string.IsNullOrEmpty ( text ) )
+				return;
+			if ( textDirty || lines == null )
+				RebuildLines ( context, isPassword ? new string ( '*', text.Length ) : text, bounds );
+			int lineHeight = (int)Math.Ceiling ( context.MeasureString ( "Ag", FontSize ).Y );
+			int y = bounds.Y;
+			if ( verticalAlignment == Framework.VerticalAlignment.Center )
+				y += ( bounds.Height - lines.Count * lineHeight ) / 2;
+			else if ( verticalAlignment == Framework.VerticalAlignment.Bottom )
+				y += bounds.Height - lines.Count * lineHeight;
+			Trimming trimming = disableEllipsis ? Trimming.None : Trimming.CharacterEllipsis;
+			foreach ( string textLine in lines )
+			{
+				var lineBounds = new Rectangle ( bounds.X, y, bounds.Width, lineHeight );
+				if ( shadow )
+					context.DrawString ( Font, FontSize, textLine, new Rectangle ( lineBounds.X + 1, lineBounds.Y + 1, lineBounds.Width, lineHeight ), horizontalAlignment, Framework.VerticalAlignment.Top, trimming, clipToBounds, Color.Black );
+				context.DrawString ( Font, FontSize, textLine, lineBounds, horizontalAlignment, Framework.VerticalAlignment.Top, trimming, clipToBounds, foreground );
+				y += lineHeight;
+			}
 		}
 
 		public bool Shadow { set { shadow = value; } }

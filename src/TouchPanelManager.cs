@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Alvatec.InfiniteRunway
@@ -8,27 +9,11 @@ namespace Alvatec.InfiniteRunway
 	public class TouchPanelManager : TouchPanelManagerBase
 	{
 
-		/// <summary>
-		/// The add and remove accessors store nothing, so handlers attached to these three events
-		/// are never called.
-		/// </summary>
-		public static event EventHandler<TouchActionEventArgs> FingerPressed
-		{
-			add { }
-			remove { }
-		}
+		public static event EventHandler<TouchActionEventArgs> FingerPressed = delegate { };
 
-		public static event EventHandler<TouchActionEventArgs> FingerReleased
-		{
-			add { }
-			remove { }
-		}
+		public static event EventHandler<TouchActionEventArgs> FingerReleased = delegate { };
 
-		public static event EventHandler<TouchActionEventArgs> FingerMoved
-		{
-			add { }
-			remove { }
-		}
+		public static event EventHandler<TouchActionEventArgs> FingerMoved = delegate { };
 
 		/// <summary>
 		/// Static state, so every caller shares one set of finger counts.
@@ -36,23 +21,73 @@ namespace Alvatec.InfiniteRunway
 		private static int[] FingersCountByType = new int[3];
 		
 		private static List<TouchLocation> eventsOverride = new List<TouchLocation>();
+		private const int MouseFingerId = -1;
+		private static bool mouseDown;
+		private static Dictionary<int, Vector2> pressPositions = new Dictionary<int, Vector2>();
+		private static List<TouchActionEventArgs> events = new List<TouchActionEventArgs>();
 		
-		public static List<TouchActionEventArgs> Events { set { } }
+		/// <summary>
+		/// The touches of the last frame.
+		/// </summary>
+		public static List<TouchActionEventArgs> Events { get { return events; } set { events = value; } }
 
+		/// <summary>
+		/// Queues a touch to be handled with the next frame's touches, after them.
+		/// </summary>
 		public static void AddTouchEvent(TouchLocation location)
 		{
+			eventsOverride.Add(location);
 		}
 		
+		/// <summary>
+		/// Reads the fingers on the screen and the mouse, whose left button is one more finger, then
+		/// the queued touches, and raises the events for them.
+		/// </summary>
 		public static void Update(float dt)
 		{
+			var state = new List<TouchLocation>(TouchPanel.GetState());
+			MouseState mouse = Mouse.GetState();
+			bool down = mouse.LeftButton == ButtonState.Pressed;
+			if (down || mouseDown)
+				state.Add(new TouchLocation(MouseFingerId, down ? (mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed) : TouchLocationState.Released, new Vector2(mouse.X, mouse.Y)));
+			mouseDown = down;
+			state.AddRange(eventsOverride);
+			eventsOverride.Clear();
+			ProcessTouchCollection(state);
 		}
 		
-		private static void ProcessTouchCollection(IList<TouchLocation> state)
+		internal static void ProcessTouchCollection(IList<TouchLocation> state)
 		{
+			events = new List<TouchActionEventArgs>();
+			for (int index = 0; index < state.Count; index++)
+			{
+				TouchLocation location = state[index];
+				var args = new TouchActionEventArgs(index, location.Position, false) { ID = location.Id };
+				events.Add(args);
+				switch (location.State)
+				{
+					case TouchLocationState.Pressed:
+						pressPositions[location.Id] = location.Position;
+						FingersDown = fingersDownCount + 1;
+						FingerPressed(null, args);
+						break;
+					case TouchLocationState.Moved:
+						Vector2 start;
+						if (pressPositions.TryGetValue(location.Id, out start))
+							args.TraveledDistance = Vector2.Distance(start, location.Position);
+						FingerMoved(null, args);
+						break;
+					case TouchLocationState.Released:
+						if (pressPositions.Remove(location.Id))
+							FingersDown = fingersDownCount - 1;
+						FingerReleased(null, args);
+						break;
+				}
+			}
 		}
 
 		private static int fingersDownCount = 0;
 
-		public static int FingersDown { set { } }
+		public static int FingersDown { get { return fingersDownCount; } set { fingersDownCount = value; } }
 	}
 }

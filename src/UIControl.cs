@@ -2,6 +2,7 @@ namespace Alvatec.InfiniteRunway
 {
     using System;
     using Alvatec.Framework;
+    using Alvatec.InfiniteRunway.Core.Utils;
     using Microsoft.Xna.Framework;
 
     /// <summary>
@@ -111,6 +112,7 @@ namespace Alvatec.InfiniteRunway
 
         public bool Enabled
         {
+            get { return this.enabled; }
             set { this.enabled = value; }
         }
 
@@ -127,6 +129,7 @@ namespace Alvatec.InfiniteRunway
 
         public HorizontalAlignment HorizontalAlignment
         {
+            get { return this.horizontalAlignment; }
             set
             {
                 this.horizontalAlignment = value;
@@ -136,6 +139,7 @@ namespace Alvatec.InfiniteRunway
 
         public VerticalAlignment VerticalAlignment
         {
+            get { return this.verticalAlignment; }
             set
             {
                 this.verticalAlignment = value;
@@ -157,12 +161,14 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        public bool IsVisible { get { return this.isVisible; } }
+        public bool IsVisible { get { return this.isVisible; } set { this.Visibility = value; } }
 
         public Rectangle Bounds
         {
+            get { return this.bounds; }
             set
             {
+                bool changed = value != this.bounds;
                 // Setting bounds always makes the control visible again.
                 this.isVisible = true;
                 // Dirty flags are OR-ed in, so an unchanged rectangle never clears a pending
@@ -173,6 +179,8 @@ namespace Alvatec.InfiniteRunway
                 this.transformedBoundsX = value.X;
                 this.transformedBoundsY = value.Y;
                 this.UpdateTouchBounds();
+                if (changed)
+                    this.OnBoundsChanged();
             }
         }
 
@@ -217,6 +225,7 @@ namespace Alvatec.InfiniteRunway
 
         public UIControl Parent
         {
+            get { return this.parent; }
             set { this.parent = value; }
         }
 
@@ -276,7 +285,7 @@ namespace Alvatec.InfiniteRunway
         public int Font
         {
             get { return this._font; }
-            private set { this._font = value; }
+            set { this._font = value; }
         }
 
         public string FontFamily
@@ -288,8 +297,12 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        /// <summary>
+        /// Without a size of its own the control uses the size of its font.
+        /// </summary>
         public float FontSize
         {
+            get { return this._fontSize > 0 ? this._fontSize : FontHelper.SizeOf(this._font); }
             set
             {
                 this._fontSize = value;
@@ -342,7 +355,7 @@ namespace Alvatec.InfiniteRunway
             {
                 // In dark mode the grey replaces the background colour on every frame, keeping
                 // only its alpha.
-                this.background = new Color(133, 133, 133, background.A);
+                this.background = new Color(133, 133, 133, (int)background.A);
             }
         }
 
@@ -392,6 +405,7 @@ namespace Alvatec.InfiniteRunway
 
         public float Height
         {
+            get { return this.height; }
             set
             {
                 if (this.height == value)
@@ -404,6 +418,7 @@ namespace Alvatec.InfiniteRunway
 
         public float Width
         {
+            get { return this.width; }
             set
             {
                 if (this.width == value)

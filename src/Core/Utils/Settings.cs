@@ -2,6 +2,8 @@ namespace Alvatec.InfiniteRunway.Core.Utils
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
+    using System.IO;
+    using System.Runtime.Serialization;
 
     /// <summary>
     /// Static settings store backed by one shared container.
@@ -23,6 +25,29 @@ namespace Alvatec.InfiniteRunway.Core.Utils
 
         static Settings()
         {
+            _container = new SettingsContainer();
+        }
+
+        static string FilePath
+        {
+            get { return Path.Combine(FileSystem.AppDataRoot, "Settings.xml"); }
+        }
+
+        /// <summary>
+        /// Dark mode greys the controls' backgrounds.
+        /// </summary>
+        public static bool DarkUI
+        {
+            get { return Get("DarkUI", false); }
+        }
+
+        /// <summary>
+        /// The value stored under key, or defaultValue when none is.
+        /// </summary>
+        public static T Get<T>(string key, T defaultValue)
+        {
+            object value;
+            return _container.Properties.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
         }
 
         /// <summary>
@@ -30,14 +55,26 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         /// </summary>
         public static void AddSetting(string key, object obj)
         {
+            _container.Properties[key] = obj;
         }
 
         public static void Save()
         {
+            if (Saving != null)
+                Saving(null, EventArgs.Empty);
+            using (FileStream stream = File.Create(FilePath))
+                new DataContractSerializer(typeof(SettingsContainer)).WriteObject(stream, _container);
         }
 
         public static void Load()
         {
+            if (File.Exists(FilePath))
+            {
+                using (FileStream stream = File.OpenRead(FilePath))
+                    _container = (SettingsContainer)new DataContractSerializer(typeof(SettingsContainer)).ReadObject(stream);
+            }
+            if (Loaded != null)
+                Loaded(null, EventArgs.Empty);
         }
     }
 }

@@ -12,12 +12,12 @@ namespace Alvatec.InfiniteRunway.Core.Utils
     [KnownType(typeof(InputSettings)), DataContract]
     public class SettingsContainer
     {
-        private Dictionary<string, object> properties;
+        private Dictionary<string, object> properties = new Dictionary<string, object>();
 
         /// <summary>
         /// Values are typed as object, so each stored type must be known to the serialiser.
         /// </summary>
         [DataMember]
-        public Dictionary<string, object> Properties { set{} }
+        public Dictionary<string, object> Properties { get { return properties; } set { properties = value; } }
     }
 }

@@ -1,0 +1,6 @@
+namespace Alvatec.Framework
+{
+    public class ListBox : Alvatec.InfiniteRunway.UIControl
+    {
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using FontStashSharp;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Alvatec.InfiniteRunway;
+
+namespace Alvatec.Framework
+{
+    /// <summary>
+    /// Everything a control draws goes through here: one sprite batch per frame, a white pixel
+    /// for plain shapes, and text in the fonts of FontHelper.
+    /// </summary>
+    public class RenderingContext
+    {
+        public RenderingContext(Game game)
+        {
+            Game = game;
+            SpriteBatch = new SpriteBatch(game.GraphicsDevice);
+            Texture = new Texture2D(game.GraphicsDevice, 1, 1);
+            Texture.SetData(new[] { Color.White });
+        }
+
+        public Game Game { get; private set; }
+        public SpriteBatch SpriteBatch { get; private set; }
+
+        /// <summary>
+        /// A white pixel, stretched and tinted to draw filled rectangles and lines.
+        /// </summary>
+        public Texture2D Texture { get; private set; }
+
+        /// <summary>
+        /// Applied to every colour drawn until it is set again.
+        /// </summary>
+        public float Opacity { get; set; } = 1f;
+
+        public Rectangle Bounds { get { return Game.GraphicsDevice.Viewport.Bounds; } }
+
+        public void Begin()
+        {
+            Opacity = 1f;
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+        }
+
+        public void End()
+        {
+            SpriteBatch.End();
+        }
+
+        public void Draw(Texture2D texture, Rectangle bounds, Color color)
+        {
+            SpriteBatch.Draw(texture, bounds, color * Opacity);
+        }
+
+        public void DrawRectangle(Rectangle bounds, Color color)
+        {
+            Draw(Texture, bounds, color);
+        }
+
+        public void DrawLine(Vector2 from, Vector2 to, Color color)
+        {
+            Vector2 d = to - from;
+            SpriteBatch.Draw(Texture, from, null, color * Opacity, (float)Math.Atan2(d.Y, d.X), Vector2.Zero, new Vector2(d.Length(), 1), SpriteEffects.None, 0);
+        }
+
+        public Vector2 MeasureString(string text, float size)
+        {
+            return FontHelper.Get(0, size).MeasureString(text);
+        }
+
+        /// <summary>
+        /// Draws one line of text aligned in bounds; with clip set, text wider than the bounds is
+        /// cut short (with an ellipsis unless trimming is None).
+        /// </summary>
+        public void DrawString(int font, float size, string text, Rectangle bounds, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, Trimming trimming, bool clip, Color color)
+        {
+            if (string.IsNullOrEmpty(text))
+                return;
+            SpriteFontBase spriteFont = FontHelper.Get(font, size);
+            Vector2 extent = spriteFont.MeasureString(text);
+            if (clip && extent.X > bounds.Width)
+            {
+                string ellipsis = trimming == Trimming.None ? string.Empty : "...";
+                while (text.Length > 0 && spriteFont.MeasureString(text + ellipsis).X > bounds.Width)
+                    text = text.Substring(0, text.Length - 1);
+                text += ellipsis;
+                extent = spriteFont.MeasureString(text);
+            }
+            float x = bounds.X;
+            if (horizontalAlignment == HorizontalAlignment.Center)
+                x += (bounds.Width - extent.X) / 2;
+            else if (horizontalAlignment == HorizontalAlignment.Right)
+                x += bounds.Width - extent.X;
+            float y = bounds.Y;
+            if (verticalAlignment == VerticalAlignment.Center)
+                y += (bounds.Height - spriteFont.LineHeight) / 2;
+            else if (verticalAlignment == VerticalAlignment.Bottom)
+                y += bounds.Height - spriteFont.LineHeight;
+            SpriteBatch.DrawString(spriteFont, text, new Vector2((int)x, (int)y), color * Opacity);
+        }
+
+        public void DrawString(int font, string text, Rectangle bounds, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, Trimming trimming, bool clip, Color color)
+        {
+            DrawString(font, 0, text, bounds, horizontalAlignment, verticalAlignment, trimming, clip, color);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Drives pages without a window: lays them out and taps them through the touch manager.
+    /// </summary>
+    static class TestUi
+    {
+        public static T Show<T>(T page) where T : PageBase
+        {
+            new UIManager(null).Root = page.mainGrid;
+            page.Bounds = new Rectangle(0, 0, 1024, 768);
+            page.OnNavigatedTo();
+            page.Udpate(0);
+            return page;
+        }
+
+        public static List<T> Find<T>(ContainerControl container) where T : class
+        {
+            var found = new List<T>();
+            container.FindControls(container.Children, found);
+            return found;
+        }
+
+        public static void Tap(Vector2 point, Vector2? releasePoint = null)
+        {
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(7, TouchLocationState.Pressed, point) });
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(7, TouchLocationState.Released, releasePoint ?? point) });
+        }
+
+        public static void Tap(UIControl control)
+        {
+            Tap(control.Bounds.Center.ToVector2());
+        }
+    }
+}
