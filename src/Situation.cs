@@ -1,0 +1,37 @@
+using Newtonsoft.Json;
+
+namespace Alvatec.Framework
+{
+    /// <summary>
+    /// The flight to set up: the aircraft (its place in the aircraft list) and livery, the time of
+    /// day (negative: the live UTC time, else a time preset), and the flight conditions. It is kept
+    /// as JSON between runs.
+    /// </summary>
+    public class Situation
+    {
+        public int AircraftId { get; set; }
+        public System.Guid LiveryId { get; set; }
+        public int TimeId { get; set; } = -1;
+        public int FlightConditionsId { get; set; }
+
+        public string Serialize()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+    }
+}
+
+namespace Alvatec.InfiniteRunway
+{
+    /// <summary>
+    /// The weather presets a flight can be set up with.
+    /// </summary>
+    public enum FlightConditionsType
+    {
+        Clear,
+        Windy,
+        Turbulent,
+        Foggy,
+        Stormy,
+    }
+}
