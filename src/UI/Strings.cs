@@ -6,7 +6,7 @@ namespace Alvatec.InfiniteRunway.UI
     /// The texts the pages show, one member per name. Get looks a name up and shows the name
     /// itself when no member has it.
     /// </summary>
-    public static class Strings
+    public static partial class Strings
     {
         public static string BtnSolo = "Solo";
         public static string BtnMultiPlayer = "Multiplayer";
