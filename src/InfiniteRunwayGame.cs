@@ -1,4 +1,5 @@
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Core.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -34,6 +35,7 @@ namespace Alvatec.InfiniteRunway
         protected override void Initialize()
         {
             base.Initialize();
+            Settings.Load();
             PageBase.ContentCache = Content;
             RenderingContext = new RenderingContext(this);
             UIManager = new UIManager(GraphicsDevice);
