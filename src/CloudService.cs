@@ -538,12 +538,16 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public bool IsAuthenticated
     {
-      // The assigned value is discarded, so the authentication state is not stored by this setter.
       set
       {
-         
+        UserState.IsAuthenticated = value;
       }
     }
+
+    /// <summary>
+    /// Whether the user of this device is signed in: not until a sign-in or a saved one says so.
+    /// </summary>
+    public static UserState UserState { get; } = new UserState();
 
     /// <summary>
     /// A user may have no access to the internet by any means.
@@ -712,6 +716,14 @@ namespace Alvatec.InfiniteRunway
     #endregion
 
     #region Public methods
+
+    /// <summary>
+    /// Called when the store has answered the request for products.
+    /// </summary>
+    protected void ProductsSynchronizationComplete()
+    {
+      IsProductRequestPending = false;
+    }
 
     /// <summary>
     /// The InitializeStandAloneIAP function is a virtual function that will be

@@ -60,6 +60,10 @@ namespace Alvatec.InfiniteRunway
         WingFlex = 128,
     }
 
+    public enum AirportClassification
+    {
+    }
+
     /// <summary>
     /// Serialized by protobuf-net by number. Keep the existing numbers fixed.
     /// </summary>

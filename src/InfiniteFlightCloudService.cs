@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using InfiniteFlight.DataTypes;
-using LibNoise.Xna;
 using Microsoft.WindowsAzure.MobileServices;
 using Foundation;
 using StoreKit;
@@ -18,10 +17,8 @@ using Alvatec.InfiniteRunway.Utils;
 using System.Threading;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.ATC;
-using Microsoft.WindowsAzure.MobileServices.Sync;
 
 using UIKit;
-using Microsoft.WindowsAzure.MobileServices.Ext;
 using System.Diagnostics;
 
 
@@ -40,16 +37,16 @@ namespace Alvatec.InfiniteRunway
 			private string email;
 			private string password;
 
-			[ProtoMember(1)] public string Token { set { token = value; } }
-			[ProtoMember(2)] public string UserID { set { userID = value; } }
-			[ProtoMember(3)] public string AdditionalToken { set { additionalToken = value; } }
-			[ProtoMember(4)] public AuthProvider Provider { set { provider = value; } }
-			[ProtoMember(5)] public string Email { set { email = value; } }
-			[ProtoMember(6)] public string Password { set { password = value; } }
+			[ProtoMember(1)] public string Token { get { return token; } set { token = value; } }
+			[ProtoMember(2)] public string UserID { get { return userID; } set { userID = value; } }
+			[ProtoMember(3)] public string AdditionalToken { get { return additionalToken; } set { additionalToken = value; } }
+			[ProtoMember(4)] public AuthProvider Provider { get { return provider; } set { provider = value; } }
+			[ProtoMember(5)] public string Email { get { return email; } set { email = value; } }
+			[ProtoMember(6)] public string Password { get { return password; } set { password = value; } }
 		}
 		private const string TokenFilename = "Auth.pbf";
 		protected static string akey = "YOUR_APPLICATION_KEY";
-		public static MobileServiceClient MobileService = new MobileServiceClient("https://mobile-service.example/", akey);
+		public static MobileServiceClient MobileService = new MobileServiceClient(Core.Utils.Settings.ServerAddress("https://mobile-service.example/"), akey);
 
 		private AuthData authenticationInfo;
 
@@ -60,6 +57,11 @@ namespace Alvatec.InfiniteRunway
 
 		//---------------------------------------------
 		public CloudSettings CloudSettings { set { cloudSettings = value; } }
+
+		/// <summary>
+		/// The user's cloud settings, with the subscription; none bought until they say so.
+		/// </summary>
+		public static CloudSettings Settings { get { return cloudSettings; } set { cloudSettings = value; } }
 
 		//---------------------------------------------
 		//code that gets called when the SessionList has been updated when it otherwise would not have, such as if we are using GeoBased filtering.
@@ -90,7 +92,7 @@ namespace Alvatec.InfiniteRunway
 		//Holds information about the current session.
 
 		private static SessionInfo currentSession = null;
-		public static SessionInfo CurrentSession { set { currentSession = value; } }
+		public static SessionInfo CurrentSession { get { return currentSession; } set { currentSession = value; } }
 
 		//---------------------------------------------
 		//Holds information about available ATC Facilities
@@ -113,8 +115,13 @@ namespace Alvatec.InfiniteRunway
 
 		#region Cloud Service Methods
 
+		/// <summary>
+		/// The program makes the one cloud service at start; it reads the saved sign-in.
+		/// </summary>
 		public InfiniteFlightCloudService ()
 		{
+			currentCloudService = this;
+			LoadAuthentication();
 		}
 
 		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
@@ -125,7 +132,7 @@ namespace Alvatec.InfiniteRunway
 		public void SaveAuthentication ()
 		{
 			// Serialize token information
-			using (var stream = OpenFile("CloudAuth", true))
+			using (var stream = OpenFile(TokenFilename, true))
 			{
 				Serializer.Serialize(stream, this.authenticationInfo);
 			}
@@ -134,7 +141,7 @@ namespace Alvatec.InfiniteRunway
 		public void LoadAuthentication()
 		{
 			// Deserialize token information
-			using (Stream stream = this.OpenFile("CloudAuth"))
+			using (Stream stream = this.OpenFile(TokenFilename))
 			{
 				// A missing or empty file leaves authenticationInfo as it was, so a first launch
 				// keeps whatever was set before.
@@ -149,12 +156,23 @@ namespace Alvatec.InfiniteRunway
 					}
 				}
 			}
+			IsAuthenticated = authenticationInfo != null;
+		}
+
+		/// <summary>
+		/// Opens a file of the user's cloud data: for writing (made anew), or for reading (null
+		/// when there is none).
+		/// </summary>
+		private Stream OpenFile(string name, bool write = false)
+		{
+			string path = Path.Combine(FileSystem.AppDataRoot, name);
+			if (write)
+				return File.Create(path);
+			return File.Exists(path) ? File.OpenRead(path) : null;
 		}
 
 		private void DeleteCacheandCookies() {
-			// This deletes Auth.pbf, while Save and Load use the "CloudAuth" file, so logging out
-			// does not remove the saved sign-in data.
-			File.Delete(Path.Combine(Config.UserDir, TokenFilename));
+			File.Delete(Path.Combine(FileSystem.AppDataRoot, TokenFilename));
 		}
 
 		public void LogoutMobileService ()
@@ -167,6 +185,8 @@ namespace Alvatec.InfiniteRunway
 		public override void LogOut() {
 			DeleteCacheandCookies ();
 			LogoutMobileService ();
+			authenticationInfo = null;
+			IsAuthenticated = false;
 		}
 
 
@@ -178,7 +198,7 @@ namespace Alvatec.InfiniteRunway
 		{
 			var table = InfiniteFlightCloudService.MobileService.GetTable<User>();
 
-			var users = await table.Where(u => u.UserID == this.currentAuthData.UserID).ToListAsync();
+			var users = await table.Where(u => u.UserID == this.authenticationInfo.UserID).ToListAsync();
 
 			// Single throws unless exactly one user row matches; since the method is async void,
 			// that exception cannot be caught by the caller.
@@ -192,7 +212,7 @@ namespace Alvatec.InfiniteRunway
 		{
 			var table = InfiniteFlightCloudService.MobileService.GetTable<User> ();
 
-			var users = await table.Where (u => u.UserID == currentAuthData.UserID).ToListAsync ();
+			var users = await table.Where (u => u.UserID == authenticationInfo.UserID).ToListAsync ();
 
 			var user = users.Single ();
 
@@ -255,6 +275,31 @@ namespace Alvatec.InfiniteRunway
 
 
 		internal void Update (float p) {}
+
+		/// <summary>
+		/// Keeps the rating of the user's last flight: its value, violations and ratios.
+		/// </summary>
+		internal void SetCurrentUserRating (double value, int violations, float penaltyRatio, float bonusRatio, float finalRatio)
+		{
+			currentUserRating = new FlightRating { Value = value, ViolationCount = violations, PenaltyRatio = penaltyRatio, BonusRatio = bonusRatio, FinalRatio = finalRatio };
+		}
+
+		/// <summary>
+		/// Tells the user what came of a cloud request: a message with a title is shown.
+		/// </summary>
+		private void RaiseCloudNotification (object sender, NSString title, NSString message, CloudMessageType type)
+		{
+			if (title != null && title.ToString().Length > 0)
+				MessageBox.Show (message.ToString (), title.ToString ());
+		}
+
+		/// <summary>
+		/// Tells the store the transaction is dealt with.
+		/// </summary>
+		private void FinishTransaction (SKPaymentTransaction transaction)
+		{
+			SKPaymentQueue.DefaultQueue.FinishTransaction (transaction);
+		}
 
 		#endregion
 
@@ -408,7 +453,7 @@ namespace Alvatec.InfiniteRunway
 									// as owned.
 									foreach (var item in outs.Where(i => !i.IsConsumable))
 									{
-										ownedGameItems.Add(item.ID);
+										ownedGameItems.Add(item.ProductID);
 									}
 								}
 							}
@@ -436,7 +481,7 @@ namespace Alvatec.InfiniteRunway
 			DebugUtil.WriteLine (DebugFlags.Network, "PurchaseGameItem ()");
 			// Every product identifier in the map is parsed as a Guid; one identifier that is not
 			// in Guid form makes this throw before any purchase starts.
-			var gameItems = productMap.Where (p => new Guid (p.value.Value.ProductIdentifier) == gameItemID).Select (p => p.value.Value).ToArray ();
+			var gameItems = productMap.Where (p => new Guid (p.Value.Value.ProductIdentifier) == gameItemID).Select (p => p.Value.Value).ToArray ();
 
 			// SingleOrDefault throws if two products map to the same Guid, and returns null when
 			// none match, which leaves validateOnServer false.
@@ -528,7 +573,7 @@ namespace Alvatec.InfiniteRunway
 			purchaseManager.PurchaseGameItem (gameItemID);
 		}
 
-		private void ValidatePurchase(GameItem item, Guid gameItemID)
+		private void ValidatePurchase(SKProduct item, Guid gameItemID)
 		{
             try {
 				ProcessAppStorePurchase(gameItemID);
@@ -657,7 +702,17 @@ namespace Alvatec.InfiniteRunway
 		}
 		#endregion
 		#region Fields
-		private CloudSettings cloudSettings;
+		private static CloudSettings cloudSettings = new CloudSettings();
+		private static InfiniteFlightCloudService currentCloudService;
+		private static double rating;
+		private static int violationCount;
+		private FlightRating currentUserRating;
+		private ProductMap productMap = new ProductMap();
+		private string productIDBeingPurchased = string.Empty;
+		private List<Guid> ownedGameItems = new List<Guid>();
+		private EventLog myEventLog = new EventLog();
+		private string[] productIdentifiers { get { return StoreManager.Identifiers; } }
+		private AuthProvider _provider { get { return authenticationInfo != null ? authenticationInfo.Provider : default(AuthProvider); } }
 		private bool manualSignIn;
 		private static PlayMode playMode;
 		private static UserDetails userDetails;

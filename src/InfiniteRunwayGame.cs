@@ -36,6 +36,7 @@ namespace Alvatec.InfiniteRunway
         {
             base.Initialize();
             Settings.Load();
+            new InfiniteFlightCloudService();
             PageBase.ContentCache = Content;
             RenderingContext = new RenderingContext(this);
             UIManager = new UIManager(GraphicsDevice);

@@ -14,5 +14,12 @@ namespace Alvatec.InfiniteRunway.Cloud {
         public List<ServerEntry> Servers { set { } }
         public SystemState ATCServerStatus { set { } }
         public SystemState WebserviceStatus { set { } }
+
+        /// <summary>
+        /// The user's subscription: a SubscriptionStatus value (none until one is bought), and
+        /// the store receipt it was bought with.
+        /// </summary>
+        public int? Purchasestatus { get; set; }
+        public string Purchaseinfo { get; set; }
     }
 }

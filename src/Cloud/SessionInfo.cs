@@ -61,13 +61,13 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public string ServerRegion { set { } }
         [DataMember()]
-        public string Server { set { } }
+        public string Server { get { return server; } set { server = value; } }
         [DataMember()]
         public int MaxUsers { set { } }
         [DataMember()]
         public string Description { set { } }
         [DataMember()]
-        public string Id { set { } }
+        public string Id { get { return id; } set { id = value; } }
         [DataMember()]
         public string Name { set { } }
         [DataMember()]
@@ -97,6 +97,18 @@ namespace Alvatec.InfiniteRunway.Cloud {
         public int Load { get; }
         public string LoadString { get; }
         public string MinStandingString { get; }
+
+        /// <summary>
+        /// Id and Server as the Guids the chosen multiplayer session is kept under.
+        /// </summary>
+        public Guid ID { get { return new Guid(id); } }
+        public Guid ServerID { get { return new Guid(server); } }
+        public Guid[] Users { get; set; }
+
+        /// <summary>
+        /// Whether the session offers the pilot an ATC job; none until it says so.
+        /// </summary>
+        public JobState JobState { get; set; }
     }
 
 
@@ -107,6 +119,12 @@ namespace Alvatec.InfiniteRunway.Cloud {
     [ProtoContract()]
     [DataContract()]
     public class SubscriptionStatus {
+        /// <summary>
+        /// The values of CloudSettings.Purchasestatus; none (0) means no subscription was bought.
+        /// </summary>
+        public const int Subscribed = 1;
+        public const int PurchaseFailed = 2;
+
         private string productID;
         private bool isValid;
         private string state;

@@ -13,6 +13,15 @@ namespace Alvatec.InfiniteRunway.Cloud
     {
         public string Id { set; get; }
 
+        [JsonProperty(PropertyName = "UserID")]
+        public string UserID { set; get; }
+
+        /// <summary>
+        /// The password of the user's multiplayer server.
+        /// </summary>
+        [JsonProperty(PropertyName = "Password")]
+        public string Password { set; get; }
+
         [JsonProperty(PropertyName = "LoginID")]
         public string LoginID { set; get; }
 

@@ -688,6 +688,7 @@ namespace InfiniteFlight
 			[global::System.Runtime.Serialization.DataMemberAttribute()]
 			public global::System.Guid ProductID
 			{
+				get { return this.productID; }
 				set { this.productID = value; }
 			}
 
@@ -713,6 +714,11 @@ namespace InfiniteFlight
 			public GameItemType Type
 			{
 				set { this.type = value; }
+			}
+
+			public bool IsConsumable
+			{
+				get { return this.type == GameItemType.Consumable; }
 			}
 
 			/// <summary>

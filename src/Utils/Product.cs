@@ -1,7 +1,9 @@
 namespace Alvatec.InfiniteRunway.Utils
 {
     using InfiniteFlight.DataTypes;
+    using Newtonsoft.Json;
     using System;
+    using System.Collections.Generic;
 
     /// <summary>
     /// In-app purchase product with store-localised price text and a purchase state.
@@ -32,5 +34,14 @@ namespace Alvatec.InfiniteRunway.Utils
         /// Arbitrary caller data attached to the product.
         /// </summary>
         public object Tag { set{} }
+
+        /// <summary>
+        /// Reads the product list the service sends: each product's number and store identifier,
+        /// as JSON.
+        /// </summary>
+        public static Dictionary<int, string> Deserialize(string message)
+        {
+            return JsonConvert.DeserializeObject<Dictionary<int, string>>(message);
+        }
     }
 }

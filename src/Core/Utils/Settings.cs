@@ -42,6 +42,16 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         }
 
         /// <summary>
+        /// The address to reach one of the game's servers at: the scheme and host written in the
+        /// code (an .example host) give way to the "ServerAddress" setting, which points at this
+        /// machine; the path stays.
+        /// </summary>
+        public static string ServerAddress(string address)
+        {
+            return new Uri(new Uri(Get("ServerAddress", "http://127.0.0.1:5080/")), new Uri(address).PathAndQuery).ToString();
+        }
+
+        /// <summary>
         /// The value stored under key, or defaultValue when none is.
         /// </summary>
         public static T Get<T>(string key, T defaultValue)

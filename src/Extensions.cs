@@ -1,0 +1,41 @@
+using System;
+using Newtonsoft.Json;
+using StoreKit;
+
+namespace Alvatec.InfiniteRunway
+{
+    public static partial class Extensions
+    {
+        /// <summary>
+        /// Reads a value the service sent as JSON text.
+        /// </summary>
+        public static T Deserialize<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+
+        /// <summary>
+        /// The store's receipt for a transaction, as the base64 text the service checks.
+        /// </summary>
+        public static string GetReceipt(this SKPaymentTransaction transaction)
+        {
+            return Convert.ToBase64String(transaction.TransactionReceipt.ToArray());
+        }
+    }
+
+    /// <summary>
+    /// The add-ons (aircraft, regions) the user's purchases unlock.
+    /// </summary>
+    public static class Plugins
+    {
+        /// <summary>
+        /// Raised when the user's purchases may have changed, so what shows add-ons looks again.
+        /// </summary>
+        public static event EventHandler Updated;
+
+        public static void UpdatePlugins()
+        {
+            Updated?.Invoke(null, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+
+namespace InfiniteFlight.GameObjects
+{
+    public class AuthenticationEventArgs : EventArgs
+    {
+    }
+
+    public class ScoreSubmissionEventArgs : EventArgs
+    {
+    }
+
+    public class ScoresRetrievedEventArgs : EventArgs
+    {
+    }
+
+    public class ScoreRetrievedEventArgs : EventArgs
+    {
+    }
+
+    public class FlightRankingRetrievedEventArgs : EventArgs
+    {
+    }
+
+    public class UserFlightRankingRetrievedEventArgs : EventArgs
+    {
+    }
+
+    public class CoinPackPurchaseEventArgs : EventArgs
+    {
+    }
+
+    public class UsernameChangedEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// Set with CloudService.LiveMode: whether the flight is live (multiplayer).
+    /// </summary>
+    public static class TextFeatureCollection
+    {
+        public static bool LiveMode { get; set; }
+    }
+
+    /// <summary>
+    /// Set with CloudService.LiveMode: whether the flight is live (multiplayer).
+    /// </summary>
+    public static class RunwaySlantContainer
+    {
+        public static bool LiveMode { get; set; }
+    }
+}
+
+namespace Alvatec.InfiniteRunway
+{
+    public class GameItemPurchaseEventArgs : EventArgs
+    {
+    }
+}
