@@ -407,13 +407,6 @@ namespace Alvatec.InfiniteRunway
         Right = 2,
     }
 
-    public enum MouseDeviceButtonState
-    {
-        Pressed = 0,
-        Unchanged = 1,
-        Released = 2,
-    }
-
     /// <summary>
     /// Stored by number through protobuf-net. Off is 0 and is the default.
     /// </summary>

@@ -24,7 +24,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// <summary>
 		/// CommandName is the key used to match saved settings to commands.
 		/// </summary>
-		[DataMember]
+		[DataMember(Order = 1)]
 		public string CommandName
 		{
 			get
@@ -41,7 +41,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The device ID and the object name together identify the bound button. The axis pair
 		/// below works the same way for an axis.
 		/// </summary>
-		[DataMember]
+		[DataMember(Order = 2)]
 		public string ButtonControllerDeviceID
 		{
 			get
@@ -54,7 +54,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 3)]
 		public string ButtonControllerObjectName
 		{
 			get
@@ -67,7 +67,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 4)]
 		public string AxisControllerDeviceID
 		{
 			get
@@ -80,7 +80,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 5)]
 		public string AxisControllerObjectName
 		{
 			get
@@ -93,7 +93,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 6)]
 		public Key KeyboardKey
 		{
 			get
@@ -106,7 +106,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 7)]
 		public Key AlternateKey
 		{
 			get
@@ -119,7 +119,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 8)]
 		public Key ModifierKey
 		{
 			get
@@ -138,7 +138,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// <summary>
 		/// DeadZone and Sensitivity are stored as given, with no range check in this class.
 		/// </summary>
-		[DataMember]
+		[DataMember(Order = 9)]
 		public int DeadZone
 		{
 			get
@@ -151,7 +151,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 10)]
 		public float Sensitivity
 		{
 			get
@@ -164,7 +164,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 11)]
 		public bool Invert
 		{
 			get

@@ -1,7 +1,5 @@
 using Alvatec.Framework;
-using Alvatec.InfiniteRunway.Model.Flight;
 using System;
-using Alvatec.InfiniteRunway.Common;
 
 #if !__IOS__
 using Microsoft.Xna.Framework;

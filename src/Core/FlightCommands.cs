@@ -1,6 +1,8 @@
 using Alvatec.Framework;
 using Alvatec.Input;
+using Alvatec.Inputs;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Alvatec.InfiniteRunway.Core
 {
@@ -13,39 +15,48 @@ namespace Alvatec.InfiniteRunway.Core
 		List<FlightCommandAxis> _axes;
 
 		FlightCommandAxis rollAxis;
-		public FlightCommandAxis RollAxis { set { this.rollAxis = value; } }
+		public FlightCommandAxis RollAxis { get { return this.rollAxis; } set { this.rollAxis = value; } }
 
 		FlightCommandAxis pitchAxis;
-		public FlightCommandAxis PitchAxis { set { this.pitchAxis = value; } }
+		public FlightCommandAxis PitchAxis { get { return this.pitchAxis; } set { this.pitchAxis = value; } }
 
 		FlightCommandAxis yawAxis;
-		public FlightCommandAxis YawAxis { set { this.yawAxis = value; } }
+		public FlightCommandAxis YawAxis { get { return this.yawAxis; } set { this.yawAxis = value; } }
 
 		FlightCommandAxis elevatorTrimAxis;
-		public FlightCommandAxis ElevatorTrimAxis { set { this.elevatorTrimAxis = value; } }
+		public FlightCommandAxis ElevatorTrimAxis { get { return this.elevatorTrimAxis; } set { this.elevatorTrimAxis = value; } }
 
 		FlightCommandAxis rudderTrimAxis;
-		public FlightCommandAxis RudderTrimAxis { set { this.rudderTrimAxis = value; } }
+		public FlightCommandAxis RudderTrimAxis { get { return this.rudderTrimAxis; } set { this.rudderTrimAxis = value; } }
 
 		FlightCommandAxis aileronTrimAxis;
-		public FlightCommandAxis AileronTrimAxis { set { this.aileronTrimAxis = value; } }
+		public FlightCommandAxis AileronTrimAxis { get { return this.aileronTrimAxis; } set { this.aileronTrimAxis = value; } }
 
 		FlightCommandAxis throttleAxis;
-		public FlightCommandAxis ThrottleAxis { set { this.throttleAxis = value; } }
+		public FlightCommandAxis ThrottleAxis { get { return this.throttleAxis; } set { this.throttleAxis = value; } }
 
 		FlightCommandAxis mixtureAxis;
-		public FlightCommandAxis MixtureAxis { set { this.mixtureAxis = value; } }
+		public FlightCommandAxis MixtureAxis { get { return this.mixtureAxis; } set { this.mixtureAxis = value; } }
 
 		FlightCommandAxis propellerAxis;
-		public FlightCommandAxis PropellerAxis { set { this.propellerAxis = value; } }
+		public FlightCommandAxis PropellerAxis { get { return this.propellerAxis; } set { this.propellerAxis = value; } }
 
 		/// <summary>
-		/// Axes is the only readable member here; every axis property is write-only and only stores
-		/// into its own field.
+		/// Every axis above, in that order.
 		/// </summary>
 		public List<FlightCommandAxis> Axes { get { return _axes; } }
 
 		#endregion Axes
+
+		/// <summary>
+		/// The keyboard and joysticks that the commands read.
+		/// </summary>
+		public InputDevices InputDevices { get; set; }
+
+		/// <summary>
+		/// The saved bindings are kept beside this path, in InputSettings.pbf.
+		/// </summary>
+		public string CommandListPath { get; set; } = Path.Combine(FileSystem.AppDataRoot, "list.csv");
 
 		#region Constructors
 
@@ -59,8 +70,23 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		#region Methods
+		/// <summary>
+		/// The controls deflect from -1 to 1; throttle, mixture and propeller are levers from 0 to 1.
+		/// </summary>
 		void AddCommands()
 		{
+			_axes = new List<FlightCommandAxis>
+			{
+				(rollAxis = new FlightCommandAxis("Roll", "Roll", this) { Group = "Flight Controls" }),
+				(pitchAxis = new FlightCommandAxis("Pitch", "Pitch", this) { Group = "Flight Controls" }),
+				(yawAxis = new FlightCommandAxis("Yaw", "Yaw", this) { Group = "Flight Controls" }),
+				(elevatorTrimAxis = new FlightCommandAxis("ElevatorTrim", "Elevator Trim", this) { Group = "Trim" }),
+				(rudderTrimAxis = new FlightCommandAxis("RudderTrim", "Rudder Trim", this) { Group = "Trim" }),
+				(aileronTrimAxis = new FlightCommandAxis("AileronTrim", "Aileron Trim", this) { Group = "Trim" }),
+				(throttleAxis = new FlightCommandAxis("Throttle", "Throttle", this) { Group = "Engine", Minimum = 0f }),
+				(mixtureAxis = new FlightCommandAxis("Mixture", "Mixture", this) { Group = "Engine", Minimum = 0f }),
+				(propellerAxis = new FlightCommandAxis("Propeller", "Propeller", this) { Group = "Engine", Minimum = 0f }),
+			};
 		}
 
 		#endregion Methods
@@ -70,6 +96,18 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public FlightCommands(FlightCommands commands)
 		{
+			_axes = commands._axes.ConvertAll(a => new FlightCommandAxis(a));
+			rollAxis = _axes[0];
+			pitchAxis = _axes[1];
+			yawAxis = _axes[2];
+			elevatorTrimAxis = _axes[3];
+			rudderTrimAxis = _axes[4];
+			aileronTrimAxis = _axes[5];
+			throttleAxis = _axes[6];
+			mixtureAxis = _axes[7];
+			propellerAxis = _axes[8];
+			InputDevices = commands.InputDevices;
+			CommandListPath = commands.CommandListPath;
 		}		
 
 		#endregion Constructors

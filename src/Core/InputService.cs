@@ -41,14 +41,31 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		public FlightCommands FlightCommands
 		{
+			get
+			{
+				return this.flightCommands;
+			}
 			set
 			{
 				this.flightCommands = value;
 			}
 		}
 
+		/// <summary>
+		/// The simulator commands and their bindings, which the controls setup edits.
+		/// </summary>
+		public CommandsManager CommandsManager
+		{
+			get;
+			private set;
+		}
+
 		public KeyboardDevice Keyboard
 		{
+			get
+			{
+				return this.keyboard;
+			}
 			set
 			{
 				this.keyboard = value;
@@ -57,6 +74,10 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public IControllerDevice JoystickDevice
 		{
+			get
+			{
+				return this._joystickDevice;
+			}
 			set
 			{
 				this._joystickDevice = value;
@@ -72,6 +93,10 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public bool DisableCommands
 		{
+			get
+			{
+				return this.disableCommands;
+			}
 			set
 			{
 				this.disableCommands = value;
@@ -87,6 +112,31 @@ namespace Alvatec.InfiniteRunway.Core
 			{
 				return InputService.instance;
 			}
+		}
+
+		/// <summary>
+		/// The input system lives as long as the program: the controls setup edits it before any
+		/// flight and every flight reads it. The first call builds it (the devices, the flight axes
+		/// and the simulator commands, all registered), puts every command on its defaults and then
+		/// applies the saved bindings over them; later calls return the same one.
+		/// </summary>
+		public static InputService Initialize(IntPtr handle)
+		{
+			if (InputService.instance == null)
+			{
+				InputService inputService = new InputService(handle);
+				inputService.flightCommands = new FlightCommands();
+				inputService.flightCommands.InputDevices = new InputDevices { Keyboard = inputService.keyboard, Joystick = inputService._joystickDevice };
+				foreach (FlightCommandAxis axis in inputService.flightCommands.Axes)
+				{
+					inputService.RegisterCommand(axis.SimulatorCommand);
+				}
+				inputService.CommandsManager = new CommandsManager();
+				inputService.CommandsManager.Initialize();
+				inputService.RestoreDefaults();
+				inputService.LoadSettings();
+			}
+			return InputService.instance;
 		}
 
 		/// <summary>

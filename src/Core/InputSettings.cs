@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 namespace Alvatec.InfiniteRunway.Core
 {
 	/// <summary>
-	/// protobuf-net reads the DataContract and DataMember attributes. A null list comes back as
-	/// null, and ApplySettings skips it.
+	/// protobuf-net reads the DataContract and DataMember attributes, and takes each member's
+	/// Order as its field number. A null list comes back as null, and ApplySettings skips it.
 	/// </summary>
 	[DataContract]
 	public class InputSettings
@@ -13,7 +13,7 @@ namespace Alvatec.InfiniteRunway.Core
 		List<CommandSettings> flightCommands;
 		List<CommandSettings> simulatorCommands;
 
-		[DataMember]
+		[DataMember(Order = 1)]
 		public List<CommandSettings> FlightCommands
 		{
 			get
@@ -26,7 +26,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 		}
 
-		[DataMember]
+		[DataMember(Order = 2)]
 		public List<CommandSettings> SimulatorCommands
 		{
 			get

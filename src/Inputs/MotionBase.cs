@@ -1,6 +1,5 @@
 using System;
 using CoreMotion;
-using GameController;
 using Microsoft.Xna.Framework;
 
 namespace Alvatec.InfiniteRunway.Inputs
@@ -16,20 +15,25 @@ namespace Alvatec.InfiniteRunway.Inputs
 		public event EventHandler Calibrated = delegate { };
 		protected void RaiseCalibrated()
 		{
+			this.Calibrated(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// The latest tilt from the calibration, or null before the first reading.
+		/// </summary>
 		public AttitudeData AttitudeData
 		{
-			set
-			{
-			}
+			get;
+			set;
 		}
 
+		/// <summary>
+		/// The gravity reading that counts as level.
+		/// </summary>
 		public Vector3 CalibrationData
 		{
-			set
-			{
-			}
+			get;
+			set;
 		}
 
 		public virtual bool IsCalibrationDataAvailable

@@ -1,12 +1,11 @@
 using Microsoft.Xna.Framework;
 using UIKit;
 using CoreMotion;
-using Foundation;
-using CoreVideo;
 namespace Alvatec.InfiniteRunway.Inputs
 {
 	/// <summary>
-	/// The static constructor sets Motion, so it is never null through this class.
+	/// The static constructor sets Motion to the accelerometer, so it is never null through this
+	/// class.
 	/// </summary>
 	public static class MotionHelper
 	{
@@ -26,7 +25,7 @@ namespace Alvatec.InfiniteRunway.Inputs
 
 		static MotionHelper()
 		{
-			MotionHelper.Motion = new MotionBase();
+			MotionHelper.Motion = new MotionAccelerometer();
 		}
 		public static void Start()
 		{

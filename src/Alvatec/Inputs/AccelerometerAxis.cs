@@ -4,8 +4,7 @@ using Alvatec.Input;
 namespace Alvatec.Inputs
 {
 	/// <summary>
-	/// A tilt axis that belongs to an AccelerometerController. Its index, name, axis and value can
-	/// only be written.
+	/// A tilt axis that belongs to an AccelerometerController, which writes its value.
 	/// </summary>
 	public class AccelerometerAxis : IControllerAxis
 	{
@@ -16,6 +15,10 @@ namespace Alvatec.Inputs
 		int value;
 		public int Index
 		{
+			get
+			{
+				return this.index;
+			}
 			set
 			{
 				this.index = value;
@@ -24,6 +27,10 @@ namespace Alvatec.Inputs
 
 		public IController Controller
 		{
+			get
+			{
+				return this.controller;
+			}
 			set
 			{
 				this.controller = value;
@@ -32,6 +39,10 @@ namespace Alvatec.Inputs
 
 		public string Name
 		{
+			get
+			{
+				return this.name;
+			}
 			set
 			{
 				this.name = value;
@@ -45,11 +56,12 @@ namespace Alvatec.Inputs
 			}
 		}
 
-		/// <summary>
-		/// The stored value is never read by anything in this class.
-		/// </summary>
 		public int Value
 		{
+			get
+			{
+				return this.value;
+			}
 			set
 			{
 				this.value = value;

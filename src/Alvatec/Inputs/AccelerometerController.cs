@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Alvatec.Input;
 using Alvatec.InfiniteRunway.Inputs;
+using Alvatec.InfiniteRunway.Core.Utils;
+using Microsoft.Xna.Framework;
 
 namespace Alvatec.Inputs
 {
@@ -13,7 +15,7 @@ namespace Alvatec.Inputs
 	public class AccelerometerController : IController
 	{
 		/// <summary>
-		/// These two tilt fields are not read anywhere in this class.
+		/// The latest tilt, in radians.
 		/// </summary>
 		float currentPitch = 0f;
 		float currentRoll;
@@ -96,13 +98,22 @@ namespace Alvatec.Inputs
 			};
 		}
 		/// <summary>
-		/// Calibration is called on every update while motion is enabled in Settings.
+		/// Calibration is called on every update while motion is enabled in Settings. A tilt of
+		/// 90 degrees either way is the full deflection of an axis.
 		/// </summary>
 		void UpdateValuesFromAccelerometer()
 		{
 			if (Settings.ButtonEnableMotions)
 			{
 				MotionHelper.Motion.Calibrate();
+			}
+			AttitudeData attitude = MotionHelper.Motion.AttitudeData;
+			if (attitude != null)
+			{
+				this.currentPitch = attitude.Pitch;
+				this.currentRoll = attitude.Roll;
+				((AccelerometerAxis)this.axes[0]).Value = (int)MathHelper.Clamp(this.currentPitch / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
+				((AccelerometerAxis)this.axes[1]).Value = (int)MathHelper.Clamp(this.currentRoll / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
 			}
 		}
 		public void Update(float dt)

@@ -4,14 +4,22 @@ using Alvatec.Input;
 namespace Alvatec.Inputs
 {
 	/// <summary>
-	/// A button stub. Every property returns its default, and nothing in this class raises its
-	/// events.
+	/// A button of a desktop joystick. Its controller sets its state on each update, and the
+	/// pressed and released events are raised when the state changes.
 	/// </summary>
 	public class ControllerButton : IControllerButton
 	{
 		public event EventHandler ButtonReleased;
 		public event EventHandler ButtonPressed;
 		public event EventHandler ButtonRepeat;
+
+		public ControllerButton(IController controller, int index, string name)
+		{
+			this.Controller = controller;
+			this.Index = index;
+			this.Name = name;
+		}
+
 		public IController Controller
 		{
 			get;
@@ -30,11 +38,28 @@ namespace Alvatec.Inputs
 		public bool Pressed
 		{
 			get;
+			private set;
 		}
 
 		public eButtonState State
 		{
 			get;
+			private set;
+		}
+
+		internal void SetState(bool pressed)
+		{
+			if (pressed == this.Pressed)
+			{
+				return;
+			}
+			this.Pressed = pressed;
+			this.State = pressed ? eButtonState.Pressed : eButtonState.Released;
+			EventHandler handler = pressed ? this.ButtonPressed : this.ButtonReleased;
+			if (handler != null)
+			{
+				handler(this, EventArgs.Empty);
+			}
 		}
 	}
 }

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using Alvatec.Input;
 using GameController;
+using Microsoft.Xna.Framework.Input;
 
 namespace Alvatec.Inputs
 {
 	public class JoystickDevice : IControllerDevice
 	{
 		List<IController> controllers;
+		int desktopJoysticks;
 		public event EventHandler ButtonPressed;
 		public IEnumerable<IController> Controllers
 		{
@@ -27,12 +29,14 @@ namespace Alvatec.Inputs
 			this.AddDevices();
 		}
 		/// <summary>
-		/// Rebuilds the list so it holds one entry per connected GCController and always ends with
-		/// a single accelerometer.
+		/// Rebuilds the list so it holds one entry per connected GCController and desktop joystick
+		/// and always ends with a single accelerometer.
 		/// </summary>
 		private void AddDevices()
 		{
 			this.controllers.Clear();
+			this.desktopJoysticks = 0;
+			this.AddDesktopJoysticks();
 			foreach (GCController current in GCController.Controllers)
 			{
 				iOSGamePadController iOSGamePadController = new iOSGamePadController(current);
@@ -67,8 +71,20 @@ namespace Alvatec.Inputs
 				}
 			}
 		}
+		/// <summary>
+		/// MonoGame numbers the joysticks as they are plugged in, so one plugged in later is added
+		/// then, and a stick that is pulled out keeps its place and reads as centred.
+		/// </summary>
+		private void AddDesktopJoysticks()
+		{
+			for (; this.desktopJoysticks <= Joystick.LastConnectedIndex; this.desktopJoysticks++)
+			{
+				this.controllers.Add(new Controller(this.desktopJoysticks));
+			}
+		}
 		public void Update(float dt)
 		{
+			this.AddDesktopJoysticks();
 			foreach (IController current in this.controllers)
 			{
 				current.Update(dt);
@@ -76,6 +92,8 @@ namespace Alvatec.Inputs
 		}
 		public void Destroy()
 		{
+			this.controllers.Clear();
+			this.desktopJoysticks = 0;
 		}
 
 		/// <summary>

@@ -18,6 +18,10 @@ namespace Alvatec.Inputs
 		public event EventHandler ButtonPressed = delegate { };
 		public IController Controller
 		{
+			get
+			{
+				return this.controller;
+			}
 			set
 			{
 				this.controller = value;
@@ -26,6 +30,10 @@ namespace Alvatec.Inputs
 
 		public int Index
 		{
+			get
+			{
+				return this.index;
+			}
 			set
 			{
 				this.index = value;
@@ -34,6 +42,10 @@ namespace Alvatec.Inputs
 
 		public string Name
 		{
+			get
+			{
+				return this.name;
+			}
 			set
 			{
 				this.name = value;
@@ -42,6 +54,10 @@ namespace Alvatec.Inputs
 
 		public bool Pressed
 		{
+			get
+			{
+				return this.pressed;
+			}
 			set
 			{
 				this.pressed = value;
@@ -50,6 +66,10 @@ namespace Alvatec.Inputs
 
 		public eButtonState State
 		{
+			get
+			{
+				return this.state;
+			}
 			set
 			{
 				this.state = value;

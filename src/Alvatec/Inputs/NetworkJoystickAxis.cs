@@ -15,6 +15,10 @@ namespace Alvatec.Inputs
 		int value;
 		public int Index
 		{
+			get
+			{
+				return this.index;
+			}
 			set
 			{
 				this.index = value;
@@ -23,6 +27,10 @@ namespace Alvatec.Inputs
 
 		public IController Controller
 		{
+			get
+			{
+				return this.controller;
+			}
 			set
 			{
 				this.controller = value;
@@ -31,6 +39,10 @@ namespace Alvatec.Inputs
 
 		public string Name
 		{
+			get
+			{
+				return this.name;
+			}
 			set
 			{
 				this.name = value;
@@ -46,6 +58,10 @@ namespace Alvatec.Inputs
 
 		public int Value
 		{
+			get
+			{
+				return this.value;
+			}
 			set
 			{
 				this.value = value;

@@ -13,6 +13,10 @@ namespace Alvatec.Inputs
 		List<IControllerButton> buttons;
 		public List<IControllerAxis> Axes
 		{
+			get
+			{
+				return this.axes;
+			}
 			set
 			{
 				this.axes = value;
@@ -21,6 +25,10 @@ namespace Alvatec.Inputs
 
 		public List<IControllerPOV> PovControllers
 		{
+			get
+			{
+				return this.povControllers;
+			}
 			set
 			{
 				this.povControllers = value;
@@ -29,6 +37,10 @@ namespace Alvatec.Inputs
 
 		public List<IControllerButton> Buttons
 		{
+			get
+			{
+				return this.buttons;
+			}
 			set
 			{
 				this.buttons = value;

@@ -10,6 +10,10 @@ namespace Alvatec.Inputs
 		IController controller;
 		public int Index
 		{
+			get
+			{
+				return this.index;
+			}
 			set
 			{
 				this.index = value;
@@ -18,6 +22,10 @@ namespace Alvatec.Inputs
 
 		public IController Controller
 		{
+			get
+			{
+				return this.controller;
+			}
 			set
 			{
 				this.controller = value;
@@ -33,7 +41,7 @@ namespace Alvatec.Inputs
 		}
 
 		/// <summary>
-		/// The controller argument is ignored, and Value writes are dropped.
+		/// The controller argument is ignored, and Value writes are dropped: nothing reads a POV.
 		/// </summary>
 		public NetworkPOVController(IController controller)
 		{

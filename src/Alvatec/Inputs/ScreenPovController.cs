@@ -11,6 +11,10 @@ namespace Alvatec.Inputs
 		string name;
 		public int Index
 		{
+			get
+			{
+				return this.index;
+			}
 			set
 			{
 				this.index = value;
@@ -18,6 +22,10 @@ namespace Alvatec.Inputs
 		}
 		public IController Controller
 		{
+			get
+			{
+				return this.controller;
+			}
 			set
 			{
 				this.controller = value;
@@ -26,6 +34,10 @@ namespace Alvatec.Inputs
 
 		public string Name
 		{
+			get
+			{
+				return this.name;
+			}
 			set
 			{
 				this.name = value;

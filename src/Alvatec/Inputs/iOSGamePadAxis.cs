@@ -55,10 +55,15 @@ namespace Alvatec.Inputs
 		}
 
 		/// <summary>
-		/// Writes to Value are ignored.
+		/// The second input less the first, each pressed from 0 to 1, on the joystick scale. Writes
+		/// to Value are ignored.
 		/// </summary>
 		public int Value
 		{
+			get
+			{
+				return (int)((this.axis2.Value - this.axis1.Value) * 32767f);
+			}
 			set
 			{
 			}

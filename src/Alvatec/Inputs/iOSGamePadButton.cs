@@ -67,13 +67,19 @@ namespace Alvatec.Inputs
 		}
 		/// <summary>
 		/// A button counts as pressed when its analog value is above 0. The previous reading is
-		/// kept in lastState. The dt argument is not used.
+		/// kept in lastState, and a change raises ButtonPressed or ButtonReleased. The dt argument is
+		/// not used.
 		/// </summary>
 		internal void SetState(float dt)
 		{
 			this.lastState = this.pressed;
 			this.pressed = (this.button.Value > 0f);
 			this.state = (this.pressed ? eButtonState.Pressed : eButtonState.Released);
+			EventHandler handler = this.pressed ? this.ButtonPressed : this.ButtonReleased;
+			if (this.pressed != this.lastState && handler != null)
+			{
+				handler(this, EventArgs.Empty);
+			}
 		}
 	}
 }

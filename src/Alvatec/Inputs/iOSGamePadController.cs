@@ -69,6 +69,10 @@ namespace Alvatec.Inputs
 
 		public void Update(float dt)
 		{
+			foreach (iOSGamePadButton current in this.buttons)
+			{
+				current.SetState(dt);
+			}
 		}
 
 		public IEnumerable<IControllerAxis> Axes

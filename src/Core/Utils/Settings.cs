@@ -42,6 +42,14 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         }
 
         /// <summary>
+        /// Tilting the device flies the aircraft.
+        /// </summary>
+        public static bool ButtonEnableMotions
+        {
+            get { return Get("ButtonEnableMotions", false); }
+        }
+
+        /// <summary>
         /// The value stored under key, or defaultValue when none is.
         /// </summary>
         public static T Get<T>(string key, T defaultValue)
