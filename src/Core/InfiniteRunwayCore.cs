@@ -468,16 +468,28 @@ namespace Alvatec.InfiniteRunway.Core
             this.Paused += this.PausedChanged;
         }
 
+        /// <summary>
+        /// The input system outlives a flight (the controls setup edits it before any flight), so
+        /// the first call builds it with its saved bindings and later flights reuse it.
+        /// </summary>
         public virtual void InitializeInputSystem()
         {
+            InputService.Initialize(this._controlHandle);
         }
 
         public void InitializeAviationDatabase()
         {
         }
 
+        /// <summary>
+        /// Puts this simulator's camera handlers on the commands; assigning replaces the handlers
+        /// of an earlier flight.
+        /// </summary>
         protected virtual void InitializeCommands()
         {
+            CommandsManager commands = InputService.Instance.CommandsManager;
+            commands.NextCameraCommand.Executing = this.OnNextCameraCommand;
+            commands.PreviousCameraCommand.Executing = this.OnPreviousCameraCommand;
         }
 
         public void Initialize()
