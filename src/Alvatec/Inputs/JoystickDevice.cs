@@ -73,13 +73,19 @@ namespace Alvatec.Inputs
 		}
 		/// <summary>
 		/// MonoGame numbers the joysticks as they are plugged in, so one plugged in later is added
-		/// then, and a stick that is pulled out keeps its place and reads as centred.
+		/// then, and a stick that is pulled out keeps its place and reads as centred. A press of
+		/// any of its buttons raises ButtonPressed.
 		/// </summary>
 		private void AddDesktopJoysticks()
 		{
 			for (; this.desktopJoysticks <= Joystick.LastConnectedIndex; this.desktopJoysticks++)
 			{
-				this.controllers.Add(new Controller(this.desktopJoysticks));
+				Controller controller = new Controller(this.desktopJoysticks);
+				foreach (IControllerButton button in controller.Buttons)
+				{
+					button.ButtonPressed += (sender, e) => this.ButtonPressed?.Invoke(sender, e);
+				}
+				this.controllers.Add(controller);
 			}
 		}
 		public void Update(float dt)
