@@ -182,10 +182,6 @@ namespace Alvatec.InfiniteRunway.Core
 		/// command has none.
 		/// </summary>
 		public SimulatorCommand AlternateCommand { get { return alternateCommand; } set { alternateCommand = value; } }
-		/// <summary>
-		/// True from an execution until the end of the frame.
-		/// </summary>
-		public bool IsExecuting { get { return executing; } }
 
 		#endregion Properties	
 
