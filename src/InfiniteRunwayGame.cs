@@ -1,7 +1,9 @@
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Newtonsoft.Json;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -32,6 +34,33 @@ namespace Alvatec.InfiniteRunway
 
         public UIManager UIManager { get; private set; }
 
+        /// <summary>
+        /// The situation a flight starts from when none was set up before.
+        /// </summary>
+        public Situation Situation { get; set; } = new Situation();
+
+        string temporaryMessage;
+        float temporaryMessageTime;
+
+        /// <summary>
+        /// Shows a message over the page for a few seconds.
+        /// </summary>
+        public void DisplayTemporaryMessage(string message)
+        {
+            temporaryMessage = message;
+            temporaryMessageTime = 3;
+        }
+
+        /// <summary>
+        /// Starts a solo flight from the situation the setup menu kept under this persistency string.
+        /// </summary>
+        public void LoadAppState(string persistencyString)
+        {
+            if (LocalSettings.Instance.SituationPersistencyString != persistencyString || LocalSettings.Instance.SharedSituation == null)
+                return;
+            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, JsonConvert.DeserializeObject<Situation>(LocalSettings.Instance.SharedSituation)));
+        }
+
         protected override void Initialize()
         {
             base.Initialize();
@@ -49,6 +78,7 @@ namespace Alvatec.InfiniteRunway
             TouchPanelManager.Update(dt);
             PageManager.Update(dt);
             UIManager.Update(dt);
+            temporaryMessageTime -= dt;
             base.Update(gameTime);
         }
 
@@ -58,6 +88,12 @@ namespace Alvatec.InfiniteRunway
             RenderingContext.Begin();
             PageManager.Render(RenderingContext);
             UIManager.Render(RenderingContext);
+            if (temporaryMessageTime > 0)
+            {
+                var bounds = new Rectangle(0, UiDevice.Instance.ScreenHeight - 80, UiDevice.Instance.ScreenWidth, 60);
+                RenderingContext.DrawRectangle(bounds, new Color(0, 0, 0, 200));
+                RenderingContext.DrawString(0, temporaryMessage, bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, Color.White);
+            }
             RenderingContext.End();
             base.Draw(gameTime);
         }
