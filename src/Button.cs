@@ -12,6 +12,7 @@ namespace Alvatec.InfiniteRunway
     {
         private string text;
         private bool pressed;
+        private int padding;
 
         public event EventHandler ButtonClicked = delegate { };
 
@@ -46,6 +47,19 @@ namespace Alvatec.InfiniteRunway
 
         public Color BackgroundColor { get; set; }
         public Color ForegroundColor { get; set; }
+
+        /// <summary>
+        /// Space kept free between the text and the left and right edges.
+        /// </summary>
+        public void SetPadding(int padding)
+        {
+            this.padding = padding;
+        }
+
+        /// <summary>
+        /// True while a finger is down on the button.
+        /// </summary>
+        protected bool IsPressed { get { return this.pressed; } }
 
         internal override void OnFingerPressed(TouchActionEventArgs e)
         {
@@ -83,6 +97,7 @@ namespace Alvatec.InfiniteRunway
             Color background = this.pressed && this.Enabled ? Color.Lerp(this.BackgroundColor, Color.Black, 0.35f) : this.BackgroundColor;
             this.RenderBackground(context, ref bounds, ref background);
             Color foreground = this.Enabled ? this.ForegroundColor : UIResources.InactiveForegroundColor;
+            bounds.Inflate(-this.padding, 0);
             context.DrawString(this.Font, this.FontSize, this.text, bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, foreground);
         }
     }

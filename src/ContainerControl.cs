@@ -22,6 +22,11 @@ namespace Alvatec.InfiniteRunway
             set { base.Visibility = value; }
         }
 
+        /// <summary>
+        /// Children are drawn and touched only inside the container's bounds.
+        /// </summary>
+        public bool ClipChildren { get; set; }
+
         public virtual void AddChild(UIControl control)
         {
             // Parent is set before the add so the layout pass sees the link.
@@ -63,11 +68,15 @@ namespace Alvatec.InfiniteRunway
         public override void Render(RenderingContext context)
         {
             base.Render(context);
+            if (this.ClipChildren)
+                context.PushScissorRectangle(this.Bounds, true);
             for (int index = 0; index < this.children.Count; ++index)
             {
                 if (this.children[index].IsVisible)
                     this.children[index].Render(context);
             }
+            if (this.ClipChildren)
+                context.PopScissorRectangle();
         }
 
         protected override void UpdateDataContext()

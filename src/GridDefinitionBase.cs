@@ -144,17 +144,25 @@ namespace Alvatec.InfiniteRunway
         Alvatec.Framework.HorizontalAlignment horizontalAlignment;
         string bindingStringFormat;
 
+        /// <summary>
+        /// The name of the property of each row's item that the column shows; without one the
+        /// column shows the item itself.
+        /// </summary>
         public string Binding
         {
             set
             {
+                bindingString = value;
+                boundProperty = null;
             }
         }
 
         public string Header
         {
+            get { return headerString; }
             set
             {
+                headerString = value;
             }
         }
 
@@ -166,26 +174,56 @@ namespace Alvatec.InfiniteRunway
             }
             set
             {
+                horizontalAlignment = value;
             }
         }
         
         public void SetBinding(Type parent, string propertyName)
         {
+            bindingString = propertyName;
+            SetBinding(parent);
         }
 
+        /// <summary>
+        /// A composite format such as "{0:F1} kts" for the value.
+        /// </summary>
         public string BindingStringFormat
         {
             set
             {
+                bindingStringFormat = value;
             }
         }
 
         internal void SetBinding(Type type)
         {
+            boundProperty = string.IsNullOrEmpty(bindingString) ? null : type.GetProperty(bindingString);
         }
 
+        /// <summary>
+        /// The converter, made from its type, turns each value before it is formatted.
+        /// </summary>
         public void SetValueConverter(Type converterType)
         {
+            converter = (IAlvatecValueConverter)Activator.CreateInstance(converterType);
+        }
+
+        /// <summary>
+        /// The text of the column's cell for item: the bound property's value (or the item),
+        /// converted, then formatted.
+        /// </summary>
+        internal string GetText(object item)
+        {
+            if (item == null)
+                return string.Empty;
+            if (!string.IsNullOrEmpty(bindingString) && (boundProperty == null || !boundProperty.DeclaringType.IsInstanceOfType(item)))
+                SetBinding(item.GetType());
+            object value = boundProperty != null ? boundProperty.GetValue(item) : string.IsNullOrEmpty(bindingString) ? item : null;
+            if (converter != null)
+                value = converter.Convert(value, typeof(string), null, System.Globalization.CultureInfo.CurrentCulture);
+            if (bindingStringFormat != null)
+                return string.Format(bindingStringFormat, value);
+            return value == null ? string.Empty : value.ToString();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FontStashSharp;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -38,7 +39,38 @@ namespace Alvatec.Framework
         public void Begin()
         {
             Opacity = 1f;
-            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+            scissors.Clear();
+            BeginBatch();
+        }
+
+        readonly Stack<Rectangle> scissors = new Stack<Rectangle>();
+        static readonly RasterizerState ScissorState = new RasterizerState { CullMode = CullMode.None, ScissorTestEnable = true };
+
+        void BeginBatch()
+        {
+            if (scissors.Count > 0)
+                Game.GraphicsDevice.ScissorRectangle = scissors.Peek();
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, scissors.Count > 0 ? ScissorState : null);
+        }
+
+        /// <summary>
+        /// Nothing drawn until the matching pop falls outside the rectangle; with intersect set it
+        /// also stays inside the rectangles pushed before.
+        /// </summary>
+        public void PushScissorRectangle(Rectangle rectangle, bool intersect)
+        {
+            SpriteBatch.End();
+            if (intersect && scissors.Count > 0)
+                rectangle = Rectangle.Intersect(rectangle, scissors.Peek());
+            scissors.Push(Rectangle.Intersect(rectangle, Bounds));
+            BeginBatch();
+        }
+
+        public void PopScissorRectangle()
+        {
+            SpriteBatch.End();
+            scissors.Pop();
+            BeginBatch();
         }
 
         public void End()

@@ -86,6 +86,7 @@ namespace Alvatec.InfiniteRunway
 
         public object DataContext
         {
+            get { return this._dataContext; }
             set
             {
                 this._dataContext = value;
@@ -502,7 +503,7 @@ namespace Alvatec.InfiniteRunway
         {
             if (this.Tapped == null)
                 return;
-            this.Tapped(this, EventArgs.Empty);
+            this.Tapped(this, e);
         }
 
         /// <summary>

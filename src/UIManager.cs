@@ -9,12 +9,15 @@ namespace Alvatec.Framework
     /// <summary>
     /// Hands the fingers that TouchPanelManager reports to the controls under them: a press goes to
     /// the topmost visible control at the point, moves and the release go to the same control,
-    /// and a release still inside it is a tap. A modal dialog takes every touch while it is shown.
+    /// and a release still inside it is a tap. A move that control leaves unhandled goes up to its
+    /// parents, and the first that handles it (a list that scrolls) takes the finger over. A modal
+    /// dialog takes every touch while it is shown; a press outside it closes it.
     /// </summary>
     public class UIManager
     {
         UIControl modalDialog;
         readonly Dictionary<int, UIControl> pressedControls = new Dictionary<int, UIControl>();
+        readonly Dictionary<int, Vector2> pressPositions = new Dictionary<int, Vector2>();
 
         public static UIManager Instance { get; private set; }
 
@@ -61,14 +64,15 @@ namespace Alvatec.Framework
         }
 
         /// <summary>
-        /// The deepest visible control whose touch area holds the point; later children lie on top.
+        /// The deepest visible control whose touch area holds the point; later children lie on top,
+        /// and a container that clips its children passes on only points inside it.
         /// </summary>
         public static UIControl HitTest(UIControl control, Vector2 point)
         {
             if (control == null || !control.IsVisible)
                 return null;
             var container = control as ContainerControl;
-            if (container != null)
+            if (container != null && (!container.ClipChildren || control.TouchBounds.Contains(point)))
             {
                 for (int index = container.Children.Count - 1; index >= 0; --index)
                 {
@@ -80,9 +84,25 @@ namespace Alvatec.Framework
             return control.TouchBounds.Contains(point) ? control : null;
         }
 
+        /// <summary>
+        /// Where the finger went down, for a control that takes it over while it moves.
+        /// </summary>
+        public Vector2 GetPressPosition(int fingerId)
+        {
+            Vector2 position;
+            pressPositions.TryGetValue(fingerId, out position);
+            return position;
+        }
+
         void OnFingerPressed(object sender, TouchActionEventArgs e)
         {
+            pressPositions[e.ID] = e.Position;
+            bool closesDialog = ModalDialog != null && !ModalDialog.TouchBounds.Contains(e.Position);
+            if (closesDialog)
+                ModalDialog = null;
             FingerPressed(this, e);
+            if (closesDialog)
+                return;
             UIControl control = HitTest(ModalDialog ?? Root, e.Position);
             if (control == null)
                 return;
@@ -94,13 +114,24 @@ namespace Alvatec.Framework
         {
             FingerMoved(this, e);
             UIControl control;
-            if (pressedControls.TryGetValue(e.ID, out control))
-                control.OnFingerMoved(e);
+            if (!pressedControls.TryGetValue(e.ID, out control))
+                return;
+            control.OnFingerMoved(e);
+            for (UIControl parent = control.Parent; !e.Handled && parent != null; parent = parent.Parent)
+            {
+                parent.OnFingerMoved(e);
+                if (e.Handled)
+                {
+                    pressedControls[e.ID] = parent;
+                    control.OnFingerReleased(e);
+                }
+            }
         }
 
         void OnFingerReleased(object sender, TouchActionEventArgs e)
         {
             FingerReleased(this, e);
+            pressPositions.Remove(e.ID);
             UIControl control;
             if (!pressedControls.TryGetValue(e.ID, out control))
                 return;
