@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using Alvatec.Io;
+using System.IO;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.InfiniteRunway.Cloud;
-using Alvatec.Cloud;
 using Alvatec.Framework;
-using Alvatec.Common;
 using System.Runtime.Serialization;
 
 namespace Alvatec.InfiniteRunway
@@ -55,10 +53,13 @@ namespace Alvatec.InfiniteRunway
     }
 
     /// <summary>
-    /// Static store of help items, loaded once by the type initializer before first use.
+    /// Static store of help items, loaded once by the type initializer before first use. They
+    /// are kept in the app data folder, in the XML of their data contract.
     /// </summary>
     public class HelpManager
     {
+        static readonly string FileName = Path.Combine(FileSystem.AppDataRoot, "HelpItems.xml");
+
         static List<HelpItem> helpItems = new List<HelpItem>();
 
 		public static List<HelpItem> HelpItems { set { helpItems = value; } get { return helpItems; } }
@@ -71,10 +72,20 @@ namespace Alvatec.InfiniteRunway
 
         private static void Load()
         {
+            if (!File.Exists(FileName))
+                return;
+            using (FileStream stream = File.OpenRead(FileName))
+            {
+                var items = (HelpItems)new DataContractSerializer(typeof(HelpItems)).ReadObject(stream);
+                if (items.Items != null)
+                    helpItems = new List<HelpItem>(items.Items);
+            }
         }
 
         public static void Save()
         {
+            using (FileStream stream = File.Create(FileName))
+                new DataContractSerializer(typeof(HelpItems)).WriteObject(stream, new HelpItems { Items = helpItems.ToArray() });
         }
     }
 }

@@ -1,13 +1,14 @@
+using System;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework;
-using Alvatec.Cloud;
 using Alvatec.InfiniteRunway.Cloud;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// Help pop-up placed over the control it explains.
+    /// Help pop-up placed over the control it explains: the item's title and text, and links to
+    /// its Wikipedia entry and knowledge base page when it has them. It is the modal dialog while
+    /// shown, so a press outside it closes it.
     /// </summary>
     public class HelpMessageBox : Canvas
     {
@@ -18,20 +19,33 @@ namespace Alvatec.InfiniteRunway
         UIControl boundUIControl;
 		public UIControl boundControl { set { boundUIControl = value; } get { return boundUIControl; } }
 
+        string wikipediaUrl;
+        string knowledgeBaseUrl;
+
         public HelpMessageBox()
         {
+            BackgroundColor = new Color(24, 30, 40, 245);
+            contentTextBlock = new TextBlock { TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, FitToContent = true, Margin = new Margin(14, 12, 14, 84) };
+            wikipediaLinkTextBlock = new TextBlock { Foreground = UIResources.AccentColor, Height = 30, VerticalAlignment = VerticalAlignment.Bottom, Margin = new Margin(14, 0, 14, 44) };
+            kblinkTextBlock = new TextBlock { Foreground = UIResources.AccentColor, Height = 30, VerticalAlignment = VerticalAlignment.Bottom, Margin = new Margin(14, 0, 14, 10) };
+            // A link without an address shows no text and opens nothing.
+            wikipediaLinkTextBlock.Clicked += (s, e) => { if (!string.IsNullOrEmpty(wikipediaUrl)) OpenURL(wikipediaUrl); };
+            kblinkTextBlock.Clicked += (s, e) => { if (!string.IsNullOrEmpty(knowledgeBaseUrl)) OpenURL(knowledgeBaseUrl); };
+            AddChild(contentTextBlock);
+            AddChild(wikipediaLinkTextBlock);
+            AddChild(kblinkTextBlock);
         }
 
         public override void Dispose()
         {
             base.Dispose();
-            UIKit.Instance.FingerPressed -= UIManager_FingerPressed;
+            UIManager.Instance.FingerPressed -= UIManager_FingerPressed;
         }
 
         private void UIManager_FingerPressed(object sender, TouchActionEventArgs e)
         {
             // Closes on any finger press while another dialog is modal.
-            if (UIKit.Instance.ModalDialog != this)
+            if (UIManager.Instance.ModalDialog != this)
             {
                 Close();
             }
@@ -39,11 +53,21 @@ namespace Alvatec.InfiniteRunway
 
         private static void OpenURL(string url)
         {
+            new WebBrowserTask { Uri = new Uri(url) }.Show();
         }
 
         public void ShowMessage(HelpItem item, UIControl control)
         {
-            UIKit.Instance.ModalDialog = this;
+            contentTextBlock.Text = string.IsNullOrEmpty(item.Title) ? item.Text : item.Title + "\n\n" + item.Text;
+            wikipediaUrl = string.IsNullOrEmpty(item.WikipediaEntry) || item.WikipediaEntry.StartsWith("http") ? item.WikipediaEntry : "https://en.wikipedia.org/wiki/" + Uri.EscapeDataString(item.WikipediaEntry);
+            knowledgeBaseUrl = item.KnowledgeBaseUrl;
+            wikipediaLinkTextBlock.Text = string.IsNullOrEmpty(wikipediaUrl) ? string.Empty : "Wikipedia: " + item.WikipediaEntry;
+            kblinkTextBlock.Text = string.IsNullOrEmpty(knowledgeBaseUrl) ? string.Empty : "Knowledge base";
+            boundControl = control;
+            IsVisible = true;
+            UIManager.Instance.FingerPressed -= UIManager_FingerPressed;
+            UIManager.Instance.FingerPressed += UIManager_FingerPressed;
+            UIManager.Instance.ModalDialog = this;
         }
 
         protected override void OnBoundsChanged()
@@ -63,9 +87,9 @@ namespace Alvatec.InfiniteRunway
             base.Update(p);
 
             // Follows the bound control each frame so the pop-up moves with it.
-            if (boundControl != null && !Equals(LocalBounds, boundControl.Bounds))
+            if (boundControl != null && !Equals(Bounds, boundControl.Bounds))
             {
-                LocalBounds = boundControl.Bounds;
+                Bounds = boundControl.Bounds;
             }
         }
 

@@ -207,6 +207,10 @@ namespace Alvatec.InfiniteRunway
 			if ( textDirty || lines == null )
 				RebuildLines ( context, isPassword ? new string ( '*', text.Length ) : text, bounds );
 			int lineHeight = (int)Math.Ceiling ( context.MeasureString ( "Ag", FontSize ).Y );
+			// Fitted to its content, the block is as tall as its lines and margins, so the control
+			// around it can take that height.
+			if ( fitToContent )
+				Height = lines.Count * lineHeight + Margin.Top + Margin.Bottom;
 			int y = bounds.Y;
 			if ( verticalAlignment == Framework.VerticalAlignment.Center )
 				y += ( bounds.Height - lines.Count * lineHeight ) / 2;

@@ -37,7 +37,7 @@ namespace Alvatec.InfiniteRunway.UI
 		/// Index is fixed at construction, since the setter is private.
 		/// </summary>
 		public int Index { get { return index; } private set { index = value; } }
-		public string Category { set { category = value; } }
+		public string Category { set { category = value; } get { return category; } }
 	}
 
 	[AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
@@ -53,6 +53,6 @@ namespace Alvatec.InfiniteRunway.UI
 			this.type = type;
 		}
 
-		public Type Type { set { type = value; } }
+		public Type Type { set { type = value; } get { return type; } }
 	}
 }
