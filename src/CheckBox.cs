@@ -86,10 +86,7 @@ namespace Alvatec.InfiniteRunway
             var box = new Rectangle(bounds.X + 6, bounds.Center.Y - size / 2, size, size);
             Color color = Enabled ? ForegroundColor : UIResources.InactiveForegroundColor;
             context.DrawRectangle(box, Checked ? UIResources.AccentColor : Color.Black * 0.4f);
-            context.DrawRectangle(new Rectangle(box.X, box.Y, box.Width, 1), color);
-            context.DrawRectangle(new Rectangle(box.X, box.Bottom - 1, box.Width, 1), color);
-            context.DrawRectangle(new Rectangle(box.X, box.Y, 1, box.Height), color);
-            context.DrawRectangle(new Rectangle(box.Right - 1, box.Y, 1, box.Height), color);
+            context.DrawBorder(context.SpriteBatch, box, 1, color);
             context.DrawString(Font, size, Checked ? checkedGlyph : uncheckedGlyph, box, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.None, false, color);
             bounds = new Rectangle(box.Right + 8, bounds.Y, Math.Max(0, bounds.Right - box.Right - 8), bounds.Height);
         }

@@ -126,6 +126,7 @@ namespace Alvatec.InfiniteRunway
                 RemoveChild(headerGrid);
                 headerGrid = new Grid();
                 headerGrid.ColumnDefinitions = new List<ColumnDefinition>(columns);
+                headerGrid.RowDefinitions.Add(new RowDefinition { HasStar = true });
                 for (int i = 0; i < columns.Count; i++)
                     headerGrid.AddChild(i, 0, new TextBlock { VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(6, 0) });
                 AddChild(headerGrid);

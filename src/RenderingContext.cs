@@ -88,6 +88,18 @@ namespace Alvatec.Framework
             Draw(Texture, bounds, color);
         }
 
+        /// <summary>
+        /// The edges of bounds, width pixels thick on its inside, drawn through spriteBatch.
+        /// </summary>
+        public void DrawBorder(SpriteBatch spriteBatch, Rectangle bounds, int width, Color color)
+        {
+            color *= Opacity;
+            spriteBatch.Draw(Texture, new Rectangle(bounds.X, bounds.Y, bounds.Width, width), color);
+            spriteBatch.Draw(Texture, new Rectangle(bounds.X, bounds.Bottom - width, bounds.Width, width), color);
+            spriteBatch.Draw(Texture, new Rectangle(bounds.X, bounds.Y, width, bounds.Height), color);
+            spriteBatch.Draw(Texture, new Rectangle(bounds.Right - width, bounds.Y, width, bounds.Height), color);
+        }
+
         public void DrawLine(Vector2 from, Vector2 to, Color color)
         {
             Vector2 d = to - from;

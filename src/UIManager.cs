@@ -141,9 +141,13 @@ namespace Alvatec.Framework
                 control.OnTap(e);
         }
 
+        /// <summary>
+        /// A modal dialog that lies on the page is updated with the page; one of its own here.
+        /// Render draws the modal dialog over the page either way.
+        /// </summary>
         public void Update(float dt)
         {
-            if (ModalDialog != null)
+            if (ModalDialog != null && ModalDialog.Parent == null)
                 ModalDialog.Update(dt);
         }
 

@@ -156,7 +156,7 @@ namespace Alvatec.InfiniteRunway
             {
                 e.Handled = true;
 
-                this.ReleaseDragLock(e.FingerId);
+                this.ReleaseDragLock(e.ID);
 
                 this.CurrentValueMode = false;
 
@@ -254,7 +254,7 @@ namespace Alvatec.InfiniteRunway
         {
             if (!showBackground)
             {
-                context.SpriteBatch.Draw(context.Game.Content.Load<Texture2D>("ui_pane"), rectangle, Color.White.AsOpaqueColor());
+                context.SpriteBatch.Draw(context.Game.Content.Load<Texture2D>("ui_pane"), rectangle, Color.White);
             }
             else
             {

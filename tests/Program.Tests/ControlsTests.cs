@@ -151,5 +151,52 @@ namespace Program.Tests
             TestUi.Tap(new Vector2(50, 60));
             Assert.Equal(1, clicks);
         }
+
+        [Fact]
+        public void DataGridShowsTheBoundValuesAndReportsTheTappedCell()
+        {
+            var grid = new DataGrid { HeaderHeight = 20, RowHeight = 20 };
+            grid.AddColumn(new DataGridColumnDefinition { Binding = "Key", HasStar = true });
+            grid.AddColumn(new DataGridColumnDefinition { Binding = "Value", BindingStringFormat = "{0} kts", HasStar = true });
+            grid.ItemsSource = new[] { new KeyValuePair<string, int>("A", 1), new KeyValuePair<string, int>("B", 2) };
+            CellTappedEventArgs tapped = null;
+            grid.CellTapped += (s, e) => tapped = e;
+            Place(grid, new Rectangle(0, 0, 200, 100));
+            Assert.Equal("2 kts", grid.Columns[1].GetText(grid.ListBox.Items[1]));
+
+            TestUi.Tap(new Vector2(150, 50));
+            Assert.Equal(new KeyValuePair<string, int>("B", 2), grid.SelectedItem);
+            Assert.Equal(1, tapped.ColumnIndex);
+        }
+
+        [Fact]
+        public void JogStepsByDragsRollingOverAndPicksFromItsPopout()
+        {
+            var jog = new JogControl { UseColumns = true, MaxColumns = 2 };
+            foreach (string name in new[] { "tc", "tf", "tz" })
+                jog.AddItem(name);
+            var picked = new List<string>();
+            jog.ItemChanged += (s, e) => picked.Add(e.Item.Text);
+            var page = new Grid();
+            page.AddChild(new Button());
+            page.AddChild(jog);
+            jog.Margin = new Margin(0, 0, 900, 700);
+            Place(page, new Rectangle(0, 0, 1000, 750));
+            Drag(new Vector2(50, 25), new Vector2(50, -20));
+            Drag(new Vector2(50, 25), new Vector2(50, 80));
+            Drag(new Vector2(50, 25), new Vector2(50, 80));
+            Assert.Equal(new[] { "tf", "tc", "tz" }, picked);
+
+            TestUi.Tap(jog);
+            Assert.True(jog.PopoutActive);
+            Rectangle popout = jog.ScreenBounds;
+            TestUi.Tap(new Vector2(popout.X + 150, popout.Y + 10));
+            Assert.Equal("tf", picked[3]);
+            Assert.False(jog.PopoutActive);
+            TestUi.Tap(jog);
+            TestUi.Tap(new Vector2(500, 500));
+            Assert.False(jog.PopoutActive);
+            Assert.Equal(4, picked.Count);
+        }
     }
 }
