@@ -56,11 +56,6 @@ namespace Alvatec.InfiniteRunway
             this.padding = padding;
         }
 
-        /// <summary>
-        /// True while a finger is down on the button.
-        /// </summary>
-        protected bool IsPressed { get { return this.pressed; } }
-
         internal override void OnFingerPressed(TouchActionEventArgs e)
         {
             base.OnFingerPressed(e);

@@ -109,6 +109,7 @@ namespace Alvatec.Framework
         Vector2 pressPosition;
 
         public event EventHandler<JogControlItemChangedEventArgs> ItemChanged = delegate { };
+        public event EventHandler PopoutDismissed = delegate { };
 
         public JogControl()
         {
@@ -341,8 +342,12 @@ namespace Alvatec.Framework
                 manager.ModalDialog = this;
                 manager.ModalDialogChanged += Manager_ModalDialogChanged;
             }
-            else if (manager.ModalDialog == this)
-                manager.ModalDialog = null;
+            else
+            {
+                if (manager.ModalDialog == this)
+                    manager.ModalDialog = null;
+                PopoutDismissed(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>
