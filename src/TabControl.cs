@@ -130,8 +130,6 @@ namespace Alvatec.InfiniteRunway
 				return;
 			tabs.RemoveAt ( index );
 			buttonsGrid.RemoveChild ( tabItem );
-			if ( tabItem.Control != null )
-				containerGrid.RemoveChild ( tabItem.Control );
 			if ( selectedTabIndex >= tabs.Count )
 				selectedTabIndex = tabs.Count - 1;
 			RefreshTabs ();
@@ -175,19 +173,30 @@ namespace Alvatec.InfiniteRunway
 					buttonsGrid.AddChild ( HorizontalStrip ? i : 0, HorizontalStrip ? 0 : i, tab );
 				else
 					buttonsGrid.UpdateChildPosition ( HorizontalStrip ? i : 0, HorizontalStrip ? 0 : i, 1, 1, tab );
-				if ( tab.Control != null && !containerGrid.Children.Contains ( tab.Control ) )
-					containerGrid.AddChild ( tab.Control );
 			}
 			ShowSelectedTab ();
 		}
 
+		/// <summary>
+		/// Holds the tabs' pages, also one given to a tab after it was added, and shows the
+		/// selected one.
+		/// </summary>
 		void ShowSelectedTab()
 		{
+			foreach ( UIControl child in containerGrid.Children.ToArray () )
+			{
+				if ( !tabs.Exists ( t => t.Control == child ) )
+					containerGrid.RemoveChild ( child );
+			}
 			for ( int i = 0; i < tabs.Count; i++ )
 			{
 				tabs [i].IsSelected = i == selectedTabIndex;
-				if ( tabs [i].Control != null )
-					tabs [i].Control.IsVisible = i == selectedTabIndex;
+				UIControl control = tabs [i].Control;
+				if ( control == null )
+					continue;
+				if ( control.Parent != containerGrid )
+					containerGrid.AddChild ( control );
+				control.IsVisible = i == selectedTabIndex;
 			}
 		}
 
