@@ -104,14 +104,14 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The weight point definitions.</value>
 		[ProtoMember(13), DataMember]
-		public WeightPointDefinition[] WeightPointDefinitions { set; private get; }
+		public WeightPointDefinition[] WeightPointDefinitions { get; set; }
 
 		/// <summary>
 		/// Gets or sets the wheel definitions.
 		/// </summary>
 		/// <value>The wheel definitions.</value>
 		[ProtoMember(14), DataMember]
-		public WheelDefinition[] WheelDefinitions { set; private get; }
+		public WheelDefinition[] WheelDefinitions { get; set; }
 
 		/// <summary>
 		/// Gets or sets the control surfaces definitions.
@@ -178,7 +178,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value><c>true</c> if has retractible gear; otherwise, <c>false</c>.</value>
 		[ProtoMember(21, IsRequired = true), DataMember]
-		public bool HasRetractibleGear { set; private get; }
+		public bool HasRetractibleGear { get; set; }
 
 		/// <summary>
 		/// An offset for terrain probes when resetting on the ground.
@@ -192,7 +192,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The crash force.</value>
 		[ProtoMember(23), DataMember]
-		public float CrashForce { set; private get; }
+		public float CrashForce { get; set; }
 
 		/// <summary>
 		/// Gets or sets the physics model offset.

@@ -19,10 +19,15 @@ namespace Alvatec.Physics
         /// </summary>
         public WeightPointDefinition(Vector3 localPosition, Vector3 dimensions, float mass)
 		{
+			this.localPosition = localPosition;
+			this.dimensions = dimensions;
+			this._mass = mass;
 		}
 
 		public WeightPointDefinition(Vector3 localPosition, Vector3 dimensions, float mass, string name)
+			: this(localPosition, dimensions, mass)
 		{
+			this.name = name;
 		}
 
 		/// <summary>
@@ -36,18 +41,25 @@ namespace Alvatec.Physics
 		[DataMember]
         [ProtoMember(1)]
         public string Name {
-			set { }
+			get { return this.name; }
+			set { this.name = value; }
 		}
 
 		#region Properties
 		string name;
+		Vector3 dimensions;
+		Vector3 localPosition;
+		EventHandler shapeChanged;
 
         [DataMember]
 		[ProtoMember(2)]
         public Vector3 Dimensions
 		{
+			get { return this.dimensions; }
 			set
 			{
+				this.dimensions = value;
+				this.UpdateWeight();
 			}
 		}
 
@@ -55,8 +67,11 @@ namespace Alvatec.Physics
 		[ProtoMember(3)]
 		public Vector3 LocalPosition
 		{
+			get { return this.localPosition; }
 			set
 			{
+				this.localPosition = value;
+				this.UpdateWeight();
 			}
 		}
 
@@ -70,8 +85,11 @@ namespace Alvatec.Physics
         [DataMember]
         public float Mass
         {
+			get { return this._mass; }
 			set
 			{
+				this._mass = value;
+				this.UpdateWeight();
 			}
         }
 
@@ -81,7 +99,8 @@ namespace Alvatec.Physics
 		[ProtoMember(5)]
 		public bool IsConfigurable
 		{
-			set { }
+			get { return this.isConfigurable; }
+			set { this.isConfigurable = value; }
 		}
 
 		/// <summary>
@@ -94,7 +113,8 @@ namespace Alvatec.Physics
 		[DataMember]
 		public float MaxMass
 		{
-			set { }
+			get { return this.maxMass; }
+			set { this.maxMass = value; }
 		}
 
 		float minMass;
@@ -103,7 +123,8 @@ namespace Alvatec.Physics
 		[ProtoMember(7)]
 		public float MinMass
 		{
-			set { }
+			get { return this.minMass; }
+			set { this.minMass = value; }
 		}
 
 		WeightPointType weightPointType;
@@ -112,7 +133,8 @@ namespace Alvatec.Physics
 		[ProtoMember(8)]
 		public WeightPointType WeightPointType
 		{
-			set { }
+			get { return this.weightPointType; }
+			set { this.weightPointType = value; }
 		}
         #endregion
 
@@ -124,14 +146,18 @@ namespace Alvatec.Physics
         {
             add
 			{
+				this.shapeChanged += value;
             }
 			remove
 			{
+				this.shapeChanged -= value;
 			}
 		}
 
         protected void UpdateWeight()
 		{
+			this.PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Mass"));
+			this.shapeChanged?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }

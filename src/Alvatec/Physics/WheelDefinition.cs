@@ -19,7 +19,8 @@ namespace Alvatec.Physics
         [DataMember]
         public string Name
         {
-			set { }
+			get { return this._name; }
+			set { this._name = value; }
         }
 
         private string _nodeName;
@@ -28,7 +29,8 @@ namespace Alvatec.Physics
         [DataMember]
         public string NodeName
         {
-			set { }
+			get { return this._nodeName; }
+			set { this._nodeName = value; }
         }
 
 		#region Linked Objects
@@ -36,7 +38,8 @@ namespace Alvatec.Physics
 		[DataMember]
 		public string LinkedObject
 		{
-			set { }
+			get { return this.linkedObject; }
+			set { this.linkedObject = value; }
 		}
 
 		/// <summary>
@@ -46,13 +49,15 @@ namespace Alvatec.Physics
 		[ProtoMember(4, IsRequired = true)]
 		[DataMember]
 		public bool IsAffectedByBrakes {
-			set { }
+			get { return this.isAffectedByBrakes; }
+			set { this.isAffectedByBrakes = value; }
 		}
 
 		[ProtoMember(5, IsRequired = true)]
 		[DataMember]
 		public bool IsSteeringWheel {
-			set { }
+			get { return this.isSteeringWheel; }
+			set { this.isSteeringWheel = value; }
 		}
 
 		/// <summary>
@@ -62,13 +67,15 @@ namespace Alvatec.Physics
 		[ProtoMember(6)]
 		[DataMember]
 		public float SteeringLimit {
-			set { }
+			get { return this.steeringLimit; }
+			set { this.steeringLimit = value; }
 		}
 
 		[ProtoMember(7, IsRequired = true)]
 		[DataMember]
 		public bool InvertSteering {
-			set { }
+			get { return this.invertSteering; }
+			set { this.invertSteering = value; }
 		}
 		#endregion
 
@@ -83,7 +90,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float BrakeTorque
         {
-			set { }
+			get { return this.brakeTorque; }
+			set { this.brakeTorque = value; }
         }
 
 		private float defaultWheelTorque;
@@ -92,7 +100,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float DefaultWheelTorque
         {
-			set { }
+			get { return this.defaultWheelTorque; }
+			set { this.defaultWheelTorque = value; }
         }
 
 		private float suspensionSpring;
@@ -105,7 +114,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float SuspensionSpring
         {
-			set { }
+			get { return this.suspensionSpring; }
+			set { this.suspensionSpring = value; }
         }
 
 		private float suspensionDamper;
@@ -114,7 +124,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float SuspensionDamper
         {
-			set { }
+			get { return this.suspensionDamper; }
+			set { this.suspensionDamper = value; }
         }
 
 		private float suspensionTravel;
@@ -123,7 +134,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float SuspensionTravel
         {
-			set { }
+			get { return this.suspensionTravel; }
+			set { this.suspensionTravel = value; }
         }
 
 		private float _radius;
@@ -136,7 +148,8 @@ namespace Alvatec.Physics
         [DataMember]
         public float Radius
         {
-			set { }
+			get { return this._radius; }
+			set { this._radius = value; }
         }
 
 		private float friction;
@@ -145,7 +158,8 @@ namespace Alvatec.Physics
 		[DataMember]
 		public float Friction
 		{
-			set { }
+			get { return this.friction; }
+			set { this.friction = value; }
 		}
 
 		#region Position
@@ -161,16 +175,20 @@ namespace Alvatec.Physics
 		[DataMember]
 		public bool DisablePhysicsSynchronization
 		{
-			set { }
+			get { return this.disablePhysicsSynchronization; }
+			set { this.disablePhysicsSynchronization = value; }
 		}
 
 		[ProtoMember(29)]
 		[DataMember]
 		public string Group
 		{
-			set { }
+			get { return this.group; }
+			set { this.group = value; }
 		}
         #endregion Linked Object
+
+		private Vector3 linkedObjectAxis;
 
 		/// <summary>
 		/// Only protobuf-net carries this axis. It has no DataMember, so DataContract serialization
@@ -178,8 +196,17 @@ namespace Alvatec.Physics
 		/// </summary>
 		[ProtoMember(30)]
 		public Vector3 LinkedObjectAxis {
-			set { }
+			get { return this.linkedObjectAxis; }
+			set { this.linkedObjectAxis = value; }
 		}
+
+		/// <summary>
+		/// Top of the suspension in the aircraft's local axes, for an aircraft whose model has no
+		/// node named NodeName (or no model).
+		/// </summary>
+		[ProtoMember(31)]
+		[DataMember]
+		public Vector3 Position { get; set; }
 		#endregion
 	}
 

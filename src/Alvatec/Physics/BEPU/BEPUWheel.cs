@@ -28,31 +28,58 @@ namespace Alvatec.Physics.BEPU
 
 		public WheelDefinition Definition
 		{
+			get { return this.definition; }
 			set
 			{
+				this.definition = value;
 			}
 		}
 
 		public BEPUphysics.Vehicle.Wheel Wheel
 		{
+			get { return this.wheel; }
 			set
 			{
+				this.wheel = value;
 			}
 		}
 
 		public Matrix Transform
 		{
-			set
-			{
-			}
+			get { return this.wheel.Shape.WorldTransform; }
 		}
 
+		/// <summary>
+		/// attachmentPoint is the top of the suspension in the body's axes, measured from its centre
+		/// of mass. The torques become forces at the wheel's rim.
+		/// </summary>
 		public BEPUWheel(WheelDefinition param, Vector3 attachmentPoint)
 		{
+			this.definition = param;
+			this.wheel = new BEPUphysics.Vehicle.Wheel(
+				new RaycastWheelShape(param.Radius, Matrix.Identity),
+				new WheelSuspension(param.SuspensionSpring, param.SuspensionDamper, Vector3.Down, param.SuspensionTravel, attachmentPoint),
+				new WheelBrake(param.BrakeTorque / param.Radius, param.DefaultWheelTorque / param.Radius),
+				new WheelSlidingFriction(param.Friction, param.Friction));
         }
 
+		/// <summary>
+		/// Reads back the wheel's contact after the physics steps and raises GroundContact when it
+		/// changes.
+		/// </summary>
 		public void Update(float dt)
 		{
+			bool colliding = this.wheel.HasSupport;
+			if (colliding != this.lastContactState)
+			{
+				this.lastContactState = colliding;
+				this.GroundContact?.Invoke(this, new ContactEventArgs(colliding, this.lastVelocity));
+			}
+			this.IsColliding = colliding;
+			this.skidding = colliding && !this.wheel.SlidingFriction.HasTraction;
+			var body = this.wheel.Vehicle?.Body;
+			if (body != null)
+				this.lastVelocity = (body.LinearVelocity + Vector3.Cross(body.AngularVelocity, this.Transform.Translation - body.Position)).Y;
 		}
 
 		internal void Render()
@@ -62,14 +89,17 @@ namespace Alvatec.Physics.BEPU
 		public bool IsColliding
 		{
 			get;
+			private set;
 		}
 
         private bool skidding;
 
         public bool IsSkidding
         {
+			get { return this.skidding; }
             set
 			{
+				this.skidding = value;
 			}
         }
 
@@ -80,8 +110,10 @@ namespace Alvatec.Physics.BEPU
 
         public object Tag
         {
+			get { return this.physicsTag; }
 			set
 			{
+				this.physicsTag = value;
 			}
         }
 	}

@@ -1,0 +1,14 @@
+namespace Alvatec.Physics
+{
+	/// <summary>
+	/// What a weight point holds; the weight and balance page groups the points by it.
+	/// </summary>
+	public enum WeightPointType
+	{
+		Aircraft,
+		Crew,
+		Passenger,
+		Cargo,
+		Fuel
+	}
+}
