@@ -60,6 +60,10 @@ namespace Alvatec.InfiniteRunway
         WingFlex = 128,
     }
 
+    public enum AirportClassification
+    {
+    }
+
     /// <summary>
     /// Serialized by protobuf-net by number. Keep the existing numbers fixed.
     /// </summary>
@@ -405,13 +409,6 @@ namespace Alvatec.InfiniteRunway
         Left = 0,
         Middle = 1,
         Right = 2,
-    }
-
-    public enum MouseDeviceButtonState
-    {
-        Pressed = 0,
-        Unchanged = 1,
-        Released = 2,
     }
 
     /// <summary>
