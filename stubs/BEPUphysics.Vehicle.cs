@@ -89,17 +89,17 @@ namespace BEPUphysics.Vehicle
         public float CurrentLength { get; internal set; }
     }
 
-    /// <summary>Forces in newtons at the contact, each bounded by the wheel's grip.</summary>
+    /// <summary>Friction coefficients against the wheel's load, each bounded by the wheel's grip.</summary>
     public class WheelBrake
     {
-        public float BrakingForce;
-        public float RollingFrictionForce;
+        public float BrakingFrictionCoefficient;
+        public float RollingFrictionCoefficient;
         public bool IsBraking;
 
-        public WheelBrake(float brakingForce, float rollingFrictionForce)
+        public WheelBrake(float brakingFrictionCoefficient, float rollingFrictionCoefficient)
         {
-            this.BrakingForce = brakingForce;
-            this.RollingFrictionForce = rollingFrictionForce;
+            this.BrakingFrictionCoefficient = brakingFrictionCoefficient;
+            this.RollingFrictionCoefficient = rollingFrictionCoefficient;
         }
     }
 
@@ -180,8 +180,8 @@ namespace BEPUphysics.Vehicle
             this.side = Vector3.Cross(this.forward, normal);
             float grip = this.SlidingFriction.HasTraction ? this.SlidingFriction.StaticCoefficient : this.SlidingFriction.DynamicCoefficient;
             this.sideLimit = grip * support * dt;
-            this.rollLimit = Math.Min(this.Brake.IsBraking ? this.Brake.BrakingForce : this.Brake.RollingFrictionForce,
-                this.SlidingFriction.DynamicCoefficient * support) * dt;
+            this.rollLimit = Math.Min(this.Brake.IsBraking ? this.Brake.BrakingFrictionCoefficient : this.Brake.RollingFrictionCoefficient,
+                this.SlidingFriction.DynamicCoefficient) * support * dt;
         }
 
         /// <summary>

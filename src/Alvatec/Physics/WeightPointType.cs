@@ -5,9 +5,9 @@ namespace Alvatec.Physics
 	/// </summary>
 	public enum WeightPointType
 	{
-		Aircraft,
+		Structure,
 		Crew,
-		Passenger,
+		Passengers,
 		Cargo,
 		Fuel
 	}

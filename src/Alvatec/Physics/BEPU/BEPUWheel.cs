@@ -51,7 +51,8 @@ namespace Alvatec.Physics.BEPU
 
 		/// <summary>
 		/// attachmentPoint is the top of the suspension in the body's axes, measured from its centre
-		/// of mass. The torques become forces at the wheel's rim.
+		/// of mass. As BEPU's WheelBrake takes them, BrakeTorque (braking) and DefaultWheelTorque
+		/// (rolling) are friction coefficients against the wheel's load.
 		/// </summary>
 		public BEPUWheel(WheelDefinition param, Vector3 attachmentPoint)
 		{
@@ -59,7 +60,7 @@ namespace Alvatec.Physics.BEPU
 			this.wheel = new BEPUphysics.Vehicle.Wheel(
 				new RaycastWheelShape(param.Radius, Matrix.Identity),
 				new WheelSuspension(param.SuspensionSpring, param.SuspensionDamper, Vector3.Down, param.SuspensionTravel, attachmentPoint),
-				new WheelBrake(param.BrakeTorque / param.Radius, param.DefaultWheelTorque / param.Radius),
+				new WheelBrake(param.BrakeTorque, param.DefaultWheelTorque),
 				new WheelSlidingFriction(param.Friction, param.Friction));
         }
 
