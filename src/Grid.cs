@@ -81,6 +81,19 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        /// <summary>
+        /// Puts a child in the given row of the first column.
+        /// </summary>
+        public void SetRow(UIControl control, int row)
+        {
+            GridItem item = this.items.Find(i => i.Control == control);
+            if (item == null)
+                this.items.Add(new GridItem { Control = control, Row = row, ColumnSpan = 1, RowSpan = 1 });
+            else
+                item.Row = row;
+            this.measured = false;
+        }
+
         public void AddChild(int column, int row, int colSpan, int rowSpan, UIControl control)
         {
             // The child is added before the range checks, so an out-of-range cell throws and

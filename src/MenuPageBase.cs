@@ -1,12 +1,11 @@
-using Alvatec.InfiniteRunway.Mob;
 using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.Utils;
 using Alvatec.Framework;
 using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using System;
+using System.Diagnostics;
 using Alvatec.InfiniteRunway.Cloud;
 
 
@@ -34,11 +33,116 @@ namespace Alvatec.InfiniteRunway
         {
             set
             {
+                playMode = value;
             }
         }
-        
+
+        /// <summary>
+        /// The situation set up here, as the flight will start from it.
+        /// </summary>
+        public Situation Situation { get; set; }
+
+        /// <summary>
+        /// The name the situation of this menu is kept under: the menu's file.
+        /// </summary>
+        string SituationPersistencyString;
+
+        int LocationId { get { return LocalSettings.Instance.RecomendedLocationId; } }
+
+        /// <summary>
+        /// The chosen aircraft, when it can be flown (owned or free, and downloaded).
+        /// </summary>
+        AircraftDataModel DimensionsWrapper
+        {
+            get
+            {
+                AircraftDataModel aircraft = currentSituation == null || currentSituation.AircraftId >= DynamicList.Aircraft.Count ? null : DynamicList.Aircraft[currentSituation.AircraftId];
+                return aircraft != null && aircraft.IsAvailable ? aircraft : null;
+            }
+        }
+
+        /// <summary>
+        /// The chosen aircraft's definition, when it is loaded.
+        /// </summary>
+        object ContentObject { get { return DimensionsWrapper == null ? null : DimensionsWrapper.Configuration; } }
+
+        void ReportError(Exception exception)
+        {
+            MessageBox.Show(exception == null ? Strings.AircraftNotAvailable : exception.Message, Strings.UnableToStartFlight);
+        }
+
+        /// <summary>
+        /// The menu of one play mode: the aircraft, time and weather buttons show the situation and
+        /// open the pages that change it, OK starts the flight, Back returns home. In Live mode the
+        /// top shows the sign-in and subscription state.
+        /// </summary>
         public MenuPageBase(string file, PlayMode playMode)
         {
+            SituationPersistencyString = file;
+            PlayMode = playMode;
+
+            aircraftButton = new Button();
+            timeButton = new Button();
+            weatherButton = new Button();
+            var weightButton = new Button(Strings.WeightAndBalance, false);
+            var helpButton = new Button("?", false);
+            okButton = new Button(Strings.OK, true);
+            backButton = new Button(Strings.Back, false);
+            aircraftButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AircraftPage());
+            timeButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new TimePage());
+            weatherButton.ButtonClicked += AppendWeatherButton;
+            weightButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new WeightAndBalancePage { Situation = currentSituation });
+            helpButton.ButtonClicked += HelpMenuItem_Click;
+            okButton.ButtonClicked += okButton_ButtonClicked;
+            backButton.ButtonClicked += backButton_ButtonClicked;
+
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(140f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            var setupGrid = new Grid();
+            setupGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(600f, 0f), new ColumnDefinition(0f, 1f, true) });
+            foreach (Button button in new[] { aircraftButton, timeButton, weatherButton, weightButton })
+            {
+                button.Margin = new Margin(0, 8);
+                setupGrid.RowDefinitions.Add(new RowDefinition(76f, 0f));
+                setupGrid.AddChild(1, setupGrid.RowDefinitions.Count - 1, button);
+            }
+            helpButton.Margin = new Margin(16, 16);
+            helpButton.Width = 60;
+            helpButton.HorizontalAlignment = HorizontalAlignment.Left;
+            setupGrid.AddChild(2, 0, helpButton);
+            var bottomGrid = new Grid();
+            bottomGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.5f), new ColumnDefinition(0f, 0.5f) });
+            bottomGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            backButton.Margin = new Margin(40, 20);
+            okButton.Margin = new Margin(40, 20);
+            bottomGrid.AddChild(0, 0, backButton);
+            bottomGrid.AddChild(1, 0, okButton);
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            mainGrid.AddChild(0, 1, setupGrid);
+            mainGrid.AddChild(0, 2, bottomGrid);
+
+            if (playMode == PlayMode.Multiplayer)
+            {
+                connectedGrid = StatusGrid(Strings.ConnectedToLive);
+                disconnectedGrid = StatusGrid(Strings.DisconnectedFromLive);
+                connectingGrid = StatusGrid(Strings.SigningIn);
+            }
+            InitializeLiveControls();
+        }
+
+        /// <summary>
+        /// A panel of the top of the Live menu that shows one line of state.
+        /// </summary>
+        Grid StatusGrid(string text)
+        {
+            var grid = new Grid();
+            grid.AddChild(new TextBlock { Text = text, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center });
+            mainGrid.Children.Add(grid);
+            return grid;
+        }
+
+        void RefreshButtons()
+        {
+            okButton.IsEnabled = DimensionsWrapper != null;
         }
 
         #region Process Call
@@ -54,7 +158,7 @@ namespace Alvatec.InfiniteRunway
             try
             {
                 var currentSituationString = LocalSettings.Instance.SharedSituation;
-                currentSituation = currentSituationString == null ? MainGame.Instance.Situation : Newtonsoft.Json.JsonConvert.DeserializeObject<Situation>(currentSituationString);
+                currentSituation = currentSituationString == null ? InfiniteRunwayGame.Instance.Situation : Newtonsoft.Json.JsonConvert.DeserializeObject<Situation>(currentSituationString);
             }
             catch (Exception ex)
             {
@@ -75,20 +179,20 @@ namespace Alvatec.InfiniteRunway
 
             switch (playMode)
             {
-                case PlayMode.Solo: //if solo persist situation and start game
+                case PlayMode.SinglePlayer: //if solo persist situation and start game
                     Situation = currentSituation;
                     LocalSettings.Instance.SituationPersistencyString = SituationPersistencyString;
                     LocalSettings.Instance.SharedSituation = Situation.Serialize();
                     
-                    PageManager.SetNextPage(new LoadingPage(PlayMode.Solo, Situation));
+                    PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, Situation));
                     
                     break;
-                case PlayMode.Live: //if live persist situation and start game
+                case PlayMode.Multiplayer: //if live persist situation and start game
                     Situation = currentSituation;
                     LocalSettings.Instance.SituationPersistencyString = SituationPersistencyString;
                     LocalSettings.Instance.SharedSituation = Situation.Serialize();
                     LocalSettings.Instance.RecomendedLocationId = LocationId;
-                    PageManager.SetNextPage(new LoadingPage(PlayMode.Live, Situation));
+                    PageManager.SetNextPage(new LoadingPage(PlayMode.Multiplayer, Situation));
                     break;
             }
         }
@@ -97,10 +201,10 @@ namespace Alvatec.InfiniteRunway
         {
             switch (playMode)
             {
-                case PlayMode.Solo: //if solo read content & situation, display error if missing, persist situation and start game
+                case PlayMode.SinglePlayer: //if solo read content & situation, display error if missing, persist situation and start game
                     if (ContentObject == null)
                     {
-                        MainGame.Instance.DisplayTemporaryMessage(Strings.missingContent);
+                        InfiniteRunwayGame.Instance.DisplayTemporaryMessage(Strings.missingContent);
                         return;
                     }
 
@@ -108,9 +212,9 @@ namespace Alvatec.InfiniteRunway
                     LocalSettings.Instance.SituationPersistencyString = SituationPersistencyString;
                     LocalSettings.Instance.SharedSituation = situation.Serialize();
 
-                    MainGame.Instance.LoadAppState(SituationPersistencyString);
+                    InfiniteRunwayGame.Instance.LoadAppState(SituationPersistencyString);
                     break;
-                case PlayMode.Live:
+                case PlayMode.Multiplayer:
                     Situation = currentSituation;
                     LocalSettings.Instance.SituationPersistencyString = SituationPersistencyString;
                     LocalSettings.Instance.SharedSituation = Situation.Serialize();
@@ -134,10 +238,10 @@ namespace Alvatec.InfiniteRunway
             if (disconnectedGrid!=null)
                 disconnectedGrid.IsVisible = false;
 
-            if (playMode == PlayMode.Live)
+            if (playMode == PlayMode.Multiplayer)
             {
-                subscriptionExpiredTextBlock = new TextBlock(MainGame.Instance.Effect.GraphicsDevice, Fonts.StandardFonts.FourteenPoint, 760, new Color(0x66, 0x6D, 0x74), HorizontalAlignment.Center, VerticalAlignment.Center);
-                subscriptionExpiredTextBlock.ParseText("$Lng_InFli_ain_ins");
+                subscriptionExpiredTextBlock = new TextBlock { Font = UIResources.NormalFont, Width = 760, Foreground = new Color(0x66, 0x6D, 0x74), TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
+                subscriptionExpiredTextBlock.Text = Strings.Get("$Lng_InFli_ain_ins");
 
                 subscriptionExpiredGrid = new Grid();
                 subscriptionExpiredGrid.RowDefinitions.Add(new RowDefinition { Height = 30 });
@@ -145,10 +249,10 @@ namespace Alvatec.InfiniteRunway
                 subscriptionExpiredGrid.RowDefinitions.Add(new RowDefinition { Height = 30 });
                 signinButton = new Button("Sign In", true);
                 subscriptionExpiredGrid.SetRow(subscriptionExpiredTextBlock, 1);
-                subscriptionExpiredGrid.SetRow(signinButton, 3);
+                subscriptionExpiredGrid.SetRow(signinButton, 2);
                 subscriptionExpiredGrid.Children.Add(subscriptionExpiredTextBlock);
                 subscriptionExpiredGrid.Children.Add(signinButton);
-                signinButton.ButtonClicked = signinButton_ButtonClicked;
+                signinButton.ButtonClicked += signinButton_ButtonClicked;
                 mainGrid.Children.Add(subscriptionExpiredGrid);
                 
                 if (LocalSettings.Instance.ATCEnabled)
@@ -168,7 +272,7 @@ namespace Alvatec.InfiniteRunway
 
         void backButton_ButtonClicked(object sender, EventArgs e)
         {
-            PageManager.ResetPage(new MainPage());
+            PageManager.ResetPage(new IntroPage());
         }
         #endregion
 
@@ -201,7 +305,7 @@ namespace Alvatec.InfiniteRunway
 
         private void UpdateLiveModeStatus()
         {
-            if (playMode != PlayMode.Live)
+            if (playMode != PlayMode.Multiplayer)
                 return;
 
             bool handled = false;
@@ -213,7 +317,7 @@ namespace Alvatec.InfiniteRunway
                     disconnectedGrid.IsVisible = false;
                     connectingGrid.IsVisible = false;
                     subscriptionExpiredGrid.IsVisible = true;
-                    subscriptionExpiredTextBlock.Text = Strings.UnableConnectLIVE;
+                    subscriptionExpiredTextBlock.Text = Strings.SubscriptionExpired;
                     okButton.IsEnabled = false;
                 }
                 else
@@ -255,7 +359,7 @@ namespace Alvatec.InfiniteRunway
                 {
                     connectingGrid.IsVisible = false;
                     subscriptionExpiredGrid.IsVisible = true;
-                    subscriptionExpiredTextBlock.Text = Strings.SubscriptionExpired;
+                    subscriptionExpiredTextBlock.Text = Strings.UnableConnectLIVE;
                     connectedGrid.IsVisible = false;
                     disconnectedGrid.IsVisible = false;
                 }
@@ -264,7 +368,7 @@ namespace Alvatec.InfiniteRunway
 
         void UpdateButtonText()
         {
-            if (playMode != PlayMode.Live)
+            if (playMode != PlayMode.Multiplayer)
                 return;
 
             if (InfiniteFlightCloudService.UserState.IsAuthenticated)
@@ -282,12 +386,25 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// Each tap moves the situation on to the next flight conditions, back to the first after
+        /// the last, and keeps it.
+        /// </summary>
         void AppendWeatherButton(object sender, EventArgs e)
         {
+            currentSituation.FlightConditionsId = (currentSituation.FlightConditionsId + 1) % Enum.GetValues(typeof(FlightConditionsType)).Length;
+            LocalSettings.Instance.SharedSituation = currentSituation.Serialize();
+            InitializeSituation();
         }
 
+        /// <summary>
+        /// Shows the help of the setup menu next to the button tapped.
+        /// </summary>
         void HelpMenuItem_Click(object sender, EventArgs e)
         {
+            HelpItem item = HelpManager.HelpItems.Find(i => i.ItemName == "DataWindowMenu");
+            if (item != null)
+                new HelpMessageBox().ShowMessage(item, (UIControl)sender);
         }
 
         static void BackButton_ButtonClicked(object sender, EventArgs e)

@@ -102,7 +102,17 @@ namespace Alvatec.InfiniteRunway
         { }
 
         private void backButtonClicked(object sender, EventArgs e)
-        { }
+        {
+            PageManager.GoBack();
+        }
+
+        /// <summary>
+        /// The text for key, through the one lookup of Strings.
+        /// </summary>
+        protected string Localize(string key)
+        {
+            return Strings.Get(key);
+        }
 
         /// <summary>
         /// Receives the page being navigated to, so a page can act differently depending on where

@@ -13,6 +13,7 @@ namespace Alvatec.InfiniteRunway
         static readonly Stack<PageBase> history = new Stack<PageBase>();
         static PageBase nextPage;
         static bool reset;
+        static bool back;
 
         public static PageBase CurrentPage { get; private set; }
 
@@ -20,12 +21,26 @@ namespace Alvatec.InfiniteRunway
         {
             nextPage = page;
             reset = false;
+            back = false;
         }
 
         public static void ResetPage(PageBase page)
         {
             nextPage = page;
             reset = true;
+            back = false;
+        }
+
+        /// <summary>
+        /// Returns to the page that SetNextPage left, and destroys the page shown.
+        /// </summary>
+        public static void GoBack()
+        {
+            if (history.Count == 0)
+                return;
+            nextPage = history.Pop();
+            reset = false;
+            back = true;
         }
 
         static void Show(PageBase page)
@@ -33,7 +48,9 @@ namespace Alvatec.InfiniteRunway
             PageBase previous = CurrentPage;
             if (previous != null)
                 previous.OnNavigatedFrom(page);
-            if (reset)
+            if (back)
+                previous.Destroy();
+            else if (reset)
             {
                 if (previous != null)
                     previous.Destroy();

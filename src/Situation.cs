@@ -1,3 +1,4 @@
+using Alvatec.InfiniteRunway.Cloud;
 using Newtonsoft.Json;
 
 namespace Alvatec.Framework
@@ -17,6 +18,19 @@ namespace Alvatec.Framework
         public string Serialize()
         {
             return JsonConvert.SerializeObject(this);
+        }
+    }
+
+    /// <summary>
+    /// Where the pages of the setup menu find the situation being set up: the one kept on this
+    /// device, or a new one.
+    /// </summary>
+    public static class Langulus
+    {
+        public static Situation GetSituationForEdit()
+        {
+            string kept = LocalSettings.Instance.SharedSituation;
+            return kept == null ? new Situation() : JsonConvert.DeserializeObject<Situation>(kept);
         }
     }
 }

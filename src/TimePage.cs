@@ -1,5 +1,4 @@
-using Alvatec.InfiniteRunway.Storage;
-using InfiniteFlight.DataTypes;
+using Alvatec.InfiniteRunway.Cloud;
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using System.Collections.Generic;
@@ -27,31 +26,34 @@ namespace Alvatec.InfiniteRunway
 
 		private void InitializeUI()
 		{
-			var layout = new StackControl();
+			var titleText = new TextBlock { FontSize = 32, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
 			titleText.Text = Localize ("Time");
 			// Build Active Buttons
 
 			buttons = new List<Button> ();
 			// The first argument is the name; Text is the localized label shown, so names stay
 			// stable across languages.
-			CheckBox sunriseButton = new CheckBox ( "Sunrise" ) { Text = Localize ("Sunrise")};
-			CheckBox noonButton = new CheckBox ( "Noon" ) { Text = Localize ("Noon") };
-			CheckBox sunsetButton = new CheckBox ( "SunSet") { Text = Localize ("Sunset") };
-			CheckBox nightButton = new CheckBox ( "Night" ) { Text = Localize ("Night") };
+			CheckBox sunriseButton = new CheckBox { Name = "Sunrise", Text = Localize ("Sunrise")};
+			CheckBox noonButton = new CheckBox { Name = "Noon", Text = Localize ("Noon") };
+			CheckBox sunsetButton = new CheckBox { Name = "SunSet", Text = Localize ("Sunset") };
+			CheckBox nightButton = new CheckBox { Name = "Night", Text = Localize ("Night") };
+			var settingsGrid = new Grid ();
+			settingsGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.5f), new ColumnDefinition(0f, 0.5f) });
+			settingsGrid.RowDefinitions.AddRange(new[] { new RowDefinition(0f, 0.5f), new RowDefinition(0f, 0.5f) });
 			// Two by two layout: sunrise and noon on the first row, sunset and night on the
 			// second.
-			sunriseButton.SetGrid (() => Grid.SetRow(sunriseButton, 0), () => Grid.SetColumn ( sunriseButton, 0));
-			noonButton.SetGrid (() => Grid.SetRow ( noonButton, 0 ), () => Grid.SetColumn ( noonButton, 1 ));
-			sunsetButton.SetGrid (() => Grid.SetRow ( sunsetButton, 1 ), () => Grid.SetColumn ( sunsetButton, 0 ));
-			nightButton.SetGrid (() => Grid.SetRow ( nightButton, 1 ), () => Grid.SetColumn ( nightButton, 1 ));
-			var settingsGrid = new Grid ();
-			settingsGrid.Inflate();
-			settingsGrid.AddChild(sunriseButton, noonButton, sunsetButton, nightButton);
+			settingsGrid.AddChild(0, 0, sunriseButton);
+			settingsGrid.AddChild(1, 0, noonButton);
+			settingsGrid.AddChild(0, 1, sunsetButton);
+			settingsGrid.AddChild(1, 1, nightButton);
+			foreach (CheckBox box in new[] { sunriseButton, noonButton, sunsetButton, nightButton })
+			{
+				box.Margin = new Margin(10, 10);
+				box.SetNewCheckboxStyle();
+			}
 			// List order differs from the grid order, with noon first; code indexing this list
 			// depends on that.
 			buttons.AddRange(new Button[] { noonButton, sunriseButton, sunsetButton, nightButton });
-			settingsGrid.ColDefs = Grid.CreateGrid(2, 2);
-			settingsGrid.RowDefs = Grid.CreateGrid(2, 2);
 			// Each button passes itself so UpdateButtons knows which one was chosen.
 			sunriseButton.Clicked += delegate
 			{
@@ -69,21 +71,38 @@ namespace Alvatec.InfiniteRunway
 			{
 				UpdateButtons(nightButton);
 			};
-			// Adds the empty layout, not settingsGrid, to the page content.
-			content.AddChild(layout);
-			Layout ();
+			var backButton = new Button(Localize ("Back"), false);
+			backButton.ButtonClicked += (sender, e) => PageManager.GoBack();
+			mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(600f, 0f), new ColumnDefinition(0f, 1f, true) });
+			mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(100f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+			mainGrid.AddChild(1, 0, titleText);
+			mainGrid.AddChild(1, 1, settingsGrid);
+			backButton.Margin = new Margin(200, 20);
+			mainGrid.AddChild(1, 2, backButton);
 		}
 
 		void RenderText ( Button button, RenderingContext context, string p )
 		{
 		}
 
+		/// <summary>
+		/// The boxes work as one choice: the one chosen sets the situation's time to its place in
+		/// buttons, and turning it off again goes back to the live time. The situation is kept.
+		/// </summary>
 		void UpdateButtons ( Button b )
 		{
+			bool chosen = ((CheckBox)b).Checked;
+			foreach (CheckBox box in buttons)
+				box.Checked = chosen && box == b;
+			situation.TimeId = chosen ? buttons.IndexOf(b) : -1;
+			LocalSettings.Instance.SharedSituation = situation.Serialize();
 		}
 
 		public override void OnNavigatedTo ()
 		{
+			base.OnNavigatedTo();
+			for (int index = 0; index < buttons.Count; index++)
+				((CheckBox)buttons[index]).Checked = index == situation.TimeId;
 		}
 	}
 }
