@@ -1,8 +1,6 @@
 using System;
-using InfiniteRunway.ATC;
 using System.ComponentModel;
 using Alvatec.InfiniteRunway.Core;
-using Alvatec.Resource;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -21,7 +19,7 @@ namespace Alvatec.InfiniteRunway
 		/// Sets the configuration.
 		/// </summary>
 		/// <value>The configuration.</value>
-		public AircraftConfiguration Configuration { set { configuration = value;    } }
+		public AircraftConfiguration Configuration { get { return configuration; } set { configuration = value; } }
 
 		private string path;
 
@@ -29,7 +27,7 @@ namespace Alvatec.InfiniteRunway
 		/// Sets the path.
 		/// </summary>
 		/// <value>The path.</value>
-		public string Path { set {  path = value;  } }
+		public string Path { get { return path; } set { path = value; } }
 
 		/// <summary>
 		/// Gets the remote path.
@@ -47,7 +45,7 @@ namespace Alvatec.InfiniteRunway
 		/// Sets the short name.
 		/// </summary>
 		/// <value>The short name.</value>
-		public string ShortName { set {  shortName = value; } }
+		public string ShortName { get { return shortName; } set { shortName = value; } }
 
 		/// <summary>
 		/// This Index hides the base Index rather than overriding it, so the two fields can hold
@@ -59,7 +57,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets the index.  The index is the order it was installed.
 		/// </summary>
 		/// <value>The index.</value>
-		public int Index { set {  index = value; } }
+		public int Index { get { return index; } set { index = value; } }
 
 		private bool missionAirplaneOnly;
 
@@ -67,7 +65,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets a value indicating whether this instance is mission airplane only.
 		/// </summary>
 		/// <value><c>true</c> if is mission airplane only; otherwise, <c>false</c>.</value>
-		public bool MissionAirplaneOnly { set {  missionAirplaneOnly = value; } }
+		public bool MissionAirplaneOnly { get { return missionAirplaneOnly; } set { missionAirplaneOnly = value; } }
 
 		/// <summary>
 		/// Held by reference and may be null or empty; nothing here checks that exactly one livery
@@ -79,7 +77,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets the liveries.
 		/// </summary>
 		/// <value>The liveries.</value>
-		public LiveryDefinition[] Liveries { set {  liveries = value; } }
+		public LiveryDefinition[] Liveries { get { return liveries; } set { liveries = value; } }
 
 		/// <summary>
 		/// Sets VMO.  If this isn't set, is 0.
@@ -99,7 +97,7 @@ namespace Alvatec.InfiniteRunway
 		/// Sets the description.
 		/// </summary>
 		/// <value>The description.</value>
-		public string Description { set {  description = value; } }
+		public string Description { get { return description; } set { description = value; } }
 
 		private AirplaneCapabilities capabilities;
 
@@ -107,7 +105,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets the capabilities.
 		/// </summary>
 		/// <value>The capabilities.</value>
-		public AirplaneCapabilities Capabilities { set {  capabilities = value; } }
+		public AirplaneCapabilities Capabilities { get { return capabilities; } set { capabilities = value; } }
 
 		/// <summary>
 		/// The @ prefix is needed because class is a C# keyword.
@@ -118,7 +116,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets the class.
 		/// </summary>
 		/// <value>The class.</value>
-		public AircraftClass Class { set {  @class = value; } }
+		public AircraftClass Class { get { return @class; } set { @class = value; } }
 
 		bool isUsingUberInCockpit;
 
@@ -126,7 +124,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets a value indicating whether this instance is using uber in cockpit.
 		/// </summary>
 		/// <value><c>true</c> if is using uber in cockpit; otherwise, <c>false</c>.</value>
-		public bool IsUsingUberInCockpit { set {  isUsingUberInCockpit = value; } }
+		public bool IsUsingUberInCockpit { get { return isUsingUberInCockpit; } set { isUsingUberInCockpit = value; } }
 
 		bool isUsingUberOutside;
 
@@ -134,7 +132,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets a value indicating whether this instance is using uber outside.
 		/// </summary>
 		/// <value><c>true</c> if is using uber outside; otherwise, <c>false</c>.</value>
-		public bool IsUsingUberOutside { set {  isUsingUberOutside = value; } }
+		public bool IsUsingUberOutside { get { return isUsingUberOutside; } set { isUsingUberOutside = value; } }
 
 		bool isSingleSided;
 
@@ -142,7 +140,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets a value indicating whether this instance is single sided.
 		/// </summary>
 		/// <value><c>true</c> if is single sided; otherwise, <c>false</c>.</value>
-		public bool IsSingleSided { set {  isSingleSided = value; } }
+		public bool IsSingleSided { get { return isSingleSided; } set { isSingleSided = value; } }
 
 		/// <summary>
 		/// Stored as given with no range check, so it can be negative or past the end of whatever
@@ -154,7 +152,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets the index of the stall section.
 		/// </summary>
 		/// <value>The index of the stall section.</value>
-		public int StallSectionIndex { set {  stallSectionIndex = value; } }
+		public int StallSectionIndex { get { return stallSectionIndex; } set { stallSectionIndex = value; } }
 
 		bool disableEmissiveMapDuringDay;
 
@@ -162,7 +160,7 @@ namespace Alvatec.InfiniteRunway
 		/// Gets or sets a value indicating whether this instance is disabling emissive map during day.
 		/// </summary>
 		/// <value><c>true</c> if is disabling emissive map during day; otherwise, <c>false</c>.</value>
-		public bool DisableEmissiveMapDuringDay { set {  disableEmissiveMapDuringDay = value; } }
+		public bool DisableEmissiveMapDuringDay { get { return disableEmissiveMapDuringDay; } set { disableEmissiveMapDuringDay = value; } }
 
         /// <summary>
         /// The explicit false initializer has the same effect as the default value.
@@ -173,7 +171,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets a value indicating whether this instance is interpolated.
         /// </summary>
         /// <value><c>true</c> if is interpolated; otherwise, <c>false</c>.</value>
-        public bool IsInterpolated { set { isInterpolated = value; } }
+        public bool IsInterpolated { get { return isInterpolated; } set { isInterpolated = value; } }
 
         /// <summary>
         /// The field name is spelled differently from the property name, so search for both
@@ -185,6 +183,6 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the aircraft type designator.
         /// </summary>
         /// <value>The aircraft type designator.</value>
-        public string AircraftTypeDesignator { set { aircratTypeDesignator = value; } }
+        public string AircraftTypeDesignator { get { return aircratTypeDesignator; } set { aircratTypeDesignator = value; } }
     }
 }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System;
+using System.IO;
+using Alvatec.InfiniteRunway.Core;
+using Newtonsoft.Json;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -26,13 +29,13 @@ namespace Alvatec.InfiniteRunway
         /// Sets the list of aircraft.
         /// </summary>
         /// <value>The aircrafts.</value>
-        public List<AircraftDataModel> Aircrafts { set { aircrafts = value;  } }
+        public List<AircraftDataModel> Aircrafts { get { return aircrafts; } set { aircrafts = value;  } }
 
         /// <summary>
         /// Gets or sets the weight and balance settings.
         /// </summary>
         /// <value>The weight and balance.</value>
-        public WeightAndBalanceSettings WeightAndBalance { set { weightAndBalance = value;  } }
+        public WeightAndBalanceSettings WeightAndBalance { get { return weightAndBalance; } set { weightAndBalance = value;  } }
         WeightAndBalanceSettings weightAndBalance;
 
         /// <summary>
@@ -49,6 +52,17 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Load()
         {
+            // The list names each aircraft's definition file, found in the same folder; the weights
+            // and fuel kept from earlier flights then go onto the definitions.
+            var folder = System.IO.Path.Combine(FileSystem.ContentRoot, "Aircraft");
+            aircrafts = JsonConvert.DeserializeObject<List<AircraftDataModel>>(File.ReadAllText(System.IO.Path.Combine(folder, "Aircraft.json")));
+            weightAndBalance = WeightAndBalanceSettings.LoadData();
+            for (int i = 0; i < aircrafts.Count; i++)
+            {
+                aircrafts[i].Index = i;
+                aircrafts[i].Configuration = JsonConvert.DeserializeObject<AircraftConfiguration>(File.ReadAllText(System.IO.Path.Combine(folder, aircrafts[i].Path)));
+                weightAndBalance.Apply(aircrafts[i].Configuration);
+            }
         }
 
         /// <summary>

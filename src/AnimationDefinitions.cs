@@ -1,21 +1,12 @@
 using System.Runtime.Serialization;
 using Microsoft.Xna.Framework;
-using Alvatec.Scripting;
 using Alvatec.Input;
 using ProtoBuf;
 using Alvatec.Framework;
-using LibNoise.Xna;
-using Alvatec.Graphics;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.InfiniteRunway.Core;
-using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework.Audio;
-using InfiniteFlight.Enums;
 using Color = Microsoft.Xna.Framework.Color;
-using BEPUphysics.CollisionTests;
-using BEPUphysics.BroadPhaseEntries;
-using InfiniteFlight.Utilities;
-using AirportComponent = Alvatec.InfiniteRunway.Core.AirportComponent;
 
 namespace Alvatec.InfiniteRunway
 {

@@ -15,6 +15,17 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
+        /// A copy of the array with the item added at its end.
+        /// </summary>
+        public static T[] Push<T>(this T[] array, T item)
+        {
+            var result = new T[array.Length + 1];
+            Array.Copy(array, result, array.Length);
+            result[array.Length] = item;
+            return result;
+        }
+
+        /// <summary>
         /// The store's receipt for a transaction, as the base64 text the service checks.
         /// </summary>
         public static string GetReceipt(this SKPaymentTransaction transaction)

@@ -22,33 +22,25 @@ namespace Alvatec.InfiniteRunway
 		[DataMember]
 		[ProtoMember (1)]
 		public float SlatsAngle {
-            set
-            {
-            }
+            get { return slatsAngle; } set { slatsAngle = value; }
 		}
 		
 		[DataMember]
 		[ProtoMember (2)]
 		public float FlapsAngle {
-			set
-			{
-			}
+			get { return flapsAngle; } set { flapsAngle = value; }
 		}
 
 		[DataMember]
 		[ProtoMember (3)]
 		public string Name {
-			set
-			{
-			}
+			get { return name; } set { name = value; }
 		}
 		
 		[DataMember]
 		[ProtoMember (4)]
 		public string ShortName {
-            set
-            {
-            }
+            get { return shortName; } set { shortName = value; }
 		}
 	}
 }

@@ -16,20 +16,20 @@ namespace Alvatec.InfiniteRunway
         /// Sets the name of the livery.
         /// </summary>
         /// <value>The name.</value>
-        public string Name { set {  name = value; } }
+        public string Name { get { return name; } set { name = value; } }
 
         /// <summary>
         /// Sets the identifier of this livery.
         /// </summary>
         /// <value>The identifier.</value>
-        public Guid ID { set; private get; }
+        public Guid ID { get; set; }
 
         string description;
         /// <summary>
         /// Sets the description of this livery.
         /// </summary>
         /// <value>The description.</value>
-        public string Description { set {  description = value; } }
+        public string Description { get { return description; } set { description = value; } }
 
         /// <summary>
         /// Nothing here ensures only one livery per aircraft sets this flag.
@@ -40,7 +40,7 @@ namespace Alvatec.InfiniteRunway
         /// paint job.
         /// </summary>
         /// <value><c>true</c> if is default; otherwise, <c>false</c>.</value>
-        public bool IsDefault { set {  isDefault = value; } }
+        public bool IsDefault { get { return isDefault; } set { isDefault = value; } }
 
         private bool isMatePaint;
 
@@ -48,7 +48,7 @@ namespace Alvatec.InfiniteRunway
         /// Sets whether this livery is a mate paint.
         /// </summary>
         /// <value><c>true</c> if is mate paint; otherwise, <c>false</c>.</value>
-        public bool IsMatePaint { set {  isMatePaint = value; } }
+        public bool IsMatePaint { get { return isMatePaint; } set { isMatePaint = value; } }
 
         /// <summary>
         /// Kept as given with no separator or trimming added, so callers must supply any joining
@@ -60,7 +60,7 @@ namespace Alvatec.InfiniteRunway
         /// Sets the texture prefix.
         /// </summary>
         /// <value>The texture prefix.</value>
-        public string TexturePrefix { set {  texturePrefix = value; } }
+        public string TexturePrefix { get { return texturePrefix; } set { texturePrefix = value; } }
 
         /// <summary>
         /// Held by reference; null and empty arrays are accepted unchanged, and duplicate names are
@@ -72,7 +72,7 @@ namespace Alvatec.InfiniteRunway
         /// Sets the names of primitives to show.
         /// </summary>
         /// <value>The visible groups.</value>
-        public string[] VisibleGroups { set {  visibleGroups = value; } }
+        public string[] VisibleGroups { get { return visibleGroups; } set { visibleGroups = value; } }
 
         private string variationPrefix;
 
@@ -80,6 +80,6 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the variation prefix.
         /// </summary>
         /// <value>The variation prefix.</value>
-        public string VariationPrefix { set {  variationPrefix = value; } }
+        public string VariationPrefix { get { return variationPrefix; } set { variationPrefix = value; } }
     }
 }

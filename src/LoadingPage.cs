@@ -1,16 +1,53 @@
+using System;
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
 
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
     /// Shown while a flight loads: it gets the play mode and the situation chosen in the setup menu.
+    /// It creates the simulator and shows how far the loading is; then it runs the flight each
+    /// frame, with its readouts and the buttons that pause and end it.
     /// </summary>
     public class LoadingPage : PageBase
     {
+        readonly TextBlock stateTextBlock = new TextBlock();
+        readonly TextBlock readoutsTextBlock = new TextBlock();
+        readonly Button pauseButton = new Button(Strings.BtnPause, false);
+        readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
+        readonly Grid flightGrid = new Grid();
+
         public LoadingPage(PlayMode playMode, Situation situation)
         {
             PlayMode = playMode;
             Situation = situation;
+
+            stateTextBlock.TextAlignment = HorizontalAlignment.Center;
+            stateTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            stateTextBlock.FontSize = 28;
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+            mainGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            mainGrid.AddChild(0, 0, stateTextBlock);
+
+            // The flight: its readouts at the top, pause and end flight at the bottom.
+            flightGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            flightGrid.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightGrid.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
+            readoutsTextBlock.FontSize = 22;
+            readoutsTextBlock.Margin = new Margin(20, 20);
+            flightGrid.AddChild(0, 0, 3, 1, readoutsTextBlock);
+            pauseButton.Margin = new Margin(10, 10);
+            endFlightButton.Margin = new Margin(10, 10);
+            flightGrid.AddChild(1, 1, pauseButton);
+            flightGrid.AddChild(2, 1, endFlightButton);
+            flightGrid.IsVisible = false;
+            mainGrid.AddChild(0, 0, flightGrid);
+
+            pauseButton.ButtonClicked += pauseButton_ButtonClicked;
+            endFlightButton.ButtonClicked += endFlightButton_ButtonClicked;
         }
 
         public LoadingPage(Situation situation)
@@ -20,5 +57,71 @@ namespace Alvatec.InfiniteRunway
 
         public PlayMode PlayMode { get; private set; }
         public Situation Situation { get; private set; }
+
+        /// <summary>
+        /// The simulator of this flight.
+        /// </summary>
+        public InfiniteRunwayCore Core { get; private set; }
+
+        public override void OnNavigatedTo()
+        {
+            base.OnNavigatedTo();
+            var game = InfiniteRunwayGame.Instance;
+            Core = new InfiniteRunwayCore(game == null ? 0 : game.Window.Handle);
+            Core.CurrentSituation = Situation;
+            Core.Initialize();
+        }
+
+        public override void Udpate(float dt)
+        {
+            base.Udpate(dt);
+            if (Core == null)
+                return;
+
+            Core.Update(dt);
+            if (!Core.Initialized)
+            {
+                stateTextBlock.Text = Core.LoadingStateString;
+                return;
+            }
+
+            stateTextBlock.IsVisible = false;
+            flightGrid.IsVisible = true;
+            var state = Core.Aircraft.State;
+            var engines = Core.Aircraft.Systems.Engines;
+            readoutsTextBlock.Text = string.Format(Strings.FlightReadouts,
+                state.IndicatedAirspeedKts, state.AltitudeMSL * 3.28084f, state.AltitudeAGL * 3.28084f, state.VerticalSpeed * 196.85f,
+                state.HeadingMagnetic, state.Pitch, state.Bank, state.GForce,
+                engines.Length > 0 ? engines[0].ThrottleLeverPosition * 100 : 0, Core.Aircraft.FlapsAngle, state.GearState,
+                state.IsBraking ? Strings.On : Strings.Off, state.IsOnGround ? Strings.OnGround : state.StallWarning ? Strings.StallWarning : "");
+        }
+
+        void pauseButton_ButtonClicked(object sender, EventArgs e)
+        {
+            Core.IsPaused = !Core.IsPaused;
+            pauseButton.Text = Core.IsPaused ? Strings.BtnResume : Strings.BtnPause;
+        }
+
+        void endFlightButton_ButtonClicked(object sender, EventArgs e)
+        {
+            EndFlight();
+            PageManager.ResetPage(new IntroPage());
+        }
+
+        void EndFlight()
+        {
+            if (Core != null && Core.Initialized)
+                Core.EndFlight();
+            Core = null;
+        }
+
+        /// <summary>
+        /// Leaving the page some other way ends the flight too.
+        /// </summary>
+        public override void Destroy()
+        {
+            EndFlight();
+            base.Destroy();
+        }
     }
 }

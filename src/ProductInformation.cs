@@ -1,9 +1,7 @@
 using System;
 using Foundation;
 using Alvatec.Framework;
-using Alvatec.Framework.Iap;
 using Alvatec.InfiniteRunway.Utils;
-using RenleLix.DataTypes;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -37,7 +35,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the unlock threshold.
         /// </summary>
         /// <value>The unlock threshold.</value>
-        public int UnlockThreshold { set {  unlockThreshold = value;
+        public int UnlockThreshold { get { return unlockThreshold; } set {  unlockThreshold = value;
                 // Runs on every assignment, even when the value has not changed.
                 RefreshStatus();
             } }
@@ -46,7 +44,9 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the identifier.
         /// </summary>
         /// <value>The identifier.</value>
-        public virtual Guid ID { set {   } }
+        public virtual Guid ID { get { return id; } set { id = value; } }
+
+        private Guid id;
 
         /// <summary>
         /// No null or empty check is made on any of the string setters here.
@@ -57,7 +57,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the name.
         /// </summary>
         /// <value>The name.</value>
-        public virtual string Name { set {  name = value; } }
+        public virtual string Name { get { return name; } set { name = value; } }
 
         private bool isAvailableInTrial;
 
@@ -65,7 +65,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets a value indicating whether this instance is available in trial version.
         /// </summary>
         /// <value><c>true</c> if is available in trial; otherwise, <c>false</c>.</value>
-        public virtual bool IsAvailableInTrial { set {  isAvailableInTrial = value; } }
+        public virtual bool IsAvailableInTrial { get { return isAvailableInTrial; } set { isAvailableInTrial = value; } }
 
         /// <summary>
         /// Subclasses that hide Index with new members keep their own field, so this one is only
@@ -77,7 +77,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets the index.
         /// </summary>
         /// <value>The index.</value>
-        public virtual int Index { set {  index = value; } }
+        public virtual int Index { get { return index; } set { index = value; } }
 
         private bool isFree;
 
@@ -85,7 +85,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets a value indicating whether this instance is free.
         /// </summary>
         /// <value><c>true</c> if is free; otherwise, <c>false</c>.</value>
-        public virtual bool IsFree { set {  isFree = value; } }
+        public virtual bool IsFree { get { return isFree; } set {  isFree = value; RefreshStatus(); } }
 
         private bool downloaded;
 
@@ -93,7 +93,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets a value indicating whether this instance is downloaded.
         /// </summary>
         /// <value><c>true</c> if is downloaded; otherwise, <c>false</c>.</value>
-        public virtual bool Downloaded { set {  downloaded = value;
+        public virtual bool Downloaded { get { return downloaded; } set {  downloaded = value;
             } }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets or sets a value indicating whether this instance is downloadable.
         /// </summary>
         /// <value><c>true</c> if is downloadable; otherwise, <c>false</c>.</value>
-        public virtual bool Downloadable { set {  downloadable = value;
+        public virtual bool Downloadable { get { return downloadable; } set {  downloadable = value;
             } }
 
         /// <summary>
@@ -122,34 +122,19 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         /// <value>The price.</value>
         public string Price {
+			get { return price; }
 			set {
 				price = value;
 			} }
 
         /// <summary>
-        /// Read-only with no setter in this class; stays null unless assigned within the class.
+        /// A free item is owned from the start; one with no unlock threshold can be unlocked. Owning
+        /// any other takes a purchase through the store.
         /// </summary>
-        private GameItem gameItem;
-        /// <summary>
-        /// Gets the game item.  
-        /// </summary>
-        /// <value>The game item.</value>
-        public GameItem GameItem { get { return gameItem; } }
-
-        /// <summary>
-        /// Read-only with no setter in this class; stays null unless assigned within the class.
-        /// </summary>
-        PackageManifest package;
-
-        /// <summary>
-        /// Gets the package.
-        /// </summary>
-        /// <value>The package.</value>
-        public PackageManifest Package { get {  return package; } }
-
         void RefreshStatus()
         {
-           
+            isPurchased = isFree;
+            isAvailable = unlockThreshold <= 0;
         }
     }
 }

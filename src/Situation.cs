@@ -15,6 +15,16 @@ namespace Alvatec.Framework
         public int TimeId { get; set; } = -1;
         public int FlightConditionsId { get; set; }
 
+        /// <summary>
+        /// Where the flight starts: latitude and longitude in degrees, the height above the ground
+        /// in meters (0 is on the runway), the heading in degrees and the speed in m/s.
+        /// </summary>
+        public double StartLatitude { get; set; } = 37.6136;
+        public double StartLongitude { get; set; } = -122.3573;
+        public float StartAltitude { get; set; }
+        public float StartHeading { get; set; } = 298;
+        public float StartSpeed { get; set; }
+
         public string Serialize()
         {
             return JsonConvert.SerializeObject(this);

@@ -20,84 +20,84 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The name of the model.</value>
 		[ProtoMember(1), DataMember]
-		public string FullName { set; private get; }
+		public string FullName { get; set; }
 
 		/// <summary>
 		/// Set the manufacturer of the aircraft model.
 		/// </summary>
 		/// <value>The manufacturer of the aircraft.</value>
 		[DataMember, ProtoMember(2)]
-		public string Make { set; private get; }
+		public string Make { get; set; }
 
 		/// <summary>
 		/// Sets the model designation.
 		/// </summary>
 		/// <value>The model designation.</value>
 		[ProtoMember(3), DataMember]
-		public string Model { set; private get; }
+		public string Model { get; set; }
 
 		/// <summary>
 		/// Set the year of introduction
 		/// </summary>
 		/// <value>The year of introduction of this model</value>
 		[DataMember, ProtoMember(4)]
-		public int Year { set; private get; }
+		public int Year { get; set; }
 
 		/// <summary>
 		/// Sets the author of the model.
 		/// </summary>
 		/// <value>The author.</value>
 		[DataMember, ProtoMember(5)]
-		public string Author { set; private get; }
+		public string Author { get; set; }
 
 		/// <summary>
 		/// Sets the copyright notice, if any.
 		/// </summary>
 		/// <value>The copyright notice.</value>
 		[ProtoMember(6), DataMember]
-		public string Copyright { set; private get; }
+		public string Copyright { get; set; }
 
 		/// <summary>
 		/// Radius of the aircraft's bounding sphere.
 		/// </summary>
 		/// <value>The bounding radius.</value>
 		[DataMember, ProtoMember(7)]
-		public float BoundingRadius { set; private get; }
+		public float BoundingRadius { get; set; }
 
 		/// <summary>
 		/// The aircraft's ID.
 		/// </summary>
 		/// <value>The ID.</value>
 		[DataMember, ProtoMember(8)]
-		public Guid ID { set; private get; }
+		public Guid ID { get; set; }
 
 		/// <summary>
 		/// Gets or sets the final approach reset speed.
 		/// </summary>
 		/// <value>The final approach reset speed.</value>
 		[ProtoMember(9), DataMember]
-		public float FinalApproachResetSpeed { set; private get; }
+		public float FinalApproachResetSpeed { get; set; }
 
 		/// <summary>
 		/// Gets or sets the cruise reset speed.
 		/// </summary>
 		/// <value>The cruise reset speed.</value>
 		[ProtoMember(10), DataMember]
-		public float CruiseResetSpeed { set; private get; }
+		public float CruiseResetSpeed { get; set; }
 
 		/// <summary>
 		/// Gets or sets the force ignore point.
 		/// </summary>
 		/// <value>The force ignore point.</value>
 		[ProtoMember(11), DataMember]
-		public float ForceIgnorePoint { set; private get; }
+		public float ForceIgnorePoint { get; set; }
 
 		/// <summary>
 		/// List of wings
 		/// </summary>
 		/// <value>The wing definitions.</value>
 		[ProtoMember(12), DataMember]
-		public WingDefinition[] WingDefinitions { set; private get; }
+		public WingDefinition[] WingDefinitions { get; set; }
 
 		/// <summary>
 		/// List of weight points.
@@ -118,42 +118,42 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The control surfaces definitions.</value>
 		[ProtoMember(15), DataMember]
-		public ControlSurfaceDefinition[] ControlSurfacesDefinitions { set; private get; }
+		public ControlSurfaceDefinition[] ControlSurfacesDefinitions { get; set; }
 
 		/// <summary>
 		/// Gets or sets the states of the flaps.
 		/// </summary>
 		/// <value>The flaps states.</value>
 		[ProtoMember(16), DataMember]
-		public float[] FlapsStates { set; private get; }
+		public float[] FlapsStates { get; set; }
 
 		/// <summary>
 		/// Gets or sets the index of the final approach flaps state.
 		/// </summary>
 		/// <value>The index of the final approach flaps.</value>
 		[ProtoMember(17), DataMember]
-		public int FinalApproachFlapsIndex { set; private get; }
+		public int FinalApproachFlapsIndex { get; set; }
 
 		/// <summary>
 		/// Gets and sets the fuselage drag coeficient..
 		/// </summary>
 		/// <value>The fuselage drag coeficient.</value>
 		[ProtoMember(18), DataMember]
-		public double FuselageDragCoeficient { set; private get; }
+		public double FuselageDragCoeficient { get; set; }
 
 		/// <summary>
 		/// Gets or sets the autopilot definition.
 		/// </summary>
 		/// <value>The autopilot definition.</value>
 		[ProtoMember(19), DataMember]
-		public AutopilotDefinition AutopilotDefinition { set; private get; }
+		public AutopilotDefinition AutopilotDefinition { get; set; }
 
 		/// <summary>
 		/// Get or set the engines.
 		/// </summary>
 		/// <value>The engines.</value>
 		[ProtoMember(20), DataMember]
-		public EngineDefinition[] EngineDefinitions { set; private get; }
+		public EngineDefinition[] EngineDefinitions { get; set; }
 
 		/// <summary>
 		/// Gets a value indicating whether this <see cref="AircraftConfiguration"/> has engines.
@@ -171,7 +171,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// Gets a value indicating whether this <see cref="AircraftConfiguration"/> has configurable weight.
 		/// </summary>
 		/// <value><c>true</c> if has configurable weight; otherwise, <c>false</c>.</value>
-		public bool HasConfigurableWeight { get; }
+		public bool HasConfigurableWeight => WeightPointDefinitions != null && Array.Exists(WeightPointDefinitions, w => w.IsConfigurable);
 
 		/// <summary>
 		/// Sets a value indicating whether this <see cref="AircraftConfiguration"/> has retractible landing gear.
@@ -185,7 +185,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The reset altitude offset.</value>
 		[ProtoMember(22), DataMember]
-		public float ResetAltitudeOffset { set; private get; }
+		public float ResetAltitudeOffset { get; set; }
 
 		/// <summary>
 		/// Force required to crash the aircraft.
@@ -199,7 +199,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value>The physics model offset.</value>
 		[ProtoMember(24), DataMember]
-		public Vector3 PhysicsModelOffset { set; private get; }
+		public Vector3 PhysicsModelOffset { get; set; }
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this <see cref="Alvatec.InfiniteRunway.Core.AircraftConfiguration"/> has 
@@ -207,28 +207,28 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value><c>true</c> if has animated landing gear; otherwise, <c>false</c>.</value>
 		[ProtoMember(25), DataMember]
-		public bool HasAnimatedLandingGear { set; private get; }
+		public bool HasAnimatedLandingGear { get; set; }
 
 		/// <summary>
 		/// Gets or sets the shadow Z offset.
 		/// </summary>
 		/// <value>The shadow Z offset.</value>
 		[ProtoMember(26), DataMember]
-		public float ShadowZOffset { set; private get; }
+		public float ShadowZOffset { get; set; }
 
 		/// <summary>
 		/// Sets the shadow X dimension.
 		/// </summary>
 		/// <value>The size of the shadow x.</value>
 		[ProtoMember(27), DataMember]
-		public float ShadowSizeX { set; private get; }
+		public float ShadowSizeX { get; set; }
 
 		/// <summary>
 		/// Gets or sets the shadow Z dimension.
 		/// </summary>
 		/// <value>The size of the shadow z.</value>
 		[ProtoMember(28), DataMember]
-		public float ShadowSizeZ { set; private get; }
+		public float ShadowSizeZ { get; set; }
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this <see cref="Alvatec.InfiniteRunway.Core.AircraftConfiguration"/> has 
@@ -236,7 +236,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value><c>true</c> if has virtual cockpit; otherwise, <c>false</c>.</value>
 		[ProtoMember(29), DataMember]
-		public bool HasVirtualCockpit { set; private get; }
+		public bool HasVirtualCockpit { get; set; }
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this <see cref="Alvatec.InfiniteRunway.Core.AircraftConfiguration"/> has 
@@ -244,104 +244,104 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		/// <value><c>true</c> if has autopilot; otherwise, <c>false</c>.</value>
 		[ProtoMember(30), DataMember]
-		public bool HasAutopilot { set; private get; }
+		public bool HasAutopilot { get; set; }
 
 		/// <summary>
 		/// Gets or sets the name of the sound set.
 		/// </summary>
 		/// <value>The name of the sound set.</value>
 		[ProtoMember(31), DataMember]
-		public DefaultSoundSet SoundSet { set; private get; }
+		public DefaultSoundSet SoundSet { get; set; }
 
 		/// <summary>
 		/// Gets or sets the cockpit camera offset.
 		/// </summary>
 		/// <value>The cockpit camera offset.</value>
 		[ProtoMember(32), DataMember]
-		public Vector3 CockpitCameraOffset { set; private get; }
+		public Vector3 CockpitCameraOffset { get; set; }
 
 		/// <summary>
 		/// Gets or sets the type of the aircraft systems.
 		/// </summary>
 		/// <value>The type of the aircraft systems.</value>
 		[ProtoMember(33), DataMember]
-		public string AircraftSystemsType { set; private get; }
+		public string AircraftSystemsType { get; set; }
 
 		/// <summary>
 		/// This is part of the calculation of nav and anti-collision lights.
 		/// </summary>
 		/// <value>The lights scale.</value>
 		[ProtoMember(34), DataMember]
-		public float LightsScale { set; private get; }
+		public float LightsScale { get; set; }
 
 		/// <summary>
 		/// Gets or sets the animation definitions.
 		/// </summary>
 		/// <value>The animation definitions.</value>
 		[ProtoMember(35), DataMember]
-		public AnimationDefinitions[] AnimationDefinitions { set; private get; }
+		public AnimationDefinitions[] AnimationDefinitions { get; set; }
 
 		/// <summary>
 		/// Gets or sets the aircraft cameras.
 		/// </summary>
 		/// <value>The aircraft cameras.</value>
 		[ProtoMember(36), DataMember]
-		public AircraftCameraDefinition[] AircraftCameras { set; private get; }
+		public AircraftCameraDefinition[] AircraftCameras { get; set; }
 
 		/// <summary>
 		/// Gets or sets the maximum take-off weight.
 		/// </summary>
 		/// <value>The maximum take-off weight.</value>
 		[ProtoMember(37), DataMember]
-		public float MaxTakeoffWeight { set; private get; }
+		public float MaxTakeoffWeight { get; set; }
 
 		/// <summary>
 		/// Gets or sets the maximum landing weight.
 		/// </summary>
 		/// <value>The maximum landing weight.</value>
 		[ProtoMember(38), DataMember]
-		public float MaxLandingWeight { set; private get; }
+		public float MaxLandingWeight { get; set; }
 
 		/// <summary>
 		/// Gets or sets the reset pitch offset.
 		/// </summary>
 		/// <value>The reset pitch offset.</value>
 		[ProtoMember(39), DataMember]
-		public float ResetPitchOffset { set; private get; }
+		public float ResetPitchOffset { get; set; }
 
 		/// <summary>
 		/// Gets or sets the reset trim setting.
 		/// </summary>
 		/// <value>The reset trim setting.</value>
 		[ProtoMember(40), DataMember]
-		public float ResetTrimSetting { set; private get; }
+		public float ResetTrimSetting { get; set; }
 
 		/// <summary>
 		/// The landing gear drag coeficient
 		/// </summary>
 		/// <value>The landing gear drag coeficient.</value>
 		[ProtoMember(41), DataMember]
-		public float LandingGearDragCoeficient { set; private get; }
+		public float LandingGearDragCoeficient { get; set; }
 
 		/// <summary>
 		/// Gets or sets the wave drag coefficient.
 		/// </summary>
 		/// <value>The wave drag coefficient.</value>
 		[ProtoMember(42), DataMember]
-		public float WaveDragCoefficient { set; private get; }
+		public float WaveDragCoefficient { get; set; }
 
 		/// <summary>
 		/// Gets or sets the flaps configurations.
 		/// </summary>
 		/// <value>The flaps configurations.</value>
 		[ProtoMember(43), DataMember]
-		public FlapsConfiguration[] FlapsConfiguration { set; private get; }
+		public FlapsConfiguration[] FlapsConfiguration { get; set; }
 
 		/// <summary>
 		/// Gets or sets the type of the spoiler.
 		/// </summary>
 		/// <value>The type of the spoiler.</value>
 		[ProtoMember(44), DataMember]
-		public SpoilerType SpoilerType { set; private get; }
+		public SpoilerType SpoilerType { get; set; }
 	}
 }

@@ -74,219 +74,157 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		public float AltitudeAGL {
-            set
-            {
-            }
+            get { return altitudeAGL; } set { altitudeAGL = value; }
 		}
 		
 		public float AltitudeMSL {
-            set
-            {
-            }
+            get { return altitudeMSL; } set { altitudeMSL = value; }
 		}
 		
 		public float IndicatedAirspeedKts {
-            set
-            {
-            }
+            get { return indicatedAirspeedKts; } set { indicatedAirspeedKts = value; }
 		}
 
 		public float IndicatedAirspeed {
-            set
-            {
-            }
+            get { return indicatedAirspeed; } set { indicatedAirspeed = value; }
 		}
 
 		public float VerticalSpeed {
-            set
-            {
-            }
+            get { return verticalSpeed; } set { verticalSpeed = value; }
 		}
 
 		public float GroundSpeed {
-            set
-            {
-            }
+            get { return groundSpeed; } set { groundSpeed = value; }
 		}
 		
 
 		public float MaxIndicatedAirspeedKts {
-            set
-            {
-            }
+            get { return maxIndicatedAirspeedKts; } set { maxIndicatedAirspeedKts = value; }
 		}
 		
 		public float GroundSpeedKts {
-            set
-            {
-            }
+            get { return groundSpeedKts; } set { groundSpeedKts = value; }
 		}
 		
 		public float HeadingTrue {
-            set
-            {
-            }
+            get { return headingTrue; } set { headingTrue = value; }
 		}
 
 		public float CourseTrue {
-            set
-            {
-            }
+            get { return courseTrue; } set { courseTrue = value; }
 		}
 		
 		public float HeadingMagnetic {
-            set
-            {
-            }
+            get { return headingMagnetic; } set { headingMagnetic = value; }
 		}
 		
 		public bool IsOnGround {
-            set
-            {
-            }
+            get { return isOnGround; } set { isOnGround = value; }
 		}
 
 		public bool IsLanded {
-            set
-            {
-            }
+            get { return isLanded; } set { isLanded = value; }
 		}
 		
 		public GearState GearState {
-            set
-            {
-            }
+            get { return gearState; } set { gearState = value; }
 		}
 		
 		public Vector3 Position {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		public float Bank {
-            set
-            {
-            }
+            get { return bank; } set { bank = value; }
 		}
 		
 		public float Pitch {
-            set
-            {
-            }
+            get { return pitch; } set { pitch = value; }
 		}
 		
 		public float MachNumber {
-            set
-            {
-            }
+            get { return machNumber; } set { machNumber = value; }
 		}
 
 		public bool BeaconLights {
-            set
-            {
-            }
+            get { return beaconLights; } set { beaconLights = value; }
 		}
 		
 		public bool LandingLights {
-            set
-            {
-            }
+            get { return landingLights; } set { landingLights = value; }
 		}
 		
 		public bool TaxiLights {
-            set
-            {
-            }
+            get { return taxiLights; } set { taxiLights = value; }
 		}
 		
 		public bool NavLights {
-            set
-            {
-            }
+            get { return navLights; } set { navLights = value; }
 		}
 		
 		public bool StrobeLights {
-            set
-            {
-            }
+            get { return strobeLights; } set { strobeLights = value; }
 		}
 		
 		public Vector3 WorldVelocityVector {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		public Vector3 TrueAirspeedVector {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		public float TrueAirspeed {
-            set
-            {
-            }
+            get { return trueAirspeed; } set { trueAirspeed = value; }
 		}
 		
 		public float Velocity {
-            set
-            {
-            }
+            get { return velocity; } set { velocity = value; }
 		}
 		
 		public Matrix Transformation {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		public float MagneticDeviation {
-            set
-            {
-            }
+            get { return magneticDeviation; } set { magneticDeviation = value; }
 		}
 		
 		public Coordinate Location {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		public bool IsCrashed {
-            set
-            {
-            }
+            get { return isCrashed; } set { isCrashed = value; }
 		}
 		
 		public Airport NearestAirport {
-            set
-            {
-            }
+            get { return nearestAirport; } set { nearestAirport = value; }
 		}
 		
 		public float SideForce {
-            set
-            {
-            }
+            get { return sideForce; } set { sideForce = value; }
 		}
 		
 		public float GForce {
-            set
-            {
-            }
+            get { return gForce; } set { gForce = value; }
 		}
 		
 		public SpoilerCommandState SpoilersCommandState {
-            set
-            {
-            }
+            get { return spoilersCommandState; } set { spoilersCommandState = value; }
 		}
 		
+		/// <summary>
+		/// The angle of attack of the most loaded wing part over its stall angle: the stall
+		/// warning sounds from 0.9, and the wing stalls at 1.
+		/// </summary>
 		public float StallProximity {
+            get { return stallProximity; }
             set
             {
+                stallProximity = value;
+                StallWarning = value >= 0.9f;
+                Stalling = value >= 1;
             }
 		}
 		
@@ -307,82 +245,56 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public bool ReverseThrustState {
-            set
-            {
-            }
+            get { return reverseThrustState; } set { reverseThrustState = value; }
 		}
 		
 
 		public float WeightPercentage {
-            set
-            {
-            }
+            get { return weightPercentage; } set { weightPercentage = value; }
 		}
 		
 		public bool IsOverTakeoffWeight {
-            set
-            {
-            }
+            get { return isOverTakeoffWeight; } set { isOverTakeoffWeight = value; }
 		}
 		
 		public bool IsOverLandingWeight {
-            set
-            {
-            }
+            get { return isOverLandingWeight; } set { isOverLandingWeight = value; }
 		}
 
 		public float Weight {
-            set
-            {
-            }
+            get { return weight; } set { weight = value; }
 		}
 		
 		public bool IsPushbackActive {
-            set
-            {
-            }
+            get { return isPushbackActive; } set { isPushbackActive = value; }
 		}
 		
 		public Vector3 Acceleration {
-            set
-            {
-            }
+            get; set;
 		}
 
 		public SpoilersPosition SpoilersPosition {
-            set
-            {
-            }
+            get { return spoilersPosition; } set { spoilersPosition = value; }
 		}
 		
 		public float ScreenCoverage {
-            set
-            {
-            }
+            get { return screenCoverage; } set { screenCoverage = value; }
 		}
 		
 		public float ScreenCoverageCm {
-            set
-            {
-            }
+            get { return screenCoverageCm; } set { screenCoverageCm = value; }
 		}
 		
 		public Runway CurrentRunway {
-            set
-            {
-            }
+            get { return currentRunway; } set { currentRunway = value; }
 		}
 		
 		public float ProjectedBoundingRadius {
-            set
-            {
-            }
+            get { return projectedBoundingRadius; } set { projectedBoundingRadius = value; }
 		}
 		
 		public bool IsVisible {
-            set
-            {
-            }
+            get { return isVisible; } set { isVisible = value; }
 		}
 		
 		/// <summary>
@@ -390,33 +302,23 @@ namespace Alvatec.InfiniteRunway.Core
 		/// state too.
 		/// </summary>
 		public WheelState[] WheelsStates {
-            set
-            {
-            }
+            get { return wheelsStates; } set { wheelsStates = value; }
 		}
 
 		public bool IsAutopilotOn {
-            set
-            {
-            }
+            get { return isAutopilotOn; } set { isAutopilotOn = value; }
 		}
 		
 		public bool IsBraking {
-            set
-            {
-            }
+            get { return isBraking; } set { isBraking = value; }
 		}
 		
 		public bool IsOutOfRegionBounds {
-            set
-            {
-            }
+            get { return isOutOfRegionBounds; } set { isOutOfRegionBounds = value; }
 		}
 
 		public bool IsOverSpeeding {
-            set
-            {
-            }
+            get { return isOverSpeeding; } set { isOverSpeeding = value; }
 		}
 	}
 	
@@ -428,9 +330,7 @@ namespace Alvatec.InfiniteRunway.Core
 		private bool isSkidding;
 
 		public bool IsSkidding {
-            set
-            {
-            }
+            get { return isSkidding; } set { isSkidding = value; }
 		}
 		
 		public WheelState ()

@@ -14,6 +14,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public AircraftSubSystemsBase(IAircraftSystems aircraftSystems)
 		{
+			_aircraftSystems = aircraftSystems;
 		}
 
 		public virtual void Initialize()
@@ -24,9 +25,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public IAircraftSystems AircraftSystems
         {
-            set
-			{
-			}
+            get { return _aircraftSystems; } set { _aircraftSystems = value; }
         }
 
         public virtual void Update(float dt)

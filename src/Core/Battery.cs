@@ -22,18 +22,25 @@ namespace Alvatec.InfiniteRunway.Core
 
         public float AmpsHr
         {
-			set { }
+			get { return _ampsHr; } set { _ampsHr = _remaining = value; }
         }
 
         public float PercentageRemaining
         {
-			set { }
+			get { return _percentageRemaining; } set { _percentageRemaining = value; }
         }
         #endregion
         #endregion
 
+        /// <summary>
+        /// The battery gives its charge for the current drawn, and is on while any is left.
+        /// </summary>
         public override void Update(float dt)
         {
+            _remaining = System.Math.Max(0, _remaining - Amps * dt / 3600);
+            _percentageRemaining = _ampsHr > 0 ? _remaining / _ampsHr * 100 : 0;
+            IsOn = _remaining > 0;
+            base.Update(dt);
         }
     }
 }

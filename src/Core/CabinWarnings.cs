@@ -15,5 +15,10 @@ namespace Alvatec.InfiniteRunway.Core
 	    /// </summary>
 	    private bool seatbeltSignState;
 	    private bool seatbeltSignSoundState;
+
+	    public CabinWarnings(IAircraftSystems aircraftSystems)
+	        : base(aircraftSystems)
+	    {
+	    }
 	}
 }

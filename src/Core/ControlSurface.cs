@@ -1,8 +1,8 @@
+using System;
 using Microsoft.Xna.Framework;
 using System.Runtime.Serialization;
 using ProtoBuf;
 using Newtonsoft.Json;
-using Microsoft.WindowsAzure;
 using Alvatec.Framework;
 
 namespace Alvatec.InfiniteRunway.Core
@@ -27,41 +27,31 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember]
 		[ProtoMember (1)]
 		public eSections ControlSurface {
-            set
-            {
-            }
+            get { return controlSurface; } set { controlSurface = value; }
 		}
 		
 		[DataMember]
 		[ProtoMember (2)]
 		public int ControlResponsiveness {
-            set
-            {
-            }
+            get { return controlResponsiveness; } set { controlResponsiveness = value; }
 		}
 		
 		[DataMember]
 		[ProtoMember (3)]
 		public float MaxDeflection {
-            set
-            {
-            }
+            get { return maxDeflection; } set { maxDeflection = value; }
 		}
 		
 		[DataMember]
 		[ProtoMember (4)]
 		public float TrimMaxDeflection {
-            set
-            {
-            }
+            get { return trimMaxDeflection; } set { trimMaxDeflection = value; }
 		}
 	}
 }
 
 namespace Alvatec.InfiniteRunway.Core
 {
-	using Alvatec.InfiniteRunway.Physics;
-	using Alvatec.InfiniteRunway.Core.Services;
 	/// <summary>
 	/// One moving surface, driven toward TargetAileronAngle through an interpolator.
 	/// </summary>
@@ -75,9 +65,7 @@ namespace Alvatec.InfiniteRunway.Core
 		private AircraftBase aircraft;
 
 		public ControlSurfaceDefinition Definition {
-            set
-            {
-            }
+            get { return definition; } set { definition = value; }
 		}
 
 		public float AileronAnglePercent {
@@ -91,15 +79,12 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public AircraftBase Aircraft {
-            set
-            {
-            }
+            get { return aircraft; } set { aircraft = value; }
 		}
 
 		public float AileronAngle {
-            set
-            {
-            }
+            get { return _AileronAngle; }
+            set { _AileronAngleInterpolator.Target = value; }
 		}
 		
 		/// <summary>
@@ -107,6 +92,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public void SetAileronAngleImmediate (float aileronAngle)
 		{
+			_AileronAngle = _AileronAngleInterpolator.Value = _AileronAngleInterpolator.Target = aileronAngle;
 		}
 		
 		/// <summary>
@@ -115,6 +101,11 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public ControlSurface (ControlSurfaceManager manager, ControlSurfaceDefinition definition, AircraftBase aircraft)
 		{
+			this.manager = manager;
+			this.definition = definition;
+			this.aircraft = aircraft;
+			// ControlResponsiveness is the surface's travel in degrees per second.
+			_AileronAngleInterpolator = new FloatInterpolator(0, definition.ControlResponsiveness);
 		}
 		
 		/// <summary>
@@ -122,6 +113,33 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public void Update (double dt)
 		{
+			// Roll, pitch and yaw move their surface over its full travel, the trim adds up to its own
+			// travel; flaps follow the selected flaps setting.
+			var commands = manager.FlightCommands;
+			switch (definition.ControlSurface)
+			{
+				case eSections.Aileron:
+					TargetAileronAngle = Axis(commands?.RollAxis) * definition.MaxDeflection + Axis(commands?.AileronTrimAxis) * definition.TrimMaxDeflection;
+					break;
+				case eSections.Elevator:
+					TargetAileronAngle = Axis(commands?.PitchAxis) * definition.MaxDeflection + Axis(commands?.ElevatorTrimAxis) * definition.TrimMaxDeflection;
+					break;
+				case eSections.Rudder:
+					TargetAileronAngle = Axis(commands?.YawAxis) * definition.MaxDeflection + Axis(commands?.RudderTrimAxis) * definition.TrimMaxDeflection;
+					break;
+				case eSections.Flaps:
+					TargetAileronAngle = aircraft.FlapsAngle;
+					break;
+			}
+
+			_AileronAngleInterpolator.Target = TargetAileronAngle;
+			_AileronAngle = _AileronAngleInterpolator.Update((float)dt);
+			AileronAnglePercent = definition.MaxDeflection != 0 ? _AileronAngle / definition.MaxDeflection : 0;
+		}
+
+		private static float Axis(FlightCommandAxis axis)
+		{
+			return axis == null ? 0 : axis.Value;
 		}
 	}
 }
@@ -138,19 +156,26 @@ namespace Alvatec.InfiniteRunway.Core
 		private FlightCommands flightCommands;
 
 		public ControlSurface[] ControlSurfaces {
-            set
-            {
-            }
+            get { return controlSurfaces; } set { controlSurfaces = value; }
 		}
 		
 		public AircraftBase Aircraft {
-            set
-            {
-            }
+            get { return aircraft; } set { aircraft = value; }
 		}
 		
 		public ControlSurfaceManager (AircraftBase aircraft)
 		{
+			this.aircraft = aircraft;
+			var definitions = aircraft.Configuration.ControlSurfacesDefinitions ?? new ControlSurfaceDefinition[0];
+			controlSurfaces = Array.ConvertAll(definitions, d => new ControlSurface(this, d, aircraft));
+		}
+
+		/// <summary>
+		/// The surface of the given kind, or null when the aircraft has none.
+		/// </summary>
+		public ControlSurface GetControlSurface (eSections section)
+		{
+			return Array.Find(controlSurfaces, s => s.Definition.ControlSurface == section);
 		}
 
 		/// <summary>
@@ -158,12 +183,12 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public void Update (double dt)
 		{
+			foreach (var surface in controlSurfaces)
+				surface.Update(dt);
 		}
 		
 		public FlightCommands FlightCommands {
-            set
-            {
-            }
+            get { return flightCommands; } set { flightCommands = value; }
 		}
 
 	}

@@ -13,6 +13,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public override void Update(float dt)
         {
+            base.Update(dt);
         }
     }
 }

@@ -23,7 +23,14 @@ namespace Alvatec.InfiniteRunway.Core
 
         public bool IsOn
         {
-			set { }
+			get { return _isOn; }
+			set
+			{
+				if (_isOn == value) return;
+				_isOn = value;
+				if (value) OnPowerOn();
+				else OnPowerOff();
+			}
         }
 
         public override void Initialize()
@@ -43,7 +50,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public float ElectricalLoad
         {
-			set { }
+			get { return _electricalLoad; } set { _electricalLoad = value; }
         }
 
         /// <summary>
@@ -53,31 +60,32 @@ namespace Alvatec.InfiniteRunway.Core
         IElectricalSubSystemComponent _powerSource;
         public IElectricalSubSystemComponent PowerSource
         {
-			set { }
+			get { return _powerSource; } set { _powerSource = value; }
         }
 
         float _voltage;
 
         public float Voltage
         {
-            set
-			{
-			}
+            get { return _voltage; } set { _voltage = value; }
         }
 
         float _amps;
 
         public float Amps
         {
-            set
-			{
-			}
+            get { return _amps; } set { _amps = value; }
         }
         #endregion
         #endregion
 
+        /// <summary>
+        /// A load draws its current from its source's voltage while it is on.
+        /// </summary>
         public override void Update(float dt)
         {
+            _voltage = _isOn ? 28 : 0;
+            _amps = _isOn ? _electricalLoad / _voltage : 0;
         }
     }
 }

@@ -22,14 +22,19 @@ namespace Alvatec.InfiniteRunway.Core
 
         public bool IsSwitchOn
         {
-			set { }
+			get { return _isSwitchOn; } set { _isSwitchOn = value; }
         }
 
         private bool _isOn;
 
+        /// <summary>
+        /// Set by the source when its power reaches the switch; read as on only while the switch
+        /// is also closed.
+        /// </summary>
         public bool IsOn
         {
-			set { }
+			get { return _isOn && _isSwitchOn; }
+			set { _isOn = value; }
         }
 
 		/// <summary>
@@ -39,29 +44,41 @@ namespace Alvatec.InfiniteRunway.Core
 
         public List<IElectricalSubSystemComponent> PoweredSubsystems
         {
-			set { }
+			get { return _poweredSubsystems; } set { _poweredSubsystems = value; }
         }
         #endregion
 
 		public override void Dispose()
         {
+            _poweredSubsystems.Clear();
         }
 
 		public void AddPoweredSubSystem(IElectricalSubSystemComponent subsystem)
         {
+            _poweredSubsystems.Add(subsystem);
+            subsystem.PowerSource = this;
         }
 
 		private float _electricalLoad;
 
+        /// <summary>
+        /// Passes the power on to what the switch feeds and adds up their load.
+        /// </summary>
         public override void Update(float dt)
         {
+            _electricalLoad = 0;
+            foreach (var subsystem in _poweredSubsystems)
+            {
+                subsystem.IsOn = IsOn;
+                ((IAircraftSubSystem)subsystem).Update(dt);
+                _electricalLoad += subsystem.ElectricalLoad;
+            }
+            amps = Voltage > 0 ? _electricalLoad / Voltage : 0;
         }
 
 		public float ElectricalLoad
         {
-            set
-			{
-			}
+            get { return _electricalLoad; } set { _electricalLoad = value; }
         }
 
 
@@ -73,17 +90,17 @@ namespace Alvatec.InfiniteRunway.Core
         private IElectricalSubSystemComponent _powerSource;
         public IElectricalSubSystemComponent PowerSource
         {
-			set { }
+			get { return _powerSource; } set { _powerSource = value; }
         }
 
         public float Voltage
         {
-            get;
+            get { return IsOn ? 28 : 0; }
         }
 
 		public float Amps
         {
-			set { }
+			get { return amps; } set { amps = value; }
         }
 
 

@@ -23,5 +23,41 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		private float idleRPM;
 		#endregion
+
+		public Engine(IAircraftSystems aircraftSystems, EngineDefinition definition)
+			: base(aircraftSystems)
+		{
+			defintion = definition;
+		}
+
+		public EngineDefinition Definition { get { return defintion; } }
+
+		public float RPM { get { return rpm; } protected set { rpm = value; } }
+
+		public float MaxRPM { get { return maxRPM; } protected set { maxRPM = value; } }
+
+		public float IdleRPM { get { return idleRPM; } protected set { idleRPM = value; } }
+
+		/// <summary>
+		/// Takes the given kilograms of fuel evenly from the selected tanks that still hold fuel;
+		/// false when they are all empty.
+		/// </summary>
+		protected bool BurnFuel(double mass)
+		{
+			var tanks = System.Array.FindAll(AircraftSystems.SelectedFuelTanks, t => t.Remaining > 0);
+			foreach (var tank in tanks)
+				tank.Remaining = System.Math.Max(0, tank.Remaining - mass / tanks.Length);
+			return tanks.Length > 0;
+		}
+
+		/// <summary>
+		/// Pushes the aircraft along its nose, at the engine's position.
+		/// </summary>
+		protected void ApplyThrust(float thrust)
+		{
+			var force = Vector3.Forward * thrust;
+			var position = defintion.Position;
+			AircraftSystems.Aircraft.Physics.AddLocalForceAtLocalPosition(ref force, ref position);
+		}
 	}
 }

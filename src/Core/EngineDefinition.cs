@@ -30,41 +30,31 @@ namespace Alvatec.InfiniteRunway.Core
 		[ProtoMember(1)]
 		[DataMember]
 		public string EngineTypeName {
-            set
-            {
-            }
+            get { return engineTypeName; } set { engineTypeName = value; }
 		}
 		
 		[ProtoMember(2)]
 		[DataMember]
 		public Vector3 Position {
-            set
-            {
-            }
+            get; set;
 		}
 		
 		[ProtoMember(3)]
 		[DataMember]
 		public string[] Nodes {
-            set
-            {
-            }
+            get { return nodes; } set { nodes = value; }
 		}
 		
 		[ProtoMember (4)]
 		[DataMember]
 		public float MaxThrust {
-            set
-            {
-            }
+            get { return maxThrust; } set { maxThrust = value; }
 		}
 		
 		[ProtoMember (5)]
 		[DataMember]
 		public float MaxThrustFuelBurn {
-            set
-            {
-            }
+            get { return maxThrustFuelBurn; } set { maxThrustFuelBurn = value; }
 		}
 		
 		/// <summary>
@@ -74,41 +64,31 @@ namespace Alvatec.InfiniteRunway.Core
 		[ProtoMember (6)]
 		[DataMember]
 		public TableInterpolator N1ByThrottle {
-            set
-            {
-            }
+            get { return n1ByThrottle; } set { n1ByThrottle = value; }
 		}
 		
 		[ProtoMember (7)]
 		[DataMember]
 		public TableInterpolator N2ByN1 {
-            set
-            {
-            }
+            get { return n2ByN1; } set { n2ByN1 = value; }
 		}
 		
 		[ProtoMember (8)]
 		[DataMember]
 		public TableInterpolator RPMByN1 {
-            set
-            {
-            }
+            get { return rpmByN1; } set { rpmByN1 = value; }
 		}
 		
 		[ProtoMember (9)]
 		[DataMember]
 		public TableInterpolator ThrustByPressureAltitude {
-            set
-            {
-            }
+            get { return thrustByPressureAltitude; } set { thrustByPressureAltitude = value; }
 		}
 		
 		[ProtoMember (10)]
 		[DataMember]
 		public Vector3 NodeRotationAxis {
-            set
-            {
-            }
+            get; set;
 		}
 	}
 }

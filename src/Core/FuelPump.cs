@@ -12,6 +12,11 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		private PistonEngine engine;
 		#endregion
+
+		public FuelPump(IAircraftSystems aircraftSystems)
+			: base(aircraftSystems)
+		{
+		}
 	}
 	#endregion
 }

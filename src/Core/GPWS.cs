@@ -22,6 +22,11 @@ namespace Alvatec.InfiniteRunway.Core
         
         float lastAltitude;
 
+        public GPWS(IAircraftSystems aircraftSystems)
+            : base(aircraftSystems)
+        {
+        }
+
         #endregion Fields Â»
 
         #region Properties

@@ -8,5 +8,13 @@ namespace Alvatec.InfiniteRunway.Core
 	/// </summary>
 	public class GenericAdvancedTurbineEngine : GenericJetEngine
 	{
+		/// <summary>
+		/// A turbine turning a propeller: its thrust falls with airspeed as a propeller's does.
+		/// </summary>
+		public GenericAdvancedTurbineEngine(IAircraftSystems aircraftSystems, EngineDefinition definition)
+			: base(aircraftSystems, definition)
+		{
+			velocityToMaxThrustInterpolator = new TableInterpolator(new float[] { 0, 50, 100, 150 }, new float[] { 1f, 0.75f, 0.5f, 0.38f });
+		}
 	}
 }

@@ -1,7 +1,5 @@
-using System.Dynamic;
+using System;
 using Alvatec.Framework;
-using Alvatec.InfiniteRunway.Objects;
-using Alvatec.InfiniteRunway.Sound;
 using Alvatec.Physics;
 using ProtoBuf;
 using Microsoft.Xna.Framework;
@@ -21,58 +19,62 @@ namespace Alvatec.InfiniteRunway.Core
 
         public IBattery Battery {
 
-            get;
+            get { return _battery; }
         }
 
         public IElectricalSwitch MasterSwitch {
 
-			get;
+			get { return _masterSwitch; }
         }
 
         bool isMasterSwitchOn;
 
         public bool IsMasterSwitchOn
         {
-			set { }
+			get { return _masterSwitch.IsSwitchOn; }
+			set { _masterSwitch.IsSwitchOn = value; }
         }
 
         Gyroscope gyroscope;
 
         public Gyroscope Gyroscope
         {
-			set { }
+			get { return gyroscope; } set { gyroscope = value; }
         }
 
         Autopilot autopilot;
 
         public Autopilot Autopilot
         {
-			set { }
+			get { return autopilot; } set { autopilot = value; }
         }
 
         TCAS tcas;
 
         public TCAS TCAS
         {
-			set { }
+			get { return tcas; } set { tcas = value; }
         }
 
         IGPS gps;
 
         public IGPS GPS
         {
-			set { }
+			get { return gps; } set { gps = value; }
         }
 
         IUserAircraft aircraft;
 
         public IUserAircraft Aircraft
         {
-			set { }
+			get { return aircraft; } set { aircraft = value; }
         }
 
 		public virtual void Dispose()
         {
+            _battery.Dispose();
+            foreach (var engine in engines)
+                engine.Dispose();
         }
 
         AircraftConfiguration configuration;
@@ -80,13 +82,37 @@ namespace Alvatec.InfiniteRunway.Core
         protected Battery _battery;
         protected GenericElectricalSwitch _masterSwitch;
 
+        /// <summary>
+        /// The battery feeds the master switch, which feeds the instruments; each engine is the
+        /// class its definition names, and each fuel weight point is a tank.
+        /// </summary>
         public GenericAircraftSystems(AircraftConfiguration configuration, IUserAircraft aircraft)
 		{
+            this.configuration = configuration;
+            this.aircraft = aircraft;
+            _battery = new Battery(this) { AmpsHr = 35 };
+            _masterSwitch = new GenericElectricalSwitch(this);
+            _battery.AddPoweredSubSystem(_masterSwitch);
+            gyroscope = new Gyroscope(this);
+            _masterSwitch.AddPoweredSubSystem(gyroscope);
+            tcas = new TCAS(this);
+            _masterSwitch.AddPoweredSubSystem(tcas);
+            gps = new GPS();
+            autopilot = new Autopilot();
+
+            CreateFuelTanks(configuration);
+            engines = Array.ConvertAll(configuration.EngineDefinitions ?? new EngineDefinition[0],
+                d => (IAircraftEngine)Activator.CreateInstance(Type.GetType(typeof(Engine).Namespace + "." + d.EngineTypeName), this, d));
+            hasReverseThrust = Array.Exists(engines, e => e is IAircraftJetEngine);
         }
 
 
         private void CreateFuelTanks(AircraftConfiguration configuration)
         {
+            tankWeightPoints = Array.FindAll(configuration.WeightPointDefinitions ?? new Physics.WeightPointDefinition[0], w => w.WeightPointType == Physics.WeightPointType.Fuel);
+            hasFuelTanks = tankWeightPoints.Length > 0;
+            tanks = Array.ConvertAll(tankWeightPoints, w => (IFuelTank)new GenericFuelTank(this, w.Name, w.MaxMass, w.Mass));
+            selectedTanks = tanks;
         }
 
         /// <summary>
@@ -103,23 +129,43 @@ namespace Alvatec.InfiniteRunway.Core
 
         bool hasFuelTanks;
 
+        /// <summary>
+        /// Once a second the fuel left in each tank becomes the mass of its weight point.
+        /// </summary>
         public virtual void UpdateVariable(float dt)
 		{
+            lastWeightUpdateTime += dt;
+            if (!hasFuelTanks || lastWeightUpdateTime < 1) return;
+            lastWeightUpdateTime = 0;
+            for (int i = 0; i < tanks.Length; i++)
+                tankWeightPoints[i].Mass = (float)tanks[i].Remaining;
 		}
 
 		public virtual void Update(float dt)
         {
+            _battery.Update(dt);
+            foreach (var engine in engines)
+                engine.Update(dt);
+            gps.Update(dt);
+            autopilot.Update(dt);
+            UpdateVariable(dt);
         }
 
         IAircraftEngine[] engines;
 
         public IAircraftEngine[] Engines
         {
-			set { }
+			get { return engines; } set { engines = value; }
         }
 
+        /// <summary>
+        /// Master switch on and every engine running at idle.
+        /// </summary>
         public virtual void AutoStart()
         {
+            IsMasterSwitchOn = true;
+            foreach (var engine in engines)
+                engine.AutoStart();
         }
 
 		/// <summary>
@@ -130,19 +176,19 @@ namespace Alvatec.InfiniteRunway.Core
 
         public IFuelTank[] FuelTanks
         {
-			set { }
+			get { return tanks; } set { tanks = value; }
         }
 
         public IFuelTank[] SelectedFuelTanks
         {
-			set { }
+			get { return selectedTanks; } set { selectedTanks = value; }
         }
 
         bool hasReverseThrust;
 
         public bool HasReverseThrust
         {
-			set { }
+			get { return hasReverseThrust; } set { hasReverseThrust = value; }
         }
     }
 }

@@ -7,5 +7,9 @@ namespace Alvatec.InfiniteRunway.Core
 	/// </summary>
 	public class GenericElectricalSwitch : ElectricalSwitchSubSystem
 	{
+		public GenericElectricalSwitch(IAircraftSystems aircraftSystems)
+			: base(aircraftSystems)
+		{
+		}
 	}
 }

@@ -14,5 +14,32 @@ namespace Alvatec.InfiniteRunway.Core
 		private double _level;
 		private string _name;
 		#endregion
+
+		public GenericFuelTank(IAircraftSystems aircraftSystems, string name, double capacity, double remaining)
+			: base(aircraftSystems)
+		{
+			_name = name;
+			_capacity = capacity;
+			Remaining = remaining;
+		}
+
+		public string Name { get { return _name; } }
+
+		public double Capacity { get { return _capacity; } }
+
+		public double Remaining
+		{
+			get { return _remaining; }
+			set
+			{
+				_remaining = value;
+				_level = _capacity > 0 ? _remaining / _capacity : 0;
+			}
+		}
+
+		/// <summary>
+		/// The share of the capacity that is left, 0 to 1.
+		/// </summary>
+		public double Level { get { return _level; } }
 	}
 }

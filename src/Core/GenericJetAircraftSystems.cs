@@ -1,15 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Alvatec.Framework;
-using BEPUphysics;
-using BEPUphysics.BroadPhaseEntries.MobileCollidables;
-using BEPUphysics.Collidables.MobileCollidables;
-using BEPUphysics.CollisionRules;
-using InfiniteFlight.DataTypes;
 using ProtoBuf;
-using BEPUphysics.Settings;
-using InfiniteFlight;
-using BEPUphysics.CollisionTests;
 
 namespace Alvatec.InfiniteRunway.Core
 {
@@ -37,7 +29,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </value>
         public GPWS GPWS
         {
-            set { }
+            get { return gpws; } set { gpws = value; }
         }
 
         /// <summary>
@@ -48,7 +40,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </value>
         public CabinWarnings CabinWarnings
         {
-            set { }
+            get { return cabinWarnings; } set { cabinWarnings = value; }
         }
 
         /// <summary>
@@ -57,7 +49,16 @@ namespace Alvatec.InfiniteRunway.Core
         /// <param name="dt"></param>
         public override void UpdateVariable(float dt)
         {
+            base.UpdateVariable(dt);
+        }
 
+        public GenericJetAircraftSystems(AircraftConfiguration configuration, IUserAircraft aircraft)
+            : base(configuration, aircraft)
+        {
+            gpws = new GPWS(this);
+            cabinWarnings = new CabinWarnings(this);
+            _masterSwitch.AddPoweredSubSystem(gpws);
+            _masterSwitch.AddPoweredSubSystem(cabinWarnings);
         }
 	}
 }

@@ -16,5 +16,12 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The fuel burn when the engine runs at maxThrust.
 		/// </summary>
 		private double maxThrustFuelBurn;
+
+		public GenericJetEngine(IAircraftSystems aircraftSystems, EngineDefinition definition)
+			: base(aircraftSystems, definition)
+		{
+			maxThrust = definition.MaxThrust;
+			maxThrustFuelBurn = definition.MaxThrustFuelBurn;
+		}
 	}
 }

@@ -4,32 +4,13 @@ using System.Linq;
 using System.Collections.Generic;
 using UIKit;
 using Alvatec.Framework;
-using Alvatec.Framework.EffectFeature;
-using Alvatec.Framework.UI;
 using Alvatec.Physics;
+using Alvatec.Physics.BEPU;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Utils;
-using Alvatec.InfiniteRunway.Scenery;
-using Alvatec.InfiniteRunway.Scenery.Constants;
-using Alvatec.InfiniteRunway.Scenery.Enumerations;
+using Alvatec.InfiniteRunway.UI;
+using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.ATC;
-using Alvatec.InfiniteRunway.ATC.Clearances;
-using Alvatec.InfiniteRunway.ATC.DataContracts;
-using Alvatec.InfiniteRunway.ATC.Utils;
-using Alvatec.InfiniteRunway.Networking.DataContracts;
-using Alvatec.InfiniteRunway.Networking.Implementation;
-using Alvatec.InfiniteRunway.Networking.DataContracts.Constants;
-using Alvatec.InfiniteRunway.Networking.DataContracts.Constants.Packets;
-using Alvatec.InfiniteRunway.Networking.DataContracts.Constants.Packets.LostContact;
-using Alvatec.InfiniteRunway.Networking.UI;
-using Alvatec.InfiniteRunway.UI.UserInterface;
-using Alvatec.InfiniteRunway.UI.UserInterface.Popups;
-using Alvatec.InfiniteRunway.Resources;
-using Farseer.Net;
-using Farseer.Net.PacketData;
-using InfiniteFlight;
-using InfiniteFlight.Views;
-using Microsoft.WindowsAzure.MobileServices;
 
 namespace Alvatec.InfiniteRunway.Core
 {
@@ -54,29 +35,49 @@ namespace Alvatec.InfiniteRunway.Core
         private IAircraftPhysicsEngine _physicsEngine;
         private bool showDebug;
         private bool _isPaused;
+#if CAMERAS
         private List<CameraContainer> cameraContainers;
         private int currentCameraContainerIndex;
         private CameraBase _currentCamera;
+#endif
         private Situation _currentSituation;
         protected string loadingStateString;
         private bool isObserver;
         protected AircraftManager aircraftManager;
+#if ATC
         private ATCManager atcManager;
+#endif
+#if CAMERAS
         private CameraContainer currentCameraContainer;
+#endif
         private int initializeStep;
+#if STATES
         private StateManager stateManager;
+#endif
+#if SCENE
         private Earth earth;
+#endif
 
+#if SCENERY
         private AviationDataManager aviationDataManager;
+#endif
         private Atmosphere atmosphere;
         private static InfiniteRunwayCore instance;
+#if SCENERY
         private AirportManager airportManager;
+#endif
         private bool initialized;
         private GameState gameState;
+#if SCENERY
         private List<Scenery> sceneries;
         private Scenery currentScenery;
+#endif
+#if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
+#endif
+#if REPLAY
         private ReplayManager replayManager;
+#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -94,8 +95,12 @@ namespace Alvatec.InfiniteRunway.Core
         private float targetWindVelocity;
         private float targetGustVelocity;
         private float targetWindDirection;
+#if ATC
         private FlightRatingResults lastFlightRating;
+#endif
+#if SCENE
         public readonly ShadingData ShadingData = new ShadingData();
+#endif
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
         public event EventHandler Paused;
@@ -108,19 +113,24 @@ namespace Alvatec.InfiniteRunway.Core
 
         public bool IsObserver
         {
+            get { return this.isObserver; }
             set
             {
+                this.isObserver = value;
             }
         }
 
         public int Fps
         {
+            get { return this._fps; }
             set { this._fps = value; }
         }
 
+#if SCENE
         public Fog FogQuality {
 			get;
 		}
+#endif
 
         /// <summary>
         /// Calls to these profiling methods are removed from the build unless the PROFILE symbol is
@@ -152,6 +162,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public List<AircraftBase> AircraftList
         {
+            get { return this.aircrafts; }
             set { this.aircrafts = value; }
         }
 
@@ -161,6 +172,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public UserAircraft Aircraft
         {
+            get { return this._aircraft; }
             set
             {
                 // Setting the same aircraft again does nothing, so the aircraft is never taken out
@@ -171,35 +183,52 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
+#if ATC
         public ATCManager ATCManager
         {
+            get { return atcManager; }
             set { atcManager = value; }
         }
+#endif
 
         public IAircraftPhysicsEngine PhysicsEngine
         {
+            get { return this._physicsEngine; }
             set { this._physicsEngine = value; }
         }
 
         public bool ShowDebug
         {
+            get { return this.showDebug; }
             set { this.showDebug = value; }
         }
 
+        /// <summary>
+        /// A paused flight keeps its state: the aircraft, its systems and the air stand still
+        /// until it resumes. Each change raises Paused.
+        /// </summary>
         public bool IsPaused
         {
+            get { return this._isPaused; }
             set
             {
+                if (this._isPaused == value || (value && this.disablePause)) return;
+                this._isPaused = value;
+                this.GameState = value ? GameState.Paused : GameState.Playing;
+                this.Paused(this, EventArgs.Empty);
             }
         }
 
+#if CAMERAS
         public List<CameraContainer> CameraContainers
         {
+            get { return this.cameraContainers; }
             set { this.cameraContainers = value; }
         }
 
         public CameraContainer CurrentCameraContainer
         {
+            get { return this.currentCameraContainer; }
             set
             {
                 if (this.currentCameraContainer != value)
@@ -215,6 +244,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public CameraBase CurrentCamera
         {
+            get { return this._currentCamera; }
             private set
             {
                 if (this._currentCamera != value)
@@ -233,54 +263,72 @@ namespace Alvatec.InfiniteRunway.Core
                 }
             }
         }
+#endif
 
+#if STATES
         public StateManager StateManager
         {
+            get { return this.stateManager; }
             set { this.stateManager = value; }
         }
+#endif
 
+#if SCENE
         public Earth Earth
         {
+            get { return this.earth; }
             protected set
             {
                 if (this.earth != value) this.earth = value;
             }
         }
+#endif
 
+#if SCENERY
         public AviationDataManager AviationDataManager
         {
+            get { return this.aviationDataManager; }
             set { this.aviationDataManager = value; }
         }
+#endif
 
         public Atmosphere Atmosphere
         {
+            get { return this.atmosphere; }
             set { this.atmosphere = value; }
         }
 
         public static InfiniteRunwayCore Instance
         {
+            get { return instance; }
             set { instance = value; }
         }
 
+#if SCENERY
         public AirportManager AirportManager
         {
+            get { return airportManager; }
             set { airportManager = value; }
         }
+#endif
 
+        /// <summary>
+        /// The place of the world's origin: x runs east and -z north from it, y is the height.
+        /// </summary>
         public Alvatec.InfiniteRunway.Coordinate OriginLocation
         {
-            set
-            {
-            }
+            get; set;
         }
 
         public bool Initialized
         {
+            get { return this.initialized; }
             set { this.initialized = value; }
         }
 
         public GameState GameState
         {
+            get { return this.gameState; }
             set
             {
                 this.gameState = value;
@@ -289,14 +337,17 @@ namespace Alvatec.InfiniteRunway.Core
 
         public Situation CurrentSituation
         {
+            get { return this._currentSituation; }
             set
             {
                 this._currentSituation = value;
             }
         }
 
+#if SCENERY
         public List<Scenery> Sceneries
         {
+            get { return this.sceneries; }
             set
             {
                 this.sceneries = value;
@@ -305,6 +356,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public Scenery CurrentScenery
         {
+            get { return this.currentScenery; }
             set
             {
                 if (this.currentScenery != value)
@@ -313,9 +365,11 @@ namespace Alvatec.InfiniteRunway.Core
                 }
             }
         }
+#endif
 
         public string LoadingStateString
         {
+            get { return this.loadingStateString; }
             set
             {
                 if (this.loadingStateString != value)
@@ -325,63 +379,99 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
+#if PURCHASES
         public InAppPurchaseManager InAppPurchaseManager
         {
+            get { return this.inAppPurchaseManager; }
             set { this.inAppPurchaseManager = value; }
         }
+#endif
 
+#if REPLAY
         public ReplayManager ReplayManager
         {
+            get { return this.replayManager; }
             set { this.replayManager = value; }
         }
+#endif
 
         public bool DisableReplay
         {
+            get { return this.disableReplay; }
             set { this.disableReplay = value; }
         }
 
         public bool DisablePositionReset
         {
+            get { return this.disablePositionReset; }
             set { this.disablePositionReset = value; }
         }
 
         public bool DisableWeatherChanges
         {
+            get { return this.disableWeatherChanges; }
             set { this.disableWeatherChanges = value; }
         }
 
         public bool DisableTimeChanges
         {
+            get { return this.disableTimeChanges; }
             set { this.disableTimeChanges = value; }
         }
 
         public bool DisablePause
         {
+            get { return this.disablePause; }
             set { this.disablePause = value; }
         }
 
         public bool DisableSettingsChanges
         {
+            get { return this.disableSettingsChanges; }
             set { this.disableSettingsChanges = value; }
         }
 
         public bool DisableWeightAndBalance
         {
+            get { return this.disableWeightAndBalance; }
             set { this.disableWeightAndBalance = value; }
         }
 
+#if ATC
         public FlightRatingResults LastFlightRating
         {
+            get { return this.lastFlightRating; }
             set { this.lastFlightRating = value; }
         }
+#endif
 
         #endregion
 
         #region Constructor
 
+        /// <summary>
+        /// The handle is the window the input devices attach to. The core is the one simulator:
+        /// it becomes the static instance, and the default handlers keep its events non-null.
+        /// </summary>
         public InfiniteRunwayCore(nint handle)
         {
+            instance = this;
+            this._controlHandle = handle;
+            this.Paused += DefaultPausedHandler;
+            this.AfterUpdate += DefaultAfterUpdateHandler;
+            this.CameraChanged += DefaultCameraChangedHandler;
+            this.AtmosphereSettingsChanged += DefaultAtmosphereSettingsChangedHandler;
         }
+
+        /// <summary>
+        /// The controls the user flies with (roll, pitch, yaw, the trims and the throttle).
+        /// </summary>
+        public FlightCommands FlightCommands { get; private set; }
+
+        /// <summary>
+        /// The local time of day at the origin.
+        /// </summary>
+        public DateTime Time { get; private set; }
 
         #endregion
 
@@ -401,6 +491,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         internal void Uninitialize()
         {
+#if LIVE
             // Unsubscribe the disconnection handler before the manager is destroyed and the queue
             // is dropped, so a late packet cannot reach this core after teardown.
             if (this.aircraftManager != null && this.aircraftManager.ConnectionQueue != null)
@@ -408,7 +499,9 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.ConnectionQueue.PacketReceived -= new PacketReceivedEventHandler(this.World_DisconnectionPacketReceived);
                 this.aircraftManager.ConnectionQueue = null;
             }
+#endif
 
+#if LIVE
             // Checked again on its own because the block above only runs when a connection queue
             // exists; a manager without one must still be destroyed here.
             if (this.aircraftManager != null)
@@ -416,7 +509,9 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.Destroy();
                 this.aircraftManager = null;
             }
+#endif
 
+#if ATC
 			// ATC is reached through a static instance, not this core's field, so it must be
 			// destroyed and cleared here or the next flight would find the old manager.
 			if (ATCManager.Instance != null)
@@ -424,6 +519,7 @@ namespace Alvatec.InfiniteRunway.Core
 				ATCManager.Instance.Destroy();
 				ATCManager.Instance = null;
 			}
+#endif
 
             // The user aircraft is destroyed and nulled so the Aircraft setter and the
             // disconnection handler see no aircraft once the flight is gone.
@@ -432,23 +528,29 @@ namespace Alvatec.InfiniteRunway.Core
                 this._aircraft.Destroy();
                 this._aircraft = null;
             }
+#if CAMERAS
             // The camera is destroyed but the field keeps its reference, so a later CurrentCamera
             // assignment will still call Deactivate on this destroyed camera first.
             if (this._currentCamera != null)
             {
                 this._currentCamera.Destroy();
             }
+#endif
+#if SCENE
             // Earth is disposed and nulled so a later Earth assignment starts from an empty field.
             if (this.earth != null)
             {
                 this.earth.Dispose();
                 this.earth = null;
             }
+#endif
 
+#if SCENERY
             // The airport point lists are static and outlive this core; they are cleared so the
             // next flight does not build on the old points.
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.Points.Clear();
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.WorldMapPoints.Clear();
+#endif
 
             // Set only after every subsystem has been released, and before the collection, so
             // anything that reads the flag finds the flight already unloaded.
@@ -475,6 +577,21 @@ namespace Alvatec.InfiniteRunway.Core
         public virtual void InitializeInputSystem()
         {
             InputService.Initialize(this._controlHandle);
+            this.FlightCommands = InputService.Instance.FlightCommands;
+            this.ResetControls();
+        }
+
+        /// <summary>
+        /// A flight starts and ends with the controls centred, the throttle closed and nothing
+        /// holding them.
+        /// </summary>
+        private void ResetControls()
+        {
+            foreach (var axis in this.FlightCommands.Axes)
+            {
+                axis.Override = false;
+                axis.AdditionalValue = -axis.AxisValue;
+            }
         }
 
         public void InitializeAviationDatabase()
@@ -490,14 +607,37 @@ namespace Alvatec.InfiniteRunway.Core
             CommandsManager commands = InputService.Instance.CommandsManager;
             commands.NextCameraCommand.Executing = this.OnNextCameraCommand;
             commands.PreviousCameraCommand.Executing = this.OnPreviousCameraCommand;
+            // The aircraft's own commands: brakes while held, the parking brake, flaps, gear, pause.
+            commands.ParkingBrakesCommand.Executing = this.OnCommand1;
+            commands.BrakesCommand.Executing = this.OnCommand2;
+            commands.BrakesCommand.Released = () => { if (this._aircraft != null) this._aircraft.IsBraking = false; };
+            commands.FlapsDown.Executing = this.OnCommand3;
+            commands.FlapsUp.Executing = this.OnCommand4;
+            commands.FlapsFullDown.Executing = this.OnCommand5;
+            commands.FlapsFullUp.Executing = this.OnCommand6;
+            commands.LandingGear.Executing = this.OnCommand7;
+            commands.TogglePause.Executing = this.OnCommand8;
         }
 
+        /// <summary>
+        /// Sets up the loading: Update then runs one step a frame, so the loading page can show
+        /// LoadingStateString between them, and calls PerformPostInitialize after the last.
+        /// </summary>
         public void Initialize()
         {
+            this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
+                                                    this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
+            this.initializeStep = 0;
+            this.Initialized = false;
+            this.unloadingFlight = false;
+            this.LoadingStateString = Strings.LoadingStarting;
         }
+
         public virtual void PerformPostInitialize()
         {
-          
+            this.ApplyApplicationSettings();
+            this.GameState = GameState.Playing;
+            this.LoadingStateString = null;
         }
 
 
@@ -505,6 +645,7 @@ public void ConnectToLive()
         {
         }
 
+#if LIVE
         /// <summary>
         /// Handles the disconnect packets sent by the connection queue while a multiplayer session
         /// is live.
@@ -532,9 +673,11 @@ public void ConnectToLive()
                 }
             }
         }
+#endif
 
         protected void InitializeWeather()
         {
+            this.atmosphere = new Atmosphere();
         }
 
         protected virtual void InitializeAviationData()
@@ -549,24 +692,48 @@ public void ConnectToLive()
         {
         }
 
+        /// <summary>
+        /// Builds the situation's aircraft (its place in the aircraft list) and makes it the one
+        /// the user flies.
+        /// </summary>
         public virtual void InitializeAircraft()
         {
+            if (AircraftManager.Instance == null || AircraftManager.Instance.Aircrafts == null) new AircraftManager().Load();
+            var aircraft = new UserAircraft(true);
+            aircraft.Create(AircraftManager.Instance.Aircrafts[this._currentSituation.AircraftId], this._physicsEngine, this.atmosphere);
+            aircraft.FlightCommands = this.FlightCommands;
+            this.Aircraft = aircraft;
+            this.AddAircraft(aircraft);
         }
 
         public void AddAircraft(AircraftBase aircraft)
         {
+            if (!this.aircrafts.Contains(aircraft)) this.aircrafts.Add(aircraft);
         }
 
+        /// <summary>
+        /// Y is up: gravity pulls along -Y, and the engine steps at a fixed 120 Hz.
+        /// </summary>
         protected virtual void InitializePhysics()
         {
+            var engine = new BEPUPhysicsEngine();
+            engine.TimeStep = 1 / 120f;
+            engine.SetGravity(UserAircraft.Gravity);
+            this._physicsEngine = engine;
         }
 
         protected virtual void InitializeScene()
         {
         }
 
+        /// <summary>
+        /// Takes the situation for this flight; once the aircraft is built it goes where the
+        /// situation starts it, and time and weather follow the situation.
+        /// </summary>
         public virtual void SetSituation(Situation situation)
         {
+            this.CurrentSituation = situation;
+            if (this._aircraft != null) this.LoadSituationData();
         }
 
         #endregion Bootstrap
@@ -575,6 +742,14 @@ public void ConnectToLive()
 
         public void LoadSituationData()
         {
+            var situation = this._currentSituation;
+            this.OriginLocation = new Coordinate(situation.StartLatitude, situation.StartLongitude);
+            this._aircraft.ResetPosition(new Vector3(0, situation.StartAltitude, 0), situation.StartHeading, situation.StartSpeed);
+            this._aircraft.State.Position = this._aircraft.Physics.Transform.Translation;
+            this.RefreshPhysicsTerrainMesh();
+            this._aircraft.Systems.AutoStart();
+            if (situation.StartAltitude > 0) this._aircraft.GearState = GearState.Up;
+            this.RefreshSituationEnvironmentData(true, true, true, true, true);
         }
 
         protected virtual void PausedChanged(object sender, EventArgs e)
@@ -585,8 +760,21 @@ public void ConnectToLive()
 
         #region Refreshers
 
+        /// <summary>
+        /// The ground the wheels roll on: a patch 2 km across under the aircraft, laid again
+        /// around it when it comes within 500 m of the edge. Without scenery the ground is level.
+        /// </summary>
         public void RefreshPhysicsTerrainMesh()
         {
+            const float Size = 2000;
+            var position = this._aircraft.State.Position;
+            var meshes = this._physicsEngine.Meshes;
+            if (meshes.Count > 0)
+            {
+                var centre = meshes[0].StartPosition + new Vector3(Size / 2, 0, Size / 2);
+                if (Math.Abs(position.X - centre.X) < Size / 4 && Math.Abs(position.Z - centre.Z) < Size / 4) return;
+            }
+            this._physicsEngine.Meshes = new List<TerrainMesh> { new TerrainMesh(9, Size, position, p => this._aircraft.GroundElevation) };
         }
 
         public void RefreshSituationEnvironmentData()
@@ -595,36 +783,166 @@ public void ConnectToLive()
             this.RefreshSituationEnvironmentData(false, true, true, true, true);
         }
 
+        /// <summary>
+        /// The situation's flight conditions become the targets the weather moves to (at once when
+        /// forced), and its time sets the sun.
+        /// </summary>
         public void RefreshSituationEnvironmentData(bool force, bool updateWind, bool updateVisibility, bool updateTemperature, bool updateTime)
         {
+            if (this.disableWeatherChanges && !force) return;
+            var situation = this._currentSituation;
+            var conditions = (FlightConditionsType)situation.FlightConditionsId;
+            if (updateWind)
+            {
+                // Wind from the west; speeds and gusts in m/s, turbulence as a factor.
+                this.targetWindDirection = 270;
+                this.targetWindVelocity = conditions == FlightConditionsType.Clear ? 0 : conditions == FlightConditionsType.Foggy ? 2 : conditions == FlightConditionsType.Stormy ? 15 : 8;
+                this.targetGustVelocity = conditions == FlightConditionsType.Windy ? 5 : conditions == FlightConditionsType.Stormy ? 8 : 0;
+                this.targetTurbulence = conditions == FlightConditionsType.Turbulent ? 1 : conditions == FlightConditionsType.Stormy ? 2 : 0;
+            }
+            if (updateVisibility)
+                this.targetVisibility = conditions == FlightConditionsType.Foggy ? 500 : conditions == FlightConditionsType.Stormy ? 3000 : 50000;
+            if (updateTemperature)
+                this.atmosphere.SetTemperature(conditions == FlightConditionsType.Stormy ? 10 : 15, 0);
+            if (updateTime && !this.disableTimeChanges)
+            {
+                // A negative time is the live UTC time; else noon, sunrise, sunset or night.
+                var hours = new[] { 12, 6.5, 18.5, 23 };
+                this.Time = situation.TimeId < 0 ? DateTime.UtcNow : DateTime.Today.AddHours(hours[situation.TimeId % hours.Length]);
+                this.UpdateSun();
+            }
+            if (force)
+            {
+                this.atmosphere.WindDirection = this.targetWindDirection;
+                this.atmosphere.WindSpeed = this.targetWindVelocity;
+                this.atmosphere.GustSpeed = this.targetGustVelocity;
+                this.atmosphere.TurbulenceFactor = this.targetTurbulence;
+                this.atmosphere.Visibility = this.targetVisibility;
+                this.AtmosphereSettingsChanged(this, EventArgs.Empty);
+            }
         }
 
+        /// <summary>
+        /// The sun at the origin for the time of day, the sun over the equator.
+        /// </summary>
+        private void UpdateSun()
+        {
+            var latitude = MathHelper.ToRadians((float)this.OriginLocation.Latitude);
+            var hourAngle = MathHelper.ToRadians((float)(this.Time.TimeOfDay.TotalHours - 12) * 15);
+            this.atmosphere.SunZenithAngle = MathHelper.ToDegrees((float)Math.Acos(Math.Cos(latitude) * Math.Cos(hourAngle)));
+            this.atmosphere.SunAzimuth = (MathHelper.ToDegrees((float)Math.Atan2(Math.Sin(hourAngle), Math.Cos(hourAngle) * Math.Sin(latitude))) + 180) % 360;
+        }
+
+        /// <summary>
+        /// Moves the weather toward its targets, a tenth of the way each second.
+        /// </summary>
         protected void UpdateAtmosphereSettings()
         {
+            float rate = Math.Min(1, this.frameTime * 0.1f);
+            var a = this.atmosphere;
+            if (a.WindSpeed == this.targetWindVelocity && a.GustSpeed == this.targetGustVelocity && a.TurbulenceFactor == this.targetTurbulence && a.Visibility == this.targetVisibility && a.WindDirection == this.targetWindDirection) return;
+            a.WindSpeed = Ease(a.WindSpeed, this.targetWindVelocity, rate);
+            a.GustSpeed = Ease(a.GustSpeed, this.targetGustVelocity, rate);
+            a.TurbulenceFactor = Ease(a.TurbulenceFactor, this.targetTurbulence, rate);
+            a.Visibility = Ease(a.Visibility, this.targetVisibility, rate);
+            a.WindDirection = Ease(a.WindDirection, this.targetWindDirection, rate);
+            this.AtmosphereSettingsChanged(this, EventArgs.Empty);
+        }
+
+        private static float Ease(float value, float target, float rate)
+        {
+            float next = value + (target - value) * rate;
+            return Math.Abs(target - next) < 0.01f ? target : next;
         }
 
         #endregion Refreshers
 
         #region Destructor / Cleanup
 
+        /// <summary>
+        /// Lets go of the flight's parts and the static instance after the flight is unloaded; the
+        /// input system stays for the next flight.
+        /// </summary>
         public virtual void Destroy()
         {
+            this.aircrafts.Clear();
+            this._physicsEngine = null;
+            this.atmosphere = null;
+            if (instance == this) instance = null;
         }
 
         #endregion Destructor / Cleanup
 
         #region Update/Render
 
+        /// <summary>
+        /// One simulation step: the aircraft's controls, systems, engines and aerodynamic forces,
+        /// the physics step, then the aircraft's state and its landed and crashed events.
+        /// </summary>
         protected virtual void UpdatePhysX(float dt)
         {
+            this.RefreshPhysicsTerrainMesh();
+            this._aircraft.Update(dt);
+            this._physicsEngine.Update(dt);
+            this._aircraft.UpdateAircraftState(dt);
+            this._aircraft.State.Location = this.ToCoordinate(this._aircraft.State.Position);
         }
 
+        /// <summary>
+        /// While loading, one loading step a frame. Then each frame: the input, and unless paused
+        /// the air and the simulation step.
+        /// </summary>
         public virtual void Update(float dt)
         {
+            if (!this.initialized)
+            {
+                if (this.initializeActions == null || this.unloadingFlight) return;
+                this.initializeActions[this.initializeStep++]();
+                if (this.initializeStep == this.initializeActions.Length)
+                {
+                    this.Initialized = true;
+                    this.PerformPostInitialize();
+                }
+                return;
+            }
+
+            this.frameTime = dt;
+            this.UpdateFps();
+            if (InputService.Instance != null) InputService.Instance.Update(dt);
+            if (!this._isPaused)
+            {
+                this.UpdateAtmosphereSettings();
+                this.atmosphere.Update(dt);
+                this.UpdatePhysX(dt);
+            }
+            this.AfterUpdate(this, new UpdateEventArgs(dt));
+            if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
         }
 
+        /// <summary>
+        /// Frames counted over each second.
+        /// </summary>
         private void UpdateFps()
         {
+            this.frames++;
+            this.fpsTime += this.frameTime;
+            if (this.fpsTime < 1) return;
+            this.Fps = this.frames;
+            this.frames = 0;
+            this.fpsTime -= 1;
+        }
+
+        /// <summary>
+        /// A point of the world (x east, -z north, y up, in meters from the origin) as latitude,
+        /// longitude and altitude, the earth taken as a sphere around the origin.
+        /// </summary>
+        public Coordinate ToCoordinate(Vector3 position)
+        {
+            const double EarthRadius = 6371000;
+            var origin = this.OriginLocation;
+            var latitude = origin.Latitude + MathHelper.ToDegrees((float)(-position.Z / EarthRadius));
+            var longitude = origin.Longitude + MathHelper.ToDegrees((float)(position.X / (EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude)))));
+            return new Coordinate(latitude, longitude) { Altitude = origin.Altitude + position.Y };
         }
 
         public virtual void Render(float dt)
@@ -679,6 +997,7 @@ public void ConnectToLive()
         {
         }
 
+#if CAMERAS
         public void SetCurrentCamera(CameraBase camera)
         {
         }
@@ -690,17 +1009,26 @@ public void ConnectToLive()
         {
             this.SetCurrentCamera(default(CameraBase));
         }
+#endif
 
         #endregion
 
         #region Unload Flight
 
+        /// <summary>
+        /// Unloads the flight and lets the simulator go.
+        /// </summary>
         internal void EndFlight()
         {
+            this.IsPaused = false;
+            this.ResetControls();
+            this.Uninitialize();
+            this.Destroy();
         }
 
         public void RemoveAircraft(AircraftBase aircraft, bool async)
         {
+            this.aircrafts.Remove(aircraft);
         }
 
         internal void ReloadResources()
@@ -724,38 +1052,62 @@ public void ConnectToLive()
 
         private void InitializeStep1()
         {
+            // The stores the flight draws on: purchases, scenery and aviation data.
+            this.LoadingStateString = Strings.LoadingDatabases;
+            this.InitializePurchaseManager();
+            this.InitializeSceneryDatabase();
+            this.InitializeAviationDatabase();
         }
 
         private void InitializeStep2()
         {
+            this.LoadingStateString = Strings.LoadingInput;
+            this.InitializeInputSystem();
+            this.InitializeCommands();
         }
 
         private void InitializeStep3()
         {
+            this.LoadingStateString = Strings.LoadingWeather;
+            this.InitializeWeather();
         }
 
         private void InitializeStep4()
         {
+            this.LoadingStateString = Strings.LoadingEarth;
+            this.InitializeAviationData();
+            this.InitializeEarth();
         }
 
         private void InitializeStep5()
         {
+            this.LoadingStateString = Strings.LoadingPhysics;
+            this.InitializePhysics();
         }
 
         private void InitializeStep6()
         {
+            this.LoadingStateString = Strings.LoadingAircraft;
+            this.InitializeAircraft();
         }
 
         private void InitializeStep7()
         {
+            this.LoadingStateString = Strings.LoadingScene;
+            this.InitializeCameras();
+            this.InitializeScene();
         }
 
         private void InitializeStep8()
         {
+            this.LoadingStateString = Strings.LoadingSituation;
+            this.SetSituation(this._currentSituation);
         }
 
         private void OnCommand1(CommandParameter[] parameters)
         {
+            // The parking brake holds the brakes on until it is set again.
+            if (this._aircraft != null) this._aircraft.IsBraking = !this._aircraft.IsBraking;
         }
 
         /// <summary>
@@ -778,26 +1130,33 @@ public void ConnectToLive()
 
         private void OnCommand2(CommandParameter[] parameters)
         {
+            // The brakes hold while their key is down; its release lets them go.
+            if (this._aircraft != null) this._aircraft.IsBraking = true;
         }
 
         private void OnCommand3(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.FlapsIndex++;
         }
 
         private void OnCommand4(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.FlapsIndex--;
         }
 
         private void OnCommand5(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.FlapsIndex = int.MaxValue;
         }
 
         private void OnCommand6(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.FlapsIndex = 0;
         }
 
         private void OnCommand7(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.GearState = this._aircraft.GearState == GearState.Down ? GearState.Up : GearState.Down;
         }
 
         private void OnNextCameraContainerCommand(CommandParameter[] parameters)
@@ -812,12 +1171,14 @@ public void ConnectToLive()
 
         private void OnCommand8(CommandParameter[] parameters)
         {
+            this.IsPaused = !this._isPaused;
         }
 
         private void OnChangeTimeCommand(CommandParameter[] parameters)
         {
         }
 
+#if CAMERAS
         /// <summary>
         /// The four adjust handlers clamp the stored step to plus or minus 0.002 before applying
         /// it, so a large input moves the container at most 0.002 per call. For example 0.01
@@ -856,11 +1217,13 @@ public void ConnectToLive()
             this._rest = MathHelper.Clamp(this._rest, -0.002f, 0.002f);
             this.currentCameraContainer.Adjust(this._rest, 0, 0);
         }
+#endif
 
         private void HandleTimeKey(int value, float dt)
         {
         }
 
+#if ATC
         /// <summary>
         /// Filing a flight plan is allowed only while playing, and the game is paused afterwards so
         /// the user can work with the ATC screen.
@@ -879,6 +1242,7 @@ public void ConnectToLive()
                 }
             }
         }
+#endif
 
         private void OnCommand9(CommandParameter[] parameters)
         {
@@ -964,6 +1328,7 @@ public void ConnectToLive()
         {
         }
 
+#if CAMERAS
         /// <summary>
         /// Goes through the static instance, so it must be set before this runs, and the
         /// CurrentCamera setter raises CameraChanged only when the camera actually changes.
@@ -972,6 +1337,7 @@ public void ConnectToLive()
         {
             instance.CurrentCamera = InternalCamera1.Instance;
         }
+#endif
         #endregion
     }
 }

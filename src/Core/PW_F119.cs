@@ -11,5 +11,11 @@ namespace Alvatec.InfiniteRunway.Core
 		/// Tells which side this engine is mounted on, for aircraft with two engines.
 		/// </summary>
 		private bool isLeft;
+
+		public PW_F119(IAircraftSystems aircraftSystems, EngineDefinition definition)
+			: base(aircraftSystems, definition)
+		{
+			isLeft = definition.Position.X < 0;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using Alvatec.Framework;
 using ProtoBuf;
@@ -40,7 +41,30 @@ namespace Alvatec.InfiniteRunway.Core
 
         internal void SetLiftCoeficient(double angle, float liftCoef)
         {
-            Values[Array.BinarySearch(Angles, (float)angle)] = liftCoef;
+            // Only an angle the table holds can take a new value.
+            int index = Array.BinarySearch(Angles, (float)angle);
+            if (index >= 0) Values[index] = liftCoef;
+        }
+
+        /// <summary>
+        /// The angle of attack of the table's greatest lift, where the wing stalls.
+        /// </summary>
+        public float StallAngle { get; private set; }
+
+        /// <summary>
+        /// The table part way from this one (ratio 0) toward the tip's (ratio 1), at this table's
+        /// angles, ready to read.
+        /// </summary>
+        internal PartLiftParameters Blend(PartLiftParameters tip, double ratio)
+        {
+            if (tip.Interpolator == null) tip.CreateInterpolator();
+            var values = new float[Angles.Length];
+            for (int i = 0; i < values.Length; i++)
+                values[i] = (float)(Values[i] + (tip.Interpolator.GetY(Angles[i]) - Values[i]) * ratio);
+            var blend = new PartLiftParameters { Angles = Angles, Values = values, FlapDeflection = (float)(FlapDeflection + (tip.FlapDeflection - FlapDeflection) * ratio) };
+            blend.CreateInterpolator();
+            blend.StallAngle = Angles[Array.IndexOf(values, values.Max())];
+            return blend;
         }
     }
 }

@@ -18,7 +18,8 @@ namespace Alvatec.InfiniteRunway.Core
 
         public bool IsOn
         {
-			set { }
+			get { return _isOn; }
+			set { _isOn = value; }
         }
 
         private float _amps;
@@ -26,16 +27,12 @@ namespace Alvatec.InfiniteRunway.Core
 
         public float Voltage
         {
-            set
-			{
-			}
+            get { return _voltage; } set { _voltage = value; }
         }
 
         public float Amps
         {
-            set
-			{
-			}
+            get { return _amps; } set { _amps = value; }
         }
         #endregion
 
@@ -46,19 +43,35 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public System.Collections.Generic.List<IElectricalSubSystemComponent> PoweredSubsystems
         {
-			set { }
+			get { return _poweredSubsystems; } set { _poweredSubsystems = value; }
         }
 
         public override void Dispose()
         {
+            _poweredSubsystems = null;
         }
 
         public void AddPoweredSubSystem(IElectricalSubSystemComponent subsystem)
         {
+            if (_poweredSubsystems == null) _poweredSubsystems = new List<IElectricalSubSystemComponent>();
+            _poweredSubsystems.Add(subsystem);
+            subsystem.PowerSource = this;
         }
 
+        /// <summary>
+        /// Feeds what it powers and adds up the current they draw.
+        /// </summary>
         public override void Update(float dt)
         {
+            _voltage = _isOn ? 28 : 0;
+            _electricalLoad = 0;
+            foreach (var subsystem in _poweredSubsystems ?? new List<IElectricalSubSystemComponent>())
+            {
+                subsystem.IsOn = _isOn;
+                ((IAircraftSubSystem)subsystem).Update(dt);
+                _electricalLoad += subsystem.ElectricalLoad;
+            }
+            _amps = _isOn ? _electricalLoad / _voltage : 0;
         }
 
 
@@ -66,13 +79,13 @@ namespace Alvatec.InfiniteRunway.Core
 
         public float ElectricalLoad
         {
-			set { }
+			get { return _electricalLoad; } set { _electricalLoad = value; }
         }
 
         private IElectricalSubSystemComponent _powerSource;
         public IElectricalSubSystemComponent PowerSource
         {
-			set { }
+			get { return _powerSource; } set { _powerSource = value; }
         }
     }
 }

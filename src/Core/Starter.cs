@@ -18,5 +18,10 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The piston engine that this starter drives.
 		/// </summary>
 		private PistonEngine engine;
+
+		public Starter(IAircraftSystems aircraftSystems)
+			: base(aircraftSystems)
+		{
+		}
 	}
 }

@@ -13,5 +13,10 @@ namespace Alvatec.InfiniteRunway.Core
 		/// A timer used by the collision-avoidance unit.
 		/// </summary>
 		private float tcasTimeout;
+
+		public TCAS(IAircraftSystems aircraftSystems)
+			: base(aircraftSystems)
+		{
+		}
 	}
 }

@@ -1,13 +1,5 @@
 using System;
 using Alvatec.Framework;
-using Alvatec.InfiniteRunway.Helpers;
-using Alvatec.InfiniteRunway.Model;
-using Alvatec.InfiniteRunway.ViewModel;
-using Microsoft.Xna.Framework;
-
-using Alvatec.InfiniteRunway.Core.Dynamics.Generic.Forces;
-using Alvatec.InfiniteRunway.Utils;
-using Alvatec.InfiniteRunway.ViewModel.ListPage;
 
 namespace Alvatec.InfiniteRunway.Core
 {
@@ -59,68 +51,57 @@ namespace Alvatec.InfiniteRunway.Core
         public int StallSectionIndex { get { return stallSectionIndex; } set { stallSectionIndex = value; } }
         public double LiftForce { get { return liftForce; } set { liftForce = value; } }
 
+        /// <summary>
+        /// Wave drag sets in from Mach 0.7 and reaches the aircraft's whole wave drag coefficient
+        /// at Mach 1.
+        /// </summary>
+        public TableAirfoil()
+        {
+            waveDragInterpolator = new TableInterpolator(new float[] { 0.7f, 0.8f, 0.9f, 1.0f }, new float[] { 0f, 0.1f, 0.5f, 1f });
+        }
+
+        private double DynamicPressure
+        {
+            get { return 0.5 * parentSection.Aircraft.Atmosphere.AirDensity * velocity * velocity; }
+        }
+
         public void UpdateLift()
         {
-            var parameters = parentSection.GetProperty("liftCoefficientParameters") as PartLiftParameters;
+            var parameters = parentSection.LiftParameters;
+            var flapsDown = parentSection.DragParameters;
             if (parameters != null)
             {
                 liftCoeficient = parameters.Interpolator.GetY(angleOfAttack);
-                if (updateStallData)
-                {
-                    stallProximity = (float)Math.Log(1 / Math.Abs(parameters.Interpolator.GetY(angleOfAttack)));
-                    stallSectionIndex = parentSection.Index;
-                    updateStallData = false;
-                }
+                // The flap setting moves the lift from the clean table toward the flaps-down one.
+                if (flapAngle != 0 && flapsDown != null && flapsDown.FlapDeflection != 0)
+                    liftCoeficient += (flapsDown.Interpolator.GetY(angleOfAttack) - liftCoeficient) * flapAngle / flapsDown.FlapDeflection;
+                // 1 at the angle of the table's greatest lift, where the wing stalls.
+                stallProximity = (float)(angleOfAttack / parameters.StallAngle);
+                stallSectionIndex = parentSection.Index;
             }
             else liftCoeficient = 0;
 
-            liftCoeficient *= (velocity * velocity * area);
+            // Close to the ground, within about a wing span, the wing lifts more.
+            var part = parentSection.ParentPartDefinition;
+            var height = parentSection.Aircraft.State.AltitudeAGL;
+            var span = Math.Sqrt(2 * parentSection.WingArea * parentSection.AspectRatio);
+            groundEffect = 1 + part.GroundEffectCoeficient * Math.Max(0, 1 - height / span);
+
+            liftForce = liftCoeficient * DynamicPressure * area * groundEffect * part.LiftMultiplier;
         }
 
         public void UpdateDrag()
         {
-            var a1 = System.Diagnostics.Stopwatch.StartNew();
+            // Parasitic drag of the wing and its flaps, drag due to lift, and wave drag near Mach 1.
+            var flapsDown = parentSection.DragParameters;
+            wingParasiticDrag = parentSection.DragCoeficientConstant;
+            flapParasiticDrag = flapsDown != null && flapsDown.FlapDeflection != 0 ? parentSection.FlapDragCoeficient * flapAngle / flapsDown.FlapDeflection : 0;
+            liftInducedDrag = k * liftCoeficient * liftCoeficient / (Math.PI * aspectRatio);
+            var atmosphere = parentSection.Aircraft.Atmosphere;
+            waveDrag = waveDragInterpolator.GetY(velocity / atmosphere.SpeedOfSound) * parentSection.Aircraft.Configuration.WaveDragCoefficient;
+            parasiticDrag = wingParasiticDrag + flapParasiticDrag + waveDrag;
 
-            var centralPosition = Vector3.Transform(new Vector3(
-                (float)parentSection.GetProperty("DragCenter_X"),
-                (float)parentSection.GetProperty("DragCenter_Y"),
-                (float)parentSection.GetProperty("DragCenter_Z")), parentSection.ParentWing.Aircraft.AircraftController.WorldTransform);
-
-            var worldCenterOfMass = parentSection.ParentWing.Aircraft.AircraftController.CenterOfMass;
-
-            var velocity = parentSection.Wing.Aircraft.AircraftController.LinearVelocity;
-
-            var vAngle = new Vector3(0, 1, 0);
-            if (velocity.Length() > 0)
-            {
-                vAngle = velocity;
-                vAngle.Normalize();
-            }
-            else
-            {
-                var vAngular = parentSection.Wing.Aircraft.AircraftController.AngularVelocity;
-
-                if (vAngular.Length() > 0)
-                    vAngular.Normalize();
-
-                vAngle = Vector3.Transform(new Vector3(1, 0, 0), Matrix.CreateRotationZ((vAngular.X + (float)parentSection.Wing.Aircraft.AircraftController.Propeller.PropellerForcesController.CurrentForce)));
-            }
-
-            double weiWaveDrag = 0;
-            if (waveDragInterpolator != null)
-                weiWaveDrag = waveDragInterpolator.GetY(angleOfAttack) / 100;
-            float u2 = (float)(velocity.Length()) * 90 / 261f;
-           
-            weiWaveDrag = weiWaveDrag * u2;
-
-            var force = vAngle;
-            
-            force *= (float)(velocity.Length() * velocity.Length() * (liftInducedDrag + flapParasiticDrag + wingParasiticDrag + weiWaveDrag)*area);
-
-            force *= -1;
-
-            parentSection.ParentWing.Aircraft.ApplyWingDragForceByWinds(force,
-                centralPosition - worldCenterOfMass, a1.ElapsedMilliseconds);
+            dragForce = (parasiticDrag + liftInducedDrag) * DynamicPressure * area;
         }
 
         public string Name { get; private set; }

@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework;
 
 using Alvatec.Framework;
 using Alvatec.Physics;
+using Alvatec.Physics.BEPU;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.ATC;
 namespace Alvatec.InfiniteRunway.Core
@@ -18,7 +19,7 @@ namespace Alvatec.InfiniteRunway.Core
 	/// simulator. This aircraft is fully simulated with realistic flight dynamics as well as animation and
 	/// special-effects processing.
 	/// </summary>
-	public class UserAircraft : AircraftBase
+	public class UserAircraft : AircraftBase, IUserAircraft
 	{
 	    #region Public Events
 
@@ -78,6 +79,7 @@ namespace Alvatec.InfiniteRunway.Core
         private String _simulatorDataString;
         private bool _userControlled;
         private bool _disableAllDrag;
+        private float[] initialMasses;
         
         #endregion
 
@@ -88,6 +90,10 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public UserAircraft()
 		{
+			_instance = this;
+			_aircraftStates = new Queue<SavedAircraftState>();
+			State = new AircraftState();
+			_visible = true;
 		}
 
         /// <summary>
@@ -95,17 +101,314 @@ namespace Alvatec.InfiniteRunway.Core
         /// without user input.
         /// </summary>
         public UserAircraft(bool userControlled)
+            : this()
         {
+            _userControlled = userControlled;
         }
 		#endregion
 
+		#region Properties
+
+		public AircraftDataModel DataModel { get; private set; }
+
+		public IAircraftPhysics Physics { get { return _physics; } }
+
+		public Atmosphere Atmosphere { get; private set; }
+
+		public GenericAircraftSystems Systems { get; private set; }
+
+		public ControlSurfaceManager ControlSurfaceManager { get; private set; }
+
+		public Wing[] Wings { get { return _wings; } }
+
+		public bool IsCrashed { get { return _isCrashed; } }
+
+		/// <summary>
+		/// The controls the user flies with: roll, pitch and yaw move the control surfaces, the
+		/// throttle the engines, and yaw the nose wheel on the ground.
+		/// </summary>
+		public FlightCommands FlightCommands
+		{
+			get { return ControlSurfaceManager.FlightCommands; }
+			set { ControlSurfaceManager.FlightCommands = value; }
+		}
+
+		/// <summary>
+		/// The speed of the propeller wash (m/s) over the wing sections that lie in it.
+		/// </summary>
+		public float PropWashSpeed { get; private set; }
+
+		public bool IsBraking
+		{
+			get { return isBraking; }
+			set
+			{
+				isBraking = value;
+				_physics.ApplyBrakes(value);
+			}
+		}
+
+		/// <summary>
+		/// Raising the gear takes the wheels away; only an aircraft with retractable gear can, and
+		/// not on the ground.
+		/// </summary>
+		public GearState GearState
+		{
+			get { return State.GearState; }
+			set
+			{
+				if (value == State.GearState || !Configuration.HasRetractibleGear || (value == GearState.Up && _physics.IsOnGround)) return;
+				State.GearState = value;
+				if (value == GearState.Up) _physics.GearUp();
+				else _physics.GearDown();
+			}
+		}
+
+		#endregion
+
+		#region Load and destroy
+
+		/// <summary>
+		/// Builds the aircraft from its data: its body and wheels in the physics engine, its control
+		/// surfaces, its systems (the set its configuration names) and its wings.
+		/// </summary>
+		public void Create(AircraftDataModel model, IAircraftPhysicsEngine physicsEngine, Atmosphere atmosphere)
+		{
+			DataModel = model;
+			Configuration = model.Configuration;
+			initialMasses = Array.ConvertAll(Configuration.WeightPointDefinitions, w => w.Mass);
+			Atmosphere = atmosphere;
+
+			var physics = new AircraftPhysics((BEPUPhysicsEngine)physicsEngine);
+			physics.Crashed += Physics_Crashed;
+			physics.Create(null, Configuration);
+			_physics = physics;
+
+			ControlSurfaceManager = new ControlSurfaceManager(this);
+			switch (Configuration.AircraftSystemsType)
+			{
+				case "G1000": Systems = new G1000AircraftSystems(Configuration, this); break;
+				case "GenericJet": Systems = new GenericJetAircraftSystems(Configuration, this); break;
+				default: Systems = new GenericAircraftSystems(Configuration, this); break;
+			}
+
+			_wings = Array.ConvertAll(Configuration.WingDefinitions, d => new Wing(d, this));
+			foreach (var wing in _wings)
+			{
+				wing.CreateSubdivisions();
+				// The sections behind a propeller fly in its wash.
+				foreach (var section in wing.Sections)
+					if (Array.Exists(Systems.Engines, e => e is PistonEngine && ((PistonEngine)e).IsInWash(section.Position)))
+						section.PropWashFactor = 1;
+			}
+		}
+
+		private void Physics_Crashed(object sender, EventArgs e)
+		{
+			if (_isCrashed) return;
+			_isCrashed = true;
+			State.IsCrashed = true;
+			Crashed?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The aircraft leaves its loading as it found it: the fuel it burnt goes back.
+		/// </summary>
+		public void Destroy()
+		{
+			Systems.Dispose();
+			foreach (var wing in _wings)
+				wing.Dispose();
+			_physics.Crashed -= Physics_Crashed;
+			_physics.Destroy();
+			for (int i = 0; i < initialMasses.Length; i++)
+				Configuration.WeightPointDefinitions[i].Mass = initialMasses[i];
+			if (_instance == this) _instance = null;
+		}
+
+		#endregion
+
+		#region Simulation
+
+		/// <summary>
+		/// Before the physics step: the controls, the systems and engines (which push their thrust),
+		/// and the lift and drag of every wing section and of the fuselage.
+		/// </summary>
+		public void Update(float dt)
+		{
+			var commands = FlightCommands;
+			if (commands != null)
+			{
+				foreach (var engine in Systems.Engines)
+					engine.ThrottleLeverPosition = commands.ThrottleAxis.Value;
+				currentSteeringPrecentage = commands.YawAxis.Value * 100;
+				_physics.SetSteeringAngle(currentSteeringPrecentage);
+			}
+			ControlSurfaceManager.Update(dt);
+			Systems.Update(dt);
+
+			PropWashSpeed = 0;
+			foreach (var engine in Systems.Engines)
+				if (engine is PistonEngine) PropWashSpeed = Math.Max(PropWashSpeed, ((PistonEngine)engine).WashSpeed);
+
+			var transform = _physics.Transform;
+			var inverse = Matrix.Invert(transform);
+			var position = transform.Translation;
+			var wind = Vector3.Zero;
+			Atmosphere.GetWind(ref position, ref wind);
+			foreach (var wing in _wings)
+			{
+				wing.Update(dt, ref inverse, ref wind);
+				wing.ApplyForces();
+			}
+
+			// The fuselage, and the gear while it is down, drag along the airflow at the origin.
+			var origin = Vector3.Zero;
+			Vector3 velocity;
+			_physics.GetLocalPointVelocity(ref origin, out velocity);
+			var airflow = velocity - Vector3.TransformNormal(wind, inverse);
+			var dragArea = Configuration.FuselageDragCoeficient + (State.GearState == GearState.Down ? Configuration.LandingGearDragCoeficient : 0);
+			var drag = -airflow * airflow.Length() * (float)(0.5 * Atmosphere.AirDensity * dragArea);
+			_fuselageDrag = drag.Length();
+			_physics.AddLocalForceAtLocalPosition(ref drag, ref origin);
+		}
+
+		/// <summary>
+		/// After the physics step: the state read by the instruments, and the landed and crashed
+		/// events.
+		/// </summary>
+		public void UpdateAircraftState(float dt)
+		{
+			var state = State;
+			var transform = _physics.Transform;
+			var origin = Vector3.Zero;
+			Vector3 localVelocity;
+			_physics.GetLocalPointVelocity(ref origin, out localVelocity);
+			var velocity = Vector3.TransformNormal(localVelocity, transform);
+			var position = transform.Translation;
+			var wind = Vector3.Zero;
+			Atmosphere.GetWind(ref position, ref wind);
+
+			// Load factor and side force: the acceleration less gravity, along the aircraft's up
+			// and right axes, in g.
+			var acceleration = dt > 0 ? (velocity - state.WorldVelocityVector) / dt : Vector3.Zero;
+			var felt = (acceleration - Gravity) / -Gravity.Y;
+			state.Acceleration = acceleration;
+			state.GForce = Vector3.Dot(felt, transform.Up);
+			state.SideForce = Vector3.Dot(felt, transform.Right);
+
+			state.Transformation = transform;
+			state.Position = position;
+			state.WorldVelocityVector = velocity;
+			state.Velocity = velocity.Length();
+			state.TrueAirspeedVector = velocity - wind;
+			state.TrueAirspeed = state.TrueAirspeedVector.Length();
+			state.IndicatedAirspeed = state.TrueAirspeed * (float)Math.Sqrt(Atmosphere.AirDensity / Atmosphere.SeaLevelAirDensity);
+			state.IndicatedAirspeedKts = state.IndicatedAirspeed * MetersPerSecondToKnots;
+			state.MaxIndicatedAirspeedKts = Math.Max(state.MaxIndicatedAirspeedKts, state.IndicatedAirspeedKts);
+			state.IsOverSpeeding = DataModel.VMO > 0 && state.IndicatedAirspeedKts > DataModel.VMO;
+			state.MachNumber = state.TrueAirspeed / Atmosphere.SpeedOfSound;
+			state.VerticalSpeed = velocity.Y;
+			state.GroundSpeed = new Vector2(velocity.X, velocity.Z).Length();
+			state.GroundSpeedKts = state.GroundSpeed * MetersPerSecondToKnots;
+
+			// Headings count clockwise from north (-Z) toward east (+X).
+			var forward = transform.Forward;
+			state.HeadingTrue = Heading(forward.X, forward.Z);
+			state.HeadingMagnetic = Heading(forward.X, forward.Z) - state.MagneticDeviation;
+			state.CourseTrue = state.GroundSpeed > 0.5f ? Heading(velocity.X, velocity.Z) : state.HeadingTrue;
+			state.Pitch = MathHelper.ToDegrees((float)Math.Asin(MathHelper.Clamp(forward.Y, -1, 1)));
+			state.Bank = MathHelper.ToDegrees((float)Math.Atan2(-transform.Right.Y, transform.Up.Y));
+
+			// Above the ground when the wheels rest on it, the origin is ResetAltitudeOffset high.
+			state.AltitudeMSL = position.Y;
+			state.AltitudeAGL = position.Y - GroundElevation - Configuration.ResetAltitudeOffset;
+			Atmosphere.Altitude = position.Y;
+
+			float stall = 0;
+			foreach (var wing in _wings)
+				foreach (var section in wing.Sections)
+					if (section.ControlSurfaceType != eSections.Elevator && section.ControlSurfaceType != eSections.Rudder)
+						stall = Math.Max(stall, section.Airfoil.StallProximity);
+			state.StallProximity = stall;
+
+			float weight = 0;
+			foreach (var point in Configuration.WeightPointDefinitions)
+				weight += point.Mass;
+			state.Weight = weight;
+			state.WeightPercentage = Configuration.MaxTakeoffWeight > 0 ? weight / Configuration.MaxTakeoffWeight * 100 : 0;
+			state.IsOverTakeoffWeight = Configuration.MaxTakeoffWeight > 0 && weight > Configuration.MaxTakeoffWeight;
+			state.IsOverLandingWeight = Configuration.MaxLandingWeight > 0 && weight > Configuration.MaxLandingWeight;
+			state.IsBraking = isBraking;
+
+			// A touchdown after at least two seconds since the last one is a landing.
+			bool onGround = _physics.IsOnGround;
+			timeSinceLastLanding += dt;
+			if (onGround && !state.IsOnGround && timeSinceLastLanding > 2)
+			{
+				state.IsLanded = true;
+				AircraftLanded?.Invoke(this, EventArgs.Empty);
+			}
+			if (onGround) timeSinceLastLanding = 0;
+			else state.IsLanded = false;
+			state.IsOnGround = onGround;
+
+			// Every second the state is kept, for a return to 15 seconds ago.
+			recordTime += dt;
+			if (recordTime >= 1)
+			{
+				recordTime = 0;
+				_aircraftStates.Enqueue(new SavedAircraftState { Transformation = transform, VelocityVector = velocity, AngularVelocity = _physics.AngularVelocity, FlapsIndex = FlapsIndex, GearState = state.GearState });
+				if (_aircraftStates.Count > 15) _aircraftStates.Dequeue();
+			}
+		}
+
+		private static float Heading(float east, float south)
+		{
+			return (MathHelper.ToDegrees((float)Math.Atan2(east, -south)) + 360) % 360;
+		}
+
+		#endregion
+
 		#region AircraftPositioning
+
+		public static readonly Vector3 Gravity = new Vector3(0, -9.81f, 0);
+
+		private const float MetersPerSecondToKnots = 1.943844f;
+
+		/// <summary>
+		/// The height of the ground under the aircraft (no scenery yet: the ground is level).
+		/// </summary>
+		public float GroundElevation { get; set; }
+
+		/// <summary>
+		/// Puts the aircraft at a place (its altitude above the ground, 0 standing on its wheels),
+		/// level, facing the heading (degrees from north) and moving forward at the speed (m/s).
+		/// </summary>
+		public void ResetPosition(Vector3 position, float heading, float speed)
+		{
+			position.Y += GroundElevation + Configuration.ResetAltitudeOffset;
+			var at = position + new Vector3((float)Math.Sin(MathHelper.ToRadians(heading)), 0, -(float)Math.Cos(MathHelper.ToRadians(heading)));
+			_physics.ResetPosition(position, at, speed);
+			State.WorldVelocityVector = Vector3.Normalize(at - position) * speed;
+			State.IsOnGround = false;
+			timeSinceLastLanding = 0;
+			_aircraftStates.Clear();
+		}
+
 		/// <summary>
 		/// Restores the aircraft to a state from about 15 seconds earlier, taken from
 		/// _aircraftStates.
 		/// </summary>
 		public void Reset15SecondsAgo()
 		{
+			if (_aircraftStates.Count == 0) return;
+			var saved = _aircraftStates.Dequeue();
+			_physics.ResetPosition(saved.Transformation, saved.VelocityVector, saved.AngularVelocity);
+			State.WorldVelocityVector = saved.VelocityVector;
+			FlapsIndex = saved.FlapsIndex;
+			GearState = saved.GearState;
+			_aircraftStates.Clear();
 		}
 		#endregion
 	}

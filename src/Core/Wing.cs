@@ -1,14 +1,6 @@
 using System;
-using Alvatec.InfiniteRunway.Helpers;
-using Alvatec.InfiniteRunway.Model;
-
-
-using Alvatec.InfiniteRunway.Core.Headquarters;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-
-using Microsoft.Xna.Framework.Graphics;
-using Alvatec.InfiniteRunway.Core.Dynamics;
-using Alvatec.InfiniteRunway.Utils;
 using System.ComponentModel;
 
 namespace Alvatec.InfiniteRunway.Core
@@ -35,26 +27,14 @@ namespace Alvatec.InfiniteRunway.Core
 
         public WingDefinition WingDefinition { get { return _wingDefinition; } set { _wingDefinition = value; } }
 
+        /// <summary>
+        /// The wing definition passes on the changes of its parts: the sections are built again.
+        /// </summary>
         private void PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var definition = sender as WingPartDefinition;
-            if (definition == null) return;
-
-            var index = Array.IndexOf(_wingDefinition.WingPartDefinitions, definition);
 			// Sections are null at construction time, before the subdivisions are created
-			if (subdivisions == null || index < 0 || index >= subdivisions.Length)
-				return;
-            subdivisions[index].SetElementVisibility(definition.IsSectionVisible ? 0xFF : 0x00);
-
-            switch (e.PropertyName)
-            {
-                case "IsSectionDestructible":
-                    subdivisions[index].Destructable = definition.IsSectionDestructible;
-                    break;
-                case "SectionDestructionMessageId":
-                    subdivisions[index].SectionDestructionMessageId = definition.SectionDestructionMessageId;
-                    break;
-            }
+			if (subdivisions != null)
+				CreateSubdivisions();
         }
 
 
@@ -68,17 +48,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         private void DestroySubdvisions()
         {
-            if (subdivisions == null) return;
-            foreach (var subdivision in subdivisions)
-                subdivision.Destroy();
-        }
-
-
-        private void UpdateAirfoil()
-        {
-            if (subdivisions == null) return;
-            foreach (var subdivision in subdivisions)
-                subdivision.UpdateAirfoil();
+            subdivisions = null;
         }
 
 
@@ -87,55 +57,57 @@ namespace Alvatec.InfiniteRunway.Core
             CreateSubdivisions();
         }
 
+        /// <summary>
+        /// Cuts each part into its sections along the span. Start and End are fractions of the
+        /// wing's span; a left wing is the mirror image of the right one its numbers describe.
+        /// </summary>
         public void CreateSubdivisions()
         {
             if (_wingDefinition.WingPartDefinitions.Length == 0)
                 return;
 
-            subdivisions = new WingSection[_wingDefinition.WingPartDefinitions.Length];
+            var sections = new List<WingSection>();
+            var mirror = _wingDefinition.IsLeftSide ? Matrix.CreateScale(-1, 1, 1) : Matrix.Identity;
+            var sweepAndDihedral = Matrix.CreateRotationY(MathHelper.ToRadians((float)_wingDefinition.YRotationAngle)) *
+                                   Matrix.CreateRotationZ(MathHelper.ToRadians((float)_wingDefinition.ZRotationAngle));
+            var spanDirection = Vector3.TransformNormal(Vector3.TransformNormal(Vector3.UnitX, sweepAndDihedral), mirror);
+            var span = _wingDefinition.Span;
+            // Each definition is half a wing (or a fin), so the aspect ratio counts both halves.
+            var aspectRatio = (float)(2 * span * span / _wingDefinition.Area);
 
-            var currentSpan = 0.0;
-
-            for (int i = 0; i < _wingDefinition.WingPartDefinitions.Length; i++)
+            foreach (var definition in _wingDefinition.WingPartDefinitions)
             {
-                WingPartDefinition definition = _wingDefinition.WingPartDefinitions[i];
+                int count = Math.Max(1, definition.InnerSectionCount);
+                var root = definition.RootLiftParametersTable;
+                var tip = definition.TipLiftParametersTable ?? root;
+                var surface = aircraft.ControlSurfaceManager.GetControlSurface(definition.ControlSurface);
 
-                double p = currentSpan / (i == 0 ? 1.0 : (double)(i));
-
-                var section = new Fuselage(this, Aircraft.ModelInfo, Aircraft.AircraftController, null, i, (float)p, definition.Chord, definition.Span);
-
-                subdivisions[i] = section;
-
-                subdivisions[i].SetElementVisibility(definition.IsSectionVisible ? 0xFF : 0x00);
-                subdivisions[i].Destructable = definition.IsSectionDestructible;
-                subdivisions[i].SectionDestructionMessageId = definition.SectionDestructionMessageId;
-
-
-                var position = _wingDefinition.LocalPositionInMeters + definition.LocalPositionInMeters;
-                subdivisions[i].Position = position;
-
-                var quaternion = Quaternion.CreateFromYawPitchRoll((float)MathHelper.ToRadians((float)_wingDefinition.ZRotationAngle),
-                                                                    (float)MathHelper.ToRadians((float)_wingDefinition.YRotationAngle),
-                                                                    (float)MathHelper.ToRadians((float)_wingDefinition.XRotationAngle));
-
-                subdivisions[i].Quaternion = quaternion;
-
-                if (subdivisions[i].IsMainElement)
+                for (int i = 0; i < count; i++)
                 {
-                    subdivisions[i].GetProperty("DragCenter_X", (float)definition.LocalPositionInMeters.X);
-                    subdivisions[i].GetProperty("DragCenter_Y", (float)(definition.LocalPositionInMeters.Y + (i == 0 ? 0f : (float)subdivisions[i - 1].GetProperty("DragCenter_Y"))));
-                    subdivisions[i].GetProperty("DragCenter_Z", (float)definition.LocalPositionInMeters.Z);
+                    double p = (i + 0.5) / count;
+                    var position = _wingDefinition.LocalPositionInMeters + spanDirection * (float)((definition.Start + (definition.End - definition.Start) * p) * span);
+                    var section = new WingSection(position, definition.ControlSurface, root[0].Blend(tip[0], p),
+                                                  root[root.Count - 1].Blend(tip[tip.Count - 1], p), aircraft, this);
+
+                    section.Index = sections.Count;
+                    section.SectionRatio = p;
+                    section.ParentPartDefinition = definition;
+                    section.Twist = definition.RootTwist + (definition.TipTwist - definition.RootTwist) * p;
+                    section.Surface = (float)(definition.Chord * (definition.End - definition.Start) * span / count);
+                    section.WingArea = (float)_wingDefinition.Area;
+                    section.AspectRatio = aspectRatio;
+                    section.DragCoeficientConstant = (float)_wingDefinition.DragCoeficient;
+                    section.FlapDragCoeficient = definition.FlapDragCoeficient;
+                    section.InverseControls = definition.InverseControls;
+                    section.ControlSurfaceType = definition.ControlSurface;
+                    section.ControlSurface = surface;
+                    section.LocalMatrix = mirror * Matrix.CreateRotationX(MathHelper.ToRadians((float)_wingDefinition.XRotationAngle)) * sweepAndDihedral * mirror;
+                    section.LocalMatrixTranspose = Matrix.Transpose(section.LocalMatrix);
+                    sections.Add(section);
                 }
-
-
-
-                currentSpan += definition.Span;
             }
 
-            foreach (var subdivision in subdivisions)
-            {
-                subdivision.Complete(subdivisions);
-            }
+            subdivisions = sections.ToArray();
         }
 
         public void Update(float dt, ref Matrix inverseAircraftTransformation, ref Vector3 wind)
@@ -147,24 +119,15 @@ namespace Alvatec.InfiniteRunway.Core
 
                 foreach (var subdivision in subdivisions)
                 {
-                    // converts the world wind vector to an aircraft-relative vector.
-                    var invAc = inverseAircraftTransformation;
-                    invAc.Translation = Vector3.Zero;
-                    var localWind = Vector3.Transform(wind, invAc);
-
-                    subdivision.Wind = localWind;
-                    subdivision.Update(dt, ref inverseAircraftTransformation, ref wind);
-
-                    subdivision.Airfoil.UpdateLift();
-                    subdivision.Airfoil.UpdateDrag();
-                    TotalLift += subdivision.Airfoil.LiftForce;
-                    TotalDrag += subdivision.Airfoil.DragForce;
+                    subdivision.UpdateSection(ref inverseAircraftTransformation, ref wind);
+                    subdivision.UpdateLiftAndDrag();
+                    TotalLift += subdivision.LiftForce;
+                    TotalDrag += subdivision.CurrentDragForce;
                 }
         }
 
         internal void Render()
         {
-            UpdateAirfoil();
             if (subdivisions == null) return;
             foreach (var subdivision in subdivisions)
             {

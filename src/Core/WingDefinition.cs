@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Alvatec.Framework;
-using Alvatec.InfiniteRunway.Helpers;
-using Alvatec.InfiniteRunway.Model;
 using Microsoft.Xna.Framework;
 using ProtoBuf;
 

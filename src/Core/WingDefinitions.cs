@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 
 using Microsoft.Xna.Framework;
-using BEPUphysics.MathExtensions;
 
 using System.Xml.Serialization;
 
@@ -74,7 +73,7 @@ namespace Alvatec.InfiniteRunway.Core
         [DataMember, ProtoMember(1)]
         public string Name
         { 
-            set {}
+            get { return name; } set { name = value; }
         }
         /// <summary>
         /// IsRequired makes protobuf-net always write this flag, so a stored false is kept rather
@@ -83,7 +82,7 @@ namespace Alvatec.InfiniteRunway.Core
         [DataMember, ProtoMember(2, IsRequired = true)]
         public bool UseLiftTable
         { 
-            set {}
+            get { return useLiftTable; } set { useLiftTable = value; }
         }
 
         /// <summary>
@@ -97,13 +96,13 @@ namespace Alvatec.InfiniteRunway.Core
         [DataMember, ProtoMember(3)]
         public int InnerSectionCount 
 		{ 
-			set {}
+			get { return _innerSectionCount; } set { _innerSectionCount = value; }
 		}
 
 		[DataMember, ProtoMember(4)]
         public eSections ControlSurface 
 		{
-            set {}
+            get { return _controlSurface; } set { _controlSurface = value; }
 		}
 
 		/// <summary>
@@ -113,109 +112,106 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(5, IsRequired = true)]
         public bool InverseControls 
 		{ 
-			set {}
+			get { return _inverseControls; } set { _inverseControls = value; }
 		}
 
 		[DataMember, ProtoMember(6)]
         public double LiftMultiplier 
 		{ 
-			set {}
+			get { return _liftMultiplier; } set { _liftMultiplier = value; }
 		}
 
 		[DataMember, ProtoMember(7)]
 		public double ControlLimiterReferenceSpeed 
 		{ 
-			set{}
+			get { return _controlLimiterReferenceSpeed; } set { _controlLimiterReferenceSpeed = value; }
 		}
 
 		[DataMember, ProtoMember(8)]
 		public double Start 
 		{ 
-			set {}
+			get { return _start; } set { _start = value; }
 		}
 
 		[DataMember, ProtoMember(9)]
 		public double End 
 		{ 
-			set {}
+			get { return _end; } set { _end = value; }
 		}
 
 		[DataMember, ProtoMember(10)]
 		public double TipTwist 
 		{ 
-			set {}
+			get { return _tipTwist; } set { _tipTwist = value; }
 		}
 
 		[DataMember, ProtoMember(11)]
 		public double RootTwist 
 		{ 
-			set {}
+			get { return _rootTwist; } set { _rootTwist = value; }
 		}
 
 		[DataMember, ProtoMember(12)]
 		public double TipThickness 
 		{ 
-			set {} 
+			get { return _tipThickness; } set { _tipThickness = value; } 
 		}
 
 		[DataMember, ProtoMember(13)]
 		public double RootThickness 
 		{ 
-			set {}
+			get { return _rootThickness; } set { _rootThickness = value; }
 		}
 
 		[DataMember, ProtoMember(14)]
 		public double TipCamber 
 		{ 
-			set {}
+			get { return _tipCamber; } set { _tipCamber = value; }
 		}
 
 		[DataMember, ProtoMember(15)]
 		public double RootCamber 
 		{ 
-			set {}
+			get { return _rootCamber; } set { _rootCamber = value; }
 		}
 
 		[DataMember, ProtoMember(16)]
 		public double Chord 
 		{ 
-			set {}
+			get { return _chord; } set { _chord = value; }
 		}
 
 		[DataMember, ProtoMember(17)]
 		public double FlapDragCoeficient 
 		{ 
-			set {}
+			get { return _flapDragCoeficient; } set { _flapDragCoeficient = value; }
 		}
 
 		[DataMember, ProtoMember(18)]
 		public List<PartLiftParameters> RootLiftParametersTable 
 		{ 
-			set {}
+			get { return _rootLiftParametersTable; } set { _rootLiftParametersTable = value; SortTable(value); }
 		}
 
 		[DataMember, ProtoMember(19)]
 		public List<PartLiftParameters> TipLiftParametersTable 
 		{ 
-			set {}
+			get { return _tipLiftParametersTable; } set { _tipLiftParametersTable = value; SortTable(value); }
 		}
 
         [DataMember, ProtoMember(20)]
         public double GroundEffectCoeficient
         {
-            set { }
+            get { return groundEffectCoeficient; } set { groundEffectCoeficient = value; }
         }
 
 	    /// <summary>
-	    /// Lift tables are kept in ascending Alpha order, so lookups that walk or interpolate along
-	    /// a table can rely on neighbouring entries bracketing an angle of attack.
+	    /// Lift tables are kept in ascending flap deflection order, so the first is the clean wing
+	    /// and the last the one with the flaps fully down.
 	    /// </summary>
 	    private void SortTable(List<PartLiftParameters> table)
 	    {
-	        // Alpha is cast to float before comparing, so entries that differ only below float
-	        // precision count as equal and their relative order is not guaranteed, since List.Sort
-	        // is not stable.
-	        table.Sort((a,b) => ((float)a.Alpha).CompareTo((float)b.Alpha));
+	        table?.Sort((a,b) => a.FlapDeflection.CompareTo(b.FlapDeflection));
 	    }
 
         /// <summary>
@@ -224,7 +220,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public bool Enabled 
         { 
-			set {}
+			get { return enabled; } set { enabled = value; }
         }
 	}
 	
@@ -278,21 +274,21 @@ namespace Alvatec.InfiniteRunway.Core
 
         public int Index
         {
-            set { }
+            get { return index; } set { index = value; }
         }
         
         public eSections Section
         {
-            set { }
+            get { return _Section; } set { _Section = value; }
         }
 
         public double SectionRatio
         {
-            set { }
+            get { return sectionRatio; } set { sectionRatio = value; }
         }
         public bool Enabled
         {
-            set { }
+            get { return _Enabled; } set { _Enabled = value; }
         }
         public bool RenderSectionData
         {
@@ -300,47 +296,47 @@ namespace Alvatec.InfiniteRunway.Core
         }
         public float LiftScale 
 		{ 
-			set {} 
+			get { return _LiftScale; } set { _LiftScale = value; } 
 		}
 		
 		public float DragScale 
 		{ 
-			set {} 
+			get { return _DragScale; } set { _DragScale = value; } 
 		}
 		
 		public float AngleOfAttack 
 		{ 
-            set { }
+            get { return _AngleOfAttack; } set { _AngleOfAttack = value; }
 		}
 		
 		public float LiftCoef 
 		{ 
-            set { }
+            get { return _LiftCoef; } set { _LiftCoef = value; }
 		}
 		
 		public float LiftForce 
 		{ 
-			set { } 
+			get { return currentLiftForce; } set { currentLiftForce = value; } 
 		}
 		
 		public float CurrentDragForce 
 		{
-			set { }
+			get { return _currentDragForce; } set { _currentDragForce = value; }
 		}
 
 		public Vector3 Position 
 		{ 
-            set { } 
+            get; set; 
 		}
 		
 		public float Surface 
 		{ 
-			set {} 
+			get { return _Surface; } set { _Surface = value; } 
 		}
 		
 		public float LocalVelocity 
 		{ 
-			set {} 
+			get { return _LocalVelocity; } set { _LocalVelocity = value; } 
 		}
 		
 		public Vector3 SectionWorldVelocityVector 
@@ -350,22 +346,22 @@ namespace Alvatec.InfiniteRunway.Core
 		
 		public Matrix LocalMatrix 
 		{ 
-            set { } 
+            get; set; 
 		}
 		
 		public Matrix LocalMatrixTranspose 
 		{ 
-            set { } 
+            get; set; 
 		}
 		
 		public float DragCoeficientConstant 
 		{ 
-            set { } 
+            get { return dragCoefConstant; } set { dragCoefConstant = value; } 
 		}
 		
 		public double Twist 
 		{ 
-            set { } 
+            get { return twistAngle; } set { twistAngle = value; } 
 		}
 		
 		public double Camber 
@@ -395,37 +391,37 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public double FlapDragCoeficient 
 		{ 
-			set {} 
+			get { return flapDragCoeficient; } set { flapDragCoeficient = value; } 
 		}
 		
 		public bool InverseControls 
 		{ 
-			set {} 
+			get { return inverseControls; } set { inverseControls = value; } 
 		}
 		
 		public eSections ControlSurfaceType 
 		{ 
-			set {} 
+			get { return controlSurfaceType; } set { controlSurfaceType = value; } 
 		}
 		
 		public double AileronAngle 
 		{ 
-			set {} 
+			get { return aileronAngle; } set { aileronAngle = value; } 
 		}
 
 		public WingPartDefinition ParentPartDefinition
 		{ 
-			set {} 
+			get { return parentPartDefinition; } set { parentPartDefinition = value; } 
 		}
 		
 		public PartLiftParameters LiftParameters 
 		{ 
-			set { } 
+			get { return _LiftParameters; } set { _LiftParameters = value; } 
 		}
 		
 		public PartLiftParameters DragParameters 
 		{ 
-			set { } 
+			get { return _DragParameters; } set { _DragParameters = value; } 
 		}
 
         public float DebugVectorSize
@@ -435,7 +431,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public ControlSurface ControlSurface
         { 
-			set {} 
+			get { return controlSurface; } set { controlSurface = value; } 
 		}
 
         public WingSection AttachedSpoiler
@@ -443,25 +439,25 @@ namespace Alvatec.InfiniteRunway.Core
 			set {} 
 		}
 
-        public IAirfoil Airfoil { set { } }
+        public IAirfoil Airfoil { get { return _airfoil; } set { _airfoil = value; } }
 
         /// <summary>
         /// The Category attribute groups these values under one heading in property-grid editors.
         /// </summary>
         [Category("Wing Parameter")]
-        public float WingArea { set { } }
+        public float WingArea { get { return _wingArea; } set { _wingArea = value; } }
 
         [Category("Wing Parameter")]
-        public float AspectRatio { set { } }
+        public float AspectRatio { get { return _aspectRatio; } set { _aspectRatio = value; } }
 
         [Category("Wing Parameter")]
         public float PropWashFactor 
         {
-            set { } 
+            get { return propWashFactor; } set { propWashFactor = value; } 
         }
         public float SideSlipAngle
         {
-            set { } 
+            get { return sideSlipAngle; } set { sideSlipAngle = value; } 
         }
 
         [Category("Wing Parameter")]
@@ -472,7 +468,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         public UserAircraft Aircraft 
 		{ 
-			set {} 
+			get { return aircraft; } set { aircraft = value; } 
 		}
 		
 		private int index;
@@ -515,24 +511,93 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public WingSection() { }
 		
+		/// <summary>
+		/// liftParameters is the section's lift table with the flaps up, dragParameters the one with
+		/// its flaps fully down (the same table on a part without flaps): the flap setting moves the
+		/// lift from one to the other and adds the flap drag.
+		/// </summary>
 		public WingSection(Vector3 position, eSections section, PartLiftParameters liftParameters, 				PartLiftParameters dragParameters, UserAircraft aircraft, Wing parentWing)
-		{ }
+		{
+			Position = position;
+			_Section = section;
+			_LiftParameters = liftParameters;
+			_DragParameters = dragParameters;
+			this.aircraft = aircraft;
+			this.parentWing = parentWing;
+			_Enabled = true;
+			_LiftScale = _DragScale = 1;
+			_airfoil = new TableAirfoil { ParentSection = this };
+		}
+
+		/// <summary>
+		/// A plain flap turns the airflow by about half its deflection.
+		/// </summary>
+		private const float ControlSurfaceEffectiveness = 0.5f;
 
 		
 		/// <summary>
 		/// Takes the inverse aircraft transform and wind by ref so Matrix and Vector3 structs are
 		/// not copied on each update.
 		/// </summary>
-		public void UpdateSection(ref Matrix inverseAircraftTransformation, ref Vector3 wind) { }
+		public void UpdateSection(ref Matrix inverseAircraftTransformation, ref Vector3 wind)
+		{
+			// The section's own velocity in aircraft axes, less the wind, plus the prop wash that
+			// blows back over it.
+			var position = Position;
+			Vector3 velocity;
+			aircraft.Physics.GetLocalPointVelocity(ref position, out velocity);
+			SectionLocalVelocityVector = velocity - Vector3.TransformNormal(wind, inverseAircraftTransformation) + Vector3.Forward * (propWashFactor * aircraft.PropWashSpeed);
+			CalculateAngleOfAttack(ref inverseAircraftTransformation);
+		}
 		
-		public Vector3 SectionLocalVelocityVector { set { } }
+		public Vector3 SectionLocalVelocityVector { get; set; }
 
 		
-		private void CalculateAngleOfAttack(ref Matrix inverseAircraftTransformation) { }
+		/// <summary>
+		/// The airflow in section axes: chord forward along -Z, lift normal along +Y, span along X.
+		/// </summary>
+		private Vector3 Airflow
+		{
+			get { return Vector3.TransformNormal(-SectionLocalVelocityVector, LocalMatrixTranspose); }
+		}
+
+		private void CalculateAngleOfAttack(ref Matrix inverseAircraftTransformation)
+		{
+			var flow = Airflow;
+			_AngleOfAttack = MathHelper.ToDegrees((float)Math.Atan2(flow.Y, flow.Z));
+			sideSlipAngle = MathHelper.ToDegrees((float)Math.Atan2(flow.X, flow.Z));
+			_LocalVelocity = (float)Math.Sqrt(flow.Y * flow.Y + flow.Z * flow.Z);
+		}
 		
-		public void UpdateLiftAndDrag() { }
+		public void UpdateLiftAndDrag()
+		{
+			// Ailerons, elevators and rudders bend the airflow; flaps switch the lift table.
+			float deflection = controlSurface == null ? 0 : controlSurface.AileronAngle;
+			aileronAngle = inverseControls ? -deflection : deflection;
+			bool isFlap = controlSurfaceType == eSections.Flaps;
+			_airfoil.AngleOfAttack = _AngleOfAttack + twistAngle + (isFlap ? 0 : aileronAngle * ControlSurfaceEffectiveness);
+			_airfoil.FlapAngle = isFlap ? aileronAngle : 0;
+			_airfoil.Velocity = _LocalVelocity;
+			_airfoil.Area = _Surface;
+			_airfoil.AspectRatio = _aspectRatio;
+			_airfoil.UpdateLift();
+			_airfoil.UpdateDrag();
+			_LiftCoef = (float)_airfoil.LiftCoeficient;
+			currentLiftForce = (float)_airfoil.LiftForce * _LiftScale;
+			_currentDragForce = (float)_airfoil.DragForce * _DragScale;
+		}
 		
-		internal void ApplyForces() { }
+		internal void ApplyForces()
+		{
+			if (!_Enabled || _LocalVelocity <= 0) return;
+			// Drag acts along the airflow and lift across it, in the section's chord plane.
+			var flow = Airflow;
+			var along = new Vector3(0, flow.Y, flow.Z) / _LocalVelocity;
+			var across = new Vector3(0, along.Z, -along.Y);
+			var force = Vector3.TransformNormal(across * currentLiftForce + along * _currentDragForce, LocalMatrix);
+			var position = Position;
+			aircraft.Physics.AddLocalForceAtLocalPosition(ref force, ref position);
+		}
 		
 		internal void Render() { }
 	}
