@@ -130,13 +130,15 @@ namespace Alvatec.InfiniteRunway.Core
         bool hasFuelTanks;
 
         /// <summary>
-        /// Once a second the fuel left in each tank becomes the mass of its weight point.
+        /// Every ten seconds the fuel left in each tank becomes the mass of its weight point (each
+        /// change rebuilds the aircraft's body).
         /// </summary>
         public virtual void UpdateVariable(float dt)
 		{
+            bool due = lastWeightUpdateTime == 0 || lastWeightUpdateTime >= 10;
             lastWeightUpdateTime += dt;
-            if (!hasFuelTanks || lastWeightUpdateTime < 1) return;
-            lastWeightUpdateTime = 0;
+            if (!hasFuelTanks || !due) return;
+            lastWeightUpdateTime = dt;
             for (int i = 0; i < tanks.Length; i++)
                 tankWeightPoints[i].Mass = (float)tanks[i].Remaining;
 		}
