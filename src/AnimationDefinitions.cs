@@ -3,10 +3,13 @@ using Microsoft.Xna.Framework;
 using Alvatec.Input;
 using ProtoBuf;
 using Alvatec.Framework;
+using LibNoise.Xna;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.InfiniteRunway.Core;
+using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework.Audio;
 using Color = Microsoft.Xna.Framework.Color;
+using BEPUphysics.CollisionTests;
 
 namespace Alvatec.InfiniteRunway
 {

@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using ProtoBuf;
+using InfiniteFlight.DataTypes;
 
 namespace Alvatec.InfiniteRunway.Core
 {

@@ -1,3 +1,4 @@
+using System.Dynamic;
 using System;
 using Alvatec.Framework;
 using Alvatec.Physics;

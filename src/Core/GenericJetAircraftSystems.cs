@@ -1,7 +1,12 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Alvatec.Framework;
+using BEPUphysics;
+using BEPUphysics.Collidables.MobileCollidables;
+using InfiniteFlight.DataTypes;
 using ProtoBuf;
+using InfiniteFlight;
+using BEPUphysics.CollisionTests;
 
 namespace Alvatec.InfiniteRunway.Core
 {

@@ -11,6 +11,8 @@ using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.ATC;
+using InfiniteFlight;
+using Microsoft.WindowsAzure.MobileServices;
 
 namespace Alvatec.InfiniteRunway.Core
 {

@@ -1,5 +1,7 @@
 using System;
 using Alvatec.Framework;
+using Microsoft.Xna.Framework;
+using Alvatec.InfiniteRunway.Utils;
 
 namespace Alvatec.InfiniteRunway.Core
 {

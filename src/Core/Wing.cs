@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Alvatec.InfiniteRunway.Utils;
 using System.ComponentModel;
 
 namespace Alvatec.InfiniteRunway.Core

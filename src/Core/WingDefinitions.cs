@@ -5,6 +5,7 @@ using System.ComponentModel;
 
 
 using Microsoft.Xna.Framework;
+using BEPUphysics.MathExtensions;
 
 using System.Xml.Serialization;
 

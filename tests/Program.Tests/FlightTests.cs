@@ -116,6 +116,9 @@ namespace Program.Tests
             Assert.Null(InfiniteRunwayCore.Instance);
             PageManager.Update(Frame);
             Assert.IsType<IntroPage>(PageManager.CurrentPage);
+            // A blank page in its place, so that later tests see only their own home page.
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(Frame);
 
             var core = Load(new Situation { AircraftId = 3 });
             Assert.Same(core, InfiniteRunwayCore.Instance);
