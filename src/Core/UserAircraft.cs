@@ -93,7 +93,6 @@ namespace Alvatec.InfiniteRunway.Core
 			_instance = this;
 			_aircraftStates = new Queue<SavedAircraftState>();
 			State = new AircraftState();
-			_visible = true;
 		}
 
         /// <summary>
@@ -237,7 +236,7 @@ namespace Alvatec.InfiniteRunway.Core
 		public void Update(float dt)
 		{
 			var commands = FlightCommands;
-			if (commands != null)
+			if (_userControlled && commands != null)
 			{
 				foreach (var engine in Systems.Engines)
 					engine.ThrottleLeverPosition = commands.ThrottleAxis.Value;
