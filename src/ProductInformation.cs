@@ -2,6 +2,7 @@ using System;
 using Foundation;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Utils;
+using InfiniteFlight.DataTypes;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -126,6 +127,16 @@ namespace Alvatec.InfiniteRunway
 			set {
 				price = value;
 			} }
+
+        /// <summary>
+        /// Read-only with no setter in this class; stays null unless assigned within the class.
+        /// </summary>
+        private GameItem gameItem;
+        /// <summary>
+        /// Gets the game item.  
+        /// </summary>
+        /// <value>The game item.</value>
+        public GameItem GameItem { get { return gameItem; } }
 
         /// <summary>
         /// A free item is owned from the start; one with no unlock threshold can be unlocked. Owning
