@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 using Microsoft.Xna.Framework;
 
@@ -41,25 +42,61 @@ namespace Alvatec.InfiniteRunway
 
 			}
 
+			/// <summary>
+			/// The slots a first flight shows.
+			/// </summary>
 			public void Initialize()
 			{
+				Slots = new[] { FlightDataType.Airspeed, FlightDataType.Altitude, FlightDataType.VerticalSpeed,
+					FlightDataType.Heading, FlightDataType.AltitudeAGL, FlightDataType.GroundSpeed };
 			}
 		}
 
 		public FlightInfoSettings Settings { get; set; }
 
+		static string SettingsPath
+		{
+			get { return Path.Combine(FileSystem.AppDataRoot, ATCSettingsFilename); }
+		}
+
 		void SaveSettings()
 		{
+			using (var stream = File.Create(SettingsPath))
+				Serializer.Serialize(stream, Settings);
 		}
 
 		void LoadSettings()
 		{
+			loading = true;
+			if (File.Exists(SettingsPath))
+				using (var stream = File.OpenRead(SettingsPath))
+					Settings = Serializer.Deserialize<FlightInfoSettings>(stream);
+			if (Settings == null || Settings.Slots == null || Settings.Slots.Length == 0)
+			{
+				Settings = new FlightInfoSettings();
+				Settings.Initialize();
+			}
+			loading = false;
 		}
 
 		#endregion
         
+        /// <summary>
+        /// One slot a column, each showing the data kept for it in the settings.
+        /// </summary>
         public FlightInfoControl()
 		{
+			flightDataSlots = new List<FlightDataTextBlock>();
+			LoadSettings();
+			RowDefinitions.Add(new RowDefinition(0f, 1f));
+			for (int index = 0; index < Settings.Slots.Length; index++)
+			{
+				ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+				var slot = new FlightDataTextBlock { DataType = Settings.Slots[index], Margin = new Margin(2, 2) };
+				slot.DataTypeChanged += slot_DataTypeChanged;
+				flightDataSlots.Add(slot);
+				AddChild(index, 0, slot);
+			}
 		}
 
 		/// <summary>
@@ -67,6 +104,11 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		private void slot_DataTypeChanged(object sender, EventArgs e)
 		{
+			if (loading)
+				return;
+			var slot = (FlightDataTextBlock)sender;
+			Settings.Slots[flightDataSlots.IndexOf(slot)] = slot.DataType;
+			SaveSettings();
 		}
 	}
 }

@@ -2,7 +2,6 @@
 
 using Microsoft.Xna.Framework;
 using System;
-using Alvatec.InfiniteRunway.Aircrafts;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 using Alvatec.Inputs;
@@ -74,6 +73,7 @@ namespace Alvatec.InfiniteRunway
 
         public JoystickPanningArea()
         {
+            Instance = this;
         }
 
         #endregion Constructors ¥
@@ -114,7 +114,9 @@ namespace Alvatec.InfiniteRunway
                 this.pressedFingerID = 0;
                 this.IsPinching = false;
 
+#if SCENERY
                 BuildingRequest.Instance.CancelRequest();
+#endif
             }
 
             if (this.FingerReleased != null)
@@ -123,8 +125,22 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        /// <summary>
+        /// Two fingers down on the area pinch: Pinch1 and Pinch2 follow them and Pinched is raised
+        /// each frame while they stay.
+        /// </summary>
         public override void Update(float p)
         {
+            base.Update(p);
+            var fingers = TouchPanelManager.Events;
+            this.IsPinching = TouchPanelManager.FingersDown >= 2 && fingers.Count >= 2
+                && this.Bounds.Contains(fingers[0].Position) && this.Bounds.Contains(fingers[1].Position);
+            if (this.IsPinching)
+            {
+                this.Pinch1 = fingers[0].Position;
+                this.Pinch2 = fingers[1].Position;
+                this.OnPinch(new PinchActionEventArgs());
+            }
         }
         #endregion Methods ¥
     }

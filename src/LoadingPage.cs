@@ -13,7 +13,8 @@ namespace Alvatec.InfiniteRunway
     public class LoadingPage : PageBase
     {
         readonly TextBlock stateTextBlock = new TextBlock();
-        readonly TextBlock readoutsTextBlock = new TextBlock();
+        readonly FlightInfoControl flightInfo = new FlightInfoControl();
+        readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
         readonly Grid flightGrid = new Grid();
@@ -30,19 +31,20 @@ namespace Alvatec.InfiniteRunway
             mainGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
             mainGrid.AddChild(0, 0, stateTextBlock);
 
-            // The flight: its readouts at the top, pause and end flight at the bottom.
+            // The flight: its readouts at the top, the flight controls under them, pause and end
+            // flight at the bottom.
             flightGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
             flightGrid.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
             flightGrid.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightGrid.RowDefinitions.Add(new RowDefinition(70f, 0f));
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
-            readoutsTextBlock.FontSize = 22;
-            readoutsTextBlock.Margin = new Margin(20, 20);
-            flightGrid.AddChild(0, 0, 3, 1, readoutsTextBlock);
+            flightGrid.AddChild(0, 1, 3, 1, controlsPage);
+            flightGrid.AddChild(0, 0, 3, 1, flightInfo);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
-            flightGrid.AddChild(1, 1, pauseButton);
-            flightGrid.AddChild(2, 1, endFlightButton);
+            flightGrid.AddChild(1, 2, pauseButton);
+            flightGrid.AddChild(2, 2, endFlightButton);
             flightGrid.IsVisible = false;
             mainGrid.AddChild(0, 0, flightGrid);
 
@@ -82,18 +84,15 @@ namespace Alvatec.InfiniteRunway
             if (!Core.Initialized)
             {
                 stateTextBlock.Text = Core.LoadingStateString;
+                flightGrid.IsVisible = false;
                 return;
             }
 
+            if (!stateTextBlock.IsVisible)
+                return;
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
-            var state = Core.Aircraft.State;
-            var engines = Core.Aircraft.Systems.Engines;
-            readoutsTextBlock.Text = string.Format(Strings.FlightReadouts,
-                state.IndicatedAirspeedKts, state.AltitudeMSL * 3.28084f, state.AltitudeAGL * 3.28084f, state.VerticalSpeed * 196.85f,
-                state.HeadingMagnetic, state.Pitch, state.Bank, state.GForce,
-                engines.Length > 0 ? engines[0].ThrottleLeverPosition * 100 : 0, Core.Aircraft.FlapsAngle, state.GearState,
-                state.IsBraking ? Strings.On : Strings.Off, state.IsOnGround ? Strings.OnGround : state.StallWarning ? Strings.StallWarning : "");
+            controlsPage.NavigatedTo();
         }
 
         void pauseButton_ButtonClicked(object sender, EventArgs e)

@@ -1,0 +1,91 @@
+using System.Linq;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Core;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The flight's on-screen controls and readouts, tapped on the loading page as the program
+    /// shows it once the flight is loaded.
+    /// </summary>
+    public class HudTests
+    {
+        const float Frame = 1 / 60f;
+
+        static LoadingPage Load(Situation situation)
+        {
+            var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, situation));
+            while (!page.Core.Initialized) page.Udpate(Frame);
+            Fly(page, 2);
+            return page;
+        }
+
+        static void Fly(LoadingPage page, int frames)
+        {
+            for (int i = 0; i < frames; i++) page.Udpate(Frame);
+        }
+
+        static void TapItem(JogControl jog, int index)
+        {
+            TestUi.Tap(jog);
+            var popout = jog.ScreenBounds;
+            int columns = popout.Width / jog.Bounds.Width;
+            TestUi.Tap(new Vector2(popout.X + (index % columns + 0.5f) * jog.Bounds.Width, popout.Y + (index / columns + 0.5f) * jog.Bounds.Height));
+        }
+
+        [Fact]
+        public void OnScreenThrottleSetsTheEnginesAndStaysWhenLetGo()
+        {
+            var page = Load(new Situation());
+            var throttle = TestUi.Find<Slider>(page.mainGrid)[0];
+            var bounds = throttle.Bounds;
+            TestUi.Tap(new Vector2(bounds.X + throttle.ThumbRadius + (bounds.Width - 2 * throttle.ThumbRadius) * 0.75f, bounds.Center.Y));
+            Fly(page, 30);
+            Assert.Equal(0.75f, page.Core.Aircraft.Systems.Engines[0].ThrottleLeverPosition, 2);
+            Assert.False(page.Core.FlightCommands.ThrottleAxis.Override);
+            page.Destroy();
+        }
+
+        [Fact]
+        public void GearFlapsAndBrakesControlsChangeTheAircraft()
+        {
+            var page = Load(new Situation { AircraftId = 3, StartAltitude = 1000, StartSpeed = 80 });
+            var aircraft = page.Core.Aircraft;
+            var boxes = TestUi.Find<CheckBox>(page.mainGrid);
+            Assert.Equal(GearState.Up, aircraft.GearState);
+            TestUi.Tap(boxes.Single(b => b.Text == "Gear"));
+            Fly(page, 1);
+            Assert.Equal(GearState.Down, aircraft.GearState);
+
+            TapItem(TestUi.Find<JogControl>(page.mainGrid).First(j => j.Control1.StartsWith("Flaps")), 2);
+            Fly(page, 1);
+            Assert.Equal(2, aircraft.FlapsIndex);
+
+            var brakes = boxes.Single(b => b.Text == "Brakes");
+            TestUi.Tap(brakes);
+            Fly(page, 1);
+            Assert.True(aircraft.IsBraking);
+            TestUi.Tap(brakes);
+            Fly(page, 1);
+            Assert.False(aircraft.IsBraking);
+            page.Destroy();
+        }
+
+        [Fact]
+        public void ReadoutShowsTheChosenValueAndKeepsTheChoice()
+        {
+            var page = Load(new Situation { StartAltitude = 1000, StartSpeed = 50 });
+            var slots = TestUi.Find<FlightDataTextBlock>(page.mainGrid);
+            TapItem(TestUi.Find<JogControl>(slots[0])[0], 1);
+            page.Core.IsPaused = true;
+            Fly(page, 60);
+            var text = TestUi.Find<TextBlock>(slots[0])[0].Text;
+            Assert.InRange(int.Parse(text.Split(' ')[0]), page.Core.Aircraft.State.AltitudeMSL * 3.28084f - 1, page.Core.Aircraft.State.AltitudeMSL * 3.28084f + 1);
+            Assert.Equal(FlightDataType.Altitude, new FlightInfoControl().Settings.Slots[0]);
+            page.Destroy();
+        }
+    }
+}
