@@ -38,7 +38,7 @@ namespace Alvatec.InfiniteRunway
                 return;
             var state = aircraft.State;
             if (glidePath == null)
-                glidePath = new GlidePathInfo(state.Position - Vector3.Up * state.AltitudeAGL, MathHelper.ToRadians(3));
+                glidePath = new GlidePathInfo(new Vector3(state.Position.X, aircraft.GroundElevation + aircraft.Configuration.ResetAltitudeOffset, state.Position.Z), MathHelper.ToRadians(3));
             float angle = glidePath.GetDeviation(state.Position);
             overLimit = Math.Abs(angle) > maxAngle;
             currentAngle = MathHelper.Clamp(angle, -maxAngle, maxAngle);

@@ -361,13 +361,13 @@ namespace Alvatec.Framework
         }
 
         /// <summary>
-        /// While the popout is open the control is touched over it as well.
+        /// While the popout is open the control is touched over it as well; closed, over itself
+        /// alone again.
         /// </summary>
         protected override void UpdateTouchBounds()
         {
             base.UpdateTouchBounds();
-            if (popoutActive)
-                TouchBounds = Rectangle.Union(Bounds, ScreenBounds);
+            TouchBounds = popoutActive ? Rectangle.Union(Bounds, ScreenBounds) : Bounds;
         }
 
         public void ReleaseDragLock(int fingerId)
