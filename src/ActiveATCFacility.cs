@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace Alvatec.InfiniteRunway
@@ -31,11 +32,11 @@ namespace Alvatec.InfiniteRunway
 		[DataMember]
 		public string Name{ set{ } } 
 		/// <summary>
-		/// Raw integer facility type; nothing here restricts it to a defined range.
+		/// The facility type as the service numbers it; nothing here restricts it to a defined range.
 		/// </summary>
 		[DataMember]
-		public int Type { set { type = value; } }
-		private int type;
+		public FacilityType Type { get { return type; } set { type = value; } }
+		private FacilityType type;
 
 		/// <summary>
 		/// Single precision keeps about seven significant digits, so coordinates lose detail beyond
@@ -54,6 +55,19 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		[DataMember]
 		public DateTime StartTime { set { } }
+
+		/// <summary>
+		/// Whether the ATC session found on the job board's last refresh is at this facility.
+		/// </summary>
+		public bool SessionActive { get; set; }
+
+		/// <summary>
+		/// The airport at the facility's position, or null when the database has none there.
+		/// </summary>
+		public Place Airport
+		{
+			get { return AviationDatabase.Instance.Airports.FirstOrDefault(p => (float)p.Position.Latitude == latitude && (float)p.Position.Longitude == longitude); }
+		}
 	}
 	#endregion
 }

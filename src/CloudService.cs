@@ -550,6 +550,11 @@ namespace Alvatec.InfiniteRunway
     public static UserState UserState { get; } = new UserState();
 
     /// <summary>
+    /// The cloud service the program made; null until it is made.
+    /// </summary>
+    public static CloudService Instance { get; protected set; }
+
+    /// <summary>
     /// A user may have no access to the internet by any means.
     /// The device may have no internet access at all.
     /// The user may have the application connected to the internet disabled.

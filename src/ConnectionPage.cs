@@ -6,8 +6,8 @@ using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.GamerServices;
 using System;
+using System.Diagnostics;
 using System.Net.NetworkInformation;
 
 namespace Alvatec.InfiniteRunway
@@ -54,7 +54,10 @@ namespace Alvatec.InfiniteRunway
         bool usingPlatformPayment;
 
         #region Custom Constructor
-        public ConnectionPage() { }
+        public ConnectionPage()
+        {
+            InitializePage();
+        }
 
         public ConnectionPage(AuthProvider provider)
         {
@@ -67,13 +70,41 @@ namespace Alvatec.InfiniteRunway
         public ConnectionPage(PageBase redirectPage)
         {
             this.redirectPage = redirectPage;
+            InitializePage();
         }
         #endregion
 
         #region Public Methods
 
+        /// <summary>
+        /// The sign-in options, one button for each way to sign in, under a title and over Back.
+        /// </summary>
         void InitializePage()
         {
+            var titleTextBlock = new TextBlock { Text = Strings.SignInTitle, FontSize = 32, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
+            facebookSignInButton = new Button(Strings.SignInWithFacebook, true);
+            googleSignInButton = new Button(Strings.SignInWithGoogle, true);
+            emailSignInButton = new Button(Strings.SignInWithEmail, false);
+            facebookSignInButton.ButtonClicked += facebookSignInButton_ButtonClicked;
+            googleSignInButton.ButtonClicked += googleSignInButton_ButtonClicked;
+            emailSignInButton.ButtonClicked += emailSignInButton_ButtonClicked;
+            signInPage = new Grid();
+            signInPage.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            foreach (Button button in new[] { facebookSignInButton, googleSignInButton, emailSignInButton })
+            {
+                button.Margin = new Margin(0, 8);
+                signInPage.RowDefinitions.Add(new RowDefinition(76f, 0f));
+                signInPage.AddChild(0, signInPage.RowDefinitions.Count - 1, button);
+            }
+            cancelButton = new Button(Strings.Back, false);
+            cancelButton.Margin = new Margin(200, 20);
+            cancelButton.ButtonClicked += (sender, e) => PageManager.GoBack();
+            mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(600f, 0f), new ColumnDefinition(0f, 1f, true) });
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(100f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            mainGrid.AddChild(1, 0, titleTextBlock);
+            mainGrid.AddChild(1, 1, signInPage);
+            mainGrid.AddChild(1, 2, cancelButton);
+            showSignInOptions(null, null);
         }
         void emailSignInButton_ButtonClicked(object sender, EventArgs e)
         {
@@ -103,8 +134,16 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// Shows page and hides the page's other parts.
+        /// </summary>
         void ShowPage(Grid page)
         {
+            foreach (Grid part in new[] { signInPage, signUpPage, quotaCheckPage, purchaseOptionsPage, customSignUpPage, waitGrid })
+            {
+                if (part != null)
+                    part.IsVisible = part == page;
+            }
         }
         #endregion
 
@@ -145,15 +184,15 @@ namespace Alvatec.InfiniteRunway
                 case SignInResponseCode.InvalidDisplayName:
                     signinButton.IsEnabled = true;
                     InfiniteFlightCloudService.SignOut();
-                    MessageBox.Show(Strings.UnableConnectIF, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    MessageBox.Show(Strings.UnableConnectIF, Strings.Error, MessageBoxButton.OK, (s) =>
                     PageManager.SetNextPage(new DisplayNamePage(null)));
                     break;
                 case SignInResponseCode.InvalidNamesCombination:
-                    MessageBox.Show(Strings.NamesNotAvailable, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    MessageBox.Show(Strings.NamesNotAvailable, Strings.Error, MessageBoxButton.OK, (s) =>
                     PageManager.SetNextPage(new DisplayNamePage(authProvider)));
                     break;
                 case SignInResponseCode.InvalidDisplayNameAndNames:
-                    MessageBox.Show(Strings.InvalidDisplayNameAndNames, Strings.Error, MessageBoxButtons.Ok, (s) =>
+                    MessageBox.Show(Strings.InvalidDisplayNameAndNames, Strings.Error, MessageBoxButton.OK, (s) =>
                     PageManager.SetNextPage(new DisplayNamePage(authProvider)));
                     break;
                 case SignInResponseCode.InvalidUserCredentials:
@@ -225,18 +264,18 @@ namespace Alvatec.InfiniteRunway
                     // sign out from client
                     InfiniteFlightCloudService.SignOut();
 
-                    switch ((InfiniteFlightCloudService.CanRegisterResponseCode)canRegister.ResultCode)
+                    switch ((InfiniteFlightCloudService.CanRegisterResponse)canRegister.ResultCode)
                     {
                         // User already registered
-                        case InfiniteFlightCloudService.CanRegisterResponseCode.AlreadyRegistered:
+                        case InfiniteFlightCloudService.CanRegisterResponse.AlreadyRegistered:
                             MessageBox.Show(null, Strings.AlreadyRegisteredMessage);
                             return;
 
                         // Valid to register, but we cannot verify user name
-                        case InfiniteFlightCloudService.CanRegisterResponseCode.InvalidName:
+                        case InfiniteFlightCloudService.CanRegisterResponse.InvalidName:
                             if (authProvider == AuthProvider.Google)
                             {
-                                if (!await MessageBox.Show(Strings.GetValidName, Strings.Error, MessageBoxButtons.OkCancel))
+                                if (!await MessageBox.Show(Strings.GetValidName, Strings.Error, MessageBoxButton.OKCancel))
                                     return;
                                 showSignInOptions(null, null);
                                 return;
@@ -320,11 +359,11 @@ namespace Alvatec.InfiniteRunway
 
             catch (AccountInUseException ex)
             {
-                new MessageBox(Strings.Warning, "Account in use", MessageBoxButtons.OkCancel, (r) =>
+                MessageBox.Show("Account in use", Strings.Warning, MessageBoxButton.OKCancel, (r) =>
                     {
                         if (r == MessageBoxResult.Cancel)
                         {
-                            MainGame.Instance.RestartClient();
+                            PageManager.ResetPage(new IntroPage());
                         }
                     });
                 return;
@@ -332,11 +371,11 @@ namespace Alvatec.InfiniteRunway
 
             catch (AlreadyExistException ex)
             {
-                new MessageBox(Strings.Warning, "Account already registered", MessageBoxButtons.OkCancel, (r) =>
+                MessageBox.Show("Account already registered", Strings.Warning, MessageBoxButton.OKCancel, (r) =>
                     {
                         if (r == MessageBoxResult.Cancel)
                         {
-                            MainGame.Instance.RestartClient();
+                            PageManager.ResetPage(new IntroPage());
                         }
                     });
                 return;
@@ -408,6 +447,7 @@ namespace Alvatec.InfiniteRunway
 
         private void showSignInOptions(object param0, EventArgs param1)
         {
+            ShowPage(signInPage);
         }
 
         private static void onSubscriptionStartedSuccessfulButFailedToLogIn(MessageBoxResult a)

@@ -151,6 +151,8 @@ namespace Alvatec.InfiniteRunway
         WindowsAzureActiveDirectory = 4,
         [ProtoEnum]
         InfiniteFlight = 5,
+        [ProtoEnum]
+        Email = 6,
     }
 
     public enum ColumnType

@@ -26,6 +26,18 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public string Region { set { region = value; } }
     private string region;
+
+    /// <summary>
+    /// The ICAO code of the airport the flight is bound for.
+    /// </summary>
+    [DataMember]
+    public string Destination { get; set; }
+
+    /// <summary>
+    /// The name of the flight's aircraft.
+    /// </summary>
+    [DataMember]
+    public string Aircraft { get; set; }
   }
 	/// <summary>
 	/// An object containing information about a particular flight.

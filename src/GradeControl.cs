@@ -1,6 +1,6 @@
-using Alvatec.Cloud;
-using Alvatec.Common;
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 
 namespace Alvatec.InfiniteRunway
@@ -90,7 +90,7 @@ namespace Alvatec.InfiniteRunway
                 // Also refreshes when the pilot's grade differs from the old level's, even for the
                 // same object; this reads level before the assignment, so the first set fails when
                 // level is null.
-                if (level != value || Pilot.Instance.currentGrade != level.Level)
+                if (level != value || InfiniteFlightCloudService.Stats.GradeLevel != level.Id)
                 {
                     level = value;
                     UpdateValues();
@@ -109,17 +109,17 @@ namespace Alvatec.InfiniteRunway
             // The grade named "Flight Student" has no requirements and shows dashes.
             if (titleTextBlock.Text != "Flight Student")
             {
-                flightTimeTextBlock.Text = level.FlightTime + " " + Localization.Instance.GetForm("Forms/Grades", "Hours");
-                landingsTextBlock.Text = level.FlightCount + " " + Localization.Instance.GetForm("Forms/Grades", "Landings");
+                flightTimeTextBlock.Text = level.MinFlightTime + " " + Strings.Get("Hours");
+                landingsTextBlock.Text = level.MinLandingCount + " " + Strings.Get("Landings");
                 // The ghosting and violation limits are the fixed numbers 1 and 2, which match the
                 // checks made in Render.
-                ghostingsShortTextBlock.Text = 1 + " " + Localization.Instance.GetForm("Forms/Grades", "ShortGhostings");
-                ghostingsMediumTextBlock.Text = 2 + " " + Localization.Instance.GetForm("Forms/Grades", "MediumGhostings");
-                violationsShortTextBlock.Text = 1 + " " + Localization.Instance.GetForm("Forms/Grades", "ShortViolations");
-                violationsMediumTextBlock.Text = 2 + " " + Localization.Instance.GetForm("Forms/Grades", "MediumViolations");
+                ghostingsShortTextBlock.Text = 1 + " " + Strings.Get("ShortGhostings");
+                ghostingsMediumTextBlock.Text = 2 + " " + Strings.Get("MediumGhostings");
+                violationsShortTextBlock.Text = 1 + " " + Strings.Get("ShortViolations");
+                violationsMediumTextBlock.Text = 2 + " " + Strings.Get("MediumViolations");
                 // The long targets are one above the base: a 10-hour level shows 11 hours.
-                flightTimeLongTextBlock.Text = (level.FlightTime + 1) + " " + Localization.Instance.GetForm("Forms/Grades", "Hours");
-                landingsLongTextBlock.Text = (level.FlightCount + 1) + " " + Localization.Instance.GetForm("Forms/Grades", "Landings");
+                flightTimeLongTextBlock.Text = (level.MinFlightTime + 1) + " " + Strings.Get("Hours");
+                landingsLongTextBlock.Text = (level.MinLandingCount + 1) + " " + Strings.Get("Landings");
             }
             else
             {
@@ -136,17 +136,18 @@ namespace Alvatec.InfiniteRunway
 
         public override void Render(RenderingContext context)
         {
-            if (Pilot.Instance.currentStats != null)
+            PilotStats stats = InfiniteFlightCloudService.Stats;
+            if (stats != null)
             {
-                SetColor(titleTextBlock, Pilot.Instance.currentStats.FlightTime >= level.FlightTime && Pilot.Instance.currentStats.FlightCount >= level.FlightCount, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(flightTimeTextBlock, Pilot.Instance.currentStats.FlightTime >= level.FlightTime, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(landingsTextBlock, Pilot.Instance.currentStats.FlightCount >= level.FlightCount, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(ghostingsShortTextBlock, Pilot.Instance.currentStats.Ghostings <= 1, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(ghostingsMediumTextBlock, Pilot.Instance.currentStats.Ghostings <= 2, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(violationsShortTextBlock, Pilot.Instance.currentStats.Violations <= 1, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(violationsMediumTextBlock, Pilot.Instance.currentStats.Violations <= 2, Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(flightTimeLongTextBlock, Pilot.Instance.currentStats.FlightTime >= (level.FlightTime + 1), Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
-                SetColor(landingsLongTextBlock, Pilot.Instance.currentStats.FlightCount >= (level.FlightCount + 1), Pilot.Instance.currentGrade == level.Level, Pilot.Instance.currentGrade, level.Level);
+                SetColor(titleTextBlock, stats.TotalFlightTime >= level.MinFlightTime && stats.TotalLandings >= level.MinLandingCount, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(flightTimeTextBlock, stats.TotalFlightTime >= level.MinFlightTime, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(landingsTextBlock, stats.TotalLandings >= level.MinLandingCount, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(ghostingsShortTextBlock, stats.GhostingCountShortPeriod <= 1, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(ghostingsMediumTextBlock, stats.GhostingCountMediumPeriod <= 2, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(violationsShortTextBlock, stats.ViolationsShortPeriod <= 1, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(violationsMediumTextBlock, stats.ViolationsMediumPeriod <= 2, stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(flightTimeLongTextBlock, stats.TotalFlightTime >= (level.MinFlightTime + 1), stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
+                SetColor(landingsLongTextBlock, stats.TotalLandings >= (level.MinLandingCount + 1), stats.GradeLevel == level.Id, stats.GradeLevel, level.Id);
             }
 
             base.Render(context);
@@ -160,21 +161,21 @@ namespace Alvatec.InfiniteRunway
         {
             if (pass)
             {
-                titleTextBlock.ForegroundColor = qualifiedForLevel ? UIResources.AccentColor2 : UIResources.PassColor;
+                titleTextBlock.Foreground = qualifiedForLevel ? UIResources.AccentColor2 : UIResources.PassColor;
             }
             else
             {
                 if (qualifiedForLevel)
                 {
-                    titleTextBlock.ForegroundColor = UIResources.FailColor;
+                    titleTextBlock.Foreground = UIResources.FailColor;
                 }
                 else if (currentGradeLevel > levelID)
                 {
-                    titleTextBlock.ForegroundColor = UIResources.PassColor;
+                    titleTextBlock.Foreground = UIResources.PassColor;
                 }
                 else
                 {
-                    titleTextBlock.ForegroundColor = UIResources.InactiveForegroundColor;
+                    titleTextBlock.Foreground = UIResources.InactiveForegroundColor;
                 }
             }
         }

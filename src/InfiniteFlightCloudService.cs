@@ -74,7 +74,7 @@ namespace Alvatec.InfiniteRunway
 		//General Cloud Settings
 
 		private static PilotStats stats;
-		public static PilotStats Stats { set { stats = value; } }
+		public static PilotStats Stats { get { return stats; } set { stats = value; } }
 
 		//---------------------------------------------
 		//Holds the List of available Multiplayer Sessions
@@ -97,7 +97,7 @@ namespace Alvatec.InfiniteRunway
 		//---------------------------------------------
 		//Holds information about available ATC Facilities
 
-		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; }
+		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; } = new ActiveATCFacility[0];
 		private static WorldStatus worldStatus;
 		public static WorldStatus WorldStatus { set { worldStatus = value; } }
 
@@ -105,7 +105,7 @@ namespace Alvatec.InfiniteRunway
 		//used to share User Detail information.
 
 		private static User userInfo = null;
-		public static User UserInfo { set { userInfo = value; } }
+		public static User UserInfo { get { return userInfo; } set { userInfo = value; } }
 
 		private bool userDetailsRequestPending = false;
 
@@ -121,6 +121,7 @@ namespace Alvatec.InfiniteRunway
 		public InfiniteFlightCloudService ()
 		{
 			currentCloudService = this;
+			Instance = this;
 			LoadAuthentication();
 		}
 
@@ -187,6 +188,51 @@ namespace Alvatec.InfiniteRunway
 			LogoutMobileService ();
 			authenticationInfo = null;
 			IsAuthenticated = false;
+		}
+
+		/// <summary>
+		/// The client of the signed-in user's live data; one of no user until a sign-in.
+		/// </summary>
+		public static AzureCloudClient Client { get; set; } = new AzureCloudClient("");
+
+		/// <summary>
+		/// Signs the user in to the service with the provider the user authenticated with.
+		/// </summary>
+		public static async Task<SignInResponse> SignIn(string provider)
+		{
+			JToken response = await MobileService.InvokeApiAsync("SignIn", HttpMethod.Post, new Dictionary<string, string> { { "provider", provider } });
+			return response.ToObject<SignInResponse>();
+		}
+
+		public static void SignOut()
+		{
+			currentCloudService.LogOut();
+		}
+
+		/// <summary>
+		/// Whether the provider's user may make an account; a CanRegisterResponse.
+		/// </summary>
+		public static async Task<CanRegisterResult> CanRegister(string provider, string userId)
+		{
+			JToken response = await MobileService.InvokeApiAsync("CanRegister", HttpMethod.Get, new Dictionary<string, string> { { "provider", provider }, { "userId", userId } });
+			return response.ToObject<CanRegisterResult>();
+		}
+
+		/// <summary>
+		/// The state of the service's systems for the user.
+		/// </summary>
+		public static async Task<SystemState> GetState(string userId)
+		{
+			JToken response = await MobileService.InvokeApiAsync("GetState", HttpMethod.Get, new Dictionary<string, string> { { "userId", userId } });
+			return response == null ? null : response.ToObject<SystemState>();
+		}
+
+		/// <summary>
+		/// Sends the user's Settings to the service.
+		/// </summary>
+		public static Task UpdateSettings(string userId)
+		{
+			return MobileService.InvokeApiAsync("UpdateSettings", JToken.FromObject(Settings), HttpMethod.Post, new Dictionary<string, string> { { "userId", userId } });
 		}
 
 
@@ -739,12 +785,15 @@ namespace Alvatec.InfiniteRunway
 		{
 			private bool result;
 			public bool CanRegister { set { result = value; } }
+			public CanRegisterResponse ResultCode { get; set; }
 		}
 		public enum CanRegisterResponse
 		{
 			CanRegister,
 			ServerFull,
-			Error
+			Error,
+			AlreadyRegistered,
+			InvalidName,
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 using UIKit;
 
@@ -26,9 +27,14 @@ namespace Alvatec.InfiniteRunway
 			});
 		}
 		
-		public static void Show(string message, string title, MessageBoxButton buttons)
+		/// <summary>
+		/// Completes with true when the answer is OK or Yes.
+		/// </summary>
+		public static Task<bool> Show(string message, string title, MessageBoxButton buttons)
 		{
-			MessageBox.Show(message, title, buttons, null);
+			var answer = new TaskCompletionSource<bool>();
+			MessageBox.Show(message, title, buttons, r => answer.SetResult(r == MessageBoxResult.OK || r == MessageBoxResult.Yes));
+			return answer.Task;
 		}
 
         public static void Show(string message, string title, MessageBoxButton buttons, Action<MessageBoxResult> completed)

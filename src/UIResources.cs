@@ -1,5 +1,6 @@
 using Alvatec.InfiniteRunway;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.Framework
 {
@@ -13,6 +14,22 @@ namespace Alvatec.Framework
         public static readonly Color BackgroundColor2 = new Color(38, 46, 58, 230);
         public static readonly Color AccentColor = new Color(0, 122, 204);
         public static readonly int NormalFont = FontHelper.CreateFont("Sans", 16);
+        public static readonly Color AccentColor2 = new Color(255, 176, 32);
+        public static readonly Color AlternatingColor = new Color(255, 255, 255, 12);
+        public static readonly Color LineColor = new Color(70, 78, 90);
+        public static readonly Color PassColor = new Color(96, 200, 110);
+        public static readonly Color FailColor = new Color(230, 72, 72);
+        public static readonly int BoldFont = FontHelper.CreateFont("Sans Bold", 16);
+        public static readonly float FontSizeSmall = 13;
+
+        /// <summary>
+        /// The icons of the ATC positions: ground, tower, approach, departure and center.
+        /// </summary>
+        public static Texture2D ATCGround { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ATC/Ground"); } }
+        public static Texture2D ATCTower { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ATC/Tower"); } }
+        public static Texture2D ATCApproach { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ATC/Approach"); } }
+        public static Texture2D ATCDeparture { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ATC/Departure"); } }
+        public static Texture2D ATCCenter { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ATC/Center"); } }
     }
 }
 

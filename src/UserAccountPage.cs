@@ -41,23 +41,19 @@ namespace Alvatec.InfiniteRunway
         public override void OnNavigatedFrom(PageBase nextPage)
         {
             base.OnNavigatedFrom(nextPage);
-            InfiniteFlightCloudService.AuthenticationCompleted -= CloudService_AuthenticationCompleted;
+            InfiniteFlightCloudService.Instance.AuthenticationCompleted -= CloudService_AuthenticationCompleted;
         }
 
         void standingTextBlock_Clicked(object sender, EventArgs e)
         {
-            "Ranking: Experience".Track();
-            "Handling Rating: Experience".Track();
-            Alvatec.InfiniteRunway.MainGame.Instance.RequestNavigate("/Oxel.License/Ranking");
-            MainGame.Instance.NavigateLandscape();
+            Abacus.ReportEvent("Ranking: Experience");
+            Abacus.ReportEvent("Handling Rating: Experience");
         }
 
         void control_Clicked(object sender, EventArgs e)
         {
-            "Ranking: License".Track();
-            "Handling Rating: License".Track();
-            Alvatec.InfiniteRunway.MainGame.Instance.RequestNavigate("/Oxel.License/Ranking");
-            MainGame.Instance.NavigateLandscape();
+            Abacus.ReportEvent("Ranking: License");
+            Abacus.ReportEvent("Handling Rating: License");
         }
 
         void subscriptionInfoTextBlock_Clicked(object sender, EventArgs e)
@@ -75,7 +71,7 @@ namespace Alvatec.InfiniteRunway
         #region Control Implementations
         void SetupTabControl()
         {
-            control = new GradeControl(false);
+            control = new GradeControl();
 
             connectedGrid = new Grid();
 

@@ -104,13 +104,13 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private int gradeLevel;
         private string gradeLevelString;
         [DataMember()]
-        public int GhostingCountShortPeriod { set { } }
+        public int GhostingCountShortPeriod { get { return ghostingCountShortPeriod; } set { ghostingCountShortPeriod = value; } }
         [DataMember()]
-        public int ViolationsShortPeriod { set { } }
+        public int ViolationsShortPeriod { get { return violationsShortPeriod; } set { violationsShortPeriod = value; } }
         [DataMember()]
-        public int GhostingCountMediumPeriod { set { } }
+        public int GhostingCountMediumPeriod { get { return ghostingCountMediumPeriod; } set { ghostingCountMediumPeriod = value; } }
         [DataMember()]
-        public int ViolationsMediumPeriod { set { } }
+        public int ViolationsMediumPeriod { get { return violationsMediumPeriod; } set { violationsMediumPeriod = value; } }
         [DataMember()]
         public int LandingCountLongPeriod { set { } }
         [DataMember()]
@@ -118,15 +118,15 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public int TotalXP { set { } }
         [DataMember()]
-        public int TotalLandings { set { } }
+        public int TotalLandings { get { return totalLandings; } set { totalLandings = value; } }
         [DataMember()]
-        public int TotalFlightTime { set { } }
+        public int TotalFlightTime { get { return totalFlightTime; } set { totalFlightTime = value; } }
         /// <summary>
         /// TotalTime, GradeLevel and GradeLevelString carry no DataMember and are filled locally,
         /// never received.
         /// </summary>
         public TimeSpan TotalTime { set { } }
-        public int GradeLevel { set { } }
+        public int GradeLevel { get { return gradeLevel; } set { gradeLevel = value; } }
         public string GradeLevelString { set { } }
     }
 
@@ -182,15 +182,15 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private double shortPeriod;
 
         [DataMember()]
-        public string Name { set { } }
+        public string Name { get { return name; } set { name = value; } }
         [DataMember()]
-        public int Id { set { } }
+        public int Id { get { return id; } set { id = value; } }
         [DataMember()]
         public int MinXP { set { } }
         [DataMember()]
-        public int MinFlightTime { set { } }
+        public int MinFlightTime { get { return minFlightTime; } set { minFlightTime = value; } }
         [DataMember()]
-        public int MinLandingCount { set { } }
+        public int MinLandingCount { get { return minLandingCount; } set { minLandingCount = value; } }
         [DataMember()]
         public int MaxReportsShortPeriod { set { } }
         [DataMember()]

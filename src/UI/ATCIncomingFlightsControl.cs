@@ -5,14 +5,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Timers;
 using Alvatec.Framework;
-using Alvatec.Io;
 using Alvatec.InfiniteRunway.Cloud;
-using Alvatec.Cloud;
-using Alvatec.ATC;
-using Alvatec.Common;
 using Microsoft.WindowsAzure.MobileServices;
-using Alvatec.Audio;
-using Alvatec.Aviation;
 
 namespace Alvatec.InfiniteRunway.UI
 {
@@ -47,25 +41,24 @@ namespace Alvatec.InfiniteRunway.UI
         public ATCIncomingFlightsControl()
         {
             Background = UIResources.BackgroundColor2;
-            Padding = new Thickness(5);
+            Margin = new Margin(5, 5);
 
             LayoutStack stack = new LayoutStack();
             incomingAirplanesTextBlock = new TextBlock();
-            incomingAirplanesTextBlock.Text = Localization.Instance.GetForm("Forms/ATCDashboard", "IncomingAirplanes");
-            incomingAirplanesTextBlock.Margin = new Thickness(0f, 0f, 0f, 5f);
+            incomingAirplanesTextBlock.Text = Strings.Get("IncomingAirplanes");
+            incomingAirplanesTextBlock.Margin = new Margin(0, 0, 0, 5);
             incomingAirplanesTextBlock.FontSize = UIResources.FontSizeSmall;
-            incomingAirplanesTextBlock.ForegroundColor = UIResources.AccentColor2;
+            incomingAirplanesTextBlock.Foreground = UIResources.AccentColor2;
             stack.AddChild(incomingAirplanesTextBlock);
 
             incomingFlightsDataGrid = new DataGrid();
             incomingFlightsDataGrid.AlternateBackground = UIResources.AlternatingColor;
-            incomingFlightsDataGrid.Columns.Add(new DataGridTextBlockColumn("Airplane", null, "<br0p8>?</br0p8> - @ ?", null, true, false));
+            incomingFlightsDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Airplane", Binding = "Airplane" });
+            incomingFlightsDataGrid.Columns.Add(new DataGridColumnDefinition { Binding = "Quantity", Width = 40 });
             incomingFlightsDataGrid.RowHeight = 20;
-            incomingFlightsDataGrid.Columns[0].Width = new GridLength(200f, GridUnitType.Star);
-            incomingFlightsDataGrid.Columns[0].Header.FontSize = UIResources.FontSizeSmall;
-            incomingFlightsDataGrid.Columns[0].Header.ForegroundColor = UIResources.AccentColor2;
-            incomingFlightsDataGrid.Columns[0].Header.TextAlignment = TextAlignment.Center;
-            incomingFlightsDataGrid.MaxDisplayedItems = 5;
+            incomingFlightsDataGrid.Columns[0].HasStar = true;
+            incomingFlightsDataGrid.HeaderForeground = UIResources.AccentColor2;
+            incomingFlightsDataGrid.Columns[0].HorizontalAlignment = HorizontalAlignment.Center;
             incomingFlightsDataGrid.BackgroundColor = UIResources.BackgroundColor2;
             stack.AddChild(incomingFlightsDataGrid);
 
@@ -78,7 +71,7 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         public void UpdateItems()
         {
-            incomingFlightsDataGrid.Items.Clear();
+            incomingFlightsDataGrid.ListBox.Items.Clear();
             incomingFlightsDataGrid.SelectedItem = null;
 
             if (selectedItem != null)
@@ -109,7 +102,7 @@ namespace Alvatec.InfiniteRunway.UI
 
                     foreach (KeyValuePair<string, int> item in aircraftCount)
                     {
-                        incomingFlightsDataGrid.Items.Add(new
+                        incomingFlightsDataGrid.ListBox.Items.Add(new
                         {
                             Airplane = item.Key,
                             Quantity = Math.Abs(item.Value)
@@ -122,8 +115,8 @@ namespace Alvatec.InfiniteRunway.UI
         public override void Render(RenderingContext context)
         {
             // The header and grid are hidden together whenever there is nothing to list.
-            incomingFlightsDataGrid.Visible = (incomingFlightsDataGrid.Items.Count > 0);
-            incomingAirplanesTextBlock.Visible = (incomingFlightsDataGrid.Items.Count > 0);
+            incomingFlightsDataGrid.IsVisible = (incomingFlightsDataGrid.ListBox.Items.Count > 0);
+            incomingAirplanesTextBlock.IsVisible = (incomingFlightsDataGrid.ListBox.Items.Count > 0);
 
             base.Render(context);
         }

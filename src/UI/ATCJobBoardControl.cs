@@ -6,18 +6,23 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Timers;
 using Alvatec.Framework;
-using Alvatec.Io;
 using Alvatec.InfiniteRunway.Cloud;
-using Alvatec.Cloud;
-using Alvatec.ATC;
-using Alvatec.Common;
 using Microsoft.WindowsAzure.MobileServices;
-using Alvatec.Audio;
-using Alvatec.Aviation;
 using System.Collections;
 
 namespace Alvatec.InfiniteRunway.UI
 {
+    /// <summary>
+    /// What the job board shows, as the user's ATC job stands: nothing, the airports with inbound
+    /// flights, or the job being tracked.
+    /// </summary>
+    public enum AtcDisplayMode
+    {
+        Disabled,
+        Inbound,
+        Tracking,
+    }
+
     /// <summary>
     /// Board of destination airports with their incoming flight counts and the controller positions
     /// active at each, fetched from the cloud service.
@@ -76,7 +81,7 @@ namespace Alvatec.InfiniteRunway.UI
 
                     // Keeps the grid highlight in step with the new item; an item not in the grid
                     // clears the highlight instead of leaving a stale one.
-                    DataGridItem dataGridItem = destinationAirportDataGrid.Items.FirstOrDefault(i => i.Item == selectedItem);
+                    object dataGridItem = destinationAirportDataGrid.ListBox.Items.FirstOrDefault(i => i == selectedItem);
 
                     if (dataGridItem != null)
                     {
@@ -101,19 +106,15 @@ namespace Alvatec.InfiniteRunway.UI
 
         public ATCJobBoardControl()
         {
-            nickname = ConfigurationManager.Account.Nickname;
+            nickname = InfiniteFlightCloudService.UserInfo?.DisplayName;
 
             destinationAirportDataGrid = new DataGrid();
             destinationAirportDataGrid.AlternateBackground = UIResources.AlternatingColor;
-            destinationAirportDataGrid.Columns.Add(new DataGridImageColumn("Region", new GridLength(2, GridUnitType.Star), 36, 36, 4, true, false));
-            destinationAirportDataGrid.Columns.Add(new DataGridTextBlockColumn("Destination Airport", new GridLength(4, GridUnitType.Star), "[?] ?", null));
-            destinationAirportDataGrid.Columns.Add(new DataGridTextBlockColumn("Airplanes", new GridLength(2, GridUnitType.Star), "<s0p8>? am</s0p8>", "<s0p8>?</s0p8>"));
-            destinationAirportDataGrid.Columns.Add(new DataGridImageColumn("ATC", new GridLength(4, GridUnitType.Star), 32, 32, 8, true, false));
-            destinationAirportDataGrid.MaxDisplayedItems = 5;
-            destinationAirportDataGrid.Columns[0].Header.ForegroundColor = UIResources.AccentColor2;
-            destinationAirportDataGrid.Columns[1].Header.ForegroundColor = UIResources.AccentColor2;
-            destinationAirportDataGrid.Columns[2].Header.ForegroundColor = UIResources.AccentColor2;
-            destinationAirportDataGrid.Columns[3].Header.ForegroundColor = UIResources.AccentColor2;
+            destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Region", Binding = "Region", Percentage = 2, HasStar = true });
+            destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Destination Airport", Binding = "DestinationAirport", Percentage = 4, HasStar = true });
+            destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Airplanes", Binding = "AirplaneCount", Percentage = 2, HasStar = true });
+            destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "ATC", BindingStringFormat = "", Percentage = 4, HasStar = true });
+            destinationAirportDataGrid.HeaderForeground = UIResources.AccentColor2;
             destinationAirportDataGrid.BackgroundColor = UIResources.BackgroundColor2;
             destinationAirportDataGrid.RowHeight = 48f;
             destinationAirportDataGrid.SelectedIndexChanged += destinationAirportDataGrid_SelectedIndexChanged;
@@ -121,14 +122,14 @@ namespace Alvatec.InfiniteRunway.UI
             AddChild(destinationAirportDataGrid);
             
             refreshButton = new Button();
-            refreshButton.Background = UIResources.AccentColor;
+            refreshButton.BackgroundColor = UIResources.AccentColor;
             refreshButton.Font = UIResources.BoldFont;
             refreshButton.FontSize = UIResources.FontSizeSmall;
             refreshButton.ForegroundColor = UIResources.TextForegroundColor;
-            refreshButton.Text = Localization.Instance.GetForm("Forms/ServerBoard", "RefreshList");
+            refreshButton.Text = Strings.Get("RefreshList");
             refreshButton.HorizontalAlignment = HorizontalAlignment.Left;
             refreshButton.VerticalAlignment = VerticalAlignment.Top;
-            refreshButton.Margin = new Thickness(8f, 8f, 8f, 8f);
+            refreshButton.Margin = new Margin(8, 8, 8, 8);
             refreshButton.Height = 50f;
             refreshButton.Width = 300f;
             refreshButton.ButtonClicked += refreshButton_ButtonClicked;
@@ -140,6 +141,28 @@ namespace Alvatec.InfiniteRunway.UI
             // Fifteen minutes (900 s) between automatic refreshes; this goes through the setter,
             // which also forces a first refresh now.
             TimeLimit = 15 * 60;
+        }
+
+        /// <summary>
+        /// The board as part of another page, which sets its DisplayMode.
+        /// </summary>
+        public ATCJobBoardControl(bool embedded) : this()
+        {
+        }
+
+        AtcDisplayMode displayMode = AtcDisplayMode.Inbound;
+
+        /// <summary>
+        /// A disabled board is hidden.
+        /// </summary>
+        public AtcDisplayMode DisplayMode
+        {
+            get { return displayMode; }
+            set
+            {
+                displayMode = value;
+                IsVisible = value != AtcDisplayMode.Disabled;
+            }
         }
 
         private void destinationAirportDataGrid_SelectedIndexChanged(object sender, EventArgs e)
@@ -209,15 +232,15 @@ namespace Alvatec.InfiniteRunway.UI
 
         public override void Render(RenderingContext context)
         {
-            destinationAirportDataGrid.Visible = (destinationAirportDataGrid.Items.Count > 0);
+            destinationAirportDataGrid.IsVisible = (destinationAirportDataGrid.ListBox.Items.Count > 0);
 
-            if (destinationAirportDataGrid.Items.Count < 1)
+            if (destinationAirportDataGrid.ListBox.Items.Count < 1)
             {
                 // The "no airports" placeholder is added at most once and never while a fetch is
                 // running, so an empty grid during loading shows no false message.
                 if (context.Bounds != null && context.Bounds.Width > 0 && context.Bounds.Height > 0 && noItemsGrid == null && !updatePending)
                 {
-                    noItemsGrid = UIUtility.SetupNoItemsGrid(context, "Forms/ServerBoard", "NoAirports");
+                    noItemsGrid = UIUtils.SetupNoItemsGrid(Strings.Get("NoAirports"));
                     AddChild(noItemsGrid);
                 }
             }
@@ -263,7 +286,7 @@ namespace Alvatec.InfiniteRunway.UI
                         RemoveChild(noItemsGrid);
                         noItemsGrid = null;
                     }
-                    destinationAirportDataGrid.Items.Clear();
+                    destinationAirportDataGrid.ListBox.Items.Clear();
                     destinationAirportDataGrid.SelectedItem = null;
 
                     updatePending = true;
@@ -271,12 +294,12 @@ namespace Alvatec.InfiniteRunway.UI
                     // below turns one back on.
                     currentSessionID = null;
 
-                    foreach (ActiveATCFacility activeFacility in ActiveATCFacility.ActiveFacilities)
+                    foreach (ActiveATCFacility activeFacility in InfiniteFlightCloudService.ActiveATCFacilities)
                     {
                         activeFacility.SessionActive = false;
                     }
 
-                    CloudService.Instance.Client.GetFlightPositions().ContinueWith((flightPositionTask) =>
+                    InfiniteFlightCloudService.Client.GetFlightPositions().ContinueWith((flightPositionTask) =>
                     {
                         // A null result leaves updatePending true, so every later refresh is
                         // ignored.
@@ -305,7 +328,7 @@ namespace Alvatec.InfiniteRunway.UI
                                 }
                             }
 
-                            CloudService.Instance.Client.GetAtcSession().ContinueWith((sessionTask) =>
+                            InfiniteFlightCloudService.Client.GetAtcSession().ContinueWith((sessionTask) =>
                             {
                                 // Runs the session handling once the session task has finished;
                                 // the count of 0 marks the pass that does the work.
@@ -319,7 +342,7 @@ namespace Alvatec.InfiniteRunway.UI
 
                                             if (airport != null)
                                             {
-                                                foreach (ActiveATCFacility facility in ActiveATCFacility.ActiveFacilities.Where(f => f.Airport == airport))
+                                                foreach (ActiveATCFacility facility in InfiniteFlightCloudService.ActiveATCFacilities.Where(f => f.Airport == airport))
                                                 {
                                                     facility.SessionActive = false;
                                                 }
@@ -339,9 +362,9 @@ namespace Alvatec.InfiniteRunway.UI
                                             {
                                                 currentSessionID = sessionTask.Result.Id;
 
-                                                if (ActiveATCFacility.ActiveFacilities != null)
+                                                if (InfiniteFlightCloudService.ActiveATCFacilities != null)
                                                 {
-                                                    foreach (ActiveATCFacility facility in ActiveATCFacility.ActiveFacilities.Where(f => f.Airport == activeAirport))
+                                                    foreach (ActiveATCFacility facility in InfiniteFlightCloudService.ActiveATCFacilities.Where(f => f.Airport == activeAirport))
                                                     {
                                                         // Only the facility whose type matches the session's
                                                         // station type is marked active at that airport.
@@ -382,7 +405,7 @@ namespace Alvatec.InfiniteRunway.UI
                                             AirportStats stats = new AirportStats();
                                             stats.AirportName = airport.Name;
                                             stats.Region = airport.Region;
-                                            stats.Facilities = ActiveATCFacility.ActiveFacilities.Where(f => f.Airport == airport).ToList();
+                                            stats.Facilities = InfiniteFlightCloudService.ActiveATCFacilities.Where(f => f.Airport == airport).ToList();
                                             stats.FlightCount = item.Value;
                                             stats.IncomingFlights = flightPositionTask.Result.Where(fp => fp.Destination == item.Key).ToList();
 
@@ -390,7 +413,7 @@ namespace Alvatec.InfiniteRunway.UI
                                         }
                                     }
 
-                                    destinationAirportDataGrid.Items.Clear();
+                                    destinationAirportDataGrid.ListBox.Items.Clear();
                                     destinationAirportDataGrid.SelectedItem = null;
 
                                     // Within each region, airports with the most incoming flights
@@ -399,7 +422,7 @@ namespace Alvatec.InfiniteRunway.UI
                                     {
                                         foreach (var airportItem in regionItem.Airports.OrderByDescending(i => i.FlightCount))
                                         {
-                                            destinationAirportDataGrid.Items.Add(new FlightScheduleItem
+                                            destinationAirportDataGrid.ListBox.Items.Add(new FlightScheduleItem
                                             {
                                                 DestinationAirport = airportItem.AirportName,
                                                 Region = airportItem.Region.Id,

@@ -1,0 +1,31 @@
+namespace Alvatec.InfiniteRunway.UI
+{
+    public static partial class Strings
+    {
+        public static string SignInTitle = "Sign in to your account";
+        public static string SignInWithFacebook = "Sign in with Facebook";
+        public static string SignInWithGoogle = "Sign in with Google";
+        public static string SignInWithEmail = "Sign in with e-mail";
+        public static string Error = "Error";
+        public static string Warning = "Warning";
+        public static string ConnectionTimedOut = "The connection timed out.";
+        public static string InvalidUserNameOrPassword = "Invalid user name or password.";
+        public static string UnableConnectIF = "Unable to connect to the service.";
+        public static string UnableToConnect = "Unable to connect.";
+        public static string InvalidResponseTitle = "Invalid response";
+        public static string NamesNotAvailable = "These names are not available.";
+        public static string InvalidDisplayNameAndNames = "The display name and names are not valid.";
+        public static string LoginFailed = "Sign-in failed.";
+        public static string AlreadyRegisteredMessage = "This account is already registered.";
+        public static string GetValidName = "We could not get a valid name from your account. Sign in with another account?";
+        public static string Hours = "hours";
+        public static string Landings = "landings";
+        public static string ShortGhostings = "ghostings (short period)";
+        public static string MediumGhostings = "ghostings (medium period)";
+        public static string ShortViolations = "violations (short period)";
+        public static string MediumViolations = "violations (medium period)";
+        public static string RefreshList = "Refresh list";
+        public static string NoAirports = "No airports with inbound flights.";
+        public static string IncomingAirplanes = "Incoming airplanes";
+    }
+}
