@@ -105,7 +105,7 @@ namespace Alvatec.InfiniteRunway
         void endFlightButton_ButtonClicked(object sender, EventArgs e)
         {
             EndFlight();
-            PageManager.ResetPage(new IntroPage());
+            PageManager.ResetPage(PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode));
         }
 
         void EndFlight()

@@ -88,10 +88,8 @@ namespace Alvatec.InfiniteRunway
             var helpButton = new Button("?", false);
             okButton = new Button(Strings.OK, true);
             backButton = new Button(Strings.Back, false);
-            aircraftButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AircraftPage());
             timeButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new TimePage());
             weatherButton.ButtonClicked += AppendWeatherButton;
-            weightButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new WeightAndBalancePage { Situation = currentSituation });
             helpButton.ButtonClicked += HelpMenuItem_Click;
             okButton.ButtonClicked += okButton_ButtonClicked;
             backButton.ButtonClicked += backButton_ButtonClicked;
@@ -290,7 +288,7 @@ namespace Alvatec.InfiniteRunway
             // load aircraft
             var aircraft = DynamicList.Aircraft[currentSituation.AircraftId];
             if (aircraftButton != null)
-                aircraftButton.Text = String.Format("{0} - {1}", aircraft.AircraftManufacturer, aircraft.AircraftName);
+                aircraftButton.Text = String.Format("{0} - {1}", aircraft.Configuration.Make, aircraft.Name);
 
             Situation = currentSituation;
         }

@@ -1,13 +1,14 @@
 namespace Alvatec.InfiniteRunway.UI
 {
     /// <summary>
-    /// Tells of the Elite membership, which opens the live servers, before a flight is set up.
+    /// Tells of the Elite membership, which opens the live servers, before a solo flight is set up.
     /// </summary>
     public static class ElitePromotion
     {
         public static void ShowPromotion()
         {
-            MessageBox.Show(Strings.ElitePromotionMessage, Strings.ElitePromotionTitle, MessageBoxButton.OK, null);
+            MessageBox.Show(Strings.ElitePromotionMessage, Strings.ElitePromotionTitle, MessageBoxButton.OK,
+                result => PageManager.SetNextPage(new MenuPageBase("Solo", PlayMode.SinglePlayer)));
         }
     }
 
@@ -18,7 +19,8 @@ namespace Alvatec.InfiniteRunway.UI
     {
         public static void ShowPromotion()
         {
-            MessageBox.Show(Strings.MultiplayerPromotionMessage, Strings.MultiplayerPromotionTitle, MessageBoxButton.OK, null);
+            MessageBox.Show(Strings.MultiplayerPromotionMessage, Strings.MultiplayerPromotionTitle, MessageBoxButton.OK,
+                result => PageManager.SetNextPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer)));
         }
     }
 }

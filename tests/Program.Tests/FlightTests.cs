@@ -104,7 +104,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EndedFlightReturnsHomeAndTheNextLoadsCleanly()
+        public void EndedFlightReturnsToTheMenuAndTheNextLoadsCleanly()
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation()));
             while (!page.Core.Initialized) page.Udpate(Frame);
@@ -115,7 +115,7 @@ namespace Program.Tests
             TestUi.Tap(buttons.Single(b => b.Text == "End flight"));
             Assert.Null(InfiniteRunwayCore.Instance);
             PageManager.Update(Frame);
-            Assert.IsType<IntroPage>(PageManager.CurrentPage);
+            Assert.IsType<MenuPageBase>(PageManager.CurrentPage);
             // A blank page in its place, so that later tests see only their own home page.
             PageManager.ResetPage(new PageBase());
             PageManager.Update(Frame);

@@ -19,13 +19,14 @@ namespace Program.Tests
         [Fact]
         public void StartShowsHomePageWithItsButtons()
         {
+            PageBase before = PageManager.CurrentPage;
             var main = new Thread(() => typeof(InfiniteRunwayGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
             main.Start();
             IntroPage page = null;
             for (int i = 0; i < 300 && page == null; i++)
             {
                 Thread.Sleep(100);
-                page = PageManager.CurrentPage as IntroPage;
+                page = PageManager.CurrentPage == before ? null : PageManager.CurrentPage as IntroPage;
             }
             Thread.Sleep(500);
             InfiniteRunwayGame.Instance.Exit();
