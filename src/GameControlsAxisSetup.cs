@@ -5,11 +5,13 @@ using Alvatec.Framework;
 using Alvatec.Input;
 using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
+using Alvatec.Inputs;
 
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// Placeholder for the live value of an axis; it draws only a fixed 40x2 white bar.
+    /// The live value of an axis: a 2 pixel white bar as long as the bound stick is far along.
     /// </summary>
     public class AxisValueControl : Grid
     {
@@ -31,7 +33,8 @@ namespace Alvatec.InfiniteRunway
 
         public override void Render(RenderingContext context)
         {
-            Rectangle bounds = new Rectangle(0, 0, 40, 2);
+            IControllerAxis input = axis == null ? null : axis.SimulatorCommand.AxisController;
+            Rectangle bounds = new Rectangle(Bounds.X, Bounds.Center.Y - 1, input == null ? 0 : (int)(Bounds.Width * (input.Value + 32768L) / 65535L), 2);
             context.Draw(context.Texture, bounds, Color.White);
             base.Render(context);
         }
@@ -80,20 +83,20 @@ namespace Alvatec.InfiniteRunway
         {
             // Reset and delete both cancel a pending binding, drop the keyboard hook and refresh
             // the shown text.
-            SimulatorState.Instance.FlightConfiguration.ResetAxis(axisCommand);
+            InputService.Instance.CommandsManager.ResetAxis(axisCommand);
             assignmentPending = false;
-            axisConfigurationGrid.Visible = false;
-            Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            axisConfigurationGrid.IsVisible = false;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
             EndBinding();
             UpdateDataContext();
         }
 
         private void deleteButton_ButtonClicked(object sender, EventArgs e)
         {
-            SimulatorState.Instance.FlightConfiguration.ClearAxis(axisCommand);
+            InputService.Instance.CommandsManager.ClearAxis(axisCommand);
             assignmentPending = false;
-            axisConfigurationGrid.Visible = false;
-            Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            axisConfigurationGrid.IsVisible = false;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
             EndBinding();
             UpdateDataContext();
         }
@@ -102,63 +105,71 @@ namespace Alvatec.InfiniteRunway
         {
             this.axisCommand = axisCommand;
 
+            // Name and binding on a 22 pixel line, the axis settings under them.
+            ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            RowDefinitions.Add(new RowDefinition(22f, 0f));
+            RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+
             commandNameTextBlock = new TextBlock();
-            commandNameTextBlock.Text = axisCommand.SimulatorCommand.Value.ToString();
+            commandNameTextBlock.Text = axisCommand.SimulatorCommand.ToString();
             commandNameTextBlock.Font = UIResources.BoldFont;
-            commandNameTextBlock.TextAlignment = TextAlignment.Left;
-            commandNameTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            commandNameTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+            commandNameTextBlock.TextAlignment = HorizontalAlignment.Left;
+            commandNameTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            commandNameTextBlock.Foreground = UIResources.TextForegroundColor;
             commandNameTextBlock.FontSize = UIResources.FontSizeSmall;
-            commandNameTextBlock.ColumnIndex = 0;
-            AddChild(commandNameTextBlock);
+            AddChild(0, 0, commandNameTextBlock);
 
             buttonCommandTextBlock = new TextBlock();
             buttonCommandTextBlock.Font = UIResources.NormalFont;
-            buttonCommandTextBlock.TextAlignment = TextAlignment.Left;
-            buttonCommandTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            buttonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+            buttonCommandTextBlock.TextAlignment = HorizontalAlignment.Left;
+            buttonCommandTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            buttonCommandTextBlock.Foreground = UIResources.TextForegroundColor;
             buttonCommandTextBlock.FontSize = UIResources.FontSizeSmall;
-            buttonCommandTextBlock.ColumnIndex = 1;
             buttonCommandTextBlock.Tapped += buttonCommandTextBlock_Tapped;
-            buttonCommandTextBlock.Margin = new Thickness(0f);
-            AddChild(buttonCommandTextBlock);
+            buttonCommandTextBlock.Margin = new Margin(0, 0);
+            AddChild(1, 0, buttonCommandTextBlock);
 
             axisConfigurationGrid = new Grid();
             LayoutStack stack = new LayoutStack();
             stack.Orientation = StackLayoutOrientation.Horizontal;
-            stack.Margin = new Thickness(0f);
+            stack.Margin = new Margin(0, 0);
 
             axisValueControl = new AxisValueControl();
             stack.AddChild(axisValueControl);
 
             deadZoneSlider = new Slider();
+            // The dead zone in percent of the travel; the sensitivity a gain up to 2.
+            deadZoneSlider.SetTicks(100, 0, 100);
             deadZoneSlider.SliderPositionChanged += deadZoneSlider_SliderPositionChanged;
             stack.AddChild(deadZoneSlider);
 
             sensitivitySlider = new Slider();
             // Both sliders share one handler, which tells them apart by the event source.
+            sensitivitySlider.SetTicks(20, 0, 2);
             sensitivitySlider.SliderPositionChanged += deadZoneSlider_SliderPositionChanged;
             stack.AddChild(sensitivitySlider);
 
             invertCheckBox = new CheckBox();
+            invertCheckBox.ButtonClicked += invertCheckBox_ButtonClicked;
             stack.AddChild(invertCheckBox);
 
             deleteButton = new Button();
             deleteButton.ForegroundColor = UIResources.TextForegroundColor;
-            deleteButton.Text = Localization.Instance.GetForm("Forms/GameControls", "5");
-            deleteButton.Margin = new Thickness(2f);
+            deleteButton.Text = Strings.Delete;
+            deleteButton.Margin = new Margin(2, 2);
             deleteButton.ButtonClicked += deleteButton_ButtonClicked;
             stack.AddChild(deleteButton);
 
             resetButton = new Button();
             resetButton.ForegroundColor = UIResources.TextForegroundColor;
-            resetButton.Text = Localization.Instance.GetForm("Forms/GameControls", "6");
-            resetButton.Margin = new Thickness(2f);
+            resetButton.Text = Strings.Reset;
+            resetButton.Margin = new Margin(2, 2);
             resetButton.ButtonClicked += resetButton_ButtonClicked;
             stack.AddChild(resetButton);
 
             axisConfigurationGrid.AddChild(stack);
-            AddChild(axisConfigurationGrid);
+            AddChild(0, 1, 2, 1, axisConfigurationGrid);
         }
 
         private void buttonCommandTextBlock_Tapped(object sender, EventArgs e)
@@ -174,32 +185,32 @@ namespace Alvatec.InfiniteRunway
         {
             assignmentPending = true;
 
-            Keyboard.Instance.ButtonPressed += Keyboard_ButtonPressed;
+            KeyboardDevice.Instance.ButtonPressed += Keyboard_ButtonPressed;
 
             for (int i = 0; i < Controller.Controllers.Count; i++)
             {
                 JoystickMotionDetectionItem item = new JoystickMotionDetectionItem(Controller.Controllers[i]);
 
-                item.startValues = new int[Controller.Controllers[i].Axes.Length];
-                item.currentValues = new int[Controller.Controllers[i].Axes.Length];
+                item.startValues = new int[Controller.Controllers[i].Axes.Count()];
+                item.currentValues = new int[Controller.Controllers[i].Axes.Count()];
 
-                for (int j = 0; j < Controller.Controllers[i].Axes.Length; j++)
+                for (int j = 0; j < Controller.Controllers[i].Axes.Count(); j++)
                 {
                     // Non-analog axes keep a start value of 0, so any non-zero reading from them
                     // also counts as motion.
-                    if (Controller.Controllers[i].Axes[j].IsAnalog)
+                    if (Controller.Controllers[i].Axes.ElementAt(j).IsAnalog)
                     {
-                        item.startValues[j] = Controller.Controllers[i].Axes[j].Value;
+                        item.startValues[j] = Controller.Controllers[i].Axes.ElementAt(j).Value;
                     }
                 }
 
-                item.joystickAxes = Controller.Controllers[i].Axes;
+                item.joystickAxes = Controller.Controllers[i].Axes.ToArray();
 
                 motionItems.Add(item);
             }
 
             // Only one row listens at a time; the other axis rows drop their motion snapshots.
-            foreach (var controlSetupItem in Parent.Children.Where(c => c is GameControlsAxisSetup).ToList())
+            foreach (var controlSetupItem in ((ContainerControl)Parent).Children.Where(c => c is GameControlsAxisSetup).ToList())
             {
                 GameControlsAxisSetup activeSetup = (GameControlsAxisSetup)controlSetupItem;
 
@@ -213,12 +224,12 @@ namespace Alvatec.InfiniteRunway
         private void Keyboard_ButtonPressed(object sender, EventArgs e)
         {
             // Escape is the only key this row reacts to; it cancels the pending binding.
-            if (Keyboard.Instance.KeyPressed(Alvatec.Input.Key.Escape))
+            if (KeyboardDevice.Instance.KeyPressed(Alvatec.Input.Key.Escape))
             {
                 assignmentPending = false;
                 UpdateDataContext();
-                Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
-                Parent.BeginRefresh();
+                KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+                Parent.InvalidateLayout();
                 EndBinding();
                 return;
             }
@@ -233,17 +244,17 @@ namespace Alvatec.InfiniteRunway
             {
                 if (axisCommand.IsFlightSimulatorCommand)
                 {
-                    buttonCommandTextBlock.Text = SimulatorState.Instance.FlightConfiguration.FlightSimulator;
+                    buttonCommandTextBlock.Text = InputService.Instance.CommandsManager.FlightSimulator;
                 }
                 else
                 {
                     if (axisCommand.InvalidConfiguration)
                     {
-                        buttonCommandTextBlock.Text = SimulatorState.Instance.FlightConfiguration.AxisCommands[axisCommand.Name].ToString(); 
+                        buttonCommandTextBlock.Text = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString(); 
                     }
                     else
                     {
-                        buttonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.AxisCommands[axisCommand.Name];
+                        buttonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name];
                     }
                 }
             }
@@ -261,12 +272,12 @@ namespace Alvatec.InfiniteRunway
 
             // Controls are refreshed each frame from the stored configuration, so changes made
             // elsewhere show straight away.
-            FlightCommandAxis currentAxisCommand = SimulatorState.Instance.FlightConfiguration.GetAxisCommand(axisCommand.Name);
+            FlightCommandAxis currentAxisCommand = InputService.Instance.CommandsManager.GetAxisCommand(axisCommand.Name);
             
             axisValueControl.Axis = currentAxisCommand;
             deadZoneSlider.Value = currentAxisCommand.DeadZone;
             sensitivitySlider.Value = currentAxisCommand.Sensitivity;
-            invertCheckBox.Checked = currentAxisCommand.Invert;
+            invertCheckBox.Checked = currentAxisCommand.Inverse;
 
             if (assignmentPending)
             {
@@ -281,18 +292,13 @@ namespace Alvatec.InfiniteRunway
 
                         if(item.currentValues[j] != item.startValues[j]) 
                         {
-                            // Binds axes 0 up to AnalogAxis.Value of the moved controller, not the
-                            // moved axis j.
-                            for (int k = 0; k < axisCommand.AnalogAxis.Value; k++)
-                            {
-                                SimulatorState.Instance.FlightConfiguration.UpdateAxisBinding(axisCommand.Name, item.joystickAxes[k]);
-                            }
+                            // Binds the moved axis j; the first axis seen moving ends the scan.
+                            InputService.Instance.CommandsManager.UpdateAxisBinding(axisCommand.Name, item.joystickAxes[j]);
 
-                            UpdateDataContext();
-                            // EndBinding empties motionItems while the loop still runs; the outer
-                            // index check ends the scan on the next step.
-                            EndBinding();
                             assignmentPending = false;
+                            UpdateDataContext();
+                            EndBinding();
+                            return;
                         }
                     }
                 }
@@ -303,12 +309,17 @@ namespace Alvatec.InfiniteRunway
         {
             if (e.Source == deadZoneSlider)
             {
-                axisCommand.DeadZone = (float)deadZoneSlider.Value;
+                axisCommand.DeadZone = (int)deadZoneSlider.Value;
             }
             else if (e.Source == sensitivitySlider)
             {
                 axisCommand.Sensitivity = (float)sensitivitySlider.Value;
             }
+        }
+
+        private void invertCheckBox_ButtonClicked(object sender, EventArgs e)
+        {
+            axisCommand.Inverse = invertCheckBox.Checked;
         }
 
         private void EndBinding()
@@ -318,10 +329,10 @@ namespace Alvatec.InfiniteRunway
 
         public override void Render(RenderingContext context)
         {
-            axisConfigurationGrid.Visible = axisCommand.InvalidConfiguration || assignmentPending;
+            axisConfigurationGrid.IsVisible = axisCommand.InvalidConfiguration || assignmentPending;
             // The row grows from 22 to 88 pixels to show the settings when the axis is
             // misconfigured or being bound.
-            Height = axisConfigurationGrid.Visible ? 88f : 22f;
+            Height = axisConfigurationGrid.IsVisible ? 88f : 22f;
 
             context.Draw(UIResources.ConfigurationBorderSides, new Rectangle(Bounds.X, Bounds.Y, 1, Bounds.Height), UIResources.LineColor);
             context.Draw(UIResources.ConfigurationBorderSides, new Rectangle(Bounds.Right - 1, Bounds.Y, 1, Bounds.Height), UIResources.LineColor);
@@ -335,23 +346,23 @@ namespace Alvatec.InfiniteRunway
             {
                 if (axisCommand.IsFlightSimulatorCommand)
                 {
-                    buttonCommandTextBlock.ForegroundColor = SimulatorState.Instance.FlightConfiguration.FlightSimulator == Localization.Instance.GetForm("Forms/GameControls", "2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
+                    buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.FlightSimulator == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
                 }
                 else
                 {
                     if (axisCommand.InvalidConfiguration)
                     {
-                        buttonCommandTextBlock.ForegroundColor = SimulatorState.Instance.FlightConfiguration.AxisCommands[axisCommand.Name].ToString() == Localization.Instance.GetForm("Forms/GameControls", "2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
+                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
                     }
                     else
                     {
-                        buttonCommandTextBlock.ForegroundColor = SimulatorState.Instance.FlightConfiguration.AxisCommands[axisCommand.Name].ToString() == Localization.Instance.GetForm("Forms/GameControls", "2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2; 
+                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2; 
                     }
                 }
             }
             else
             {
-                buttonCommandTextBlock.ForegroundColor = UIResources.AccentColor2;
+                buttonCommandTextBlock.Foreground = UIResources.AccentColor2;
             }
 
             base.Render(context);

@@ -6,8 +6,9 @@ using Alvatec.Input;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Xml.Linq;
-using Alvatec.Io;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
+using Alvatec.Inputs;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -20,9 +21,9 @@ namespace Alvatec.InfiniteRunway
             groupNameTextBlock = new TextBlock();
             groupNameTextBlock.Text = name;
             groupNameTextBlock.Font = UIResources.BoldFont;
-            groupNameTextBlock.TextAlignment = TextAlignment.Left;
-            groupNameTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            groupNameTextBlock.ForegroundColor = UIResources.AccentColor2;
+            groupNameTextBlock.TextAlignment = HorizontalAlignment.Left;
+            groupNameTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            groupNameTextBlock.Foreground = UIResources.AccentColor2;
             groupNameTextBlock.FontSize = UIResources.FontSizeSmall;
             AddChild(groupNameTextBlock);
         }
@@ -52,20 +53,20 @@ namespace Alvatec.InfiniteRunway
 
         private void deleteButton_ButtonClicked(object sender, EventArgs e)
         {
-            SimulatorState.Instance.FlightConfiguration.ClearCommand(simulatorCommand);
+            InputService.Instance.CommandsManager.ClearCommand(simulatorCommand);
             ValidateCommands();
             assignmentPending = false;
-            Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
             EndBinding();
             UpdateDataContext();
         }
 
         private void resetButton_ButtonClicked(object sender, EventArgs e)
         {
-            SimulatorState.Instance.FlightConfiguration.ResetCommand(simulatorCommand);
+            InputService.Instance.CommandsManager.ResetCommand(simulatorCommand);
             ValidateCommands();
             assignmentPending = false;
-            Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
             EndBinding();
             UpdateDataContext();
         }
@@ -74,59 +75,58 @@ namespace Alvatec.InfiniteRunway
         {
             this.simulatorCommand = simulatorCommand;
 
+            // Name, primary key, alternate key, a spacer, reset and delete.
+            foreach (float share in new[] { 0.3f, 0.2f, 0.2f, 0.04f, 0.13f, 0.13f })
+                ColumnDefinitions.Add(new ColumnDefinition(0f, share));
+            RowDefinitions.Add(new RowDefinition(0f, 1f));
+
             commandNameTextBlock = new TextBlock();
             commandNameTextBlock.Text = simulatorCommand.ToString();
             commandNameTextBlock.Font = UIResources.BoldFont;
-            commandNameTextBlock.TextAlignment = TextAlignment.Left;
-            commandNameTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            commandNameTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+            commandNameTextBlock.TextAlignment = HorizontalAlignment.Left;
+            commandNameTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            commandNameTextBlock.Foreground = UIResources.TextForegroundColor;
             commandNameTextBlock.FontSize = UIResources.FontSizeSmall;
-            commandNameTextBlock.ColumnIndex = 0;
-            AddChild(commandNameTextBlock);
+            AddChild(0, 0, commandNameTextBlock);
 
             buttonCommandTextBlock = new TextBlock();
             buttonCommandTextBlock.Font = UIResources.NormalFont;
-            buttonCommandTextBlock.TextAlignment = TextAlignment.Left;
-            buttonCommandTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            buttonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+            buttonCommandTextBlock.TextAlignment = HorizontalAlignment.Left;
+            buttonCommandTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            buttonCommandTextBlock.Foreground = UIResources.TextForegroundColor;
             buttonCommandTextBlock.FontSize = UIResources.FontSizeSmall;
-            buttonCommandTextBlock.ColumnIndex = 1;
             buttonCommandTextBlock.Tapped += buttonCommandTextBlock_Tapped;
-            buttonCommandTextBlock.Margin = new Thickness(0f);
-            AddChild(buttonCommandTextBlock);
+            buttonCommandTextBlock.Margin = new Margin(0, 0);
+            AddChild(1, 0, buttonCommandTextBlock);
 
             altButtonCommandTextBlock = new TextBlock();
             altButtonCommandTextBlock.Font = UIResources.NormalFont;
-            altButtonCommandTextBlock.TextAlignment = TextAlignment.Left;
-            altButtonCommandTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
-            altButtonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+            altButtonCommandTextBlock.TextAlignment = HorizontalAlignment.Left;
+            altButtonCommandTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
+            altButtonCommandTextBlock.Foreground = UIResources.TextForegroundColor;
             altButtonCommandTextBlock.FontSize = UIResources.FontSizeSmall;
-            altButtonCommandTextBlock.ColumnIndex = 2;
             altButtonCommandTextBlock.Tapped += altButtonCommandTextBlock_Tapped;
-            altButtonCommandTextBlock.Margin = new Thickness(0f);
-            AddChild(altButtonCommandTextBlock);
+            altButtonCommandTextBlock.Margin = new Margin(0, 0);
+            AddChild(2, 0, altButtonCommandTextBlock);
 
             Grid gridSpacer = new Grid();
             gridSpacer.Height = 28f;
-            gridSpacer.ColumnIndex = 3;
-            gridSpacer.ForegroundColor = UIResources.EmptyColor;
-            AddChild(gridSpacer);
+            gridSpacer.Background = UIResources.EmptyColor;
+            AddChild(3, 0, gridSpacer);
 
             resetButton = new Button();
             resetButton.ForegroundColor = UIResources.TextForegroundColor;
-            resetButton.Text = Localization.Instance.GetForm("Forms/GameControls", "6");
-            resetButton.Margin = new Thickness(2f);
+            resetButton.Text = Strings.Reset;
+            resetButton.Margin = new Margin(2, 2);
             resetButton.ButtonClicked += resetButton_ButtonClicked;
-            resetButton.ColumnIndex = 4;
-            AddChild(resetButton);
+            AddChild(4, 0, resetButton);
 
             deleteButton = new Button();
             deleteButton.ForegroundColor = UIResources.TextForegroundColor;
-            deleteButton.Text = Localization.Instance.GetForm("Forms/GameControls", "5");
-            deleteButton.Margin = new Thickness(2f);
+            deleteButton.Text = Strings.Delete;
+            deleteButton.Margin = new Margin(2, 2);
             deleteButton.ButtonClicked += deleteButton_ButtonClicked;
-            deleteButton.ColumnIndex = 5;
-            AddChild(deleteButton);
+            AddChild(5, 0, deleteButton);
 
             // Fills the labels at once, falling back to the bindings of the command's
             // AlternateCommand when this one has none.
@@ -149,26 +149,26 @@ namespace Alvatec.InfiniteRunway
         {
             assignmentPending = true;
 
-            Keyboard.Instance.ButtonPressed += Keyboard_ButtonPressed;
+            KeyboardDevice.Instance.ButtonPressed += Keyboard_ButtonPressed;
 
             for (int i = 0; i < Controller.Controllers.Count; i++)
             {
                 JoystickMotionDetectionItem item = new JoystickMotionDetectionItem(Controller.Controllers[i]);
 
-                item.startValues = new int[Controller.Controllers[i].Axes.Length];
-                item.currentValues = new int[Controller.Controllers[i].Axes.Length];
+                item.startValues = new int[Controller.Controllers[i].Axes.Count()];
+                item.currentValues = new int[Controller.Controllers[i].Axes.Count()];
 
-                item.joystickAxes = Controller.Controllers[i].Axes;
+                item.joystickAxes = Controller.Controllers[i].Axes.ToArray();
 
                 motionItems.Add(item);
             }
 
             // Ends the pending binding only on rows whose command is still unassigned.
-            foreach (var controlSetupItem in Parent.Children.Where(c => (c is GameControlsKeySetup) && (c != this)))
+            foreach (var controlSetupItem in ((ContainerControl)Parent).Children.Where(c => (c is GameControlsKeySetup) && (c != this)))
             {
                 GameControlsKeySetup activeSetup = (GameControlsKeySetup)controlSetupItem;
 
-                if (activeSetup != this && !SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(activeSetup.simulatorCommand))
+                if (activeSetup != this && !InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(activeSetup.simulatorCommand))
                 {
                     activeSetup.EndBinding();
                 }
@@ -177,35 +177,35 @@ namespace Alvatec.InfiniteRunway
 
         private void Keyboard_ButtonPressed(object sender, EventArgs e)
         {
-            if (Keyboard.Instance.KeyPressed(Alvatec.Input.Key.Escape))
+            if (KeyboardDevice.Instance.KeyPressed(Alvatec.Input.Key.Escape))
             {
                 assignmentPending = false;
                 UpdateDataContext();
-                Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
-                Parent.BeginRefresh();
+                KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+                Parent.InvalidateLayout();
                 EndBinding();
                 return;
             }
-            else if (Keyboard.Instance.PressedKeys.Length > 0)
+            else if (KeyboardDevice.Instance.PressedKeys.Length > 0)
             {
                 // A lone modifier waits for a second key; modifier plus key is stored as a chord,
                 // and two modifiers are ignored.
-                if (Keyboard.Instance.PressedKeys[0].IsModifierKey)
+                if (KeyboardDevice.Instance.PressedKeys[0].IsModifierKey)
                 {
-                    if (Keyboard.Instance.PressedKeys.Length == 1)
+                    if (KeyboardDevice.Instance.PressedKeys.Length == 1)
                     {
                         return;
                     }
 
-                    if (!Keyboard.Instance.PressedKeys[1].IsModifierKey)
+                    if (!KeyboardDevice.Instance.PressedKeys[1].IsModifierKey)
                     {
                         if (!alternateButton)
                         {
-                            SimulatorState.Instance.FlightConfiguration.UpdateConfiguration(simulatorCommand, false, Keyboard.Instance.PressedKeys[0], Keyboard.Instance.PressedKeys[1]);
+                            InputService.Instance.CommandsManager.UpdateConfiguration(simulatorCommand, false, KeyboardDevice.Instance.PressedKeys[0], KeyboardDevice.Instance.PressedKeys[1]);
                         }
                         else
                         {
-                            SimulatorState.Instance.FlightConfiguration.UpdateConfiguration(simulatorCommand, true, Keyboard.Instance.PressedKeys[0], Keyboard.Instance.PressedKeys[1]);
+                            InputService.Instance.CommandsManager.UpdateConfiguration(simulatorCommand, true, KeyboardDevice.Instance.PressedKeys[0], KeyboardDevice.Instance.PressedKeys[1]);
                         }
 
                         // Clears the alternate flag so the next tap binds the primary slot unless
@@ -214,8 +214,8 @@ namespace Alvatec.InfiniteRunway
                         ValidateCommands();
                         assignmentPending = false;
                         UpdateDataContext();
-                        Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
-                        Parent.BeginRefresh();
+                        KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+                        Parent.InvalidateLayout();
                         EndBinding();
                     }
                 }
@@ -224,19 +224,19 @@ namespace Alvatec.InfiniteRunway
                     if (!alternateButton)
                     {
                         // A plain key is stored with 0 as its modifier.
-                        SimulatorState.Instance.FlightConfiguration.UpdateConfiguration(simulatorCommand, false, 0, Keyboard.Instance.PressedKeys[0]);
+                        InputService.Instance.CommandsManager.UpdateConfiguration(simulatorCommand, false, 0, KeyboardDevice.Instance.PressedKeys[0]);
                     }
                     else
                     {
-                        SimulatorState.Instance.FlightConfiguration.UpdateConfiguration(simulatorCommand, true, 0, Keyboard.Instance.PressedKeys[0]);
+                        InputService.Instance.CommandsManager.UpdateConfiguration(simulatorCommand, true, 0, KeyboardDevice.Instance.PressedKeys[0]);
                     }
 
                     alternateButton = false;
                     ValidateCommands();
                     assignmentPending = false;
                     UpdateDataContext();
-                    Keyboard.Instance.ButtonPressed -= Keyboard_ButtonPressed;
-                    Parent.BeginRefresh();
+                    KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+                    Parent.InvalidateLayout();
                     EndBinding();
                 }
             }
@@ -250,32 +250,32 @@ namespace Alvatec.InfiniteRunway
             {
                 // Shows this command's binding and otherwise the binding of its AlternateCommand;
                 // with neither, the label is unchanged.
-                if (SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand))
+                if (InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand))
                 {
-                    buttonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.Commands[simulatorCommand];
+                    buttonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.Commands[simulatorCommand];
                 }
                 else
                 {
                     if (simulatorCommand.AlternateCommand != null)
                     {
-                        if (SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
+                        if (InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
                         {
-                            buttonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.Commands[simulatorCommand.AlternateCommand];
+                            buttonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.Commands[simulatorCommand.AlternateCommand];
                         }
                     }
                 }
 
-                if (SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand))
+                if (InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand))
                 {
-                    altButtonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.AlternateCommands[simulatorCommand];
+                    altButtonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.AlternateCommands[simulatorCommand];
                 }
                 else
                 {
                     if (simulatorCommand.AlternateCommand != null)
                     {
-                        if (SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
+                        if (InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
                         {
-                            altButtonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.AlternateCommands[simulatorCommand.AlternateCommand];
+                            altButtonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.AlternateCommands[simulatorCommand.AlternateCommand];
                         }
                     }
                 }
@@ -300,13 +300,13 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void ValidateCommands()
         {
-            if (!SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand))
+            if (!InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand))
             {
                 if (simulatorCommand.AlternateCommand != null)
                 {
-                    if (SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
+                    if (InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
                     {
-                        buttonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.Commands[simulatorCommand.AlternateCommand];
+                        buttonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.Commands[simulatorCommand.AlternateCommand];
                     }
                     else
                     {
@@ -319,13 +319,13 @@ namespace Alvatec.InfiniteRunway
                 }
             }
 
-            if (!SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand))
+            if (!InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand))
             {
                 if (simulatorCommand.AlternateCommand != null)
                 {
-                    if (SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
+                    if (InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
                     {
-                        altButtonCommandTextBlock.DataContext = SimulatorState.Instance.FlightConfiguration.AlternateCommands[simulatorCommand.AlternateCommand];
+                        altButtonCommandTextBlock.DataContext = InputService.Instance.CommandsManager.AlternateCommands[simulatorCommand.AlternateCommand];
                     }
                     else
                     {
@@ -363,17 +363,17 @@ namespace Alvatec.InfiniteRunway
 
             if (!assignmentPending)
             {
-                if (SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand))
+                if (InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand))
                 {
-                    buttonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor2;
+                    buttonCommandTextBlock.Foreground = UIResources.TextForegroundColor2;
                 }
                 else
                 {
                     if (simulatorCommand.AlternateCommand != null)
                     {
-                        if (SimulatorState.Instance.FlightConfiguration.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
+                        if (InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(simulatorCommand.AlternateCommand))
                         {
-                            buttonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+                            buttonCommandTextBlock.Foreground = UIResources.TextForegroundColor;
                         }
                         else
                         {
@@ -384,21 +384,21 @@ namespace Alvatec.InfiniteRunway
                     }
                     else
                     {
-                        buttonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor2;
+                        buttonCommandTextBlock.Foreground = UIResources.TextForegroundColor2;
                     }
                 }
 
-                if (SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand))
+                if (InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand))
                 {
-                    altButtonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor2;
+                    altButtonCommandTextBlock.Foreground = UIResources.TextForegroundColor2;
                 }
                 else
                 {
                     if (simulatorCommand.AlternateCommand != null)
                     {
-                        if (SimulatorState.Instance.FlightConfiguration.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
+                        if (InputService.Instance.CommandsManager.IsSimulatorAlternateCommandAssigned(simulatorCommand.AlternateCommand))
                         {
-                            altButtonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor;
+                            altButtonCommandTextBlock.Foreground = UIResources.TextForegroundColor;
                         }
                         else
                         {
@@ -407,14 +407,14 @@ namespace Alvatec.InfiniteRunway
                     }
                     else
                     {
-                        altButtonCommandTextBlock.ForegroundColor = UIResources.TextForegroundColor2;
+                        altButtonCommandTextBlock.Foreground = UIResources.TextForegroundColor2;
                     }
                 }
             }
             else
             {
-                buttonCommandTextBlock.ForegroundColor = UIResources.AccentColor2;
-                altButtonCommandTextBlock.ForegroundColor = UIResources.AccentColor2;
+                buttonCommandTextBlock.Foreground = UIResources.AccentColor2;
+                altButtonCommandTextBlock.Foreground = UIResources.AccentColor2;
             }
 
             base.Render(context);

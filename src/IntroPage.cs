@@ -14,6 +14,7 @@ namespace Alvatec.InfiniteRunway
         Button atcButton;
         Button facebookButton;
         Button twitterButton;
+        Button settingsButton;
 
         #region Ctor
         public IntroPage()
@@ -47,6 +48,10 @@ namespace Alvatec.InfiniteRunway
             socialGrid.AddChild(0, 0, facebookButton);
             socialGrid.AddChild(1, 0, twitterButton);
             mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, socialGrid);
+
+            settingsButton = new Button(Strings.Settings, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
+            settingsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new SettingsPage());
+            mainGrid.AddChild(2, 0, settingsButton);
         }
         #endregion
         #region Implementations

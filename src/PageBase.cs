@@ -102,7 +102,9 @@ namespace Alvatec.InfiniteRunway
         { }
 
         private void backButtonClicked(object sender, EventArgs e)
-        { }
+        {
+            PageManager.GoBack();
+        }
 
         /// <summary>
         /// Receives the page being navigated to, so a page can act differently depending on where

@@ -13,6 +13,7 @@ namespace Alvatec.InfiniteRunway
         static readonly Stack<PageBase> history = new Stack<PageBase>();
         static PageBase nextPage;
         static bool reset;
+        static bool back;
 
         public static PageBase CurrentPage { get; private set; }
 
@@ -20,12 +21,27 @@ namespace Alvatec.InfiniteRunway
         {
             nextPage = page;
             reset = false;
+            back = false;
         }
 
         public static void ResetPage(PageBase page)
         {
             nextPage = page;
             reset = true;
+            back = false;
+        }
+
+        /// <summary>
+        /// Returns to the page that SetNextPage left, which is told it is navigated to again;
+        /// the page left now is destroyed. With no page to return to it does nothing.
+        /// </summary>
+        public static void GoBack()
+        {
+            if (history.Count == 0)
+                return;
+            nextPage = history.Peek();
+            reset = false;
+            back = true;
         }
 
         static void Show(PageBase page)
@@ -39,6 +55,11 @@ namespace Alvatec.InfiniteRunway
                     previous.Destroy();
                 while (history.Count > 0)
                     history.Pop().Destroy();
+            }
+            else if (back)
+            {
+                history.Pop();
+                previous.Destroy();
             }
             else if (previous != null)
                 history.Push(previous);

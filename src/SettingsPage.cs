@@ -1,7 +1,6 @@
 using System;
 using Alvatec.Framework;
 using InfiniteFlight;
-using InfiniteFlight.Common;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using UIKit;
@@ -10,6 +9,9 @@ using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
 using InfiniteFlight.DataTypes;
 using Alvatec.InfiniteRunway.Utils;
+using Alvatec.InfiniteRunway.Core.Utils;
+using StoreKit;
+using Alvatec.InfiniteRunway.Inputs;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -20,17 +22,70 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		Slider airplaneSoundsSlider;
 		Slider atcSoundsSlider;
+		PropertyGrid advancedOptionsPropertyGrid;
+		Button controlsButton;
+		Button restoreButton;
+		Button backButton;
+		int restoredCount;
 
         public SettingsPage()
         {
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(600f, 0f));
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            foreach (float height in new[] { 70f, 30f, 40f, 30f, 40f, 40f })
+                mainGrid.RowDefinitions.Add(new RowDefinition(height, 0f));
+            mainGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            mainGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
+
+            mainGrid.AddChild(1, 0, new TextBlock { Text = Strings.Settings, FontSize = 32, VerticalTextAlignment = VerticalAlignment.Center });
+            mainGrid.AddChild(1, 1, new TextBlock { Text = Strings.AircraftSounds, VerticalTextAlignment = VerticalAlignment.Bottom });
+            airplaneSoundsSlider = new Slider();
+            airplaneSoundsSlider.SliderPositionChanged += (sender, e) => Settings.AirplaneSoundsVolume = (float)airplaneSoundsSlider.Value;
+            mainGrid.AddChild(1, 2, airplaneSoundsSlider);
+            mainGrid.AddChild(1, 3, new TextBlock { Text = Strings.ATCSounds, VerticalTextAlignment = VerticalAlignment.Bottom });
+            atcSoundsSlider = new Slider();
+            atcSoundsSlider.SliderPositionChanged += (sender, e) => Settings.UIEffectsVolume = (float)atcSoundsSlider.Value;
+            mainGrid.AddChild(1, 4, atcSoundsSlider);
+
+            mainGrid.AddChild(1, 5, new TextBlock { Text = Strings.AdvancedOptions, Foreground = UIResources.AccentColor, VerticalTextAlignment = VerticalAlignment.Bottom });
+            advancedOptionsPropertyGrid = new PropertyGrid { ItemHeight = 70 };
+            advancedOptionsPropertyGrid.AddingItem += advancedOptionsPropertyGrid_AddingItem;
+            mainGrid.AddChild(1, 6, advancedOptionsPropertyGrid);
+
+            var buttonsGrid = new Grid();
+            buttonsGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            controlsButton = new Button(Strings.Controls, false);
+            controlsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new GameControlsSetupPage());
+            restoreButton = new Button(Strings.RestorePurchases, false);
+            restoreButton.ButtonClicked += restoreButton_ButtonClicked;
+            backButton = new Button(Strings.Back, false);
+            backButton.ButtonClicked += (sender, e) => PageManager.GoBack();
+            foreach (Button button in new[] { controlsButton, restoreButton, backButton })
+            {
+                button.Margin = new Margin(8, 14);
+                buttonsGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f / 3));
+                buttonsGrid.AddChild(buttonsGrid.ColumnDefinitions.Count - 1, 0, button);
+            }
+            mainGrid.AddChild(1, 7, buttonsGrid);
         }
 
+        /// <summary>
+        /// Shows the settings as they are kept: the volumes and the advanced options.
+        /// </summary>
         public override void OnNavigatedTo()
 		{
+            airplaneSoundsSlider.Value = Settings.AirplaneSoundsVolume;
+            atcSoundsSlider.Value = Settings.UIEffectsVolume;
+            advancedOptionsPropertyGrid.SelectedObject = new Settings();
 		}
 
+        /// <summary>
+        /// Keeps the settings for the next start.
+        /// </summary>
         public override void OnNavigatedFrom(PageBase nextPage)
         {
+            Settings.Save();
         }
 
         /// <summary>
@@ -45,10 +100,51 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         void advancedOptionsPropertyGrid_AddingItem(object sender, PropertyGridItemEventArgs e)
         {
+            // Tilt to fly is offered only where the device can sense its tilt.
+            e.Cancel = e.Item.Property.Name == "ButtonEnableMotions" && !MotionHelper.Motion.IsSupported;
+        }
+
+        /// <summary>
+        /// Asks the store for the purchases made before; it tells when it has given them all back.
+        /// </summary>
+        void restoreButton_ButtonClicked(object sender, EventArgs e)
+        {
+            restoredCount = 0;
+            var observer = new RestoreObserver();
+            observer.ProductRestoreComplete += ProductsRestoreComplete;
+            observer.RestoreTransactionsCompleted += (s, args) => MessageBox.Show(Strings.PurchasesRestored + restoredCount, Strings.RestorePurchases);
+            SKPaymentQueue.DefaultQueue.AddTransactionObserver(observer);
+            SKPaymentQueue.DefaultQueue.RestoreCompletedTransactions();
         }
 
         void ProductsRestoreComplete(object sender, RestoreTransactionEventArgs e)
         {
+            restoredCount++;
+            SKPaymentQueue.DefaultQueue.FinishTransaction(e.Transaction);
+        }
+
+        /// <summary>
+        /// Hears the store's answer to a restore: each purchase it gives back, then the end.
+        /// </summary>
+        class RestoreObserver : SKPaymentTransactionObserver
+        {
+            public event EventHandler<RestoreTransactionEventArgs> ProductRestoreComplete = delegate { };
+            public event EventHandler RestoreTransactionsCompleted = delegate { };
+
+            public override void UpdatedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions)
+            {
+                foreach (SKPaymentTransaction transaction in transactions)
+                {
+                    if (transaction.TransactionState == SKPaymentTransactionState.Restored)
+                        ProductRestoreComplete(this, new RestoreTransactionEventArgs(transaction));
+                }
+            }
+
+            public override void PaymentQueueRestoreCompletedTransactionsFinished(SKPaymentQueue queue)
+            {
+                queue.RemoveTransactionObserver(this);
+                RestoreTransactionsCompleted(this, EventArgs.Empty);
+            }
         }
     }
 }

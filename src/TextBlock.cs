@@ -165,6 +165,15 @@ namespace Alvatec.InfiniteRunway
 			TextChanged ( this, EventArgs.Empty );
 		}
 
+		/// <summary>
+		/// A text block shows what it is bound to as its text.
+		/// </summary>
+		protected override void UpdateDataContext ()
+		{
+			Text = DataContext == null ? null : DataContext.ToString ();
+			base.UpdateDataContext ();
+		}
+
 		internal override void InvalidateLayout ()
 		{
 			textDirty = true;

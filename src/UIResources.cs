@@ -1,5 +1,6 @@
 using Alvatec.InfiniteRunway;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.Framework
 {
@@ -12,6 +13,21 @@ namespace Alvatec.Framework
         public static readonly Color InactiveForegroundColor = new Color(120, 126, 134);
         public static readonly Color BackgroundColor2 = new Color(38, 46, 58, 230);
         public static readonly Color AccentColor = new Color(0, 122, 204);
+        public static readonly Color TextForegroundColor2 = new Color(120, 200, 255);
+        public static readonly Color AccentColor2 = new Color(255, 176, 32);
+        public static readonly Color LineColor = new Color(150, 160, 175);
+        public static readonly Color EmptyColor = Color.Transparent;
+        public static readonly int NormalFont = FontHelper.CreateFont("Sans", 20);
+        public static readonly int BoldFont = FontHelper.CreateFont("Sans Bold", 20);
+        public static readonly float FontSizeSmall = 16f;
+
+        /// <summary>
+        /// The frame pieces of a controls setup row, art from the content.
+        /// </summary>
+        public static Texture2D ConfigurationBorderSides { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderSides"); } }
+        public static Texture2D ConfigurationBorderTop { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderTop"); } }
+        public static Texture2D ConfigurationBorderBottom { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderBottom"); } }
+        public static Texture2D ConfigurationBorderRight { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderRight"); } }
     }
 }
 

@@ -82,6 +82,10 @@ namespace StoreKit
     public abstract class SKPaymentTransactionObserver
     {
         public abstract void UpdatedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions);
+
+        public virtual void PaymentQueueRestoreCompletedTransactionsFinished(SKPaymentQueue queue)
+        {
+        }
     }
 
     public class SKPaymentQueue
@@ -117,6 +121,16 @@ namespace StoreKit
             transactions.Add(transaction);
             foreach (var observer in observers.ToArray())
                 observer.UpdatedTransactions(this, new[] { transaction });
+        }
+
+        /// <summary>
+        /// Gives back the purchases paid for before, then tells the observers the restore is done:
+        /// this store was never paid, so there are none to give back.
+        /// </summary>
+        public void RestoreCompletedTransactions()
+        {
+            foreach (var observer in observers.ToArray())
+                observer.PaymentQueueRestoreCompletedTransactionsFinished(this);
         }
 
         public void FinishTransaction(SKPaymentTransaction transaction)

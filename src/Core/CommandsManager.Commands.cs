@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Alvatec.Input;
+using Alvatec.Inputs;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
@@ -169,6 +170,17 @@ namespace Alvatec.InfiniteRunway.Core
 			{
 				return InputService.Instance.FlightCommands.Axes.ToDictionary(a => a.Name, a =>
 					a.SimulatorCommand.AxisController == null ? "None" : a.SimulatorCommand.AxisController.Controller.Name + " " + a.SimulatorCommand.AxisController.Name);
+			}
+		}
+
+		/// <summary>
+		/// The flight simulator that feeds a controller over the network, or "None".
+		/// </summary>
+		public string FlightSimulator
+		{
+			get
+			{
+				return InputService.Instance.JoystickDevice.Controllers.Where(c => c.DeviceType == InputDeviceType.Network).Select(c => c.Name).FirstOrDefault() ?? "None";
 			}
 		}
 

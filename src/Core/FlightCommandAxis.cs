@@ -125,6 +125,11 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public SimulatorCommand SimulatorCommand { get { return this.simulatorCommand; } }
 		public bool InvalidConfiguration { get { return this.invalidConfiguration; } }
+		/// <summary>
+		/// The axis is driven by another flight simulator: a program that feeds a controller over
+		/// the network.
+		/// </summary>
+		public bool IsFlightSimulatorCommand { get { return this.simulatorCommand.AxisController != null && this.simulatorCommand.AxisController.Controller.DeviceType == InputDeviceType.Network; } }
 
 		public bool Override { get { return enableOverride; } set { enableOverride = value; } }
 		/// <summary>

@@ -29,6 +29,11 @@ namespace Alvatec.Input
 		int Index { get; }
 		string Name { get; }
 		int Value { get; }
+		/// <summary>
+		/// Whether the axis reads a range of values rather than only on and off: every axis these
+		/// devices give does.
+		/// </summary>
+		bool IsAnalog { get { return true; } }
 	}
 
 	public interface IControllerButton

@@ -4,6 +4,7 @@ namespace Alvatec.InfiniteRunway.Core.Utils
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
     using System.Runtime.Serialization;
+    using Alvatec.InfiniteRunway.UI;
 
     /// <summary>
     /// Static settings store backed by one shared container.
@@ -36,9 +37,29 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         /// <summary>
         /// Dark mode greys the controls' backgrounds.
         /// </summary>
+        [PropertyName("Dark UI", "Grey backgrounds for the controls", 1)]
         public static bool DarkUI
         {
             get { return Get("DarkUI", false); }
+            set { AddSetting("DarkUI", value); }
+        }
+
+        /// <summary>
+        /// The volume of the aircraft's sounds, from 0 to 1.
+        /// </summary>
+        public static float AirplaneSoundsVolume
+        {
+            get { return Get("AirplaneSoundsVolume", 1f); }
+            set { AddSetting("AirplaneSoundsVolume", value); }
+        }
+
+        /// <summary>
+        /// The volume of the air traffic control and interface sounds, from 0 to 1.
+        /// </summary>
+        public static float UIEffectsVolume
+        {
+            get { return Get("UIEffectsVolume", 1f); }
+            set { AddSetting("UIEffectsVolume", value); }
         }
 
         /// <summary>
@@ -54,9 +75,11 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         /// <summary>
         /// Tilting the device flies the aircraft.
         /// </summary>
+        [PropertyName("Tilt to Fly", "Tilting the device flies the aircraft", 2)]
         public static bool ButtonEnableMotions
         {
             get { return Get("ButtonEnableMotions", false); }
+            set { AddSetting("ButtonEnableMotions", value); }
         }
 
         /// <summary>

@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Linq;
+using Alvatec.Framework;
+using Alvatec.Input;
+using Alvatec.Inputs;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.Core.Utils;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class SettingsTests : IDisposable
+    {
+        readonly string appData = FileSystem.AppDataRoot;
+
+        public SettingsTests()
+        {
+            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("settings").FullName;
+            new UIManager(null);
+            PageManager.ResetPage(new IntroPage());
+            PageManager.Update(0);
+        }
+
+        public void Dispose()
+        {
+            Settings.DarkUI = false;
+            FileSystem.AppDataRoot = appData;
+        }
+
+        static T Open<T>(string button) where T : PageBase
+        {
+            TestUi.Tap(TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Single(b => b.Text == button));
+            PageManager.Update(0);
+            return Assert.IsType<T>(PageManager.CurrentPage);
+        }
+
+        static void Drag(Vector2 from, Vector2 to)
+        {
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(8, TouchLocationState.Pressed, from) });
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(8, TouchLocationState.Moved, to) });
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(8, TouchLocationState.Released, to) });
+        }
+
+        [Fact]
+        public void VolumeAndOptionSetFromTheHomePageAreKeptAcrossARestart()
+        {
+            SettingsPage page = Open<SettingsPage>("Settings");
+            Slider atcSounds = TestUi.Find<Slider>(page.mainGrid)[1];
+            TestUi.Tap(new Vector2(atcSounds.Bounds.X + atcSounds.ThumbRadius + (atcSounds.Bounds.Width - 2 * atcSounds.ThumbRadius) / 4, atcSounds.Bounds.Center.Y));
+            TestUi.Tap(TestUi.Find<CheckBox>(page.mainGrid).First());
+            Open<IntroPage>("Back");
+
+            Settings.UIEffectsVolume = 1f;
+            Settings.DarkUI = false;
+            Settings.Load();
+            Assert.Equal(0.25f, Settings.UIEffectsVolume, 2);
+            Assert.True(Settings.DarkUI);
+            Assert.Equal(1f, Settings.AirplaneSoundsVolume);
+        }
+
+        [Fact]
+        public void RestoreOnAStoreNeverPaidRestoresNothing()
+        {
+            Open<SettingsPage>("Settings");
+            UIKit.UIAlertView shown = null;
+            UIKit.UIAlertView.Answer = alert => { shown = alert; return 0; };
+            try
+            {
+                TestUi.Tap(TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Single(b => b.Text == "Restore Purchases"));
+            }
+            finally
+            {
+                UIKit.UIAlertView.Answer = null;
+            }
+            Assert.Equal("Purchases restored: 0", shown.Message);
+        }
+
+        [Fact]
+        public void KeyBoundThroughItsRowIsKept()
+        {
+            Open<SettingsPage>("Settings");
+            GameControlsSetupPage page = Open<GameControlsSetupPage>("Controls");
+            InputService input = InputService.Instance;
+            Assert.True(input.DisableCommands);
+            SimulatorCommand rollLeft = input.CommandsManager.RollLeftCommand;
+            TextBlock primary = TestUi.Find<TextBlock>(TestUi.Find<GameControlsKeySetup>(page.mainGrid).Single(r => r.DataContext == rollLeft))[1];
+
+            TestUi.Tap(primary);
+            input.Keyboard.Update(new KeyboardState(Keys.LeftControl));
+            input.Keyboard.Update(new KeyboardState(Keys.LeftControl, Keys.F3));
+            Assert.Equal("LeftControl + F3", primary.Text);
+            Open<SettingsPage>("Back");
+            Assert.False(input.DisableCommands);
+
+            input.RestoreDefaults();
+            input.LoadSettings();
+            try
+            {
+                Assert.Equal("LeftControl + F3", input.CommandsManager.Commands[rollLeft]);
+            }
+            finally
+            {
+                input.CommandsManager.ResetCommand(rollLeft);
+            }
+        }
+
+        [Fact]
+        public void AxisRowBindsTheStickAxisThatMoves()
+        {
+            Open<SettingsPage>("Settings");
+            GameControlsSetupPage page = Open<GameControlsSetupPage>("Controls");
+            InputService input = InputService.Instance;
+            AccelerometerAxis roll = input.JoystickDevice.Controllers.OfType<AccelerometerController>().SelectMany(c => ((IController)c).Axes).Cast<AccelerometerAxis>().Single(a => a.Name == "Roll");
+            FlightCommandAxis pitch = input.FlightCommands.PitchAxis;
+            GameControlsAxisSetup row = TestUi.Find<GameControlsAxisSetup>(page.mainGrid).Single(r => r.DataContext == pitch.SimulatorCommand);
+            Drag(new Vector2(300, 600), new Vector2(300, -20000));
+            page.Udpate(0);
+
+            try
+            {
+                TestUi.Tap(TestUi.Find<TextBlock>(row)[1]);
+                roll.Value = 20000;
+                page.Udpate(0);
+                Assert.Equal("Accelerometer Roll", TestUi.Find<TextBlock>(row)[1].Text);
+            }
+            finally
+            {
+                roll.Value = 0;
+                input.CommandsManager.ResetAxis(pitch);
+            }
+        }
+    }
+}
