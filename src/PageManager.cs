@@ -32,13 +32,14 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Returns to the page that SetNextPage left, and destroys the page shown.
+        /// Returns to the page that SetNextPage left, which is told it is navigated to again;
+        /// the page left now is destroyed. With no page to return to it does nothing.
         /// </summary>
         public static void GoBack()
         {
             if (history.Count == 0)
                 return;
-            nextPage = history.Pop();
+            nextPage = history.Peek();
             reset = false;
             back = true;
         }
@@ -48,14 +49,17 @@ namespace Alvatec.InfiniteRunway
             PageBase previous = CurrentPage;
             if (previous != null)
                 previous.OnNavigatedFrom(page);
-            if (back)
-                previous.Destroy();
-            else if (reset)
+            if (reset)
             {
                 if (previous != null)
                     previous.Destroy();
                 while (history.Count > 0)
                     history.Pop().Destroy();
+            }
+            else if (back)
+            {
+                history.Pop();
+                previous.Destroy();
             }
             else if (previous != null)
                 history.Push(previous);
