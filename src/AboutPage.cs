@@ -9,7 +9,6 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using System.Security.Cryptography;
 using InfiniteFlight;
-using InfiniteFlight.Common;
 using System.Linq;
 using System.IO;
 using InfiniteFlight.DataTypes;
@@ -17,7 +16,6 @@ using System.Collections;
 using Microsoft.WindowsAzure.MobileServices;
 using System.Net.NetworkInformation;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Input.Touch;
 using Alvatec.InfiniteRunway.Utils;
@@ -30,68 +28,64 @@ namespace Alvatec.InfiniteRunway
 		{
 			// Content is at most 600 pixels wide; on narrower screens it takes the full screen
 			// width.
-			var rect = new Rectangle(0, 0,	Math.Min(600, DeviceSettings.ScreenWidth), DeviceSettings.ScreenHeight);
+			var rect = new Rectangle(0, 0,	Math.Min(600, UiDevice.Instance.ScreenWidth), UiDevice.Instance.ScreenHeight);
 			
 			
 			var titleTextControl = new TextBlock () { 
-				Bounds = rect, 
+				Width = rect.Width, Height = 60, TextAlignment = Alvatec.Framework.HorizontalAlignment.Center,
 				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center,
-				Margin = new Thickness(0, 180, 0, 0),
-				TextColor = new Color(85, 160, 20, 255),
+				Margin = new Margin(0, 180, 0, 0),
+				Foreground = new Color(85, 160, 20, 255),
 				Text = "Alvatec.InfiniteFlight",
                 FontSize = 40
 			};
 			
-			AddToTopLayer (titleTextControl);
+			mainGrid.AddChild (titleTextControl);
 
 			var versionTextControl = new TextBlock () { 
-				Bounds = rect, 
+				Width = rect.Width, Height = 20, TextAlignment = Alvatec.Framework.HorizontalAlignment.Center,
 				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center, 
 				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom,
-				Margin = new Thickness(0, 20, 0, 80),
-				TextColor = new Color (150, 150, 150, 255),
+				Margin = new Margin(0, 20, 0, 80),
+				Foreground = new Color (150, 150, 150, 255),
 				Text = "Version " + Helpers.GetVersion(),
-				ScaleText = true
 			};
 
-			AddToTopLayer (versionTextControl);
+			mainGrid.AddChild (versionTextControl);
 			
 			var productIDTextControl = new TextBlock () { 
-				Bounds = rect, 
+				Width = rect.Width, Height = 20, TextAlignment = Alvatec.Framework.HorizontalAlignment.Center,
 				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center, 
 				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom,
-				Margin = new Thickness(0, 20, 0, 20),
-                TextColor = new Color (50, 50, 150, 255),
+				Margin = new Margin(0, 20, 0, 20),
+                Foreground = new Color (50, 50, 150, 255),
 				Text = UI.Platform.ProductId,
-				ScaleText = true
 			};
 			
-			AddToTopLayer (productIDTextControl);
+			mainGrid.AddChild (productIDTextControl);
 
 			var quitButton = new Button () {
-				Bounds = new Rectangle ((DeviceSettings.ScreenWidth - 600) / 2, 50, 150, 75),
+				Margin = new Margin((UiDevice.Instance.ScreenWidth - 600) / 2, 50, 0, 0), Width = 150, Height = 75,
 				Text = "Quit",
 				BackgroundColor = new Color (150, 50, 50, 150),
-				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom,
-				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center
+				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Top,
+				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Left
 			};
-            // Exits only after the dialog closes with the localized "Yes", compared as the
-            // button's localized text.
+            // Exits only after the dialog closes with "Yes".
             quitButton.Clicked += delegate
             {
-				var result = MessageBox.Show( Localize("Quit?"),
+				MessageBox.Show( Localize("Quit?"),
 				                     Localize("Leave Infinite Flight?"),
-			                     new MessageBoxButton[] {Localize("Yes"), Localize("No")});
-				result.Closed += delegate(object s, EventArgs e_) {
-					if (result.Result == Localize("Yes"))
+			                     MessageBoxButton.YesNo, result => {
+					if (result == MessageBoxResult.Yes)
 					{
-						me.Exit();
+						InfiniteRunwayGame.Instance.Exit();
 					}
-				};
+				});
             };
           
 			var missionsButton = new Button () {
-				Bounds = new Rectangle(DeviceSettings.ScreenWidth / 2 - 75, DeviceSettings.ScreenHeight - 75 - 180, 150, 75),
+				Margin = new Margin(0, 0, 0, 180), Width = 150, Height = 75,
 				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom,
 				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center,
 				BackgroundColor = new Color (50, 50, 150, 150),
@@ -103,19 +97,16 @@ namespace Alvatec.InfiniteRunway
 				var page = new DownloadPage(Path.Combine("Resources", "Missions.zip"), true);
 				page.DownloadingDidComplete += delegate {
 					((UIAircraft)DI.Aircraft).missions.RemoveWhere(x => x.Source == Source.CoreBundle3d);
-					var dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Missions");
+					var dir = Path.Combine(FileSystem.DocumentsRoot, "Missions");
 					((UIAircraft)DI.Aircraft).missions.UnionWith(LiveIO.FindMissions( dir ));
 					var page2 = new MissionsPage();
-					Stack.Push(page2);
-					Invalidate();
+					PageManager.SetNextPage(page2);
 				};
-				(Stack.Peek() as PageBase).RefreshOnResume=true;
-				Stack.Push(page);
-				Invalidate();
+				PageManager.SetNextPage(page);
 			};
 
 			var privacyButton = new Button () {
-				Bounds = new Rectangle(DeviceSettings.ScreenWidth / 2 - 75, DeviceSettings.ScreenHeight - 75 - 100, 150, 75),
+				Margin = new Margin(0, 0, 0, 100), Width = 150, Height = 75,
 				VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom,
 				HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center,
 				BackgroundColor = new Color (50, 50, 150, 150),
@@ -125,17 +116,23 @@ namespace Alvatec.InfiniteRunway
             privacyButton.Clicked += delegate
             {
                 var page = new TransparencyPage();
-				Stack.Push(page);
-				Invalidate();
+				PageManager.SetNextPage(page);
             };
 
-            // Only these three buttons go through AddControl; the text blocks were added to the
-            // top layer.
-            AddControl(privacyButton);
+            var creditsButton = new Button(Localize("Credits"), false) { Margin = new Margin(0, 0, 0, 260), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
+            creditsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new CreditsPage());
+            // The home page wires its buttons when it is shown, so Back starts it anew.
+            var backButton = new Button(Localize("Back"), false) { Margin = new Margin(20, 0, 0, 20), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Left };
+            backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
+            mainGrid.AddChild(creditsButton);
+            mainGrid.AddChild(backButton);
+
+            // The buttons go in after the text blocks, so they lie over them.
+            mainGrid.AddChild(privacyButton);
             
 			
-			AddControl(quitButton);
-			AddControl(missionsButton);
+			mainGrid.AddChild(quitButton);
+			mainGrid.AddChild(missionsButton);
 		}
 	}
 }

@@ -53,12 +53,14 @@ namespace Alvatec.InfiniteRunway
     }
 
     /// <summary>
-    /// Static store of help items, loaded once by the type initializer before first use. They
-    /// are kept in the app data folder, in the XML of their data contract.
+    /// Static store of help items, loaded once by the type initializer before first use, in the
+    /// XML of their data contract: from the app data folder once saved there, else from the
+    /// help that comes with the program.
     /// </summary>
     public class HelpManager
     {
         static readonly string FileName = Path.Combine(FileSystem.AppDataRoot, "HelpItems.xml");
+        static readonly string ContentFileName = Path.Combine(FileSystem.ContentRoot, "HelpItems.xml");
 
         static List<HelpItem> helpItems = new List<HelpItem>();
 
@@ -66,15 +68,15 @@ namespace Alvatec.InfiniteRunway
 
         static HelpManager()
         {
-            // Load leaves the list empty, so HelpItems starts with no entries.
             Load();
         }
 
         private static void Load()
         {
-            if (!File.Exists(FileName))
+            string file = File.Exists(FileName) ? FileName : ContentFileName;
+            if (!File.Exists(file))
                 return;
-            using (FileStream stream = File.OpenRead(FileName))
+            using (FileStream stream = File.OpenRead(file))
             {
                 var items = (HelpItems)new DataContractSerializer(typeof(HelpItems)).ReadObject(stream);
                 if (items.Items != null)

@@ -76,8 +76,7 @@ namespace Alvatec.InfiniteRunway
 
             if (boundControl != null)
             {
-                // Fixed width of 500; the height follows the content text, which is never created
-                // here, so this line needs contentTextBlock set.
+                // Fixed width of 500; the height follows the content text.
                 Bounds = new Rectangle(Bounds.X, Bounds.Y, 500, (int)contentTextBlock.Height);
             }
         }

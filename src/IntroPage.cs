@@ -28,6 +28,9 @@ namespace Alvatec.InfiniteRunway
             mainGrid.ColumnDefinitions.Add(new ColumnDefinition(400f, 0f));
             mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
             mainGrid.RowDefinitions.Add(new RowDefinition(0f, 0.3f));
+            var aboutButton = new Button(Strings.About, false) { Width = 120, Height = 60, Margin = new Margin(20, 20), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
+            aboutButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AboutPage());
+            mainGrid.AddChild(0, 0, aboutButton);
             foreach (Button button in new[] { soloButton, multiplayerButton, atcButton })
             {
                 button.Margin = new Margin(0, 10);

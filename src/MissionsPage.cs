@@ -4,7 +4,6 @@ using Alvatec.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using InfiniteFlight;
-using InfiniteFlight.Common;
 using ModernHttpClient;
 using InfiniteFlight.DataTypes;
 using System.Runtime.Serialization.Json;
@@ -29,31 +28,27 @@ namespace Alvatec.InfiniteRunway
 		{
 			missionType = type;
             
-			largeFont = UI.FontSize.Scale( 32 );
-			smallFont = UI.FontSize.Scale( 22 );
+			largeFont = (int)UiDevice.Instance.GetPixels( 32 );
+			smallFont = (int)UiDevice.Instance.GetPixels( 22 );
 
-			// Larger(-20, -20, 0, 0) shrinks the screen rectangle so the list box sits 20 pixels
-			// in from its edges.
-			itemsListbox = new ListBox(DeviceSettings.ScreenRectangle.Larger(-20, -20, 0, 0));
+			// The margin sets the list box 20 pixels in from the screen's edges.
+			itemsListbox = new ListBox { Margin = new Margin(20, 20) };
 			itemsListbox.EmptyText = Localize( "Failed to load missions." );
 
 			descriptionTextBlock = new TextBlock()
 			{ 
                 Bounds = new Rectangle(700, 240, 270, 300),
-				FontSize = UI.FontSize.Scale( 16 ),
-                Text = Localize(missionType == MissionType.Tutorial ? "PackageTutorialsHelp" :
-                                missionType == MissionType.Normal ? "PackageMissionsHelp" : "PackageChallengesHelp"),
-                TextColor = new Color(180, 180, 200, 200),
-                Background = new SolidColorPresenter()
-                {
-                    Color = new Color(60, 60, 120, 150)
-				}
+				FontSize = UiDevice.Instance.GetPixels( 16 ),
+                Text = Localize(missionType == MissionType.FlightLesson ? "PackageTutorialsHelp" :
+                                missionType == MissionType.Mission ? "PackageMissionsHelp" : "PackageChallengesHelp"),
+                Foreground = new Color(180, 180, 200, 200),
+                ShowBackground = true,
+                BackgroundColor = new Color(60, 60, 120, 150)
 			};
 			
 			// Wired to Tapped, not SelectedIndexChanged, so tapping the row already selected still
 			// updates the description.
 			itemsListbox.Tapped += itemsListbox_SelectedIndexChanged;
-			itemsListbox.Touchable = true;
 			
 			itemsListbox.RenderingItem += RenderingItem;
 		}
@@ -81,9 +76,11 @@ namespace Alvatec.InfiniteRunway
 			}
 		}
 
+#if SCRIPTS
         void FlyMission(InfiniteFlightScript script)
         {
         }
+#endif
 
         void RenderingItem(ListBox list, RenderingContext context, object item, Rectangle bounds, Color foreground, int rowIndex)
         {

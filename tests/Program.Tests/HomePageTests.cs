@@ -33,7 +33,7 @@ namespace Program.Tests
 
             Assert.NotNull(page);
             List<Button> buttons = TestUi.Find<Button>(page.mainGrid);
-            Assert.Equal(new[] { "Solo", "Multiplayer", "ATC Job Board", "Facebook", "Twitter" }, buttons.Select(b => b.Text));
+            Assert.Equal(new[] { "About", "Solo", "Multiplayer", "ATC Job Board", "Facebook", "Twitter" }, buttons.Select(b => b.Text));
             Assert.All(buttons, b => Assert.True(b.IsVisible && b.Bounds.Width > 0 && b.Bounds.Height > 0));
         }
     

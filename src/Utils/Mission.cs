@@ -1,0 +1,23 @@
+namespace Alvatec.InfiniteRunway.Utils
+{
+    /// <summary>
+    /// Where a mission came from.
+    /// </summary>
+    public enum Source
+    {
+        /// <summary>
+        /// The missions bundle of the game's package host.
+        /// </summary>
+        CoreBundle3d,
+    }
+
+    /// <summary>
+    /// A mission that can be flown, as its file describes it.
+    /// </summary>
+    public class Mission
+    {
+        public string Description { get; set; }
+
+        public Source Source { get; set; }
+    }
+}

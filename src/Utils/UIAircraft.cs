@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Alvatec.InfiniteRunway.Utils
+{
+    /// <summary>
+    /// The aircraft side of the pages: the missions there are to fly.
+    /// </summary>
+    public class UIAircraft
+    {
+        public readonly HashSet<Mission> missions = new HashSet<Mission>();
+    }
+
+    /// <summary>
+    /// The objects the pages share.
+    /// </summary>
+    public static class DI
+    {
+        public static UIAircraft Aircraft { get; } = new UIAircraft();
+    }
+}

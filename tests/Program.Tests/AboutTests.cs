@@ -1,0 +1,86 @@
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Core.Utils;
+using Microsoft.Xna.Framework;
+using UIKit;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class AboutTests
+    {
+        [Fact]
+        public void QuitAsksFirstAndOnlyYesExits()
+        {
+            AboutPage page = TestUi.Show(new AboutPage());
+            Button quit = TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Quit");
+            // A game that was never run: Exit only marks it to end, so no window is needed.
+            var game = (InfiniteRunwayGame)RuntimeHelpers.GetUninitializedObject(typeof(InfiniteRunwayGame));
+            PropertyInfo instance = typeof(InfiniteRunwayGame).GetProperty("Instance");
+            FieldInfo shouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+            object running = instance.GetValue(null);
+            instance.SetValue(null, game);
+            try
+            {
+                UIAlertView asked = null;
+                UIAlertView.Answer = alert => { asked = alert; return 0; };
+                TestUi.Tap(quit);
+                Assert.Equal(new[] { "No", "Yes" }, asked.Buttons);
+                Assert.False((bool)shouldExit.GetValue(game));
+
+                UIAlertView.Answer = alert => 1;
+                TestUi.Tap(quit);
+                Assert.True((bool)shouldExit.GetValue(game));
+            }
+            finally
+            {
+                UIAlertView.Answer = null;
+                instance.SetValue(null, running);
+            }
+        }
+
+        [Fact]
+        public void MissionsDownloadShowsTheFailureWhenNoServerAnswers()
+        {
+            object address = Settings.Get<string>("ServerAddress", null);
+            Settings.AddSetting("ServerAddress", "http://127.0.0.1:9/");
+            try
+            {
+                AboutPage about = TestUi.Show(new AboutPage());
+                TestUi.Tap(TestUi.Find<Button>(about.mainGrid).Single(b => b.Text == "Missions"));
+                PageManager.Update(0);
+                var page = Assert.IsType<DownloadPage>(PageManager.CurrentPage);
+                TextBlock status = TestUi.Find<TextBlock>(page.mainGrid).Single();
+                var clock = Stopwatch.StartNew();
+                while (!status.Text.StartsWith("The download failed") && clock.Elapsed.TotalSeconds < 20)
+                    PageManager.Update(0);
+                PageManager.Update(0);
+                Assert.StartsWith("The download failed", status.Text);
+                Assert.Same(page, PageManager.CurrentPage);
+            }
+            finally
+            {
+                Settings.AddSetting("ServerAddress", address);
+            }
+        }
+
+        [Fact]
+        public void MenuHelpIsFoundAndShownAtItsButton()
+        {
+            HelpItem item = HelpManager.HelpItems.Find(i => i.ItemName == "DataWindowMenu");
+            Assert.NotNull(item);
+            new UIManager(null);
+            var button = new Button("?", false) { Bounds = new Rectangle(900, 150, 60, 60) };
+            var box = new HelpMessageBox();
+            box.ShowMessage(item, button);
+            box.Update(0);
+            Assert.Same(box, UIManager.Instance.ModalDialog);
+            Assert.Equal(new Point(900, 150), box.Bounds.Location);
+            Assert.Contains(TestUi.Find<TextBlock>(box), t => t.Text.Contains(item.Title) && t.Text.Contains(item.Text));
+        }
+    }
+}
