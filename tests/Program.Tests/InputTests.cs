@@ -25,6 +25,8 @@ namespace Program.Tests
                 InputService.Initialize(IntPtr.Zero);
                 FileSystem.AppDataRoot = appData;
             }
+            foreach (FlightCommandAxis axis in InputService.Instance.FlightCommands.Axes)
+                axis.Override = false;
             return InputService.Instance;
         }
 

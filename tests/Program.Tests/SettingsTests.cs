@@ -28,6 +28,8 @@ namespace Program.Tests
 
         public void Dispose()
         {
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
             Settings.DarkUI = false;
             FileSystem.AppDataRoot = appData;
         }
