@@ -50,14 +50,14 @@ namespace Alvatec.InfiniteRunway
         int LocationId { get { return LocalSettings.Instance.RecomendedLocationId; } }
 
         /// <summary>
-        /// The chosen aircraft, when it can be flown (owned or free, and downloaded).
+        /// The chosen aircraft, when it can be flown: it is owned (free or bought).
         /// </summary>
         AircraftDataModel DimensionsWrapper
         {
             get
             {
                 AircraftDataModel aircraft = currentSituation == null || currentSituation.AircraftId >= DynamicList.Aircraft.Count ? null : DynamicList.Aircraft[currentSituation.AircraftId];
-                return aircraft != null && aircraft.IsAvailable ? aircraft : null;
+                return aircraft != null && aircraft.IsPurchased ? aircraft : null;
             }
         }
 
