@@ -138,9 +138,12 @@ namespace Alvatec.InfiniteRunway
             return grid;
         }
 
+        /// <summary>
+        /// OK can start a flight only when there are aircraft to fly.
+        /// </summary>
         void RefreshButtons()
         {
-            okButton.IsEnabled = DimensionsWrapper != null;
+            okButton.IsEnabled = DynamicList.Aircraft.Count > 0;
         }
 
         #region Process Call
