@@ -96,6 +96,18 @@ namespace Alvatec.InfiniteRunway
                 state.IsBraking ? Strings.On : Strings.Off, state.IsOnGround ? Strings.OnGround : state.StallWarning ? Strings.StallWarning : "");
         }
 
+        /// <summary>
+        /// Once the flight is loaded its scene lies under the page's controls.
+        /// </summary>
+        public override void Render(RenderingContext context)
+        {
+            bool flying = Core != null && Core.Initialized;
+            ShowBackground = !flying;
+            if (flying)
+                Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+            base.Render(context);
+        }
+
         void pauseButton_ButtonClicked(object sender, EventArgs e)
         {
             Core.IsPaused = !Core.IsPaused;

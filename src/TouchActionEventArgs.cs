@@ -23,7 +23,19 @@ namespace Alvatec.InfiniteRunway
         public bool Handled { get; set; }
     }
 
+    /// <summary>
+    /// A gesture on the page that no control took: how far the finger moved since its last event
+    /// (Delta), and while two fingers are down the distance between them (Distance, else 0).
+    /// </summary>
     public class PinchActionEventArgs : EventArgs
     {
+        public PinchActionEventArgs(Vector2 delta, float distance)
+        {
+            Delta = delta;
+            Distance = distance;
+        }
+
+        public Vector2 Delta { get; private set; }
+        public float Distance { get; private set; }
     }
 }

@@ -485,12 +485,18 @@ namespace Alvatec.InfiniteRunway
             this.longPressCalled = false;
         }
 
-        private void OnPinchedCompleted()
+        internal void OnPinchedCompleted()
         {
             if (this.PinchedCompleted == null)
                 return;
 
             this.PinchedCompleted(this, EventArgs.Empty);
+        }
+
+        internal void OnFingerDoubleTap()
+        {
+            if (this.FingerDoubleTap != null)
+                this.FingerDoubleTap(this, EventArgs.Empty);
         }
 
         internal virtual void OnPinch(PinchActionEventArgs e)

@@ -126,11 +126,62 @@ namespace Alvatec.Framework
                     control.OnFingerReleased(e);
                 }
             }
+            if (!e.Handled)
+                OnGestureMoved(e);
+        }
+
+        readonly Dictionary<int, Vector2> gestureFingers = new Dictionary<int, Vector2>();
+        Vector2 lastTapPosition;
+        int lastTapTime;
+
+        /// <summary>
+        /// Fingers whose moves no control takes are a gesture on the page: its root raises Pinched
+        /// with each move, and with the distance between the fingers while two are down.
+        /// </summary>
+        void OnGestureMoved(TouchActionEventArgs e)
+        {
+            if (Root == null)
+                return;
+            Vector2 last;
+            if (!gestureFingers.TryGetValue(e.ID, out last))
+                last = GetPressPosition(e.ID);
+            gestureFingers[e.ID] = e.Position;
+            float distance = 0;
+            if (gestureFingers.Count == 2)
+            {
+                var fingers = new List<Vector2>(gestureFingers.Values);
+                distance = Vector2.Distance(fingers[0], fingers[1]);
+            }
+            Root.OnPinch(new PinchActionEventArgs(e.Position - last, distance));
+        }
+
+        /// <summary>
+        /// When the last finger of a gesture lifts the root raises PinchedCompleted. A finger that
+        /// lifts where it went down is a tap; a second tap there within a third of a second makes
+        /// the root raise FingerDoubleTap.
+        /// </summary>
+        void OnGestureReleased(TouchActionEventArgs e)
+        {
+            if (Root == null)
+                return;
+            if (gestureFingers.Remove(e.ID) && gestureFingers.Count == 0)
+                Root.OnPinchedCompleted();
+            if (Vector2.Distance(GetPressPosition(e.ID), e.Position) > 10)
+                return;
+            if (Environment.TickCount - lastTapTime < 330 && Vector2.Distance(lastTapPosition, e.Position) < 30)
+            {
+                Root.OnFingerDoubleTap();
+                lastTapTime = 0;
+                return;
+            }
+            lastTapTime = Environment.TickCount;
+            lastTapPosition = e.Position;
         }
 
         void OnFingerReleased(object sender, TouchActionEventArgs e)
         {
             FingerReleased(this, e);
+            OnGestureReleased(e);
             pressPositions.Remove(e.ID);
             UIControl control;
             if (!pressedControls.TryGetValue(e.ID, out control))

@@ -25,9 +25,15 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(1)]
 		public string CameraName
 		{
-            set { }
+            get { return this.cameraName; }
+            set { this.cameraName = value; }
 		}
 
+
+        /// <summary>
+        /// The position.
+        /// </summary>
+        private Vector3 position;
 
         /// <summary>
         /// Sets the position.
@@ -38,7 +44,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(2)]
 		public Vector3 Position
 		{
-            set { }
+            get { return this.position; }
+            set { this.position = value; }
 		}
 
 
@@ -57,7 +64,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(3)]
         public float AngleY
 		{
-            set { }
+            get { return this.angleY; }
+            set { this.angleY = value; }
 		}
 
 
@@ -75,7 +83,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(4)]
         public float AngleX
 		{
-            set { }
+            get { return this.angleX; }
+            set { this.angleX = value; }
 		}
 
 
@@ -93,7 +102,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(5)]
         public float ShakeRatio
 		{
-            set { }
+            get { return this.shakeRatio; }
+            set { this.shakeRatio = value; }
 		}
 
 
@@ -111,7 +121,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(6)]
 		public bool IsVisible
 		{
-            set { }
+            get { return this.isVisible; }
+            set { this.isVisible = value; }
 		}
 
 
@@ -131,7 +142,8 @@ namespace Alvatec.InfiniteRunway.Core
         {
             // The parent camera type is held as a string, so a typo here matches no camera type
             // and no compiler check catches it.
-            set { }
+            get { return this.parentCameraType; }
+            set { this.parentCameraType = value; }
         }
 
 
@@ -149,7 +161,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(8)]
         public float MaxAngleY
 		{
-            set { }
+            get { return this.maxAngleY; }
+            set { this.maxAngleY = value; }
 		}
 
 
@@ -167,7 +180,8 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember, ProtoMember(9)]
         public float MaxAngleX
 		{
-            set { }
+            get { return this.maxAngleX; }
+            set { this.maxAngleX = value; }
 		}		
 	}
 }

@@ -37,11 +37,9 @@ namespace Alvatec.InfiniteRunway.Core
         private IAircraftPhysicsEngine _physicsEngine;
         private bool showDebug;
         private bool _isPaused;
-#if CAMERAS
         private List<CameraContainer> cameraContainers;
         private int currentCameraContainerIndex;
         private CameraBase _currentCamera;
-#endif
         private Situation _currentSituation;
         protected string loadingStateString;
         private bool isObserver;
@@ -49,16 +47,12 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private ATCManager atcManager;
 #endif
-#if CAMERAS
         private CameraContainer currentCameraContainer;
-#endif
         private int initializeStep;
 #if STATES
         private StateManager stateManager;
 #endif
-#if SCENE
         private Earth earth;
-#endif
 
 #if SCENERY
         private AviationDataManager aviationDataManager;
@@ -100,9 +94,7 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private FlightRatingResults lastFlightRating;
 #endif
-#if SCENE
         public readonly ShadingData ShadingData = new ShadingData();
-#endif
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
         public event EventHandler Paused;
@@ -128,11 +120,9 @@ namespace Alvatec.InfiniteRunway.Core
             set { this._fps = value; }
         }
 
-#if SCENE
         public Fog FogQuality {
 			get;
-		}
-#endif
+		} = new Fog();
 
         /// <summary>
         /// Calls to these profiling methods are removed from the build unless the PROFILE symbol is
@@ -221,7 +211,6 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if CAMERAS
         public List<CameraContainer> CameraContainers
         {
             get { return this.cameraContainers; }
@@ -265,7 +254,6 @@ namespace Alvatec.InfiniteRunway.Core
                 }
             }
         }
-#endif
 
 #if STATES
         public StateManager StateManager
@@ -275,7 +263,6 @@ namespace Alvatec.InfiniteRunway.Core
         }
 #endif
 
-#if SCENE
         public Earth Earth
         {
             get { return this.earth; }
@@ -284,7 +271,6 @@ namespace Alvatec.InfiniteRunway.Core
                 if (this.earth != value) this.earth = value;
             }
         }
-#endif
 
 #if SCENERY
         public AviationDataManager AviationDataManager
@@ -530,22 +516,23 @@ namespace Alvatec.InfiniteRunway.Core
                 this._aircraft.Destroy();
                 this._aircraft = null;
             }
-#if CAMERAS
             // The camera is destroyed but the field keeps its reference, so a later CurrentCamera
             // assignment will still call Deactivate on this destroyed camera first.
             if (this._currentCamera != null)
             {
                 this._currentCamera.Destroy();
             }
-#endif
-#if SCENE
+            // The other cameras let go of the aircraft's camera definitions.
+            if (this.cameraContainers != null)
+            {
+                foreach (var container in this.cameraContainers) container.Destroy();
+            }
             // Earth is disposed and nulled so a later Earth assignment starts from an empty field.
             if (this.earth != null)
             {
                 this.earth.Dispose();
                 this.earth = null;
             }
-#endif
 
 #if SCENERY
             // The airport point lists are static and outlive this core; they are cleared so the
@@ -609,6 +596,17 @@ namespace Alvatec.InfiniteRunway.Core
             CommandsManager commands = InputService.Instance.CommandsManager;
             commands.NextCameraCommand.Executing = this.OnNextCameraCommand;
             commands.PreviousCameraCommand.Executing = this.OnPreviousCameraCommand;
+            // The camera groups by their keys; the view turns and zooms while a camera key is held.
+            commands.SetFollowCameraCommand.Executing = p => this.SetCurrentCameraContainer(typeof(FollowCamera));
+            commands.SetCockpitCameraCommand.Executing = p => this.SetCurrentCameraContainer(typeof(OnboardCameras));
+            commands.SetOnboardCameraCommand.Executing = p => this.SetCurrentCameraContainer(typeof(OnboardCameras));
+            commands.SetVirtualCockpitCameraCommand.Executing = p => this.SetCurrentCameraContainer(typeof(VirtualCockpitCamera));
+            commands.CameraMoveLeft.Executing = p => this.AdjustCamera(0.03f, 0, 0);
+            commands.CameraMoveRight.Executing = p => this.AdjustCamera(-0.03f, 0, 0);
+            commands.CameraMoveUp.Executing = p => this.AdjustCamera(0, 0.03f, 0);
+            commands.CameraMoveDown.Executing = p => this.AdjustCamera(0, -0.03f, 0);
+            commands.CameraZoomIn.Executing = p => this.AdjustCamera(0, 0, 0.05f);
+            commands.CameraZoomOut.Executing = p => this.AdjustCamera(0, 0, -0.05f);
             // The aircraft's own commands: brakes while held, the parking brake, flaps, gear, pause.
             commands.ParkingBrakesCommand.Executing = this.OnCommand1;
             commands.BrakesCommand.Executing = this.OnCommand2;
@@ -686,12 +684,23 @@ public void ConnectToLive()
         {
         }
 
+        /// <summary>
+        /// The groups of cameras the user goes through: outside the aircraft (following it, and
+        /// fixed to it), the aircraft's onboard cameras, and its virtual cockpit if it has one.
+        /// </summary>
         protected virtual void InitializeCameras()
         {
+            this.cameraContainers = new List<CameraContainer> { new CameraContainer(new FollowCamera(), new LockedFollowCamera()), new OnboardCameras() };
+            if (this._aircraft.Configuration.HasVirtualCockpit) this.cameraContainers.Add(new CameraContainer(new VirtualCockpitCamera()));
+            foreach (var container in this.cameraContainers) container.Create();
         }
 
+        /// <summary>
+        /// The earth, with the runway the situation starts on along its heading.
+        /// </summary>
         protected virtual void InitializeEarth()
         {
+            this.Earth = new Earth(this._currentSituation.StartHeading);
         }
 
         /// <summary>
@@ -724,8 +733,13 @@ public void ConnectToLive()
             this._physicsEngine = engine;
         }
 
+        /// <summary>
+        /// The scene's light and haze from the weather; they follow it as each frame is drawn.
+        /// </summary>
         protected virtual void InitializeScene()
         {
+            this.ShadingData.Update(this.atmosphere);
+            this.FogQuality.Update(this.atmosphere, this.ShadingData);
         }
 
         /// <summary>
@@ -917,6 +931,7 @@ public void ConnectToLive()
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
             }
+            if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
         }
@@ -947,20 +962,51 @@ public void ConnectToLive()
             return new Coordinate(latitude, longitude) { Altitude = origin.Altitude + position.Y };
         }
 
+        /// <summary>
+        /// The scene through the current camera: the sky and the ground, then the aircraft. Before
+        /// the flight is loaded, or without a graphics device, nothing is drawn.
+        /// </summary>
         public virtual void Render(float dt)
         {
+            if (!this.initialized || this.earth == null || this._currentCamera == null) return;
+            this.ShadingData.Update(this.atmosphere);
+            this.FogQuality.Update(this.atmosphere, this.ShadingData);
+            this.earth.Render(this._currentCamera, this.ShadingData, this.FogQuality, this._aircraft.GroundElevation);
+            this.SortAirplanes();
+            this.RenderAirplanes();
         }
 
         #endregion Update/Render
 
         #region Draw Methods
 
+        /// <summary>
+        /// DistanceArray holds each aircraft's distance from the camera, SortedAirplaneIndices the
+        /// aircraft nearest first.
+        /// </summary>
         private void SortAirplanes()
         {
+            int count = this.aircrafts.Count;
+            if (this.DistanceArray == null || this.DistanceArray.Length != count)
+            {
+                this.DistanceArray = new float[count];
+                this.SortedAirplaneIndices = new int[count];
+            }
+            for (int i = 0; i < count; i++)
+            {
+                this.DistanceArray[i] = Vector3.Distance(this.aircrafts[i].State.Position, this._currentCamera.Position);
+                this.SortedAirplaneIndices[i] = i;
+            }
+            Array.Sort((float[])this.DistanceArray.Clone(), this.SortedAirplaneIndices);
         }
 
         private void RenderAirplanes()
         {
+            foreach (int index in this.SortedAirplaneIndices)
+            {
+                var aircraft = this.aircrafts[index] as UserAircraft;
+                if (aircraft != null) this.earth.RenderAircraft(aircraft, this._currentCamera, this.ShadingData, this.FogQuality);
+            }
         }
 
         public void DisplayText(string format, params object[] items)
@@ -975,33 +1021,79 @@ public void ConnectToLive()
 
         #region Camera Methods
 
+        /// <summary>
+        /// The next camera of the current group, the first after the last.
+        /// </summary>
         public void NextCamera()
         {
+            if (this.currentCameraContainer != null) this.SetCurrentCamera(this.currentCameraContainer.NextCamera());
         }
 
         public void PreviousCamera()
         {
+            if (this.currentCameraContainer != null) this.SetCurrentCamera(this.currentCameraContainer.PreviousCamera());
         }
 
+        /// <summary>
+        /// The next group that has cameras, the first after the last; it shows the camera it
+        /// showed last.
+        /// </summary>
         public void NextCameraContainer()
         {
+            this.StepCameraContainer(1);
         }
 
         public void PreviousCameraContainer()
         {
+            this.StepCameraContainer(-1);
         }
 
+        private void StepCameraContainer(int step)
+        {
+            if (this.cameraContainers == null) return;
+            int count = this.cameraContainers.Count, index = this.currentCameraContainerIndex;
+            for (int i = 0; i < count; i++)
+            {
+                index = (index + step + count) % count;
+                if (this.cameraContainers[index].CurrentCamera == null) continue;
+                this.SetCurrentCameraContainer(index);
+                return;
+            }
+        }
+
+        /// <summary>
+        /// The group of that type, or the group holding a camera of that type, which it then shows.
+        /// </summary>
         public void SetCurrentCameraContainer(Type type)
         {
+            if (this.cameraContainers == null) return;
+            var container = this.cameraContainers.Find(c => type.IsInstanceOfType(c) || c.Cameras.Exists(type.IsInstanceOfType));
+            if (container == null || container.CurrentCamera == null) return;
+            if (!type.IsInstanceOfType(container)) container.CurrentCamera = container.Cameras.Find(type.IsInstanceOfType);
+            this.SetCurrentCameraContainer(this.cameraContainers.IndexOf(container));
         }
 
         public void SetCurrentCameraContainer(int index)
         {
+            if (this.cameraContainers == null || index < 0 || index >= this.cameraContainers.Count) return;
+            this.currentCameraContainerIndex = index;
+            this.CurrentCameraContainer = this.cameraContainers[index];
+            this.SetCurrentCamera();
         }
 
-#if CAMERAS
+        /// <summary>
+        /// Shows the camera, in its group; a null camera is the current group's own.
+        /// </summary>
         public void SetCurrentCamera(CameraBase camera)
         {
+            if (camera == null && this.currentCameraContainer != null) camera = this.currentCameraContainer.CurrentCamera;
+            if (camera == null || this.cameraContainers == null) return;
+            int index = this.cameraContainers.FindIndex(c => c.Cameras.Contains(camera));
+            if (index < 0) return;
+            this.currentCameraContainerIndex = index;
+            this.CurrentCameraContainer = this.cameraContainers[index];
+            this.currentCameraContainer.CurrentCamera = camera;
+            this.CurrentCamera = camera;
         }
 
         /// <summary>
@@ -1011,7 +1103,6 @@ public void ConnectToLive()
         {
             this.SetCurrentCamera(default(CameraBase));
         }
-#endif
 
         #endregion
 
@@ -1180,12 +1271,16 @@ public void ConnectToLive()
         {
         }
 
-#if CAMERAS
         /// <summary>
         /// The four adjust handlers clamp the stored step to plus or minus 0.002 before applying
         /// it, so a large input moves the container at most 0.002 per call. For example 0.01
         /// becomes 0.002 and -0.5 becomes -0.002.
         /// </summary>
+        private void AdjustCamera(float x, float y, float z)
+        {
+            if (this.currentCameraContainer != null) this.currentCameraContainer.Adjust(x, y, z);
+        }
+
         private void AdjustCamera1()
         {
             // Returns when no container list exists yet; the current container itself is not
@@ -1219,7 +1314,6 @@ public void ConnectToLive()
             this._rest = MathHelper.Clamp(this._rest, -0.002f, 0.002f);
             this.currentCameraContainer.Adjust(this._rest, 0, 0);
         }
-#endif
 
         private void HandleTimeKey(int value, float dt)
         {
@@ -1330,16 +1424,14 @@ public void ConnectToLive()
         {
         }
 
-#if CAMERAS
         /// <summary>
         /// Goes through the static instance, so it must be set before this runs, and the
         /// CurrentCamera setter raises CameraChanged only when the camera actually changes.
         /// </summary>
         private static void SwitchToInternalCamera()
         {
-            instance.CurrentCamera = InternalCamera1.Instance;
+            instance.SetCurrentCameraContainer(typeof(VirtualCockpitCamera));
         }
-#endif
         #endregion
     }
 }

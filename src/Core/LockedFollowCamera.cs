@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using InfiniteFlight.DataTypes;
-using InfiniteFlight.Enums;
-using InfiniteFlight.Extensions;
 using InfiniteFlight;
 using LibNoise.Xna;
 using Alvatec.Framework;
@@ -67,7 +65,9 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public override void Create()
         {
-
+            this.Name = cameraName;
+            this.turbulencePerlin = new LibNoise.Xna.Generator.Perlin(1.5, 2, 0.5, 3, 9, QualityMode.Medium);
+            this.aircraftRadius = Aircraft.Configuration.BoundingRadius;
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public override void Destroy()
         {
-
+            this.Deactivate();
         }
 
 
@@ -86,7 +86,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// <param name="e">The e.</param>
         private void PinchedCompleted(object sender, EventArgs e)
         {
-
+            this.firstPinch = true;
         }
 
         /// <summary>
@@ -102,7 +102,21 @@ namespace Alvatec.InfiniteRunway.Core
         /// <param name="e">The <see cref="PinchActionEventArgs"/> instance containing the event data.</param>
         private void Pinched(object sender, PinchActionEventArgs e)
         {
+            // Dragging swings the camera around the aircraft, a degree for every two pixels;
+            // spreading two fingers brings it in, a tenth of the aircraft's size for ten pixels.
+            this.AdjustByGesture(e, -MathHelper.Pi / 360, ref this.firstPinch, ref this.currentDiff, ref this.lastDiff);
+        }
 
+        /// <summary>
+        /// Swings the camera around the aircraft (x to its right and y down, so the view turns left
+        /// and up) and brings it in by z times
+        /// the aircraft's size, no closer than the aircraft itself.
+        /// </summary>
+        public override void Adjust(float x, float y, float z)
+        {
+            this.xDelta = MathHelper.WrapAngle(this.xDelta + x);
+            this.yDelta = MathHelper.Clamp(this.yDelta - y, -1.3f, 1.3f);
+            this.distanceOffset = MathHelper.Clamp(this.distanceOffset - z * this.aircraftRadius, -this.aircraftRadius, this.aircraftRadius * 20);
         }
 
         /// <summary>
@@ -110,7 +124,9 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         internal override void Deactivate()
         {
-
+            if (this.Surface == null) return;
+            this.Surface.Pinched -= this.Pinched;
+            this.Surface.PinchedCompleted -= this.PinchedCompleted;
         }
 
         /// <summary>
@@ -118,7 +134,10 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         internal override void Activate()
         {
-
+            this.firstPinch = true;
+            if (this.Surface == null) return;
+            this.Surface.Pinched += this.Pinched;
+            this.Surface.PinchedCompleted += this.PinchedCompleted;
         }
 
         #region [--- Protected Methods ---]
@@ -127,7 +146,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         protected override void ForceImmediateCameraUpdate()
         {
-
+            this.Follow(1);
         }
         #endregion
 
@@ -138,14 +157,47 @@ namespace Alvatec.InfiniteRunway.Core
         /// <param name="dt">The dt.</param>
         public override void Update(float dt)
         {
+            this.time += dt;
+            this.Follow(Math.Min(1, dt * 3));
         }
+
+        /// <summary>
+        /// The camera rides fixed to the aircraft, behind and a little above it: it banks and
+        /// pitches with it, so the horizon tilts and the aircraft stays still in the view. A
+        /// user's turn eases in, the share ease of the way each call. Turbulence, and the ground
+        /// rolling by, shake it.
+        /// </summary>
+        private void Follow(float ease)
+        {
+            this.xAngle += (this.xDelta - this.xAngle) * ease;
+            this.yAngle += (0.17f + this.yDelta - this.yAngle) * ease;
+            float distance = this.aircraftRadius * 2.5f + this.distanceOffset;
+            var local = new Vector3((float)(Math.Sin(this.xAngle) * Math.Cos(this.yAngle)), (float)Math.Sin(this.yAngle), (float)(Math.Cos(this.xAngle) * Math.Cos(this.yAngle))) * distance;
+
+            var state = Aircraft.State;
+            float shake = InfiniteRunwayCore.Instance.Atmosphere.TurbulenceFactor * 0.3f + (state.IsOnGround ? Math.Min(state.GroundSpeed / 40, 1) * 0.05f : 0);
+            local += new Vector3((float)this.turbulencePerlin.GetValue(this.time, 0, 0), (float)this.turbulencePerlin.GetValue(0, this.time, 0), (float)this.turbulencePerlin.GetValue(0, 0, this.time)) * shake;
+
+            var transform = AircraftTransform;
+            var eye = Vector3.Transform(local, transform);
+            this.UpdateAltitude();
+            eye.Y = Math.Max(eye.Y, this.minimumHeight);
+            this.Position = eye;
+            this.View = Matrix.CreateLookAt(eye, transform.Translation, transform.Up);
+        }
+
+        /// <summary>
+        /// The lowest the eye may go.
+        /// </summary>
+        private float minimumHeight;
 
         /// <summary>
         /// Updates the minimum distance for the camera based on the altitude.
         /// </summary>
         public override void UpdateAltitude()
         {
-
+            // The eye keeps a meter and a half above the ground under the aircraft.
+            this.minimumHeight = Aircraft.GroundElevation + 1.5f;
         }
 
         #region [--- Private Members ---]

@@ -9,11 +9,23 @@ namespace Alvatec.InfiniteRunway.Core
     public class OnboardCameras : CameraContainer
     {
         /// <summary>
+        /// The cameras the user's aircraft defines for this group, in their order.
+        /// </summary>
+        public OnboardCameras()
+        {
+            this.InitializeCameras();
+        }
+
+        /// <summary>
         /// Initialise all cameras.
         /// </summary>
         private void InitializeCameras()
         {
-
+            var definitions = InfiniteRunwayCore.Instance.Aircraft.Configuration.AircraftCameras;
+            if (definitions == null) return;
+            foreach (var definition in definitions)
+                if (definition.IsVisible && definition.ParentCameraType == this.GetType().Name)
+                    this.Cameras.Add(new OnboardSubCamera(definition));
         }
 
         /// <summary>

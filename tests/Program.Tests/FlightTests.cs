@@ -18,7 +18,7 @@ namespace Program.Tests
         /// <summary>
         /// The flight's controls are held centred, whatever a test before bound to them.
         /// </summary>
-        static InfiniteRunwayCore Load(Situation situation)
+        internal static InfiniteRunwayCore Load(Situation situation)
         {
             var core = new InfiniteRunwayCore(0) { CurrentSituation = situation };
             core.Initialize();
