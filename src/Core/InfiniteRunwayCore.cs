@@ -1272,15 +1272,18 @@ public void ConnectToLive()
         }
 
         /// <summary>
-        /// The four adjust handlers clamp the stored step to plus or minus 0.002 before applying
-        /// it, so a large input moves the container at most 0.002 per call. For example 0.01
-        /// becomes 0.002 and -0.5 becomes -0.002.
+        /// Turns and zooms the current camera while a camera key is held (see CameraBase.Adjust).
         /// </summary>
         private void AdjustCamera(float x, float y, float z)
         {
             if (this.currentCameraContainer != null) this.currentCameraContainer.Adjust(x, y, z);
         }
 
+        /// <summary>
+        /// The four adjust handlers clamp the stored step to plus or minus 0.002 before applying
+        /// it, so a large input moves the container at most 0.002 per call. For example 0.01
+        /// becomes 0.002 and -0.5 becomes -0.002.
+        /// </summary>
         private void AdjustCamera1()
         {
             // Returns when no container list exists yet; the current container itself is not
