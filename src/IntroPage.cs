@@ -14,6 +14,7 @@ namespace Alvatec.InfiniteRunway
         Button atcButton;
         Button facebookButton;
         Button twitterButton;
+        Button settingsButton;
 
         #region Ctor
         public IntroPage()
@@ -28,6 +29,9 @@ namespace Alvatec.InfiniteRunway
             mainGrid.ColumnDefinitions.Add(new ColumnDefinition(400f, 0f));
             mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
             mainGrid.RowDefinitions.Add(new RowDefinition(0f, 0.3f));
+            var aboutButton = new Button(Strings.About, false) { Width = 120, Height = 60, Margin = new Margin(20, 20), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
+            aboutButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AboutPage());
+            mainGrid.AddChild(0, 0, aboutButton);
             foreach (Button button in new[] { soloButton, multiplayerButton, atcButton })
             {
                 button.Margin = new Margin(0, 10);
@@ -47,6 +51,10 @@ namespace Alvatec.InfiniteRunway
             socialGrid.AddChild(0, 0, facebookButton);
             socialGrid.AddChild(1, 0, twitterButton);
             mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, socialGrid);
+
+            settingsButton = new Button(Strings.Settings, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
+            settingsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new SettingsPage());
+            mainGrid.AddChild(2, 0, settingsButton);
         }
         #endregion
         #region Implementations

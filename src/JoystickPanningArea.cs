@@ -126,8 +126,8 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Two fingers down on the area pinch: Pinch1 and Pinch2 follow them and Pinched is raised
-        /// each frame while they stay.
+        /// Two fingers down on the area pinch: Pinch1 and Pinch2 follow them while they stay (the
+        /// page's root turns the gesture into the view's zoom).
         /// </summary>
         public override void Update(float p)
         {
@@ -139,7 +139,6 @@ namespace Alvatec.InfiniteRunway
             {
                 this.Pinch1 = fingers[0].Position;
                 this.Pinch2 = fingers[1].Position;
-                this.OnPinch(new PinchActionEventArgs());
             }
         }
         #endregion Methods ¥

@@ -95,6 +95,18 @@ namespace Alvatec.InfiniteRunway
             controlsPage.NavigatedTo();
         }
 
+        /// <summary>
+        /// Once the flight is loaded its scene lies under the page's controls.
+        /// </summary>
+        public override void Render(RenderingContext context)
+        {
+            bool flying = Core != null && Core.Initialized;
+            ShowBackground = !flying;
+            if (flying)
+                Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+            base.Render(context);
+        }
+
         void pauseButton_ButtonClicked(object sender, EventArgs e)
         {
             Core.IsPaused = !Core.IsPaused;
@@ -104,7 +116,7 @@ namespace Alvatec.InfiniteRunway
         void endFlightButton_ButtonClicked(object sender, EventArgs e)
         {
             EndFlight();
-            PageManager.ResetPage(new IntroPage());
+            PageManager.ResetPage(PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode));
         }
 
         void EndFlight()

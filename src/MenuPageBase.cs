@@ -50,14 +50,14 @@ namespace Alvatec.InfiniteRunway
         int LocationId { get { return LocalSettings.Instance.RecomendedLocationId; } }
 
         /// <summary>
-        /// The chosen aircraft, when it can be flown (owned or free, and downloaded).
+        /// The chosen aircraft, when it can be flown: it is owned (free or bought).
         /// </summary>
         AircraftDataModel DimensionsWrapper
         {
             get
             {
                 AircraftDataModel aircraft = currentSituation == null || currentSituation.AircraftId >= DynamicList.Aircraft.Count ? null : DynamicList.Aircraft[currentSituation.AircraftId];
-                return aircraft != null && aircraft.IsAvailable ? aircraft : null;
+                return aircraft != null && aircraft.IsPurchased ? aircraft : null;
             }
         }
 
@@ -88,10 +88,8 @@ namespace Alvatec.InfiniteRunway
             var helpButton = new Button("?", false);
             okButton = new Button(Strings.OK, true);
             backButton = new Button(Strings.Back, false);
-            aircraftButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AircraftPage());
             timeButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new TimePage());
             weatherButton.ButtonClicked += AppendWeatherButton;
-            weightButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new WeightAndBalancePage { Situation = currentSituation });
             helpButton.ButtonClicked += HelpMenuItem_Click;
             okButton.ButtonClicked += okButton_ButtonClicked;
             backButton.ButtonClicked += backButton_ButtonClicked;
@@ -140,9 +138,12 @@ namespace Alvatec.InfiniteRunway
             return grid;
         }
 
+        /// <summary>
+        /// OK can start a flight only when there are aircraft to fly.
+        /// </summary>
         void RefreshButtons()
         {
-            okButton.IsEnabled = DimensionsWrapper != null;
+            okButton.IsEnabled = DynamicList.Aircraft.Count > 0;
         }
 
         #region Process Call
@@ -290,7 +291,7 @@ namespace Alvatec.InfiniteRunway
             // load aircraft
             var aircraft = DynamicList.Aircraft[currentSituation.AircraftId];
             if (aircraftButton != null)
-                aircraftButton.Text = String.Format("{0} - {1}", aircraft.AircraftManufacturer, aircraft.AircraftName);
+                aircraftButton.Text = String.Format("{0} - {1}", aircraft.Configuration.Make, aircraft.Name);
 
             Situation = currentSituation;
         }

@@ -18,7 +18,7 @@ namespace Program.Tests
         /// <summary>
         /// The flight's controls are held centred, whatever a test before bound to them.
         /// </summary>
-        static InfiniteRunwayCore Load(Situation situation)
+        internal static InfiniteRunwayCore Load(Situation situation)
         {
             var core = new InfiniteRunwayCore(0) { CurrentSituation = situation };
             core.Initialize();
@@ -104,7 +104,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EndedFlightReturnsHomeAndTheNextLoadsCleanly()
+        public void EndedFlightReturnsToTheMenuAndTheNextLoadsCleanly()
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation()));
             while (!page.Core.Initialized) page.Udpate(Frame);
@@ -115,7 +115,7 @@ namespace Program.Tests
             TestUi.Tap(buttons.Single(b => b.Text == "End flight"));
             Assert.Null(InfiniteRunwayCore.Instance);
             PageManager.Update(Frame);
-            Assert.IsType<IntroPage>(PageManager.CurrentPage);
+            Assert.IsType<MenuPageBase>(PageManager.CurrentPage);
             // A blank page in its place, so that later tests see only their own home page.
             PageManager.ResetPage(new PageBase());
             PageManager.Update(Frame);

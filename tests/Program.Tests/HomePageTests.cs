@@ -19,13 +19,14 @@ namespace Program.Tests
         [Fact]
         public void StartShowsHomePageWithItsButtons()
         {
+            PageBase before = PageManager.CurrentPage;
             var main = new Thread(() => typeof(InfiniteRunwayGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
             main.Start();
             IntroPage page = null;
             for (int i = 0; i < 300 && page == null; i++)
             {
                 Thread.Sleep(100);
-                page = PageManager.CurrentPage as IntroPage;
+                page = PageManager.CurrentPage == before ? null : PageManager.CurrentPage as IntroPage;
             }
             Thread.Sleep(500);
             InfiniteRunwayGame.Instance.Exit();
@@ -33,7 +34,7 @@ namespace Program.Tests
 
             Assert.NotNull(page);
             List<Button> buttons = TestUi.Find<Button>(page.mainGrid);
-            Assert.Equal(new[] { "Solo", "Multiplayer", "ATC Job Board", "Facebook", "Twitter" }, buttons.Select(b => b.Text));
+            Assert.Equal(new[] { "About", "Solo", "Multiplayer", "ATC Job Board", "Facebook", "Twitter", "Settings" }, buttons.Select(b => b.Text));
             Assert.All(buttons, b => Assert.True(b.IsVisible && b.Bounds.Width > 0 && b.Bounds.Height > 0));
         }
     
