@@ -9,6 +9,9 @@ namespace Alvatec.InfiniteRunway
 	{
 		public CameraSwitcher()
 		{
+			ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+			RowDefinitions.Add(new RowDefinition(0f, 1f));
+			AddChild(0, 0, new CameraJogControl());
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace Alvatec.InfiniteRunway
 
         /// <summary>
         /// The controls lie over a panning area that takes the touches on the view: flaps, gear and
-        /// spoilers in the panel at the left, the next camera, the fuel and the glide slope at the
+        /// spoilers in the panel at the left, the cameras, the fuel and the glide slope at the
         /// right, the throttle at the bottom.
         /// </summary>
         public FlightControlsPageBase(string page)
@@ -91,6 +91,7 @@ namespace Alvatec.InfiniteRunway
             nextSubCameraButton = new Button(Strings.BtnNextCamera, false) { Margin = new Margin(8, 8) };
             nextSubCameraButton.ButtonClicked += (sender, e) => InfiniteRunwayCore.Instance.NextCamera();
             AddChild(3, 0, nextSubCameraButton);
+            AddChild(3, 1, new CameraSwitcher { Margin = new Margin(8, 8) });
             AddChild(3, 2, new FuelIndicator { Margin = new Margin(8, 8) });
             AddChild(3, 3, 1, 3, new GlideSlopeIndicator { Width = 24, HorizontalAlignment = HorizontalAlignment.Center, Margin = new Margin(8, 8) });
 

@@ -191,6 +191,7 @@ namespace Alvatec.InfiniteRunway
 					projectedValue = value;
 				lastValue = value;
 				targetProjectedValue = value + lastDiff;
+				projectedIncrease = (targetProjectedValue - projectedValue) / RefreshInterval;
 			}
 			UpdateProjectedValue(p);
 			Value = (float)projectedValue;
@@ -208,7 +209,7 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		private void UpdateProjectedValue(float p)
 		{
-			projectedValue += (targetProjectedValue - projectedValue) * Math.Min(1, p / RefreshInterval);
+			projectedValue += projectedIncrease * p;
 		}
 
 		public override void Render(RenderingContext context)

@@ -80,8 +80,10 @@ namespace Alvatec.InfiniteRunway
             if (Core == null)
                 return;
 
+            // The flight shows from the frame after the loading, whose state its first step made.
+            bool loaded = Core.Initialized;
             Core.Update(dt);
-            if (!Core.Initialized)
+            if (!loaded)
             {
                 stateTextBlock.Text = Core.LoadingStateString;
                 flightGrid.IsVisible = false;

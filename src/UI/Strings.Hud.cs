@@ -14,6 +14,9 @@ namespace Alvatec.InfiniteRunway.UI
         public static string SpoilersArmed = "Spoilers armed";
         public static string SpoilersExtended = "Spoilers out";
         public static string Fuel = "Fuel";
+        public static string CameraFollowCamera = "Outside";
+        public static string CameraOnboardCameras = "Cockpit";
+        public static string CameraVirtualCockpitCamera = "Virtual cockpit";
         public static string NotAvailable = "--";
 
         // The readouts: each one's name, and the format of its value.
