@@ -844,7 +844,9 @@ public void ConnectToLive()
         private void UpdateSun()
         {
             var latitude = MathHelper.ToRadians((float)this.OriginLocation.Latitude);
-            var hourAngle = MathHelper.ToRadians((float)(this.Time.TimeOfDay.TotalHours - 12) * 15);
+            // The live time is UTC: the sun goes by the local solar time, 4 minutes later each degree west.
+            double solarHours = this.Time.TimeOfDay.TotalHours + (this.Time.Kind == DateTimeKind.Utc ? this.OriginLocation.Longitude / 15 : 0);
+            var hourAngle = MathHelper.ToRadians((float)(solarHours - 12) * 15);
             this.atmosphere.SunZenithAngle = MathHelper.ToDegrees((float)Math.Acos(Math.Cos(latitude) * Math.Cos(hourAngle)));
             this.atmosphere.SunAzimuth = (MathHelper.ToDegrees((float)Math.Atan2(Math.Sin(hourAngle), Math.Cos(hourAngle) * Math.Sin(latitude))) + 180) % 360;
         }
