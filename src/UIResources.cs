@@ -12,6 +12,8 @@ namespace Alvatec.Framework
         public static readonly Color InactiveForegroundColor = new Color(120, 126, 134);
         public static readonly Color BackgroundColor2 = new Color(38, 46, 58, 230);
         public static readonly Color AccentColor = new Color(0, 122, 204);
+        public static readonly Color WhiteTransparentColor = Color.White * 0.08f;
+        public static readonly Color GreenButtonColor = new Color(76, 175, 80);
         public static readonly int NormalFont = FontHelper.CreateFont("Sans", 16);
     }
 }

@@ -11,7 +11,7 @@ namespace Alvatec.InfiniteRunway
     {
         /// <summary>
         /// Static, so it is shared by every list and read by the nested row controls. It is 7.5% of
-        /// the grid height, so a 640-pixel grid gives 48-pixel rows.
+        /// the screen height, so a 768-pixel screen gives 57-pixel rows.
         /// </summary>
         public static int ItemHeight;
 
@@ -24,58 +24,59 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public override void Render(RenderingContext context)
         {
-            context.Color = UISettings.GreyTransparentColor;
-            context.DrawFillRectangle(0, 0, Size.Width, Size.Height);
+            context.DrawRectangle(Bounds, UIResources.BackgroundColor2);
             base.Render(context);
         }
 
         public WeightAndBalanceList()
         {
             controls = new List<WeightItemControl>();
-            canvas = new Canvas() { BackgroundColor = UISettings.WhiteTransparentColor };
+            canvas = new Canvas() { BackgroundColor = UIResources.WhiteTransparentColor };
 
-            grid = new Grid() { RowSpacing = 0 };
-            grid.AddColumn(GridLength.Num(Worldview.Metrics.FlightControl.WeightItemWidth));
-            AddControl(grid, Anchor.Layout.Left | Anchor.Layout.Top);
+            grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition(WeightAndBalancePage.WeightItemWidth, 0));
+            AddChild(grid);
 
             // The canvas width is copied from the grid after the grid is added. Its height is
             // re-synced in AddItem as rows are added.
-            canvas.Size.Width = grid.Size.Width;
-            grid.AddControl(canvas, new Rectangle(0, 0, 1, 0));
+            canvas.Width = grid.Width;
+            grid.SetRow(canvas, 0);
+            grid.AddChild(canvas);
 
-            // Computed only after the grid has been added and laid out. It is recomputed in
-            // ClearItems.
-            ItemHeight = (int)(0.075f * grid.Size.Height);
+            // Rows take 7.5% of the screen height. It is recomputed in ClearItems.
+            ItemHeight = (int)(0.075f * UiDevice.Instance.ScreenHeight);
         }
 
         public void AddItem(WeightAndBalancePage.WeightViewModel viewModel)
         {
             // Row heights are set to ItemHeight before the new row is placed.
-            grid.ReplaceRowHeights(GridLength.Num(ItemHeight));
+            grid.RowDefinitions.Add(new RowDefinition(ItemHeight, 0));
 
             var control = new WeightItemControl(this);
             // The control is added to the list first because its row index below is taken from
             // controls.Count.
             controls.Add(control);
             control.DataModel = viewModel;
-            control.Size = new Size(Worldview.Metrics.FlightControl.WeightItemWidth, 0);
+            control.Width = WeightAndBalancePage.WeightItemWidth;
             // The row index is the control's position in controls, so rows keep the order in which
             // items were added.
-            grid.AddControl(control, new Rectangle(0, controls.Count - 1, 1, 1));
+            grid.AddChild(0, controls.Count - 1, 1, 1, control);
+            grid.Height = controls.Count * ItemHeight;
 
             // Keeps the backing canvas as tall as the grid once the new row is in.
-            canvas.Size.Height = grid.Size.Height;
+            grid.UpdateChildPosition(0, 0, 1, controls.Count, canvas);
         }
 
         internal void ClearItems()
         {
-            foreach (var child in grid.Children)
-                grid.RemoveControl(child);
+            foreach (var child in controls)
+                grid.RemoveChild(child);
 
             controls.Clear();
-            // Recomputed after the rows are removed, so ItemHeight follows the grid height at the
+            grid.RowDefinitions.Clear();
+            // Recomputed after the rows are removed, so ItemHeight follows the screen height at the
             // time of clearing.
-            ItemHeight = (int)(0.075f * grid.Size.Height);
+            ItemHeight = (int)(0.075f * UiDevice.Instance.ScreenHeight);
         }
 
         /// <summary>
@@ -105,8 +106,7 @@ namespace Alvatec.InfiniteRunway
                 // Bindings are refreshed on every render, so the text and slider follow model
                 // changes made elsewhere.
                 UpdateBindings();
-                context.Color = UISettings.WhiteTransparentColor;
-                context.DrawFillRectangle(0, 0, Size.Width, Size.Height);
+                context.DrawRectangle(Bounds, UIResources.WhiteTransparentColor);
                 base.Render(context);
             }
 
@@ -117,25 +117,26 @@ namespace Alvatec.InfiniteRunway
             void UpdateBindings()
             {
                 UpdateSlider();
+                NameTextBlock.Text = dataModel.Name;
                 // Fuel rows show current and maximum quantity in the display mass unit plus the
                 // moment. Other rows show an assumed weight and its moment.
                 if (dataModel.IsFuel)
                 {
-                    DescriptionTextBlock.Text = $"{RawDesign.Massdefs.ConvertKgToUnit((float)dataModel.Quantity).ToString("F0")} {RawDesign.Massdefs.MassDisplayUnit()} / {RawDesign.Massdefs.ConvertKgToUnit(dataModel.MaxQuantity).ToString("F0")} {RawDesign.Massdefs.MassDisplayUnit()} : {RawMath.Mathdefs.Millionth((float)dataModel.FuelWeightMoment).ToString("N2")}";
+                    DescriptionTextBlock.Text = $"{dataModel.MassString} / {dataModel.MaxMass} kg : {dataModel.Moment.ToString("N0")} kg m";
                 }
                 else
                 {
-                    DescriptionTextBlock.Text = $"{RawDesign.Massdefs.ConvertKgToUnit((float)dataModel.AssumedWeight * 2.2f).ToString("F0")}{RawDesign.Massdefs.MassOuterUnit()} : {RawMath.Mathdefs.Millionth((float)dataModel.AssumedMoment ).ToString("N2")}";
+                    DescriptionTextBlock.Text = $"{dataModel.MassString} : {dataModel.Moment.ToString("N0")} kg m";
                 }
             }
 
             void UpdateSlider()
             {
-                valueSlider.ThumbColor = dataModel.IsFuel ? UISettings.GreenButtonColor : UISettings.GreyButtonColor;
+                valueSlider.ThumbColor = dataModel.IsFuel ? UIResources.GreenButtonColor : UIResources.InactiveForegroundColor;
                 // The tick count is the whole-unit span between min and max, so min 0 and max 5000
                 // give 5000 ticks. The int casts truncate fractional bounds.
-                valueSlider.SetTicks(((int)(dataModel.MaxQuantity - dataModel.MinQuantity)), (int)dataModel.MinQuantity, (int)dataModel.MaxQuantity);
-                valueSlider.SetPosition((int)dataModel.Quantity);
+                valueSlider.SetTicks(dataModel.MaxMass - dataModel.MinMass, dataModel.MinMass, dataModel.MaxMass);
+                valueSlider.SetPosition((int)dataModel.Mass - dataModel.MinMass);
             }
 
             /// <summary>
@@ -144,41 +145,48 @@ namespace Alvatec.InfiniteRunway
             /// </summary>
             protected override void OnBoundsChanged()
             {
+                base.OnBoundsChanged();
                 MeasureElements();
             }
 
             void MeasureElements()
             {
-                valueSlider.Size = new Size(ItemHeight - 50, 52);
-                valueSlider.Anchor = Anchor.Layout.Top | Anchor.Layout.Left;
-                valueSlider.Margin = new Thickness(0, ItemHeight / 2, 0, 0);
+                valueSlider.Width = WeightAndBalancePage.WeightItemWidth - 50;
+                valueSlider.Height = 52;
+                valueSlider.VerticalAlignment = VerticalAlignment.Top;
+                valueSlider.HorizontalAlignment = HorizontalAlignment.Left;
+                valueSlider.Margin = new Margin(0, ItemHeight / 2, 0, 0);
 
-                NameTextBlock.Size = new Size(ItemHeight - 50, WeightAndBalancePage.FontSize);
-                NameTextBlock.Anchor = Anchor.Layout.Top | Anchor.Layout.HorizontalCenter;
-                NameTextBlock.Margin = new Thickness(0, ItemHeight * 0.02f, 0, 0);
+                NameTextBlock.Width = WeightAndBalancePage.WeightItemWidth - 50;
+                NameTextBlock.Height = WeightAndBalancePage.FontSize;
+                NameTextBlock.VerticalAlignment = VerticalAlignment.Top;
+                NameTextBlock.HorizontalAlignment = HorizontalAlignment.Center;
+                NameTextBlock.Margin = new Margin(0, (int)(ItemHeight * 0.02f), 0, 0);
 
-                DescriptionTextBlock.Size = new Size(ItemHeight - 50, WeightAndBalancePage.FontSize - 4);
-                DescriptionTextBlock.Anchor = Anchor.Layout.Bottom | Anchor.Layout.HorizontalCenter;
-                DescriptionTextBlock.Margin = new Thickness(0, 0, 0, ItemHeight * 0.02f);
+                DescriptionTextBlock.Width = WeightAndBalancePage.WeightItemWidth - 50;
+                DescriptionTextBlock.Height = WeightAndBalancePage.FontSize - 4;
+                DescriptionTextBlock.VerticalAlignment = VerticalAlignment.Bottom;
+                DescriptionTextBlock.HorizontalAlignment = HorizontalAlignment.Center;
+                DescriptionTextBlock.Margin = new Margin(0, 0, 0, (int)(ItemHeight * 0.02f));
             }
 
             public WeightItemControl(WeightAndBalanceList parent)
             {
-                Size = new Size(Worldview.Metrics.FlightControl.WeightItemWidth, 0);
+                Width = WeightAndBalancePage.WeightItemWidth;
                 parentGrid = parent;
                 this.parent = parent;
-                NameTextBlock = new TextBlock() { BackgroundColor = UISettings.WhiteTransparentColor, TextColor = UISettings.GreyTextColor };
-                AddControl(NameTextBlock);
+                NameTextBlock = new TextBlock() { BackgroundColor = UIResources.WhiteTransparentColor, Foreground = UIResources.InactiveForegroundColor, FontSize = WeightAndBalancePage.FontSize };
+                AddChild(NameTextBlock);
 
                 valueSlider = new Slider() { DrawTicks = false };
-                valueSlider.MinimumTrackColor = UISettings.DarkButtonColor;
-                valueSlider.MaximumTrackColor = UISettings.GreyTransparentColor;
+                valueSlider.MinimumTrackColor = UIResources.AccentColor;
+                valueSlider.MaximumTrackColor = UIResources.BackgroundColor2;
                 valueSlider.ThumbRadius = WeightAndBalancePage.BorderSize/2;
-                valueSlider.PositionChanged += OnValueSliderPositionChanged;
-                AddControl(valueSlider);
+                valueSlider.SliderPositionChanged += OnValueSliderPositionChanged;
+                AddChild(valueSlider);
 
-                DescriptionTextBlock = new TextBlock() { BackgroundColor = UISettings.WhiteTransparentColor, TextColor = UISettings.GreyTextColor };
-                AddControl(DescriptionTextBlock);
+                DescriptionTextBlock = new TextBlock() { BackgroundColor = UIResources.WhiteTransparentColor, Foreground = UIResources.InactiveForegroundColor, FontSize = WeightAndBalancePage.FontSize - 4 };
+                AddChild(DescriptionTextBlock);
             }
 
             void OnValueSliderPositionChanged(object sender, SliderPositionChangedEventArgs e)
@@ -187,7 +195,7 @@ namespace Alvatec.InfiniteRunway
                 // ForwardsScrolling. Otherwise the next UpdateBindings resets the slider from the
                 // model.
                 if(parentGrid.ForwardsScrolling)
-                    dataModel.Quantity = e.Position;
+                    dataModel.Mass = dataModel.MinMass + e.Position;
             }
         }
     }

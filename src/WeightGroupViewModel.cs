@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alvatec.Physics;
 
 namespace Alvatec.InfiniteRunway
@@ -13,11 +14,12 @@ namespace Alvatec.InfiniteRunway
 		private List<WeightAndBalancePage.WeightViewModel> weightPoints;
 
 		public string Name {
-			get;
+			get { return type.ToString (); }
 		}
 
 		public WeightPointType Type {
 			set {
+				type = value;
 			}
 		}
 
@@ -25,16 +27,17 @@ namespace Alvatec.InfiniteRunway
 		/// Integer total of the group's weights for display.
 		/// </summary>
 		public int TotalWeight {
-			get;
+			get { return (int)weightPoints.Sum (w => w.Mass); }
 		}
 
 		public List<WeightAndBalancePage.WeightViewModel> WeightPoints {
 			set {
+				weightPoints = value;
 			}
 		}
 
 		public string MassStringShort {
-			get;
+			get { return string.Format ("{0:N0} kg", TotalWeight); }
 		}
 	}
 }
