@@ -61,6 +61,7 @@ namespace Alvatec.InfiniteRunway
             {
                 aircrafts[i].Index = i;
                 aircrafts[i].Configuration = JsonConvert.DeserializeObject<AircraftConfiguration>(File.ReadAllText(System.IO.Path.Combine(folder, aircrafts[i].Path)));
+                aircrafts[i].Downloaded = true;
                 weightAndBalance.Apply(aircrafts[i].Configuration);
             }
         }

@@ -443,12 +443,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        gameItemPurchaseStarted += value;
       }
 
       remove
       {
-
+        gameItemPurchaseStarted -= value;
       }
     }
 
@@ -459,10 +459,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
+        gameItemPurchaseCompleted += value;
       }
 
       remove
       {
+        gameItemPurchaseCompleted -= value;
       }
     }
 
@@ -473,11 +475,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
+        gameItemPurchaseFailed += value;
       }
 
       remove
       {
-
+        gameItemPurchaseFailed -= value;
       }
     }
 
@@ -550,6 +553,11 @@ namespace Alvatec.InfiniteRunway
     public static UserState UserState { get; } = new UserState();
 
     /// <summary>
+    /// The cloud service the program made; null until it is made.
+    /// </summary>
+    public static CloudService Instance { get; protected set; }
+
+    /// <summary>
     /// A user may have no access to the internet by any means.
     /// The device may have no internet access at all.
     /// The user may have the application connected to the internet disabled.
@@ -603,6 +611,9 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
     private bool liveMode;
     private bool modeFlag;
     private bool controllerMode;
@@ -674,6 +685,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="errorMessage">last error message</param>
     protected void OnGameItemPurchaseFailed(ResponseMessage status, string errorMessage)
     {
+      gameItemPurchaseFailed(this, new GameItemPurchaseEventArgs { Message = errorMessage });
     }
     /// <summary>
     /// The OnGameItemPurchaseStarted protected method raises the event to indicate 
@@ -683,6 +695,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="itemID">The item id of the item being purchased.</param>
     protected void OnGameItemPurchaseStarted(Guid itemID)
     {
+      gameItemPurchaseStarted(this, new GameItemPurchaseEventArgs { ItemID = itemID });
     }
 
     /// <summary>
@@ -692,6 +705,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="itemID">The item id of the game item that was purchased.</param>
     protected void OnGameItemPurchaseCompleted(Guid itemID)
     {
+      gameItemPurchaseCompleted(this, new GameItemPurchaseEventArgs { ItemID = itemID });
     }
 
     /// <summary>

@@ -121,6 +121,7 @@ namespace Alvatec.InfiniteRunway
 		public InfiniteFlightCloudService ()
 		{
 			currentCloudService = this;
+			Instance = this;
 			LoadAuthentication();
 		}
 
@@ -475,6 +476,7 @@ namespace Alvatec.InfiniteRunway
 		{
 			//#####################################
             DebugUtil.WriteLine(DebugFlags.Lifecycle, "Product availability determined: " + gameItemID);
+			OnGameItemPurchaseStarted (gameItemID);
 			// Retrieve real product from server based on GameItem GUID.
 			bool validateOnServer = false;
 
@@ -509,9 +511,9 @@ namespace Alvatec.InfiniteRunway
 
 		private void ProcessAppStorePurchase (Guid gameItemID)
 		{
-            // Unlike PurchaseGameItem, this looks the product up by key and does not check for a
-            // missing entry.
-            var identifier = productMap.Get(gameItemID.ToString()).Get("ProductIdentifier").ToString();
+            // Unlike PurchaseGameItem, this looks the product up by key; a product the store has not
+            // listed is still paid for by its identifier, and the store answers for it.
+            var identifier = productMap.TryGet(gameItemID.ToString())?.Get("ProductIdentifier");
             DebugUtil.WriteLine (DebugFlags.Cloud, "InfiniteFlightCloudService:ProcessAppStorePurchase: Identifier: " + identifier);
 
             var purchaseManager = new StorePurchaseManager(MobileService, _provider, Guid.Empty);
@@ -563,6 +565,7 @@ namespace Alvatec.InfiniteRunway
                 }
 
 				RaiseCloudNotification(this, alertTitle, alertMessage, CloudMessageType.PurchaseGameItemFailed);
+				OnGameItemPurchaseFailed (null, purchaseEventArgs.Message);
 
                 //#################################################
                 //set the id being purchased back to empty, so they can resume normal activity.

@@ -7,6 +7,7 @@ using UIKit;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.Utils;
+using Alvatec.InfiniteRunway.UI;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -28,6 +29,10 @@ namespace Alvatec.InfiniteRunway
         {
             set
             {
+                action = value;
+                Text = value == ButtonAction.Purchase ? product.Price ?? Strings.Buy : value == ButtonAction.Download ? Strings.Download
+                    : value == ButtonAction.OK ? Strings.OK : value == ButtonAction.Error ? Strings.Get("Error") : null;
+                IsEnabled = value != ButtonAction.Nothing;
             }
         }
 
@@ -42,32 +47,64 @@ namespace Alvatec.InfiniteRunway
         {
             set
             {
+                product = value;
             }
         }
 
+        /// <summary>
+        /// The button follows the purchases of the cloud service the program made.
+        /// </summary>
         public PurchaseButton()
         {
+            BackgroundColor = UIResources.AccentColor;
+            CloudService.Instance.GameItemPurchaseStarted += PurchaseStarted;
+            CloudService.Instance.GameItemPurchaseCompleted += PurchaseCompleted;
+            CloudService.Instance.GameItemPurchaseFailed += PurchaseFailed;
         }
 
         public override void Dispose()
         {
+            CloudService.Instance.GameItemPurchaseStarted -= PurchaseStarted;
+            CloudService.Instance.GameItemPurchaseCompleted -= PurchaseCompleted;
+            CloudService.Instance.GameItemPurchaseFailed -= PurchaseFailed;
             base.Dispose();
         }
 
+        /// <summary>
+        /// The purchase this button waits for failed: the product can be bought again.
+        /// </summary>
         private void PurchaseFailed(object sender, GameItemPurchaseEventArgs e)
         {
+            if (action == ButtonAction.Nothing)
+                Action = ButtonAction.Purchase;
         }
 
         private void PurchaseStarted(object sender, GameItemPurchaseEventArgs e)
         {
+            if (product != null && e.ItemID == product.ID)
+                Action = ButtonAction.Nothing;
         }
 
+        /// <summary>
+        /// A bought product is downloaded next.
+        /// </summary>
         private void PurchaseCompleted(object sender, GameItemPurchaseEventArgs e)
         {
+            if (product != null && e.ItemID == product.ID)
+                Action = ButtonAction.Download;
         }
 
+        /// <summary>
+        /// Buys or downloads the product; only OK raises ButtonClicked, for the page to go on.
+        /// </summary>
         protected override void OnButtonClicked()
         {
+            if (action == ButtonAction.Purchase)
+                PurchaseItem();
+            else if (action == ButtonAction.Download)
+                DownloadItem();
+            else if (action == ButtonAction.OK)
+                base.OnButtonClicked();
         }
 
         private void DownloadItem()
@@ -90,12 +127,17 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// The product is bought through the cloud service, which pays for it in the store.
+        /// </summary>
         private void PurchaseItem()
         {
+            CloudService.Instance.PurchaseGameItem(product.ID);
         }
 
         public override void Render(RenderingContext context)
         {
+            base.Render(context);
         }
 
         public enum ButtonAction

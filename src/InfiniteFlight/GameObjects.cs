@@ -55,5 +55,14 @@ namespace Alvatec.InfiniteRunway
 {
     public class GameItemPurchaseEventArgs : EventArgs
     {
+        /// <summary>
+        /// The game item being bought.
+        /// </summary>
+        public Guid ItemID { get; set; }
+
+        /// <summary>
+        /// Why a purchase failed.
+        /// </summary>
+        public string Message { get; set; }
     }
 }

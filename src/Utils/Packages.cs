@@ -3,6 +3,20 @@ using System;
 namespace Alvatec.InfiniteRunway.Utils
 {
 	/// <summary>
+	/// What a package holds. The kinds come with the package downloads.
+	/// </summary>
+	public enum PackageType
+	{
+	}
+
+	/// <summary>
+	/// Where a download task stands. The states come with the package downloads.
+	/// </summary>
+	public enum PackageStatus
+	{
+	}
+
+	/// <summary>
 	/// Carries a failed package download: the manifest and a message for the failure.
 	/// </summary>
 	public class PackageDownloadFailedEventArgs: EventArgs
