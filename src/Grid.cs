@@ -146,8 +146,8 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// Sizes the rows and columns from their definitions (a star takes its share of the space
         /// the others leave; no definitions make one cell) and places each child in its cell,
-        /// inside its margin and, when it has a size of its own, by its alignment. A child hidden
-        /// after it was placed stays hidden.
+        /// inside its margin and, when it has a size of its own, by its alignment. A child its owner
+        /// hid stays hidden.
         /// </summary>
         private void Arrange()
         {
@@ -181,9 +181,8 @@ namespace Alvatec.InfiniteRunway
                     y += control.VerticalAlignment == VerticalAlignment.Center ? free / 2 : control.VerticalAlignment == VerticalAlignment.Bottom ? free : 0;
                     height = (int)control.Height;
                 }
-                bool hidden = !control.IsVisible && control.Bounds != Rectangle.Empty;
                 control.Bounds = new Rectangle(x, y, Math.Max(0, width), Math.Max(0, height));
-                if (hidden)
+                if (control.Hidden)
                     control.Visibility = false;
             }
         }

@@ -88,8 +88,10 @@ namespace Alvatec.InfiniteRunway
             var helpButton = new Button("?", false);
             okButton = new Button(Strings.OK, true);
             backButton = new Button(Strings.Back, false);
+            aircraftButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AircraftPage());
             timeButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new TimePage());
             weatherButton.ButtonClicked += AppendWeatherButton;
+            weightButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new WeightAndBalancePage { Situation = currentSituation });
             helpButton.ButtonClicked += HelpMenuItem_Click;
             okButton.ButtonClicked += okButton_ButtonClicked;
             backButton.ButtonClicked += backButton_ButtonClicked;

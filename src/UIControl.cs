@@ -152,6 +152,7 @@ namespace Alvatec.InfiniteRunway
         {
             set
             {
+                this.Hidden = !value;
                 if (this.isVisible == value)
                     return;
                 this.isVisible = value;
@@ -163,6 +164,11 @@ namespace Alvatec.InfiniteRunway
         }
 
         public bool IsVisible { get { return this.isVisible; } set { this.Visibility = value; } }
+
+        /// <summary>
+        /// Hidden by its owner, even before it was first laid out; a layout keeps it hidden.
+        /// </summary>
+        internal bool Hidden { get; private set; }
 
         public Rectangle Bounds
         {

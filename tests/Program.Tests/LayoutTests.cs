@@ -33,14 +33,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ChildHiddenAfterLayoutStaysHiddenWhenTheGridIsLaidOutAgain()
+        public void ChildHiddenBeforeOrAfterLayoutStaysHiddenWhenTheGridIsLaidOut()
         {
             var grid = new Grid();
             var child = new Button();
+            var hiddenFirst = new Button { IsVisible = false };
             grid.AddChild(child);
+            grid.AddChild(hiddenFirst);
             grid.Bounds = new Rectangle(0, 0, 200, 100);
             grid.Update(0);
             Assert.True(child.IsVisible);
+            Assert.False(hiddenFirst.IsVisible);
 
             child.IsVisible = false;
             grid.Bounds = new Rectangle(0, 0, 300, 100);
