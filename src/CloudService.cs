@@ -443,12 +443,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        gameItemPurchaseStarted += value;
       }
 
       remove
       {
-
+        gameItemPurchaseStarted -= value;
       }
     }
 
@@ -459,10 +459,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
+        gameItemPurchaseCompleted += value;
       }
 
       remove
       {
+        gameItemPurchaseCompleted -= value;
       }
     }
 
@@ -473,11 +475,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
+        gameItemPurchaseFailed += value;
       }
 
       remove
       {
-
+        gameItemPurchaseFailed -= value;
       }
     }
 
@@ -608,6 +611,9 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
+    private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
     private bool liveMode;
     private bool modeFlag;
     private bool controllerMode;
@@ -679,6 +685,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="errorMessage">last error message</param>
     protected void OnGameItemPurchaseFailed(ResponseMessage status, string errorMessage)
     {
+      gameItemPurchaseFailed(this, new GameItemPurchaseEventArgs { Message = errorMessage });
     }
     /// <summary>
     /// The OnGameItemPurchaseStarted protected method raises the event to indicate 
@@ -688,6 +695,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="itemID">The item id of the item being purchased.</param>
     protected void OnGameItemPurchaseStarted(Guid itemID)
     {
+      gameItemPurchaseStarted(this, new GameItemPurchaseEventArgs { ItemID = itemID });
     }
 
     /// <summary>
@@ -697,6 +705,7 @@ namespace Alvatec.InfiniteRunway
     /// <param name="itemID">The item id of the game item that was purchased.</param>
     protected void OnGameItemPurchaseCompleted(Guid itemID)
     {
+      gameItemPurchaseCompleted(this, new GameItemPurchaseEventArgs { ItemID = itemID });
     }
 
     /// <summary>

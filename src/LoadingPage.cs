@@ -86,7 +86,6 @@ namespace Alvatec.InfiniteRunway
             if (!loaded)
             {
                 stateTextBlock.Text = Core.LoadingStateString;
-                flightGrid.IsVisible = false;
                 return;
             }
 

@@ -40,6 +40,8 @@ namespace Alvatec.Framework
         public static Texture2D ConfigurationBorderTop { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderTop"); } }
         public static Texture2D ConfigurationBorderBottom { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderBottom"); } }
         public static Texture2D ConfigurationBorderRight { get { return PageBase.ContentCache.Load<Texture2D>("Textures/ConfigurationBorderRight"); } }
+        public static readonly Color WhiteTransparentColor = Color.White * 0.08f;
+        public static readonly Color GreenButtonColor = new Color(76, 175, 80);
     }
 }
 
