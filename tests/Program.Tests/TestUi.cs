@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Microsoft.Xna.Framework;
@@ -11,6 +13,16 @@ namespace Program.Tests
     /// </summary>
     static class TestUi
     {
+        /// <summary>
+        /// The tests keep what the program saves in folders of their own, not the user's.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void UseTestFolders()
+        {
+            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("appdata").FullName;
+            FileSystem.DocumentsRoot = Directory.CreateTempSubdirectory("documents").FullName;
+        }
+
         public static T Show<T>(T page) where T : PageBase
         {
             new UIManager(null).Root = page.mainGrid;
