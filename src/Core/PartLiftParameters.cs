@@ -41,9 +41,7 @@ namespace Alvatec.InfiniteRunway.Core
 
         internal void SetLiftCoeficient(double angle, float liftCoef)
         {
-            // Only an angle the table holds can take a new value.
-            int index = Array.BinarySearch(Angles, (float)angle);
-            if (index >= 0) Values[index] = liftCoef;
+            Values[Array.BinarySearch(Angles, (float)angle)] = liftCoef;
         }
 
         /// <summary>
