@@ -139,6 +139,17 @@ namespace Alvatec.InfiniteRunway
         public GameItem GameItem { get { return gameItem; } }
 
         /// <summary>
+        /// Read-only with no setter in this class; stays null unless assigned within the class.
+        /// </summary>
+        PackageManifest package;
+
+        /// <summary>
+        /// Gets the package.
+        /// </summary>
+        /// <value>The package.</value>
+        public PackageManifest Package { get {  return package; } }
+
+        /// <summary>
         /// A free item is owned from the start; one with no unlock threshold can be unlocked. Owning
         /// any other takes a purchase through the store.
         /// </summary>
