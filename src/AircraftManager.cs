@@ -20,8 +20,8 @@ namespace Alvatec.InfiniteRunway
         private static AircraftManager instance;
 
         /// <summary>
-        /// Write-only through Aircrafts; stays null until a list is assigned, and the assigned list
-        /// is kept by reference, not copied.
+        /// Stays null until Load or Aircrafts assigns a list, and the assigned list is kept by
+        /// reference, not copied.
         /// </summary>
         List<AircraftDataModel> aircrafts;
 

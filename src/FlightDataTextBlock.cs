@@ -47,7 +47,7 @@ namespace Alvatec.InfiniteRunway
 		private float maxVal;
 
 		/// <summary>
-		/// Write-only; the current type is kept in dataType.
+		/// The current type is kept in dataType.
 		/// </summary>
 		public FlightDataType DataType
 		{

@@ -8,8 +8,7 @@ namespace Alvatec.InfiniteRunway
     public class LiveryDefinition
     {
         /// <summary>
-        /// Every member is write-only and stores what it is given; null and empty strings are
-        /// accepted.
+        /// Every member stores what it is given; null and empty strings are accepted.
         /// </summary>
         string name;
         /// <summary>

@@ -7,8 +7,8 @@ using InfiniteFlight.DataTypes;
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// Base for sellable, downloadable items; most members are write-only and keep the value as
-    /// given, with no checks.
+    /// Base for sellable, downloadable items; most members keep the value as given, with no
+    /// checks.
     /// </summary>
     public class ProductInformation
     {
