@@ -16,7 +16,7 @@ namespace Alvatec.InfiniteRunway
         /// from these.
         /// </summary>
         public const float SeaLevelAirDensity = 1.225004f;
-        public const float SeaLevelSpeedOfSound = 340.29f;
+        public const float SeaLevelSpeedOfSound = 343.2f;
         private float pressure;
         private float relativeHumidity;
         private float temperature;
