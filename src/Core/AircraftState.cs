@@ -74,60 +74,116 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		public float AltitudeAGL {
-            get { return altitudeAGL; } set { altitudeAGL = value; }
+            get { return altitudeAGL; }
+            set
+            {
+                altitudeAGL = value;
+            }
 		}
 		
 		public float AltitudeMSL {
-            get { return altitudeMSL; } set { altitudeMSL = value; }
+            get { return altitudeMSL; }
+            set
+            {
+                altitudeMSL = value;
+            }
 		}
 		
 		public float IndicatedAirspeedKts {
-            get { return indicatedAirspeedKts; } set { indicatedAirspeedKts = value; }
+            get { return indicatedAirspeedKts; }
+            set
+            {
+                indicatedAirspeedKts = value;
+            }
 		}
 
 		public float IndicatedAirspeed {
-            get { return indicatedAirspeed; } set { indicatedAirspeed = value; }
+            get { return indicatedAirspeed; }
+            set
+            {
+                indicatedAirspeed = value;
+            }
 		}
 
 		public float VerticalSpeed {
-            get { return verticalSpeed; } set { verticalSpeed = value; }
+            get { return verticalSpeed; }
+            set
+            {
+                verticalSpeed = value;
+            }
 		}
 
 		public float GroundSpeed {
-            get { return groundSpeed; } set { groundSpeed = value; }
+            get { return groundSpeed; }
+            set
+            {
+                groundSpeed = value;
+            }
 		}
 		
 
 		public float MaxIndicatedAirspeedKts {
-            get { return maxIndicatedAirspeedKts; } set { maxIndicatedAirspeedKts = value; }
+            get { return maxIndicatedAirspeedKts; }
+            set
+            {
+                maxIndicatedAirspeedKts = value;
+            }
 		}
 		
 		public float GroundSpeedKts {
-            get { return groundSpeedKts; } set { groundSpeedKts = value; }
+            get { return groundSpeedKts; }
+            set
+            {
+                groundSpeedKts = value;
+            }
 		}
 		
 		public float HeadingTrue {
-            get { return headingTrue; } set { headingTrue = value; }
+            get { return headingTrue; }
+            set
+            {
+                headingTrue = value;
+            }
 		}
 
 		public float CourseTrue {
-            get { return courseTrue; } set { courseTrue = value; }
+            get { return courseTrue; }
+            set
+            {
+                courseTrue = value;
+            }
 		}
 		
 		public float HeadingMagnetic {
-            get { return headingMagnetic; } set { headingMagnetic = value; }
+            get { return headingMagnetic; }
+            set
+            {
+                headingMagnetic = value;
+            }
 		}
 		
 		public bool IsOnGround {
-            get { return isOnGround; } set { isOnGround = value; }
+            get { return isOnGround; }
+            set
+            {
+                isOnGround = value;
+            }
 		}
 
 		public bool IsLanded {
-            get { return isLanded; } set { isLanded = value; }
+            get { return isLanded; }
+            set
+            {
+                isLanded = value;
+            }
 		}
 		
 		public GearState GearState {
-            get { return gearState; } set { gearState = value; }
+            get { return gearState; }
+            set
+            {
+                gearState = value;
+            }
 		}
 		
 		public Vector3 Position {
@@ -135,35 +191,67 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public float Bank {
-            get { return bank; } set { bank = value; }
+            get { return bank; }
+            set
+            {
+                bank = value;
+            }
 		}
 		
 		public float Pitch {
-            get { return pitch; } set { pitch = value; }
+            get { return pitch; }
+            set
+            {
+                pitch = value;
+            }
 		}
 		
 		public float MachNumber {
-            get { return machNumber; } set { machNumber = value; }
+            get { return machNumber; }
+            set
+            {
+                machNumber = value;
+            }
 		}
 
 		public bool BeaconLights {
-            get { return beaconLights; } set { beaconLights = value; }
+            get { return beaconLights; }
+            set
+            {
+                beaconLights = value;
+            }
 		}
 		
 		public bool LandingLights {
-            get { return landingLights; } set { landingLights = value; }
+            get { return landingLights; }
+            set
+            {
+                landingLights = value;
+            }
 		}
 		
 		public bool TaxiLights {
-            get { return taxiLights; } set { taxiLights = value; }
+            get { return taxiLights; }
+            set
+            {
+                taxiLights = value;
+            }
 		}
 		
 		public bool NavLights {
-            get { return navLights; } set { navLights = value; }
+            get { return navLights; }
+            set
+            {
+                navLights = value;
+            }
 		}
 		
 		public bool StrobeLights {
-            get { return strobeLights; } set { strobeLights = value; }
+            get { return strobeLights; }
+            set
+            {
+                strobeLights = value;
+            }
 		}
 		
 		public Vector3 WorldVelocityVector {
@@ -175,11 +263,19 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public float TrueAirspeed {
-            get { return trueAirspeed; } set { trueAirspeed = value; }
+            get { return trueAirspeed; }
+            set
+            {
+                trueAirspeed = value;
+            }
 		}
 		
 		public float Velocity {
-            get { return velocity; } set { velocity = value; }
+            get { return velocity; }
+            set
+            {
+                velocity = value;
+            }
 		}
 		
 		public Matrix Transformation {
@@ -187,7 +283,11 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public float MagneticDeviation {
-            get { return magneticDeviation; } set { magneticDeviation = value; }
+            get { return magneticDeviation; }
+            set
+            {
+                magneticDeviation = value;
+            }
 		}
 		
 		public Coordinate Location {
@@ -195,23 +295,43 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public bool IsCrashed {
-            get { return isCrashed; } set { isCrashed = value; }
+            get { return isCrashed; }
+            set
+            {
+                isCrashed = value;
+            }
 		}
 		
 		public Airport NearestAirport {
-            get { return nearestAirport; } set { nearestAirport = value; }
+            get { return nearestAirport; }
+            set
+            {
+                nearestAirport = value;
+            }
 		}
 		
 		public float SideForce {
-            get { return sideForce; } set { sideForce = value; }
+            get { return sideForce; }
+            set
+            {
+                sideForce = value;
+            }
 		}
 		
 		public float GForce {
-            get { return gForce; } set { gForce = value; }
+            get { return gForce; }
+            set
+            {
+                gForce = value;
+            }
 		}
 		
 		public SpoilerCommandState SpoilersCommandState {
-            get { return spoilersCommandState; } set { spoilersCommandState = value; }
+            get { return spoilersCommandState; }
+            set
+            {
+                spoilersCommandState = value;
+            }
 		}
 		
 		/// <summary>
@@ -245,28 +365,52 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public bool ReverseThrustState {
-            get { return reverseThrustState; } set { reverseThrustState = value; }
+            get { return reverseThrustState; }
+            set
+            {
+                reverseThrustState = value;
+            }
 		}
 		
 
 		public float WeightPercentage {
-            get { return weightPercentage; } set { weightPercentage = value; }
+            get { return weightPercentage; }
+            set
+            {
+                weightPercentage = value;
+            }
 		}
 		
 		public bool IsOverTakeoffWeight {
-            get { return isOverTakeoffWeight; } set { isOverTakeoffWeight = value; }
+            get { return isOverTakeoffWeight; }
+            set
+            {
+                isOverTakeoffWeight = value;
+            }
 		}
 		
 		public bool IsOverLandingWeight {
-            get { return isOverLandingWeight; } set { isOverLandingWeight = value; }
+            get { return isOverLandingWeight; }
+            set
+            {
+                isOverLandingWeight = value;
+            }
 		}
 
 		public float Weight {
-            get { return weight; } set { weight = value; }
+            get { return weight; }
+            set
+            {
+                weight = value;
+            }
 		}
 		
 		public bool IsPushbackActive {
-            get { return isPushbackActive; } set { isPushbackActive = value; }
+            get { return isPushbackActive; }
+            set
+            {
+                isPushbackActive = value;
+            }
 		}
 		
 		public Vector3 Acceleration {
@@ -274,27 +418,51 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		public SpoilersPosition SpoilersPosition {
-            get { return spoilersPosition; } set { spoilersPosition = value; }
+            get { return spoilersPosition; }
+            set
+            {
+                spoilersPosition = value;
+            }
 		}
 		
 		public float ScreenCoverage {
-            get { return screenCoverage; } set { screenCoverage = value; }
+            get { return screenCoverage; }
+            set
+            {
+                screenCoverage = value;
+            }
 		}
 		
 		public float ScreenCoverageCm {
-            get { return screenCoverageCm; } set { screenCoverageCm = value; }
+            get { return screenCoverageCm; }
+            set
+            {
+                screenCoverageCm = value;
+            }
 		}
 		
 		public Runway CurrentRunway {
-            get { return currentRunway; } set { currentRunway = value; }
+            get { return currentRunway; }
+            set
+            {
+                currentRunway = value;
+            }
 		}
 		
 		public float ProjectedBoundingRadius {
-            get { return projectedBoundingRadius; } set { projectedBoundingRadius = value; }
+            get { return projectedBoundingRadius; }
+            set
+            {
+                projectedBoundingRadius = value;
+            }
 		}
 		
 		public bool IsVisible {
-            get { return isVisible; } set { isVisible = value; }
+            get { return isVisible; }
+            set
+            {
+                isVisible = value;
+            }
 		}
 		
 		/// <summary>
@@ -302,23 +470,43 @@ namespace Alvatec.InfiniteRunway.Core
 		/// state too.
 		/// </summary>
 		public WheelState[] WheelsStates {
-            get { return wheelsStates; } set { wheelsStates = value; }
+            get { return wheelsStates; }
+            set
+            {
+                wheelsStates = value;
+            }
 		}
 
 		public bool IsAutopilotOn {
-            get { return isAutopilotOn; } set { isAutopilotOn = value; }
+            get { return isAutopilotOn; }
+            set
+            {
+                isAutopilotOn = value;
+            }
 		}
 		
 		public bool IsBraking {
-            get { return isBraking; } set { isBraking = value; }
+            get { return isBraking; }
+            set
+            {
+                isBraking = value;
+            }
 		}
 		
 		public bool IsOutOfRegionBounds {
-            get { return isOutOfRegionBounds; } set { isOutOfRegionBounds = value; }
+            get { return isOutOfRegionBounds; }
+            set
+            {
+                isOutOfRegionBounds = value;
+            }
 		}
 
 		public bool IsOverSpeeding {
-            get { return isOverSpeeding; } set { isOverSpeeding = value; }
+            get { return isOverSpeeding; }
+            set
+            {
+                isOverSpeeding = value;
+            }
 		}
 	}
 	
@@ -330,7 +518,11 @@ namespace Alvatec.InfiniteRunway.Core
 		private bool isSkidding;
 
 		public bool IsSkidding {
-            get { return isSkidding; } set { isSkidding = value; }
+            get { return isSkidding; }
+            set
+            {
+                isSkidding = value;
+            }
 		}
 		
 		public WheelState ()

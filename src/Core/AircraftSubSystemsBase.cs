@@ -25,7 +25,11 @@ namespace Alvatec.InfiniteRunway.Core
 
         public IAircraftSystems AircraftSystems
         {
-            get { return _aircraftSystems; } set { _aircraftSystems = value; }
+            get { return _aircraftSystems; }
+            set
+			{
+				_aircraftSystems = value;
+			}
         }
 
         public virtual void Update(float dt)

@@ -27,25 +27,41 @@ namespace Alvatec.InfiniteRunway.Core
 		[DataMember]
 		[ProtoMember (1)]
 		public eSections ControlSurface {
-            get { return controlSurface; } set { controlSurface = value; }
+            get { return controlSurface; }
+            set
+            {
+                controlSurface = value;
+            }
 		}
 		
 		[DataMember]
 		[ProtoMember (2)]
 		public int ControlResponsiveness {
-            get { return controlResponsiveness; } set { controlResponsiveness = value; }
+            get { return controlResponsiveness; }
+            set
+            {
+                controlResponsiveness = value;
+            }
 		}
 		
 		[DataMember]
 		[ProtoMember (3)]
 		public float MaxDeflection {
-            get { return maxDeflection; } set { maxDeflection = value; }
+            get { return maxDeflection; }
+            set
+            {
+                maxDeflection = value;
+            }
 		}
 		
 		[DataMember]
 		[ProtoMember (4)]
 		public float TrimMaxDeflection {
-            get { return trimMaxDeflection; } set { trimMaxDeflection = value; }
+            get { return trimMaxDeflection; }
+            set
+            {
+                trimMaxDeflection = value;
+            }
 		}
 	}
 }
@@ -65,7 +81,11 @@ namespace Alvatec.InfiniteRunway.Core
 		private AircraftBase aircraft;
 
 		public ControlSurfaceDefinition Definition {
-            get { return definition; } set { definition = value; }
+            get { return definition; }
+            set
+            {
+                definition = value;
+            }
 		}
 
 		public float AileronAnglePercent {
@@ -79,12 +99,19 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public AircraftBase Aircraft {
-            get { return aircraft; } set { aircraft = value; }
+            get { return aircraft; }
+            set
+            {
+                aircraft = value;
+            }
 		}
 
 		public float AileronAngle {
             get { return _AileronAngle; }
-            set { _AileronAngleInterpolator.Target = value; }
+            set
+            {
+                _AileronAngleInterpolator.Target = value;
+            }
 		}
 		
 		/// <summary>
@@ -156,11 +183,19 @@ namespace Alvatec.InfiniteRunway.Core
 		private FlightCommands flightCommands;
 
 		public ControlSurface[] ControlSurfaces {
-            get { return controlSurfaces; } set { controlSurfaces = value; }
+            get { return controlSurfaces; }
+            set
+            {
+                controlSurfaces = value;
+            }
 		}
 		
 		public AircraftBase Aircraft {
-            get { return aircraft; } set { aircraft = value; }
+            get { return aircraft; }
+            set
+            {
+                aircraft = value;
+            }
 		}
 		
 		public ControlSurfaceManager (AircraftBase aircraft)
@@ -188,7 +223,11 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 		
 		public FlightCommands FlightCommands {
-            get { return flightCommands; } set { flightCommands = value; }
+            get { return flightCommands; }
+            set
+            {
+                flightCommands = value;
+            }
 		}
 
 	}

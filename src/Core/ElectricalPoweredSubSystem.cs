@@ -67,14 +67,22 @@ namespace Alvatec.InfiniteRunway.Core
 
         public float Voltage
         {
-            get { return _voltage; } set { _voltage = value; }
+            get { return _voltage; }
+            set
+			{
+				_voltage = value;
+			}
         }
 
         float _amps;
 
         public float Amps
         {
-            get { return _amps; } set { _amps = value; }
+            get { return _amps; }
+            set
+			{
+				_amps = value;
+			}
         }
         #endregion
         #endregion

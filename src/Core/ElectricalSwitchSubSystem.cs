@@ -78,7 +78,11 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public float ElectricalLoad
         {
-            get { return _electricalLoad; } set { _electricalLoad = value; }
+            get { return _electricalLoad; }
+            set
+			{
+				_electricalLoad = value;
+			}
         }
 
 

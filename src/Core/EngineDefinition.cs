@@ -30,7 +30,11 @@ namespace Alvatec.InfiniteRunway.Core
 		[ProtoMember(1)]
 		[DataMember]
 		public string EngineTypeName {
-            get { return engineTypeName; } set { engineTypeName = value; }
+            get { return engineTypeName; }
+            set
+            {
+                engineTypeName = value;
+            }
 		}
 		
 		[ProtoMember(2)]
@@ -42,19 +46,31 @@ namespace Alvatec.InfiniteRunway.Core
 		[ProtoMember(3)]
 		[DataMember]
 		public string[] Nodes {
-            get { return nodes; } set { nodes = value; }
+            get { return nodes; }
+            set
+            {
+                nodes = value;
+            }
 		}
 		
 		[ProtoMember (4)]
 		[DataMember]
 		public float MaxThrust {
-            get { return maxThrust; } set { maxThrust = value; }
+            get { return maxThrust; }
+            set
+            {
+                maxThrust = value;
+            }
 		}
 		
 		[ProtoMember (5)]
 		[DataMember]
 		public float MaxThrustFuelBurn {
-            get { return maxThrustFuelBurn; } set { maxThrustFuelBurn = value; }
+            get { return maxThrustFuelBurn; }
+            set
+            {
+                maxThrustFuelBurn = value;
+            }
 		}
 		
 		/// <summary>
@@ -64,25 +80,41 @@ namespace Alvatec.InfiniteRunway.Core
 		[ProtoMember (6)]
 		[DataMember]
 		public TableInterpolator N1ByThrottle {
-            get { return n1ByThrottle; } set { n1ByThrottle = value; }
+            get { return n1ByThrottle; }
+            set
+            {
+                n1ByThrottle = value;
+            }
 		}
 		
 		[ProtoMember (7)]
 		[DataMember]
 		public TableInterpolator N2ByN1 {
-            get { return n2ByN1; } set { n2ByN1 = value; }
+            get { return n2ByN1; }
+            set
+            {
+                n2ByN1 = value;
+            }
 		}
 		
 		[ProtoMember (8)]
 		[DataMember]
 		public TableInterpolator RPMByN1 {
-            get { return rpmByN1; } set { rpmByN1 = value; }
+            get { return rpmByN1; }
+            set
+            {
+                rpmByN1 = value;
+            }
 		}
 		
 		[ProtoMember (9)]
 		[DataMember]
 		public TableInterpolator ThrustByPressureAltitude {
-            get { return thrustByPressureAltitude; } set { thrustByPressureAltitude = value; }
+            get { return thrustByPressureAltitude; }
+            set
+            {
+                thrustByPressureAltitude = value;
+            }
 		}
 		
 		[ProtoMember (10)]

@@ -29,22 +29,38 @@ namespace Alvatec.InfiniteRunway.Core
 
         public ElectricalBus AvionicsBus1
         {
-            get { return _avionicsBus1; } set { _avionicsBus1 = value; }
+            get { return _avionicsBus1; }
+            set
+			{
+				_avionicsBus1 = value;
+			}
         }
 
         public ElectricalBus AvionicsBus2
         {
-            get { return _avionicsBus2; } set { _avionicsBus2 = value; }
+            get { return _avionicsBus2; }
+            set
+			{
+				_avionicsBus2 = value;
+			}
         }
 
         public G1000GDU PFD
         {
-            get { return _pfd; } set { _pfd = value; }
+            get { return _pfd; }
+            set
+			{
+				_pfd = value;
+			}
         }
 
         public G1000GDU MFD
         {
-            get { return _mfd; } set { _mfd = value; }
+            get { return _mfd; }
+            set
+			{
+				_mfd = value;
+			}
         }
 
         public override void Update(float dt)

@@ -21,7 +21,10 @@ namespace Alvatec.InfiniteRunway.Core
         /// <value>
         /// The local rotation.
         /// </value>
-        public Matrix LocalRotation { get; set; }
+        public Matrix LocalRotation
+        {
+            get; set;
+        }
 
         /// <summary>
         /// Gets or sets the local translation.
@@ -29,7 +32,10 @@ namespace Alvatec.InfiniteRunway.Core
         /// <value>
         /// The local translation.
         /// </value>
-        public Matrix LocalTranslation { get; set; }
+        public Matrix LocalTranslation
+        {
+            get; set;
+        }
 
         /// <summary>
         /// Gets or sets the local transform.
@@ -37,7 +43,10 @@ namespace Alvatec.InfiniteRunway.Core
         /// <value>
         /// The local transform.
         /// </value>
-        public Matrix LocalTransform { get; set; }
+        public Matrix LocalTransform
+        {
+            get; set;
+        }
 
         /// <summary>
         /// This is the pan x value that accounts for panning the user is doing with a gesture.
