@@ -43,7 +43,9 @@ namespace Alvatec.InfiniteRunway.Core
 		private float velocity;
 		private float magneticDeviation;
 		private bool isCrashed;
+#if SCENERY
 		private Airport nearestAirport;
+#endif
 		private float sideForce;
 		private float gForce;
 		private SpoilerCommandState spoilersCommandState;
@@ -57,7 +59,9 @@ namespace Alvatec.InfiniteRunway.Core
 		private SpoilersPosition spoilersPosition;
 		private float screenCoverage;
 		private float screenCoverageCm;
+#if SCENERY
 		private Runway currentRunway;
+#endif
 		private float projectedBoundingRadius;
 		private bool isVisible;
 		/// <summary>
@@ -302,6 +306,7 @@ namespace Alvatec.InfiniteRunway.Core
             }
 		}
 		
+#if SCENERY
 		public Airport NearestAirport {
             get { return nearestAirport; }
             set
@@ -309,6 +314,7 @@ namespace Alvatec.InfiniteRunway.Core
                 nearestAirport = value;
             }
 		}
+#endif
 		
 		public float SideForce {
             get { return sideForce; }
@@ -441,6 +447,7 @@ namespace Alvatec.InfiniteRunway.Core
             }
 		}
 		
+#if SCENERY
 		public Runway CurrentRunway {
             get { return currentRunway; }
             set
@@ -448,6 +455,7 @@ namespace Alvatec.InfiniteRunway.Core
                 currentRunway = value;
             }
 		}
+#endif
 		
 		public float ProjectedBoundingRadius {
             get { return projectedBoundingRadius; }

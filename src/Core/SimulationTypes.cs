@@ -124,18 +124,6 @@ namespace Alvatec.InfiniteRunway.Core
     }
 
     /// <summary>
-    /// The nearest airport and the current runway of an aircraft state. The scenery and ATC code
-    /// that finds them is not in the build yet; these two names stand for their types until then.
-    /// </summary>
-    public class Airport
-    {
-    }
-
-    public class Runway
-    {
-    }
-
-    /// <summary>
     /// The lift and drag of one wing section, from its angle of attack and airspeed.
     /// </summary>
     public interface IAirfoil
