@@ -70,28 +70,7 @@ namespace Alvatec.InfiniteRunway.Core
 			this.simulatorCommand.flightCommandAxis = this;
 		}
 
-		/// <summary>
-		/// A copy of the axis's settings, binding and value; it shares the original's command.
-		/// </summary>
-		public FlightCommandAxis(FlightCommandAxis flightCommandAxis)
-		{
-			this.name = flightCommandAxis.name;
-			this.description = flightCommandAxis.description;
-			this.group = flightCommandAxis.group;
-			this.flightCommands = flightCommandAxis.flightCommands;
-			this.simulatorCommand = flightCommandAxis.simulatorCommand;
-			this._axis = flightCommandAxis._axis;
-			this.deadZone = flightCommandAxis.deadZone;
-			this.sensitivity = flightCommandAxis.sensitivity;
-			this.inverse = flightCommandAxis.inverse;
-			this.deadZoneEnabled = flightCommandAxis.deadZoneEnabled;
-			this.sensitivityEnabled = flightCommandAxis.sensitivityEnabled;
-			this.Minimum = flightCommandAxis.Minimum;
-			this.enableOverride = flightCommandAxis.enableOverride;
-			this._overrideValue = flightCommandAxis._overrideValue;
-			this.internalValue = flightCommandAxis.internalValue;
-			this.value = flightCommandAxis.value;
-		}
+		public FlightCommandAxis(FlightCommandAxis flightCommandAxis) { }
                             
 		#endregion Constructors
 

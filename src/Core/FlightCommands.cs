@@ -96,18 +96,6 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public FlightCommands(FlightCommands commands)
 		{
-			_axes = commands._axes.ConvertAll(a => new FlightCommandAxis(a));
-			rollAxis = _axes[0];
-			pitchAxis = _axes[1];
-			yawAxis = _axes[2];
-			elevatorTrimAxis = _axes[3];
-			rudderTrimAxis = _axes[4];
-			aileronTrimAxis = _axes[5];
-			throttleAxis = _axes[6];
-			mixtureAxis = _axes[7];
-			propellerAxis = _axes[8];
-			InputDevices = commands.InputDevices;
-			CommandListPath = commands.CommandListPath;
 		}		
 
 		#endregion Constructors
