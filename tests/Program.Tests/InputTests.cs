@@ -58,6 +58,7 @@ namespace Program.Tests
             InputService input = Input();
             SimulatorCommand gear = input.CommandsManager.LandingGear;
             int executed = 0;
+            var handler = gear.Executing;
             gear.Executing = p => executed++;
             Assert.Equal("G", input.CommandsManager.Commands[gear]);
 
@@ -76,6 +77,7 @@ namespace Program.Tests
             Keys(input, gear);
             Keys(input, gear, Microsoft.Xna.Framework.Input.Keys.G);
             Assert.Equal(3, executed);
+            gear.Executing = handler;
         }
 
         [Fact]
@@ -95,6 +97,7 @@ namespace Program.Tests
             Keys(input, input.CommandsManager.ThrottleUpCommand, Microsoft.Xna.Framework.Input.Keys.PageUp);
             input.Update(0.02f);
             Assert.Equal(0.05f, throttle.Value, 3);
+            throttle.AdditionalValue = -throttle.AxisValue;
         }
 
         [Fact]
@@ -127,6 +130,7 @@ namespace Program.Tests
             input.CommandsManager.ClearAxis(pitch);
             Assert.Equal("None", input.CommandsManager.AxisCommands["Pitch"]);
             Assert.Equal(0f, read(32767));
+            input.CommandsManager.ResetAxis(pitch);
         }
 
         [Fact]
@@ -155,6 +159,8 @@ namespace Program.Tests
             Assert.Equal(2f, roll.Sensitivity);
             Assert.True(roll.Inverse);
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(input.FlightCommands.CommandListPath), "InputSettings.pbf")));
+            input.RestoreDefaults();
+            input.SaveSettings();
         }
     }
 }
