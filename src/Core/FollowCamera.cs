@@ -110,7 +110,8 @@ namespace Alvatec.InfiniteRunway.Core
 
         /// <summary>
         /// Swings the camera around the aircraft (x to its right and y down, so the view turns left
-        /// and up) and brings it in by z times the aircraft's size, no closer than the aircraft itself nor higher than overhead.
+        /// and up) and brings it in by z times the aircraft's size, no closer than the aircraft
+        /// itself nor higher than overhead.
         /// </summary>
         public override void Adjust(float x, float y, float z)
         {
