@@ -588,8 +588,8 @@ namespace Alvatec.InfiniteRunway.Core
         }
 
         /// <summary>
-        /// Puts this simulator's camera handlers on the commands; assigning replaces the handlers
-        /// of an earlier flight.
+        /// Puts this simulator's handlers (cameras, brakes, flaps, gear, pause) on the commands;
+        /// assigning replaces the handlers of an earlier flight.
         /// </summary>
         protected virtual void InitializeCommands()
         {
