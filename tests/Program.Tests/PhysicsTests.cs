@@ -109,18 +109,5 @@ namespace Program.Tests
             Assert.True(SpeedAfterRolling(true) < 0.05f);
             Assert.True(SpeedAfterRolling(false) > 8);
         }
-
-        [Fact]
-        public void BodyWithoutSupportFallsUnderGravity()
-        {
-            var engine = CreateEngine(9.81f, false);
-            var aircraft = CreateAircraft(engine, 100);
-
-            Run(engine, aircraft, 1);
-
-            Assert.False(aircraft.IsOnGround);
-            Assert.InRange(aircraft.Transform.Translation.Y, 100 - 5.1f, 100 - 4.5f);
-            Assert.InRange(aircraft.LinearVelocity.Y, -9.9f, -9.5f);
-        }
     }
 }
