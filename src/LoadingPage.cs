@@ -124,6 +124,8 @@ namespace Alvatec.InfiniteRunway
         {
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
+            else if (Core != null)
+                Core.Destroy();
             Core = null;
         }
 
