@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.Framework;
+using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Alvatec.InfiniteRunway

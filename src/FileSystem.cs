@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using UIKit;
+using Foundation;
+using Alvatec.Framework;
 
 namespace Alvatec.InfiniteRunway
 {

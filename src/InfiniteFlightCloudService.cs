@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using InfiniteFlight.DataTypes;
+using LibNoise.Xna;
 using Microsoft.WindowsAzure.MobileServices;
 using Foundation;
 using StoreKit;

@@ -7,6 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using int32=System.Int32;
+using UIKit;
 using Alvatec.Framework.Threading;
 using numf = System.Single;
 

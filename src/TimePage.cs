@@ -1,4 +1,5 @@
 using Alvatec.InfiniteRunway.Cloud;
+using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using System.Collections.Generic;
