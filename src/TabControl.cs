@@ -215,8 +215,8 @@ namespace Alvatec.InfiniteRunway
 		}
 
 		/// <summary>
-		/// The pages are shown again after the layout, which shows every page it places for the
-		/// first time.
+		/// Each frame the selected page alone is shown, and a page given to a tab after the tab was
+		/// added is taken in. (The layout keeps hidden pages hidden by itself.)
 		/// </summary>
 		public override void Update ( float p )
 		{
