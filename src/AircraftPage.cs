@@ -137,8 +137,7 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// A panel over the whole page holding text; it is placed hidden, so it stays hidden until
-        /// it is shown.
+        /// A panel over the whole page holding text, hidden until it is shown.
         /// </summary>
         Grid Overlay (TextBlock text)
         {
@@ -146,7 +145,6 @@ namespace Alvatec.InfiniteRunway
 			overlay.ColumnDefinitions.AddRange (new[] { new ColumnDefinition (0f, 1f, true), new ColumnDefinition (500f, 0f), new ColumnDefinition (0f, 1f, true) });
 			overlay.RowDefinitions.AddRange (new[] { new RowDefinition (0f, 1f) { HasStar = true }, new RowDefinition (160f, 0f), new RowDefinition (80f, 0f), new RowDefinition (0f, 1f) { HasStar = true } });
 			overlay.AddChild (1, 1, text);
-			overlay.Bounds = new Rectangle (0, 0, 1, 1);
 			overlay.IsVisible = false;
 			mainGrid.AddChild (0, 0, 3, 3, overlay);
 			return overlay;
