@@ -44,9 +44,6 @@ namespace Alvatec.Framework
             DrawTicks = true;
         }
 
-        public double Minimum { get { return minimum; } }
-        public double Maximum { get { return maximum; } }
-        public int TickCount { get { return tickCount; } }
         public int Position { get { return position; } }
 
         public Color ThumbColor { get; set; }
