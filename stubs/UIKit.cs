@@ -29,8 +29,6 @@ namespace UIKit
     {
         public static UIApplication SharedApplication { get; } = new UIApplication();
 
-        public UIApplicationDelegate Delegate { get; private set; }
-
         /// <summary>
         /// Creates the class registered under delegateClassName in the calling program, gives it a
         /// window and tells it that launching has finished.
@@ -40,7 +38,6 @@ namespace UIKit
             Type type = Assembly.GetCallingAssembly().GetTypes().First(t =>
                 t.GetCustomAttribute<RegisterAttribute>()?.Name == delegateClassName);
             var appDelegate = (UIApplicationDelegate)Activator.CreateInstance(type, true);
-            SharedApplication.Delegate = appDelegate;
             appDelegate.Window = new UIWindow();
             appDelegate.FinishedLaunching(SharedApplication);
         }
