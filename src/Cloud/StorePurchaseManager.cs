@@ -20,14 +20,6 @@ namespace Alvatec.InfiniteRunway.Cloud
     public class ProductMap : Dictionary<string, ProductEntry>
     {
         /// <summary>
-        /// The entry of a product; throws when the store has none under that identifier.
-        /// </summary>
-        public ProductEntry Get(string identifier)
-        {
-            return this[identifier];
-        }
-
-        /// <summary>
         /// The entry of a product, or null when there is none.
         /// </summary>
         public ProductEntry TryGet(string identifier)
@@ -114,15 +106,11 @@ namespace Alvatec.InfiniteRunway.Cloud
     public class StorePurchaseManager : SKPaymentTransactionObserver
     {
         readonly MobileServiceClient client;
-        readonly AuthProvider provider;
-        readonly Guid sessionID;
         string productBeingPurchased;
 
         public StorePurchaseManager(MobileServiceClient client, AuthProvider provider, Guid sessionID)
         {
             this.client = client;
-            this.provider = provider;
-            this.sessionID = sessionID;
         }
 
         public event EventHandler<StorePurchaseEventArgs> PurchaseSucceeded;
