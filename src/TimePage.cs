@@ -32,7 +32,7 @@ namespace Alvatec.InfiniteRunway
 			// Build Active Buttons
 
 			buttons = new List<Button> ();
-			// The first argument is the name; Text is the localized label shown, so names stay
+			// Name is the box's name; Text is the localized label shown, so names stay
 			// stable across languages.
 			CheckBox sunriseButton = new CheckBox { Name = "Sunrise", Text = Localize ("Sunrise")};
 			CheckBox noonButton = new CheckBox { Name = "Noon", Text = Localize ("Noon") };
