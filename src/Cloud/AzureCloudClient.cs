@@ -5,8 +5,9 @@ using Newtonsoft.Json.Linq;
 namespace Alvatec.InfiniteRunway.Cloud
 {
     /// <summary>
-    /// The user's way to the cloud service's live data, under the user's authentication token
-    /// (empty for no user). A request that finds no service answers as if there were nothing.
+    /// The user's way to the cloud service's live data; it keeps the user's authentication token
+    /// (empty for no user), and its requests go through the mobile service's client. A request that
+    /// finds no service answers as if there were nothing.
     /// </summary>
     public class AzureCloudClient
     {
