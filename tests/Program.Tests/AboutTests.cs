@@ -65,6 +65,8 @@ namespace Program.Tests
             finally
             {
                 Settings.AddSetting("ServerAddress", address);
+                PageManager.ResetPage(new PageBase());
+                PageManager.Update(0);
             }
         }
 
@@ -81,6 +83,7 @@ namespace Program.Tests
             Assert.Same(box, UIManager.Instance.ModalDialog);
             Assert.Equal(new Point(900, 150), box.Bounds.Location);
             Assert.Contains(TestUi.Find<TextBlock>(box), t => t.Text.Contains(item.Title) && t.Text.Contains(item.Text));
+            box.Close();
         }
     }
 }
