@@ -25,6 +25,8 @@ namespace Program.Tests
 
         public void Dispose()
         {
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
             Directory.Delete(FileSystem.AppDataRoot, true);
             FileSystem.AppDataRoot = appData;
         }

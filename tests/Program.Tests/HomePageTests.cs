@@ -36,6 +36,8 @@ namespace Program.Tests
             List<Button> buttons = TestUi.Find<Button>(page.mainGrid);
             Assert.Equal(new[] { "About", "Solo", "Multiplayer", "ATC Job Board", "Facebook", "Twitter", "Settings" }, buttons.Select(b => b.Text));
             Assert.All(buttons, b => Assert.True(b.IsVisible && b.Bounds.Width > 0 && b.Bounds.Height > 0));
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
         }
     
         [Fact]
