@@ -19,6 +19,7 @@ namespace Program.Tests
     public class MenuTests : IDisposable
     {
         readonly string appData = FileSystem.AppDataRoot;
+        readonly string keptSituation = LocalSettings.Instance.SharedSituation;
 
         public MenuTests()
         {
@@ -35,6 +36,7 @@ namespace Program.Tests
             PageManager.ResetPage(new PageBase());
             PageManager.Update(0);
             UIAlertView.Answer = null;
+            LocalSettings.Instance.SharedSituation = keptSituation;
             FileSystem.AppDataRoot = appData;
         }
 

@@ -17,6 +17,7 @@ namespace Program.Tests
     public class SettingsTests : IDisposable
     {
         readonly string appData = FileSystem.AppDataRoot;
+        readonly float uiEffectsVolume = Settings.UIEffectsVolume;
 
         public SettingsTests()
         {
@@ -31,6 +32,7 @@ namespace Program.Tests
             PageManager.ResetPage(new PageBase());
             PageManager.Update(0);
             Settings.DarkUI = false;
+            Settings.UIEffectsVolume = uiEffectsVolume;
             FileSystem.AppDataRoot = appData;
         }
 
