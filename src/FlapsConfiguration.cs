@@ -22,25 +22,41 @@ namespace Alvatec.InfiniteRunway
 		[DataMember]
 		[ProtoMember (1)]
 		public float SlatsAngle {
-            get { return slatsAngle; } set { slatsAngle = value; }
+            get { return slatsAngle; }
+            set
+            {
+                slatsAngle = value;
+            }
 		}
 		
 		[DataMember]
 		[ProtoMember (2)]
 		public float FlapsAngle {
-			get { return flapsAngle; } set { flapsAngle = value; }
+			get { return flapsAngle; }
+			set
+			{
+				flapsAngle = value;
+			}
 		}
 
 		[DataMember]
 		[ProtoMember (3)]
 		public string Name {
-			get { return name; } set { name = value; }
+			get { return name; }
+			set
+			{
+				name = value;
+			}
 		}
 		
 		[DataMember]
 		[ProtoMember (4)]
 		public string ShortName {
-            get { return shortName; } set { shortName = value; }
+            get { return shortName; }
+            set
+            {
+                shortName = value;
+            }
 		}
 	}
 }
