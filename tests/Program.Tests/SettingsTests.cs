@@ -98,6 +98,7 @@ namespace Program.Tests
             input.Keyboard.Update(new KeyboardState(Keys.LeftControl));
             input.Keyboard.Update(new KeyboardState(Keys.LeftControl, Keys.F3));
             Assert.Equal("LeftControl + F3", primary.Text);
+            input.Keyboard.Update(new KeyboardState());
             Open<SettingsPage>("Back");
             Assert.False(input.DisableCommands);
 
