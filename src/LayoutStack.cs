@@ -31,7 +31,7 @@ namespace Alvatec.Framework
 
         static bool IsHidden(UIControl child)
         {
-            return !child.IsVisible && child.Bounds != Rectangle.Empty;
+            return child.Hidden;
         }
 
         void Arrange()
