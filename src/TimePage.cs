@@ -1,4 +1,5 @@
 using Alvatec.InfiniteRunway.Cloud;
+using InfiniteFlight.DataTypes;
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using System.Collections.Generic;
@@ -31,7 +32,7 @@ namespace Alvatec.InfiniteRunway
 			// Build Active Buttons
 
 			buttons = new List<Button> ();
-			// The first argument is the name; Text is the localized label shown, so names stay
+			// Name is the box's name; Text is the localized label shown, so names stay
 			// stable across languages.
 			CheckBox sunriseButton = new CheckBox { Name = "Sunrise", Text = Localize ("Sunrise")};
 			CheckBox noonButton = new CheckBox { Name = "Noon", Text = Localize ("Noon") };
