@@ -156,14 +156,14 @@ namespace Alvatec.InfiniteRunway
 
             deleteButton = new Button();
             deleteButton.ForegroundColor = UIResources.TextForegroundColor;
-            deleteButton.Text = Strings.Delete;
+            deleteButton.Text = Strings.Get("5");
             deleteButton.Margin = new Margin(2, 2);
             deleteButton.ButtonClicked += deleteButton_ButtonClicked;
             stack.AddChild(deleteButton);
 
             resetButton = new Button();
             resetButton.ForegroundColor = UIResources.TextForegroundColor;
-            resetButton.Text = Strings.Reset;
+            resetButton.Text = Strings.Get("6");
             resetButton.Margin = new Margin(2, 2);
             resetButton.ButtonClicked += resetButton_ButtonClicked;
             stack.AddChild(resetButton);
@@ -346,17 +346,17 @@ namespace Alvatec.InfiniteRunway
             {
                 if (axisCommand.IsFlightSimulatorCommand)
                 {
-                    buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.FlightSimulator == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
+                    buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.FlightSimulator == Strings.Get("2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
                 }
                 else
                 {
                     if (axisCommand.InvalidConfiguration)
                     {
-                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
+                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.Get("2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2;
                     }
                     else
                     {
-                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.None ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2; 
+                        buttonCommandTextBlock.Foreground = InputService.Instance.CommandsManager.AxisCommands[axisCommand.Name].ToString() == Strings.Get("2") ? UIResources.TextForegroundColor : UIResources.TextForegroundColor2; 
                     }
                 }
             }

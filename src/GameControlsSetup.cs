@@ -116,14 +116,14 @@ namespace Alvatec.InfiniteRunway
 
             resetButton = new Button();
             resetButton.ForegroundColor = UIResources.TextForegroundColor;
-            resetButton.Text = Strings.Reset;
+            resetButton.Text = Strings.Get("6");
             resetButton.Margin = new Margin(2, 2);
             resetButton.ButtonClicked += resetButton_ButtonClicked;
             AddChild(4, 0, resetButton);
 
             deleteButton = new Button();
             deleteButton.ForegroundColor = UIResources.TextForegroundColor;
-            deleteButton.Text = Strings.Delete;
+            deleteButton.Text = Strings.Get("5");
             deleteButton.Margin = new Margin(2, 2);
             deleteButton.ButtonClicked += deleteButton_ButtonClicked;
             AddChild(5, 0, deleteButton);

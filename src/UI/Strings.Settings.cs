@@ -12,9 +12,6 @@ namespace Alvatec.InfiniteRunway.UI
         public static string AdvancedOptions = "Advanced Options";
         public static string RestorePurchases = "Restore Purchases";
         public static string PurchasesRestored = "Purchases restored: ";
-        public static string Reset = "Reset";
-        public static string Delete = "Delete";
-        public static string None = "None";
         public static string Axes = "Axes";
     }
 }
