@@ -15,11 +15,6 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public class DownloadPage : PageBase
     {
-        /// <summary>
-        /// The package host, as DownloadManager.ServerUrl names it.
-        /// </summary>
-        const string PackagesUrl = "http://packages.example/data/2016.06/";
-
         readonly string path;
         readonly bool unpack;
         readonly TextBlock statusText = new TextBlock { TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center, TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, Margin = new Margin(40, 40, 40, 120) };
@@ -54,7 +49,7 @@ namespace Alvatec.InfiniteRunway
         {
             using (var client = new HttpClient())
             {
-                byte[] data = await client.GetByteArrayAsync(Core.Utils.Settings.ServerAddress(PackagesUrl + path.Replace('\\', '/')));
+                byte[] data = await client.GetByteArrayAsync(Core.Utils.Settings.ServerAddress(Utils.DownloadManager.ServerUrl + path.Replace('\\', '/')));
                 if (unpack)
                     ZipFile.ExtractToDirectory(new MemoryStream(data), Path.Combine(FileSystem.DocumentsRoot, Path.GetFileNameWithoutExtension(path)), true);
                 else
