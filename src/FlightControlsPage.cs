@@ -20,14 +20,14 @@ namespace Alvatec.InfiniteRunway
 
 		private CheckBox apprCheckbox;
 
-		private JogControl trimButton;
+		private PopInSlider trimButton;
 
 		ControlSurface trimControlSurface;
 
 		/// <summary>
 		/// Brakes and trim join the panel at the left; the rudder lies at the bottom, beside the
-		/// throttle. The trim jog steps through the elevator trim from full nose down to full
-		/// nose up.
+		/// throttle. The trim pops its slider in while a finger is on it: drawn up or down, it moves
+		/// the elevator trim from full nose down to full nose up.
 		/// </summary>
 		public FlightControlsPage(string page)
 			: base(page)
@@ -35,12 +35,8 @@ namespace Alvatec.InfiniteRunway
 			brakesButton = new CheckBox { Text = Strings.Brakes, Margin = new Margin(8, 8) };
 			brakesButton.ButtonClicked += brakesButton_ButtonClicked;
 			controlsPanel.AddChild(0, 3, brakesButton);
-			trimButton = new JogControl { Margin = new Margin(8, 8), PopoutAlignment = Alignment.Right, UseColumns = true, MaxColumns = 3 };
-			for (int step = -5; step <= 5; step++)
-				trimButton.AddItem(string.Format(Strings.TrimFormat, step * 20)).Value = step / 5f;
-			trimButton.Selected = 5;
-			trimButton.ItemChanged += t_ValueChanged;
-			trimButton.PopoutDismissed += TrimButton_PopoutDismissed;
+			trimButton = new PopInSlider { Margin = new Margin(8, 8), MinValue = -100, MaxValue = 100, DefaultValue = 0, ShowSidePreview = true };
+			trimButton.ValueChanged += t_ValueChanged;
 			trimButton.FingerReleased += TrimButton_PopoutDismissed;
 			controlsPanel.AddChild(0, 4, trimButton);
 
@@ -70,8 +66,10 @@ namespace Alvatec.InfiniteRunway
 			if (aircraft == null)
 				return;
 			brakesButton.Checked = aircraft.IsBraking;
-			float trim = InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis.Value;
-			trimButton.Control1 = string.Format(Strings.TrimDegreesFormat, trim * (trimControlSurface != null ? trimControlSurface.Definition.TrimMaxDeflection : 0));
+			var trimAxis = InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis;
+			if (!trimAxis.Override)
+				trimButton.Value = trimAxis.Value * 100;
+			trimButton.Text = string.Format(Strings.TrimDegreesFormat, trimAxis.Value * (trimControlSurface != null ? trimControlSurface.Definition.TrimMaxDeflection : 0));
         }
 
 		/// <summary>
@@ -104,23 +102,23 @@ namespace Alvatec.InfiniteRunway
         }
 
 		/// <summary>
-		/// The trim jog holds the elevator trim at the setting picked or stepped to.
+		/// While the trim slider is drawn, it holds the elevator trim.
 		/// </summary>
 		private void t_ValueChanged(object sender, EventArgs e)
         {
-			InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis.OverrideValue = trimButton.SelectedItem.Value;
+			InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis.OverrideValue = (float)trimButton.Value / 100;
         }
 
 		/// <summary>
-		/// Once the jog is let go (or its popout closes), the trim stays at its setting and the trim
-		/// keys move it on from there.
+		/// Once the trim slider is let go, the trim stays at its setting and the trim keys move it
+		/// on from there.
 		/// </summary>
         private static void TrimButton_PopoutDismissed(object param0, EventArgs param1)
         {
 			var axis = InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis;
 			if (!axis.Override)
 				return;
-			axis.AdditionalValue = ((JogControl)param0).SelectedItem.Value - axis.AxisValue;
+			axis.AdditionalValue = (float)((PopInSlider)param0).Value / 100 - axis.AxisValue;
 			axis.Override = false;
         }
 

@@ -109,7 +109,6 @@ namespace Alvatec.Framework
         Vector2 pressPosition;
 
         public event EventHandler<JogControlItemChangedEventArgs> ItemChanged = delegate { };
-        public event EventHandler PopoutDismissed = delegate { };
 
         public JogControl()
         {
@@ -346,7 +345,6 @@ namespace Alvatec.Framework
             {
                 if (manager.ModalDialog == this)
                     manager.ModalDialog = null;
-                PopoutDismissed(this, EventArgs.Empty);
             }
         }
 

@@ -8,7 +8,6 @@ namespace Alvatec.InfiniteRunway.UI
         public static string Rudder = "Rudder";
         public static string BtnNextCamera = "Camera";
         public static string ThrottleFormat = "Throttle {0:0} %";
-        public static string TrimFormat = "{0:+0;-0;0} %";
         public static string TrimDegreesFormat = "Trim {0:+0.0;-0.0;0.0}\u00B0";
         public static string SpoilersRetracted = "Spoilers in";
         public static string SpoilersArmed = "Spoilers armed";

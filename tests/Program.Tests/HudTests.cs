@@ -3,6 +3,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 namespace Program.Tests
@@ -71,6 +72,25 @@ namespace Program.Tests
             TestUi.Tap(brakes);
             Fly(page, 1);
             Assert.False(aircraft.IsBraking);
+            page.Destroy();
+        }
+
+        [Fact]
+        public void TrimDrawnUpStaysWhenLetGo()
+        {
+            var page = Load(new Situation { StartAltitude = 1000, StartSpeed = 50 });
+            var axis = page.Core.FlightCommands.ElevatorTrimAxis;
+            Vector2 from = TestUi.Find<PopInSlider>(page.mainGrid)[0].Bounds.Center.ToVector2();
+            Vector2 to = from - new Vector2(0, 50);
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(9, TouchLocationState.Pressed, from) });
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(9, TouchLocationState.Moved, to) });
+            Fly(page, 1);
+            Assert.Equal(0.5f, axis.Value, 2);
+            TouchPanelManager.ProcessTouchCollection(new[] { new TouchLocation(9, TouchLocationState.Released, to) });
+            Fly(page, 10);
+            Assert.False(axis.Override);
+            Assert.Equal(0.5f, axis.Value, 2);
+            axis.AdditionalValue = 0;
             page.Destroy();
         }
 
