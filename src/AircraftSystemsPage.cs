@@ -11,7 +11,7 @@ namespace Alvatec.InfiniteRunway
 	class AircraftSystemsPage : HUDPageBase
 	{
 		private Button pushbackButton;
-		private RudderSlider rudderSlider;
+		private Slider rudderSlider;
 
 		/// <summary>
 		/// Whether pushback and the no-smoking sign exist on the current aircraft.

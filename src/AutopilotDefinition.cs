@@ -28,7 +28,7 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(1)]
         public PIDControllerDefinition[] Controllers
         {
-			set { }
+			get { return controllers; } set { controllers = value; }
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Alvatec.InfiniteRunway
         [DataMember]
         public AdvancedPIDControllerDefinition[] AdvancedDefinition
         {
-			set { }
+			get { return adavancedDefinition; } set { adavancedDefinition = value; }
         }
 
         /// <summary>

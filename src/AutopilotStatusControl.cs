@@ -16,6 +16,7 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public class AutopilotStatusControl : Grid
     {
+        private TextBlock statusTextBlock;
         private TextBlock speedTextBlock;
         private TextBlock altitudeTextBlock;
         private TextBlock vsTextBlock;
@@ -40,6 +41,7 @@ namespace Alvatec.InfiniteRunway
         private Color onColor;
         private Color offColor;
         private Color changeColor;
+        private Color borderColor;
 
         private int lastAltitudeChange;
         private int lastClimbRateChange;
@@ -48,17 +50,7 @@ namespace Alvatec.InfiniteRunway
 
         public AutopilotStatusControl() 
         {
-            Width = 0.15f;
-            Height = 0.10f;
-            PositionX = -0.16f;
-            PositionY = 0.01f;
-            AlignmentH = AlignmentH.Left;
-            AlignmentV = AlignmentV.Top;
-
-            BackgroundColor = new Color(255, 255, 255, 200);
-            BackgroundStyle = GridBackgroundType.FilledRectangle;
-            BorderColor = new Color(0f, 0f, 0f, 0.5f);
-            BorderStyle = GridBorderType.RectangleBorder;
+            borderColor = new Color(0f, 0f, 0f, 0.5f);
 
             // Starting at 1000, well past the 60-frame fade, keeps any target from flashing on
             // first display.
@@ -67,7 +59,7 @@ namespace Alvatec.InfiniteRunway
             lastHeadingChange = 1000;
             lastSpeedChange = 1000;
 
-            RowHeights = new int[]
+            var rowHeights = new int[]
             {
                 30,
                 25,
@@ -76,54 +68,56 @@ namespace Alvatec.InfiniteRunway
                 25,
             };
 
-            ColumnDefinitions = new GridColumnDefinition[]
-            {
-            };
+            ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+            foreach (var rowHeight in rowHeights)
+                RowDefinitions.Add(new RowDefinition(rowHeight, 0f));
 
-            margin = InfiniteRunway.ScaleManager.ScaledSize(5);
+            margin = 5;
 
             // Five rows of 30+25*4 = 130 units plus a margin above and below.
-            totalHeight = RowHeights.Sum() + 2 * margin;
+            totalHeight = rowHeights.Sum() + 2 * margin;
             maxWidth = 150;
             tmpMaxWidth = maxWidth;
 
-            onColor = new Color(1, 1, 1, 1);
+            onColor = new Color(1f, 1f, 1f, 1f);
             offColor = new Color(0.6f, 0.6f, 0.6f, 1);
             // Byte components on a 0-255 scale, unlike the float components of onColor and
             // offColor.
             changeColor = new Color(51, 181, 229, 255);
 
+            statusTextBlock = new TextBlock {
+                Foreground = onColor,
+                FontSize = 20,
+            };
+
             speedTextBlock = new TextBlock {
-                Alignment = AlignmentH.Stretch,
                 Foreground = offColor,
-                FontAssetName = "Fonts/VerdanaBold20",
+                FontSize = 20,
             };
 
             altitudeTextBlock = new TextBlock {
-                Alignment = AlignmentH.Stretch,
                 Foreground = offColor,
-                FontAssetName = "Fonts/VerdanaBold20",
+                FontSize = 20,
             };
 
             vsTextBlock = new TextBlock {
-                Alignment = AlignmentH.Stretch,
                 Foreground = offColor,
-                FontAssetName = "Fonts/VerdanaBold20",
+                FontSize = 20,
             };
 
             headingTextBlock = new TextBlock {
-                Alignment = AlignmentH.Stretch,
                 Foreground = offColor,
-                FontAssetName = "Fonts/VerdanaBold20"
+                FontSize = 20
             };
 
-            Children.Add(speedTextBlock);
-            Children.Add(altitudeTextBlock);
-            Children.Add(vsTextBlock);
-            Children.Add(headingTextBlock);
+            AddChild(0, 0, statusTextBlock);
+            AddChild(0, 1, altitudeTextBlock);
+            AddChild(0, 2, vsTextBlock);
+            AddChild(0, 3, headingTextBlock);
+            AddChild(0, 4, speedTextBlock);
 
-            // Requires Flight.UserAircraft to exist when the control is built.
-            autopilot = Flight.UserAircraft.Autopilot;
+            // Requires the flight's aircraft to exist when the control is built.
+            autopilot = InfiniteRunwayCore.Instance.Aircraft.Systems.Autopilot;
 
             autopilot.TargetAltitudeChanged += Autopilot_TargetAltitudeChanged;
             autopilot.TargetClimbRateChanged += Autopilot_TargetClimbRateChanged;
@@ -165,25 +159,25 @@ namespace Alvatec.InfiniteRunway
 
         public override void Render(RenderingContext context)
         {
-            if (Visibility != Visibility.Visible) return;
-            // When the autopilot is off only the first row has text; the other three rows are
-            // cleared.
+            if (!IsVisible) return;
+            // When the autopilot is off only the first row has text; the other rows are cleared.
             if (autopilot.Status == AutopilotStatus.Off)
             {
-                speedTextBlock.Text = AutopilotOffString;
+                statusTextBlock.Text = AutopilotOffString;
+                speedTextBlock.Text = "";
                 altitudeTextBlock.Text = "";
                 vsTextBlock.Text = "";
                 headingTextBlock.Text = "";
             }
             else
             {
-                speedTextBlock.Text = AutopilotString;
-                AddString(context, string.Format(AutopilotAltString, ((int)autopilot.TargetAltitude).ToString("N0")), autopilot.Status.HasFlag(AutopilotStatus.Altitude), lastAltitudeChange);
+                statusTextBlock.Text = AutopilotString;
+                AddString(altitudeTextBlock, string.Format(AutopilotAltString, ((int)autopilot.TargetAltitude).ToString("N0")), autopilot.Status.HasFlag(AutopilotStatus.Altitude), lastAltitudeChange);
                 // TargetClimbRate is scaled by 60 for display in ft/min, e.g. 10 becomes 600ft/mn.
-                AddString(context, string.Format(AutopilotVSString, ((int)(autopilot.TargetClimbRate * 60)).ToString("N0")), autopilot.Status.HasFlag(AutopilotStatus.VerticalSpeed), lastClimbRateChange);
+                AddString(vsTextBlock, string.Format(AutopilotVSString, ((int)(autopilot.TargetClimbRate * 60)).ToString("N0")), autopilot.Status.HasFlag(AutopilotStatus.VerticalSpeed), lastClimbRateChange);
                 // The "000" format pads the heading to three digits, e.g. 5 shows as 005°.
-                AddString(context, string.Format(AutopilotHdgString, autopilot.TargetHeading.ToString ("000")), autopilot.Status.HasFlag(AutopilotStatus.Heading), lastHeadingChange);
-                AddString(context, string.Format(AutopilotSpeedString, MathHelper.ToDegrees(autopilot.TargetIndicatedAirspeed).ToString("0.0")), autopilot.Status.HasFlag(AutopilotStatus.Speed), lastSpeedChange);
+                AddString(headingTextBlock, string.Format(AutopilotHdgString, autopilot.TargetHeading.ToString ("000")), autopilot.Status.HasFlag(AutopilotStatus.Heading), lastHeadingChange);
+                AddString(speedTextBlock, string.Format(AutopilotSpeedString, autopilot.TargetSpeed.ToString("0")), autopilot.Status.HasFlag(AutopilotStatus.Speed), lastSpeedChange);
             }
             // Counters advance once per rendered frame, so the fade is counted in frames, not
             // seconds.
@@ -192,32 +186,27 @@ namespace Alvatec.InfiniteRunway
             lastHeadingChange++;
             lastSpeedChange++;
 
+            context.DrawRectangle(new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, autopilot.Status == AutopilotStatus.Off ? 30 + 2 * margin : totalHeight), borderColor);
             base.Render(context);
         }
 
         /// <summary>
         /// Overload for rows that never flash: 1000 is past the 60-frame fade.
         /// </summary>
-        private void AddString(RenderingContext context, string str, bool state)
+        private void AddString(TextBlock tb, string str, bool state)
         {
             if (str == string.Empty) return;
-            AddString(context, str, state, 1000);
+            AddString(tb, str, state, 1000);
         }
 
-        private void AddString(RenderingContext context, string str, bool state, int timeSinceLastChange)
+        /// <summary>
+        /// Writes a target into its row: bright while its mode is engaged, flashing after a change.
+        /// </summary>
+        private void AddString(TextBlock tb, string str, bool state, int timeSinceLastChange)
         {
             if (str == string.Empty) return;
-            // Row heights are reallocated to one entry more than the child count before each added
-            // row.
-            this.RowHeights = new int[Children.Count + 1];
-
-            TextBlock tb = new TextBlock
-            {
-                Text = str,
-                Alignment = AlignmentH.Stretch,
-                Foreground = state ? onColor : offColor,
-                FontAssetName = "Fonts/VerdanaBold20"
-            };
+            tb.Text = str;
+            tb.Foreground = state ? onColor : offColor;
             if(timeSinceLastChange < 60)
             {
                 // factor goes from 0 just after a change to near 1 at frame 59, e.g. 30 gives 0.5,
@@ -226,8 +215,6 @@ namespace Alvatec.InfiniteRunway
                 Color textColor = new Color(onColor.ToVector3() + ((changeColor.ToVector3() - onColor.ToVector3()) * (1 - factor)));
                 tb.Foreground = textColor;
             }
-
-            Children.Add(tb);
         }
     }
 

@@ -48,6 +48,10 @@ namespace Alvatec.InfiniteRunway
 			AddChild(2, 6, rudderSlider);
 			var rudderTextBlock = new TextBlock { Text = Strings.Rudder, Margin = new Margin(8, 8), TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
 			AddChild(3, 6, rudderTextBlock);
+			autopilotButton.ButtonClicked += (sender, e) => ShowPage(new AutopilotPage());
+			var systemsButton = new Button(Strings.BtnSystems, false) { Margin = new Margin(8, 8), Width = 150, HorizontalAlignment = HorizontalAlignment.Right };
+			systemsButton.ButtonClicked += (sender, e) => ShowPage(new AircraftSystemsPage());
+			AddChild(2, 1, systemsButton);
 		}
 
 		public override void NavigatedTo()

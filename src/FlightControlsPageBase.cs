@@ -93,6 +93,8 @@ namespace Alvatec.InfiniteRunway
             AddChild(3, 0, nextSubCameraButton);
             AddChild(3, 1, new CameraSwitcher { Margin = new Margin(8, 8) });
             AddChild(3, 2, new FuelIndicator { Margin = new Margin(8, 8) });
+            autopilotButton = new Button(Strings.BtnAutopilot, false) { Margin = new Margin(8, 8), Width = 150, HorizontalAlignment = HorizontalAlignment.Right };
+            AddChild(2, 0, autopilotButton);
             AddChild(3, 3, 1, 3, new GlideSlopeIndicator { Width = 24, HorizontalAlignment = HorizontalAlignment.Center, Margin = new Margin(8, 8) });
 
             throttleTextBlock = new TextBlock { Margin = new Margin(8, 8), TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
@@ -102,7 +104,7 @@ namespace Alvatec.InfiniteRunway
             throttleSlider.SliderPositionChanged += throttleSlider_SliderPositionChanged;
             throttleSlider.FingerReleased += throttleSlider_FingerReleased;
             AddChild(1, 6, throttleSlider);
-            buttons = new UIControl[] { controlsPanel, nextSubCameraButton, throttleTextBlock, throttleSlider };
+            buttons = new UIControl[] { controlsPanel, nextSubCameraButton, throttleTextBlock, throttleSlider, autopilotButton };
         }
 
         /// <summary>
@@ -211,6 +213,8 @@ namespace Alvatec.InfiniteRunway
 				flapsSlider.AddItem(flaps.Name);
 			landingGearButton.IsVisible = aircraft.Configuration.HasRetractibleGear;
 			spoilersButton.IsVisible = aircraft.Configuration.SpoilerType != SpoilerType.None;
+			autopilotButton.IsVisible = aircraft.Configuration.HasAutopilot;
+			AddChild(1, 0, 1, 2, new AutopilotStatusControl { Margin = new Margin(8, 8), Width = 200, HorizontalAlignment = HorizontalAlignment.Left });
 			UIManager.Instance.FingerPressed += UIManager_FingerPressed;
 			UIManager.Instance.FingerMoved += UIManager_FingerMoved;
 			UIManager.Instance.FingerReleased += UIManager_FingerReleased;

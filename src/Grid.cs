@@ -117,6 +117,18 @@ namespace Alvatec.InfiniteRunway
             this.AddChild(column, row, 1, 1, control);
         }
 
+        /// <summary>
+        /// Puts a control in the cell of another, which leaves the grid.
+        /// </summary>
+        internal void ReplaceChild(UIControl control, UIControl replacement)
+        {
+            GridItem item = this.items.Find(i => i.Control == control);
+            base.RemoveChild(control);
+            base.AddChild(replacement);
+            item.Control = replacement;
+            this.measured = false;
+        }
+
         internal void RemoveChild(UIControl control)
         {
             // Index is not stepped back after RemoveAt, so the entry right after a removed match

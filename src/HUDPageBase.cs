@@ -32,6 +32,17 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// Puts another in-flight page in this one's place, shows it and lets this one go.
+        /// </summary>
+        public void ShowPage(HUDPageBase page)
+        {
+            ((Grid)Parent).ReplaceChild(this, page);
+            NavigatedFrom();
+            page.NavigatedTo();
+            Dispose();
+        }
+
         public HUDPageBase()
         {
             VisibleMode = PlayState.IGC;

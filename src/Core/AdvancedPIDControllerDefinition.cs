@@ -17,8 +17,8 @@ namespace Alvatec.InfiniteRunway.Core
         /// Protobuf tag 1. Tags identify fields on the wire, so changing them breaks stored data.
         /// </summary>
         [DataMember, ProtoMember(1)]
-        public PIDControllerStep[] Steps { set{} }
+        public PIDControllerStep[] Steps { get { return steps; } set { steps = value; } }
         [DataMember, ProtoMember(2)]
-        public AutopilotControllerType Type { set{} }
+        public AutopilotControllerType Type { get { return type; } set { type = value; } }
     }
 }

@@ -8,24 +8,37 @@ namespace Alvatec.InfiniteRunway.Core
 	{
 		IAircraftEngine engine;
 
-		public Alternator(IAircraftSystems aircraftSystems)
+		public Alternator(IAircraftSystems aircraftSystems, IAircraftEngine engine)
 			: base(aircraftSystems)
 		{
+			Engine = engine;
 		}
 
 		private IAircraftEngine Engine
 		{
 			set
 			{
+				engine = value;
 			}
 		}
 
+		/// <summary>
+		/// Switched on, it gives (a load below zero) while its engine runs.
+		/// </summary>
 		public override void OnPowerOn()
         {
+			Update(0);
         }
 
         public override void OnPowerOff()
         {
+			ElectricalLoad = 0;
         }
+
+		public override void Update(float dt)
+		{
+			ElectricalLoad = IsOn && engine.State == EngineState.Running ? -1400 : 0;
+			base.Update(dt);
+		}
 	}
 }

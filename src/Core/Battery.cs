@@ -33,11 +33,12 @@ namespace Alvatec.InfiniteRunway.Core
         #endregion
 
         /// <summary>
-        /// The battery gives its charge for the current drawn, and is on while any is left.
+        /// The battery gives its charge for the current drawn (and takes back, up to full, what an
+        /// alternator gives), and is on while any is left.
         /// </summary>
         public override void Update(float dt)
         {
-            _remaining = System.Math.Max(0, _remaining - Amps * dt / 3600);
+            _remaining = System.Math.Min(_ampsHr, System.Math.Max(0, _remaining - Amps * dt / 3600));
             _percentageRemaining = _ampsHr > 0 ? _remaining / _ampsHr * 100 : 0;
             IsOn = _remaining > 0;
             base.Update(dt);

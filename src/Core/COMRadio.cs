@@ -2,11 +2,9 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using InfiniteFlight.DataTypes;
-using InfiniteFlight.DataTypes.Settings;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.Input;
-using Resource = InfiniteFlight.DataTypes.Resource;
 
 namespace Alvatec.InfiniteRunway.Core
 {
@@ -41,11 +39,29 @@ namespace Alvatec.InfiniteRunway.Core
         private int soundIndex;
 
         /// <summary>
+        /// The number of ATC ambience recordings the radio picks from.
+        /// </summary>
+        private const int SoundCount = 4;
+
+        public COMRadio(IAircraftSystems aircraftSystems)
+            : base(aircraftSystems)
+        {
+            ElectricalLoad = 30;
+            rand = new Random();
+            atcAmbianceSoundVolume = 0.5f;
+        }
+
+        /// <summary>
+        /// The ambience recording playing now, -1 while the radio is silent.
+        /// </summary>
+        public int SoundIndex { get { return IsOn ? soundIndex : -1; } }
+
+        /// <summary>
         /// Disposes this instance.
         /// </summary>
         public override void Dispose()
         {
-
+            rand = null;
         }
 
         /// <summary>
@@ -53,7 +69,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public override void OnPowerOn()
         {
-
+            nextTime = time;
         }
 
         /// <summary>
@@ -62,7 +78,13 @@ namespace Alvatec.InfiniteRunway.Core
         /// <param name="dt">The dt.</param>
         public override void Update(float dt)
         {
-
+            base.Update(dt);
+            if (!IsOn) return;
+            time += dt;
+            if (time < nextTime) return;
+            // The next stretch of ATC chatter comes after 10 to 30 seconds.
+            soundIndex = rand.Next(SoundCount);
+            nextTime = time + 10 + (float)rand.NextDouble() * 20;
         }
 	}
 }

@@ -19,6 +19,22 @@ namespace Alvatec.InfiniteRunway.Core
 	    public CabinWarnings(IAircraftSystems aircraftSystems)
 	        : base(aircraftSystems)
 	    {
+	        ElectricalLoad = 10;
+	    }
+
+	    /// <summary>
+	    /// The seat belt sign: lit while powered below 10,000 ft; each change sounds the chime once.
+	    /// </summary>
+	    public bool SeatbeltSign { get { return seatbeltSignState; } }
+
+	    public bool SeatbeltChime { get { return seatbeltSignSoundState; } }
+
+	    public override void Update(float dt)
+	    {
+	        base.Update(dt);
+	        bool sign = IsOn && AircraftSystems.Aircraft.State.AltitudeMSL * 3.28084f < 10000;
+	        seatbeltSignSoundState = sign != seatbeltSignState;
+	        seatbeltSignState = sign;
 	    }
 	}
 }

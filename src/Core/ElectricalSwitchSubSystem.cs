@@ -71,7 +71,7 @@ namespace Alvatec.InfiniteRunway.Core
             {
                 subsystem.IsOn = IsOn;
                 ((IAircraftSubSystem)subsystem).Update(dt);
-                _electricalLoad += subsystem.ElectricalLoad;
+                if (subsystem.IsOn) _electricalLoad += subsystem.ElectricalLoad;
             }
             amps = Voltage > 0 ? _electricalLoad / Voltage : 0;
         }

@@ -51,6 +51,18 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		/// <summary>
+		/// Puts a load of the engine (its starter, alternator or fuel pump) behind a switch of its
+		/// own on the master switch.
+		/// </summary>
+		protected GenericElectricalSwitch Connect(IElectricalSubSystemComponent load)
+		{
+			var electricalSwitch = new GenericElectricalSwitch(AircraftSystems);
+			AircraftSystems.MasterSwitch.AddPoweredSubSystem(electricalSwitch);
+			electricalSwitch.AddPoweredSubSystem(load);
+			return electricalSwitch;
+		}
+
+		/// <summary>
 		/// Pushes the aircraft along its nose, at the engine's position.
 		/// </summary>
 		protected void ApplyThrust(float thrust)

@@ -13,9 +13,13 @@ namespace Alvatec.InfiniteRunway.Core
 		private PistonEngine engine;
 		#endregion
 
+		/// <summary>
+		/// The electric pump feeds the engine fuel to start; once it runs, its own pump does.
+		/// </summary>
 		public FuelPump(IAircraftSystems aircraftSystems)
 			: base(aircraftSystems)
 		{
+			ElectricalLoad = 100;
 		}
 	}
 	#endregion

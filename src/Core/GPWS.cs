@@ -25,6 +25,8 @@ namespace Alvatec.InfiniteRunway.Core
         public GPWS(IAircraftSystems aircraftSystems)
             : base(aircraftSystems)
         {
+            advisoryCalloutAltitudes = new float[] { 2500, 1000, 500, 200, 100, 50, 40, 30, 20, 10 };
+            ElectricalLoad = 20;
         }
 
         #endregion Fields Â»
@@ -46,6 +48,17 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public override void Update(float dt)
         {
+            base.Update(dt);
+            float altitude = AircraftSystems.Aircraft.State.AltitudeAGL * 3.28084f;
+            AdvisoryCallout = GPWSAdvisoryCallouts.None;
+            // Descending through a callout altitude calls it, once for that crossing.
+            if (IsOn && altitude < lastAltitude)
+                for (currentIndex = 0; currentIndex < advisoryCalloutAltitudes.Length; currentIndex++)
+                    if (lastAltitude > advisoryCalloutAltitudes[currentIndex] && altitude <= advisoryCalloutAltitudes[currentIndex])
+                        AdvisoryCallout = (GPWSAdvisoryCallouts)(int)advisoryCalloutAltitudes[currentIndex];
+            lastAltitude = altitude;
+            if (AdvisoryCallout != GPWSAdvisoryCallouts.None && InfiniteRunwayGame.Instance != null)
+                InfiniteRunwayGame.Instance.DisplayTemporaryMessage(((int)AdvisoryCallout).ToString());
         }
 
         #endregion Methods Â»

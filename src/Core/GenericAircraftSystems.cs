@@ -1,5 +1,6 @@
 using System.Dynamic;
 using System;
+using System.Collections.Generic;
 using Alvatec.Framework;
 using Alvatec.Physics;
 using ProtoBuf;
@@ -74,6 +75,7 @@ namespace Alvatec.InfiniteRunway.Core
 		public virtual void Dispose()
         {
             _battery.Dispose();
+            autopilot.Dispose();
             foreach (var engine in engines)
                 engine.Dispose();
         }
@@ -98,15 +100,79 @@ namespace Alvatec.InfiniteRunway.Core
             _masterSwitch.AddPoweredSubSystem(gyroscope);
             tcas = new TCAS(this);
             _masterSwitch.AddPoweredSubSystem(tcas);
+            comRadio = new COMRadio(this);
+            _masterSwitch.AddPoweredSubSystem(comRadio);
+            CreateLights(configuration);
             gps = new GPS();
-            autopilot = new Autopilot();
+            autopilot = new Autopilot { AircraftState = aircraft.State };
+            autopilot.Initialize(configuration.AutopilotDefinition);
 
             CreateFuelTanks(configuration);
             engines = Array.ConvertAll(configuration.EngineDefinitions ?? new EngineDefinition[0],
                 d => (IAircraftEngine)Activator.CreateInstance(Type.GetType(typeof(Engine).Namespace + "." + d.EngineTypeName), this, d));
-            hasReverseThrust = Array.Exists(engines, e => e is IAircraftJetEngine);
+            hasReverseThrust = Array.Exists(engines, e => e is JetEngine && ((JetEngine)e).HasReverseThrust);
         }
 
+
+        COMRadio comRadio;
+
+        GenericLightSwitch[] lightSwitches;
+
+        /// <summary>
+        /// One switch for each kind of light (indexed by LightType), on the master switch.
+        /// </summary>
+        public GenericLightSwitch[] LightSwitches
+        {
+            get { return lightSwitches; }
+        }
+
+        List<AircraftLight> lights = new List<AircraftLight>();
+
+        public List<AircraftLight> Lights
+        {
+            get { return lights; }
+        }
+
+        /// <summary>
+        /// Each kind of light has its switch feeding its lamps: nav lights red and green on the
+        /// main wings' tips, strobes beside them, the beacon on top, landing lights out on the
+        /// wings and the taxi light over the front wheel.
+        /// </summary>
+        private void CreateLights(AircraftConfiguration configuration)
+        {
+            lightSwitches = Array.ConvertAll((LightType[])Enum.GetValues(typeof(LightType)), type => new GenericLightSwitch(this, type));
+            var wings = configuration.WingDefinitions ?? new WingDefinition[0];
+            double span = 0;
+            foreach (var wing in wings) span = Math.Max(span, wing.Span);
+            var mainWings = Array.FindAll(wings, w => w.Span > span / 2);
+            var wheels = configuration.WheelDefinitions ?? new Physics.WheelDefinition[0];
+            float top = 0;
+            foreach (var wing in wings) top = Math.Max(top, wing.LocalPositionInMeters.Y);
+            foreach (var lightSwitch in lightSwitches)
+            {
+                var lamp = new GenericLightSystem(this, lightSwitch.LightType);
+                _masterSwitch.AddPoweredSubSystem(lightSwitch);
+                lightSwitch.AddPoweredSubSystem(lamp);
+                foreach (var wing in mainWings)
+                {
+                    var outward = new Vector3(wing.IsLeftSide ? -1 : 1, 0, 0) * (float)wing.Span;
+                    if (lightSwitch.LightType == LightType.Navigation)
+                        lights.Add(new AircraftLight(aircraft, AircraftLightingType.Steady, wing.LocalPositionInMeters + outward, lamp) { Color = wing.IsLeftSide ? Color.Red : Color.Lime, Name = "Nav" });
+                    else if (lightSwitch.LightType == LightType.Strobe)
+                        lights.Add(new AircraftLight(aircraft, AircraftLightingType.Strobe, wing.LocalPositionInMeters + outward * 0.97f, lamp) { Name = "Strobe" });
+                    else if (lightSwitch.LightType == LightType.Landing)
+                        lights.Add(new AircraftLight(aircraft, AircraftLightingType.Steady, wing.LocalPositionInMeters + outward * 0.3f, lamp) { Name = "Landing" });
+                }
+                if (lightSwitch.LightType == LightType.Beacon)
+                    lights.Add(new AircraftLight(aircraft, AircraftLightingType.Beacon, new Vector3(0, top + 0.5f, 0), lamp) { Color = Color.Red, Name = "Beacon" });
+                if (lightSwitch.LightType == LightType.Taxi && wheels.Length > 0)
+                {
+                    var front = wheels[0];
+                    foreach (var wheel in wheels) if (wheel.Position.Z < front.Position.Z) front = wheel;
+                    lights.Add(new AircraftLight(aircraft, AircraftLightingType.Steady, front.Position + Vector3.Up * 0.5f, lamp) { Name = "Taxi" });
+                }
+            }
+        }
 
         private void CreateFuelTanks(AircraftConfiguration configuration)
         {
@@ -147,6 +213,14 @@ namespace Alvatec.InfiniteRunway.Core
 		public virtual void Update(float dt)
         {
             _battery.Update(dt);
+            var state = aircraft.State;
+            state.NavLights = lightSwitches[(int)LightType.Navigation].IsSwitchOn;
+            state.BeaconLights = lightSwitches[(int)LightType.Beacon].IsSwitchOn;
+            state.StrobeLights = lightSwitches[(int)LightType.Strobe].IsSwitchOn;
+            state.LandingLights = lightSwitches[(int)LightType.Landing].IsSwitchOn;
+            state.TaxiLights = lightSwitches[(int)LightType.Taxi].IsSwitchOn;
+            foreach (var light in lights)
+                light.Update(dt);
             foreach (var engine in engines)
                 engine.Update(dt);
             gps.Update(dt);
@@ -162,11 +236,13 @@ namespace Alvatec.InfiniteRunway.Core
         }
 
         /// <summary>
-        /// Master switch on and every engine running at idle.
+        /// Master switch on, the nav lights, beacon and strobes on, and every engine running at
+        /// idle.
         /// </summary>
         public virtual void AutoStart()
         {
             IsMasterSwitchOn = true;
+            lightSwitches[(int)LightType.Navigation].IsSwitchOn = lightSwitches[(int)LightType.Beacon].IsSwitchOn = lightSwitches[(int)LightType.Strobe].IsSwitchOn = true;
             foreach (var engine in engines)
                 engine.AutoStart();
         }

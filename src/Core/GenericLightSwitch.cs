@@ -11,5 +11,13 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The kind of light that this switch controls.
 		/// </summary>
 		private LightType lightType;
+
+		public GenericLightSwitch(IAircraftSystems aircraftSystems, LightType lightType)
+			: base(aircraftSystems)
+		{
+			this.lightType = lightType;
+		}
+
+		public LightType LightType { get { return lightType; } }
 	}
 }

@@ -11,5 +11,17 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The kind of light that this system powers.
 		/// </summary>
 		private LightType lightType;
+
+		/// <summary>
+		/// A light draws its load (watts) from its switch while it is lit.
+		/// </summary>
+		public GenericLightSystem(IAircraftSystems aircraftSystems, LightType lightType)
+			: base(aircraftSystems)
+		{
+			this.lightType = lightType;
+			ElectricalLoad = 60;
+		}
+
+		public LightType LightType { get { return lightType; } }
 	}
 }

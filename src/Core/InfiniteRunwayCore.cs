@@ -617,6 +617,16 @@ namespace Alvatec.InfiniteRunway.Core
             commands.FlapsFullUp.Executing = this.OnCommand6;
             commands.LandingGear.Executing = this.OnCommand7;
             commands.TogglePause.Executing = this.OnCommand8;
+            // Spoilers, reversers, the tug, the autopilot and the lights.
+            commands.Spoilers.Executing = this.OnCommand9;
+            commands.ReverseThrust.Executing = this.OnCommand10;
+            commands.PushbackCommand.Executing = this.OnCommand11;
+            commands.AutopilotToggleCommand.Executing = this.OnCommand12;
+            commands.NavLightsCommand.Executing = p => this.OnCommand13(LightType.Navigation);
+            commands.BeaconLightsCommand.Executing = p => this.OnCommand13(LightType.Beacon);
+            commands.StrobeLightsCommand.Executing = p => this.OnCommand13(LightType.Strobe);
+            commands.LandingLightsCommand.Executing = p => this.OnCommand13(LightType.Landing);
+            commands.TaxiLightsCommand.Executing = p => this.OnCommand13(LightType.Taxi);
         }
 
         /// <summary>
@@ -1345,24 +1355,38 @@ public void ConnectToLive()
         }
 #endif
 
+        /// <summary>
+        /// The spoilers go from retracted to armed to extended, and back to retracted.
+        /// </summary>
         private void OnCommand9(CommandParameter[] parameters)
         {
+            if (this._aircraft == null || this._aircraft.Configuration.SpoilerType == SpoilerType.None) return;
+            var state = this._aircraft.State;
+            state.SpoilersCommandState = (SpoilerCommandState)(((int)state.SpoilersCommandState + 1) % 3);
         }
 
         private void OnCommand10(CommandParameter[] parameters)
         {
+            if (this._aircraft != null && this._aircraft.Systems.HasReverseThrust) this._aircraft.State.ReverseThrustState = !this._aircraft.State.ReverseThrustState;
         }
 
+        /// <summary>
+        /// The tug starts pushing, or is asked to stop.
+        /// </summary>
         private void OnCommand11(CommandParameter[] parameters)
         {
+            if (PushbackSystem.PushbackState == PushbackState.Stopped) PushbackSystem.StartPushback();
+            else PushbackSystem.RequestPushbackStop();
         }
 
         private void OnCommand12(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.Systems.Autopilot.Enabled = !this._aircraft.Systems.Autopilot.Enabled;
         }
 
-        private void OnCommand13(CommandParameter[] parameters)
+        private void OnCommand13(LightType light)
         {
+            if (this._aircraft != null) this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn = !this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn;
         }
 
         private void OnCommand14(CommandParameter[] parameters)

@@ -75,6 +75,11 @@ namespace Alvatec.InfiniteRunway.Core
 			powerInterpolator = new TableInterpolator(new float[] { 20, 50, 70, 85, 100 }, new float[] { 0.03f, 0.12f, 0.35f, 0.6f, 1f });
 			velocityToMaxThrustInterpolator = new TableInterpolator(new float[] { 0, 100, 250 }, new float[] { 1f, 0.8f, 0.72f });
 			fuelBurnTuning = compressorTemperatureTuning = systemPressureTuning = 1;
+			// Airliners' engines have reversers; a fighter's have none.
+			hasReverseThrust = !(this is GenericFighterJetEngine);
+			_starterSwitch = Connect(starter = new Starter(aircraftSystems));
+			_alternatorSwitch = Connect(alternator = new Alternator(aircraftSystems, this));
+			_alternatorSwitch.IsSwitchOn = true;
 		}
 
 		public float N1 { get { return _N1; } }
@@ -93,8 +98,10 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public float FuelFlow { get { return _fuelFlow; } }
 
+		public bool HasReverseThrust { get { return hasReverseThrust; } }
+
 		/// <summary>
-		/// Starts the engine: it spools up to idle and runs.
+		/// Starts the engine: while its starter has power it spools up to idle and runs.
 		/// </summary>
 		public void Start()
 		{
@@ -119,7 +126,8 @@ namespace Alvatec.InfiniteRunway.Core
 		{
 			// N1 follows the throttle once the engine runs, idle while it starts, and winds down
 			// when off; N2 and the RPM follow N1.
-			targetN1 = _engineState == EngineState.Off ? 0 : Definition.N1ByThrottle.GetY(_engineState == EngineState.Running ? _throttleLeverPosition : 0);
+			_starterSwitch.IsSwitchOn = _engineState == EngineState.Starting;
+			targetN1 = _engineState == EngineState.Off || _engineState == EngineState.Starting && !starter.IsOn ? 0 : Definition.N1ByThrottle.GetY(_engineState == EngineState.Running ? _throttleLeverPosition : 0);
 			_N1 += (targetN1 - _N1) * System.Math.Min(1, dt / SpoolTime);
 			if (_engineState == EngineState.Starting && _N1 >= targetN1 * 0.95f) _engineState = EngineState.Running;
 			_N2 = Definition.N2ByN1.GetY(_N1);
@@ -137,7 +145,9 @@ namespace Alvatec.InfiniteRunway.Core
 				Stop();
 				return;
 			}
-			ApplyThrust(Thrust);
+			// With the reversers deployed the thrust turns forward of the engine.
+			reverseThrustState = hasReverseThrust && state.ReverseThrustState;
+			ApplyThrust(reverseThrustState ? -Thrust : Thrust);
 		}
 	}
 }

@@ -22,21 +22,21 @@ namespace Alvatec.InfiniteRunway.Core
         private AutopilotControllerType type;
 
         [ProtoMember(1), DataMember]
-        public float Kp { set{} }
+        public float Kp { get { return kp; } set { kp = value; } }
         [DataMember, ProtoMember(2)]
-        public float Ki { set{} }
+        public float Ki { get { return ki; } set { ki = value; } }
         [ProtoMember(3), DataMember]
-        public float MaxI { set{} }
+        public float MaxI { get { return maxI; } set { maxI = value; } }
         [DataMember, ProtoMember(4)]
-        public float Kd { set{} }
+        public float Kd { get { return kd; } set { kd = value; } }
         [ProtoMember(5), DataMember]
-        public float MaxOutput { set{} }
+        public float MaxOutput { get { return maxOutput; } set { maxOutput = value; } }
         /// <summary>
         /// MinOutput uses tag 7 and Type uses tag 6. Swapping them would misread saved definitions.
         /// </summary>
         [DataMember, ProtoMember(7)]
-        public float MinOutput { set{} }
+        public float MinOutput { get { return minOutput; } set { minOutput = value; } }
         [DataMember, ProtoMember(6)]
-        public AutopilotControllerType Type { set{} }
+        public AutopilotControllerType Type { get { return type; } set { type = value; } }
     }
 }

@@ -17,11 +17,11 @@ namespace Alvatec.InfiniteRunway.Core
         /// Tag numbers are the stored identity of these fields; keep them stable.
         /// </summary>
         [ProtoMember(1), DataMember]
-        public float Altitude { set{} }
+        public float Altitude { get { return altitude; } set { altitude = value; } }
         /// <summary>
         /// The expandable converter lets property-grid editors open the nested gains inline.
         /// </summary>
         [ProtoMember(2), DataMember, TypeConverter(typeof(ExpandableObjectConverter))]
-        public PIDControllerDefinition Definition { set{} }
+        public PIDControllerDefinition Definition { get { return definition; } set { definition = value; } }
     }
 }

@@ -102,6 +102,19 @@ namespace Alvatec.InfiniteRunway.Core
 			efficiencyFactor = fuelBurnTuning = 1;
 			washRadiusSquared = 1.2f * 1.2f;
 			washLengthSquared = 10 * 10;
+			_starterSwitch = Connect(starter = new Starter(aircraftSystems));
+			_fuelPumpSwitch = Connect(fuelPump = new FuelPump(aircraftSystems));
+			_alternatorSwitch = Connect(alternator = new Alternator(aircraftSystems, this));
+			_alternatorSwitch.IsSwitchOn = true;
+		}
+
+		/// <summary>
+		/// The electric fuel pump's switch; the engine needs the pump to start.
+		/// </summary>
+		public bool FuelPumpOn
+		{
+			get { return _fuelPumpSwitch.IsSwitchOn; }
+			set { _fuelPumpSwitch.IsSwitchOn = value; }
 		}
 
 		public EngineState State { get { return engineState; } }
@@ -133,7 +146,8 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		/// <summary>
-		/// The starter turns the engine over to idle; with a magneto on it then runs.
+		/// The starter turns the engine over to idle while power reaches it; with a magneto on and
+		/// the fuel pump feeding it the engine then runs.
 		/// </summary>
 		public void Start()
 		{
@@ -155,15 +169,16 @@ namespace Alvatec.InfiniteRunway.Core
 		public override void Update(float dt)
 		{
 			var state = AircraftSystems.Aircraft.State;
-			bool firing = (_leftMag || _rightMag) && _mixtureLeverPosition > 0;
+			bool firing = (_leftMag || _rightMag) && _mixtureLeverPosition > 0 && (engineState == EngineState.Running || fuelPump.IsOn);
 			if (engineState == EngineState.Starting && RPM >= IdleRPM * 0.9f) engineState = firing ? EngineState.Running : EngineState.Off;
+			_starterSwitch.IsSwitchOn = engineState == EngineState.Starting;
 			if (engineState == EngineState.Running && !firing) engineState = EngineState.Off;
 
 			// The engine follows the lever with a lag; the RPM winds toward what the power and the
 			// propeller allow.
 			laggedThrottle += (_throttleLeverPosition - laggedThrottle) * System.Math.Min(1, dt * 2);
 			targetRPM = engineState == EngineState.Running ? IdleRPM + (MaxRPM * velocityToMaxRPMInterpolator.GetY(state.TrueAirspeed) - IdleRPM) * laggedThrottle
-				: engineState == EngineState.Starting ? IdleRPM : 0;
+				: engineState == EngineState.Starting && starter.IsOn ? IdleRPM : 0;
 			_rpm.Target = targetRPM;
 			RPM = _rpm.Update(dt);
 

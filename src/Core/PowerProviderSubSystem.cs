@@ -77,7 +77,7 @@ namespace Alvatec.InfiniteRunway.Core
             {
                 subsystem.IsOn = _isOn;
                 ((IAircraftSubSystem)subsystem).Update(dt);
-                _electricalLoad += subsystem.ElectricalLoad;
+                if (subsystem.IsOn) _electricalLoad += subsystem.ElectricalLoad;
             }
             _amps = _isOn ? _electricalLoad / _voltage : 0;
         }

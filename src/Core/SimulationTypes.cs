@@ -88,11 +88,60 @@ namespace Alvatec.InfiniteRunway.Core
         Taxi,
     }
 
+    /// <summary>
+    /// The radio altitudes (feet) the GPWS calls out while descending; the value is the altitude.
+    /// </summary>
     public enum GPWSAdvisoryCallouts
     {
-        None,
-        Minimums,
-        Retard,
+        None = 0,
+        Minimums = -1,
+        Retard = -2,
+        Ten = 10,
+        Twenty = 20,
+        Thirty = 30,
+        Forty = 40,
+        Fifty = 50,
+        OneHundred = 100,
+        TwoHundred = 200,
+        FiveHundred = 500,
+        OneThousand = 1000,
+        TwoThousandFiveHundred = 2500,
+    }
+
+    /// <summary>
+    /// How an exterior light shines: steady, or flashing by one of the flash tables.
+    /// </summary>
+    public enum AircraftLightingType
+    {
+        Steady,
+        Beacon,
+        FastBeacon,
+        Strobe,
+        LedStrobe,
+        LedBeacon,
+    }
+
+    /// <summary>
+    /// The tug: idle, pushing, or slowing to a stop once asked to stop.
+    /// </summary>
+    public enum PushbackState
+    {
+        Stopped,
+        Pushing,
+        Stopping,
+    }
+
+    /// <summary>
+    /// The autopilot's engaged modes as the status panel shows them.
+    /// </summary>
+    [System.Flags]
+    public enum AutopilotStatus
+    {
+        Off = 0,
+        Altitude = 1,
+        VerticalSpeed = 2,
+        Heading = 4,
+        Speed = 8,
     }
 
     /// <summary>
@@ -121,6 +170,15 @@ namespace Alvatec.InfiniteRunway.Core
     /// </summary>
     public class AutopilotState
     {
+        public bool Enabled { get; set; }
+        public bool EnableHeading { get; set; }
+        public bool EnableAltitude { get; set; }
+        public bool EnableClimbRate { get; set; }
+        public bool EnableSpeed { get; set; }
+        public float TargetHeading { get; set; }
+        public float TargetAltitude { get; set; }
+        public float TargetClimbRate { get; set; }
+        public float TargetSpeed { get; set; }
     }
 
     /// <summary>

@@ -22,6 +22,20 @@ namespace Alvatec.InfiniteRunway.Core
 		public Starter(IAircraftSystems aircraftSystems)
 			: base(aircraftSystems)
 		{
+			ElectricalLoad = 2800;
+		}
+
+		/// <summary>
+		/// The starter turns the engine while power reaches it.
+		/// </summary>
+		public override void OnPowerOn()
+		{
+			StarterEngaged?.Invoke(this, EventArgs.Empty);
+		}
+
+		public override void OnPowerOff()
+		{
+			StarterDisengaged?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }

@@ -129,7 +129,7 @@ namespace Alvatec.InfiniteRunway.Core
 		public FlightCommands FlightCommands
 		{
 			get { return ControlSurfaceManager.FlightCommands; }
-			set { ControlSurfaceManager.FlightCommands = value; }
+			set { ControlSurfaceManager.FlightCommands = value; Systems.Autopilot.FlightCommands = value; }
 		}
 
 		/// <summary>
@@ -245,6 +245,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 			ControlSurfaceManager.Update(dt);
 			Systems.Update(dt);
+			PushbackSystem.Udpate(dt);
 
 			PropWashSpeed = 0;
 			foreach (var engine in Systems.Engines)
