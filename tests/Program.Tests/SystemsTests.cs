@@ -2,6 +2,7 @@ using System;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
+using Microsoft.Xna.Framework;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -34,13 +35,10 @@ namespace Program.Tests
             autopilot.EnableHeading = autopilot.EnableAltitude = autopilot.EnableClimbRate = true;
             autopilot.EnableSpeed = true;
             autopilot.Enabled = true;
-            for (int t = 0; t < 150; t += 5)
-            {
-                Fly(core, 5);
-                output.WriteLine($"t={t+5} hdg={state.HeadingMagnetic:0} bank={state.Bank:0.0} alt={state.AltitudeMSL*3.28084f:0} vs={state.VerticalSpeed*3.28084f*60:0} ias={state.IndicatedAirspeedKts:0} pitch={state.Pitch:0.0} en={autopilot.Enabled} roll={core.FlightCommands.RollAxis.Value:0.00} p={core.FlightCommands.PitchAxis.Value:0.00} thr={core.FlightCommands.ThrottleAxis.Value:0.00}");
-            }
+            Fly(core, 120);
             Assert.True(autopilot.Enabled);
             Assert.InRange(state.AltitudeMSL * 3.28084f, alt0 + 450, alt0 + 550);
+            Assert.InRange(Math.Abs(MathHelper.WrapAngle(MathHelper.ToRadians(state.HeadingMagnetic - autopilot.TargetHeading))), 0, MathHelper.ToRadians(3));
             core.EndFlight();
         }
     }
