@@ -9,9 +9,17 @@ namespace Alvatec.InfiniteRunway
 	{
 		private AnimationDefinitions definition;
 
-		public AnimationBundle Animation { set {} }
+		public AnimationBundle Animation { get; set; }
 		
-		public AnimationDefinitions Definition { set {} }		
+		public AnimationDefinitions Definition
+		{
+			get { return definition; }
+			set
+			{
+				definition = value;
+				Animation = new AnimationBundle(value.Nodes, value.TimeMultiplier);
+			}
+		}
 		
 		public AircraftAnimation() { }	
 	}

@@ -40,7 +40,8 @@ namespace Alvatec.InfiniteRunway
         [DataMember, ProtoMember(1)]
         public AnimationType AnimationType
         {
-            set { }
+            get { return animationType; }
+            set { animationType = value; }
         }
 
         /// <summary>
@@ -52,7 +53,8 @@ namespace Alvatec.InfiniteRunway
         [DataMember, ProtoMember(2)]
         public string[] Nodes
         {
-            set { }
+            get { return nodes; }
+            set { nodes = value; }
         }
 
         
@@ -63,7 +65,8 @@ namespace Alvatec.InfiniteRunway
         [DataMember, ProtoMember(3)]
         public float TimeMultiplier
         {
-            set { }
+            get { return timeMultiplier; }
+            set { timeMultiplier = value; }
         }
     }
 }

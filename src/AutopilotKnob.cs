@@ -116,6 +116,19 @@ namespace Alvatec.InfiniteRunway
 			}
 		}
 
+		public override string FormatText(float value)
+		{
+			return value.ToString("0");
+		}
+
+		/// <summary>
+		/// Each candidate shows its value, the target's highlighted.
+		/// </summary>
+		protected override void DrawItem(RenderingContext context, ref Rectangle rectangle, JogControlItem item, bool showBackground)
+		{
+			item.Draw(context, ref rectangle, this, item == SelectedItem, false);
+		}
+
 		protected override void UpdateCheckedState()
 		{
 			var status = Autopilot.Status;

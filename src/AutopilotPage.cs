@@ -1,3 +1,4 @@
+using System;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
@@ -26,8 +27,8 @@ namespace Alvatec.InfiniteRunway
             var backButton = new Button(Strings.Back, false) { Margin = new Margin(8, 8), Width = 150, HorizontalAlignment = HorizontalAlignment.Right };
             backButton.ButtonClicked += (sender, e) => ShowPage(new FlightControlsPage("FlightControlsPage"));
             AddChild(2, 1, backButton);
-            autopilotGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
-            autopilotGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+            autopilotGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            autopilotGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
             for (int row = 0; row < 4; row++)
                 autopilotGrid.RowDefinitions.Add(new RowDefinition(70f, 0f));
             altButton = new Button(Strings.AutopilotAltitude, false) { Margin = new Margin(8, 8) };
@@ -52,6 +53,13 @@ namespace Alvatec.InfiniteRunway
         {
             base.NavigatedTo();
             autopilot = aircraft.Systems.Autopilot;
+            // Off, the autopilot's targets start where the aircraft flies.
+            if (!autopilot.Enabled)
+            {
+                autopilot.TargetHeading = (float)Math.Round(aircraft.State.HeadingMagnetic);
+                autopilot.TargetAltitude = (float)Math.Round(aircraft.State.AltitudeMSL * 3.28084f / 100) * 100;
+                autopilot.TargetSpeed = (float)Math.Round(aircraft.State.IndicatedAirspeedKts / 10) * 10;
+            }
             AddKnob(0, AutopilotKnob.AutopilotItem.Altitude, Strings.AutopilotAltitude, 500, 0, 45000);
             AddKnob(1, AutopilotKnob.AutopilotItem.Heading, Strings.AutopilotHeading, 10, 0, 359);
             AddKnob(2, AutopilotKnob.AutopilotItem.VerticalSpeed, Strings.AutopilotVerticalSpeed, 500, -3000, 3000);

@@ -26,10 +26,10 @@ namespace Alvatec.InfiniteRunway
 			Width = width;
 			Height = height;
 			BackgroundColor = new Color(0f, 0f, 0f, 0.5f);
-			ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
-			ColumnDefinitions.Add(new ColumnDefinition(0f, 2f));
+			ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+			ColumnDefinitions.Add(new ColumnDefinition(0f, 2f, true));
 			for (int row = 0; row < 3; row++)
-				RowDefinitions.Add(new RowDefinition(0f, 1f));
+				RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
 			autopilotLabel = new TextBlock { Text = Strings.AutopilotLabel, Margin = new Margin(4, 0) };
 			autopilotStatusLabel = new TextBlock();
 			altLabel = new TextBlock { Text = Strings.AutopilotAltitude, Margin = new Margin(4, 0) };

@@ -211,11 +211,46 @@ namespace Alvatec.InfiniteRunway
                     float chord = (float)part.Chord;
                     var size = new Vector3(span, Math.Max(0.1f, chord * 0.12f), chord);
                     var color = section.ControlSurfaceType == eSections.None ? new Color(210, 212, 216) : new Color(180, 184, 192);
-                    DrawBox(device, Matrix.CreateScale(size) * section.LocalMatrix * Matrix.CreateTranslation(section.Position) * transform, color);
+                    // An animated part turns about its span: a control surface up to 25 degrees
+                    // either way, flaps down to 40; a spoiler on it rises up to 50.
+                    string node = wing.WingDefinition.Name + "/" + part.Name;
+                    float turn = Travel(aircraft, node) * (section.ControlSurfaceType == eSections.Flaps ? 40 : section.InverseControls ? -25 : 25);
+                    var place = section.LocalMatrix * Matrix.CreateTranslation(section.Position) * transform;
+                    DrawBox(device, Matrix.CreateScale(size) * Matrix.CreateRotationX(MathHelper.ToRadians(-turn)) * place, color);
+                    float spoiler = Travel(aircraft, node + "/Spoiler");
+                    if (spoiler > 0)
+                        DrawBox(device, Matrix.CreateScale(span, 0.05f, chord * 0.4f) * Matrix.CreateRotationX(MathHelper.ToRadians(spoiler * 50)) * Matrix.CreateTranslation(0, size.Y, -chord * 0.2f) * place, color);
                 }
-            if (aircraft.GearState != GearState.Up)
-                foreach (var wheel in configuration.WheelDefinitions)
-                    DrawBox(device, Matrix.CreateScale(wheel.Radius * 0.8f, wheel.Radius * 2, wheel.Radius * 2) * Matrix.CreateTranslation(wheel.Position) * transform, new Color(40, 40, 40));
+            // The gear folds away as it travels up; reversers open behind the engines.
+            foreach (var wheel in configuration.WheelDefinitions)
+            {
+                float down = aircraft.Animations.Exists(a => Array.IndexOf(a.Definition.Nodes, wheel.Name) >= 0) ? Travel(aircraft, wheel.Name) : aircraft.GearState != GearState.Up ? 1 : 0;
+                if (down > 0)
+                    DrawBox(device, Matrix.CreateScale(wheel.Radius * 0.8f, wheel.Radius * 2 * down, wheel.Radius * 2 * down) * Matrix.CreateTranslation(wheel.Position) * transform, new Color(40, 40, 40));
+            }
+            foreach (var engine in configuration.EngineDefinitions ?? new EngineDefinition[0])
+            {
+                float open = engine.Nodes == null || engine.Nodes.Length == 0 ? 0 : Travel(aircraft, engine.Nodes[0]);
+                if (open > 0)
+                    DrawBox(device, Matrix.CreateScale(2.5f * open, 0.3f, 0.6f) * Matrix.CreateTranslation(engine.Position + new Vector3(0, 0, 2)) * transform, new Color(120, 120, 125));
+            }
+            // Each lit light glows at its place, as bright as it shines.
+            foreach (var light in aircraft.Systems.Lights)
+                if (light.Intensity > 0)
+                {
+                    litEffect.EmissiveColor = light.Color.ToVector3() * light.Intensity;
+                    DrawBox(device, Matrix.CreateScale(0.4f * configuration.LightsScale) * Matrix.CreateTranslation(light.Position) * transform, Color.Black);
+                }
+            litEffect.EmissiveColor = Vector3.Zero;
+        }
+
+        /// <summary>
+        /// How far the animation that moves a part (named as its node) has gone, 0 without one.
+        /// </summary>
+        static float Travel(UserAircraft aircraft, string node)
+        {
+            var animation = aircraft.Animations.Find(a => Array.IndexOf(a.Definition.Nodes, node) >= 0);
+            return animation == null ? 0 : animation.Animation.Value;
         }
 
         void DrawBox(GraphicsDevice device, Matrix world, Color color)

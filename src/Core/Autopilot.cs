@@ -306,11 +306,12 @@ namespace Alvatec.InfiniteRunway.Core
 
         /// <summary>
         /// Engages the locks set on the page; with none set it holds the present heading and
-        /// altitude. Each controller starts from where its control stands, so nothing jumps.
+        /// altitude. Each controller starts from where its control stands, so nothing jumps. On
+        /// the ground it stays off, as it would let go there at once.
         /// </summary>
         public void Activate()
         {
-            if (fcs == null || aircraftState == null) return;
+            if (fcs == null || aircraftState == null || aircraftState.IsOnGround && !disableAutoDisengage) return;
             if (!(bankAngle || heading || climbRate || altitude || speed || approach || enableNavMode))
             {
                 TargetHeading = aircraftState.HeadingMagnetic;

@@ -120,6 +120,11 @@ namespace Alvatec.InfiniteRunway.Core
 
 		public Wing[] Wings { get { return _wings; } }
 
+		/// <summary>
+		/// The moving parts, from the aircraft's animation definitions, as the renderer shows them.
+		/// </summary>
+		public List<AircraftAnimation> Animations { get; private set; }
+
 		public bool IsCrashed { get { return _isCrashed; } }
 
 		/// <summary>
@@ -191,6 +196,10 @@ namespace Alvatec.InfiniteRunway.Core
 				default: Systems = new GenericAircraftSystems(Configuration, this); break;
 			}
 
+			Animations = new List<AircraftAnimation>();
+			foreach (var definition in Configuration.AnimationDefinitions ?? new AnimationDefinitions[0])
+				Animations.Add(new AircraftAnimation { Definition = definition });
+
 			_wings = Array.ConvertAll(Configuration.WingDefinitions, d => new Wing(d, this));
 			foreach (var wing in _wings)
 			{
@@ -215,6 +224,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public void Destroy()
 		{
+			PushbackSystem.StopPushback();
 			Systems.Dispose();
 			foreach (var wing in _wings)
 				wing.Dispose();
@@ -246,6 +256,9 @@ namespace Alvatec.InfiniteRunway.Core
 			ControlSurfaceManager.Update(dt);
 			Systems.Update(dt);
 			PushbackSystem.Udpate(dt);
+			UpdateSpoilers(dt);
+			foreach (var animation in Animations)
+				UpdateAnimation(animation, dt);
 
 			PropWashSpeed = 0;
 			foreach (var engine in Systems.Engines)
@@ -271,6 +284,57 @@ namespace Alvatec.InfiniteRunway.Core
 			var drag = -airflow * airflow.Length() * (float)(0.5 * Atmosphere.AirDensity * dragArea);
 			_fuselageDrag = drag.Length();
 			_physics.AddLocalForceAtLocalPosition(ref drag, ref origin);
+		}
+
+		/// <summary>
+		/// Spoilers come out when commanded, or when armed once the wheels touch; the wing
+		/// sections that carry them (those of the flaps, ahead of which they sit) lose lift and
+		/// gain drag as they open, over a second.
+		/// </summary>
+		private void UpdateSpoilers(float dt)
+		{
+			var state = State;
+			state.SpoilersPosition = state.SpoilersCommandState == SpoilerCommandState.Extended || state.SpoilersCommandState == SpoilerCommandState.Armed && state.IsOnGround
+				? SpoilersPosition.Extended : SpoilersPosition.Retracted;
+			spoilersTravel += MathHelper.Clamp((state.SpoilersPosition == SpoilersPosition.Extended ? 1 : 0) - spoilersTravel, -dt, dt);
+			if (Configuration.SpoilerType == SpoilerType.None) return;
+			foreach (var wing in _wings)
+				foreach (var section in wing.Sections)
+					if (section.ControlSurfaceType == eSections.Flaps || section.ControlSurfaceType == eSections.Spoiler)
+					{
+						section.LiftScale = 1 - 0.6f * spoilersTravel;
+						section.DragScale = 1 + 6 * spoilersTravel;
+					}
+		}
+
+		private float spoilersTravel;
+
+		/// <summary>
+		/// Each animation moves toward where its part stands: a control surface's share of its
+		/// deflection, the flaps' of their travel, spoilers, gear and reversers out or in, and a
+		/// throttle's lever.
+		/// </summary>
+		private void UpdateAnimation(AircraftAnimation animation, float dt)
+		{
+			var bundle = animation.Animation;
+			var type = animation.Definition.AnimationType;
+			var surface = type == AnimationType.LeftAileron || type == AnimationType.RightAileron ? eSections.Aileron
+				: type == AnimationType.Elevator ? eSections.Elevator : type == AnimationType.Rudder ? eSections.Rudder
+				: type == AnimationType.LeftFlap || type == AnimationType.RightFlap ? eSections.Flaps : eSections.None;
+			if (surface != eSections.None)
+			{
+				var controlSurface = ControlSurfaceManager.GetControlSurface(surface);
+				bundle.Target = controlSurface != null ? controlSurface.AileronAnglePercent : 0;
+			}
+			else if (type == AnimationType.Spoilers)
+				bundle.Target = spoilersTravel;
+			else if (type == AnimationType.LandingGear)
+				bundle.Target = GearState == GearState.Down ? 1 : 0;
+			else if (type == AnimationType.Reverse)
+				bundle.Target = State.ReverseThrustState ? 1 : 0;
+			else if (type >= AnimationType.Throttle1 && type <= AnimationType.Throttle4 && type - AnimationType.Throttle1 < Systems.Engines.Length)
+				bundle.Target = Systems.Engines[type - AnimationType.Throttle1].ThrottleLeverPosition;
+			bundle.Update(dt);
 		}
 
 		/// <summary>
