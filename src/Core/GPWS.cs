@@ -51,11 +51,13 @@ namespace Alvatec.InfiniteRunway.Core
             base.Update(dt);
             float altitude = AircraftSystems.Aircraft.State.AltitudeAGL * 3.28084f;
             AdvisoryCallout = GPWSAdvisoryCallouts.None;
-            // Descending through a callout altitude calls it, once for that crossing.
-            if (IsOn && altitude < lastAltitude)
-                for (currentIndex = 0; currentIndex < advisoryCalloutAltitudes.Length; currentIndex++)
-                    if (lastAltitude > advisoryCalloutAltitudes[currentIndex] && altitude <= advisoryCalloutAltitudes[currentIndex])
-                        AdvisoryCallout = (GPWSAdvisoryCallouts)(int)advisoryCalloutAltitudes[currentIndex];
+            // currentIndex is the next callout due. Descending through it calls it once; only a
+            // climb 100 ft above a callout makes it due again.
+            while (currentIndex > 0 && altitude > advisoryCalloutAltitudes[currentIndex - 1] + 100)
+                currentIndex--;
+            for (; currentIndex < advisoryCalloutAltitudes.Length && altitude <= advisoryCalloutAltitudes[currentIndex]; currentIndex++)
+                if (IsOn && lastAltitude > advisoryCalloutAltitudes[currentIndex])
+                    AdvisoryCallout = (GPWSAdvisoryCallouts)(int)advisoryCalloutAltitudes[currentIndex];
             lastAltitude = altitude;
             if (AdvisoryCallout != GPWSAdvisoryCallouts.None && InfiniteRunwayGame.Instance != null)
                 InfiniteRunwayGame.Instance.DisplayTemporaryMessage(((int)AdvisoryCallout).ToString());
