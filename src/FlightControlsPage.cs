@@ -52,12 +52,27 @@ namespace Alvatec.InfiniteRunway
 			var systemsButton = new Button(Strings.BtnSystems, false) { Margin = new Margin(8, 8), Width = 150, HorizontalAlignment = HorizontalAlignment.Right };
 			systemsButton.ButtonClicked += (sender, e) => ShowPage(new AircraftSystemsPage());
 			AddChild(2, 1, systemsButton);
+			apprCheckbox = new CheckBox { Text = Strings.AutopilotApproach, Margin = new Margin(8, 8), Width = 150, HorizontalAlignment = HorizontalAlignment.Right };
+			apprCheckbox.ButtonClicked += apprCheckbox_ButtonClicked;
+			AddChild(2, 2, apprCheckbox);
+		}
+
+		/// <summary>
+		/// Approach mode flies the autopilot down the runway's localizer and glide slope.
+		/// </summary>
+		private void apprCheckbox_ButtonClicked(object sender, EventArgs e)
+		{
+			var autopilot = aircraft.Systems.Autopilot;
+			autopilot.EnableApproach = apprCheckbox.Checked;
+			if (apprCheckbox.Checked)
+				autopilot.Enabled = true;
 		}
 
 		public override void NavigatedTo()
 		{
 			base.NavigatedTo();
 			trimControlSurface = aircraft.ControlSurfaceManager.GetControlSurface(eSections.Elevator);
+			apprCheckbox.IsVisible = aircraft.Configuration.HasAutopilot;
 		}
 
 		/// <summary>
@@ -70,6 +85,7 @@ namespace Alvatec.InfiniteRunway
 			if (aircraft == null)
 				return;
 			brakesButton.Checked = aircraft.IsBraking;
+			apprCheckbox.Checked = aircraft.Systems.Autopilot.EnableApproach && aircraft.Systems.Autopilot.Enabled;
 			var trimAxis = InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis;
 			if (!trimAxis.Override)
 				trimButton.Value = trimAxis.Value * 100;

@@ -413,6 +413,7 @@ namespace Alvatec.InfiniteRunway.Core
             float headingTarget = targetHeading;
             float climbRateTarget = targetClimbRate;
             bool approaching = approach && GlidePath != null;
+            bool flare = approaching && autolandGlideSlopeState == AutolandState.Captured && state.AltitudeAGL * MetersToFeet < 50;
             if (approaching)
             {
                 if (state.IsOnGround)
@@ -442,6 +443,12 @@ namespace Alvatec.InfiniteRunway.Core
                 headingTarget = autolandLocalizerState == AutolandState.Captured ? RunwayHeading - approachLocalizerController.Output : autolandInitialHDG;
                 climbRateTarget = autolandGlideSlopeState == AutolandState.Captured
                     ? -state.GroundSpeed * MetersToFeet * (float)Math.Tan(GlidePath.Angle) + approachGlideSlopeController.Output : autolandInitialVS;
+                // The flare: below 50 ft, along the runway, sinking slowly, the throttle closed.
+                if (flare)
+                {
+                    headingTarget = RunwayHeading;
+                    climbRateTarget = -5;
+                }
             }
 
             if (heading || enableNavMode || approaching)
@@ -489,7 +496,7 @@ namespace Alvatec.InfiniteRunway.Core
                 speedController.TargetValue = targetSpeed;
                 speedController.CurrentValue = state.IndicatedAirspeedKts;
                 speedController.Update(dt);
-                fcs.ThrottleAxis.OverrideValue = speedController.Output;
+                fcs.ThrottleAxis.OverrideValue = flare ? 0 : speedController.Output;
             }
 		}
 

@@ -224,6 +224,9 @@ namespace Alvatec.InfiniteRunway.Core
             foreach (var engine in engines)
                 engine.Update(dt);
             gps.Update(dt);
+            // NAV flies to the GPS's next waypoint while it has one.
+            if (((GPS)gps).NavModeEnabled) autopilot.TargetWaypoint = ((GPS)gps).NextWaypoint;
+            else autopilot.EnableNavMode = false;
             autopilot.Update(dt);
             UpdateVariable(dt);
         }

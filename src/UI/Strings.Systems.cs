@@ -12,6 +12,7 @@ namespace Alvatec.InfiniteRunway.UI
         public static string AutopilotOn = "ON";
         public static string AutopilotOff = "OFF";
         public static string AutopilotLabel = "AP";
+        public static string AutopilotApproach = "APPR";
         public static string LightNavigation = "Nav lights";
         public static string LightBeacon = "Beacon";
         public static string LightStrobe = "Strobes";
