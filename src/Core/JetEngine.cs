@@ -129,7 +129,7 @@ namespace Alvatec.InfiniteRunway.Core
 			_starterSwitch.IsSwitchOn = _engineState == EngineState.Starting;
 			targetN1 = _engineState == EngineState.Off || _engineState == EngineState.Starting && !starter.IsOn ? 0 : Definition.N1ByThrottle.GetY(_engineState == EngineState.Running ? _throttleLeverPosition : 0);
 			_N1 += (targetN1 - _N1) * System.Math.Min(1, dt / SpoolTime);
-			if (_engineState == EngineState.Starting && _N1 >= targetN1 * 0.95f) _engineState = EngineState.Running;
+			if (_engineState == EngineState.Starting && targetN1 > 0 && _N1 >= targetN1 * 0.95f) _engineState = EngineState.Running;
 			_N2 = Definition.N2ByN1.GetY(_N1);
 			RPM = Definition.RPMByN1.GetY(_N1);
 
