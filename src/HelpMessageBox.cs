@@ -76,8 +76,10 @@ namespace Alvatec.InfiniteRunway
 
             if (boundControl != null)
             {
-                // Fixed width of 500; the height follows the content text.
-                Bounds = new Rectangle(Bounds.X, Bounds.Y, 500, (int)contentTextBlock.Height);
+                // Fixed width of 500, moved left where it would pass the screen's right edge; the
+                // height follows the content text.
+                int x = Math.Max(0, Math.Min(Bounds.X, UiDevice.Instance.ScreenWidth - 500));
+                Bounds = new Rectangle(x, Bounds.Y, 500, (int)contentTextBlock.Height);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -48,14 +49,23 @@ namespace Alvatec.InfiniteRunway
 			var state = new List<TouchLocation>(TouchPanel.GetState());
 			MouseState mouse = Mouse.GetState();
 			bool down = mouse.LeftButton == ButtonState.Pressed;
+			int x, y;
+			SDL_GetMouseState(out x, out y);
 			if (down || mouseDown)
-				state.Add(new TouchLocation(MouseFingerId, down ? (mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed) : TouchLocationState.Released, new Vector2(mouse.X, mouse.Y)));
+				state.Add(new TouchLocation(MouseFingerId, down ? (mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed) : TouchLocationState.Released, new Vector2(x, y)));
 			mouseDown = down;
 			state.AddRange(eventsOverride);
 			eventsOverride.Clear();
 			ProcessTouchCollection(state);
 		}
 		
+		/// <summary>
+		/// The mouse position in the window as SDL's motion events leave it: it follows a drag, where
+		/// the global position that <see cref="Mouse.GetState()"/> reads stays at the press while a button is held.
+		/// </summary>
+		[DllImport("libSDL2-2.0.so.0")]
+		private static extern uint SDL_GetMouseState(out int x, out int y);
+
 		internal static void ProcessTouchCollection(IList<TouchLocation> state)
 		{
 			events = new List<TouchActionEventArgs>();

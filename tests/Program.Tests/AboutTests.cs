@@ -81,7 +81,8 @@ namespace Program.Tests
             box.ShowMessage(item, button);
             box.Update(0);
             Assert.Same(box, UIManager.Instance.ModalDialog);
-            Assert.Equal(new Point(900, 150), box.Bounds.Location);
+            // At its button, moved left so that its whole width stays on the screen.
+            Assert.Equal(new Point(UiDevice.Instance.ScreenWidth - 500, 150), box.Bounds.Location);
             Assert.Contains(TestUi.Find<TextBlock>(box), t => t.Text.Contains(item.Title) && t.Text.Contains(item.Text));
             box.Close();
         }
