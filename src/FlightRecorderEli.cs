@@ -20,18 +20,23 @@ namespace Alvatec.InfiniteRunway
 	/// </summary>
 	public class MessageEventArgs : EventArgs
 	{
-		public MessageType Severity { set; private get; }
+		public MessageType Severity { set; get; }
 
-		public TimeSpan Timeout { set; private get; }
+		public TimeSpan Timeout { set; get; }
 
-		public string Message { set; private get; }
+		public string Message { set; get; }
 
-		public string Title { set; private get; }
+		public string Title { set; get; }
 
-		public MessageClass MessageClass { set; private get; }
+		public MessageClass MessageClass { set; get; }
 
 		public MessageEventArgs (string message, string title, TimeSpan timeout, MessageType severity, MessageClass messageClass)
 		{
+			Message = message;
+			Title = title;
+			Timeout = timeout;
+			Severity = severity;
+			MessageClass = messageClass;
 		}
 	}
 }

@@ -38,10 +38,11 @@ namespace Alvatec.InfiniteRunway
             CurrentY = 12;
             foreach (KeyValuePair<string, GraphicItem> kv in graphs)
             {
+                kv.Value.Bounds = new Microsoft.Xna.Framework.Rectangle(CurrentX, CurrentY, 256, 64);
                 kv.Value.Render();
                 CurrentY += 64;
 
-                if (CurrentY >= Alvatec.Framework.Screen.Height)
+                if (CurrentY >= UiDevice.Instance.ScreenHeight)
                 {
                     CurrentY = 12;
 

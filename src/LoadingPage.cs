@@ -2,6 +2,7 @@ using System;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Core.Utils;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -15,6 +16,7 @@ namespace Alvatec.InfiniteRunway
         readonly TextBlock stateTextBlock = new TextBlock();
         readonly FlightInfoControl flightInfo = new FlightInfoControl();
         readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
+        readonly DebugPage debugPage = new DebugPage();
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
         readonly Grid flightGrid = new Grid();
@@ -40,6 +42,7 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
             flightGrid.AddChild(0, 1, 3, 1, controlsPage);
+            flightGrid.AddChild(0, 1, 3, 1, debugPage);
             flightGrid.AddChild(0, 0, 3, 1, flightInfo);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
@@ -94,6 +97,11 @@ namespace Alvatec.InfiniteRunway
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
+            // The debug page shows over the flight controls when the settings ask for it.
+            Core.ShowDebug = Settings.ShowDebug;
+            debugPage.IsVisible = Core.ShowDebug;
+            if (Core.ShowDebug)
+                debugPage.NavigatedTo();
         }
 
         /// <summary>
@@ -122,6 +130,7 @@ namespace Alvatec.InfiniteRunway
 
         void EndFlight()
         {
+            debugPage.NavigatedFrom();
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
             else if (Core != null)

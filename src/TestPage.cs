@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using InfiniteFlight;
 using Microsoft.Xna.Framework.Input;
-using InfiniteFlight.Common;
 using InfiniteFlight.DataTypes;
 using Alvatec.InfiniteRunway.Utils;
 using System.Security.Cryptography;

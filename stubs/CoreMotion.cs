@@ -1,6 +1,7 @@
 // Stand-in for the iOS host's accelerometer: CoreMotion's CMAccelerometer and UIKit's
 // UIAccelerometer (Xamarin.iOS), only the members the program calls. This host has no
-// accelerometer: no reading ever arrives and the device reports none.
+// accelerometer: no reading ever arrives and the device reports none, unless a test feeds one
+// (UIAccelerometer.Feed).
 using System;
 
 namespace CoreMotion
@@ -49,5 +50,12 @@ namespace UIKit
         public double UpdateInterval { get; set; }
 
         public event EventHandler<UIAccelerometerEventArgs> Acceleration;
+
+        /// <summary>Test hook: one reading of gravity, in g, as the device's sensor gives it.</summary>
+        public void Feed(double x, double y, double z)
+        {
+            CoreMotion.CMAccelerometer.Data = new CoreMotion.CMAccelerometerData { Acceleration = new CoreMotion.CMAcceleration { X = x, Y = y, Z = z } };
+            Acceleration?.Invoke(this, new UIAccelerometerEventArgs());
+        }
     }
 }

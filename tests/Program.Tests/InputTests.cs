@@ -16,7 +16,7 @@ namespace Program.Tests
         /// <summary>
         /// The program's input system, built once, with its bindings file in a folder of the tests.
         /// </summary>
-        static InputService Input()
+        internal static InputService Input()
         {
             if (InputService.Instance == null)
             {

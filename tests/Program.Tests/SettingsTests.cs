@@ -7,9 +7,11 @@ using Alvatec.Inputs;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.Core.Utils;
+using CoreMotion;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
+using UIKit;
 using Xunit;
 
 namespace Program.Tests
@@ -120,22 +122,25 @@ namespace Program.Tests
             Open<SettingsPage>("Settings");
             GameControlsSetupPage page = Open<GameControlsSetupPage>("Controls");
             InputService input = InputService.Instance;
-            AccelerometerAxis roll = input.JoystickDevice.Controllers.OfType<AccelerometerController>().SelectMany(c => ((IController)c).Axes).Cast<AccelerometerAxis>().Single(a => a.Name == "Roll");
             FlightCommandAxis pitch = input.FlightCommands.PitchAxis;
             GameControlsAxisSetup row = TestUi.Find<GameControlsAxisSetup>(page.mainGrid).Single(r => r.DataContext == pitch.SimulatorCommand);
             Drag(new Vector2(300, 600), new Vector2(300, -20000));
             page.Udpate(0);
 
+            Settings.ButtonEnableMotions = true;
+            Accelerometer.Current.IsSupported = true;
             try
             {
+                UIAccelerometer.SharedAccelerometer.Feed(0, -1, 0);
                 TestUi.Tap(TestUi.Find<TextBlock>(row)[1]);
-                roll.Value = 20000;
+                UIAccelerometer.SharedAccelerometer.Feed(0.7, -0.7, 0);
                 page.Udpate(0);
                 Assert.Equal("Accelerometer Roll", TestUi.Find<TextBlock>(row)[1].Text);
             }
             finally
             {
-                roll.Value = 0;
+                Settings.ButtonEnableMotions = false;
+                Accelerometer.Current.IsSupported = false;
                 input.CommandsManager.ResetAxis(pitch);
             }
         }

@@ -99,7 +99,8 @@ namespace Alvatec.Inputs
 		}
 		/// <summary>
 		/// Calibration is called on every update while motion is enabled in Settings. A tilt of
-		/// 90 degrees either way is the full deflection of an axis.
+		/// 90 degrees either way is the full deflection of an axis; with motion off (Tilt to Fly)
+		/// the axes rest centred.
 		/// </summary>
 		void UpdateValuesFromAccelerometer()
 		{
@@ -107,14 +108,11 @@ namespace Alvatec.Inputs
 			{
 				MotionHelper.Motion.Calibrate();
 			}
-			AttitudeData attitude = MotionHelper.Motion.AttitudeData;
-			if (attitude != null)
-			{
-				this.currentPitch = attitude.Pitch;
-				this.currentRoll = attitude.Roll;
-				((AccelerometerAxis)this.axes[0]).Value = (int)MathHelper.Clamp(this.currentPitch / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
-				((AccelerometerAxis)this.axes[1]).Value = (int)MathHelper.Clamp(this.currentRoll / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
-			}
+			AttitudeData attitude = Settings.ButtonEnableMotions ? MotionHelper.Motion.AttitudeData : null;
+			this.currentPitch = attitude == null ? 0f : attitude.Pitch;
+			this.currentRoll = attitude == null ? 0f : attitude.Roll;
+			((AccelerometerAxis)this.axes[0]).Value = (int)MathHelper.Clamp(this.currentPitch / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
+			((AccelerometerAxis)this.axes[1]).Value = (int)MathHelper.Clamp(this.currentRoll / MathHelper.PiOver2 * 32767f, -32767f, 32767f);
 		}
 		public void Update(float dt)
 		{

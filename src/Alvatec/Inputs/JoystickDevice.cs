@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Alvatec.Input;
+using Alvatec.InfiniteRunway.Inputs;
 using GameController;
 using Microsoft.Xna.Framework.Input;
 
@@ -19,10 +20,12 @@ namespace Alvatec.Inputs
 			}
 		}
 		/// <summary>
-		/// The accelerometer added here is removed again when AddDevices clears the list.
+		/// The accelerometer added here is removed again when AddDevices clears the list. The
+		/// device's motion readings start here and stop with Destroy.
 		/// </summary>
 		public void CreateDevice(IntPtr handle)
 		{
+			MotionHelper.Start();
 			this.controllers = new List<IController>();
 			AccelerometerController controller = new AccelerometerController();
 			this.controllers.Add(controller);
@@ -98,6 +101,7 @@ namespace Alvatec.Inputs
 		}
 		public void Destroy()
 		{
+			MotionHelper.Stop();
 			this.controllers.Clear();
 			this.desktopJoysticks = 0;
 		}

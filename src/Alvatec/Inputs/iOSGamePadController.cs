@@ -48,8 +48,7 @@ namespace Alvatec.Inputs
 		{
 			this.buttons = new List<iOSGamePadButton>();
 			this.axes = new List<iOSGamePadAxis>();
-			// axes stays empty until the Controller property is set.
-			this.controller = controller;
+			this.Controller = controller;
 			if (this.controller.Gamepad != null)
 			{
 				this.buttons.Add(new iOSGamePadButton(this, "IF XBox Gamepad A", this.controller.Gamepad.ButtonA));

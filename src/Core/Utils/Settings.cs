@@ -83,6 +83,16 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         }
 
         /// <summary>
+        /// The simulator shows its debug page and graphs over the flight (InfiniteRunwayCore.ShowDebug).
+        /// </summary>
+        [PropertyName("Debug", "The debug page and its graphs over the flight", 3)]
+        public static bool ShowDebug
+        {
+            get { return Get("ShowDebug", false); }
+            set { AddSetting("ShowDebug", value); }
+        }
+
+        /// <summary>
         /// The value stored under key, or defaultValue when none is.
         /// </summary>
         public static T Get<T>(string key, T defaultValue)
