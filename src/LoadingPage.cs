@@ -42,8 +42,8 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
             flightGrid.AddChild(0, 1, 3, 1, controlsPage);
-            flightGrid.AddChild(0, 1, 3, 1, debugPage);
             flightGrid.AddChild(0, 0, 3, 1, flightInfo);
+            flightGrid.AddChild(0, 1, 3, 1, debugPage);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
             flightGrid.AddChild(1, 2, pauseButton);
