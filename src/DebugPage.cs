@@ -189,13 +189,15 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         async private void AddAllAirplanesAsync()
         {
-			var core = InfiniteRunwayCore.Instance;
 			for (int i = 0; i < AircraftManager.Instance.Aircrafts.Count; i++)
 			{
 				AircraftDataModel model = AircraftManager.Instance.Aircrafts[i];
-				var location = new StartLocation { Position = core.Aircraft.State.Position + new Vector3(60f * (i + 1), 0f, 0f), Heading = core.Aircraft.State.HeadingTrue };
-				float altitude = core.Aircraft.State.AltitudeAGL;
-				pendingAirplanes.Enqueue(() => AddAirplane(model, location, altitude));
+				float offset = 60f * (i + 1);
+				pendingAirplanes.Enqueue(() =>
+				{
+					AircraftState state = InfiniteRunwayCore.Instance.Aircraft.State;
+					AddAirplane(model, new StartLocation { Position = new Vector3(state.Position.X + offset, 0f, state.Position.Z), Heading = state.HeadingTrue }, state.AltitudeAGL);
+				});
 				await Task.Delay(100);
 			}
         }
