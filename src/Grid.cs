@@ -118,15 +118,16 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Puts a control in the cell of another, which leaves the grid.
+        /// Puts a control in the cell, and the place among the children, of another, which leaves
+        /// the grid.
         /// </summary>
         internal void ReplaceChild(UIControl control, UIControl replacement)
         {
-            GridItem item = this.items.Find(i => i.Control == control);
-            base.RemoveChild(control);
-            base.AddChild(replacement);
-            item.Control = replacement;
-            this.measured = false;
+            this.items.Find(i => i.Control == control).Control = replacement;
+            this.Children[this.Children.IndexOf(control)] = replacement;
+            control.Parent = null;
+            replacement.Parent = this;
+            this.InvalidateLayout();
         }
 
         internal void RemoveChild(UIControl control)

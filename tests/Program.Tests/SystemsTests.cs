@@ -163,6 +163,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void FlightControlsOpenTheAutopilotAndSystemsPages()
+        {
+            var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation { StartAltitude = 1000, StartSpeed = 50 }));
+            while (!page.Core.Initialized) page.Udpate(Frame);
+            page.Udpate(Frame);
+            page.Udpate(Frame);
+            Func<string, Button> button = text => TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == text);
+            TestUi.Tap(button("Autopilot"));
+            page.Udpate(Frame);
+            Assert.Single(TestUi.Find<AutopilotPage>(page.mainGrid));
+            TestUi.Tap(button("Autopilot OFF"));
+            Assert.True(page.Core.Aircraft.Systems.Autopilot.Enabled);
+            TestUi.Tap(button("Back"));
+            page.Udpate(Frame);
+            TestUi.Tap(button("Systems"));
+            page.Udpate(Frame);
+            Assert.Empty(TestUi.Find<FlightControlsPageBase>(page.mainGrid));
+            TestUi.Tap(button("Landing lights"));
+            Assert.True(page.Core.Aircraft.Systems.LightSwitches[(int)LightType.Landing].IsSwitchOn);
+            page.Destroy();
+        }
+
+        [Fact]
         public void PidControllerTermsAndLimits()
         {
             var pid = new PIDController { Parameters = new PIDControllerDefinition { Kp = 2, MaxOutput = 100, MinOutput = -100 }, TargetValue = 10, CurrentValue = 4 };
