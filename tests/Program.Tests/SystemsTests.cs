@@ -145,14 +145,20 @@ namespace Program.Tests
             var autopilot = core.Aircraft.Systems.Autopilot;
             core.FlightCommands.ThrottleAxis.OverrideValue = 0.8f;
             Fly(core, 1);
+            // Engaged with no mode set, it holds the heading and altitude, taking the controls
+            // where they stand.
+            float pitch = core.FlightCommands.PitchAxis.Value, roll = core.FlightCommands.RollAxis.Value;
+            Press(InputService.Instance.CommandsManager.AutopilotToggleCommand, Keys.Z);
+            Assert.True(state.IsAutopilotOn && autopilot.EnableHeading && autopilot.EnableAltitude);
+            Fly(core, 2 * Frame);
+            Assert.Equal(pitch, core.FlightCommands.PitchAxis.Value, 2);
+            Assert.Equal(roll, core.FlightCommands.RollAxis.Value, 2);
             float altitude = state.AltitudeMSL * 3.28084f;
             autopilot.TargetHeading = state.HeadingMagnetic + 90;
             autopilot.TargetAltitude = altitude + 500;
             autopilot.TargetClimbRate = 8;
             autopilot.TargetSpeed = 100;
-            autopilot.EnableHeading = autopilot.EnableAltitude = autopilot.EnableClimbRate = autopilot.EnableSpeed = true;
-            Press(InputService.Instance.CommandsManager.AutopilotToggleCommand, Keys.Z);
-            Assert.True(state.IsAutopilotOn);
+            autopilot.EnableClimbRate = autopilot.EnableSpeed = true;
             Fly(core, 120);
             Assert.True(autopilot.Enabled);
             Assert.InRange(state.AltitudeMSL * 3.28084f, altitude + 450, altitude + 550);
