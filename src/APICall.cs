@@ -12,7 +12,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Alvatec.InfiniteRunway.ATC;
-using Alvatec.InfiniteRunway.ATC.Utils;
 using Alvatec.InfiniteRunway.Cloud;
 using InfiniteFlight.DataTypes;
 using ModernHttpClient;

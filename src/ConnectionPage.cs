@@ -96,6 +96,23 @@ namespace Alvatec.InfiniteRunway
                 signInPage.RowDefinitions.Add(new RowDefinition(76f, 0f));
                 signInPage.AddChild(0, signInPage.RowDefinitions.Count - 1, button);
             }
+            signinButton = emailSignInButton;
+            signupButton = new TextBlock { Text = Strings.SignUpLink, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
+            signupButton.Clicked += (sender, e) => ShowPage(signUpPage);
+            signInPage.RowDefinitions.Add(new RowDefinition(60f, 0f));
+            signInPage.AddChild(0, signInPage.RowDefinitions.Count - 1, signupButton);
+            facebookSignUpButton = new Button(Strings.SignUpWithFacebook, true);
+            googleSignUpButton = new Button(Strings.SignUpWithGoogle, true);
+            facebookSignUpButton.ButtonClicked += facebookSignUpButton_ButtonClicked;
+            googleSignUpButton.ButtonClicked += googleSignUpButton_ButtonClicked;
+            signUpPage = new Grid();
+            signUpPage.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            foreach (Button button in new[] { facebookSignUpButton, googleSignUpButton })
+            {
+                button.Margin = new Margin(0, 8);
+                signUpPage.RowDefinitions.Add(new RowDefinition(76f, 0f));
+                signUpPage.AddChild(0, signUpPage.RowDefinitions.Count - 1, button);
+            }
             cancelButton = new Button(Strings.Back, false);
             cancelButton.Margin = new Margin(200, 20);
             cancelButton.ButtonClicked += (sender, e) => PageManager.GoBack();
@@ -103,27 +120,33 @@ namespace Alvatec.InfiniteRunway
             mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(100f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
             mainGrid.AddChild(1, 0, titleTextBlock);
             mainGrid.AddChild(1, 1, signInPage);
+            mainGrid.AddChild(1, 1, signUpPage);
             mainGrid.AddChild(1, 2, cancelButton);
             showSignInOptions(null, null);
         }
         void emailSignInButton_ButtonClicked(object sender, EventArgs e)
         {
+            SignIn(AuthProvider.Email);
         }
 
         void googleSignUpButton_ButtonClicked(object sender, EventArgs e)
         {
+            SignUp(AuthProvider.Google);
         }
 
         void facebookSignUpButton_ButtonClicked(object sender, EventArgs e)
         {
+            SignUp(AuthProvider.Facebook);
         }
 
         void googleSignInButton_ButtonClicked(object sender, EventArgs e)
         {
+            SignIn(AuthProvider.Google);
         }
 
         void facebookSignInButton_ButtonClicked(object sender, EventArgs e)
         {
+            SignIn(AuthProvider.Facebook);
         }
         
         void termsTextBlock_Clicked(object sender, EventArgs e)

@@ -1,8 +1,6 @@
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.UI;
-using Alvatec.Scripting;
-using Alvatec.InfiniteRunway.Aircrafts;
 
 namespace Alvatec.InfiniteRunway
 {

@@ -159,6 +159,22 @@ namespace Alvatec.InfiniteRunway
 				}
 			}
 			IsAuthenticated = authenticationInfo != null;
+			if (authenticationInfo != null)
+			{
+				MobileService.CurrentUser = new MobileServiceUser(authenticationInfo.UserID) { MobileServiceAuthenticationToken = authenticationInfo.Token };
+				SessionManager.SessionKey = authenticationInfo.Token;
+				LoadUserInfo().ContinueWith(t => t.Exception);
+			}
+		}
+
+		/// <summary>
+		/// Reads the signed-in user's account into UserInfo.
+		/// </summary>
+		public static async Task LoadUserInfo()
+		{
+			string id = currentCloudService.authenticationInfo.UserID;
+			var users = await MobileService.GetTable<User>().Where(u => u.UserID == id).ToListAsync();
+			UserInfo = users.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -189,6 +205,8 @@ namespace Alvatec.InfiniteRunway
 			LogoutMobileService ();
 			authenticationInfo = null;
 			IsAuthenticated = false;
+			SessionManager.SessionKey = null;
+			UserInfo = null;
 		}
 
 		/// <summary>
@@ -202,7 +220,24 @@ namespace Alvatec.InfiniteRunway
 		public static async Task<SignInResponse> SignIn(string provider)
 		{
 			JToken response = await MobileService.InvokeApiAsync("SignIn", HttpMethod.Post, new Dictionary<string, string> { { "provider", provider } });
-			return response.ToObject<SignInResponse>();
+			var signIn = response.ToObject<SignInResponse>();
+			if (signIn.ResponseCode == (int)SignInResponseCode.Success)
+			{
+				// The sign-in is kept for the next start.
+				currentCloudService.SaveAuthentication();
+				currentCloudService.IsAuthenticated = true;
+				SessionManager.SessionKey = currentCloudService.authenticationInfo.Token;
+				await LoadUserInfo();
+			}
+			return signIn;
+		}
+
+		/// <summary>
+		/// Makes the account of the user signed in with a provider, under displayName.
+		/// </summary>
+		public static Task Register(string displayName)
+		{
+			return MobileService.GetTable<User>().InsertAsync(new User { UserID = currentCloudService.authenticationInfo.UserID, DisplayName = displayName });
 		}
 
 		public static void SignOut()
@@ -255,7 +290,7 @@ namespace Alvatec.InfiniteRunway
 			await table.UpdateAsync (user);
 		}
 
-		internal async void UpdateCallSign (string callSign)
+		internal async Task UpdateCallSign (string callSign)
 		{
 			var table = InfiniteFlightCloudService.MobileService.GetTable<User> ();
 

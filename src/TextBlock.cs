@@ -154,7 +154,29 @@ namespace Alvatec.InfiniteRunway
 		internal override void OnTap ( TouchActionEventArgs e )
 		{
 			base.OnTap ( e );
+			if ( isEditable )
+				Focused = this;
 			Clicked ( this, EventArgs.Empty );
+		}
+
+		/// <summary>
+		/// The editable text block last tapped, which typed text goes to.
+		/// </summary>
+		public static TextBlock Focused { get; set; }
+
+		/// <summary>
+		/// Types a character into the focused text block; a backspace takes the last one away.
+		/// </summary>
+		public static void Type ( char c )
+		{
+			TextBlock block = Focused;
+			if ( block == null || !block.IsVisible || ( char.IsControl ( c ) && c != '\b' ) )
+				return;
+			string current = block.text ?? string.Empty;
+			if ( c == '\b' && current.Length == 0 )
+				return;
+			block.TextChanging ( block, new TextChangedEventArgs () );
+			block.Text = c == '\b' ? current.Substring ( 0, current.Length - 1 ) : current + c;
 		}
 
 		private void UpdateText ( string text )

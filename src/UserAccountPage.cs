@@ -32,8 +32,24 @@ namespace Alvatec.InfiniteRunway
         TextBlock subscriptionInfoText;
 
         #region Constructor
+        /// <summary>
+        /// The signed-in account (name, call sign, standing, subscription, grades and LOGOUT), or
+        /// the ways to sign in; the account is read from the service each time the page is made.
+        /// </summary>
         public UserAccountPage()
         {
+            SetupTabControl();
+            InfiniteFlightCloudService.Instance.AuthenticationCompleted += CloudService_AuthenticationCompleted;
+            mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(700f, 0f), new ColumnDefinition(0f, 1f, true) });
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            mainGrid.AddChild(1, 0, connectedGrid);
+            mainGrid.AddChild(1, 0, disconnectedGrid);
+            var backButton = new Button(Strings.Back, false) { Margin = new Margin(250, 20) };
+            backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
+            mainGrid.AddChild(1, 1, backButton);
+            UpdateControls();
+            if (InfiniteFlightCloudService.UserState.IsAuthenticated)
+                InfiniteFlightCloudService.LoadUserInfo().ContinueWith(t => UpdateControls());
         }
 		#endregion
 
@@ -72,11 +88,51 @@ namespace Alvatec.InfiniteRunway
         void SetupTabControl()
         {
             control = new GradeControl();
+            control.Clicked += control_Clicked;
 
             connectedGrid = new Grid();
 
             logoutButton = new Button { Text = "LOGOUT" };
-            connectedGrid.Children.Add(logoutButton);
+            logoutButton.ButtonClicked += logoutButton_ButtonClicked;
+            displayNameTextBlock = new TextBlock { FontSize = 32, VerticalTextAlignment = VerticalAlignment.Center };
+            callSignTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            callSignTextBlock.Clicked += (sender, e) => PageManager.SetNextPage(new CallSignSelectionPage());
+            standingTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            standingTextBlock.Clicked += standingTextBlock_Clicked;
+            subscriptionInfoText = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            subscriptionInfoText.Clicked += subscriptionInfoTextBlock_Clicked;
+            connectedGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            foreach (UIControl part in new UIControl[] { displayNameTextBlock, callSignTextBlock, standingTextBlock, subscriptionInfoText, control, logoutButton })
+            {
+                connectedGrid.RowDefinitions.Add(part == control ? new RowDefinition(0f, 1f) { HasStar = true } : new RowDefinition(60f, 0f));
+                connectedGrid.AddChild(0, connectedGrid.RowDefinitions.Count - 1, part);
+            }
+
+            disconnectedGrid = new Grid();
+            facebookConnectButton = new Button(Strings.SignInWithFacebook, true) { Margin = new Margin(0, 8) };
+            googleConnectButton = new Button(Strings.SignInWithGoogle, true) { Margin = new Margin(0, 8) };
+            facebookConnectButton.ButtonClicked += (sender, e) => Connect(AuthProvider.Facebook);
+            googleConnectButton.ButtonClicked += (sender, e) => Connect(AuthProvider.Google);
+            disconnectedGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            disconnectedGrid.RowDefinitions.AddRange(new[] { new RowDefinition(76f, 0f), new RowDefinition(76f, 0f) });
+            disconnectedGrid.AddChild(0, 0, facebookConnectButton);
+            disconnectedGrid.AddChild(0, 1, googleConnectButton);
+        }
+
+        /// <summary>
+        /// Signs in with the provider from the sign-in page, which comes back here when done.
+        /// </summary>
+        void Connect(AuthProvider provider)
+        {
+            var connectionPage = new ConnectionPage(new UserAccountPage());
+            PageManager.ResetPage(connectionPage);
+            connectionPage.SignIn(provider);
+        }
+
+        void logoutButton_ButtonClicked(object sender, EventArgs e)
+        {
+            InfiniteFlightCloudService.SignOut();
+            UpdateControls();
         }
 
         public override void Destroy()
@@ -95,7 +151,14 @@ namespace Alvatec.InfiniteRunway
 
         void UpdateControls()
         {
-
+            bool signedIn = InfiniteFlightCloudService.UserState.IsAuthenticated;
+            connectedGrid.IsVisible = signedIn;
+            disconnectedGrid.IsVisible = !signedIn;
+            User user = InfiniteFlightCloudService.UserInfo;
+            displayNameTextBlock.Text = user == null ? null : user.DisplayName;
+            callSignTextBlock.Text = Strings.CallSign + ": " + (user == null || string.IsNullOrEmpty(user.CallSign) ? Strings.ChooseCallSign : user.CallSign);
+            noActiveSubscription = InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0) != (int)SubscriptionStatus.Subscribed;
+            subscriptionInfoText.Text = noActiveSubscription ? Strings.NoActiveSubscription : Strings.Subscribed;
         }
         public override void Udpate(float dt)
         {

@@ -4,15 +4,8 @@ using System;
 using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.UI;
-using Alvatec.Scripting;
 using Microsoft.Xna.Framework.Input.Touch;
-using Alvatec.InfiniteRunway.IO;
-using Alvatec.IO;
-using Alvatec.InfiniteRunway.Flight;
 using Microsoft.Xna.Framework.Graphics;
-using Alvatec.InfiniteRunway.Aircrafts;
-using Alvatec.InfiniteRunway.Core.Synchronization;
-using Alvatec.WindowsAzure;
 
 #endregion
 
@@ -29,7 +22,7 @@ namespace Alvatec.InfiniteRunway
         Button settingsButton;
         Button helpButton;
 
-        ContextMenu userContextMenu;
+        ContextMenuEx userContextMenu;
 
         PlayMode playMode;
 

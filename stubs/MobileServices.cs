@@ -23,10 +23,34 @@ namespace Microsoft.WindowsAzure.MobileServices
             http.DefaultRequestHeaders.Add("X-ZUMO-APPLICATION", applicationKey);
         }
 
+        /// <summary>The signed-in user, whose token the requests carry in X-ZUMO-AUTH; null for none.</summary>
+        public MobileServiceUser CurrentUser
+        {
+            get { return currentUser; }
+            set
+            {
+                currentUser = value;
+                http.DefaultRequestHeaders.Remove("X-ZUMO-AUTH");
+                if (value != null)
+                    http.DefaultRequestHeaders.Add("X-ZUMO-AUTH", value.MobileServiceAuthenticationToken);
+            }
+        }
+        MobileServiceUser currentUser;
+
+        /// <summary>
+        /// Signs in at the service's /login/&lt;provider&gt; with the provider's token, and keeps the user.
+        /// </summary>
+        public async Task<MobileServiceUser> LoginAsync(string provider, JObject token)
+        {
+            JToken answer = await SendAsync(HttpMethod.Post, "login/" + provider, token);
+            CurrentUser = new MobileServiceUser((string)answer["user"]["userId"]) { MobileServiceAuthenticationToken = (string)answer["authenticationToken"] };
+            return CurrentUser;
+        }
+
         /// <summary>Forgets the signed-in user: requests no longer carry an authentication token.</summary>
         public void Logout()
         {
-            http.DefaultRequestHeaders.Remove("X-ZUMO-AUTH");
+            CurrentUser = null;
         }
 
         public MobileServiceTable<T> GetTable<T>()
@@ -94,10 +118,26 @@ namespace Microsoft.WindowsAzure.MobileServices
             return rows == null ? new List<T>() : rows.ToObject<List<T>>();
         }
 
+        public Task InsertAsync(T instance)
+        {
+            return client.SendAsync(HttpMethod.Post, Path, JObject.FromObject(instance));
+        }
+
         public Task UpdateAsync(T instance)
         {
             JObject row = JObject.FromObject(instance);
             return client.SendAsync(new HttpMethod("PATCH"), Path + "/" + Uri.EscapeDataString((string)(row["Id"] ?? row["id"])), row);
         }
+    }
+
+    public class MobileServiceUser
+    {
+        public MobileServiceUser(string userId)
+        {
+            UserId = userId;
+        }
+
+        public string UserId { get; }
+        public string MobileServiceAuthenticationToken { get; set; }
     }
 }

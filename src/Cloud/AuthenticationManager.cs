@@ -1,4 +1,8 @@
+using System;
+using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 namespace Alvatec.InfiniteRunway.Cloud
 {
@@ -18,12 +22,36 @@ namespace Alvatec.InfiniteRunway.Cloud
         public static string UserId { get; internal set; }
 
         /// <summary>
-        /// Signs the user in with the provider's own account: true once the user has signed in.
-        /// No provider's sign-in is reachable from this device, so none completes.
+        /// The provider last signed in with.
         /// </summary>
-        public static Task<bool> Authenticate(AuthProvider provider)
+        public static AuthProvider Provider { get; private set; }
+
+        /// <summary>
+        /// Signs the user in to the cloud service with the provider's own account: true once the
+        /// user has signed in, CloudServiceException when the service refuses. The Facebook and
+        /// Google sign-in services are not rebuilt: the service's stand-in signs in the provider
+        /// account that the "SignInAccount" setting names (this machine's user by default).
+        /// </summary>
+        public static async Task<bool> Authenticate(AuthProvider provider)
         {
-            return Task.FromResult(false);
+            IsAuthenticating = true;
+            try
+            {
+                var account = new JObject { ["account"] = Core.Utils.Settings.Get("SignInAccount", Environment.UserName) };
+                var user = await InfiniteFlightCloudService.MobileService.LoginAsync(provider.ToString(), account);
+                UserId = user.UserId;
+                Provider = provider;
+                ((InfiniteFlightCloudService)InfiniteFlightCloudService.Instance).AuthenticationInfo = new InfiniteFlightCloudService.AuthData { Token = user.MobileServiceAuthenticationToken, UserID = user.UserId, Provider = provider };
+                return true;
+            }
+            catch (HttpRequestException e) when (e.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                throw new CloudServiceException();
+            }
+            finally
+            {
+                IsAuthenticating = false;
+            }
         }
     }
 }

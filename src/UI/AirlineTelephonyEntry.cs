@@ -10,14 +10,23 @@ namespace Alvatec.InfiniteRunway.UI
 
         public string Name
         {
+            get
+            { return name; }
             set
             { name = value; }
         }
 
         public string TelephonyCode
         {
+            get
+            { return telephonyCode; }
             set
             { telephonyCode = value; }
+        }
+
+        public override string ToString()
+        {
+            return telephonyCode + " (" + name + ")";
         }
     }
 }

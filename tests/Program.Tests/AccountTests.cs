@@ -43,9 +43,9 @@ namespace Program.Tests
             PageManager.Update(0);
 
             Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
-            var buttons = TestUi.Find<Button>(PageManager.CurrentPage.mainGrid);
+            var buttons = TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Where(b => b.IsVisible).ToList();
             Assert.Equal(new[] { "Sign in with Facebook", "Sign in with Google", "Sign in with e-mail", "Back" }, buttons.Select(b => b.Text));
-            Assert.All(buttons, b => Assert.True(b.IsVisible && b.Bounds.Width > 0 && b.Bounds.Height > 0));
+            Assert.All(buttons, b => Assert.True(b.Bounds.Width > 0 && b.Bounds.Height > 0));
 
             TestUi.Tap(buttons.Last());
             PageManager.Update(0);
