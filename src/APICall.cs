@@ -43,8 +43,8 @@ namespace Alvatec.InfiniteRunway
         #endregion Server Strings
 
         /// <summary>
-        /// One HttpClient per base address, created lazily on first use and reused afterwards; the
-        /// bearer header is set once, at creation.
+        /// One HttpClient per base address, created lazily on first use and reused while the
+        /// session key its bearer header was set with stays the same.
         /// </summary>
         private static Dictionary<string, HttpClient> httpClients;
 
@@ -205,7 +205,7 @@ namespace Alvatec.InfiniteRunway
         {
             RankingResult[] info = { };
 
-            Analytics.SendEvent("API", "GetGlobalRanking");           
+            Abacus.ReportEvent("API: GetGlobalRanking");           
 
 
             // XML parsing runs on the thread pool so the caller's thread is not held up.
@@ -225,17 +225,17 @@ namespace Alvatec.InfiniteRunway
 
                     for (int i = 0; i < rows.Count; i++)
                     {
-                        info[i].username = rows[i].Descendants("username").First().Value;
-                        info[i].callsign = rows[i].Descendants("callsign").First().Value;
+                        info[i].DisplayName = rows[i].Descendants("username").First().Value;
+                        info[i].Callsign = rows[i].Descendants("callsign").First().Value;
                         if (type == RankingType.Time)
                         {
                             var timeInSeconds = Convert.ToInt32(rows[i].Descendants("score").First().Value);
                             // Time scores arrive in seconds and are stored in hours, e.g. 5400
                             // becomes 1.5.
-                            info[i].score = timeInSeconds / 3600.0;
+                            info[i].Value = timeInSeconds / 3600.0;
                         } else
                         {
-                            info[i].score = Convert.ToInt32(rows[i].Descendants("score").First().Value);
+                            info[i].Value = Convert.ToInt32(rows[i].Descendants("score").First().Value);
                         }
                     }
                     x = null;
@@ -409,10 +409,10 @@ namespace Alvatec.InfiniteRunway
             {
                 UserID = userID,
                 AdditionalInfo = additionalInfo,
-                DeviceType = UIKit.UIDevice.CurrentDevice.Model + " " +
+                Device = UIKit.UIDevice.CurrentDevice.Model + " " +
                              UIKit.UIDevice.CurrentDevice.SystemName + " " +
                              UIKit.UIDevice.CurrentDevice.SystemVersion,
-                LastLog = lastLog,
+                LastLog = string.Join(Environment.NewLine, lastLog),
                 Message = message
             };
 
@@ -517,11 +517,11 @@ namespace Alvatec.InfiniteRunway
                 return null;
             }
 
-            if (!httpClients.ContainsKey (baseAddress)) {
-                // The session key is read only when the client is first built; a later key change
-                // does not reach an existing client.
+            if (!httpClients.ContainsKey (baseAddress) || httpClients [baseAddress].DefaultRequestHeaders.Authorization.Parameter != SessionManager.SessionKey) {
+                // The client is built anew when the session key has changed since, so the requests
+                // carry the key of the user signed in now.
                 httpClients [baseAddress] = new HttpClient(new NativeMessageHandler()) {
-                    BaseAddress = new Uri(baseAddress),
+                    BaseAddress = new Uri(Core.Utils.Settings.ServerAddress(baseAddress)),
                     DefaultRequestHeaders = {
                         Authorization = new AuthenticationHeaderValue("BEARER", SessionManager.SessionKey)
                     }

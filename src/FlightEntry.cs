@@ -126,6 +126,31 @@ namespace Alvatec.InfiniteRunway
 		private FlightPositionEntry[] allFlights;
 		public ActiveATCFacility[] ActiveATCFacilities { set { activeATCFacilities = value; } }
 		private ActiveATCFacility[] activeATCFacilities;
+		public string Version { get; set; }
+		public DateTime GameDate { get; set; }
+		public AtcStation[] Atc { get; set; }
+		public AirportAircraftCount[] Airports { get; set; }
+	}
+
+	/// <summary>
+	/// An air traffic controller on line: the station's call sign, who controls it and since when.
+	/// </summary>
+	public class AtcStation
+	{
+		public string Callsign { get; set; }
+		public string Controller { get; set; }
+		public DateTime Login { get; set; }
+		public bool IsVatsim { get; set; }
+	}
+
+	/// <summary>
+	/// The departures and arrivals of an airport now.
+	/// </summary>
+	public class AirportAircraftCount
+	{
+		public string Airport { get; set; }
+		public int Departures { get; set; }
+		public int Arrivals { get; set; }
 	}
 
 	#region airports

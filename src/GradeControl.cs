@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework;
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// Holds slots for five grade levels and the pilot's own; the constructor creates none of them.
+    /// Holds slots for five grade levels, side by side, and the pilot's own.
     /// </summary>
     public class GradeControl : Grid
     {
@@ -19,6 +19,39 @@ namespace Alvatec.InfiniteRunway
 
         public GradeControl()
         {
+            grade1itemControl = new GradeItemControl();
+            grade2itemControl = new GradeItemControl();
+            grade3itemControl = new GradeItemControl();
+            grade4itemControl = new GradeItemControl();
+            grade5itemControl = new GradeItemControl();
+            RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            foreach (GradeItemControl item in Items)
+            {
+                item.IsVisible = false;
+                ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+                AddChild(ColumnDefinitions.Count - 1, 0, item);
+            }
+        }
+
+        GradeItemControl[] Items
+        {
+            get { return new[] { grade1itemControl, grade2itemControl, grade3itemControl, grade4itemControl, grade5itemControl }; }
+        }
+
+        /// <summary>
+        /// The grades, lowest first: the first five are shown, one a column.
+        /// </summary>
+        public Alvatec.InfiniteRunway.Cloud.GradeLevel[] Levels
+        {
+            set
+            {
+                for (int i = 0; i < Items.Length; i++)
+                {
+                    if (i < value.Length)
+                        Items[i].Level = value[i];
+                    Items[i].IsVisible = i < value.Length;
+                }
+            }
         }
     }
 

@@ -34,4 +34,14 @@ namespace Alvatec.InfiniteRunway
         [DataMember]
         public string AuthToken { set; get; }
     }
+
+    /// <summary>
+    /// The body of users/login: the e-mail goes in username.
+    /// </summary>
+    public class LoginRequest
+    {
+        public string username { set; get; }
+
+        public string password { set; get; }
+    }
 }

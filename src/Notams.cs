@@ -104,4 +104,12 @@ namespace Alvatec.InfiniteRunway
         [DataMember]
         public string Title { private get; set; }
     }
+
+    /// <summary>
+    /// The service's answer to a NotamsRequest.
+    /// </summary>
+    public class NotamResponse
+    {
+        public Notam[] Notams { get; set; }
+    }
 }

@@ -49,7 +49,34 @@ namespace Alvatec.InfiniteRunway
             mainGrid.AddChild(1, 1, backButton);
             UpdateControls();
             if (InfiniteFlightCloudService.UserState.IsAuthenticated)
-                InfiniteFlightCloudService.LoadUserInfo().ContinueWith(t => UpdateControls());
+                LoadAccount();
+        }
+
+        /// <summary>
+        /// Reads the account, its details and the grades from the service, then shows them; the
+        /// pilot's grade is the highest one whose flight time and landings are met.
+        /// </summary>
+        async void LoadAccount()
+        {
+            try
+            {
+                await InfiniteFlightCloudService.LoadUserInfo();
+                var api = new ApiCall();
+                UserDetails details = (await api.GetUserDetails()).FirstOrDefault();
+                ATCSettings settings = await api.GetATCSettings(new ATCSettings());
+                if (details != null && settings != null && details.PilotStats != null)
+                {
+                    standingTextBlock.Text = Strings.Standing + ": " + details.Standing.ToString("0.#");
+                    control.Levels = settings.GradeLevels;
+                    details.PilotStats.GradeLevel = settings.GradeLevels.Where(l => details.PilotStats.TotalFlightTime >= l.MinFlightTime && details.PilotStats.TotalLandings >= l.MinLandingCount).Select(l => l.Id).DefaultIfEmpty(0).Max();
+                    InfiniteFlightCloudService.Stats = details.PilotStats;
+                }
+            }
+            catch (Exception)
+            {
+                // Without the service the page shows what the device keeps.
+            }
+            UpdateControls();
         }
 		#endregion
 

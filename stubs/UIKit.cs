@@ -94,4 +94,16 @@ namespace UIKit
                 Clicked?.Invoke(this, new UIButtonEventArgs(index));
         }
     }
+
+    /// <summary>
+    /// The device the program runs on: this computer and its operating system.
+    /// </summary>
+    public class UIDevice
+    {
+        public static UIDevice CurrentDevice { get; } = new UIDevice();
+
+        public string Model { get { return Environment.MachineName; } }
+        public string SystemName { get { return Environment.OSVersion.Platform.ToString(); } }
+        public string SystemVersion { get { return Environment.OSVersion.Version.ToString(); } }
+    }
 }

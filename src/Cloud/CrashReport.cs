@@ -51,6 +51,9 @@ namespace Alvatec.InfiniteRunway.Cloud
 		}
 
 		[DataMemberAttribute()]
+		public string AdditionalInfo { get; set; }
+
+		[DataMemberAttribute()]
 		public string UserID
 		{
 			get { return MyUserID; }

@@ -56,6 +56,11 @@ namespace Alvatec.InfiniteRunway.Cloud
         }
 
         public ResultCode PurchaseResult { get; set; }
+
+        /// <summary>
+        /// The answer to a purchase registration: a PurchaseRegistrationResponseCode's number.
+        /// </summary>
+        public int Code { get; set; }
     }
 
     /// <summary>

@@ -32,6 +32,17 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private string[] groups;
         [DataMember()]
         public string UserID { set { } }
+        /// <summary>
+        /// The account's identifier, call sign (IFC), user name and status, which a login reads.
+        /// </summary>
+        [DataMember()]
+        public string Id { get; set; }
+        [DataMember()]
+        public string IFC { get; set; }
+        [DataMember()]
+        public string Username { get; set; }
+        [DataMember()]
+        public short AccountStatus { get; set; }
         [DataMember()]
         public int OnlineFlights { set { } }
         [DataMember()]
@@ -50,7 +61,7 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public float Skills { set { } }
         [DataMember()]
-        public float Standing { set { } }
+        public float Standing { get { return standing; } set { standing = value; } }
         [DataMember()]
         public int LandingCount { set { } }
         [DataMember()]
@@ -78,7 +89,7 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public float ATCUserRatings { set { } }
         [DataMember()]
-        public PilotStats PilotStats { set { } }
+        public PilotStats PilotStats { get { return pilotStats; } set { pilotStats = value; } }
         /// <summary>
         /// Not serialized, unlike PilotStats.GradeLevel's source data; a value here is local only.
         /// </summary>
@@ -155,7 +166,7 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public ATCRatings[] ATCRatings { set { } }
         [DataMember()]
-        public GradeLevel[] GradeLevels { set { } }
+        public GradeLevel[] GradeLevels { get { return gradeLevels; } set { gradeLevels = value; } }
     }
 
 
@@ -248,11 +259,13 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private string valueString;
 
         [DataMember()]
-        public string DisplayName { set { } }
+        public string DisplayName { get { return displayName; } set { displayName = value; } }
+        [DataMember()]
+        public string Callsign { get; set; }
         [DataMember()]
         public string UserID { set { } }
         [DataMember()]
-        public double Value { set { } }
+        public double Value { get { return value; } set { this.value = value; } }
         public string ValueString { set { } }
     }
 

@@ -16,6 +16,7 @@ namespace Alvatec.InfiniteRunway.UI
         public static string CallSign = "Call sign";
         public static string ChooseCallSign = "choose one";
         public static string Subscribed = "Subscribed";
+        public static string Standing = "Standing";
         public static string Airline = "Airline";
         public static string GeneralAviation = "General aviation";
         public static string NoSuffix = "(no suffix)";

@@ -1,6 +1,6 @@
 // The cloud account area of the game server stand-in: the sign-in providers' stand-in (/login/), the
 // accounts (the mobile service's User table), sign-in and registration checks, and the REST API's
-// login and user details. The Facebook and Google sign-in services are not rebuilt: /login/<provider>
+// user details and grade levels. The Facebook and Google sign-in services are not rebuilt: /login/<provider>
 // signs in whichever provider account the caller names.
 using System;
 using System.Collections.Generic;
@@ -18,14 +18,26 @@ namespace GameServer
         public string LoginID;
         public string DisplayName;
         public string CallSign;
-        /// <summary>The e-mail and password of an account signed in to with e-mail.</summary>
-        public string Email;
-        public string Password;
+        /// <summary>The flight time in hours, the landings and the standing the account has earned.</summary>
+        public int FlightTime;
+        public int Landings;
+        public float Standing;
     }
 
     public class Accounts : Area
     {
         public readonly List<Account> All = new List<Account>();
+        /// <summary>
+        /// The grades, lowest first, with the flight time (hours) and landings each asks for.
+        /// </summary>
+        public readonly List<object> GradeLevels = new List<object>
+        {
+            new { Id = 1, Name = "Flight Student", MinFlightTime = 0, MinLandingCount = 0 },
+            new { Id = 2, Name = "Grade 2", MinFlightTime = 10, MinLandingCount = 25 },
+            new { Id = 3, Name = "Grade 3", MinFlightTime = 50, MinLandingCount = 100 },
+            new { Id = 4, Name = "Grade 4", MinFlightTime = 200, MinLandingCount = 400 },
+            new { Id = 5, Name = "Grade 5", MinFlightTime = 500, MinLandingCount = 1000 },
+        };
         /// <summary>The provider users that tokens were given to.</summary>
         readonly Dictionary<string, string> users = new Dictionary<string, string>();
 
@@ -37,8 +49,8 @@ namespace GameServer
             routes.Add("GET", "tables/User", Find);
             routes.Add("POST", "tables/User", Insert);
             routes.Add("PATCH", "tables/User/{id}", Update);
-            routes.Add("POST", "v1/users/login", EmailLogin);
             routes.Add("POST", "v1/users/info", Info);
+            routes.Add("POST", "v1/cache/users/atcSettings", (call) => new { ATCRatings = new object[0], GradeLevels });
         }
 
         /// <summary>
@@ -153,22 +165,6 @@ namespace GameServer
                 account.DisplayName = (string)row["DisplayName"];
             if (row?["CallSign"] != null)
                 account.CallSign = (string)row["CallSign"];
-            if (row?["Email"] != null)
-                account.Email = (string)row["Email"];
-            if (row?["Password"] != null)
-                account.Password = (string)row["Password"];
-        }
-
-        /// <summary>
-        /// The REST login with e-mail and password: Code 0 and a token, or Code 1 and why.
-        /// </summary>
-        object EmailLogin(Call call)
-        {
-            string email = (string)call.Body?["username"], password = (string)call.Body?["password"];
-            Account account = All.FirstOrDefault(a => a.Email != null && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase));
-            if (account == null || account.Password != password)
-                return new { Code = 1, Message = "Invalid e-mail or password" };
-            return new { Code = 0, Message = "", UserID = account.Id, Username = account.DisplayName, Callsign = account.CallSign, AccountStatus = 0, RealName = account.DisplayName, AuthToken = NewToken(account.UserID) };
         }
 
         /// <summary>
@@ -179,7 +175,8 @@ namespace GameServer
             Account a = Caller(call);
             if (a == null)
                 throw new HttpError(404, "No account");
-            return new[] { new { a.Id, UserID = a.Id, IFC = a.CallSign ?? "", Username = a.DisplayName, Name = a.DisplayName, AccountStatus = 0 } };
+            return new[] { new { a.Id, UserID = a.Id, IFC = a.CallSign ?? "", Username = a.DisplayName, Name = a.DisplayName, AccountStatus = 0, a.Standing, LandingCount = a.Landings, a.FlightTime,
+                PilotStats = new { TotalFlightTime = a.FlightTime, TotalLandings = a.Landings } } };
         }
     }
 }

@@ -123,7 +123,8 @@ namespace Program.Tests
         public void SignUpThenSignInReachesTheAccountPageWithTheNameAndTheNextStartIsSignedIn()
         {
             SignUp("anna", "Anna Pilot");
-            WaitFor<UserAccountPage>(p => Texts().Contains("Anna Pilot"));
+            WaitFor<UserAccountPage>(p => Texts().Contains("Anna Pilot") && Texts().Contains("Grade 5"));
+            Assert.Contains(Strings.Standing + ": 0", Texts());
             Assert.True(InfiniteFlightCloudService.UserState.IsAuthenticated);
 
             new InfiniteFlightCloudService();
