@@ -41,12 +41,13 @@ namespace Alvatec.InfiniteRunway
             SetupTabControl();
             InfiniteFlightCloudService.Instance.AuthenticationCompleted += CloudService_AuthenticationCompleted;
             mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(700f, 0f), new ColumnDefinition(0f, 1f, true) });
-            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
-            mainGrid.AddChild(1, 0, connectedGrid);
-            mainGrid.AddChild(1, 0, disconnectedGrid);
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(56f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            mainGrid.AddChild(0, 0, 3, 1, new UserStatusControl());
+            mainGrid.AddChild(1, 1, connectedGrid);
+            mainGrid.AddChild(1, 1, disconnectedGrid);
             var backButton = new Button(Strings.Back, false) { Margin = new Margin(250, 20) };
             backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
-            mainGrid.AddChild(1, 1, backButton);
+            mainGrid.AddChild(1, 2, backButton);
             UpdateControls();
             if (InfiniteFlightCloudService.UserState.IsAuthenticated)
                 LoadAccount();

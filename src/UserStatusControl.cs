@@ -22,8 +22,6 @@ namespace Alvatec.InfiniteRunway
         Button settingsButton;
         Button helpButton;
 
-        ContextMenuEx userContextMenu;
-
         PlayMode playMode;
 
         public PlayMode PlayMode
@@ -34,8 +32,41 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        /// <summary>
+        /// The status and the account (tap it for the account page), the flight time, and the
+        /// Settings and Help buttons, in one row.
+        /// </summary>
         public UserStatusControl()
         {
+            statusTextblock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            userAccountTextblock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            userAccountTextblock.Clicked += (sender, e) => PageManager.SetNextPage(new UserAccountPage());
+            flightTimeTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
+            settingsButton = new Button(Strings.Settings, false) { Margin = new Margin(4, 4) };
+            settingsButton.ButtonClicked += settingsButton_OnClick;
+            helpButton = new Button(Strings.About, false) { Margin = new Margin(4, 4) };
+            helpButton.ButtonClicked += helpButton_OnClick;
+            RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(0f, 1f, true), new ColumnDefinition(140f, 0f), new ColumnDefinition(140f, 0f), new ColumnDefinition(140f, 0f) });
+            AddChild(0, 0, statusTextblock);
+            AddChild(1, 0, userAccountTextblock);
+            AddChild(2, 0, flightTimeTextBlock);
+            AddChild(3, 0, settingsButton);
+            AddChild(4, 0, helpButton);
+        }
+
+        /// <summary>
+        /// Shows whether the user is signed in, and as whom, and the flight time the service counts.
+        /// </summary>
+        public override void Update(float p)
+        {
+            bool signedIn = InfiniteFlightCloudService.UserState.IsAuthenticated;
+            Cloud.User user = InfiniteFlightCloudService.UserInfo;
+            statusTextblock.Text = signedIn ? Strings.SignedIn : Strings.NotSignedIn;
+            userAccountTextblock.Text = !signedIn ? Strings.SignInTitle : user == null ? null : user.DisplayName + (string.IsNullOrEmpty(user.CallSign) ? "" : " (" + user.CallSign + ")");
+            Cloud.PilotStats stats = InfiniteFlightCloudService.Stats;
+            flightTimeTextBlock.Text = signedIn && stats != null ? stats.TotalFlightTime + " " + Strings.Hours : null;
+            base.Update(p);
         }
 
         public override void Render(RenderingContext context)
@@ -61,26 +92,26 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Opens the profile settings page. A sender that is not a UIButton is ignored.
+        /// Opens the settings page. A sender that is not a Button is ignored.
         /// </summary>
         private static void settingsButton_OnClick(object sender, EventArgs e)
         {
-            UIButton button = sender as UIButton;
+            Button button = sender as Button;
             if (button != null)
             {
-                GameManager.Instance.GoToPage<PageSetting>(PlayMode.NORMAL, PageSettingType.Profile, button, button, false);
+                PageManager.SetNextPage(new SettingsPage());
             }
         }
 
         /// <summary>
-        /// Opens the help page. A sender that is not a UIButton is ignored.
+        /// Opens the about and help page. A sender that is not a Button is ignored.
         /// </summary>
         private static void helpButton_OnClick(object sender, EventArgs e)
         {
-            var button = sender as UIButton;
+            var button = sender as Button;
             if (button != null)
             {
-                GameManager.Instance.GoToPage<PageHelp>(PlayMode.NORMAL, 0, null, button, false);
+                PageManager.SetNextPage(new AboutPage());
             }
         }
     }

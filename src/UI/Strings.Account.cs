@@ -17,6 +17,8 @@ namespace Alvatec.InfiniteRunway.UI
         public static string ChooseCallSign = "choose one";
         public static string Subscribed = "Subscribed";
         public static string Standing = "Standing";
+        public static string SignedIn = "Signed in";
+        public static string NotSignedIn = "Not signed in";
         public static string Airline = "Airline";
         public static string GeneralAviation = "General aviation";
         public static string NoSuffix = "(no suffix)";

@@ -125,6 +125,7 @@ namespace Program.Tests
             SignUp("anna", "Anna Pilot");
             WaitFor<UserAccountPage>(p => Texts().Contains("Anna Pilot") && Texts().Contains("Grade 5"));
             Assert.Contains(Strings.Standing + ": 0", Texts());
+            Assert.Contains(Strings.SignedIn, Texts());
             Assert.True(InfiniteFlightCloudService.UserState.IsAuthenticated);
 
             new InfiniteFlightCloudService();
@@ -178,6 +179,7 @@ namespace Program.Tests
             PageManager.ResetPage(new UserAccountPage());
             Tap("LOGOUT");
             PageManager.Update(0);
+            Assert.Contains(Strings.NotSignedIn, Texts());
             Assert.Contains(Strings.SignInWithFacebook, TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Where(b => b.IsVisible).Select(b => b.Text));
             new InfiniteFlightCloudService();
             Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
