@@ -1,6 +1,7 @@
 using System;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework;
+using Alvatec.InfiniteRunway.UI;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -19,43 +20,31 @@ namespace Alvatec.InfiniteRunway
 
 		public CloudLoginDialog()
 		{
-			AlignToParentSize = false;
-			Color = Colors.BackgroundForDialogueBoxes;
+			BackgroundColor = UIResources.BackgroundColor2;
 			// The dialog is half the screen wide and 55% of its height. The offsets centre it: (1
 			// - 0.5) / 2 = 0.25 and (1 - 0.55) / 2 = 0.225.
-			Size = new Vector2(Main.Width * 0.5f, Main.Height * 0.55f);
-			FixedPosition = new Vector2(Main.Width * 0.25f, Main.Height * 0.225f);
+			int width = UiDevice.Instance.ScreenWidth, height = UiDevice.Instance.ScreenHeight;
+			Bounds = new Rectangle((int)(width * 0.25f), (int)(height * 0.225f), (int)(width * 0.5f), (int)(height * 0.55f));
 
-			if (Main.IsLightTheme == true)
-			{
-				// In the light theme the background is made mostly transparent.
-				Color.A = 90;
-			}
-
-			Canvas bg = new Canvas();
-			bg.AlignToParentSize = false;
-			bg.Size = new Vector2(Size.X, 44);
-			bg.Position = new Vector2(0, 0);
-			bg.Color = Colors.HighlightTextColor;
+			Canvas bg = new Canvas { Height = 44, VerticalAlignment = VerticalAlignment.Top, BackgroundColor = UIResources.AccentColor };
 			AddChild(bg);
 
 			TextBlock title = new TextBlock();
-			title.Font = FontCache.Get(TextFontType.DialogTitle);
-			title.Size = new Vector2(Size.X, 44);
-			title.Position = new Vector2(12, -1);
-			title.Color = Colors.GuiPanelTitleTextColor;
-			title.Alignment = TextAlignment.Left;
-			title.VerticalAlignment = VerticalAlignment.Center;
-			title.Text = LocalizedStrings.Instance.Get("ATCCloudDialog_Title");
+			title.Font = UIResources.BoldFont;
+			title.Height = 44;
+			title.VerticalAlignment = VerticalAlignment.Top;
+			title.Margin = new Margin(12, 0, 56, 0);
+			title.TextAlignment = HorizontalAlignment.Left;
+			title.VerticalTextAlignment = VerticalAlignment.Center;
+			title.Text = Strings.Get("ATCCloudDialog_Title");
 			AddChild(title);
 
-			AttachedButton closeButton = new AttachedButton();
-			closeButton.AlignToParentSize = false;
-			closeButton.Size = new Vector2(44, 44);
+			Button closeButton = new Button("X", false);
 			// The close button is pinned to the top-right corner, inside the 44 px title bar.
-			closeButton.FixedPosition = new Vector2(Size.X - 44, 0);
-			closeButton.BackgroundImage = Manager.Get("window_close.png");
-			closeButton.BackgroundHighlightImage = Manager.Get("window_close_highlight.png");
+			closeButton.Width = 44;
+			closeButton.Height = 44;
+			closeButton.HorizontalAlignment = HorizontalAlignment.Right;
+			closeButton.VerticalAlignment = VerticalAlignment.Top;
 			closeButton.ButtonClicked += delegate(object sender, EventArgs e)
 			{
 				Dispose();
@@ -63,132 +52,140 @@ namespace Alvatec.InfiniteRunway
 			AddChild(closeButton);
 
 			connectionGrid = new Grid();
-			connectionGrid.AlignToParentSize = false;
-			connectionGrid.Size = new Vector2(Size.X - 24, Size.Y - 70);
-			connectionGrid.Position = new Vector2(12, 58);
-			connectionGrid.HorizontalColumns = 1;
+			connectionGrid.Margin = new Margin(12, 58, 12, 12);
+			connectionGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
 			// Five rows weighted 1,1,2,1,1, so the third row gets double height. Only four rows
 			// are filled.
-			connectionGrid.VerticalWeights = new float[] { 1, 1, 2, 1, 1 };
+			foreach (float weight in new float[] { 1, 1, 2, 1, 1 })
+				connectionGrid.RowDefinitions.Add(new RowDefinition(0f, weight) { HasStar = true });
 
 			TextBlock loginText = new TextBlock();
-			loginText.Font = FontCache.Get(TextFontType.ATCBlackLabels);
-			loginText.Color = Colors.BackgroundForDialogueBoxes;
-			loginText.Size = new Vector2(Size.X - 24, 0);
-			loginText.Alignment = TextAlignment.Center;
-			loginText.VerticalAlignment = VerticalAlignment.Top;
-			loginText.Text = LocalizedStrings.Instance.Get("ATCCloudDevice_LoginText");
+			loginText.TextAlignment = HorizontalAlignment.Center;
+			loginText.VerticalTextAlignment = VerticalAlignment.Top;
+			loginText.Text = Strings.Get("ATCCloudDevice_LoginText");
 
-			facebookConnectButton = new Button();
-			facebookConnectButton.Text.Text = LocalizedStrings.Instance.Get("ATCCloudDevice_ConnectFacebook");
-			// An x of half the width minus 100 centres a 200 px button in the dialog.
-			facebookConnectButton.FixedPosition = new Vector2(Size.X / 2 - 100, 0);
-			facebookConnectButton.Size = new Vector2(200, 44);
-			facebookConnectButton.BackgroundImage = Manager.Get("messages_button.png");
-			facebookConnectButton.BackgroundHighlightImage = Manager.Get("messages_button_highlight.png");
+			facebookConnectButton = new Button(Strings.Get("ATCCloudDevice_ConnectFacebook"), true);
+			// A 200 px button centred in the dialog.
+			facebookConnectButton.Width = 200;
+			facebookConnectButton.Height = 44;
+			facebookConnectButton.HorizontalAlignment = HorizontalAlignment.Center;
 			facebookConnectButton.ButtonClicked += new EventHandler(facebookConnectButton_ButtonClicked);
 
-			googleConnectButton = new Button();
-			googleConnectButton.Text.Text = LocalizedStrings.Instance.Get("ATCCloudDevice_ConnectGoogle");
-			googleConnectButton.FixedPosition = new Vector2(Size.X / 2 - 100, 0);
-			googleConnectButton.Size = new Vector2(200, 44);
-			googleConnectButton.BackgroundImage = Manager.Get("messages_button.png");
-			googleConnectButton.BackgroundHighlightImage = Manager.Get("messages_button_highlight.png");
+			googleConnectButton = new Button(Strings.Get("ATCCloudDevice_ConnectGoogle"), true);
+			googleConnectButton.Width = 200;
+			googleConnectButton.Height = 44;
+			googleConnectButton.HorizontalAlignment = HorizontalAlignment.Center;
 			googleConnectButton.ButtonClicked += new EventHandler(googleConnectButton_ButtonClicked);
 
-			cancelButton = new Button();
-			cancelButton.Text.Text = LocalizedStrings.Instance.Get("Tuning_Buttons_Cancel");
-			cancelButton.FixedPosition = new Vector2(Size.X / 2 - 100, 0);
-			cancelButton.Size = new Vector2(200, 44);
-			cancelButton.BackgroundImage = Manager.Get("messages_button.png");
-			cancelButton.BackgroundHighlightImage = Manager.Get("messages_button_highlight.png");
+			cancelButton = new Button(Strings.Get("Tuning_Buttons_Cancel"), false);
+			cancelButton.Width = 200;
+			cancelButton.Height = 44;
+			cancelButton.HorizontalAlignment = HorizontalAlignment.Center;
 			cancelButton.ButtonClicked += delegate(object sender, EventArgs e)
 			{
 				Dispose();
 			};
 			
-			connectionGrid.AddChild(loginText, 0, 0);
-			connectionGrid.AddChild(facebookConnectButton, 0, 1);
-			connectionGrid.AddChild(googleConnectButton, 0, 2);
-			connectionGrid.AddChild(cancelButton, 0, 3);
+			connectionGrid.AddChild(0, 0, loginText);
+			connectionGrid.AddChild(0, 1, facebookConnectButton);
+			connectionGrid.AddChild(0, 2, googleConnectButton);
+			connectionGrid.AddChild(0, 3, cancelButton);
 			AddChild(connectionGrid);
 
 			connectedGrid = new Grid();
-			connectedGrid.AlignToParentSize = false;
-			connectedGrid.Size = new Vector2(Size.X - 24, Size.Y - 70);
-			connectedGrid.Position = new Vector2(12, 58);
-			connectedGrid.HorizontalColumns = 1;
+			connectedGrid.Margin = new Margin(12, 58, 12, 12);
+			connectedGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
 			// Weights 1:4 keep the logout button in the top fifth of the grid.
-			connectedGrid.VerticalWeights = new float[] { 1, 4 };
+			connectedGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+			connectedGrid.RowDefinitions.Add(new RowDefinition(0f, 4f) { HasStar = true });
 
-			logoutButton = new Button();
-			logoutButton.Text.Text = LocalizedStrings.Instance.Get("CloudLoginDialog_LogoutButton");
-			logoutButton.FixedPosition = new Vector2(Size.X / 2 - 100, 0);
-			logoutButton.Size = new Vector2(200, 44);
-			logoutButton.BackgroundImage = Manager.Get("window_button.png");
-			logoutButton.BackgroundHighlightImage = Manager.Get("window_button_highlight.png");
+			logoutButton = new Button(Strings.Get("CloudLoginDialog_LogoutButton"), false);
+			logoutButton.Width = 200;
+			logoutButton.Height = 44;
+			logoutButton.HorizontalAlignment = HorizontalAlignment.Center;
 			logoutButton.ButtonClicked += delegate(object sender, EventArgs e)
 			{
 				// Refresh straight after logout so the sign-in grid appears without reopening the
 				// dialog.
-				App.CloudLogout();
+				InfiniteFlightCloudService.SignOut();
 				UpdateControls();
 			};
 
-			connectedGrid.AddChild(logoutButton, 0, 0);
+			connectedGrid.AddChild(0, 0, logoutButton);
 			AddChild(connectedGrid);
 
 			UpdateControls();
 		}
 
 		/// <summary>
-		/// Shows exactly one of the two grids, based on the ratings service's offline flag.
+		/// Shows the dialog over the page, as the modal dialog.
+		/// </summary>
+		public void Show()
+		{
+			UIManager.Instance.ModalDialog = this;
+		}
+
+		/// <summary>
+		/// Shows exactly one of the two grids: the ways to sign in while the user is not signed in
+		/// to the cloud account, else the logout.
 		/// </summary>
 		private void UpdateControls()
 		{
-			bool offline = FlightRatingsService.Instance.IsOffline;
+			bool offline = !InfiniteFlightCloudService.UserState.IsAuthenticated;
 
-			facebookConnectButton.Enabled = offline;
-			googleConnectButton.Enabled = offline;
+			facebookConnectButton.IsEnabled = offline;
+			googleConnectButton.IsEnabled = offline;
 
-			connectionGrid.Visible = offline;
-			connectedGrid.Visible = !offline;
+			connectionGrid.IsVisible = offline;
+			connectedGrid.IsVisible = !offline;
+		}
+
+		/// <summary>
+		/// Signs in with the provider from the sign-in page, which goes on to the account page.
+		/// </summary>
+		private static void Connect(AuthProvider provider)
+		{
+			var connectionPage = new ConnectionPage();
+			PageManager.SetNextPage(connectionPage);
+			connectionPage.SignIn(provider);
 		}
 
 		private void facebookConnectButton_ButtonClicked(object sender, EventArgs e)
 		{
 			// The sign-in call is followed by a refresh and then the dialog closes.
-			App.ConnectToFacebook();
+			Connect(AuthProvider.Facebook);
 			UpdateControls();
 			Dispose();
 		}
 
 		private void googleConnectButton_ButtonClicked(object sender, EventArgs e)
 		{
-			App.ConnectToGoogle();
+			Connect(AuthProvider.Google);
 			UpdateControls();
 			Dispose();
 		}
 
 		/// <summary>
-		/// Cleans up only while the dialog still has children. It also clears UpperLayer, which
-		/// takes down whatever that layer holds along with this dialog.
+		/// Cleans up only while the dialog still has children, and lets go of the screen.
 		/// </summary>
 		public override void Dispose()
 		{
 			if (Children.Count > 0)
 			{
 				base.Dispose();
-				UpperLayer.Instance.Clear();
+				Close();
 			}
 		}
 
 		public override void Render(RenderingContext context)
 		{
-			// Draws the filled background with a 1 px frame before the children, so the children
-			// paint on top of it.
-			context.DrawRectangleWithMargin(Color, new Rectangle((int)X, (int)Y, (int)X2, (int)Y2), 1, 1, Colors.GuiPanelFrameColor);
+			// A 1 px frame round the dialog, over the edge of its background.
 			base.Render(context);
+			Rectangle bounds = Bounds;
+			context.DrawRectangle(new Rectangle(bounds.X, bounds.Y, bounds.Width, 1), UIResources.InactiveForegroundColor);
+			context.DrawRectangle(new Rectangle(bounds.X, bounds.Bottom - 1, bounds.Width, 1), UIResources.InactiveForegroundColor);
+			context.DrawRectangle(new Rectangle(bounds.X, bounds.Y, 1, bounds.Height), UIResources.InactiveForegroundColor);
+			context.DrawRectangle(new Rectangle(bounds.Right - 1, bounds.Y, 1, bounds.Height), UIResources.InactiveForegroundColor);
 		}
 	}
 }

@@ -33,14 +33,14 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// The status and the account (tap it for the account page), the flight time, and the
+        /// The status and the account (tap it to sign in or out), the flight time, and the
         /// Settings and Help buttons, in one row.
         /// </summary>
         public UserStatusControl()
         {
             statusTextblock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
             userAccountTextblock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
-            userAccountTextblock.Clicked += (sender, e) => PageManager.SetNextPage(new UserAccountPage());
+            userAccountTextblock.Clicked += (sender, e) => new CloudLoginDialog().Show();
             flightTimeTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
             settingsButton = new Button(Strings.Settings, false) { Margin = new Margin(4, 4) };
             settingsButton.ButtonClicked += settingsButton_OnClick;

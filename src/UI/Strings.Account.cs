@@ -22,6 +22,12 @@ namespace Alvatec.InfiniteRunway.UI
         public static string Airline = "Airline";
         public static string GeneralAviation = "General aviation";
         public static string NoSuffix = "(no suffix)";
+        public static string ATCCloudDialog_Title = "Cloud account";
+        public static string ATCCloudDevice_LoginText = "Sign in to your cloud account.";
+        public static string ATCCloudDevice_ConnectFacebook = "Connect with Facebook";
+        public static string ATCCloudDevice_ConnectGoogle = "Connect with Google";
+        public static string Tuning_Buttons_Cancel = "Cancel";
+        public static string CloudLoginDialog_LogoutButton = "Logout";
         public static string Error = "Error";
         public static string Warning = "Warning";
         public static string ConnectionTimedOut = "The connection timed out.";

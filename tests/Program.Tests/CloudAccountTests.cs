@@ -62,7 +62,7 @@ namespace Program.Tests
             InfiniteFlightCloudService.MobileService = mobileService;
             Settings.AddSetting("ServerAddress", serverAddress);
             Settings.AddSetting("SignInAccount", signInAccount);
-            Directory.Delete(FileSystem.AppDataRoot, true);
+            // The folder stays: the weights the Live menu loads keep their file there.
             FileSystem.AppDataRoot = appData;
         }
 
@@ -183,6 +183,22 @@ namespace Program.Tests
             Assert.Contains(Strings.SignInWithFacebook, TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Where(b => b.IsVisible).Select(b => b.Text));
             new InfiniteFlightCloudService();
             Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
+        }
+
+        [Fact]
+        public void TheCloudDialogOfTheStatusBarSignsOut()
+        {
+            SignUp("fay", "Fay Glider");
+            WaitFor<UserAccountPage>(p => Texts().Contains(Strings.SignedIn));
+            Tap("Fay Glider");
+            var dialog = Assert.IsType<CloudLoginDialog>(UIManager.Instance.ModalDialog);
+            UIManager.Instance.Update(0);
+            TestUi.Tap(TestUi.Find<Button>(dialog).Single(b => b.Text == Strings.CloudLoginDialog_LogoutButton));
+
+            Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
+            UIManager.Instance.Update(0);
+            Assert.True(TestUi.Find<Button>(dialog).Single(b => b.Text == Strings.ATCCloudDevice_ConnectGoogle).IsVisible);
+            dialog.Dispose();
         }
 
         [Fact]
