@@ -20,7 +20,7 @@ namespace Alvatec.InfiniteRunway
 
 		public CloudLoginDialog()
 		{
-			BackgroundColor = UIResources.BackgroundColor2;
+			BackgroundColor = new Color(24, 30, 40, 245);
 			// The dialog is half the screen wide and 55% of its height. The offsets centre it: (1
 			// - 0.5) / 2 = 0.25 and (1 - 0.55) / 2 = 0.225.
 			int width = UiDevice.Instance.ScreenWidth, height = UiDevice.Instance.ScreenHeight;
@@ -65,20 +65,20 @@ namespace Alvatec.InfiniteRunway
 			loginText.Text = Strings.Get("ATCCloudDevice_LoginText");
 
 			facebookConnectButton = new Button(Strings.Get("ATCCloudDevice_ConnectFacebook"), true);
-			// A 200 px button centred in the dialog.
-			facebookConnectButton.Width = 200;
+			// A 280 px button centred in the dialog.
+			facebookConnectButton.Width = 280;
 			facebookConnectButton.Height = 44;
 			facebookConnectButton.HorizontalAlignment = HorizontalAlignment.Center;
 			facebookConnectButton.ButtonClicked += new EventHandler(facebookConnectButton_ButtonClicked);
 
 			googleConnectButton = new Button(Strings.Get("ATCCloudDevice_ConnectGoogle"), true);
-			googleConnectButton.Width = 200;
+			googleConnectButton.Width = 280;
 			googleConnectButton.Height = 44;
 			googleConnectButton.HorizontalAlignment = HorizontalAlignment.Center;
 			googleConnectButton.ButtonClicked += new EventHandler(googleConnectButton_ButtonClicked);
 
 			cancelButton = new Button(Strings.Get("Tuning_Buttons_Cancel"), false);
-			cancelButton.Width = 200;
+			cancelButton.Width = 280;
 			cancelButton.Height = 44;
 			cancelButton.HorizontalAlignment = HorizontalAlignment.Center;
 			cancelButton.ButtonClicked += delegate(object sender, EventArgs e)
@@ -100,7 +100,7 @@ namespace Alvatec.InfiniteRunway
 			connectedGrid.RowDefinitions.Add(new RowDefinition(0f, 4f) { HasStar = true });
 
 			logoutButton = new Button(Strings.Get("CloudLoginDialog_LogoutButton"), false);
-			logoutButton.Width = 200;
+			logoutButton.Width = 280;
 			logoutButton.Height = 44;
 			logoutButton.HorizontalAlignment = HorizontalAlignment.Center;
 			logoutButton.ButtonClicked += delegate(object sender, EventArgs e)

@@ -190,6 +190,9 @@ namespace Alvatec.InfiniteRunway
         }
         public override void Udpate(float dt)
         {
+            // A sign-in or sign-out made elsewhere (the status bar's dialog) shows here too.
+            if (connectedGrid.IsVisible != InfiniteFlightCloudService.UserState.IsAuthenticated)
+                UpdateControls();
             base.Udpate(dt);
         }
 
