@@ -96,7 +96,7 @@ namespace Alvatec.InfiniteRunway
 						if (id != Guid.Empty)
 						{
 							var productItem = new Product
-								(MyContent.Shared.GetPriceByID(id));
+								(Model.MyContentManager.GetPriceByID(id));
 							productItem.OfficialName = skProduct.ProductIdentifier;
 							if (skProduct.PriceLocale != null) {
 									productItem.OfficialPrice = skProduct.PriceLocale.CurrencySymbol + skProduct.Price;
@@ -249,7 +249,7 @@ namespace Alvatec.InfiniteRunway
 			{
 				if (TransactionRestored != null)
 				{
-					TransactionRestored(this, new RestoreTransactionEventArgs(id));
+					TransactionRestored(this, new RestoreTransactionEventArgs(transaction));
 				}
 			}
 		}
@@ -276,6 +276,13 @@ namespace Alvatec.InfiniteRunway
 
 		public void FailedTransaction(SKPaymentTransaction transaction)
 		{
+			// A payment of a product not sold here is another purchaser's to report.
+			var id = Model.MyContentManager.GetLocalIDFromOfficialName(transaction.Payment.ProductIdentifier);
+			if (id == Guid.Empty)
+			{
+				return;
+			}
+
 			// notify the user the transaction failed
 			string msg = Model.Administration.LocalizationManager.Locale("error.transactFail");
 			UIAlertView cancelMessage = new UIAlertView
@@ -285,7 +292,6 @@ namespace Alvatec.InfiniteRunway
 				cancelTitle: Model.Administration.LocalizationManager.Locale("button.ok"));
 			cancelMessage.Show();
 
-			var id = Model.MyContentManager.GetLocalIDFromOfficialName(transaction.Payment.ProductIdentifier);
 			TransactionFailed(this, new TransactionFailedEventArgs(id, msg));
 		}
 
@@ -349,6 +355,27 @@ namespace Alvatec.InfiniteRunway.Utils
         static SystemConfiguration.NetworkReachability remoteHostReachability;
 
         public static event EventHandler ReachabilityChanged;
+
+        /// <summary>
+        /// Whether the host can be reached from here now.
+        /// </summary>
+        public static bool IsHostReachable(string host)
+        {
+            if (string.IsNullOrEmpty(host))
+            {
+                return false;
+            }
+            SystemConfiguration.NetworkReachabilityFlags flags;
+            return new SystemConfiguration.NetworkReachability(host).TryGetFlags(out flags) && (flags & SystemConfiguration.NetworkReachabilityFlags.Reachable) != 0;
+        }
+
+        /// <summary>
+        /// How the device reaches the internet: the way to HostName.
+        /// </summary>
+        public static NetworkStatus InternetConnectionStatus()
+        {
+            return IsHostReachable(HostName) ? NetworkStatus.ReachableViaWiFiNetwork : NetworkStatus.NotReachable;
+        }
 
         static void OnChange(SystemConfiguration.NetworkReachabilityFlags flags)
         {

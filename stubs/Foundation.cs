@@ -86,6 +86,26 @@ namespace Foundation
         }
     }
 
+    /// <summary>An error the host reports.</summary>
+    public class NSError
+    {
+        public NSError(int code, string description)
+        {
+            Code = code;
+            LocalizedDescription = description;
+        }
+
+        public int Code { get; }
+        public string LocalizedDescription { get; }
+        public string LocalizedFailureReason { get { return LocalizedDescription; } }
+    }
+
+    /// <summary>A locale, as far as a price shows it: the machine's culture.</summary>
+    public class NSLocale
+    {
+        public string CurrencySymbol { get { return System.Globalization.NumberFormatInfo.CurrentInfo.CurrencySymbol; } }
+    }
+
     /// <summary>The app's defaults store, kept for the run of the program.</summary>
     public class NSUserDefaults
     {

@@ -1,7 +1,7 @@
 // Stand-in for the App Store (Xamarin.iOS StoreKit): only the members the program calls. This
 // store has no catalogue and takes no money: every product asked for comes back invalid, and every
-// payment ends Failed (unpaid). No payment ever completes, so purchase and subscription checks
-// stay in force.
+// payment ends Failed (unpaid). No payment completes, so purchase and subscription checks stay in
+// force; only a test's own call (SKPaymentQueue.PayNext) has the next payment of a product paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,52 @@ namespace StoreKit
         public string ProductIdentifier { get; internal set; }
 
         public decimal Price { get; internal set; }
+
+        public NSLocale PriceLocale { get; internal set; }
+    }
+
+    public enum SKError
+    {
+        Unknown,
+        ClientInvalid,
+        PaymentCancelled,
+    }
+
+    public class SKRequestErrorEventArgs : EventArgs
+    {
+        public NSError Error { get; internal set; }
+    }
+
+    public abstract class SKRequestDelegate
+    {
+        public virtual void RequestFailed(SKRequest request, NSError error)
+        {
+        }
+
+        public virtual void RequestFinished(SKRequest request)
+        {
+        }
+    }
+
+    public abstract class SKRequest
+    {
+        public event EventHandler<SKRequestErrorEventArgs> RequestFailed;
+
+        public abstract void Start();
+    }
+
+    /// <summary>
+    /// Has the store renew the app's receipt: this store's receipt is its own list of paid
+    /// transactions, always at hand, so the request finishes.
+    /// </summary>
+    public class SKReceiptRefreshRequest : SKRequest
+    {
+        public SKRequestDelegate Delegate { get; set; }
+
+        public override void Start()
+        {
+            Delegate?.RequestFinished(this);
+        }
     }
 
     public class SKProductsResponse
@@ -23,12 +69,12 @@ namespace StoreKit
         public string[] InvalidProducts { get; internal set; }
     }
 
-    public abstract class SKProductsRequestDelegate
+    public abstract class SKProductsRequestDelegate : SKRequestDelegate
     {
         public abstract void ReceivedResponse(SKProductsRequest request, SKProductsResponse response);
     }
 
-    public class SKProductsRequest
+    public class SKProductsRequest : SKRequest
     {
         readonly string[] identifiers;
 
@@ -40,7 +86,7 @@ namespace StoreKit
         public SKProductsRequestDelegate Delegate { get; set; }
 
         /// <summary>Asks the store for the products: it knows none of them.</summary>
-        public void Start()
+        public override void Start()
         {
             Delegate.ReceivedResponse(this, new SKProductsResponse { Products = new SKProduct[0], InvalidProducts = identifiers });
         }
@@ -53,6 +99,14 @@ namespace StoreKit
         public static SKPayment CreateFrom(string productIdentifier)
         {
             return new SKPayment { ProductIdentifier = productIdentifier };
+        }
+    }
+
+    public static class SKMutablePayment
+    {
+        public static SKPayment PaymentWithProduct(SKProduct product)
+        {
+            return SKPayment.CreateFrom(product.ProductIdentifier);
         }
     }
 
@@ -75,6 +129,9 @@ namespace StoreKit
 
         public SKPaymentTransactionState TransactionState { get; internal set; }
 
+        /// <summary>For a restored transaction, the purchase it gives back.</summary>
+        public SKPaymentTransaction OriginalTransaction { get; internal set; }
+
         /// <summary>The store's receipt; only a purchased transaction has one.</summary>
         public NSData TransactionReceipt { get; internal set; }
     }
@@ -86,14 +143,41 @@ namespace StoreKit
         public virtual void PaymentQueueRestoreCompletedTransactionsFinished(SKPaymentQueue queue)
         {
         }
+
+        public virtual void RestoreCompletedTransactionsFailedWithError(SKPaymentQueue queue, NSError error)
+        {
+        }
     }
 
     public class SKPaymentQueue
     {
         readonly List<SKPaymentTransactionObserver> observers = new List<SKPaymentTransactionObserver>();
         readonly List<SKPaymentTransaction> transactions = new List<SKPaymentTransaction>();
+        /// <summary>The purchases paid for, which a restore gives back.</summary>
+        readonly List<SKPaymentTransaction> paid = new List<SKPaymentTransaction>();
+        readonly HashSet<string> payNext = new HashSet<string>();
 
         public static SKPaymentQueue DefaultQueue { get; } = new SKPaymentQueue();
+
+        /// <summary>The device lets its user pay; the payments themselves end unpaid.</summary>
+        public static bool CanMakePayments { get { return true; } }
+
+        /// <summary>
+        /// Test hook, for a test's own call only: the next payment of this product is paid, and
+        /// ends Purchased with a receipt naming the product and the transaction.
+        /// </summary>
+        public void PayNext(string productIdentifier)
+        {
+            payNext.Add(productIdentifier);
+        }
+
+        /// <summary>Test hook: forgets the paid purchases and the payments set to be paid.</summary>
+        public void Reset()
+        {
+            paid.Clear();
+            payNext.Clear();
+            transactions.Clear();
+        }
 
         /// <summary>The transactions not yet finished.</summary>
         public SKPaymentTransaction[] Transactions { get { return transactions.ToArray(); } }
@@ -108,7 +192,10 @@ namespace StoreKit
             observers.Remove(observer);
         }
 
-        /// <summary>Takes a payment: it is never paid, so the transaction ends Failed.</summary>
+        /// <summary>
+        /// Takes a payment: unless a test has set it to be paid, it is not, and the transaction ends
+        /// Failed.
+        /// </summary>
         public void AddPayment(SKPayment payment)
         {
             var transaction = new SKPaymentTransaction
@@ -116,21 +203,48 @@ namespace StoreKit
                 Payment = payment,
                 TransactionIdentifier = Guid.NewGuid().ToString(),
                 TransactionDate = DateTime.UtcNow,
-                TransactionState = SKPaymentTransactionState.Failed,
+                TransactionState = payNext.Remove(payment.ProductIdentifier) ? SKPaymentTransactionState.Purchased : SKPaymentTransactionState.Failed,
             };
+            if (transaction.TransactionState == SKPaymentTransactionState.Purchased)
+            {
+                transaction.TransactionReceipt = Receipt(transaction);
+                paid.Add(transaction);
+            }
             transactions.Add(transaction);
             foreach (var observer in observers.ToArray())
                 observer.UpdatedTransactions(this, new[] { transaction });
         }
 
         /// <summary>
-        /// Gives back the purchases paid for before, then tells the observers the restore is done:
-        /// this store was never paid, so there are none to give back.
+        /// Gives back the purchases paid for before, each as a Restored transaction, then tells the
+        /// observers the restore is done.
         /// </summary>
         public void RestoreCompletedTransactions()
         {
+            foreach (var original in paid.ToArray())
+            {
+                var transaction = new SKPaymentTransaction
+                {
+                    Payment = original.Payment,
+                    TransactionIdentifier = Guid.NewGuid().ToString(),
+                    TransactionDate = DateTime.UtcNow,
+                    TransactionState = SKPaymentTransactionState.Restored,
+                    TransactionReceipt = original.TransactionReceipt,
+                    OriginalTransaction = original,
+                };
+                transactions.Add(transaction);
+                foreach (var observer in observers.ToArray())
+                    observer.UpdatedTransactions(this, new[] { transaction });
+            }
             foreach (var observer in observers.ToArray())
                 observer.PaymentQueueRestoreCompletedTransactionsFinished(this);
+        }
+
+        /// <summary>This store's receipt: the product and the transaction, as JSON text.</summary>
+        static NSData Receipt(SKPaymentTransaction transaction)
+        {
+            return new NSData(System.Text.Encoding.UTF8.GetBytes(string.Format("{{\"ProductIdentifier\":\"{0}\",\"TransactionIdentifier\":\"{1}\",\"PurchaseDate\":\"{2:o}\"}}",
+                transaction.Payment.ProductIdentifier, transaction.TransactionIdentifier, transaction.TransactionDate)));
         }
 
         public void FinishTransaction(SKPaymentTransaction transaction)

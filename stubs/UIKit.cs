@@ -81,6 +81,10 @@ namespace UIKit
             Buttons = new[] { cancelButtonTitle }.Concat(otherButtons ?? new string[0]).ToArray();
         }
 
+        public UIAlertView(string title, string message, string cancelTitle) : this(title, message, null, cancelTitle)
+        {
+        }
+
         public event EventHandler<UIButtonEventArgs> Clicked;
 
         public string Title { get; }

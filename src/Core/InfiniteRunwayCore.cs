@@ -68,9 +68,7 @@ namespace Alvatec.InfiniteRunway.Core
         private List<Scenery> sceneries;
         private Scenery currentScenery;
 #endif
-#if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
-#endif
 #if REPLAY
         private ReplayManager replayManager;
 #endif
@@ -367,13 +365,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if PURCHASES
         public InAppPurchaseManager InAppPurchaseManager
         {
             get { return this.inAppPurchaseManager; }
             set { this.inAppPurchaseManager = value; }
         }
-#endif
 
 #if REPLAY
         public ReplayManager ReplayManager

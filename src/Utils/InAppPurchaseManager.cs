@@ -9,6 +9,11 @@ namespace Alvatec.InfiniteRunway.Utils
 
 		protected List<Product> AvailableItems { get { return availableItems; } set { availableItems = value; } }
 
+		/// <summary>
+		/// The products the store last listed, none before it has answered.
+		/// </summary>
+		public List<Product> AvailableProducts { get { return availableItems ?? new List<Product>(); } }
+
 		private bool isSystemReady;
 		private bool canMakePayments;
 

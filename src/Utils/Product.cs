@@ -22,6 +22,21 @@ namespace Alvatec.InfiniteRunway.Utils
         private float price;
         private object tag;
 
+        public Product(float price)
+        {
+            this.price = price;
+        }
+
+        /// <summary>
+        /// The product's identifier in the store.
+        /// </summary>
+        public string OfficialName { get; set; }
+
+        /// <summary>
+        /// The store's price with its currency symbol.
+        /// </summary>
+        public string OfficialPrice { get; set; }
+
         public Guid ID { set{} }
         public string Name { set{} }
         public string Description { set{} }
