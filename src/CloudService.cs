@@ -23,10 +23,14 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public List<Guid> PurchasedItems
     {
-      // The setter discards the value, so assigning a list here has no effect on any stored state.
+      get
+      {
+        return purchasedItems;
+      }
       set
 
       {
+        purchasedItems = value;
       }
     }
     /// <summary>
@@ -611,6 +615,7 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private List<Guid> purchasedItems = new List<Guid>();
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;

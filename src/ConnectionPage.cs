@@ -63,8 +63,16 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// The sign-in page showing the part asked for: PurchaseOptions, the Live membership's plans.
+        /// </summary>
         public ConnectionPage(int page)
         {
+            InitializePage();
+            if (page == PurchaseOptions)
+            {
+                ShowPurchaseOptions();
+            }
         }
 
         public ConnectionPage(PageBase redirectPage)
@@ -331,6 +339,45 @@ namespace Alvatec.InfiniteRunway
         #endregion
 
         #region Purchase
+        /// <summary>
+        /// The yearly and monthly plans, and the way back to signing in for a member; a wait panel
+        /// shows while the store and the service take the purchase.
+        /// </summary>
+        void ShowPurchaseOptions()
+        {
+            yearlyButton = new Button(Strings.YearlyPlan, true) { Margin = new Margin(0, 8) };
+            monthlyButton = new Button(Strings.MonthlyPlan, true) { Margin = new Margin(0, 8) };
+            yearlyButton.ButtonClicked += yearlyButton_ButtonClicked;
+            monthlyButton.ButtonClicked += monthlyButton_ButtonClicked;
+            subscriptionLookupTextBlock = new TextBlock { Text = Strings.AlreadyMember, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
+            subscriptionLookupTextBlock.Clicked += subscriptionLookupTextBlock_Clicked;
+            purchaseOptionsPage = new Grid();
+            purchaseOptionsPage.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            purchaseOptionsPage.RowDefinitions.AddRange(new[] { new RowDefinition(80f, 0f), new RowDefinition(76f, 0f), new RowDefinition(76f, 0f), new RowDefinition(60f, 0f) });
+            purchaseOptionsPage.AddChild(0, 0, new TextBlock { Text = Strings.ElitePromotionMessage, TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, TextAlignment = HorizontalAlignment.Center });
+            purchaseOptionsPage.AddChild(0, 1, yearlyButton);
+            purchaseOptionsPage.AddChild(0, 2, monthlyButton);
+            purchaseOptionsPage.AddChild(0, 3, subscriptionLookupTextBlock);
+            waitGrid = new Grid();
+            waitGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
+            waitGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            waitGrid.AddChild(0, 0, new TextBlock { Text = Strings.Purchasing, FontSize = 24, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center });
+            mainGrid.AddChild(1, 1, purchaseOptionsPage);
+            mainGrid.AddChild(1, 1, waitGrid);
+            ShowPage(purchaseOptionsPage);
+            CloudService.Instance.GameItemPurchaseStarted += CloudService_GameItemPurchaseStarted;
+            CloudService.Instance.GameItemPurchaseFailed += CloudService_GameItemPurchaseFailed;
+            CloudService.Instance.GameItemPurchaseCompleted += CloudService_GameItemPurchaseCompleted;
+        }
+
+        public override void OnNavigatedFrom(PageBase nextPage)
+        {
+            base.OnNavigatedFrom(nextPage);
+            CloudService.Instance.GameItemPurchaseStarted -= CloudService_GameItemPurchaseStarted;
+            CloudService.Instance.GameItemPurchaseFailed -= CloudService_GameItemPurchaseFailed;
+            CloudService.Instance.GameItemPurchaseCompleted -= CloudService_GameItemPurchaseCompleted;
+        }
+
         void subscriptionLookupTextBlock_Clicked(object sender, EventArgs e)
         {
             showSignInOptions(null, null);
@@ -338,11 +385,13 @@ namespace Alvatec.InfiniteRunway
 
         void yearlyButton_ButtonClicked(object sender, EventArgs e)
         {
+            ShowPage(waitGrid);
             EliteCloudService.PurchaseItem("EliteMember.Year");
         }
 
         void monthlyButton_ButtonClicked(object sender, EventArgs e)
         {
+            ShowPage(waitGrid);
             EliteCloudService.PurchaseItem("EliteMember.Month");
         }
 
@@ -350,9 +399,12 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// The store has said why (its alert); the plans show again.
+        /// </summary>
         void CloudService_GameItemPurchaseFailed(object sender, GameItemPurchaseEventArgs e)
         {
-
+            ShowPage(purchaseOptionsPage);
         }
 
         void CloudService_GameItemPurchaseCompleted(object sender, GameItemPurchaseEventArgs e)

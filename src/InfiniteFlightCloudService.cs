@@ -124,6 +124,7 @@ namespace Alvatec.InfiniteRunway
 			currentCloudService = this;
 			Instance = this;
 			LoadAuthentication();
+			InitializeStandaloneIAP();
 		}
 
 		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
@@ -204,6 +205,7 @@ namespace Alvatec.InfiniteRunway
 			DeleteCacheandCookies ();
 			LogoutMobileService ();
 			authenticationInfo = null;
+			PurchasedItems = new List<Guid>();
 			IsAuthenticated = false;
 			SessionManager.SessionKey = null;
 			UserInfo = null;
@@ -387,8 +389,20 @@ namespace Alvatec.InfiniteRunway
 
 		#region Region - IAP
 
+		/// <summary>
+		/// Starts the store's purchase manager once for the program; what it reports goes to the
+		/// cloud service of the moment.
+		/// </summary>
 		public override void InitializeStandaloneIAP() {
-
+			if (PurchaseManager.CurrentManager != null)
+				return;
+			var manager = new InAppPurchaseManagerIOS();
+			manager.ProductsPurchaseComplete += (s, e) => currentCloudService.OnGameItemPurchaseCompleted(e.ID);
+			manager.TransactionFailed += (s, e) => currentCloudService.OnGameItemPurchaseFailed(null, e.Message);
+			manager.ProductRestoreComplete += (s, e) => currentCloudService.ProductRestoreComplete(s, e);
+			manager.ProductsSychronizationComplete += (s, e) => currentCloudService.ProductsSynchronizationComplete(s, e);
+			PurchaseManager.CurrentManager = manager;
+			manager.SynchronizeProducts(Model.MyContentManager.InAppPurchaseProductNames.Select(Model.MyContentManager.GetLocalIDFromOfficialName));
 		}
 
 		//---------------------------------------------
@@ -506,7 +520,7 @@ namespace Alvatec.InfiniteRunway
 		//---------------------------------------------
 		//gets purchased items from the server
 
-		internal async void UpdateGameItems()
+		internal async Task UpdateGameItems()
 		{
 			try
 			{
@@ -537,6 +551,7 @@ namespace Alvatec.InfiniteRunway
 									{
 										ownedGameItems.Add(item.ProductID);
 									}
+									PurchasedItems = new List<Guid>(ownedGameItems);
 								}
 							}
 						}
@@ -774,7 +789,13 @@ namespace Alvatec.InfiniteRunway
 
 				//---------------------------------------------
 				//check for any game Item upgrades, the ones we bought, or just any unlocks 
-				UpdateGameItems();
+				await UpdateGameItems();
+
+				// The item is bought once the service counts it among the user's items.
+				if (ownedGameItems.Contains(gameItemID))
+					OnGameItemPurchaseCompleted(gameItemID);
+				else
+					OnGameItemPurchaseFailed(null, null);
 
 				//update the plug-ins in case they got upgrades from buying something
 				Alvatec.InfiniteRunway.Plugins.UpdatePlugins();

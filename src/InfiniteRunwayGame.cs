@@ -64,6 +64,8 @@ namespace Alvatec.InfiniteRunway
         protected override void Initialize()
         {
             base.Initialize();
+            // Continuations asked to run on the game's context (the store's restore) find one.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
             Settings.Load();
             new InfiniteFlightCloudService();
             PageBase.ContentCache = Content;

@@ -24,7 +24,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets whether this aircraft has been purchased.  
         /// </summary>
         /// <value><c>true</c> if is purchased; otherwise, <c>false</c>.</value>
-        public bool IsPurchased { get { return isPurchased; } }
+        public bool IsPurchased { get { RefreshStatus(); return isPurchased; } }
 
         /// <summary>
         /// Setting UnlockThreshold always calls RefreshStatus after storing the value, so the order
@@ -150,12 +150,12 @@ namespace Alvatec.InfiniteRunway
         public PackageManifest Package { get {  return package; } }
 
         /// <summary>
-        /// A free item is owned from the start; one with no unlock threshold can be unlocked. Owning
-        /// any other takes a purchase through the store.
+        /// A free item is owned from the start; one with no unlock threshold can be unlocked. Any
+        /// other is owned once the cloud service counts it among the user's purchases.
         /// </summary>
         void RefreshStatus()
         {
-            isPurchased = isFree;
+            isPurchased = isFree || CloudService.Instance != null && CloudService.Instance.PurchasedItems.Contains(id);
             isAvailable = unlockThreshold <= 0;
         }
     }

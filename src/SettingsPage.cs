@@ -105,46 +105,37 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Asks the store for the purchases made before; it tells when it has given them all back.
+        /// Asks the store for the purchases made before; the cloud service credits each one again,
+        /// and a message tells how many came back once the store has given them all.
         /// </summary>
         void restoreButton_ButtonClicked(object sender, EventArgs e)
         {
             restoredCount = 0;
-            var observer = new RestoreObserver();
-            observer.ProductRestoreComplete += ProductsRestoreComplete;
-            observer.RestoreTransactionsCompleted += (s, args) => MessageBox.Show(Strings.PurchasesRestored + restoredCount, Strings.RestorePurchases);
-            SKPaymentQueue.DefaultQueue.AddTransactionObserver(observer);
-            SKPaymentQueue.DefaultQueue.RestoreCompletedTransactions();
+            var manager = PurchaseManager.CurrentManager;
+            EventHandler completed = null, failed = null;
+            completed = (s, args) =>
+            {
+                manager.ProductRestoreComplete -= ProductsRestoreComplete;
+                manager.RestoreTransactionsCompleted -= completed;
+                manager.RestoreTransactionsFailed -= failed;
+                MessageBox.Show(Strings.PurchasesRestored + restoredCount, Strings.RestorePurchases);
+            };
+            failed = (s, args) =>
+            {
+                manager.ProductRestoreComplete -= ProductsRestoreComplete;
+                manager.RestoreTransactionsCompleted -= completed;
+                manager.RestoreTransactionsFailed -= failed;
+                MessageBox.Show(Strings.RestoreFailed, Strings.RestorePurchases);
+            };
+            manager.ProductRestoreComplete += ProductsRestoreComplete;
+            manager.RestoreTransactionsCompleted += completed;
+            manager.RestoreTransactionsFailed += failed;
+            manager.RestoreTransactions();
         }
 
         void ProductsRestoreComplete(object sender, RestoreTransactionEventArgs e)
         {
             restoredCount++;
-            SKPaymentQueue.DefaultQueue.FinishTransaction(e.Transaction);
-        }
-
-        /// <summary>
-        /// Hears the store's answer to a restore: each purchase it gives back, then the end.
-        /// </summary>
-        class RestoreObserver : SKPaymentTransactionObserver
-        {
-            public event EventHandler<RestoreTransactionEventArgs> ProductRestoreComplete = delegate { };
-            public event EventHandler RestoreTransactionsCompleted = delegate { };
-
-            public override void UpdatedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions)
-            {
-                foreach (SKPaymentTransaction transaction in transactions)
-                {
-                    if (transaction.TransactionState == SKPaymentTransactionState.Restored)
-                        ProductRestoreComplete(this, new RestoreTransactionEventArgs(transaction));
-                }
-            }
-
-            public override void PaymentQueueRestoreCompletedTransactionsFinished(SKPaymentQueue queue)
-            {
-                queue.RemoveTransactionObserver(this);
-                RestoreTransactionsCompleted(this, EventArgs.Empty);
-            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -20,11 +22,17 @@ namespace Alvatec.InfiniteRunway.Cloud
         }
 
         /// <summary>
-        /// Has the service check the user's purchase: whether it is valid, with its receipt.
+        /// Has the service check the user's purchase, the membership the store was last paid for:
+        /// whether it is valid, with its receipt. The store's transaction is then done with.
         /// </summary>
         public static async Task<PurchaseValidation> ValidatePurchase()
         {
-            JToken validation = await InfiniteFlightCloudService.MobileService.InvokeApiAsync("ValidatePurchase", HttpMethod.Post, null);
+            SKPaymentTransaction transaction = SKPaymentQueue.DefaultQueue.Transactions.LastOrDefault(t => t.TransactionState == SKPaymentTransactionState.Purchased
+                && Model.MyContentManager.GetLocalIDFromOfficialName(t.Payment.ProductIdentifier) != Guid.Empty);
+            var body = new JObject { ["Receipt"] = transaction == null ? null : transaction.GetReceipt() };
+            JToken validation = await InfiniteFlightCloudService.MobileService.InvokeApiAsync("ValidatePurchase", body, HttpMethod.Post, null);
+            if (transaction != null)
+                SKPaymentQueue.DefaultQueue.FinishTransaction(transaction);
             return validation.ToObject<PurchaseValidation>();
         }
     }

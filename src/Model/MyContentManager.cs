@@ -6,16 +6,22 @@ using Alvatec.InfiniteRunway.UI;
 namespace Alvatec.InfiniteRunway.Model
 {
     /// <summary>
-    /// The content sold through the in-app purchase manager: the Live (Elite) membership's yearly
-    /// and monthly plans, by their names in the store and the game's IDs of the subscriptions.
+    /// The content sold in the store, by its names in the store and the game's IDs: the Live
+    /// (Elite) membership's yearly and monthly plans, IDs of the subscriptions, and the aircraft,
+    /// which the store names by their IDs.
     /// </summary>
     public static class MyContentManager
     {
-        static readonly Dictionary<string, Guid> ids = new Dictionary<string, Guid>
+        static Dictionary<string, Guid> ids
         {
-            { "EliteMember.Year", new Guid(Subscriptions.YearlyFullAccess.Substring(4)) },
-            { "EliteMember.Month", new Guid(Subscriptions.OneMonthFullAccess.Substring(4)) },
-        };
+            get
+            {
+                var content = DynamicList.Aircraft.ToDictionary(a => a.ID.ToString(), a => a.ID);
+                content["EliteMember.Year"] = new Guid(Subscriptions.YearlyFullAccess.Substring(4));
+                content["EliteMember.Month"] = new Guid(Subscriptions.OneMonthFullAccess.Substring(4));
+                return content;
+            }
+        }
 
         public static string[] InAppPurchaseProductNames
         {

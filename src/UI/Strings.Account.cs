@@ -13,6 +13,9 @@ namespace Alvatec.InfiniteRunway.UI
         public static string NoActiveSubscription = "Your account has no active subscription.";
         public static string SubscribeElsewhere = "Your account has no active subscription. Subscribe on the service's web site, then sign in again.";
         public static string Subscribe = "Subscribe";
+        public static string YearlyPlan = "Elite: one year";
+        public static string MonthlyPlan = "Elite: one month";
+        public static string AlreadyMember = "Already a member? Sign in";
         public static string CallSign = "Call sign";
         public static string ChooseCallSign = "choose one";
         public static string Subscribed = "Subscribed";

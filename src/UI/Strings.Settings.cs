@@ -12,6 +12,7 @@ namespace Alvatec.InfiniteRunway.UI
         public static string AdvancedOptions = "Advanced Options";
         public static string RestorePurchases = "Restore Purchases";
         public static string PurchasesRestored = "Purchases restored: ";
+        public static string RestoreFailed = "The store could not restore the purchases.";
         public static string Axes = "Axes";
     }
 }

@@ -72,7 +72,15 @@ namespace Program.Tests
 
             TapRow(aircraft, 1);
             Assert.Equal(Strings.Buy, page.okButton.Text);
-            TestUi.Tap(page.okButton);
+            UIKit.UIAlertView.Answer = alert => 0;
+            try
+            {
+                TestUi.Tap(page.okButton);
+            }
+            finally
+            {
+                UIKit.UIAlertView.Answer = null;
+            }
             page.Udpate(0);
 
             var error = TestUi.Find<TextBlock>(page.mainGrid).Single(t => t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed));
