@@ -60,8 +60,11 @@ namespace Alvatec.InfiniteRunway
             for (int i = 0; i < aircrafts.Count; i++)
             {
                 aircrafts[i].Index = i;
-                aircrafts[i].Configuration = JsonConvert.DeserializeObject<AircraftConfiguration>(File.ReadAllText(System.IO.Path.Combine(folder, aircrafts[i].Path)));
-                aircrafts[i].Downloaded = true;
+                // A downloadable aircraft is on this device once its package is installed; the
+                // package's definition is the one read.
+                string installed = System.IO.Path.Combine(FileSystem.DocumentsRoot, "Content", "Aircraft", aircrafts[i].Path);
+                aircrafts[i].Configuration = JsonConvert.DeserializeObject<AircraftConfiguration>(File.ReadAllText(File.Exists(installed) ? installed : System.IO.Path.Combine(folder, aircrafts[i].Path)));
+                aircrafts[i].Downloaded = !aircrafts[i].Downloadable || File.Exists(installed);
                 weightAndBalance.Apply(aircrafts[i].Configuration);
             }
         }

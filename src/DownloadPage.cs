@@ -20,6 +20,10 @@ namespace Alvatec.InfiniteRunway
         readonly TextBlock statusText = new TextBlock { TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center, TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, Margin = new Margin(40, 40, 40, 120) };
         Task download;
         bool finished;
+        /// <summary>
+        /// How much of the file has come, in percent; -1 while its size is not known.
+        /// </summary>
+        int percentage = -1;
 
         public event Action DownloadingDidComplete = delegate { };
 
@@ -48,8 +52,23 @@ namespace Alvatec.InfiniteRunway
         async Task Download()
         {
             using (var client = new HttpClient())
+            using (var response = await client.GetAsync(Core.Utils.Settings.ServerAddress(Utils.DownloadManager.ServerUrl + path.Replace('\\', '/')), HttpCompletionOption.ResponseHeadersRead))
             {
-                byte[] data = await client.GetByteArrayAsync(Core.Utils.Settings.ServerAddress(Utils.DownloadManager.ServerUrl + path.Replace('\\', '/')));
+                response.EnsureSuccessStatusCode();
+                long total = response.Content.Headers.ContentLength ?? -1;
+                var received = new MemoryStream();
+                using (Stream stream = await response.Content.ReadAsStreamAsync())
+                {
+                    var buffer = new byte[81920];
+                    int read;
+                    while ((read = await stream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                    {
+                        received.Write(buffer, 0, read);
+                        if (total > 0)
+                            percentage = (int)(received.Length * 100 / total);
+                    }
+                }
+                byte[] data = received.ToArray();
                 if (unpack)
                     ZipFile.ExtractToDirectory(new MemoryStream(data), Path.Combine(FileSystem.DocumentsRoot, Path.GetFileNameWithoutExtension(path)), true);
                 else
@@ -64,6 +83,8 @@ namespace Alvatec.InfiniteRunway
         public override void Udpate(float dt)
         {
             base.Udpate(dt);
+            if (download != null && !download.IsCompleted && percentage >= 0)
+                statusText.Text = string.Format(Strings.DownloadingFile, Path.GetFileName(path)) + " " + percentage + " %";
             if (download == null || !download.IsCompleted || finished)
                 return;
             finished = true;

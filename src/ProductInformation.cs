@@ -139,7 +139,8 @@ namespace Alvatec.InfiniteRunway
         public GameItem GameItem { get { return gameItem; } }
 
         /// <summary>
-        /// Read-only with no setter in this class; stays null unless assigned within the class.
+        /// Read-only with no setter in this class; the package list's entry of this item, else the
+        /// item's file at its remote path.
         /// </summary>
         PackageManifest package;
 
@@ -147,7 +148,8 @@ namespace Alvatec.InfiniteRunway
         /// Gets the package.
         /// </summary>
         /// <value>The package.</value>
-        public PackageManifest Package { get {  return package; } }
+        public PackageManifest Package { get {  return package ?? (package = Array.Find(DownloadManager.Instance.Packages ?? new PackageManifest[0], p => p.PackageID == ID)
+                    ?? new PackageManifest { PackageID = ID, Name = Name, Files = new[] { RemotePath + ".zip" } }); } }
 
         /// <summary>
         /// A free item is owned from the start; one with no unlock threshold can be unlocked. Any

@@ -101,30 +101,65 @@ namespace Alvatec.InfiniteRunway
         {
             if (action == ButtonAction.Purchase)
                 PurchaseItem();
-            else if (action == ButtonAction.Download)
+            else if (action == ButtonAction.Download || action == ButtonAction.Error)
                 DownloadItem();
             else if (action == ButtonAction.OK)
                 base.OnButtonClicked();
         }
 
+        /// <summary>
+        /// Asks before downloading the product's package.
+        /// </summary>
         private void DownloadItem()
         {
+            MessageBox.Show(string.Format(Strings.DownloadQuestion, product.Name), Strings.Download, MessageBoxButton.OKCancel, OnMessageBoxResult);
         }
 
+        /// <summary>
+        /// Has the download manager fetch and install the product's package from the package host;
+        /// the button shows how far it has come.
+        /// </summary>
         private void StartDownload()
         {
+            DownloadManager.Instance.PackageDownloadCompleted += PackageDownloadCompleted;
+            DownloadManager.Instance.PackageDownloadFailed += PackageDownloadFailed;
+            currentDownloadTask = new DownloadTask { ID = product.ID, Package = product.Package, Url = Core.Utils.Settings.ServerAddress(DownloadManager.ServerUrl + product.Package.Files[0]) };
+            Action = ButtonAction.Nothing;
+            DownloadManager.Instance.CurrentTask = currentDownloadTask;
         }
 
         private void OnMessageBoxResult(MessageBoxResult res)
         {
+            if (res == MessageBoxResult.OK)
+                StartDownload();
         }
 
+        /// <summary>
+        /// The product is on this device now: it can be confirmed.
+        /// </summary>
         private void PackageDownloadCompleted(object sender, PackageDownloadCompletedEventArgs e)
         {
+            if (currentDownloadTask == null || e.Package != currentDownloadTask.Package)
+                return;
+            DownloadManager.Instance.PackageDownloadCompleted -= PackageDownloadCompleted;
+            DownloadManager.Instance.PackageDownloadFailed -= PackageDownloadFailed;
+            currentDownloadTask = null;
+            product.Downloaded = true;
+            Action = ButtonAction.OK;
         }
 
+        /// <summary>
+        /// Says why the download failed; tapping the button tries again.
+        /// </summary>
         private void PackageDownloadFailed(object sender, PackageDownloadFailedEventArgs e)
         {
+            if (currentDownloadTask == null || e.Package != currentDownloadTask.Package)
+                return;
+            DownloadManager.Instance.PackageDownloadCompleted -= PackageDownloadCompleted;
+            DownloadManager.Instance.PackageDownloadFailed -= PackageDownloadFailed;
+            currentDownloadTask = null;
+            Action = ButtonAction.Error;
+            MessageBox.Show(string.Format(Strings.DownloadFailed, e.Message), Strings.Download);
         }
 
         /// <summary>
@@ -135,8 +170,14 @@ namespace Alvatec.InfiniteRunway
             CloudService.Instance.PurchaseGameItem(product.ID);
         }
 
+        /// <summary>
+        /// While the product downloads, the button shows how much of it has come.
+        /// </summary>
         public override void Render(RenderingContext context)
         {
+            var task = currentDownloadTask;
+            if (task != null)
+                Text = task.Percentage + " %";
             base.Render(context);
         }
 

@@ -93,13 +93,27 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <value>
         /// The packages.
         /// </value>
-        public PackageManifest[] Packages { get; }
+        public PackageManifest[] Packages { get; private set; }
 
+        /// <summary>
+        /// The one download manager of the program.
+        /// </summary>
+        public static DownloadManager Instance { get; } = new DownloadManager();
 
-
+        /// <summary>
+        /// The download in progress; a task set here is queued, and starts when none runs.
+        /// </summary>
         public DownloadTask CurrentTask
         {
-            set { }
+            get { return currentTask; }
+            set { value.Status = PackageStatus.Queued; tasks.Enqueue(value); Update(); }
+        }
+
+        public DownloadManager()
+        {
+            tasks = new Queue<DownloadTask>();
+            pendingThumbnailRequests = new Dictionary<string, bool>();
+            packageListFile = Path.Combine(FileSystem.DocumentsRoot, "packages.json");
         }
 
         #endregion
@@ -111,7 +125,9 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </summary>
         public void RefreshPackages()
         {
-
+            var client = new WebClient();
+            client.OpenReadCompleted += PackageListOpenReadCompleted;
+            client.OpenReadAsync(new Uri(Core.Utils.Settings.ServerAddress(ServerUrl + "packages.json")));
         }
 
 
@@ -120,7 +136,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </summary>
         private void SavePackageListToDisk()
         {
-
+            using (var stream = File.Create(packageListFile))
+                new DataContractJsonSerializer(typeof(PackagesManifest)).WriteObject(stream, localPackageList);
         }
 
         /// <summary>
@@ -128,7 +145,9 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </summary>
         private void ProcessPackageList()
         {
-
+            foreach (var package in localPackageList.Packages)
+                package.Available = package.Files != null && package.Files.All(f => File.Exists(Path.Combine(FileSystem.DocumentsRoot, packageRoot, package.Destination ?? "", f)));
+            Packages = localPackageList.Packages;
         }
 
         /// <summary>
@@ -138,7 +157,15 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="e">The <see cref="OpenReadCompletedEventArgs" /> instance containing the event data.</param>
         private void PackageListOpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
-
+            if (e.Error != null)
+            {
+                OnError(e.Error.GetBaseException().Message, null);
+                return;
+            }
+            using (e.Result)
+                localPackageList = (PackagesManifest)new DataContractJsonSerializer(typeof(PackagesManifest)).ReadObject(e.Result);
+            SavePackageListToDisk();
+            ProcessPackageList();
         }
 
 
@@ -151,7 +178,7 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="directory">The directory.</param>
         public void CreateDirectory(string directory)
         {
-
+            Directory.CreateDirectory(directory);
         }
 
 
@@ -161,7 +188,9 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="package">The package.</param>
         public void RemovePackage(PackageManifest package)
         {
-
+            foreach (string file in package.Files ?? new string[0])
+                File.Delete(Path.Combine(FileSystem.DocumentsRoot, packageRoot, package.Destination ?? "", file));
+            package.Available = false;
         }
 
 
@@ -170,7 +199,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </summary>
         public void Update()
         {
-
+            if (currentTask == null && tasks.Count > 0)
+                StartTask(tasks.Dequeue());
         }
 
         #endregion
@@ -185,7 +215,13 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="task">The task.</param>
         private void StartTask(DownloadTask task)
         {
-
+            currentTask = task;
+            task.Status = PackageStatus.Downloading;
+            TempFile = task.TempFilename = Path.GetTempFileName();
+            var client = new WebClient();
+            client.DownloadProgressChanged += client_DownloadProgressChanged;
+            client.DownloadFileCompleted += HandleDownloadFileCompleted;
+            client.DownloadFileAsync(new Uri(task.Url), TempFile, task);
         }
 
         /// <summary>
@@ -193,7 +229,9 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </summary>
         private void DeleteTempFile()
         {
-
+            if (TempFile != null)
+                File.Delete(TempFile);
+            TempFile = null;
         }
 
         /// <summary>
@@ -203,7 +241,27 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="e">The <see cref="AsyncCompletedEventArgs" /> instance containing the event data.</param>
         private void HandleDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-
+            var task = (DownloadTask)e.UserState;
+            try
+            {
+                if (e.Error != null)
+                    throw e.Error;
+                task.Status = PackageStatus.Installing;
+                using (var stream = File.OpenRead(TempFile))
+                    InstallPackage(stream);
+            }
+            catch (Exception error)
+            {
+                DeleteTempFile();
+                OnError(error.GetBaseException().Message, task.Package);
+                return;
+            }
+            DeleteTempFile();
+            task.Status = PackageStatus.Completed;
+            task.Percentage = 100;
+            currentTask = null;
+            PackageDownloadCompleted(this, new PackageDownloadCompletedEventArgs(task.Package));
+            Update();
         }
 
 
@@ -224,7 +282,10 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="e">The <see cref="DownloadProgressChangedEventArgs" /> instance containing the event data.</param>
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-
+            var task = (DownloadTask)e.UserState;
+            task.Percentage = e.ProgressPercentage;
+            task.BytesReceived = e.BytesReceived;
+            task.TotalBytesToReceive = e.TotalBytesToReceive;
         }
 
         /// <summary>
@@ -233,7 +294,13 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="message">The message.</param>
         private void OnError(string message, PackageManifest package)
         {
-
+            if (currentTask != null && currentTask.Package == package)
+            {
+                currentTask.Status = PackageStatus.Failed;
+                currentTask = null;
+            }
+            PackageDownloadFailed(this, new PackageDownloadFailedEventArgs(package, message));
+            Update();
         }
 
         /// <summary>
@@ -242,7 +309,10 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="zipOutput">The zip output.</param>
         private void InstallPackage(Stream zipOutput)
         {
-
+            string destination = Path.Combine(FileSystem.DocumentsRoot, packageRoot, currentTask.Package.Destination ?? "");
+            CreateDirectory(destination);
+            using (var zip = new ZipArchive(zipOutput))
+                zip.ExtractToDirectory(destination, true);
         }
 
         #endregion
@@ -255,7 +325,20 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="filename">The filename.</param>
         public void RequestThumbnail(PackageManifest package, string texturePrefix, string filename, System.Action completed)
         {
-
+            string location = Path.Combine(FileSystem.DocumentsRoot, packageRoot, filename);
+            if (File.Exists(location))
+            {
+                completed();
+                return;
+            }
+            if (pendingThumbnailRequests.ContainsKey(filename))
+                return;
+            pendingThumbnailRequests[filename] = true;
+            DownloadFile(Core.Utils.Settings.ServerAddress(ServerUrl + texturePrefix + filename), location, () =>
+            {
+                pendingThumbnailRequests.Remove(filename);
+                completed();
+            });
         }
 
         /// <summary>
@@ -265,7 +348,9 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="location">The output file location.</param>
         protected void DownloadFile(string url, string location, System.Action completed)
         {
-         
+            var client = new WebClient();
+            client.OpenReadCompleted += DownloadFileCompleted;
+            client.OpenReadAsync(new Uri(url), new DownloadFileUserData { Location = location, Completed = completed });
         }
 
         /// <summary>
@@ -275,7 +360,17 @@ namespace Alvatec.InfiniteRunway.Utils
         /// <param name="e">The <see cref="OpenReadCompletedEventArgs" /> instance containing the event data.</param>
         private void DownloadFileCompleted(object sender, OpenReadCompletedEventArgs e)
         {
-
+            var data = (DownloadFileUserData)e.UserState;
+            if (e.Error != null)
+            {
+                OnError(e.Error.GetBaseException().Message, null);
+                return;
+            }
+            CreateDirectory(Path.GetDirectoryName(data.Location));
+            using (e.Result)
+            using (var file = File.Create(data.Location))
+                e.Result.CopyTo(file);
+            data.Completed();
         }
 
 
@@ -290,13 +385,15 @@ namespace Alvatec.InfiniteRunway.Utils
 
             public string Location
             {
-                set { }
+                get { return _location; }
+                set { _location = value; }
             }
 
 
             public System.Action Completed
             {
-                set { }
+                get { return _completed; }
+                set { _completed = value; }
             }
         }
     }

@@ -19,7 +19,7 @@ namespace Alvatec.InfiniteRunway.Utils
 		[DataMember]
 		public DateTime UpdatedTime { set {  } }
 		[DataMember]
-		public PackageManifest[] Packages { set { packages = value; } }
+		public PackageManifest[] Packages { get { return packages; } set { packages = value; } }
 	}
 
 	/// <summary>
@@ -41,24 +41,24 @@ namespace Alvatec.InfiniteRunway.Utils
 		bool notSupported;
 		bool allFilesAvailable;
 		[DataMember]
-		public PackageType Type { set { type = value; } }
+		public PackageType Type { get { return type; } set { type = value; } }
 		[DataMember]
-		public Version Version { set { version = value; } }
+		public Version Version { get { return version; } set { version = value; } }
 		[DataMember]
 		public Version MinSupportedVersion { set { minSupportedVersion = value; } }
 		[DataMember]
-		public string Destination { set { destination = value; } }
+		public string Destination { get { return destination; } set { destination = value; } }
 		/// <summary>
 		/// Packages are identified by this id, which Dependencies refers to.
 		/// </summary>
 		[DataMember]
 		public Guid PackageID { get; set; }
 		[DataMember]
-		public string Name { set { name = value; } }
+		public string Name { get { return name; } set { name = value; } }
 		[DataMember]
 		public InfiniteFlight.DataTypes.PlatformID[] SupportedPlatforms { set { supportedPlatforms = value; } }
 		[DataMember]
-		public string[] Files { set { files = value; } }
+		public string[] Files { get { return files; } set { files = value; } }
 		/// <summary>
 		/// Ids of other packages, matching their PackageID values.
 		/// </summary>
@@ -69,7 +69,7 @@ namespace Alvatec.InfiniteRunway.Utils
 		/// These four flags have no DataMember, so they are never read from or written to the
 		/// manifest.
 		/// </summary>
-		public bool Available { set { available = value; } }
+		public bool Available { get { return available; } set { available = value; } }
 		public bool UpdateAvailable { set { updateAvailable = value; } }
 		public bool NotSupported { set { notSupported = value; } }
 		public bool AllFilesAvailable { set { allFilesAvailable = value; } }

@@ -70,7 +70,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public string Url
         {
-            set { }
+            get { return url; }
+            set { url = value; }
         }
 
         /// <summary>
@@ -81,7 +82,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public string TempFilename
         {
-            set { }
+            get { return tempFilename; }
+            set { tempFilename = value; }
         }
 
         /// <summary>
@@ -92,7 +94,7 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public Guid ID
         {
-            set { }
+            get; set;
         }
 
         /// <summary>
@@ -103,7 +105,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public int Percentage
         {
-            set { }
+            get { return percentage; }
+            set { percentage = value; }
         }
 
         /// <summary>
@@ -114,7 +117,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public long TotalBytesToReceive
         {
-            set { }
+            get { return totalBytesToReceive; }
+            set { totalBytesToReceive = value; }
         }
 
         /// <summary>
@@ -125,7 +129,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public long BytesReceived
         {
-            set { }
+            get { return bytesReceived; }
+            set { bytesReceived = value; }
         }
 
         /// <summary>
@@ -136,7 +141,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public PackageStatus Status
         {
-            set { }
+            get { return status; }
+            set { status = value; }
         }
 
         /// <summary>
@@ -147,7 +153,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public PackageManifest Package
         {
-            set { }
+            get { return package; }
+            set { package = value; }
         }
 
 
@@ -159,7 +166,8 @@ namespace Alvatec.InfiniteRunway.Utils
         /// </value>
         public PackageManifest ParentRequestingPackage
         {
-            set { }
+            get { return parentRequestPackage; }
+            set { parentRequestPackage = value; }
         }
 
 

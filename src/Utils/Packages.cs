@@ -7,6 +7,9 @@ namespace Alvatec.InfiniteRunway.Utils
 	/// </summary>
 	public enum PackageType
 	{
+		Aircraft,
+		Scenery,
+		Missions,
 	}
 
 	/// <summary>
@@ -14,6 +17,11 @@ namespace Alvatec.InfiniteRunway.Utils
 	/// </summary>
 	public enum PackageStatus
 	{
+		Queued,
+		Downloading,
+		Installing,
+		Completed,
+		Failed,
 	}
 
 	/// <summary>
@@ -23,11 +31,13 @@ namespace Alvatec.InfiniteRunway.Utils
 	{
 		public PackageDownloadFailedEventArgs (PackageManifest package, string message)
 		{
+			Package = package;
+			Message = message;
 		}
 
-		public string Message { set; private get; }
+		public string Message { set; get; }
 
-		public PackageManifest Package { set; private get; }
+		public PackageManifest Package { set; get; }
 	}
 
 	/// <summary>
@@ -37,8 +47,9 @@ namespace Alvatec.InfiniteRunway.Utils
 	{
 		public PackageDownloadCompletedEventArgs (PackageManifest package)
 		{
+			Package = package;
 		}
 
-		public PackageManifest Package { set; private get; }
+		public PackageManifest Package { set; get; }
 	}
 }

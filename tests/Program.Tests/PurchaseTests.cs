@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
@@ -10,6 +11,7 @@ using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Utils;
 using GameServer;
 using Microsoft.WindowsAzure.MobileServices;
 using StoreKit;
@@ -33,6 +35,8 @@ namespace Program.Tests
         readonly List<string> alerts = new List<string>();
         readonly Server server;
         readonly AircraftDataModel spitfire = DynamicList.Aircraft[1];
+        readonly AircraftDataModel a380 = DynamicList.Aircraft.Single(a => a.ShortName == "A380");
+        readonly string packages;
 
         public PurchaseTests()
         {
@@ -41,7 +45,8 @@ namespace Program.Tests
             probe.Start();
             Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
             probe.Stop();
-            server = new Server(Settings.Get("ServerAddress", ""), Path.Combine(FileSystem.AppDataRoot, "packages"));
+            packages = Path.Combine(FileSystem.AppDataRoot, "packages", "2016.06");
+            server = new Server(Settings.Get("ServerAddress", ""), Path.GetDirectoryName(packages));
             InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
             new InfiniteFlightCloudService();
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
@@ -60,6 +65,11 @@ namespace Program.Tests
             InfiniteFlightCloudService.SignOut();
             InfiniteFlightCloudService.Settings = new CloudSettings();
             SKPaymentQueue.DefaultQueue.Reset();
+            a380.Downloaded = false;
+            DI.Aircraft.missions.RemoveWhere(m => m.Description == "Sunset approach");
+            foreach (string folder in new[] { "Content", "Missions" })
+                if (Directory.Exists(Path.Combine(FileSystem.DocumentsRoot, folder)))
+                    Directory.Delete(Path.Combine(FileSystem.DocumentsRoot, folder), true);
             PageManager.ResetPage(new PageBase());
             PageManager.Update(0);
             UIAlertView.Answer = null;
@@ -107,11 +117,11 @@ namespace Program.Tests
             TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
         }
 
-        AircraftPage BuySpitfire()
+        AircraftPage Buy(AircraftDataModel model)
         {
             var page = Show(new AircraftPage());
             ListBox aircraft = TestUi.Find<ListBox>(page.mainGrid)[0];
-            TestUi.Tap(aircraft.GetItemBounds(1).Center.ToVector2());
+            TestUi.Tap(aircraft.GetItemBounds(aircraft.Items.IndexOf(model)).Center.ToVector2());
             Assert.Equal(Strings.Buy, page.okButton.Text);
             TestUi.Tap(page.okButton);
             return page;
@@ -122,7 +132,7 @@ namespace Program.Tests
         {
             Account account = SignUp("ann");
             SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
-            AircraftPage page = BuySpitfire();
+            AircraftPage page = Buy(spitfire);
             WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(spitfire.IsPurchased);
             Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
@@ -155,7 +165,7 @@ namespace Program.Tests
         public void RestoreCreditsAPurchasePaidWhileSignedOut()
         {
             SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
-            BuySpitfire();
+            Buy(spitfire);
             WaitUntil(() => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
             Assert.False(spitfire.IsPurchased);
 
@@ -165,6 +175,57 @@ namespace Program.Tests
             Assert.Contains(Strings.PurchasesRestored + 1, alerts);
             WaitUntil(() => spitfire.IsPurchased);
             Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
+        }
+    
+        /// <summary>
+        /// A package on the host: a zip of these files under these names.
+        /// </summary>
+        void Host(string name, params (string Name, string Text)[] files)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(packages, name)));
+            using (var zip = ZipFile.Open(Path.Combine(packages, name), ZipArchiveMode.Create))
+                foreach (var file in files)
+                    using (var writer = new StreamWriter(zip.CreateEntry(file.Name).Open()))
+                        writer.Write(file.Text);
+        }
+
+        [Fact]
+        public void AnOwnedAircraftsPackageMissingOnTheHostFailsAndOnceThereIsInstalledAndRead()
+        {
+            SignUp("dan");
+            SKPaymentQueue.DefaultQueue.PayNext(a380.ID.ToString());
+            AircraftPage page = Buy(a380);
+            WaitUntil(() => page.okButton.Text == Strings.Download);
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => alerts.Any(a => a.StartsWith("The download failed")));
+            Assert.Equal(Strings.Get("Error"), page.okButton.Text);
+            Assert.False(a380.Downloaded);
+
+            string definition = File.ReadAllText(Path.Combine(FileSystem.ContentRoot, "Aircraft", "A380.json")).Replace("\"Airbus A380-800\"", "\"Airbus A380-800 (package)\"");
+            Host("A380.zip", ("Aircraft/A380.json", definition));
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => page.okButton.Text == Strings.OK);
+            Assert.True(a380.Downloaded);
+            try
+            {
+                new AircraftManager().Load();
+                Assert.Equal("Airbus A380-800 (package)", DynamicList.Aircraft.Single(a => a.ShortName == "A380").Configuration.FullName);
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(FileSystem.DocumentsRoot, "Content"), true);
+                new AircraftManager().Load();
+            }
+        }
+
+        [Fact]
+        public void TheMissionsPackageDownloadsFromTheAboutPageAndItsMissionsAreRead()
+        {
+            Host("Resources/Missions.zip", ("Sunset.json", "{ \"Description\": \"Sunset approach\" }"));
+            Show(new AboutPage());
+            Tap("Missions");
+            WaitUntil(() => PageManager.CurrentPage is MissionsPage);
+            Assert.Contains(DI.Aircraft.missions, m => m.Description == "Sunset approach");
         }
     }
 }

@@ -21,6 +21,9 @@ namespace Program.Tests
         {
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("appdata").FullName;
             FileSystem.DocumentsRoot = Directory.CreateTempSubdirectory("documents").FullName;
+            // The weights' file name is taken once, from the folder of the moment: this one, not
+            // that of a test which deletes its folder.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(WeightAndBalanceSettings).TypeHandle);
         }
 
         public static T Show<T>(T page) where T : PageBase
