@@ -41,15 +41,43 @@ namespace Alvatec.InfiniteRunway
             SetupTabControl();
             InfiniteFlightCloudService.Instance.AuthenticationCompleted += CloudService_AuthenticationCompleted;
             mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(700f, 0f), new ColumnDefinition(0f, 1f, true) });
-            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
-            mainGrid.AddChild(1, 0, connectedGrid);
-            mainGrid.AddChild(1, 0, disconnectedGrid);
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(56f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            mainGrid.AddChild(0, 0, 3, 1, new UserStatusControl());
+            mainGrid.AddChild(1, 1, connectedGrid);
+            mainGrid.AddChild(1, 1, disconnectedGrid);
             var backButton = new Button(Strings.Back, false) { Margin = new Margin(250, 20) };
             backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
-            mainGrid.AddChild(1, 1, backButton);
+            mainGrid.AddChild(1, 2, backButton);
             UpdateControls();
             if (InfiniteFlightCloudService.UserState.IsAuthenticated)
-                InfiniteFlightCloudService.LoadUserInfo().ContinueWith(t => UpdateControls());
+                LoadAccount();
+        }
+
+        /// <summary>
+        /// Reads the account, its details and the grades from the service, then shows them; the
+        /// pilot's grade is the highest one whose flight time and landings are met.
+        /// </summary>
+        async void LoadAccount()
+        {
+            try
+            {
+                await InfiniteFlightCloudService.LoadUserInfo();
+                var api = new ApiCall();
+                UserDetails details = (await api.GetUserDetails()).FirstOrDefault();
+                ATCSettings settings = await api.GetATCSettings(new ATCSettings());
+                if (details != null && settings != null && details.PilotStats != null)
+                {
+                    standingTextBlock.Text = Strings.Standing + ": " + details.Standing.ToString("0.#");
+                    control.Levels = settings.GradeLevels;
+                    details.PilotStats.GradeLevel = settings.GradeLevels.Where(l => details.PilotStats.TotalFlightTime >= l.MinFlightTime && details.PilotStats.TotalLandings >= l.MinLandingCount).Select(l => l.Id).DefaultIfEmpty(0).Max();
+                    InfiniteFlightCloudService.Stats = details.PilotStats;
+                }
+            }
+            catch (Exception)
+            {
+                // Without the service the page shows what the device keeps.
+            }
+            UpdateControls();
         }
 		#endregion
 
