@@ -72,6 +72,8 @@ namespace Program.Tests
         [Fact]
         public void RestoreOnAStoreNeverPaidRestoresNothing()
         {
+            // The program's cloud service starts the store's purchase manager.
+            new InfiniteFlightCloudService();
             Open<SettingsPage>("Settings");
             UIKit.UIAlertView shown = null;
             UIKit.UIAlertView.Answer = alert => { shown = alert; return 0; };
