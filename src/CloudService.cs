@@ -853,11 +853,8 @@ namespace Alvatec.InfiniteRunway
       [ProtoMember(1)]
       public Guid[] Products
       {
-        // The setter discards the value, so deserializing into this class keeps no product list.
-        set
-        {
-
-        }
+        get;
+        set;
       }
     }
     /// <summary>
@@ -900,6 +897,8 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void SaveProducts()
     {
+      using (var stream = File.Create(Path.Combine(FileSystem.AppDataRoot, ProductsFilename)))
+        Serializer.Serialize(stream, new ProductsData { Products = PurchasedItems.ToArray() });
     }
 
     /// <summary>
@@ -907,6 +906,12 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void LoadProducts()
     {
+      string path = Path.Combine(FileSystem.AppDataRoot, ProductsFilename);
+      wasProductFileAbsent = !File.Exists(path);
+      if (wasProductFileAbsent)
+        return;
+      using (var stream = File.OpenRead(path))
+        PurchasedItems = new List<Guid>(Serializer.Deserialize<ProductsData>(stream).Products ?? new Guid[0]);
     }
 
 

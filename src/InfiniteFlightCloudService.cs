@@ -125,6 +125,8 @@ namespace Alvatec.InfiniteRunway
 			Instance = this;
 			LoadAuthentication();
 			InitializeStandaloneIAP();
+			if (authenticationInfo != null)
+				LoadProducts();
 		}
 
 		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
@@ -206,6 +208,7 @@ namespace Alvatec.InfiniteRunway
 			LogoutMobileService ();
 			authenticationInfo = null;
 			PurchasedItems = new List<Guid>();
+			SaveProducts();
 			IsAuthenticated = false;
 			SessionManager.SessionKey = null;
 			UserInfo = null;
@@ -230,6 +233,8 @@ namespace Alvatec.InfiniteRunway
 				currentCloudService.IsAuthenticated = true;
 				SessionManager.SessionKey = currentCloudService.authenticationInfo.Token;
 				await LoadUserInfo();
+				// What the user owns is the service's to say.
+				await currentCloudService.UpdateGameItems();
 			}
 			return signIn;
 		}
@@ -552,6 +557,7 @@ namespace Alvatec.InfiniteRunway
 										ownedGameItems.Add(item.ProductID);
 									}
 									PurchasedItems = new List<Guid>(ownedGameItems);
+									SaveProducts();
 								}
 							}
 						}

@@ -136,6 +136,10 @@ namespace Program.Tests
             WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(spitfire.IsPurchased);
             Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
+
+            // The next start of the program still counts it as owned.
+            new InfiniteFlightCloudService();
+            Assert.True(spitfire.IsPurchased);
         }
 
         [Fact]
