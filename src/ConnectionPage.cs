@@ -397,6 +397,7 @@ namespace Alvatec.InfiniteRunway
 
         void CloudService_GameItemPurchaseStarted(object sender, GameItemPurchaseEventArgs e)
         {
+            ShowPage(waitGrid);
         }
 
         /// <summary>
