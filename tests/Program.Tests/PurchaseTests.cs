@@ -146,7 +146,7 @@ namespace Program.Tests
         public void TheLiveSubscriptionUnpaidStaysLockedAndPaidIsRecordedAndOpensLive()
         {
             Account account = SignUp("bea");
-            var page = Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
+            Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
             Tap(Strings.YearlyPlan);
             Assert.Contains("error.transactFail", alerts);
             Assert.NotEqual(SubscriptionStatus.Subscribed, InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0));
