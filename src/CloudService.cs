@@ -23,10 +23,14 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public List<Guid> PurchasedItems
     {
-      // The setter discards the value, so assigning a list here has no effect on any stored state.
+      get
+      {
+        return purchasedItems;
+      }
       set
 
       {
+        purchasedItems = value;
       }
     }
     /// <summary>
@@ -611,6 +615,7 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private List<Guid> purchasedItems = new List<Guid>();
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
@@ -848,11 +853,8 @@ namespace Alvatec.InfiniteRunway
       [ProtoMember(1)]
       public Guid[] Products
       {
-        // The setter discards the value, so deserializing into this class keeps no product list.
-        set
-        {
-
-        }
+        get;
+        set;
       }
     }
     /// <summary>
@@ -895,6 +897,8 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void SaveProducts()
     {
+      using (var stream = File.Create(Path.Combine(FileSystem.AppDataRoot, ProductsFilename)))
+        Serializer.Serialize(stream, new ProductsData { Products = PurchasedItems.ToArray() });
     }
 
     /// <summary>
@@ -902,6 +906,12 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void LoadProducts()
     {
+      string path = Path.Combine(FileSystem.AppDataRoot, ProductsFilename);
+      wasProductFileAbsent = !File.Exists(path);
+      if (wasProductFileAbsent)
+        return;
+      using (var stream = File.OpenRead(path))
+        PurchasedItems = new List<Guid>(Serializer.Deserialize<ProductsData>(stream).Products ?? new Guid[0]);
     }
 
 
