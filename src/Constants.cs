@@ -24,5 +24,14 @@ namespace Alvatec.InfiniteRunway
         {
             get { return new TableInterpolator(new float[] { 0, 5, 30, 80, 160 }, new float[] { 0, 0.1f, 0.35f, 0.6f, 0.8f }); }
         }
+
+        /// <summary>
+        /// Where scenery packs lie: on this device, under the content, and on the package host.
+        /// </summary>
+        public static class Scenery
+        {
+            public const string Path = "Scenery/1.0/";
+            public const string RemotePath = "Scenery/1.0/";
+        }
     }
 }

@@ -10,6 +10,12 @@ namespace Alvatec.InfiniteRunway
         public double Longitude;
         public double Altitude;
 
+        /// <summary>
+        /// The WGS-84 ellipsoid's semi-axes, in meters.
+        /// </summary>
+        public const double WGS84_equator_radius = 6378137.0;
+        public const double WGS84_polar_radius = 6356752.314245;
+
         public Coordinate(double latitude, double longitude)
         {
             Latitude = latitude;

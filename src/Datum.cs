@@ -82,7 +82,7 @@ namespace Alvatec.InfiniteRunway
             // m, so absolute ECEF positions keep only half-metre resolution.
             coordinateECEF.X = (float)((rn + altitude) * cosLatitude * cosLongitude);
             coordinateECEF.Y = (float)((rn + altitude) * cosLatitude * sinLongitude);
-            coordinateECEF.Z = (float)((rn + altitude) * sinLatitude);
+            coordinateECEF.Z = (float)((rn * (1 - this.FirstEccentricitySquared) + altitude) * sinLatitude);
         }
 
         public void ConvertLLAToECEF(Coordinate[] sourceLLA, Vector3D[] destinationECEF)

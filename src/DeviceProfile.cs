@@ -1,4 +1,4 @@
-using Alvatec.InfiniteRunway.Flight;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -51,6 +51,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public static void Initialize()
         {
+            var device = InfiniteRunwayGame.Instance == null ? null : InfiniteRunwayGame.Instance.GraphicsDevice;
+            profileType = device != null && device.GraphicsProfile == GraphicsProfile.Reach ? ProfileType.Reach : ProfileType.High;
         }
 
         #endregion Methods ¥

@@ -490,5 +490,6 @@ namespace Alvatec.InfiniteRunway
         Low = 0,
         Medium = 1,
         High = 2,
+        Reach = 3,
     }
 }

@@ -17,6 +17,16 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		public bool UseIsolatedStorage { set; get; }
 
+		/// <summary>
+		/// Where the shaders lie under the content root.
+		/// </summary>
+		public const string ShaderPath = "Shaders/";
+
+		/// <summary>
+		/// Set to clear what the renderer draws into before each drawing, to see it alone.
+		/// </summary>
+		public static bool EnableRenderDebugDraw;
+
 		Texture2D placeholder;
 
 		/// <summary>

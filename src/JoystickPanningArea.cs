@@ -114,9 +114,7 @@ namespace Alvatec.InfiniteRunway
                 this.pressedFingerID = 0;
                 this.IsPinching = false;
 
-#if SCENERY
                 BuildingRequest.Instance.CancelRequest();
-#endif
             }
 
             if (this.FingerReleased != null)

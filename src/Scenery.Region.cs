@@ -1,11 +1,63 @@
+using System.Collections.Generic;
+using Alvatec.Framework;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// A scenery as a region of the world: the identifier the service gives it and its name.
+    /// A scenery as a region of the world: the identifier the service gives it, its bounds, and the
+    /// drawing of its elevations for the terrain renderer.
     /// </summary>
     public partial class Scenery
     {
         public string Id { get; set; }
-        public string Name { get; set; }
+
+        public RectangleD Bounds
+        {
+            get { return definition.Bounds; }
+        }
+
+        GraphicsDevice GraphicsDevice
+        {
+            get { return InfiniteRunwayGame.Instance.GraphicsDevice; }
+        }
+
+        /// <summary>
+        /// Without extended bounds, every elevation feature is drawn and the extremes start again.
+        /// </summary>
+        private void BoundsSetup()
+        {
+            this.MinElevation = 0;
+            this.MaxElevation = 0;
+        }
+
+        /// <summary>
+        /// Draws a rectangle with the effect applied by the caller.
+        /// </summary>
+        private void DrawQuad(float x, float y, float width, float height)
+        {
+            var vertices = new[]
+            {
+                new VertexPositionTexture(new Vector3(x, y, 0), new Vector2(0, 0)),
+                new VertexPositionTexture(new Vector3(x + width, y, 0), new Vector2(1, 0)),
+                new VertexPositionTexture(new Vector3(x, y + height, 0), new Vector2(0, 1)),
+                new VertexPositionTexture(new Vector3(x + width, y + height, 0), new Vector2(1, 1)),
+            };
+            GraphicsDevice.DrawUserPrimitives(PrimitiveType.TriangleStrip, vertices, 0, 2);
+        }
+
+        /// <summary>
+        /// The places of the airports: on the map in degrees (X longitude, Y latitude) and in the
+        /// world in meters (X east, Y north of the origin). They outlive a flight.
+        /// </summary>
+        public static class Airports
+        {
+            public static class AirportPoints
+            {
+                public static readonly List<Vector2D> Points = new List<Vector2D>();
+                public static readonly List<Vector2D> WorldMapPoints = new List<Vector2D>();
+            }
+        }
     }
 }

@@ -34,12 +34,15 @@ namespace Alvatec.InfiniteRunway
 
         private SceneryDefinition definition;
 
-        private int tileSize;
+        /// <summary>
+        /// Tiles span one degree, as their names give whole degrees.
+        /// </summary>
+        private int tileSize = 1;
         /// <summary>
         /// One R-tree per layer name, such as "elevations" or "airport". GetFeatures indexes this
         /// map by the layer name directly.
         /// </summary>
-        private Dictionary<string, RTree<SceneryFeature>> features;
+        private Dictionary<string, RTree<SceneryFeature>> features = new Dictionary<string, RTree<SceneryFeature>>();
 
         // Import/export buffers
 
@@ -91,7 +94,7 @@ namespace Alvatec.InfiniteRunway
         {
             get
             {
-                return this.definition.FileNames;
+                return this.definition.SceneryFiles;
             }
         }
 
@@ -99,7 +102,7 @@ namespace Alvatec.InfiniteRunway
         {
             get
             {
-                return this.definition.IsAvailableInTrial;
+                return this.definition.AvailableInTrial;
             }
         }
 
@@ -115,7 +118,7 @@ namespace Alvatec.InfiniteRunway
         {
             get
             {
-                return this.definition.Filename;
+                return this.definition.FullName;
             }
         }
 
@@ -123,7 +126,7 @@ namespace Alvatec.InfiniteRunway
         {
             get
             {
-                return this.definition.IsFrancaceLocation;
+                return this.definition.FreeIAP;
             }
         }
 
@@ -196,7 +199,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Initialize()
         {
-            var fullPath = DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + definition.FileNames[0];
+            var fullPath = DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + definition.SceneryFiles[0];
 
             var fileSystem = new DiskFileSystem(fullPath);
             var indexedDataFileProvider = new IndexedDataFileProvider(
@@ -211,15 +214,23 @@ namespace Alvatec.InfiniteRunway
 
             Format.Initialize(fullPath);
 
+            if (Terrain.Instance == null)
+            {
+                // No terrain renderer runs (see Terrain), so there is nothing to draw the
+                // elevations for: only the tiles are read.
+                this.LoadTiles();
+                return;
+            }
+
             // The Reach profile gets the "ElevationsByte" shader; every other profile gets
             // "Elevations".
             if (DeviceProfile.ProfileType == ProfileType.Reach)
             {
-                terrainLayerEffect = GameManager.Instance.Content.Load<Effect>(ContentManager.ShaderPath + "ElevationsByte");
+                terrainLayerEffect = InfiniteRunwayGame.Instance.Content.Load<Effect>(InfiniteFlightContentManager.ShaderPath + "ElevationsByte");
             }
             else
             {
-                terrainLayerEffect = GameManager.Instance.Content.Load<Effect>(ContentManager.ShaderPath + "Elevations");
+                terrainLayerEffect = InfiniteRunwayGame.Instance.Content.Load<Effect>(InfiniteFlightContentManager.ShaderPath + "Elevations");
             }
 
             // The target is one texel larger than TileSize on each axis, so neighbouring tiles
@@ -241,9 +252,11 @@ namespace Alvatec.InfiniteRunway
             var h = definition.Bounds.Size.Height;
 
             features.Clear();
+            features["airport"] = new RTree<SceneryFeature>();
+            features["navaid"] = new RTree<SceneryFeature>();
 
             // Assume all content files have the same naming convention
-            var fileName = this.definition.FileNames[0];
+            var fileName = this.definition.SceneryFiles[0];
             // Strips the last five characters of the first file name to get the prefix shared by
             // all tile files.
             var start = fileName.Remove(fileName.Length - 5);
@@ -287,6 +300,20 @@ namespace Alvatec.InfiniteRunway
                                     continue;
                                 }
                             }
+
+                            var aviationDataLayer = tileData[o] as AviationDataLayer;
+                            if (aviationDataLayer != null)
+                            {
+                                foreach (var airport in aviationDataLayer.AviationData.Airports)
+                                {
+                                    features["airport"].Insert(new Airport(airport));
+                                }
+
+                                foreach (var navaid in aviationDataLayer.AviationData.Navaids)
+                                {
+                                    features["navaid"].Insert(new Navaid(navaid));
+                                }
+                            }
                         }
                     }
                 }
@@ -306,7 +333,7 @@ namespace Alvatec.InfiniteRunway
         {
             this.terrainLayerEffect.Parameters["DEMOffset"].SetValue(offset);
 
-            if (ContentManager.EnableRenderDebugDraw)
+            if (InfiniteFlightContentManager.EnableRenderDebugDraw)
             {
                 GraphicsDevice.Clear(Color.Transparent);
             }
@@ -415,20 +442,31 @@ namespace Alvatec.InfiniteRunway
         /// Splits the scaled value into three bytes. R holds the whole hundreds, G the remaining
         /// hundredths, and B the finer remainder in tenths. Alpha is always 255.
         /// </summary>
-        private void EncodeElevation(float value, ref Color color)
+        internal void EncodeElevation(float value, ref Color color)
         {
             color.R = 0; color.G = 0; color.B = 0; color.A = 0;
 
             var inmeters = (double)value / 609.6;
-            var flightlevel = (int)Math.Round(inmeters / 100.0);
+            var flightlevel = (int)Math.Floor(inmeters / 100.0);
             color.R = (byte)flightlevel;
             inmeters = (float)((inmeters - ((int)flightlevel * 100)) / 100.0);
-            var feet = (int)Math.Round(inmeters * 100.0);
+            var feet = (int)Math.Floor(inmeters * 100.0);
             color.G = (byte)feet;
             inmeters = (inmeters - ((int)feet * .01f)) / .001f;
-            color.B = (byte)Math.Round(inmeters * 10);
+            color.B = (byte)Math.Floor(inmeters * 10);
 
             color.A = 255;
+        }
+
+        /// <summary>
+        /// The ground elevation (meters) at a place, from the elevation raster that covers it; sea
+        /// level where no tile does.
+        /// </summary>
+        public float GetElevation(double latitude, double longitude)
+        {
+            var found = new List<SceneryFeature>();
+            GetFeatures("elevations", longitude, latitude, longitude, latitude, found);
+            return found.Count == 0 ? 0 : ((Elevations)found[0]).GetElevation(longitude, latitude);
         }
 
         /// <summary>
@@ -437,7 +475,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Deinitialize()
         {
-            this.terrainTileRenderTarget.Dispose();
+            this.terrainTileRenderTarget?.Dispose();
             this.terrainLayerEffect = null;
         }
 

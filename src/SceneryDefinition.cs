@@ -24,22 +24,35 @@ namespace Alvatec.InfiniteRunway
 		private bool downloadable;
 		private string defaultAirport;
 		private string description;
+		private Guid id;
+		private RectangleD bounds;
+
+		/// <summary>
+		/// The part of the bounds that the scenery draws; not stored.
+		/// </summary>
+		public RectangleD ExtendedBounds { get; set; } = RectangleD.Empty;
 
 		[ProtoMember (1)]
 		public Guid ID {
+			get { return this.id; }
 			set {
+				this.id = value;
 			}
 		}
 
 		[ProtoMember (2)]
 		public string Name {
+			get { return this.name; }
 			set {
+				this.name = value;
 			}
 		}
 
 		[ProtoMember (3)]
 		public RectangleD Bounds {
+			get { return this.bounds; }
 			set {
+				this.bounds = value;
 			}
 		}
 
@@ -48,19 +61,25 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		[ProtoMember (4)]
 		public string[] SceneryFiles {
+			get { return this.sceneryFiles; }
 			set {
+				this.sceneryFiles = value;
 			}
 		}
 
 		[ProtoMember (5)]
 		public bool AvailableInTrial {
+			get { return this.availableInTrial; }
 			set {
+				this.availableInTrial = value;
 			}
 		}
 
 		[ProtoMember (6)]
 		public string FullName {
+			get { return this.fullName; }
 			set {
+				this.fullName = value;
 			}
 		}
 
@@ -69,13 +88,17 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		[ProtoMember (7)]
 		public bool FreeIAP {
+			get { return this.freeIAP; }
 			set {
+				this.freeIAP = value;
 			}
 		}
 
 		[ProtoMember (8)]
 		public string DefaultTexture {
+			get { return this.defaultTexture; }
 			set {
+				this.defaultTexture = value;
 			}
 		}
 
@@ -84,19 +107,25 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		[ProtoMember (9)]
 		public bool Downloadable {
+			get { return this.downloadable; }
 			set {
+				this.downloadable = value;
 			}
 		}
 
 		[ProtoMember (10)]
 		public string DefaultAirport {
+			get { return this.defaultAirport; }
 			set {
+				this.defaultAirport = value;
 			}
 		}
 
 		[ProtoMember (11)]
 		public string Description {
+			get { return this.description; }
 			set {
+				this.description = value;
 			}
 		}
 	}

@@ -1,6 +1,8 @@
 #region Using directives
 
+using System;
 using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.InfiniteRunway.IO;
@@ -50,6 +52,9 @@ namespace Alvatec.InfiniteRunway.SceneryFeatures
 
         public Airport(AirportDefinition definition)
         {
+            this.Definition = definition;
+            this.ElevationInMeters = definition.Elevation;
+            this.Bounds = new RectangleD(definition.MinX, definition.MinY, definition.MaxX - definition.MinX, definition.MaxY - definition.MinY);
         }
 
         #endregion
@@ -64,6 +69,8 @@ namespace Alvatec.InfiniteRunway.SceneryFeatures
 
         public Navaid(NavaidBase definition)
         {
+            this.Definition = definition;
+            this.Bounds = new RectangleD(definition.Longitude, definition.Latitude, 0, 0);
         }
     }
 
@@ -135,6 +142,26 @@ namespace Alvatec.InfiniteRunway.SceneryFeatures
 
         public Elevations(RasterLayer rasterLayer, TileData tileData)
         {
+            this.Width = rasterLayer.Width;
+            this.Height = rasterLayer.Height;
+            this.Data = new short[rasterLayer.Data.Length / 2];
+            System.Buffer.BlockCopy(rasterLayer.Data, 0, this.Data, 0, this.Data.Length * 2);
+            this.Bounds = tileData.Bounds;
+        }
+
+        /// <summary>
+        /// The elevation (meters) at a place of the tile, between its four nearest samples. Row 0
+        /// lies along the southern edge, column 0 along the western one.
+        /// </summary>
+        public float GetElevation(double longitude, double latitude)
+        {
+            var x = MathHelper.Clamp((float)((longitude - Bounds.Left) / Bounds.Width * (Width - 1)), 0, Width - 1);
+            var y = MathHelper.Clamp((float)((latitude - Bounds.Top) / Bounds.Height * (Height - 1)), 0, Height - 1);
+            int x0 = Math.Min((int)x, Width - 2), y0 = Math.Min((int)y, Height - 2);
+            float fx = x - x0, fy = y - y0;
+            float south = MathHelper.Lerp(Data[y0 * Width + x0], Data[y0 * Width + x0 + 1], fx);
+            float north = MathHelper.Lerp(Data[(y0 + 1) * Width + x0], Data[(y0 + 1) * Width + x0 + 1], fx);
+            return MathHelper.Lerp(south, north, fy);
         }
 
         #endregion

@@ -35,27 +35,40 @@ namespace Alvatec.InfiniteRunway
     }
 
     /// <summary>
+    /// The types of raster layer, by the names tiles are written with.
+    /// </summary>
+    public static class RasterLayerType
+    {
+        public const string Elevation = LayerType.Elevation;
+    }
+
+    /// <summary>
     /// A tile file begins with this header: the tile bounds and where each layer's data lies in the
     /// file.
     /// </summary>
     [ProtoContract]
     public class TileHeader
     {
-        private Dictionary<string, LayerInfo> layerLocations;
+        private RectangleD bounds;
+        private Dictionary<string, LayerInfo> layerLocations = new Dictionary<string, LayerInfo>();
 
         [ProtoMember(1)]
         public RectangleD Bounds
         {
+            get { return this.bounds; }
             set
             {
+                this.bounds = value;
             }
         }
 
         [ProtoMember(2)]
         public Dictionary<string, LayerInfo> LayerLocations
         {
+            get { return this.layerLocations; }
             set
             {
+                this.layerLocations = value;
             }
         }
     }
@@ -73,61 +86,80 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(1)]
         public long Offset
         {
+            get { return this.offset; }
             set
             {
+                this.offset = value;
             }
         }
 
         [ProtoMember(2)]
         public long Size
         {
+            get { return this.size; }
             set
             {
+                this.size = value;
             }
         }
     }
 
     public class TileData
     {
-        private List<SceneryLayer> layers;
+        private RectangleD bounds;
+        private List<SceneryLayer> layers = new List<SceneryLayer>();
 
         public RectangleD Bounds
         {
+            get { return this.bounds; }
             set
             {
+                this.bounds = value;
             }
         }
 
         public List<SceneryLayer> Layers
         {
+            get { return this.layers; }
             set
             {
+                this.layers = value;
             }
         }
 
         public double MinLatitude
         {
-            get;
+            get { return this.bounds.Top; }
         }
 
         public double MaxLatitude
         {
-            get;
+            get { return this.bounds.Bottom; }
         }
 
         public double MinLongitude
         {
-            get;
+            get { return this.bounds.Left; }
         }
 
         public double MaxLongitude
         {
-            get;
+            get { return this.bounds.Right; }
         }
 
+        public int Count
+        {
+            get { return this.layers.Count; }
+        }
+
+        public SceneryLayer this[int index]
+        {
+            get { return this.layers[index]; }
+        }
 
         internal void AddLayer(SceneryLayer newLayer)
         {
+            this.layers.Add(newLayer);
         }
     }
 
@@ -147,8 +179,10 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(1)]
         public String Type
         {
+            get { return this.type; }
             set
             {
+                this.type = value;
             }
         }
     }
@@ -161,8 +195,10 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(2)]
         public AviationData AviationData
         {
+            get { return this.data; }
             set
             {
+                this.data = value;
             }
         }
     }
@@ -175,8 +211,10 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(2)]
         public AreaShape[] Shapes
         {
+            get { return this.shapes; }
             set
             {
+                this.shapes = value;
             }
         }
     }
@@ -189,8 +227,10 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(2)]
         public Building[] Buildings
         {
+            get { return this.data; }
             set
             {
+                this.data = value;
             }
         }
     }
@@ -208,24 +248,30 @@ namespace Alvatec.InfiniteRunway
         [ProtoMember(2)]
         public Int32 Width
         {
+            get { return this.width; }
             set
             {
+                this.width = value;
             }
         }
 
         [ProtoMember(3)]
         public Int32 Height
         {
+            get { return this.height; }
             set
             {
+                this.height = value;
             }
         }
 
         [ProtoMember(4)]
         public byte[] Data
         {
+            get { return this.data; }
             set
             {
+                this.data = value;
             }
         }
     }
@@ -238,10 +284,43 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal static void Write(string filename, TileData tileData)
         {
+            var header = new TileHeader { Bounds = tileData.Bounds };
+            var data = new MemoryStream();
+            foreach (var layer in tileData.Layers)
+            {
+                var offset = data.Length;
+                SerializeData(data, layer);
+                header.LayerLocations[layer.Type] = new LayerInfo { Offset = offset, Size = data.Length - offset };
+            }
+
+            using (var stream = File.Create(filename))
+            {
+                Serializer.SerializeWithLengthPrefix(stream, header, PrefixStyle.Base128);
+                data.WriteTo(stream);
+            }
         }
 
         private static void SerializeData(Stream stream, object header)
         {
+            Serializer.NonGeneric.Serialize(stream, header);
+        }
+
+        /// <summary>
+        /// Reads a tile that Write wrote: the header, then each layer from its byte range.
+        /// </summary>
+        internal static TileData Read(Stream stream)
+        {
+            var header = Serializer.DeserializeWithLengthPrefix<TileHeader>(stream, PrefixStyle.Base128);
+            var start = stream.Position;
+            var tileData = new TileData { Bounds = header.Bounds };
+            foreach (var location in header.LayerLocations.Values)
+            {
+                stream.Position = start + location.Offset;
+                var bytes = new byte[location.Size];
+                stream.ReadExactly(bytes);
+                tileData.AddLayer(Serializer.Deserialize<SceneryLayer>(new MemoryStream(bytes)));
+            }
+            return tileData;
         }
     }
 }

@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using ProtoBuf;
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.SceneryFeatures;
 
 namespace Alvatec.InfiniteRunway.Core
 
@@ -43,9 +44,7 @@ namespace Alvatec.InfiniteRunway.Core
 		private float velocity;
 		private float magneticDeviation;
 		private bool isCrashed;
-#if SCENERY
 		private Airport nearestAirport;
-#endif
 		private float sideForce;
 		private float gForce;
 		private SpoilerCommandState spoilersCommandState;
@@ -59,9 +58,7 @@ namespace Alvatec.InfiniteRunway.Core
 		private SpoilersPosition spoilersPosition;
 		private float screenCoverage;
 		private float screenCoverageCm;
-#if SCENERY
 		private Runway currentRunway;
-#endif
 		private float projectedBoundingRadius;
 		private bool isVisible;
 		/// <summary>
@@ -306,7 +303,6 @@ namespace Alvatec.InfiniteRunway.Core
             }
 		}
 		
-#if SCENERY
 		public Airport NearestAirport {
             get { return nearestAirport; }
             set
@@ -314,7 +310,6 @@ namespace Alvatec.InfiniteRunway.Core
                 nearestAirport = value;
             }
 		}
-#endif
 		
 		public float SideForce {
             get { return sideForce; }
@@ -447,7 +442,6 @@ namespace Alvatec.InfiniteRunway.Core
             }
 		}
 		
-#if SCENERY
 		public Runway CurrentRunway {
             get { return currentRunway; }
             set
@@ -455,7 +449,6 @@ namespace Alvatec.InfiniteRunway.Core
                 currentRunway = value;
             }
 		}
-#endif
 		
 		public float ProjectedBoundingRadius {
             get { return projectedBoundingRadius; }

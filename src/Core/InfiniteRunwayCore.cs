@@ -54,20 +54,14 @@ namespace Alvatec.InfiniteRunway.Core
 #endif
         private Earth earth;
 
-#if SCENERY
         private AviationDataManager aviationDataManager;
-#endif
         private Atmosphere atmosphere;
         private static InfiniteRunwayCore instance;
-#if SCENERY
         private AirportManager airportManager;
-#endif
         private bool initialized;
         private GameState gameState;
-#if SCENERY
         private List<Scenery> sceneries;
         private Scenery currentScenery;
-#endif
 #if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
 #endif
@@ -272,13 +266,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if SCENERY
         public AviationDataManager AviationDataManager
         {
             get { return this.aviationDataManager; }
             set { this.aviationDataManager = value; }
         }
-#endif
 
         public Atmosphere Atmosphere
         {
@@ -292,13 +284,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { instance = value; }
         }
 
-#if SCENERY
         public AirportManager AirportManager
         {
             get { return airportManager; }
             set { airportManager = value; }
         }
-#endif
 
         /// <summary>
         /// The place of the world's origin: x runs east and -z north from it, y is the height.
@@ -332,7 +322,6 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if SCENERY
         public List<Scenery> Sceneries
         {
             get { return this.sceneries; }
@@ -353,7 +342,6 @@ namespace Alvatec.InfiniteRunway.Core
                 }
             }
         }
-#endif
 
         public string LoadingStateString
         {
@@ -469,8 +457,20 @@ namespace Alvatec.InfiniteRunway.Core
         {
         }
 
+        /// <summary>
+        /// Reads the scenery packs that come with the program and loads the tiles of the one the
+        /// situation starts in.
+        /// </summary>
         public void InitializeSceneryDatabase()
         {
+            DeviceProfile.Initialize();
+            using (var stream = System.IO.File.OpenRead(Alvatec.InfiniteRunway.IO.DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + "Sceneries.pbf"))
+            {
+                this.sceneries = ProtoBuf.Serializer.Deserialize<List<SceneryDefinition>>(stream).Select(d => new Scenery { Definition = d }).ToList();
+            }
+            var situation = this._currentSituation;
+            this.CurrentScenery = this.sceneries.Find(s => s.Bounds.Contains(situation.StartLongitude, situation.StartLatitude)) ?? this.sceneries[0];
+            this.currentScenery.Initialize();
         }
 
         private void CopySceneryFilesToStorage()
@@ -534,12 +534,10 @@ namespace Alvatec.InfiniteRunway.Core
                 this.earth = null;
             }
 
-#if SCENERY
             // The airport point lists are static and outlive this core; they are cleared so the
             // next flight does not build on the old points.
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.Points.Clear();
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.WorldMapPoints.Clear();
-#endif
 
             // Set only after every subsystem has been released, and before the collection, so
             // anything that reads the flag finds the flight already unloaded.
@@ -585,6 +583,8 @@ namespace Alvatec.InfiniteRunway.Core
 
         public void InitializeAviationDatabase()
         {
+            this.airportManager = new AirportManager(this.currentScenery);
+            this.aviationDataManager = new AviationDataManager(this.currentScenery);
         }
 
         /// <summary>
@@ -760,6 +760,7 @@ public void ConnectToLive()
         {
             var situation = this._currentSituation;
             this.OriginLocation = new Coordinate(situation.StartLatitude, situation.StartLongitude);
+            this._aircraft.GroundElevation = this.currentScenery.GetElevation(situation.StartLatitude, situation.StartLongitude);
             this._aircraft.ResetPosition(new Vector3(0, situation.StartAltitude, 0), situation.StartHeading, situation.StartSpeed);
             this._aircraft.State.Position = this._aircraft.Physics.Transform.Translation;
             this.RefreshPhysicsTerrainMesh();
@@ -777,20 +778,30 @@ public void ConnectToLive()
         #region Refreshers
 
         /// <summary>
-        /// The ground the wheels roll on: a patch 2 km across under the aircraft, laid again
-        /// around it when it comes within 500 m of the edge. Without scenery the ground is level.
+        /// The ground the wheels roll on: a patch 2 km across under the aircraft, at the scenery's
+        /// elevations, laid again around it when it comes within 500 m of the edge.
         /// </summary>
         public void RefreshPhysicsTerrainMesh()
         {
             const float Size = 2000;
             var position = this._aircraft.State.Position;
+            this._aircraft.GroundElevation = this.GetElevation(position);
             var meshes = this._physicsEngine.Meshes;
             if (meshes.Count > 0)
             {
                 var centre = meshes[0].StartPosition + new Vector3(Size / 2, 0, Size / 2);
                 if (Math.Abs(position.X - centre.X) < Size / 4 && Math.Abs(position.Z - centre.Z) < Size / 4) return;
             }
-            this._physicsEngine.Meshes = new List<TerrainMesh> { new TerrainMesh(9, Size, position, p => this._aircraft.GroundElevation) };
+            this._physicsEngine.Meshes = new List<TerrainMesh> { new TerrainMesh(9, Size, position, this.GetElevation) };
+        }
+
+        /// <summary>
+        /// The scenery's ground elevation under a point of the world.
+        /// </summary>
+        public float GetElevation(Vector3 position)
+        {
+            var location = this.ToCoordinate(position);
+            return this.currentScenery.GetElevation(location.Latitude, location.Longitude);
         }
 
         public void RefreshSituationEnvironmentData()
@@ -903,7 +914,10 @@ public void ConnectToLive()
             this._aircraft.Update(dt);
             this._physicsEngine.Update(dt);
             this._aircraft.UpdateAircraftState(dt);
-            this._aircraft.State.Location = this.ToCoordinate(this._aircraft.State.Position);
+            var state = this._aircraft.State;
+            state.Location = this.ToCoordinate(state.Position);
+            state.NearestAirport = this.airportManager.GetNearestAirport(state.Location);
+            state.CurrentRunway = state.NearestAirport == null ? null : this.airportManager.GetCurrentRunway(state.NearestAirport, state.Location, state.HeadingTrue);
         }
 
         /// <summary>
