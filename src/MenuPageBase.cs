@@ -49,6 +49,26 @@ namespace Alvatec.InfiniteRunway
 
         int LocationId { get { return LocalSettings.Instance.RecomendedLocationId; } }
 
+        static System.Collections.Generic.List<SituationStartLocation> startLocations;
+
+        /// <summary>
+        /// The places a flight can start from, numbered as LocationId counts them: the runway ends
+        /// of the scenery pack that comes with the program.
+        /// </summary>
+        static System.Collections.Generic.List<SituationStartLocation> StartLocations
+        {
+            get
+            {
+                if (startLocations == null)
+                {
+                    var scenery = Scenery.LoadDatabase()[0];
+                    scenery.Initialize();
+                    startLocations = new AirportManager(scenery).StartLocations;
+                }
+                return startLocations;
+            }
+        }
+
         /// <summary>
         /// The chosen aircraft, when it can be flown: it is owned (free or bought).
         /// </summary>
@@ -82,6 +102,7 @@ namespace Alvatec.InfiniteRunway
             PlayMode = playMode;
 
             aircraftButton = new Button();
+            locationButton = new Button();
             timeButton = new Button();
             weatherButton = new Button();
             var weightButton = new Button(Strings.WeightAndBalance, false);
@@ -89,6 +110,7 @@ namespace Alvatec.InfiniteRunway
             okButton = new Button(Strings.OK, true);
             backButton = new Button(Strings.Back, false);
             aircraftButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new AircraftPage());
+            locationButton.ButtonClicked += AppendLocationButton;
             timeButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new TimePage());
             weatherButton.ButtonClicked += AppendWeatherButton;
             weightButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new WeightAndBalancePage { Situation = currentSituation });
@@ -99,7 +121,7 @@ namespace Alvatec.InfiniteRunway
             mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(140f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
             var setupGrid = new Grid();
             setupGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(600f, 0f), new ColumnDefinition(0f, 1f, true) });
-            foreach (Button button in new[] { aircraftButton, timeButton, weatherButton, weightButton })
+            foreach (Button button in new[] { aircraftButton, locationButton, timeButton, weatherButton, weightButton })
             {
                 button.Margin = new Margin(0, 8);
                 setupGrid.RowDefinitions.Add(new RowDefinition(76f, 0f));
@@ -281,6 +303,13 @@ namespace Alvatec.InfiniteRunway
 
         void InitializeSituation()
         {
+            // load location
+            if (locationButton != null)
+            {
+                var location = StartLocations.Find(l => l.Latitude == currentSituation.StartLatitude && l.Longitude == currentSituation.StartLongitude);
+                locationButton.Text = location != null ? location.ToString() : String.Format("{0:0.0000}, {1:0.0000}", currentSituation.StartLatitude, currentSituation.StartLongitude);
+            }
+
             // load time
             if (timeButton != null)
                 timeButton.Text = currentSituation.TimeId < 0 ? Strings.NLiveUTC : Strings.NCustomLocal;   
@@ -396,6 +425,23 @@ namespace Alvatec.InfiniteRunway
         void AppendWeatherButton(object sender, EventArgs e)
         {
             currentSituation.FlightConditionsId = (currentSituation.FlightConditionsId + 1) % Enum.GetValues(typeof(FlightConditionsType)).Length;
+            LocalSettings.Instance.SharedSituation = currentSituation.Serialize();
+            InitializeSituation();
+        }
+
+        /// <summary>
+        /// The next runway of the pack becomes the situation's start, on the ground, and the
+        /// location number is kept.
+        /// </summary>
+        void AppendLocationButton(object sender, EventArgs e)
+        {
+            LocalSettings.Instance.RecomendedLocationId = (LocationId + 1) % StartLocations.Count;
+            var location = StartLocations[LocationId];
+            currentSituation.StartLatitude = location.Latitude;
+            currentSituation.StartLongitude = location.Longitude;
+            currentSituation.StartHeading = location.Heading;
+            currentSituation.StartAltitude = 0;
+            currentSituation.StartSpeed = 0;
             LocalSettings.Instance.SharedSituation = currentSituation.Serialize();
             InitializeSituation();
         }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -12,6 +14,17 @@ namespace Alvatec.InfiniteRunway
     public partial class Scenery
     {
         public string Id { get; set; }
+
+        /// <summary>
+        /// The scenery packs that come with the program, from their database.
+        /// </summary>
+        public static List<Scenery> LoadDatabase()
+        {
+            using (var stream = File.OpenRead(IO.DiskFileSystem.PackOrContentPath + SceneryRoot + "Sceneries.pbf"))
+            {
+                return ProtoBuf.Serializer.Deserialize<List<SceneryDefinition>>(stream).Select(d => new Scenery { Definition = d }).ToList();
+            }
+        }
 
         public RectangleD Bounds
         {

@@ -464,10 +464,7 @@ namespace Alvatec.InfiniteRunway.Core
         public void InitializeSceneryDatabase()
         {
             DeviceProfile.Initialize();
-            using (var stream = System.IO.File.OpenRead(Alvatec.InfiniteRunway.IO.DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + "Sceneries.pbf"))
-            {
-                this.sceneries = ProtoBuf.Serializer.Deserialize<List<SceneryDefinition>>(stream).Select(d => new Scenery { Definition = d }).ToList();
-            }
+            this.sceneries = Scenery.LoadDatabase();
             var situation = this._currentSituation;
             this.CurrentScenery = this.sceneries.Find(s => s.Bounds.Contains(situation.StartLongitude, situation.StartLatitude)) ?? this.sceneries[0];
             this.currentScenery.Initialize();

@@ -131,5 +131,26 @@ namespace Program.Tests
             Assert.Equal((int)FlightConditionsType.Windy, loading.Situation.FlightConditionsId);
             Assert.Equal(1, Kept().FlightConditionsId);
         }
+
+        [Fact]
+        public void ALocationPickedOnTheMenuIsWhereTheNextFlightStarts()
+        {
+            UIAlertView.Answer = alert => 0;
+            LocalSettings.Instance.RecomendedLocationId = 0;
+            Tap<MenuPageBase>("Solo");
+            TestUi.Tap(ButtonOf("KSFO 28R"));
+            foreach (string shown in new[] { "KSFO 10L", "KSFO 28L", "KSFO 10R", "KOAK 30", "KOAK 12" })
+                TestUi.Tap(ButtonOf(shown));
+            Assert.NotNull(ButtonOf("KHAF 30"));
+            Assert.Equal(6, LocalSettings.Instance.RecomendedLocationId);
+
+            LoadingPage loading = Tap<LoadingPage>("OK");
+            var core = FlightTests.Load(loading.Situation);
+            core.Update(1 / 60f);
+            Assert.Equal("KHAF", core.Aircraft.State.NearestAirport.Definition.ICAO);
+            Assert.Equal("30", core.Aircraft.State.CurrentRunway.Name);
+            core.EndFlight();
+            LocalSettings.Instance.RecomendedLocationId = 0;
+        }
     }
 }
