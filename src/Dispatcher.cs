@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using ModernHttpClient;
 using InfiniteFlight;
-using InfiniteFlight.Common;
 using Alvatec.Framework;
 using InfiniteFlight.DataTypes;
 
@@ -21,6 +20,9 @@ namespace Alvatec.InfiniteRunway
 
         static Dispatcher()
         {
+            listLock = new object();
+            _actions = new List<DelayedAction>();
+            calledItems = new List<DelayedAction>();
         }
 
         /// <summary>
@@ -33,17 +35,26 @@ namespace Alvatec.InfiniteRunway
 
             public System.Action Action
             {
-                set { }
+                get { return _action; }
+                set { _action = value; }
             }
 
             public int TimeToCall
             {
-                set { }
+                get { return _timeToCall; }
+                set { _timeToCall = value; }
             }
         }
 
+        /// <summary>
+        /// Runs the call on the first ExecuteInvokes after delay milliseconds.
+        /// </summary>
         public static void BeginInvoke(Action call, int delay)
         {
+            lock (listLock)
+            {
+                _actions.Add(new DelayedAction { Action = call, TimeToCall = Environment.TickCount + delay });
+            }
         }
 
         /// <summary>
@@ -51,10 +62,24 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public static void BeginInvoke(System.Action call)
         {
+            BeginInvoke(call, 0);
         }
 
+        /// <summary>
+        /// Runs the queued calls that are due, outside the lock, so a call may queue another.
+        /// </summary>
         public static void ExecuteInvokes()
         {
+            lock (listLock)
+            {
+                calledItems.Clear();
+                calledItems.AddRange(_actions.FindAll(a => a.TimeToCall - Environment.TickCount <= 0));
+                _actions.RemoveAll(calledItems.Contains);
+            }
+            foreach (var item in calledItems)
+            {
+                item.Action();
+            }
         }
     }
 }

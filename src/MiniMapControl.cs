@@ -1,7 +1,6 @@
 using Alvatec.Framework;
 using InfiniteFlight.DataTypes;
 using Alvatec.InfiniteRunway.ATC;
-using Alvatec.InfiniteRunway.Storage;
 
 namespace Alvatec.InfiniteRunway
 {

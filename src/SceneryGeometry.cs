@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ProtoBuf;
 
 namespace Alvatec.Framework
@@ -123,6 +124,40 @@ namespace Alvatec.Framework
         public void CancelRequest()
         {
             Area = null;
+        }
+    }
+
+    /// <summary>
+    /// A list that several threads may fill and read: each change holds its lock, and going
+    /// through it goes through a copy.
+    /// </summary>
+    public class SynchronizedCollection<T> : System.Collections.Generic.IEnumerable<T>
+    {
+        readonly System.Collections.Generic.List<T> items = new System.Collections.Generic.List<T>();
+
+        public int Count
+        {
+            get { lock (items) return items.Count; }
+        }
+
+        public void Add(T item)
+        {
+            lock (items) items.Add(item);
+        }
+
+        public void Clear()
+        {
+            lock (items) items.Clear();
+        }
+
+        public System.Collections.Generic.IEnumerator<T> GetEnumerator()
+        {
+            lock (items) return items.ToList().GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

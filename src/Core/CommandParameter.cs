@@ -8,7 +8,7 @@ namespace Alvatec.InfiniteRunway.Core
 		string name;
 		string value;
 
-		public string Name { set { name = value; } }
-		public string Value { set { this.value = value; } }
+		public string Name { get { return name; } set { name = value; } }
+		public string Value { get { return this.value; } set { this.value = value; } }
     }
 }

@@ -331,6 +331,8 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
+        public FlightPlan FlightPlan { get; } = new FlightPlan();
+
         public Scenery CurrentScenery
         {
             get { return this.currentScenery; }
@@ -614,6 +616,10 @@ namespace Alvatec.InfiniteRunway.Core
             commands.FlapsFullUp.Executing = this.OnCommand6;
             commands.LandingGear.Executing = this.OnCommand7;
             commands.TogglePause.Executing = this.OnCommand8;
+            // The flight plan: waypoints by their identifiers, a leg by its number.
+            commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
+            commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
+            commands.ActivateFlightPlanLegCommand.Executing = p => this.FlightPlan.ActivateLeg(int.Parse(p[0].Value));
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using Microsoft.Xna.Framework.Graphics;
 using Alvatec.Framework;
-using Alvatec.Io;
-using Alvatec.Common;
 
 namespace Alvatec.InfiniteRunway.UI
 {
@@ -19,11 +17,8 @@ namespace Alvatec.InfiniteRunway.UI
 
         public ContextMenu() : base()
         {
-            toweredAirportTexture = ContentManager.Load<Texture2D>(@"Textures/UI/Symbols/ControlTower");
-            nonToweredAirportTexture = ContentManager.Load<Texture2D>(@"Textures/UI/Symbols/Airport");
-
             // Picks icon font 1 when the device has no window handle and font 2 when it has one.
-            if (UIKit.Instance.GraphicsDevice.PresentationParameters.DeviceWindowHandle == IntPtr.Zero)
+            if (InfiniteRunwayGame.Instance == null || InfiniteRunwayGame.Instance.GraphicsDevice.PresentationParameters.DeviceWindowHandle == IntPtr.Zero)
             {
                 iconFont = 1;
             }
@@ -33,20 +28,20 @@ namespace Alvatec.InfiniteRunway.UI
             }
 
             SelectedIndexChanged += ContextMenu_SelectedIndexChanged;
-            UIKit.Instance.ModalDialogChanged += UIManager_ModalDialogChanged;
+            UIManager.Instance.ModalDialogChanged += UIManager_ModalDialogChanged;
         }
 
         public override void Dispose()
         {
             base.Dispose();
-            UIKit.Instance.ModalDialogChanged -= UIManager_ModalDialogChanged;
+            UIManager.Instance.ModalDialogChanged -= UIManager_ModalDialogChanged;
         }
 
         private void UIManager_ModalDialogChanged(object sender, EventArgs e)
         {
             // Closes when another modal dialog takes over, but stays open when that dialog is a
             // list box.
-            if (!(UIKit.Instance.ModalDialog is ListBox))
+            if (!(UIManager.Instance.ModalDialog is ListBox))
             {
                 Close();
             }
@@ -56,7 +51,7 @@ namespace Alvatec.InfiniteRunway.UI
 
         private void Close()
         {
-            Visible = false;
+            IsVisible = false;
         }
 
         protected override void RenderItem(RenderingContext context, int yIndex, object item, Microsoft.Xna.Framework.Rectangle bounds, Microsoft.Xna.Framework.Color foregroundColor)
@@ -65,6 +60,7 @@ namespace Alvatec.InfiniteRunway.UI
             // x + 23.
             base.RenderItem(context, yIndex, item, new Microsoft.Xna.Framework.Rectangle(bounds.X + 46, bounds.Y, bounds.Width - 46, bounds.Height), foregroundColor);
 
+#if ATC
             Facility facility = item as Facility;
 
             if (facility != null)
@@ -81,18 +77,19 @@ namespace Alvatec.InfiniteRunway.UI
                 // there.
                 context.DrawString("Facility", iconFont, IRSimulator.Instance.FDM.Atc.HasTower(airport) ? UIResources.ToweredEntityColor : UIResources.EntityColor, new Microsoft.Xna.Framework.Vector2(bounds.Left + 23 - (context.MeasureString("Facility", iconFont).X / 2), bounds.Top + ((bounds.Height - context.MeasureString("Facility", iconFont).Y) / 2)));
             }
+#endif
         }
 
         public void Open(Microsoft.Xna.Framework.Vector2 position, int width)
         {
-            Bounds = new Microsoft.Xna.Framework.Rectangle((int)position.X, (int)position.Y, width, 10);
-            Visible = true;
+            Bounds = new Microsoft.Xna.Framework.Rectangle((int)position.X, (int)position.Y, width, Items.Count * ItemHeight);
+            IsVisible = true;
         }
 
         public void Open(Microsoft.Xna.Framework.Vector2 position)
         {
-            Bounds = new Microsoft.Xna.Framework.Rectangle((int)position.X, (int)position.Y, 250, 10);
-            Visible = true;
+            Bounds = new Microsoft.Xna.Framework.Rectangle((int)position.X, (int)position.Y, 250, Items.Count * ItemHeight);
+            IsVisible = true;
         }
 
         private void ContextMenu_SelectedIndexChanged(object sender, EventArgs e)
@@ -116,6 +113,13 @@ namespace Alvatec.InfiniteRunway.UI
             Height = height;
             base.Render(context);
 
+#if ATC
+            if (toweredAirportTexture == null)
+            {
+                toweredAirportTexture = PageBase.ContentCache.Load<Texture2D>(@"Textures/UI/Symbols/ControlTower");
+                nonToweredAirportTexture = PageBase.ContentCache.Load<Texture2D>(@"Textures/UI/Symbols/Airport");
+            }
+
             // Starts at 1 and reads Items[i - 1] while drawing at GetItemBounds(i); the item in
             // the last row gets no icon texture.
             for (int i = 1; i < Items.Count; i++)
@@ -125,9 +129,10 @@ namespace Alvatec.InfiniteRunway.UI
                 if (facility != null)
                 {
                     Microsoft.Xna.Framework.Rectangle bounds = GetItemBounds(i);
-                    Draw(context, (facility.Type == FacilityType.Tower) ? toweredAirportTexture : nonToweredAirportTexture, new Microsoft.Xna.Framework.Rectangle(bounds.X + 12, bounds.Y + 12, 22, 22), (facility.Type == FacilityType.Tower) ? UIResources.ToweredEntityColor : UIResources.EntityColor);
+                    context.Draw((facility.Type == FacilityType.Tower) ? toweredAirportTexture : nonToweredAirportTexture, new Microsoft.Xna.Framework.Rectangle(bounds.X + 12, bounds.Y + 12, 22, 22), (facility.Type == FacilityType.Tower) ? UIResources.ToweredEntityColor : UIResources.EntityColor);
                 }
             }
+#endif
 
         }
 

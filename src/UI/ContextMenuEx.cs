@@ -1,7 +1,5 @@
-using Alvatec.Common;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Cloud;
-using Alvatec.Io;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -18,7 +18,9 @@ namespace Alvatec.InfiniteRunway.UI
         private Button directToButton;
 
         private ContextMenu contextMenu;
+#if ATC
         private WeatherReport currentWeatherReport;
+#endif
         private bool weatherRequestPending;
 
         /// <summary>
