@@ -17,6 +17,8 @@ namespace Alvatec.InfiniteRunway
         readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
+        readonly Button mapButton = new Button(Strings.BtnMap, false);
+        NavigationPage navigationPage;
         readonly Grid flightGrid = new Grid();
 
         public LoadingPage(PlayMode playMode, Situation situation)
@@ -45,6 +47,11 @@ namespace Alvatec.InfiniteRunway
             endFlightButton.Margin = new Margin(10, 10);
             flightGrid.AddChild(1, 2, pauseButton);
             flightGrid.AddChild(2, 2, endFlightButton);
+            mapButton.Margin = new Margin(10, 10);
+            mapButton.Width = 180;
+            mapButton.HorizontalAlignment = HorizontalAlignment.Left;
+            flightGrid.AddChild(0, 2, mapButton);
+            mapButton.ButtonClicked += mapButton_ButtonClicked;
             flightGrid.IsVisible = false;
             mainGrid.AddChild(0, 0, flightGrid);
 
@@ -94,6 +101,7 @@ namespace Alvatec.InfiniteRunway
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
+            flightGrid.AddChild(1, 1, new MiniMapControl { Height = 200, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) });
         }
 
         /// <summary>
@@ -112,6 +120,31 @@ namespace Alvatec.InfiniteRunway
         {
             Core.IsPaused = !Core.IsPaused;
             pauseButton.Text = Core.IsPaused ? Strings.BtnResume : Strings.BtnPause;
+        }
+
+        /// <summary>
+        /// Map shows the navigation page in place of the flight controls, and back.
+        /// </summary>
+        void mapButton_ButtonClicked(object sender, EventArgs e)
+        {
+            if (navigationPage == null)
+            {
+                navigationPage = new NavigationPage { IsVisible = false };
+                flightGrid.AddChild(0, 1, 3, 1, navigationPage);
+            }
+            bool toMap = !navigationPage.IsVisible;
+            navigationPage.IsVisible = toMap;
+            controlsPage.IsVisible = !toMap;
+            if (toMap)
+            {
+                navigationPage.NavigatedTo();
+            }
+            else
+            {
+                navigationPage.NavigatedFrom();
+                controlsPage.NavigatedTo();
+            }
+            mapButton.Text = toMap ? Strings.BtnFlight : Strings.BtnMap;
         }
 
         void endFlightButton_ButtonClicked(object sender, EventArgs e)

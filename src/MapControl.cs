@@ -392,7 +392,7 @@ namespace Alvatec.InfiniteRunway
 
 		public override void Render(RenderingContext context)
 		{
-			context.DrawRectangle(Bounds, new Color(18, 32, 48, 230));
+			context.DrawRectangle(Bounds, new Color(18, 32, 48));
 			foreach (var item in Items)
 			{
 				if (!IsShown(item)) continue;

@@ -43,21 +43,72 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         private object selectedObject;
         private Button copyFlightPlanButton;
+        /// <summary>
+        /// The item's row with its flight plan buttons and context menu.
+        /// </summary>
+        private MapItemSelectorItemControl selectorItem;
 
         public object SelectedObject
         {
+            get { return selectedObject; }
             set
-            { }
+            {
+                selectedObject = value;
+                UpdatePages();
+            }
         }
 
+        public MapItemSelectorItemControl SelectorItem
+        {
+            get { return selectorItem; }
+        }
+
+        /// <summary>
+        /// The title and text of the selected item; an airport also lists its runways.
+        /// </summary>
 		private void UpdatePages()
         {
+            var item = selectedObject as MapItem;
+            titleTextBlock.Text = item == null ? null : item.ICAO + " - " + item.Name;
+            selectorItem.DataContext = item;
+            runwaysListbox.Items.Clear();
+            var airport = item as AirportItem;
+            if (airport != null)
+            {
+                genericTextInfoControl.Text = string.Format(Strings.MapItemAirport, airport.Airport.Elevation / 0.3048f);
+                runwaysListbox.Items.AddRange(airport.Airport.Runway);
+            }
+            else if (item is VORMapItem)
+            {
+                genericTextInfoControl.Text = string.Format(Strings.MapItemVOR, ((VORMapItem)item).VOR.Frequency);
+            }
+            else
+            {
+                genericTextInfoControl.Text = Strings.MapItemFix;
+            }
         }
 
         private void ShowTabControl(TabControl tabcontrol)
         { }
 
-        public MapItemInfoControl() { }
+        public MapItemInfoControl()
+        {
+            ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(60f, 0f) });
+            RowDefinitions.AddRange(new[] { new RowDefinition(44f, 0f), new RowDefinition(36f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(70f, 0f) });
+            titleTextBlock = new TextBlock { Font = UIResources.BoldFont, VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(8, 0) };
+            genericTextInfoControl = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(8, 0) };
+            closeButton = new Button("X", false) { Margin = new Margin(4, 4) };
+            runwaysListbox = new ListBox { ItemHeight = 32 };
+            selectorItem = new MapItemSelectorItemControl();
+            AddChild(0, 0, titleTextBlock);
+            AddChild(1, 0, closeButton);
+            AddChild(0, 1, 2, 1, genericTextInfoControl);
+            AddChild(0, 2, 2, 1, runwaysListbox);
+            AddChild(0, 3, 2, 1, selectorItem);
+            closeButton.ButtonClicked += closeButton_ButtonClicked;
+            runwaysListbox.RenderingItem += runwaysListbox_RenderingItem;
+            IsVisible = false;
+        }
 
         private void copyFlightPlanButton_ButtonClicked(object sender, System.EventArgs e) { }
 
@@ -65,13 +116,18 @@ namespace Alvatec.InfiniteRunway.UI
         { }
 
 		private void closeButton_ButtonClicked(object sender, System.EventArgs e)
-        { }
+        {
+            Close();
+        }
 
 		private void Instance_Paused(object sender, System.EventArgs e)
         { }
 
         private void runwaysListbox_RenderingItem(ListBox list, RenderingContext context, object item, Rectangle bounds, Color foreground, int rowIndex)
-        { }
+        {
+            var runway = (RunwayDefinition)item;
+            context.DrawString(UIResources.NormalFont, UIResources.FontSizeSmall, string.Format(Strings.MapItemRunway, runway.Name, runway.Heading, runway.Length / 0.3048f), new Rectangle(bounds.X + 8, bounds.Y, bounds.Width - 8, bounds.Height), HorizontalAlignment.Left, VerticalAlignment.Center, Trimming.None, true, foreground);
+        }
         
         /// <summary>
         /// Raised from outside this control, so it can arrive after the pop-up has closed.
@@ -83,17 +139,24 @@ namespace Alvatec.InfiniteRunway.UI
 #endif
 
         public void Close()
-        { }
+        {
+            IsVisible = false;
+            selectedObject = null;
+        }
 
         public override void Update(float p)
-        { }
+        {
+            base.Update(p);
+        }
 
         static void SetTextBlockSizes(TextBlock textBlock)
         {
         }
 
         public override void Dispose()
-        { }
+        {
+            base.Dispose();
+        }
 
         /// <summary>
         /// The bounds are passed by ref to avoid copying the struct. This method can change the
@@ -101,9 +164,17 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         internal void Show(Vector2 position, ref Rectangle maxBounds)
 		{
+            var bounds = new Rectangle((int)position.X + 270, (int)position.Y - 100, 420, 300);
+            bounds.X = MathHelper.Clamp(bounds.X, maxBounds.Left, maxBounds.Right - bounds.Width);
+            bounds.Y = MathHelper.Clamp(bounds.Y, maxBounds.Top, maxBounds.Bottom - bounds.Height);
+            Bounds = bounds;
+            IsVisible = true;
 		}
 
 		public override void Render(RenderingContext context)
-        { }
+        {
+            context.DrawRectangle(Bounds, new Color(38, 46, 58));
+            base.Render(context);
+        }
     }
 }

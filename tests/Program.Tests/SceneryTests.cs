@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -34,6 +35,32 @@ namespace Program.Tests
             Assert.Equal(elevation, core.PhysicsEngine.Meshes[0].Heights[4, 4], 5f);
             Assert.Equal(600, core.Aircraft.State.AltitudeAGL, 5f);
             core.EndFlight();
+        }
+
+        [Fact]
+        public void AnAirportTappedOnTheMapIsAddedToTheFlightPlanFromItsContextMenu()
+        {
+            var core = FlightTests.Load(new Situation());
+            core.Update(1 / 60f);
+            new UIManager(null);
+            var page = new NavigationPage();
+            UIManager.Instance.Root = page;
+            page.Bounds = new Rectangle(0, 0, 1024, 768);
+            page.Update(0);
+            var map = page.CurrentMap;
+            TestUi.Tap(map.ToScreen(37.5134, -122.5012));
+            Assert.Equal("KHAF", map.SelectedItem.ICAO);
+
+            var menu = Assert.IsType<Alvatec.InfiniteRunway.UI.ContextMenu>(UIManager.Instance.ModalDialog);
+            Assert.Equal(Strings.AddToFPL, menu.Items[0]);
+            TestUi.Tap(menu.GetItemBounds(0).Center.ToVector2());
+            Assert.Equal("KHAF", core.FlightPlan.Waypoints.Single().ICAO);
+            Assert.Equal(0, core.FlightPlan.ActiveLeg);
+            Assert.Null(UIManager.Instance.ModalDialog);
+
+            core.EndFlight();
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
         }
 
         [Fact]
