@@ -66,6 +66,12 @@ namespace Alvatec.InfiniteRunway
 			FlightPlan_FlightPlanChanged(this, EventArgs.Empty);
 		}
 
+		public override void Render(RenderingContext context)
+		{
+			context.DrawRectangle(Bounds, new Color(18, 32, 48));
+			base.Render(context);
+		}
+
 		/// <summary>
 		/// Sets which columns the flight plan grid shows.
 		/// </summary>

@@ -4,6 +4,7 @@ namespace Alvatec.InfiniteRunway
     using Alvatec.InfiniteRunway.Core;
     using Alvatec.InfiniteRunway.Core.Utils;
     using Alvatec.InfiniteRunway.Utils;
+    using Alvatec.InfiniteRunway.UI;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using System;
@@ -65,12 +66,28 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
+        /// <summary>
+        /// The regions on the left, the chosen one's description on the right, Back under them.
+        /// </summary>
         public RegionsPage()
         {
+            regionsListbox = new ListBox { Margin = new Margin(20, 20) };
+            descriptionTextBlock = new TextBlock { Margin = new Margin(20, 20), VerticalTextAlignment = VerticalAlignment.Top };
+            backButton = new Button(Strings.Back, false) { Margin = new Margin(40, 20) };
+            regionsListbox.RenderingItem += regionsListbox_RenderingItem;
+            regionsListbox.SelectedIndexChanged += (sender, e) => UpdateSelectedScenery();
+            backButton.ButtonClicked += (sender, e) => PageManager.GoBack();
+            mainGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.5f, true), new ColumnDefinition(0f, 0.5f, true) });
+            mainGrid.RowDefinitions.AddRange(new[] { new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(100f, 0f) });
+            mainGrid.AddChild(0, 0, regionsListbox);
+            mainGrid.AddChild(1, 0, descriptionTextBlock);
+            mainGrid.AddChild(0, 1, backButton);
         }
 
         private void UpdateSelectedScenery()
         {
+            var scenery = regionsListbox.SelectedItem as Scenery;
+            descriptionTextBlock.Text = scenery == null ? null : scenery.Description;
         }
 
         /// <summary>
@@ -101,10 +118,20 @@ namespace Alvatec.InfiniteRunway
 
         private void regionsListbox_RenderingItem(ListBox list, RenderingContext context, object item, Rectangle bounds, Color foreground, int rowIndex)
         {
+            var scenery = (Scenery)item;
+            bounds.Inflate(-10, 0);
+            context.DrawString(UIResources.NormalFont, 0, scenery.FullName, bounds, HorizontalAlignment.Left, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, foreground);
         }
 
+        /// <summary>
+        /// Lists the scenery packs that come with the program, the first one chosen.
+        /// </summary>
         public override void OnNavigatedTo()
         {
+            base.OnNavigatedTo();
+            regionsListbox.Items.Clear();
+            regionsListbox.Items.AddRange(Scenery.LoadDatabase());
+            regionsListbox.SelectedIndex = 0;
         }
 
         public override void OnNavigatedFrom(PageBase nextPage)

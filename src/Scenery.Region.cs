@@ -31,6 +31,11 @@ namespace Alvatec.InfiniteRunway
             get { return definition.Bounds; }
         }
 
+        public string Description
+        {
+            get { return definition.Description; }
+        }
+
         GraphicsDevice GraphicsDevice
         {
             get { return InfiniteRunwayGame.Instance.GraphicsDevice; }

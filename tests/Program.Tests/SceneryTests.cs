@@ -35,6 +35,10 @@ namespace Program.Tests
             Assert.Equal(elevation, core.PhysicsEngine.Meshes[0].Heights[4, 4], 5f);
             Assert.Equal(600, core.Aircraft.State.AltitudeAGL, 5f);
             core.EndFlight();
+
+            // The regions page lists the pack.
+            var regions = TestUi.Show(new RegionsPage());
+            Assert.Equal("San Francisco Bay Area", TestUi.Find<ListBox>(regions.mainGrid).Single().Items.Cast<Scenery>().Single().FullName);
         }
 
         [Fact]
