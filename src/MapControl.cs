@@ -48,11 +48,11 @@ namespace Alvatec.InfiniteRunway
 		/// The properties from here on have no DataMember, so their values are not kept in
 		/// serialized settings.
 		/// </summary>
-		public bool ShowTerrain { set { showTerrain = value; } }
+		public bool ShowTerrain { get { return showTerrain; } set { showTerrain = value; } }
 		public bool HideNonILSApproaches { set { hideNonILSApproaches = value; } }
 
 		public bool ShowAirspaces { set { showAirspaces = value; } }
-		public bool ShowTerrainWarning { set { showTerrainWarning = value; } }
+		public bool ShowTerrainWarning { get { return showTerrainWarning; } set { showTerrainWarning = value; } }
 		public bool HideUncontrolledAirports { set { hideUncontrolledAirports = value; } }
 	}
 
@@ -212,7 +212,7 @@ namespace Alvatec.InfiniteRunway
 
 		public MapItemList Items { get; } = new MapItemList();
 
-		public MapSettings Settings { get; set; } = new MapSettings { ShowNavaids = true, ShowFixes = true };
+		public MapSettings Settings { get; set; } = new MapSettings { ShowNavaids = true, ShowFixes = true, ShowTerrain = true };
 
 		/// <summary>
 		/// The place at the middle of the map: X the longitude, Y the latitude.
@@ -316,10 +316,18 @@ namespace Alvatec.InfiniteRunway
 		{
 		}
 
+		float terrainTime = 1;
+
 		public override void Update(float p)
 		{
 			base.Update(p);
 			var core = Core.InfiniteRunwayCore.Instance;
+			terrainTime += p;
+			if (Settings.ShowTerrain && terrainTime >= 1 && core != null && core.Aircraft != null)
+			{
+				terrainTime = 0;
+				MapTilesManager.Update(core.Aircraft.State.AltitudeMSL);
+			}
 			if (trackingMode && core != null && core.Aircraft != null)
 			{
 				var location = core.Aircraft.State.Location;
@@ -393,6 +401,18 @@ namespace Alvatec.InfiniteRunway
 		public override void Render(RenderingContext context)
 		{
 			context.DrawRectangle(Bounds, new Color(18, 32, 48));
+			context.PushScissorRectangle(Bounds, true);
+			foreach (var tile in MapTilesManager.Tiles)
+			{
+				var northWest = ToScreen(tile.Bounds.Bottom, tile.Bounds.Left);
+				var southEast = ToScreen(tile.Bounds.Top, tile.Bounds.Right);
+				var area = new Rectangle((int)northWest.X, (int)northWest.Y, (int)(southEast.X - northWest.X), (int)(southEast.Y - northWest.Y));
+				if (Settings.ShowTerrain && tile.ElevationTexture != null)
+					context.Draw(tile.ElevationTexture, area, Color.White * 0.6f);
+				if (Settings.ShowTerrainWarning && tile.CollisionTexture != null)
+					context.Draw(tile.CollisionTexture, area, Color.White * 0.5f);
+			}
+			context.PopScissorRectangle();
 			foreach (var item in Items)
 			{
 				if (!IsShown(item)) continue;

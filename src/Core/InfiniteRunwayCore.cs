@@ -537,6 +537,7 @@ namespace Alvatec.InfiniteRunway.Core
             // next flight does not build on the old points.
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.Points.Clear();
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.WorldMapPoints.Clear();
+            MapTilesManager.Dispose();
 
             // Set only after every subsystem has been released, and before the collection, so
             // anything that reads the flag finds the flight already unloaded.
