@@ -2,6 +2,7 @@ using System;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Core.Utils;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -15,6 +16,7 @@ namespace Alvatec.InfiniteRunway
         readonly TextBlock stateTextBlock = new TextBlock();
         readonly FlightInfoControl flightInfo = new FlightInfoControl();
         readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
+        readonly DebugPage debugPage = new DebugPage();
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
         readonly Button mapButton = new Button(Strings.BtnMap, false);
@@ -43,6 +45,7 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
             flightGrid.AddChild(0, 1, 3, 1, controlsPage);
             flightGrid.AddChild(0, 0, 3, 1, flightInfo);
+            flightGrid.AddChild(0, 1, 3, 1, debugPage);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
             flightGrid.AddChild(1, 2, pauseButton);
@@ -101,7 +104,13 @@ namespace Alvatec.InfiniteRunway
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
-            flightGrid.AddChild(1, 1, new MiniMapControl { Height = 200, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) });
+            // The minimap: at the top of the view, right of the flight controls' left-hand column.
+            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
+            // The debug page shows over the flight controls when the settings ask for it.
+            Core.ShowDebug = Settings.ShowDebug;
+            debugPage.IsVisible = Core.ShowDebug;
+            if (Core.ShowDebug)
+                debugPage.NavigatedTo();
         }
 
         /// <summary>
@@ -155,6 +164,7 @@ namespace Alvatec.InfiniteRunway
 
         void EndFlight()
         {
+            debugPage.NavigatedFrom();
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
             else if (Core != null)
