@@ -8,7 +8,8 @@ namespace Alvatec.InfiniteRunway
 {
     /// <summary>
     /// The airports of the flight's scenery, the runway ends a flight can start from (in that
-    /// order, the menu's location numbers), and the airport and runway an aircraft is at.
+    /// order, the menu's location numbers), and the airport and runway an aircraft is at. The
+    /// airports join the program's aviation database, found by their ICAO codes.
     /// </summary>
     public class AirportManager
     {
@@ -28,6 +29,8 @@ namespace Alvatec.InfiniteRunway
                 var definition = airport.Definition;
                 this.Airports.Add(airport);
                 Scenery.Airports.AirportPoints.Points.Add(new Vector2D(definition.Longitude, definition.Latitude));
+                if (AviationDatabase.Instance.GetAirportByICAO(definition.ICAO) == null)
+                    AviationDatabase.Instance.Airports.Add(new Place { Name = definition.FullName, ICAO = definition.ICAO, Position = new Coordinate(definition.Latitude, definition.Longitude), Region = scenery });
                 foreach (var runway in definition.Runway)
                 {
                     this.StartLocations.Add(new SituationStartLocation { AirportICAO = definition.ICAO, RunwayName = runway.Name, Latitude = runway.Latitude, Longitude = runway.Longitude, Heading = runway.Heading, Elevation = airport.ElevationInMeters });
