@@ -492,5 +492,6 @@ namespace Alvatec.InfiniteRunway
         Low = 0,
         Medium = 1,
         High = 2,
+        Reach = 3,
     }
 }
