@@ -17,6 +17,7 @@ using InfiniteFlight.DataTypes;
 using ModernHttpClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
+using HttpClient = System.Net.Http.HttpClient;
 
 namespace Alvatec.InfiniteRunway
 {

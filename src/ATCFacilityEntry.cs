@@ -19,7 +19,7 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// New entries start On unless a state is set.
         /// </summary>
-        FacilityState facilityState = FacilityState.On;
+        FacilityState facilityState = FacilityState.Available;
 
         public string FacilityName
         {

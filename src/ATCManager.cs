@@ -8,6 +8,7 @@ using System.Net.Http.Headers;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.ATC.Logging;
+using Microsoft.Xna.Framework;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -50,26 +51,17 @@ namespace Alvatec.InfiniteRunway
 
         public MessageShortcutManager MessageShortcutManager
         {
-            set
-            {
-
-            }
+            get { return shortcutMessageManager; }
         }
 
         public bool FrequencyBusy
         {
-            set
-            {
-
-            }
+            get { return frequencyBusy; }
         }
 
         public NetworkStatusInfo NetworkStatus
         {
-            set
-            {
-
-            }
+            get { return networkStatus; }
         }
 
         public event EventHandler ReconnectionStarted;
@@ -201,8 +193,68 @@ namespace Alvatec.InfiniteRunway
 
         }
 
+        /// <summary>
+        /// The manager of the live flight of the moment.
+        /// </summary>
+        public static ATCManager Instance { get; set; }
+
+        /// <summary>
+        /// The strips of the other pilots connected, as the controller follows them.
+        /// </summary>
+        public readonly List<FlightProgressStrip> ConnectedHuman = new List<FlightProgressStrip>();
+
+        /// <summary>
+        /// The entities of the world by their ID, as their information came.
+        /// </summary>
+        readonly Dictionary<Guid, WorldEntity> entities = new Dictionary<Guid, WorldEntity>();
+
+        /// <summary>
+        /// The ATC facilities open in the session, with their frequencies.
+        /// </summary>
+        public Frequency[] ActiveFacilities { get; private set; } = new Frequency[0];
+
         public ATCManager()
         {
+            airplanes = new List<NetworkedAircraft>();
+            stateUpdatesCache = new Dictionary<int, AircraftStateInfo>();
+            messageManager = new ATCMessageManager();
+            networkStatus = new NetworkStatusInfo();
+            airplaneLoaderQueue = new AirplaneLoaderQueue();
+            r = new Random();
+            shortcutMessageManager = new MessageShortcutManager(this);
+        }
+
+        public void Destroy()
+        {
+            Disconnect();
+            shortcutMessageManager.Destroy();
+        }
+
+        /// <summary>
+        /// Files the flight plan with the world: it goes with the next exchange.
+        /// </summary>
+        public void FileFlightPlan(bool silent)
+        {
+            flightPlanUpdated = false;
+            flightPlanUpdateTime = 0;
+        }
+
+        /// <summary>
+        /// Sends a message on its frequency, from this user.
+        /// </summary>
+        public void SendMessage(MessageBase message)
+        {
+            message.CallSign = entity.CallSign;
+            message.UserID = entity.UserID;
+            world.SendMessage(message);
+        }
+
+        /// <summary>
+        /// Listens on the frequencies given (COM1 and COM2), and no others.
+        /// </summary>
+        public void Tune(params Guid[] frequencies)
+        {
+            world.Frequencies = new HashSet<Guid>(frequencies);
         }
 
         public static void UpdateAirlpaneCount()
@@ -254,39 +306,27 @@ namespace Alvatec.InfiniteRunway
 
         public NetworkedATCWorld World
         {
-            set
-            {
-
-            }
+            get { return world; }
         }
 
         WorldEntity entity;
 
         public WorldEntity Entity
         {
-            set
-            {
-
-            }
+            get { return entity; }
         }
 
         ATCMessageManager messageManager;
 
         public ATCMessageManager MessageManager
         {
-            set
-            {
-
-            }
+            get { return messageManager; }
         }
         List<NetworkedAircraft> airplanes;
 
         public List<NetworkedAircraft> Airplanes
         {
-            set
-            {
-
-            }
+            get { return airplanes; }
         }
 
         
@@ -336,7 +376,11 @@ namespace Alvatec.InfiniteRunway
 
         internal void Disconnect()
         {
-
+            if (world == null)
+                return;
+            DisconnectWorldEvents();
+            world.Disconnect();
+            RemoveAllAircraft();
         }
 
         internal void Reconnect()
@@ -352,7 +396,13 @@ namespace Alvatec.InfiniteRunway
 
         public void Connect()
         {
-
+            var user = InfiniteFlightCloudService.UserInfo;
+            var core = Core.InfiniteRunwayCore.Instance;
+            Connect(new WorldEntity
+            {
+                CallSign = user != null ? user.CallSign : null,
+                AircraftID = core != null && core.CurrentSituation != null ? DynamicList.Aircraft[core.CurrentSituation.AircraftId].ID : Guid.Empty,
+            });
         }
 
         /// <summary>
@@ -361,19 +411,34 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public async void Connect(WorldEntity entity)
         {
-
+            this.entity = entity;
+            connectionPending = true;
+            ConnectInternal();
+            world.Connect(entity);
+            await System.Threading.Tasks.Task.Yield();
         }
 
         private void ConnectInternal()
         {
-
+            world = new NetworkedATCWorld(Session.MultiplayerSessionID.ToString());
+            world.ConnectionEstablished += World_ConnectionEstablished;
+            world.ConnectionFailed += World_ConnectionFailed;
+            world.Disconnected += World_Disconnected;
+            world.PositionReportListReceived += World_PositionReportListReceived;
+            world.AircraftStateUpdateListReceived += World_AircraftStateUpdateListReceived;
+            world.EntityInfoUpdateListReceived += World_EntityInfoUpdateListReceived;
+            world.DisconnectedEntitiesListReceived += World_DisconnectedEntitiesListReceived;
+            world.ActiveATCListReceived += World_ActiveATCListReceived;
+            world.MessageReceived += World_MessageReceived;
+            world.MessageSent += World_MessageSent;
+            world.PongReceived += World_PongReceived;
         }
 
 
 
         private void World_ActiveATCListReceived(object sender, ActiveATCListEventArgs e)
         {
-
+            ActiveFacilities = e.Facilities;
         }
 
         private void World_CallSignUpdateReceived(object sender, CallSignUpdateEventArgs e)
@@ -396,7 +461,9 @@ namespace Alvatec.InfiniteRunway
 
         private void World_PongReceived(object sender, PongReceivedEventArgs e)
         {
-
+            currentHighPriorityPing = currentLowPriorityPing = e.Milliseconds;
+            networkStatus.Ping = e.Milliseconds;
+            networkStatus.Received++;
         }
 
         private void SetStartPosition()
@@ -411,7 +478,8 @@ namespace Alvatec.InfiniteRunway
 
         private void World_ConnectionFailed(object sender, EventArgs e)
         {
-
+            connectionPending = false;
+            HandleDisconnection();
         }
 
         private void HandleReconnection()
@@ -421,12 +489,23 @@ namespace Alvatec.InfiniteRunway
 
         private void HandleDisconnection()
         {
-
+            RemoveAllAircraft();
+            connectionRecovery = false;
         }
 
         private void DisconnectWorldEvents()
         {
-
+            world.ConnectionEstablished -= World_ConnectionEstablished;
+            world.ConnectionFailed -= World_ConnectionFailed;
+            world.Disconnected -= World_Disconnected;
+            world.PositionReportListReceived -= World_PositionReportListReceived;
+            world.AircraftStateUpdateListReceived -= World_AircraftStateUpdateListReceived;
+            world.EntityInfoUpdateListReceived -= World_EntityInfoUpdateListReceived;
+            world.DisconnectedEntitiesListReceived -= World_DisconnectedEntitiesListReceived;
+            world.ActiveATCListReceived -= World_ActiveATCListReceived;
+            world.MessageReceived -= World_MessageReceived;
+            world.MessageSent -= World_MessageSent;
+            world.PongReceived -= World_PongReceived;
         }
 
         public void UpdateCallsign(string callsign)
@@ -436,7 +515,7 @@ namespace Alvatec.InfiniteRunway
 
         private void World_Disconnected(object sender, DisconnectionEventArgs e)
         {
-
+            HandleDisconnection();
         }
 
         private void UpdateDisabledStates()
@@ -445,16 +524,31 @@ namespace Alvatec.InfiniteRunway
 
         private void RemoveAllAircraft()
         {
+            foreach (NetworkedAircraft aircraft in airplanes.ToArray())
+                RemoveAircraft(aircraft);
         }
 
         private void UpdateLightStates(float dt)
         {
-           
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            var state = core.Aircraft.State;
+            if (state.StrobeLights != lastStrobeState)
+                QueueStateUpdate((int)AircraftStateType.Lights, "Strobe=" + (lastStrobeState = state.StrobeLights), false);
+            if (state.NavLights != lastNavLightsState)
+                QueueStateUpdate((int)AircraftStateType.Lights, "Nav=" + (lastNavLightsState = state.NavLights), false);
+            if (state.LandingLights != lastLandingLightState)
+                QueueStateUpdate((int)AircraftStateType.Lights, "Landing=" + (lastLandingLightState = state.LandingLights), false);
+            if (state.BeaconLights != lastBeaconState)
+                QueueStateUpdate((int)AircraftStateType.Lights, "Beacon=" + (lastBeaconState = state.BeaconLights), false);
         }
 
         private void World_ConnectionEstablished(object sender, EventArgs e)
         {
-
+            connectionPending = false;
+            entity = world.Entity;
+            positionUpdatePending = true;
         }
 
         
@@ -493,7 +587,7 @@ namespace Alvatec.InfiniteRunway
 
         private void World_AircraftStateUpdateListReceived(object sender, AircraftStateUpdateListEventArgs e)
         {
-
+            ApplyStateChange(e);
         }
 
         /// <summary>
@@ -501,29 +595,49 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void ApplyStateChange(AircraftStateUpdateListEventArgs e)
         {
-
+            foreach (AircraftStateInfo state in e.States)
+            {
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == state.EntityID);
+                if (aircraft != null)
+                    aircraft.ApplyStateChange(new[] { state });
+            }
         }
 
         private void World_EntityInfoUpdateListReceived(object sender, EntityInfoUpdateListEventArgs e)
         {
-
+            foreach (WorldEntity info in e.Entities)
+                entities[info.ID] = info;
         }
 
         private void World_DisconnectedEntitiesListReceived(object sender, DisconnectedEntitiesListEventArgs e)
         {
-
+            foreach (Guid id in e.Entities)
+            {
+                entities.Remove(id);
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == id);
+                if (aircraft != null)
+                    aircraft.TimedOut = true;
+            }
         }
 
         private void RemoveAircraft(NetworkedAircraft aircraft)
         {
-
+            airplanes.Remove(aircraft);
+            aircraft.Dispose();
+            if (AircraftRemoved != null)
+                AircraftRemoved(aircraft, EventArgs.Empty);
         }
 
+        bool disablePositionReports;
+
+        /// <summary>
+        /// Stops the reports of the user's aircraft, e.g. for a program that only watches.
+        /// </summary>
         public bool DisablePositionReports
         {
             set
             {
-
+                disablePositionReports = value;
             }
         }
 
@@ -532,7 +646,29 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Update(float p)
         {
-
+            if (world == null)
+                return;
+            world.Update();
+            totalTime += p;
+            if (world.IsConnected)
+            {
+                SendPositionReport();
+                UpdateLightStates(p);
+                SendStateUpates();
+            }
+            foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())
+            {
+                airplanes.Add(aircraft);
+                if (AircraftAdded != null)
+                    AircraftAdded(aircraft, EventArgs.Empty);
+            }
+            // An aircraft gone from the world, or silent, stays for the removal time and then goes.
+            foreach (NetworkedAircraft aircraft in airplanes.ToArray())
+            {
+                aircraft.Update(p);
+                if (totalTime - aircraft.LastReportTime > AircraftRemovalTime)
+                    RemoveAircraft(aircraft);
+            }
         }
 
 
@@ -594,6 +730,17 @@ namespace Alvatec.InfiniteRunway
 
         }
 
+        /// <summary>
+        /// A point of the world as the scene places it around origin (x east, -z north, y up).
+        /// </summary>
+        static Vector3 ToLocal(Coordinate origin, Coordinate point)
+        {
+            const double EarthRadius = 6371000;
+            double north = MathHelper.ToRadians((float)(point.Latitude - origin.Latitude)) * EarthRadius;
+            double east = MathHelper.ToRadians((float)(point.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
+            return new Vector3((float)east, (float)(point.Altitude - origin.Altitude), (float)-north);
+        }
+
         private void SendFlightPlanUpdate()
         {
             
@@ -601,14 +748,32 @@ namespace Alvatec.InfiniteRunway
 
         private void SendPositionReport()
         {
-
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            long now = Environment.TickCount64;
+            if (disablePositionReports || core == null || core.Aircraft == null || !positionUpdatePending && now - lastPositionReport < ATC.HttpClient.AirplaneUpdateIntervalMilliseconds)
+                return;
+            positionUpdatePending = false;
+            lastPositionReport = now;
+            var state = core.Aircraft.State;
+            Coordinate location = core.ToCoordinate(state.Position);
+            world.SendPositionReport(new PositionReport
+            {
+                Latitude = location.Latitude,
+                Longitude = location.Longitude,
+                Altitude = location.Altitude,
+                Track = state.HeadingTrue,
+                Speed = state.GroundSpeedKts,
+                VerticalSpeed = state.VerticalSpeed,
+            });
+            networkStatus.Sent++;
         }
 
         private void SendStateUpates()
         {
-            
-
+            if (stateUpdatesCache.Count == 0)
+                return;
+            world.SendStateUpdates(stateUpdatesCache.Values);
+            stateUpdatesCache.Clear();
         }
 
 
@@ -618,16 +783,39 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void QueueStateUpdate(int propertyId, string value, bool force)
         {
+            AircraftStateInfo queued;
+            if (!force && stateUpdatesCache.TryGetValue(propertyId, out queued) && (string)queued.Value == value)
+                return;
+            stateUpdatesCache[propertyId] = new AircraftStateInfo { Type = propertyId, Value = value };
         }
 
         private void World_PositionReportListReceived(object sender, PositionReportListEventArgs e)
         {
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            foreach (PositionReport report in e.Reports)
+            {
+                Guid id = Guid.Parse(report.Id);
+                WorldEntity info;
+                if (!entities.TryGetValue(id, out info))
+                    continue;
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == id) ?? airplaneLoaderQueue.Find(id);
+                if (aircraft == null)
+                {
+                    aircraft = new NetworkedAircraft(id, info.CallSign ?? info.DisplayName);
+                    airplaneLoaderQueue.Add(aircraft, DynamicList.Aircraft.Find(a => a.ID == info.AircraftID));
+                }
+                var coordinate = new Coordinate(report.Latitude, report.Longitude) { Altitude = report.Altitude };
+                Vector3 location = core == null ? Vector3.Zero : ToLocal(core.OriginLocation, coordinate);
+                float track = MathHelper.ToRadians((float)report.Track), speed = (float)report.Speed * 0.514444f;
+                aircraft.Report(report, location, new Vector3((float)Math.Sin(track) * speed, (float)report.VerticalSpeed, -(float)Math.Cos(track) * speed), coordinate);
+                aircraft.LastReportTime = totalTime;
+            }
         }
 
         private void World_MessageSent(object sender, ATCMessageReceivedEventArgs e)
         {
-
+            if (MessageSent != null)
+                MessageSent(this, e);
         }
 
         /// <summary>
@@ -645,7 +833,9 @@ namespace Alvatec.InfiniteRunway
 
         private void World_MessageReceived(object sender, ATCMessageReceivedEventArgs e)
         {
-
+            messageManager.Log.Add(e.Message);
+            if (MessageReceived != null)
+                MessageReceived(this, e);
         }
 
         internal void Render()
@@ -665,18 +855,18 @@ namespace Alvatec.InfiniteRunway
 
         internal void ReportUser(Guid guid, string initiatorName, double ghostingTime = 0)
         {
-
+            world.Send("report", new { UserID = guid, Initiator = initiatorName, GhostingTime = ghostingTime });
         }
 
 
         internal void RateUser(ControllerRatingRequest currentMessage)
         {
-
-
+            world.Send("rate", currentMessage);
         }
 
         internal void GhostUser()
         {
+            world.Send("ghost", new { UserID = entity.UserID });
         }
 
         ATCFlightStrip aircraftFlightStrip;

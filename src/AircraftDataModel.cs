@@ -184,5 +184,15 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         /// <value>The aircraft type designator.</value>
         public string AircraftTypeDesignator { get { return aircratTypeDesignator; } set { aircratTypeDesignator = value; } }
+
+        /// <summary>
+        /// What a networked aircraft of this type shows: its model's look, its TCAS level, the
+        /// parts file of its model, and the next waypoint and altitude given to it.
+        /// </summary>
+        public ATC.AirplaneModelState? ModelState { get; set; }
+        public int Bank { get; set; }
+        public string PartsFilePath { get { return path; } }
+        public string CurrentNextWaypoint { get; set; }
+        public int AssignedAltitude { get; set; }
     }
 }

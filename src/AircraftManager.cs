@@ -1,3 +1,4 @@
+using Alvatec.InfiniteRunway.ATC;
 using System.Collections.Generic;
 using System;
 using System.IO;
@@ -41,6 +42,19 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// Constructing a second manager replaces the shared instance rather than failing.
         /// </summary>
+        /// <summary>
+        /// The live world of the flight, whose disconnections the simulator follows.
+        /// </summary>
+        public NetworkedATCWorld ConnectionQueue { get; set; }
+
+        /// <summary>
+        /// Ends the manager's part in the flight: it follows no world any more.
+        /// </summary>
+        public void Destroy()
+        {
+            this.ConnectionQueue = null;
+        }
+
         public AircraftManager()
         {
             instance = this;

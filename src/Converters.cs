@@ -142,4 +142,26 @@ namespace Alvatec.InfiniteRunway
             return double.Parse(text.Substring(0, text.IndexOf(' ')), culture) * ConversionFactors.MetersPerNauticalMile * (text.EndsWith("L") ? -1 : 1);
         }
     }
+
+    /// <summary>
+    /// A colour as its hexadecimal RGB text, e.g. "#FF8000"; any other value as its own text.
+    /// </summary>
+    public class ColorValueConverter : IAlvatecValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is Microsoft.Xna.Framework.Color)
+            {
+                var color = (Microsoft.Xna.Framework.Color)value;
+                return string.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
+            }
+            return value == null ? string.Empty : System.Convert.ToString(value, culture);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            uint rgb = System.Convert.ToUInt32(((string)value).TrimStart('#'), 16);
+            return new Microsoft.Xna.Framework.Color((int)(rgb >> 16 & 0xFF), (int)(rgb >> 8 & 0xFF), (int)(rgb & 0xFF));
+        }
+    }
 }

@@ -3,7 +3,6 @@ namespace Alvatec.InfiniteRunway
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
-    using Infinite_Flight.IFCore.Audio;
     using InfiniteRunway;
     using InfiniteRunway.ATC;
     using Microsoft.Xna.Framework;
@@ -99,7 +98,7 @@ namespace Alvatec.InfiniteRunway
 
                 // The reminder sound is skipped when effects are muted or no audio source exists,
                 // but the alarm state is still latched.
-                if (Settings.UIEffectsVolume > 0 && SimpleAudioSource.Instance != null)
+                if (Core.Utils.Settings.UIEffectsVolume > 0 && SimpleAudioSource.Instance != null)
                     SimpleAudioSource.Instance.PlayEffect("reminder");
             }
             else if (!this.ReminderAlarm && this.reminderAlarmActive)
@@ -191,7 +190,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void atcFlightStrip_Updated(object sender, EventArgs e)
         {
-            if (Guid.Parse(this.aircraft.Aircraft.IFCUserCredential.UserID) != Settings.Instance.Credentials.UserId)
+            if (this.aircraft.Aircraft.IFCUserCredential.UserID != Cloud.Session.UserID)
                 this.hasPendingChanges = true;
             this.UpdateStateFromATCFlightStrip();
         }

@@ -66,7 +66,7 @@ namespace Alvatec.InfiniteRunway
 
 		//---------------------------------------------
 		//code that gets called when the SessionList has been updated when it otherwise would not have, such as if we are using GeoBased filtering.
-		public event EventHandler SessionListUpdated;
+		public static event EventHandler SessionListUpdated;
 
 		//---------------------------------------------
 		//code that gets called when the player completes a flight and we push their rating and infringement data to the server.
@@ -81,7 +81,7 @@ namespace Alvatec.InfiniteRunway
 		//Holds the List of available Multiplayer Sessions
 
 		private static SessionInfo[] sessions;
-		public static SessionInfo[] Sessions { set { sessions = value; } }
+		public static SessionInfo[] Sessions { get { return sessions; } set { sessions = value; } }
 
 		//---------------------------------------------
 		//Holds information about whether the user is currently in a session which they have modified.
@@ -346,7 +346,31 @@ namespace Alvatec.InfiniteRunway
 				SessionListUpdated(this,new EventArgs());
 		}
 
-		private static void SelectOpenSession() {
+		/// <summary>
+		/// Asks the server for the sessions open now; SessionListUpdated follows.
+		/// </summary>
+		public static async void RefreshSessionList()
+		{
+			SessionInfo[] list = null;
+			try
+			{
+				list = await new ApiCall().GetSessionKey(new SessionsRequest());
+			}
+			catch (System.Net.Http.HttpRequestException)
+			{
+			}
+			currentCloudService.UpdateSessionList(list ?? new SessionInfo[0]);
+		}
+
+		/// <summary>
+		/// The ranking of the type over the time scope, as the server has it.
+		/// </summary>
+		public static Task<RankingResult[]> GetRankingAsync(RankingType type, TimeScope scope)
+		{
+			return new ApiCall().GetGlobalRanking(type, scope);
+		}
+
+		internal static void SelectOpenSession() {
 			Session.MultiplayerSessionID = currentSession.ID;
 			Session.MultiplayerServer = currentSession.ServerID;
 			// The password comes from userInfo, not the session, so userInfo must be set before

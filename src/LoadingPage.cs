@@ -103,6 +103,8 @@ namespace Alvatec.InfiniteRunway
                 return;
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
+            if (PlayMode == PlayMode.Multiplayer)
+                Core.ConnectToLive();
             controlsPage.NavigatedTo();
             // The minimap: at the top of the view, right of the flight controls' left-hand column.
             flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });

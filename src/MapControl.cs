@@ -124,13 +124,11 @@ namespace Alvatec.InfiniteRunway
 	}
 #endif
 
-#if ATC
 	public class AirspaceMapItem : MapItem
 	{
 		ATCAirspace airspace;
 		public ATCAirspace Airspace { set { airspace = value; } }
 	}
-#endif
 
     /// <summary>
     /// Wraps another waypoint so user points can sit in map item lists.
@@ -154,9 +152,7 @@ namespace Alvatec.InfiniteRunway
 		float width;
 		Color color;
 		Airport runtimeAirport;
-#if ATC
 		ATCFrequencyInfo[] frequencies;
-#endif
 		string text;
 		Color textColor;
 
@@ -185,9 +181,7 @@ namespace Alvatec.InfiniteRunway
 
 		public Color Color { set { color = value; } }
 		public Airport RuntimeAirport { set { runtimeAirport = value; } }
-#if ATC
 		public ATCFrequencyInfo[] Frequencies { set { frequencies = value; } }
-#endif
 		public string Text { set { text = value; } }
 		public Color TextColor { set { textColor = value; } }
 		

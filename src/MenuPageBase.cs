@@ -131,6 +131,13 @@ namespace Alvatec.InfiniteRunway
             helpButton.Width = 60;
             helpButton.HorizontalAlignment = HorizontalAlignment.Left;
             setupGrid.AddChild(2, 0, helpButton);
+            if (playMode == PlayMode.Multiplayer)
+            {
+                // Live: the servers' page, where the session is chosen and the account signed out.
+                serverButton = new Button(Strings.Servers, false) { Margin = new Margin(16, 8) };
+                serverButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new LiveStatusPage());
+                setupGrid.AddChild(0, 0, serverButton);
+            }
             var bottomGrid = new Grid();
             bottomGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.5f), new ColumnDefinition(0f, 0.5f) });
             bottomGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));

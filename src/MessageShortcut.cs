@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Alvatec.InfiniteRunway.ATC;
 
 namespace Alvatec.InfiniteRunway
@@ -28,9 +29,19 @@ namespace Alvatec.InfiniteRunway
             set { count = value; }
         }
 
+        public int SendCount
+        {
+            get { return count; }
+        }
+
         public bool Manual
         {
             set { manual = value; }
+        }
+
+        public bool IsManual
+        {
+            get { return manual; }
         }
     }
 
@@ -47,6 +58,17 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public MessageShortcutManager(ATCManager manager)
         {
+            shortcutMessages = new Dictionary<string, ShortcutEntry>();
+            ATCManager = manager;
+            ATCManager.MessageSent += manager_MessageSent;
+        }
+
+        /// <summary>
+        /// The shortcuts made, the most sent first.
+        /// </summary>
+        public IEnumerable<ShortcutEntry> Shortcuts
+        {
+            get { return shortcutMessages.Values.OrderByDescending(s => s.SendCount); }
         }
 
         /// <summary>
@@ -54,12 +76,12 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Destroy()
         {
-
+            ATCManager.MessageSent -= manager_MessageSent;
         }
 
         private void manager_MessageSent(object sender, ATCMessageReceivedEventArgs e)
         {
-
+            AddMessageShortcut(e.Message);
         }   
 
         /// <summary>
@@ -67,6 +89,11 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void AddMessageShortcut(MessageBase msg, bool manual = false)
         {
+            ShortcutEntry entry;
+            if (!shortcutMessages.TryGetValue(msg.Text, out entry))
+                shortcutMessages[msg.Text] = entry = new ShortcutEntry { Name = msg.Text, Message = msg };
+            entry.Count = entry.SendCount + 1;
+            entry.Manual = entry.IsManual || manual;
         }
     }
 }

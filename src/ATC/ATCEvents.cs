@@ -8,10 +8,17 @@ namespace Alvatec.InfiniteRunway.ATC
     /// </summary>
     public class MessageBase
     {
+        public string CallSign { get; set; }
+        public string UserID { get; set; }
+        public Guid? FrequencyID { get; set; }
+        /// <summary>The addressee's call sign; none for all on the frequency.</summary>
+        public string To { get; set; }
+        public string Text { get; set; }
     }
 
     public class ATCMessageReceivedEventArgs : EventArgs
     {
+        public MessageBase Message { get; set; }
     }
 
     public class ServerStatisticsReceivedEventArgs : EventArgs
@@ -20,10 +27,12 @@ namespace Alvatec.InfiniteRunway.ATC
 
     public class EntityInfoUpdateListEventArgs : EventArgs
     {
+        public WorldEntity[] Entities { get; set; }
     }
 
     public class DisconnectedEntitiesListEventArgs : EventArgs
     {
+        public Guid[] Entities { get; set; }
     }
 
     public class TextMessageReceivedEventArgs : EventArgs
@@ -36,6 +45,8 @@ namespace Alvatec.InfiniteRunway.ATC
 
     public class DisconnectionEventArgs : EventArgs
     {
+        /// <summary>Why the world ended the connection, e.g. the server no longer answers.</summary>
+        public string Reason { get; set; }
     }
 
     /// <summary>

@@ -109,7 +109,7 @@ namespace Alvatec.InfiniteRunway.ATC
                     NetworkedAircraft.airplaneTarget.GraphicsDevice != null)
                 {
                     NetworkedAircraft.airplaneTarget.Reload(
-                        Models.LoadTexture2D(Microsoft.Xna.Framework.Game.Instance.GraphicsDevice,
+                        Models.LoadTexture2D(InfiniteRunwayGame.Instance.GraphicsDevice,
                                              "/models/models/mptarget.png", ContentType.Documents));
                 }
             }
@@ -120,7 +120,7 @@ namespace Alvatec.InfiniteRunway.ATC
                 NetworkedAircraft.airplaneTarget.GraphicsDevice == null)
             {
                 NetworkedAircraft.airplaneTarget =
-                    Models.LoadTexture2D(Microsoft.Xna.Framework.Game.Instance.GraphicsDevice,
+                    Models.LoadTexture2D(InfiniteRunwayGame.Instance.GraphicsDevice,
                                          "/models/models/mptarget.png", ContentType.Documents);
             }
 

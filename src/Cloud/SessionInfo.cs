@@ -59,19 +59,19 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private int serverPort;
 
         [DataMember()]
-        public string ServerRegion { set { } }
+        public string ServerRegion { get { return serverRegion; } set { serverRegion = value; } }
         [DataMember()]
         public string Server { get { return server; } set { server = value; } }
         [DataMember()]
-        public int MaxUsers { set { } }
+        public int MaxUsers { get { return maxUsers; } set { maxUsers = value; } }
         [DataMember()]
-        public string Description { set { } }
+        public string Description { get { return description; } set { description = value; } }
         [DataMember()]
         public string Id { get { return id; } set { id = value; } }
         [DataMember()]
-        public string Name { set { } }
+        public string Name { get { return name; } set { name = value; } }
         [DataMember()]
-        public int UserCount { set { } }
+        public int UserCount { get { return userCount; } set { userCount = value; } }
 
         [DataMember()]
         public SessionType Type { set { } }
@@ -95,7 +95,7 @@ namespace Alvatec.InfiniteRunway.Cloud {
         /// Get-only and not DataMembers; these are computed or set locally, not received.
         /// </summary>
         public int Load { get; }
-        public string LoadString { get; }
+        public string LoadString { get { return userCount + "/" + maxUsers; } }
         public string MinStandingString { get; }
 
         /// <summary>

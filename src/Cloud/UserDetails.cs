@@ -288,13 +288,13 @@ namespace Alvatec.InfiniteRunway.Cloud {
         /// property names, so this is the one to watch when matching the service's field names.
         /// </summary>
         [DataMember(Name = "id")]
-        public string Id { set { } }
+        public string Id { get { return id; } set { id = value; } }
         [DataMember()]
         public string FlightID { set { } }
         [DataMember()]
-        public double Latitude { set { } }
+        public double Latitude { get { return latitude; } set { latitude = value; } }
         [DataMember()]
-        public double Longitude { set { } }
+        public double Longitude { get { return longitude; } set { longitude = value; } }
         /// <summary>
         /// Date has no backing field; DataContractSerializer writes DateTime in its own date
         /// format.
@@ -302,12 +302,18 @@ namespace Alvatec.InfiniteRunway.Cloud {
         [DataMember()]
         public DateTime Date { set { } }
         [DataMember()]
-        public double Altitude { set { } }
+        public double Altitude { get { return altitude; } set { altitude = value; } }
         [DataMember()]
-        public double Speed { set { } }
+        public double Speed { get { return speed; } set { speed = value; } }
         [DataMember()]
-        public double Track { set { } }
+        public double Track { get { return track; } set { track = value; } }
         [DataMember()]
-        public double VerticalSpeed { set { } }
+        public double VerticalSpeed { get { return verticalSpeed; } set { verticalSpeed = value; } }
+
+        /// <summary>
+        /// Where the report puts the aircraft in the scene, and its velocity there.
+        /// </summary>
+        public Microsoft.Xna.Framework.Vector3 Location;
+        public Microsoft.Xna.Framework.Vector3 Velocity;
     }
 }

@@ -6,5 +6,10 @@ namespace Alvatec.InfiniteRunway.Cloud
     public class UserState
     {
         public bool IsAuthenticated { get; internal set; }
+
+        /// <summary>
+        /// The name of the signed-in user.
+        /// </summary>
+        public string DisplayName { get { return InfiniteFlightCloudService.UserInfo != null ? InfiniteFlightCloudService.UserInfo.DisplayName : null; } }
     }
 }

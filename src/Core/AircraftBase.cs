@@ -6,7 +6,7 @@ namespace Alvatec.InfiniteRunway.Core
 	/// What every aircraft of the simulator has: its configuration, the state it is in, and the
 	/// flaps setting chosen among the configuration's.
 	/// </summary>
-	public class AircraftBase
+	public partial class AircraftBase
 	{
 		private int flapsIndex;
 

@@ -11,6 +11,7 @@ using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.ATC;
+using Alvatec.InfiniteRunway.ATC.Utils;
 using InfiniteFlight;
 using Microsoft.WindowsAzure.MobileServices;
 
@@ -44,9 +45,7 @@ namespace Alvatec.InfiniteRunway.Core
         protected string loadingStateString;
         private bool isObserver;
         protected AircraftManager aircraftManager;
-#if ATC
         private ATCManager atcManager;
-#endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
 #if STATES
@@ -83,9 +82,7 @@ namespace Alvatec.InfiniteRunway.Core
         private float targetWindVelocity;
         private float targetGustVelocity;
         private float targetWindDirection;
-#if ATC
         private FlightRatingResults lastFlightRating;
-#endif
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -167,13 +164,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if ATC
         public ATCManager ATCManager
         {
             get { return atcManager; }
             set { atcManager = value; }
         }
-#endif
 
         public IAircraftPhysicsEngine PhysicsEngine
         {
@@ -411,13 +406,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { this.disableWeightAndBalance = value; }
         }
 
-#if ATC
         public FlightRatingResults LastFlightRating
         {
             get { return this.lastFlightRating; }
             set { this.lastFlightRating = value; }
         }
-#endif
 
         #endregion
 
@@ -474,7 +467,6 @@ namespace Alvatec.InfiniteRunway.Core
 
         internal void Uninitialize()
         {
-#if LIVE
             // Unsubscribe the disconnection handler before the manager is destroyed and the queue
             // is dropped, so a late packet cannot reach this core after teardown.
             if (this.aircraftManager != null && this.aircraftManager.ConnectionQueue != null)
@@ -482,9 +474,7 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.ConnectionQueue.PacketReceived -= new PacketReceivedEventHandler(this.World_DisconnectionPacketReceived);
                 this.aircraftManager.ConnectionQueue = null;
             }
-#endif
 
-#if LIVE
             // Checked again on its own because the block above only runs when a connection queue
             // exists; a manager without one must still be destroyed here.
             if (this.aircraftManager != null)
@@ -492,9 +482,7 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.Destroy();
                 this.aircraftManager = null;
             }
-#endif
 
-#if ATC
 			// ATC is reached through a static instance, not this core's field, so it must be
 			// destroyed and cleared here or the next flight would find the old manager.
 			if (ATCManager.Instance != null)
@@ -502,7 +490,6 @@ namespace Alvatec.InfiniteRunway.Core
 				ATCManager.Instance.Destroy();
 				ATCManager.Instance = null;
 			}
-#endif
 
             // The user aircraft is destroyed and nulled so the Aircraft setter and the
             // disconnection handler see no aircraft once the flight is gone.
@@ -651,11 +638,18 @@ namespace Alvatec.InfiniteRunway.Core
         }
 
 
-public void ConnectToLive()
+        /// <summary>
+        /// Joins the chosen session's world with this flight; a lost connection ends it.
+        /// </summary>
+        public void ConnectToLive()
         {
+            this.atcManager = ATCManager.Instance = new ATCManager();
+            this.atcManager.Connect();
+            this.aircraftManager = AircraftManager.Instance;
+            this.aircraftManager.ConnectionQueue = this.atcManager.World;
+            this.aircraftManager.ConnectionQueue.PacketReceived += new PacketReceivedEventHandler(this.World_DisconnectionPacketReceived);
         }
 
-#if LIVE
         /// <summary>
         /// Handles the disconnect packets sent by the connection queue while a multiplayer session
         /// is live.
@@ -666,13 +660,9 @@ public void ConnectToLive()
             // aircraft.
             if (e.Packet.DisconnectType == DisconnectTypes.PacketTimeout)
             {
-                // The root view controller is cast directly, so this throws if the key window's
-                // root is not an InfininiteFlightView.
-                InfininiteFlightView controller = (InfininiteFlightView)UIApplication.SharedApplication.KeyWindow.RootViewController;
-                // The current module is stored as the previous one before the switch, so the app
-                // can return to it after the lost connection screen.
-                InfininiteFlightView.perviousModule = InfininiteFlightView.currenteModule;
-                Delegates.UpdateModule(controller, ModuleType.Tools.Other.LostConnection);
+                // The flight ends and the Live menu comes back, telling that the connection is lost.
+                MessageBox.Show(Strings.LostConnection, Strings.DisconnectedFromLive);
+                PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
             }
             else if (e.Packet.DisconnectType == DisconnectTypes.CouldNotElectPilot)
             {
@@ -683,7 +673,6 @@ public void ConnectToLive()
                 }
             }
         }
-#endif
 
         protected void InitializeWeather()
         {
@@ -957,6 +946,7 @@ public void ConnectToLive()
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
             }
+            if (this.atcManager != null) this.atcManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -1348,7 +1338,6 @@ public void ConnectToLive()
         {
         }
 
-#if ATC
         /// <summary>
         /// Filing a flight plan is allowed only while playing, and the game is paused afterwards so
         /// the user can work with the ATC screen.
@@ -1367,7 +1356,6 @@ public void ConnectToLive()
                 }
             }
         }
-#endif
 
         /// <summary>
         /// The spoilers go from retracted to armed to extended, and back to retracted.

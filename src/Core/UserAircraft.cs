@@ -21,6 +21,13 @@ namespace Alvatec.InfiniteRunway.Core
 	/// </summary>
 	public class UserAircraft : AircraftBase, IUserAircraft
 	{
+		/// <summary>
+		/// In a live session: whether the user flies the aircraft, and whether it follows the data
+		/// link instead.
+		/// </summary>
+		public bool Used { get; set; }
+		public bool IsDataLink { get; set; }
+
 	    #region Public Events
 
 	    /// <summary>

@@ -27,16 +27,12 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         private static UserDetails userDetails;
         private static bool userDetailsRequestPending;
-#if ATC
         private ATCFlightStrip userFlightStrip;
-#endif
         /// <summary>
         /// Per-instance flag, separate from the static user-details flag above.
         /// </summary>
         private bool weatherRequestPending;
-#if ATC
         private WeatherReport currentWeatherReport;
-#endif
         /// <summary>
         /// Held as object so one pop-up can show different kinds of map item, each with its own tab
         /// control.
@@ -132,11 +128,9 @@ namespace Alvatec.InfiniteRunway.UI
         /// <summary>
         /// Raised from outside this control, so it can arrive after the pop-up has closed.
         /// </summary>
-#if ATC
         void World_WeatherUpdateReceived(object sender, WeatherUpdateReceivedEventArgs e)
         {
         }
-#endif
 
         public void Close()
         {

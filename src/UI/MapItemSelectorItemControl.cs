@@ -19,9 +19,7 @@ namespace Alvatec.InfiniteRunway.UI
         private Button directToButton;
 
         private ContextMenu contextMenu;
-#if ATC
         private WeatherReport currentWeatherReport;
-#endif
         private bool weatherRequestPending;
 
         /// <summary>

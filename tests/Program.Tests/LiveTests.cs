@@ -1,0 +1,273 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.ATC;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core.Utils;
+using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Utils;
+using GameServer;
+using Microsoft.WindowsAzure.MobileServices;
+using StoreKit;
+using UIKit;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Live: the sessions, the flight in a session's world with the other programs of it, radio
+    /// messages, reports, and the sign-in and subscription in front of it, against the game server
+    /// stand-in started in-process; each person is signed up and pays the store by the test's own
+    /// call. The other program of a session is a second ATCManager of this process.
+    /// </summary>
+    public class LiveTests : IDisposable
+    {
+        const float Frame = 1 / 60f;
+        readonly string appData = FileSystem.AppDataRoot;
+        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
+        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
+        readonly string keptSituation = LocalSettings.Instance.SharedSituation;
+        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
+        readonly Server server;
+        readonly Live live;
+
+        public LiveTests()
+        {
+            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("live").FullName;
+            var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
+            probe.Stop();
+            server = new Server(Settings.Get("ServerAddress", ""));
+            live = server.Area<Live>();
+            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            new InfiniteFlightCloudService();
+            LocalSettings.Instance.SharedSituation = new Situation().Serialize();
+            UIAlertView.Answer = alert => alert.Buttons.Length - 1;
+            new UIManager(null);
+        }
+
+        public void Dispose()
+        {
+            if (ATCManager.Instance != null)
+                ATCManager.Instance.Destroy();
+            ATCManager.Instance = null;
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
+            server.Dispose();
+            InfiniteFlightCloudService.SignOut();
+            InfiniteFlightCloudService.Settings = new CloudSettings();
+            InfiniteFlightCloudService.CurrentSession = null;
+            Session.MultiplayerSessionID = Guid.Empty;
+            SKPaymentQueue.DefaultQueue.Reset();
+            UIAlertView.Answer = null;
+            InfiniteFlightCloudService.MobileService = mobileService;
+            LocalSettings.Instance.SharedSituation = keptSituation;
+            Settings.AddSetting("ServerAddress", serverAddress);
+            Settings.AddSetting("SignInAccount", signInAccount);
+            Directory.Delete(FileSystem.AppDataRoot, true);
+            FileSystem.AppDataRoot = appData;
+        }
+
+        static void WaitUntil(Func<bool> done, params ATCManager[] programs)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 20000)
+            {
+                Thread.Sleep(20);
+                PageManager.Update(0);
+                foreach (ATCManager program in programs)
+                    program.Update(0.02f);
+            }
+            Assert.True(done());
+        }
+
+        static T Show<T>(T page) where T : PageBase
+        {
+            PageManager.ResetPage(page);
+            PageManager.Update(0);
+            return page;
+        }
+
+        static void Tap(string text)
+        {
+            PageManager.Update(0);
+            TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
+        }
+
+        /// <summary>
+        /// Signs up and in as name; subscribed, the Live membership is paid in the store by this
+        /// test and bought on the program's purchase page.
+        /// </summary>
+        static void SignUp(string name, bool subscribed = true)
+        {
+            Settings.AddSetting("SignInAccount", name);
+            Assert.True(AuthenticationManager.Authenticate(AuthProvider.Facebook).Result);
+            InfiniteFlightCloudService.Register(name + " Pilot").Wait();
+            Assert.Equal(0, InfiniteFlightCloudService.SignIn("Facebook").Result.ResponseCode);
+            if (!subscribed)
+                return;
+            SKPaymentQueue.DefaultQueue.PayNext("EliteMember.Year");
+            Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
+            Tap(Strings.YearlyPlan);
+            WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
+        }
+
+        /// <summary>
+        /// The Live menu's Servers page lists the server's sessions; Use server makes the picked
+        /// one the session of the flights.
+        /// </summary>
+        static void ChooseSession(int index)
+        {
+            Show(new IntroPage());
+            Tap("Multiplayer");
+            WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
+            Tap(Strings.Servers);
+            WaitUntil(() => PageManager.CurrentPage is LiveStatusPage);
+            var servers = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid)[0];
+            WaitUntil(() => servers.ItemsSource is SessionInfo[] sessions && sessions.Length > 0);
+            servers.SelectedIndex = index;
+            Tap(Strings.UseServer);
+        }
+
+        /// <summary>
+        /// Another program joining the session chosen, as the person signed in now; it makes no
+        /// reports of the flight of this process.
+        /// </summary>
+        static ATCManager Join(string callSign)
+        {
+            var program = new ATCManager { DisablePositionReports = true };
+            program.Connect(new WorldEntity { CallSign = callSign });
+            WaitUntil(() => program.World.IsConnected, program);
+            return program;
+        }
+
+        [Fact]
+        public void TheServersPageListsTheSessionsAndUseServerChoosesOne()
+        {
+            SignUp("cid");
+            ChooseSession(1);
+            var sessions = (SessionInfo[])TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid)[0].ItemsSource;
+            Assert.Equal(live.Sessions.Select(s => s.Name + " " + s.MaxUsers + " " + s.ServerRegion), sessions.Select(s => s.Name + " " + s.MaxUsers + " " + s.ServerRegion));
+            Assert.Equal(new Guid(live.Sessions[1].Id), Session.MultiplayerSessionID);
+            Assert.Same(sessions[1], InfiniteFlightCloudService.CurrentSession);
+        }
+
+        [Fact]
+        public void TwoProgramsInASessionSeeEachOtherMoveAndGoAndALostConnectionEndsTheFlight()
+        {
+            SignUp("eve");
+            ChooseSession(0);
+            ATCManager other = Join("EVE1");
+            SignUp("dan");
+            ChooseSession(0);
+            PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
+            PageManager.Update(0);
+            Tap(Strings.OK);
+            WaitUntil(() => PageManager.CurrentPage is LoadingPage);
+            var flight = (LoadingPage)PageManager.CurrentPage;
+            while (!flight.Core.Initialized) flight.Udpate(Frame);
+            flight.Udpate(Frame);
+            ATCManager mine = ATCManager.Instance;
+            WaitUntil(() => mine.World.IsConnected && live.Sessions[0].Members.Count == 2, mine, other);
+
+            // The other sees this flight where its aircraft stands.
+            var start = flight.Core.ToCoordinate(flight.Core.Aircraft.State.Position);
+            WaitUntil(() => other.Airplanes.Count == 1, mine, other);
+            Assert.Equal(new[] { "eve Pilot", "dan Pilot" }, live.Sessions[0].Members.Values.Select(m => (string)m.Entity["DisplayName"]));
+            Assert.Equal(start.Latitude, other.Airplanes[0].Location.Latitude, 4);
+            // This flight sees the other, and follows it as it moves.
+            other.World.SendPositionReport(new PositionReport { Latitude = start.Latitude + 0.01, Longitude = start.Longitude, Altitude = 300, Track = 90 });
+            WaitUntil(() => mine.Airplanes.Count == 1, mine, other);
+            other.World.SendPositionReport(new PositionReport { Latitude = start.Latitude + 0.02, Longitude = start.Longitude, Altitude = 300, Track = 90 });
+            WaitUntil(() => mine.Airplanes[0].Location.Latitude > start.Latitude + 0.015, mine, other);
+            Assert.True(mine.Airplanes[0].CurrentReport.Location.Z < -2000);
+
+            // Gone from the world, the other stays for the removal time, then goes.
+            other.Destroy();
+            WaitUntil(() => live.Sessions[0].Members.Count == 1, mine);
+            mine.Update(5);
+            Assert.Single(mine.Airplanes);
+            mine.Update(6);
+            Assert.Empty(mine.Airplanes);
+
+            // The server gone, the flight ends in the Live menu.
+            NetworkedATCWorld.Timeout = TimeSpan.FromSeconds(1);
+            try
+            {
+                server.Dispose();
+                WaitUntil(() => { flight.Udpate(Frame); return PageManager.CurrentPage is MultiplayerMenuPage; });
+                Assert.Null(flight.Core);
+            }
+            finally
+            {
+                NetworkedATCWorld.Timeout = TimeSpan.FromSeconds(10);
+            }
+        }
+
+        [Fact]
+        public void AMessageReachesTheProgramsOnItsFrequencyOnlyAndFrequentOnesBecomeShortcuts()
+        {
+            SignUp("fay");
+            ChooseSession(0);
+            Guid tower = Guid.NewGuid(), ground = Guid.NewGuid();
+            ATCManager pilot = Join("FAY1"), listener = Join("FAY2"), elsewhere = Join("FAY3");
+            pilot.Tune(tower);
+            listener.Tune(ground, tower);
+            elsewhere.Tune(ground);
+            WaitUntil(() => live.Sessions[0].Members.Values.All(m => m.Frequencies.Count > 0), pilot, listener, elsewhere);
+
+            pilot.SendMessage(new MessageBase { FrequencyID = tower, Text = "Ready for departure" });
+            pilot.SendMessage(new MessageBase { FrequencyID = tower, Text = "Ready for departure" });
+            WaitUntil(() => listener.MessageManager.Log.Count == 2, pilot, listener, elsewhere);
+            Assert.Equal("Ready for departure", listener.MessageManager.Log[0].Text);
+            Assert.Equal("FAY1", listener.MessageManager.Log[0].CallSign);
+            Assert.Empty(live.Sessions[0].Members.Values.SelectMany(m => m.Messages));
+            Assert.Empty(elsewhere.MessageManager.Log);
+            Assert.Equal(2, pilot.MessageShortcutManager.Shortcuts.Single().SendCount);
+            foreach (ATCManager program in new[] { pilot, listener, elsewhere })
+                program.Destroy();
+        }
+
+        [Fact]
+        public void AReportOfAUserReachesTheServer()
+        {
+            SignUp("gil");
+            ChooseSession(0);
+            ATCManager reporter = Join("GIL1"), reported = Join("GIL2");
+            reporter.ReportUser(reported.Entity.ID, "gil", 30);
+            WaitUntil(() => live.Reports.Count == 1);
+            Assert.Equal(reported.Entity.ID, (Guid)live.Reports[0]["UserID"]);
+            Assert.Equal(30, (double)live.Reports[0]["GhostingTime"]);
+            reporter.Destroy();
+            reported.Destroy();
+        }
+
+        [Fact]
+        public void NoOneSignedOutOrUnsubscribedJoins()
+        {
+            SignUp("hal", subscribed: false);
+            ChooseSession(0);
+            var menu = new MultiplayerMenuPage("Live", PlayMode.Multiplayer);
+            Show(menu);
+            menu.Udpate(0);
+            Assert.False(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
+            var program = new ATCManager();
+            program.Connect(new WorldEntity());
+            InfiniteFlightCloudService.SignOut();
+            var signedOut = new ATCManager();
+            signedOut.Connect(new WorldEntity());
+            Thread.Sleep(500);
+            program.Update(0);
+            signedOut.Update(0);
+            Assert.False(program.World.IsConnected);
+            Assert.False(signedOut.World.IsConnected);
+            Assert.Empty(live.Sessions[0].Members);
+        }
+    }
+}
