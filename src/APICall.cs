@@ -416,11 +416,9 @@ namespace Alvatec.InfiniteRunway
                 Message = message
             };
 
-            // The request is not awaited, so this returns true before the report is sent, and a
-            // failure is never seen here.
-            MakePostRequest("users/crash", JsonConvert.SerializeObject(crashReport));
+            var response = await MakePostRequest("users/crash", JsonConvert.SerializeObject(crashReport));
 
-            return true;
+            return response != null;
 
         }
 
@@ -517,9 +515,10 @@ namespace Alvatec.InfiniteRunway
                 return null;
             }
 
-            if (!httpClients.ContainsKey (baseAddress) || httpClients [baseAddress].DefaultRequestHeaders.Authorization.Parameter != SessionManager.SessionKey) {
-                // The client is built anew when the session key has changed since, so the requests
-                // carry the key of the user signed in now.
+            if (!httpClients.ContainsKey (baseAddress) || httpClients [baseAddress].DefaultRequestHeaders.Authorization.Parameter != SessionManager.SessionKey
+                || httpClients [baseAddress].BaseAddress.ToString () != Core.Utils.Settings.ServerAddress(baseAddress)) {
+                // The client is built anew when the session key or the server address has changed
+                // since, so the requests carry the key of the user signed in now to the server set.
                 httpClients [baseAddress] = new HttpClient(new NativeMessageHandler()) {
                     BaseAddress = new Uri(Core.Utils.Settings.ServerAddress(baseAddress)),
                     DefaultRequestHeaders = {

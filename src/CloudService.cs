@@ -73,9 +73,13 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public bool IsServerDownForMaintenance
     {
-      // The assigned value is discarded; no maintenance state is kept by this class.
+      get
+      {
+        return isServerDownForMaintenance;
+      }
       set
       {
+        isServerDownForMaintenance = value;
       }
     }
 
@@ -233,12 +237,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        scoresRetrievedSuccessfully -= value;
       }
     }
 
@@ -249,12 +253,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievalFailed += value;
       }
 
       remove
       {
-
+        scoresRetrievalFailed -= value;
       }
     }
 
@@ -305,12 +309,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        flightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -321,12 +325,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        flightRankingRetrievalFailed -= value;
       }
     }
 
@@ -341,12 +345,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -357,12 +361,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievalFailed -= value;
       }
     }
 
@@ -611,10 +615,17 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private EventHandler<ScoresRetrievedEventArgs> scoresRetrievedSuccessfully = IgnoreScoresRetrievedSuccessfully;
+    private EventHandler scoresRetrievalFailed = IgnoreScoresRetrievalFailed;
+    private EventHandler<FlightRankingRetrievedEventArgs> flightRankingRetrievedSuccessfully = IgnoreFlightRankingRetrievedSuccessfully;
+    private EventHandler flightRankingRetrievalFailed = IgnoreFlightRankingRetrievalFailed;
+    private EventHandler<UserFlightRankingRetrievedEventArgs> userFlightRankingRetrievedSuccessfully = IgnoreUserFlightRankingRetrievedSuccessfully;
+    private EventHandler userFlightRankingRetrievalFailed = IgnoreUserFlightRankingRetrievalFailed;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
     private bool liveMode;
+    private bool isServerDownForMaintenance;
     private bool modeFlag;
     private bool controllerMode;
     private bool controllerModeSecondary;
@@ -675,6 +686,40 @@ namespace Alvatec.InfiniteRunway
     {
     }
 
+
+    /// <summary>
+    /// Raises the event for the flight ranking the server answered, or its failure when there was
+    /// no answer.
+    /// </summary>
+    protected void OnFlightRankingRetrieved(GetFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        flightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        flightRankingRetrievedSuccessfully(this, new FlightRankingRetrievedEventArgs { RetrievedScores = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the user's own ranking the server answered, or its failure.
+    /// </summary>
+    protected void OnUserFlightRankingRetrieved(GetUserFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        userFlightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        userFlightRankingRetrievedSuccessfully(this, new UserFlightRankingRetrievedEventArgs { Ranking = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the scores of a leaderboard the server answered, or its failure.
+    /// </summary>
+    protected void OnScoresRetrieved(ScoreItem[] scores)
+    {
+      if (scores == null)
+        scoresRetrievalFailed(this, EventArgs.Empty);
+      else
+        scoresRetrievedSuccessfully(this, new ScoresRetrievedEventArgs { RetrievedScores = scores });
+    }
 
     /// <summary>
     /// The OnGameItemPurchaseFailed protected method raises the event that there was
@@ -763,6 +808,22 @@ namespace Alvatec.InfiniteRunway
     /// <param name="scope">The time scope of the scores to be retrieved. It can be for now,
     /// if hte last three months or for all time.</param>
     public virtual void GetUserFlightRanking(TimeScope scope)
+    {
+    }
+
+    /// <summary>
+    /// The GetFlightRanking function is designed to retrieve the flight sims ranking
+    /// (flight time and landings) of all users from the server, at most maxCount of each.
+    /// </summary>
+    public virtual void GetFlightRanking(TimeScope scope, int maxCount)
+    {
+    }
+
+    /// <summary>
+    /// The GetScores function is designed to retrieve the scores of one leaderboard
+    /// (one mission) from the server.
+    /// </summary>
+    public virtual void GetScores(Guid leaderboardID, TimeScope scope)
     {
     }
 

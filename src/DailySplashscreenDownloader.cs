@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
@@ -14,10 +15,15 @@ namespace Alvatec.InfiniteRunway
         static bool isAvailable;
         static string filename;
 
+        /// <summary>
+        /// Whether the promotion image is on the device, to be shown.
+        /// </summary>
         public static bool Available 
         {
+            get { return isAvailable; }
             set 
             {
+                isAvailable = value;
             }
         }
 
@@ -35,6 +41,7 @@ namespace Alvatec.InfiniteRunway
             {
                 try
                 {
+                    filename = data.PromotionImagePath.Last();
                     var webClient = new WebClient();
                     webClient.OpenReadAsync(new Uri(data.PromotionImagePath));
                     webClient.OpenReadCompleted += DownloadFileCompleted;
@@ -49,15 +56,25 @@ namespace Alvatec.InfiniteRunway
                 Filename = data.PromotionImagePath.Last();
         }
 
+        /// <summary>
+        /// Removes the kept image: there is no promotion to show.
+        /// </summary>
         public static void DeleteFile()
         {
+            if (filename != null && File.Exists(Path))
+                File.Delete(Path);
+            LocalSettings.Instance.PromotionDate = null;
+            Filename = null;
         }
 
         private static void DownloadFileCompleted(object sender, OpenReadCompletedEventArgs e)
         {
             if (e.Error == null)
             {
+                using (var file = File.Create(Path))
+                    e.Result.CopyTo(file);
                 LocalSettings.Instance.PromotionDate = filename;
+                Filename = filename;
             }
             else
             {
@@ -65,11 +82,24 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
+        /// <summary>
+        /// The name of the image kept on the device; it is available when that file is there.
+        /// </summary>
         public static string Filename
         {
             set 
             {
+                filename = value;
+                Available = value != null && File.Exists(Path);
             }
+        }
+
+        /// <summary>
+        /// Where the image is kept.
+        /// </summary>
+        public static string Path
+        {
+            get { return System.IO.Path.Combine(FileSystem.AppDataRoot, filename); }
         }
     }
 }

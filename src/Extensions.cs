@@ -15,6 +15,14 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
+        /// The last part of a path or address, e.g. "2016-03-18.png" of "http://host/promo/2016-03-18.png".
+        /// </summary>
+        public static string Last(this string path)
+        {
+            return path.Substring(path.LastIndexOf('/') + 1);
+        }
+
+        /// <summary>
         /// A copy of the array with the item added at its end.
         /// </summary>
         public static T[] Push<T>(this T[] array, T item)

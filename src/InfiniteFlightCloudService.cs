@@ -17,6 +17,7 @@ using Newtonsoft.Json;
 using Alvatec.InfiniteRunway.Utils;
 using System.Threading;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.ATC;
 
 using UIKit;
@@ -264,6 +265,56 @@ namespace Alvatec.InfiniteRunway
 		}
 
 		/// <summary>
+		/// Asks the service whether it is up and which version it still serves; while it is down
+		/// for maintenance, or this program is older, the program stays stand-alone and the
+		/// state's Message says why. With no answer nothing changes.
+		/// </summary>
+		public static async Task CheckSystemState()
+		{
+			try
+			{
+				SystemState state = await new ApiCall().GetSystemState();
+				if (state == null)
+					return;
+				bool outdated = state.MinVersion != null && Version.Parse(Helpers.GetVersion()) < Version.Parse(state.MinVersion);
+				if (state.IsAvailable && outdated)
+					state.Message = Strings.NewVersionRequired;
+				else if (!state.IsAvailable && state.Message == null)
+					state.Message = Strings.ServerMaintenance;
+				Settings.WebserviceStatus = state;
+				Settings.MinVersion = state.MinVersion;
+				Instance.IsServerDownForMaintenance = !state.IsAvailable || outdated;
+			}
+			catch (Exception ex)
+			{
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:CheckSystemState - " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// The service's global configuration, asked for anew at each read.
+		/// </summary>
+		public static Task<GlobalConfiguration> GlobalConfig
+		{
+			get { return GetGlobalConfig(); }
+		}
+
+		static async Task<GlobalConfiguration> GetGlobalConfig()
+		{
+			try
+			{
+				JToken response = await MobileService.InvokeApiAsync("GetGlobalConfiguration", HttpMethod.Get, null);
+				return response.ToObject<GlobalConfiguration>();
+			}
+			catch (Exception ex)
+			{
+				// Without the service there is no configuration to go by.
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:GetGlobalConfig - " + ex.Message);
+				return new GlobalConfiguration();
+			}
+		}
+
+		/// <summary>
 		/// Sends the user's Settings to the service.
 		/// </summary>
 		public static Task UpdateSettings(string userId)
@@ -272,6 +323,42 @@ namespace Alvatec.InfiniteRunway
 		}
 
 
+
+		//---------------------------------------------
+		//rankings and leaderboards: the answer, or its failure, comes as the service's events.
+
+		public override async void GetFlightRanking(TimeScope scope, int maxCount)
+		{
+			OnFlightRankingRetrieved(await Request<GetFlightRankingResponse>("GetFlightRanking", new GetFlightRankingRequest { TimeScope = scope, MaxCount = maxCount }));
+		}
+
+		public override async void GetUserFlightRanking(TimeScope scope)
+		{
+			OnUserFlightRankingRetrieved(await Request<GetUserFlightRankingResponse>("GetUserFlightRanking", new GetUserFlightRankingRequest { TimeScope = scope }));
+		}
+
+		public override async void GetScores(Guid leaderboardID, TimeScope scope)
+		{
+			var response = await Request<GetLeaderboardScoresResponse>("GetLeaderboardScores", new GetLeaderboardScoresRequest { LeaderboardID = leaderboardID, TimeScope = scope });
+			OnScoresRetrieved(response == null ? null : response.Items);
+		}
+
+		/// <summary>
+		/// Posts a request to the service's API of that name; null when there is no answer.
+		/// </summary>
+		static async Task<T> Request<T>(string api, RequestBase request) where T : class
+		{
+			try
+			{
+				JToken response = await MobileService.InvokeApiAsync(api, JToken.FromObject(request), HttpMethod.Post, null);
+				return response == null ? null : response.ToObject<T>();
+			}
+			catch (Exception ex)
+			{
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:" + api + " - " + ex.Message);
+				return null;
+			}
+		}
 
 		//---------------------------------------------
 		//updates a user with who they are, and  who they are signed in as.

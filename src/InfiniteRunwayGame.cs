@@ -71,6 +71,8 @@ namespace Alvatec.InfiniteRunway
             UIManager = new UIManager(GraphicsDevice);
             Window.TextInput += (sender, e) => TextBlock.Type(e.Character);
             PageManager.ResetPage(new IntroPage());
+            _ = InfiniteFlightCloudService.CheckSystemState();
+            DailySplashscreenDownloader.DownloadFile();
         }
 
         protected override void Update(GameTime gameTime)

@@ -52,6 +52,17 @@ namespace Alvatec.InfiniteRunway
             socialGrid.AddChild(1, 0, twitterButton);
             mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, socialGrid);
 
+            var rankingTicker = new RankingTicker { Height = 36, Margin = new Margin(0, 10), VerticalAlignment = VerticalAlignment.Bottom };
+            mainGrid.AddChild(1, 0, rankingTicker);
+            var notamsControl = new NotamsControl
+            {
+                Margin = new Margin(20, 10),
+                ShowNotams = true,
+                FeedUrls = new[] { Core.Utils.Settings.ServerAddress("https://forum.example/c/announcements.json"), Core.Utils.Settings.ServerAddress("https://forum.example/c/events.json") },
+                ExcludedTitles = new[] { "About the Announcements category", "About the Events category" },
+            };
+            mainGrid.AddChild(2, 1, 1, 4, notamsControl);
+
             settingsButton = new Button(Strings.Settings, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
             settingsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new SettingsPage());
             mainGrid.AddChild(2, 0, settingsButton);

@@ -312,7 +312,17 @@ namespace Alvatec.InfiniteRunway
                 return;
 
             bool handled = false;
-            if (InfiniteFlightCloudService.UserState !=null && InfiniteFlightCloudService.UserState.IsAuthenticated == true)
+            if (InfiniteFlightCloudService.Instance.IsServerDownForMaintenance)
+            {
+                // The service is down or needs a newer program: Live stays locked and says why.
+                connectedGrid.IsVisible = false;
+                disconnectedGrid.IsVisible = false;
+                connectingGrid.IsVisible = false;
+                subscriptionExpiredGrid.IsVisible = true;
+                subscriptionExpiredTextBlock.Text = InfiniteFlightCloudService.Settings.WebserviceStatus.Message;
+                okButton.IsEnabled = false;
+            }
+            else if (InfiniteFlightCloudService.UserState !=null && InfiniteFlightCloudService.UserState.IsAuthenticated == true)
             {
                 if (InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0) != (int)SubscriptionStatus.Subscribed)
                 {

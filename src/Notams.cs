@@ -32,10 +32,10 @@ namespace Alvatec.InfiniteRunway
     public class Notam
     {
         [DataMember]
-        public string URL { private get; set; }
+        public string URL { get; set; }
 
         [DataMember]
-        public string Type { private get; set; }
+        public string Type { get; set; }
 
         [DataMember]
         public string State { private get; set; }
@@ -56,13 +56,13 @@ namespace Alvatec.InfiniteRunway
         public string ImageUrl { private get; set; }
 
         [DataMember]
-        public string ShortMessage { private get; set; }
+        public string ShortMessage { get; set; }
 
         [DataMember]
-        public bool Pinned { private get; set; }
+        public bool Pinned { get; set; }
 
         [DataMember]
-        public string Message { private get; set; }
+        public string Message { get; set; }
 
         [DataMember]
         public double Longitude { private get; set; }
@@ -96,13 +96,13 @@ namespace Alvatec.InfiniteRunway
         public string Boundaries { private get; set; }
         
         [DataMember]
-        public string Author { private get; set; }
+        public string Author { get; set; }
         
         [DataMember]
-        public DateTime StartTime { private get; set; }
+        public DateTime StartTime { get; set; }
         
         [DataMember]
-        public string Title { private get; set; }
+        public string Title { get; set; }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 using Foundation;
 using System.Diagnostics;
@@ -30,7 +31,19 @@ namespace Alvatec.InfiniteRunway
 
         static void Main(string[] args)
         {
+            AppDomain.CurrentDomain.UnhandledException += (sender, e) => ReportCrash((Exception)e.ExceptionObject);
             UIApplication.Main(args, null, "AppDelegate");
+        }
+
+        /// <summary>
+        /// An error nothing handled ends the program: the service gets a crash report first, with
+        /// the error's stack as the last log.
+        /// </summary>
+        internal static void ReportCrash(Exception error)
+        {
+            var user = InfiniteFlightCloudService.UserInfo;
+            new ApiCall().RegisterCrash(user == null ? null : user.UserID, error.Message, error.StackTrace == null ? new string[0] : error.StackTrace.Split('\n'), error.ToString())
+                .ContinueWith(t => t.Exception).Wait(TimeSpan.FromSeconds(5));
         }
 
         public override void ReceiveMemoryWarning(UIApplication application)

@@ -91,12 +91,14 @@ namespace Alvatec.InfiniteRunway
         {
             Abacus.ReportEvent("Ranking: Experience");
             Abacus.ReportEvent("Handling Rating: Experience");
+            PageManager.SetNextPage(new GlobalStatisticsPage());
         }
 
         void control_Clicked(object sender, EventArgs e)
         {
             Abacus.ReportEvent("Ranking: License");
             Abacus.ReportEvent("Handling Rating: License");
+            PageManager.SetNextPage(new GlobalStatisticsPage());
         }
 
         void subscriptionInfoTextBlock_Clicked(object sender, EventArgs e)

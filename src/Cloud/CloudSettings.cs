@@ -10,10 +10,10 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private List<ServerEntry> servers;
         private SystemState atcServerStatus;
         private SystemState webserviceStatus;
-        public string MinVersion { set { } }
+        public string MinVersion { get { return minVersion; } set { minVersion = value; } }
         public List<ServerEntry> Servers { set { } }
         public SystemState ATCServerStatus { set { } }
-        public SystemState WebserviceStatus { set { } }
+        public SystemState WebserviceStatus { get { return webserviceStatus; } set { webserviceStatus = value; } }
 
         /// <summary>
         /// The user's subscription: a SubscriptionStatus value (none until one is bought), and

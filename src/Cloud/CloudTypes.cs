@@ -51,10 +51,14 @@ namespace Alvatec.InfiniteRunway.Cloud
     }
 
     /// <summary>
-    /// The state the service reports for one of its systems.
+    /// The state the service reports for one of its systems: whether it is up (not down for
+    /// maintenance), why not, and the oldest version of the program it still serves.
     /// </summary>
     public class SystemState
     {
+        public bool IsAvailable { get; set; }
+        public string Message { get; set; }
+        public string MinVersion { get; set; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using ProtoBuf;
 
@@ -210,9 +211,9 @@ namespace Alvatec.InfiniteRunway.Cloud {
         private string key;
         private string value;
         [DataMember()]
-        public string Key { set { } }
+        public string Key { get { return key; } set { key = value; } }
         [DataMember()]
-        public string Value { set { } }
+        public string Value { get { return this.value; } set { this.value = value; } }
     }
     
 
@@ -220,7 +221,16 @@ namespace Alvatec.InfiniteRunway.Cloud {
     public class GlobalConfiguration {
         private ConfigurationKeyValuePair[] configuration;
         [DataMember()]
-        public ConfigurationKeyValuePair[] Configuration { set { } }
+        public ConfigurationKeyValuePair[] Configuration { set { configuration = value; } }
+
+        /// <summary>
+        /// The address of the promotion image, the value of the PromotionImagePath key; null when
+        /// there is none.
+        /// </summary>
+        public string PromotionImagePath
+        {
+            get { return configuration == null ? null : configuration.Where(c => c.Key == "PromotionImagePath").Select(c => c.Value).FirstOrDefault(); }
+        }
     }
 
 

@@ -1,4 +1,5 @@
 using System;
+using InfiniteFlight.DataTypes;
 
 namespace InfiniteFlight.GameObjects
 {
@@ -12,6 +13,7 @@ namespace InfiniteFlight.GameObjects
 
     public class ScoresRetrievedEventArgs : EventArgs
     {
+        public ScoreItem[] RetrievedScores { get; set; }
     }
 
     public class ScoreRetrievedEventArgs : EventArgs
@@ -20,10 +22,12 @@ namespace InfiniteFlight.GameObjects
 
     public class FlightRankingRetrievedEventArgs : EventArgs
     {
+        public GetFlightRankingResponse RetrievedScores { get; set; }
     }
 
     public class UserFlightRankingRetrievedEventArgs : EventArgs
     {
+        public GetUserFlightRankingResponse Ranking { get; set; }
     }
 
     public class CoinPackPurchaseEventArgs : EventArgs

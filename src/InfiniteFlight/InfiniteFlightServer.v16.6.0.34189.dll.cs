@@ -572,6 +572,7 @@ namespace InfiniteFlight
 			[global::System.Runtime.Serialization.DataMemberAttribute()]
 			public double Score1
 			{
+				get { return this.score1; }
 				set { this.score1 = value; }
 			}
 
@@ -584,12 +585,14 @@ namespace InfiniteFlight
 			[global::System.Runtime.Serialization.DataMemberAttribute()]
 			public double Score3
 			{
+				get { return this.score3; }
 				set { this.score3 = value; }
 			}
 
 			[global::System.Runtime.Serialization.DataMemberAttribute()]
 			public string Username
 			{
+				get { return this.username; }
 				set { this.username = value; }
 			}
 

@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Alvatec.Framework;
 using System.Net.Http;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace Alvatec.InfiniteRunway.UI
@@ -19,8 +20,8 @@ namespace Alvatec.InfiniteRunway.UI
             string _description;
             int _user_id;
 
-            public string description { set { } }
-            public int user_id { set { } }
+            public string description { get { return _description; } set { _description = value; } }
+            public int user_id { get { return _user_id; } set { _user_id = value; } }
         }
 
         /// <summary>
@@ -35,12 +36,12 @@ namespace Alvatec.InfiniteRunway.UI
             private string _excerpt;
             TopicPoster[] _posters;
 
-            public string title { set { } }
-            public string slug { set { } }
-            public string created_at { set { } }
-            public bool pinned { set { } }
-            public string excerpt { set { } }
-            public TopicPoster[] posters { set { } }
+            public string title { get { return _title; } set { _title = value; } }
+            public string slug { get { return _slug; } set { _slug = value; } }
+            public string created_at { get { return _created_at; } set { _created_at = value; } }
+            public bool pinned { get { return _pinned; } set { _pinned = value; } }
+            public string excerpt { get { return _excerpt; } set { _excerpt = value; } }
+            public TopicPoster[] posters { get { return _posters; } set { _posters = value; } }
         }
 
         public class ForumUser
@@ -49,9 +50,9 @@ namespace Alvatec.InfiniteRunway.UI
             private string _username;
             private string _avatar_template;
 
-            public int id { set { } }
-            public string username { set { } }
-            public string avatar_template { set { } }
+            public int id { get { return _id; } set { _id = value; } }
+            public string username { get { return _username; } set { _username = value; } }
+            public string avatar_template { get { return _avatar_template; } set { _avatar_template = value; } }
         }
 
         public class ForumData
@@ -59,19 +60,19 @@ namespace Alvatec.InfiniteRunway.UI
             private ForumUser[] _users;
             private Topics _topic_list;
 
-            public ForumUser[] users { set { } }
-            public Topics topic_list { set { } }
+            public ForumUser[] users { get { return _users; } set { _users = value; } }
+            public Topics topic_list { get { return _topic_list; } set { _topic_list = value; } }
         }
 
         public class Topics
         {
             private Topic[] _topics;
 
-            public Topic[] topics { set { } }
+            public Topic[] topics { get { return _topics; } set { _topics = value; } }
         }
 
         ControlsListBox notamsListBox;
-        float targetOpacity;
+        float targetOpacity, opacity;
 
         /// <summary>
         /// Announcements and events are kept in separate lists; allNotams holds the combined set.
@@ -87,10 +88,24 @@ namespace Alvatec.InfiniteRunway.UI
 
         string[] excludedTitles;
 
+        NotamsManager notamsManager;
+        bool loaded, changed, failed;
+
         public event EventHandler ItemClicked;
 
+        /// <summary>
+        /// The service's notices and the forum's announcements and events (FeedUrls, in that
+        /// order), pinned first, without the excluded titles; they are asked for at the first update.
+        /// </summary>
         public NotamsControl()
 		{
+            notamsListBox = new ControlsListBox();
+            AddChild(notamsListBox);
+            notamsManager = NotamsManager.Instance;
+            notamsManager.NotamsUpdateReceived += notamsManager_NotamsUpdateReceived;
+            excludedTitles = new string[0];
+            allNotams = new List<Notam>();
+            Opacity = 0;
 		}
 
         /// <summary>
@@ -98,25 +113,93 @@ namespace Alvatec.InfiniteRunway.UI
         /// instead.
         /// </summary>
         private async void GetForumData()
-        { }
+        {
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    for (int i = 0; feedUrls != null && i < feedUrls.Length; i++)
+                    {
+                        var data = JsonConvert.DeserializeObject<ForumData>(await client.GetStringAsync(feedUrls[i]));
+                        var feed = new Uri(feedUrls[i]);
+                        var notams = data.topic_list.topics.Select(t => new Notam
+                        {
+                            Title = t.title,
+                            ShortMessage = t.excerpt,
+                            Pinned = t.pinned,
+                            StartTime = DateTime.Parse(t.created_at),
+                            URL = new Uri(feed, "/t/" + t.slug).ToString(),
+                            Author = t.posters == null || t.posters.Length == 0 ? null : data.users.Where(u => u.id == t.posters[0].user_id).Select(u => u.username).FirstOrDefault(),
+                        }).ToList();
+                        if (i == 0)
+                            announcmentNotams = notams;
+                        else
+                            eventsNotams = notams;
+                    }
+                }
+                changed = true;
+            }
+            catch (Exception)
+            {
+                LoadFailed();
+            }
+        }
 
         private void LoadFailed()
-        { }
+        {
+            failed = true;
+            changed = true;
+        }
 
         public override void Dispose()
 		{
+            notamsManager.NotamsUpdateReceived -= notamsManager_NotamsUpdateReceived;
+            base.Dispose();
 		}
 
 		private void notamsManager_NotamsUpdateReceived(object sender, EventArgs e)
 		{
+            if (notamsManager.Notams == null)
+                LoadFailed();
+            changed = true;
 		}
 
+		/// <summary>
+		/// Puts the notices in the list, on the game's thread.
+		/// </summary>
 		private void ShowNotamsInternal()
 		{
+            allNotams = (notamsManager.Notams ?? new Notam[0]).Concat(announcmentNotams).Concat(eventsNotams)
+                .Where(n => n.Title == null || !excludedTitles.Contains(n.Title.ToUpper()))
+                .OrderByDescending(n => n.Pinned).ToList();
+            notamsListBox.ItemsSource = null;
+            foreach (Notam notam in allNotams)
+            {
+                var item = new NotamItemControl(notam);
+                item.Tapped += (sender, e) => ItemClicked?.Invoke(notam, EventArgs.Empty);
+                notamsListBox.AddChild(item);
+            }
+            if (allNotams.Count == 0 && failed)
+                notamsListBox.AddChild(new TextBlock { Text = Strings.NotamsFailed, Height = 60, TextWrapping = Framework.Threading.TextWrapping.Wrap });
 		}
 
         public override void Update(float p)
 		{
+            base.Update(p);
+            if (!loaded)
+            {
+                loaded = true;
+                notamsManager.Update();
+                GetForumData();
+            }
+            if (changed)
+            {
+                changed = false;
+                ShowNotamsInternal();
+            }
+            targetOpacity = showNotams && notamsListBox.Children.Count > 0 ? 1 : 0;
+            opacity = MathHelper.Clamp(opacity + Math.Sign(targetOpacity - opacity) * p * 2, 0, 1);
+            Opacity = opacity;
 		}
 
 		public string[] FeedUrls

@@ -19,5 +19,10 @@ namespace Alvatec.InfiniteRunway.Utils
         public string Description { get; set; }
 
         public Source Source { get; set; }
+
+        /// <summary>
+        /// The leaderboard that the mission's scores go to.
+        /// </summary>
+        public System.Guid LeaderboardID { get; set; }
     }
 }

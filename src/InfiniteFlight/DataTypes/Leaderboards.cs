@@ -20,7 +20,7 @@ namespace InfiniteFlight.DataTypes
     public class GetLeaderboardScoresResponse : ResponseBase
     {
         [DataMember]
-        public ScoreItem[] Items { private get; set; }
+        public ScoreItem[] Items { get; set; }
     }
 
 
@@ -44,10 +44,10 @@ namespace InfiniteFlight.DataTypes
         /// Two independent lists, one ranked by flight time and one by landings.
         /// </summary>
         [DataMember]
-        public ScoreItem[] FlightTimeEntries { private get; set; }
+        public ScoreItem[] FlightTimeEntries { get; set; }
 
         [DataMember]
-        public ScoreItem[] LandingEntries { private get; set; }
+        public ScoreItem[] LandingEntries { get; set; }
     }
 
     [DataContract]
@@ -67,15 +67,15 @@ namespace InfiniteFlight.DataTypes
         /// Ranks are plain ints; the shown code defines no value for an unranked user.
         /// </summary>
         [DataMember]
-        public int FlightTimeRank { private get; set; }
+        public int FlightTimeRank { get; set; }
 
         [DataMember]
-        public int LandingCountRank { private get; set; }
+        public int LandingCountRank { get; set; }
 
         [DataMember]
-        public int TotalLandingCount { private get; set; }
+        public int TotalLandingCount { get; set; }
 
         [DataMember]
-        public int TotalFlightTime { private get; set; }
+        public int TotalFlightTime { get; set; }
     }
 }

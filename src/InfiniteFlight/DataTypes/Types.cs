@@ -48,8 +48,14 @@ namespace InfiniteFlight.DataTypes
     {
     }
 
+    /// <summary>
+    /// The period a ranking covers: this month, the last three months, or all time.
+    /// </summary>
     public enum TimeScope
     {
+        Now,
+        LastThreeMonths,
+        AllTime,
     }
 
     public enum ProductState
