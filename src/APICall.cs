@@ -118,7 +118,7 @@ namespace Alvatec.InfiniteRunway
 
         public async Task<string> MakeGetRequest(string endPoint)
         {
-            return await MakeRequest(ApiServer, endPoint);
+            return await MakeRequest(ApiServer, endPoint, null, APICallMethods.GET);
         }
 
         public async Task<string> MakePostRequest(string endPoint, string postData)

@@ -85,6 +85,27 @@ namespace Alvatec.InfiniteRunway
             soloButton.ButtonClicked += soloTextBlock_ButtonClicked;
         }
 
+        static bool splashShown;
+
+        /// <summary>
+        /// The day's promotion image, once a start when it is on the device, over the home page
+        /// until a tap.
+        /// </summary>
+        public override void Udpate(float dt)
+        {
+            base.Udpate(dt);
+            if (splashShown || !DailySplashscreenDownloader.Available)
+                return;
+            splashShown = true;
+            var splash = new Image
+            {
+                Bitmap = Texture2D.FromFile(InfiniteRunwayGame.Instance.GraphicsDevice, DailySplashscreenDownloader.Path),
+                Bounds = new Rectangle(60, 60, UiDevice.Instance.ScreenWidth - 120, UiDevice.Instance.ScreenHeight - 120),
+            };
+            splash.Tapped += (sender, e) => UIManager.Instance.ModalDialog = null;
+            UIManager.Instance.ModalDialog = splash;
+        }
+
         void atcTextBlock_ButtonClicked(object sender, EventArgs e)
         {
             ATCPage.ShowPromotion();

@@ -93,7 +93,8 @@ namespace Alvatec.InfiniteRunway
 		{
 			base.Update (dt);
 			timer -= (int)(dt * 1000);
-			if (!queried || timer <= 0) {
+			// The ranking is asked for once the program has made its cloud service.
+			if (CloudService.Instance != null && (!queried || timer <= 0)) {
 				timer = interval;
 				RequestData ();
 			}

@@ -185,7 +185,6 @@ namespace Alvatec.InfiniteRunway.UI
 
         public override void Update(float p)
 		{
-            base.Update(p);
             if (!loaded)
             {
                 loaded = true;
@@ -197,6 +196,7 @@ namespace Alvatec.InfiniteRunway.UI
                 changed = false;
                 ShowNotamsInternal();
             }
+            base.Update(p);
             targetOpacity = showNotams && notamsListBox.Children.Count > 0 ? 1 : 0;
             opacity = MathHelper.Clamp(opacity + Math.Sign(targetOpacity - opacity) * p * 2, 0, 1);
             Opacity = opacity;
