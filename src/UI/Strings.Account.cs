@@ -17,9 +17,17 @@ namespace Alvatec.InfiniteRunway.UI
         public static string ChooseCallSign = "choose one";
         public static string Subscribed = "Subscribed";
         public static string Standing = "Standing";
+        public static string SignedIn = "Signed in";
+        public static string NotSignedIn = "Not signed in";
         public static string Airline = "Airline";
         public static string GeneralAviation = "General aviation";
         public static string NoSuffix = "(no suffix)";
+        public static string ATCCloudDialog_Title = "Cloud account";
+        public static string ATCCloudDevice_LoginText = "Sign in to your cloud account.";
+        public static string ATCCloudDevice_ConnectFacebook = "Connect with Facebook";
+        public static string ATCCloudDevice_ConnectGoogle = "Connect with Google";
+        public static string Tuning_Buttons_Cancel = "Cancel";
+        public static string CloudLoginDialog_LogoutButton = "Logout";
         public static string Error = "Error";
         public static string Warning = "Warning";
         public static string ConnectionTimedOut = "The connection timed out.";

@@ -62,7 +62,7 @@ namespace Program.Tests
             InfiniteFlightCloudService.MobileService = mobileService;
             Settings.AddSetting("ServerAddress", serverAddress);
             Settings.AddSetting("SignInAccount", signInAccount);
-            Directory.Delete(FileSystem.AppDataRoot, true);
+            // The folder stays: the weights the Live menu loads keep their file there.
             FileSystem.AppDataRoot = appData;
         }
 
@@ -125,6 +125,7 @@ namespace Program.Tests
             SignUp("anna", "Anna Pilot");
             WaitFor<UserAccountPage>(p => Texts().Contains("Anna Pilot") && Texts().Contains("Grade 5"));
             Assert.Contains(Strings.Standing + ": 0", Texts());
+            Assert.Contains(Strings.SignedIn, Texts());
             Assert.True(InfiniteFlightCloudService.UserState.IsAuthenticated);
 
             new InfiniteFlightCloudService();
@@ -178,9 +179,26 @@ namespace Program.Tests
             PageManager.ResetPage(new UserAccountPage());
             Tap("LOGOUT");
             PageManager.Update(0);
+            Assert.Contains(Strings.NotSignedIn, Texts());
             Assert.Contains(Strings.SignInWithFacebook, TestUi.Find<Button>(PageManager.CurrentPage.mainGrid).Where(b => b.IsVisible).Select(b => b.Text));
             new InfiniteFlightCloudService();
             Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
+        }
+
+        [Fact]
+        public void TheCloudDialogOfTheStatusBarSignsOut()
+        {
+            SignUp("fay", "Fay Glider");
+            WaitFor<UserAccountPage>(p => Texts().Contains(Strings.SignedIn));
+            Tap("Fay Glider");
+            var dialog = Assert.IsType<CloudLoginDialog>(UIManager.Instance.ModalDialog);
+            UIManager.Instance.Update(0);
+            TestUi.Tap(TestUi.Find<Button>(dialog).Single(b => b.Text == Strings.CloudLoginDialog_LogoutButton));
+
+            Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
+            UIManager.Instance.Update(0);
+            Assert.True(TestUi.Find<Button>(dialog).Single(b => b.Text == Strings.ATCCloudDevice_ConnectGoogle).IsVisible);
+            dialog.Dispose();
         }
 
         [Fact]
