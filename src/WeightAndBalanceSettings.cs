@@ -11,7 +11,7 @@ namespace Alvatec.InfiniteRunway
 	[ProtoContract]
 	public class WeightAndBalanceSettings
 	{
-		private static string WeightAndBalanceSettingsFilename { get { return Path.Combine (FileSystem.AppDataRoot, "WeightAndBalance.pbf"); } }
+		private static string WeightAndBalanceSettingsFilename = Path.Combine (FileSystem.AppDataRoot, "WeightAndBalance.pbf");
 		private AircraftWeightAndBalanceData[] aircraftData;
 
 		[ProtoMember (1)]

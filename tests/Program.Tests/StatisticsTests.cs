@@ -12,6 +12,7 @@ using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Utils;
 using GameServer;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json.Linq;
@@ -107,6 +108,20 @@ namespace Program.Tests
 
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).First(b => b.Text == Strings.TimeScopeNow));
             WaitUntil(() => lists[0].Items.Cast<FlightTimeEntry>().Any(e => e.Username == "Anna" && e.TotalHours == 1));
+
+            var mission = new Mission { Description = "Night landing", LeaderboardID = Guid.NewGuid() };
+            DI.Aircraft.missions.Add(mission);
+            server.Area<Statistics>().Scores.Add(new Statistics.Score { LeaderboardID = mission.LeaderboardID, Username = "Bob", Value1 = 80, Time = DateTimeOffset.UtcNow });
+            server.Area<Statistics>().Scores.Add(new Statistics.Score { LeaderboardID = mission.LeaderboardID, Username = "Carl", Value1 = 95, Time = DateTimeOffset.UtcNow });
+            page = TestUi.Show(new GlobalStatisticsPage());
+            PageManager.ResetPage(page);
+            TestUi.Tap(TestUi.Find<Button>(page.mainGrid).First(b => b.Text == Strings.Missions));
+            PageManager.Update(0);
+            lists = TestUi.Find<ListBox>(page.mainGrid);
+            TestUi.Tap(lists[2].GetItemBounds(0).Center.ToVector2());
+            WaitUntil(() => lists[3].Items.Count == 2);
+            DI.Aircraft.missions.Remove(mission);
+            Assert.Equal(new[] { "Carl", "Bob" }, lists[3].Items.Cast<MissionRankingEntry>().Select(e => e.Username));
         }
 
         [Fact]
