@@ -125,6 +125,9 @@ namespace Alvatec.InfiniteRunway
 			currentCloudService = this;
 			Instance = this;
 			LoadAuthentication();
+			InitializeStandaloneIAP();
+			if (authenticationInfo != null)
+				LoadProducts();
 		}
 
 		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
@@ -205,6 +208,8 @@ namespace Alvatec.InfiniteRunway
 			DeleteCacheandCookies ();
 			LogoutMobileService ();
 			authenticationInfo = null;
+			PurchasedItems = new List<Guid>();
+			SaveProducts();
 			IsAuthenticated = false;
 			SessionManager.SessionKey = null;
 			UserInfo = null;
@@ -229,6 +234,8 @@ namespace Alvatec.InfiniteRunway
 				currentCloudService.IsAuthenticated = true;
 				SessionManager.SessionKey = currentCloudService.authenticationInfo.Token;
 				await LoadUserInfo();
+				// What the user owns is the service's to say.
+				await currentCloudService.UpdateGameItems();
 			}
 			return signIn;
 		}
@@ -474,8 +481,20 @@ namespace Alvatec.InfiniteRunway
 
 		#region Region - IAP
 
+		/// <summary>
+		/// Starts the store's purchase manager once for the program; what it reports goes to the
+		/// cloud service of the moment.
+		/// </summary>
 		public override void InitializeStandaloneIAP() {
-
+			if (PurchaseManager.CurrentManager != null)
+				return;
+			var manager = new InAppPurchaseManagerIOS();
+			manager.ProductsPurchaseComplete += (s, e) => currentCloudService.OnGameItemPurchaseCompleted(e.ID);
+			manager.TransactionFailed += (s, e) => currentCloudService.OnGameItemPurchaseFailed(null, e.Message);
+			manager.ProductRestoreComplete += (s, e) => currentCloudService.ProductRestoreComplete(s, e);
+			manager.ProductsSychronizationComplete += (s, e) => currentCloudService.ProductsSynchronizationComplete(s, e);
+			PurchaseManager.CurrentManager = manager;
+			manager.SynchronizeProducts(Model.MyContentManager.InAppPurchaseProductNames.Select(Model.MyContentManager.GetLocalIDFromOfficialName));
 		}
 
 		//---------------------------------------------
@@ -593,7 +612,7 @@ namespace Alvatec.InfiniteRunway
 		//---------------------------------------------
 		//gets purchased items from the server
 
-		internal async void UpdateGameItems()
+		internal async Task UpdateGameItems()
 		{
 			try
 			{
@@ -624,6 +643,8 @@ namespace Alvatec.InfiniteRunway
 									{
 										ownedGameItems.Add(item.ProductID);
 									}
+									PurchasedItems = new List<Guid>(ownedGameItems);
+									SaveProducts();
 								}
 							}
 						}
@@ -861,7 +882,13 @@ namespace Alvatec.InfiniteRunway
 
 				//---------------------------------------------
 				//check for any game Item upgrades, the ones we bought, or just any unlocks 
-				UpdateGameItems();
+				await UpdateGameItems();
+
+				// The item is bought once the service counts it among the user's items.
+				if (ownedGameItems.Contains(gameItemID))
+					OnGameItemPurchaseCompleted(gameItemID);
+				else
+					OnGameItemPurchaseFailed(null, null);
 
 				//update the plug-ins in case they got upgrades from buying something
 				Alvatec.InfiniteRunway.Plugins.UpdatePlugins();

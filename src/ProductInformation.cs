@@ -24,7 +24,7 @@ namespace Alvatec.InfiniteRunway
         /// Gets whether this aircraft has been purchased.  
         /// </summary>
         /// <value><c>true</c> if is purchased; otherwise, <c>false</c>.</value>
-        public bool IsPurchased { get { return isPurchased; } }
+        public bool IsPurchased { get { RefreshStatus(); return isPurchased; } }
 
         /// <summary>
         /// Setting UnlockThreshold always calls RefreshStatus after storing the value, so the order
@@ -139,7 +139,8 @@ namespace Alvatec.InfiniteRunway
         public GameItem GameItem { get { return gameItem; } }
 
         /// <summary>
-        /// Read-only with no setter in this class; stays null unless assigned within the class.
+        /// Read-only with no setter in this class; the package list's entry of this item, else the
+        /// item's file at its remote path.
         /// </summary>
         PackageManifest package;
 
@@ -147,15 +148,16 @@ namespace Alvatec.InfiniteRunway
         /// Gets the package.
         /// </summary>
         /// <value>The package.</value>
-        public PackageManifest Package { get {  return package; } }
+        public PackageManifest Package { get {  return package ?? (package = Array.Find(DownloadManager.Instance.Packages ?? new PackageManifest[0], p => p.PackageID == ID)
+                    ?? new PackageManifest { PackageID = ID, Name = Name, Files = new[] { RemotePath + ".zip" } }); } }
 
         /// <summary>
-        /// A free item is owned from the start; one with no unlock threshold can be unlocked. Owning
-        /// any other takes a purchase through the store.
+        /// A free item is owned from the start; one with no unlock threshold can be unlocked. Any
+        /// other is owned once the cloud service counts it among the user's purchases.
         /// </summary>
         void RefreshStatus()
         {
-            isPurchased = isFree;
+            isPurchased = isFree || CloudService.Instance != null && CloudService.Instance.PurchasedItems.Contains(id);
             isAvailable = unlockThreshold <= 0;
         }
     }
