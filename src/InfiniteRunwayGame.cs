@@ -30,6 +30,15 @@ namespace Alvatec.InfiniteRunway
             IsMouseVisible = true;
         }
 
+        /// <summary>
+        /// An exited game is the program's game no more.
+        /// </summary>
+        protected override void OnExiting(object sender, ExitingEventArgs args)
+        {
+            Instance = null;
+            base.OnExiting(sender, args);
+        }
+
         public RenderingContext RenderingContext { get; private set; }
 
         public UIManager UIManager { get; private set; }
