@@ -1,6 +1,7 @@
 using Alvatec.InfiniteRunway.Cloud;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alvatec.InfiniteRunway.ATC;
 using ProtoBuf;
 using System.Net.Http;
@@ -421,6 +422,8 @@ namespace Alvatec.InfiniteRunway
         private void ConnectInternal()
         {
             world = new NetworkedATCWorld(Session.MultiplayerSessionID.ToString());
+            // The radio starts on unicom.
+            world.Frequencies.Add(Guid.Empty);
             world.ConnectionEstablished += World_ConnectionEstablished;
             world.ConnectionFailed += World_ConnectionFailed;
             world.Disconnected += World_Disconnected;
@@ -840,7 +843,7 @@ namespace Alvatec.InfiniteRunway
 
         internal void Render()
         {
-
+            RenderAirplanes();
         }
 
         public void RenderAirplaneMarkers(RenderingContext renderingContext)
@@ -850,7 +853,10 @@ namespace Alvatec.InfiniteRunway
 
         private void RenderAirplanes()
         {
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Earth == null || core.CurrentCamera == null)
+                return;
+            core.Earth.RenderTraffic(airplanes.Select(a => Matrix.CreateFromQuaternion(a.AirplaneEntity.LocalRotation) * Matrix.CreateTranslation(a.AirplaneEntity.LocalPosition)), core.CurrentCamera, core.ShadingData, core.FogQuality);
         }
 
         internal void ReportUser(Guid guid, string initiatorName, double ghostingTime = 0)

@@ -183,20 +183,8 @@ namespace Alvatec.InfiniteRunway
         public void RenderAircraft(UserAircraft aircraft, CameraBase camera, ShadingData shading, Fog fog)
         {
             var device = Device;
-            if (device == null || litEffect == null)
+            if (!BeginLit(device, camera, shading, fog))
                 return;
-            device.DepthStencilState = DepthStencilState.Default;
-            device.RasterizerState = RasterizerState.CullCounterClockwise;
-            litEffect.View = camera.View;
-            litEffect.Projection = camera.Projection;
-            litEffect.AmbientLightColor = shading.AmbientColor;
-            litEffect.DirectionalLight0.Enabled = true;
-            litEffect.DirectionalLight0.Direction = shading.LightDirection;
-            litEffect.DirectionalLight0.DiffuseColor = shading.DiffuseColor;
-            litEffect.FogEnabled = true;
-            litEffect.FogStart = fog.Start;
-            litEffect.FogEnd = fog.End;
-            litEffect.FogColor = fog.Color;
 
             var transform = aircraft.Physics.Transform;
             var configuration = aircraft.Configuration;
@@ -242,6 +230,43 @@ namespace Alvatec.InfiniteRunway
                     DrawBox(device, Matrix.CreateScale(0.4f * configuration.LightsScale) * Matrix.CreateTranslation(light.Position) * transform, Color.Black);
                 }
             litEffect.EmissiveColor = Vector3.Zero;
+        }
+
+        /// <summary>
+        /// The other aircraft of a live session, each at its place and attitude: a body and a wing.
+        /// </summary>
+        public void RenderTraffic(IEnumerable<Matrix> aircraft, CameraBase camera, ShadingData shading, Fog fog)
+        {
+            var device = Device;
+            if (!BeginLit(device, camera, shading, fog))
+                return;
+            foreach (Matrix transform in aircraft)
+            {
+                DrawBox(device, Matrix.CreateScale(3, 3, 30) * transform, new Color(236, 236, 232));
+                DrawBox(device, Matrix.CreateScale(30, 0.4f, 4) * transform, new Color(210, 212, 216));
+            }
+        }
+
+        /// <summary>
+        /// Sets the lit effect for the camera, the sun and the fog; false without a device to draw on.
+        /// </summary>
+        bool BeginLit(GraphicsDevice device, CameraBase camera, ShadingData shading, Fog fog)
+        {
+            if (device == null || litEffect == null)
+                return false;
+            device.DepthStencilState = DepthStencilState.Default;
+            device.RasterizerState = RasterizerState.CullCounterClockwise;
+            litEffect.View = camera.View;
+            litEffect.Projection = camera.Projection;
+            litEffect.AmbientLightColor = shading.AmbientColor;
+            litEffect.DirectionalLight0.Enabled = true;
+            litEffect.DirectionalLight0.Direction = shading.LightDirection;
+            litEffect.DirectionalLight0.DiffuseColor = shading.DiffuseColor;
+            litEffect.FogEnabled = true;
+            litEffect.FogStart = fog.Start;
+            litEffect.FogEnd = fog.End;
+            litEffect.FogColor = fog.Color;
+            return true;
         }
 
         /// <summary>

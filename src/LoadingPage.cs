@@ -104,7 +104,23 @@ namespace Alvatec.InfiniteRunway
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
             if (PlayMode == PlayMode.Multiplayer)
+            {
+                // Live: the flight joins the session's world; the ATC window opens over the
+                // flight controls from its button or key.
                 Core.ConnectToLive();
+                var atcPage = new ATCPage { IsVisible = false };
+                var atcButton = new Button(Strings.ATCPromotionTitle, false) { Margin = new Margin(200, 10, 10, 10), HorizontalAlignment = HorizontalAlignment.Left, Width = 300 };
+                flightGrid.AddChild(0, 1, 3, 1, atcPage);
+                flightGrid.AddChild(0, 2, atcButton);
+                Action toggle = () =>
+                {
+                    atcPage.IsVisible = !atcPage.IsVisible;
+                    if (atcPage.IsVisible)
+                        atcPage.NavigatedTo();
+                };
+                atcButton.ButtonClicked += (sender, e) => toggle();
+                InputService.Instance.CommandsManager.ToggleATCWindowCommand.Executing = p => toggle();
+            }
             controlsPage.NavigatedTo();
             // The minimap: at the top of the view, right of the flight controls' left-hand column.
             flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });

@@ -16,6 +16,7 @@ namespace Alvatec.InfiniteRunway
 
         public string Name
         {
+            get { return name; }
             set { name = value; }
         }
 

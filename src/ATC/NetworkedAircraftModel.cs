@@ -34,6 +34,8 @@ namespace Alvatec.InfiniteRunway.ATC
             this.entity = new AirplaneEntity();
             this.airplanePositions = new PositionReport[20];
             this.flightProgressStrip = new FlightProgressStrip();
+            this.startOrientation = this.endOrientation = this.currentOrientation = Quaternion.Identity;
+            this.entity.LocalRotation = Quaternion.Identity;
         }
 
         public Guid Id { get { return this.ID; } }
@@ -53,8 +55,8 @@ namespace Alvatec.InfiniteRunway.ATC
             this.Location = coordinate;
             this.lastState = this.newState ?? report;
             this.newState = report;
-            this.startOrientation = this.endOrientation;
             this.endOrientation = Quaternion.CreateFromYawPitchRoll(MathHelper.ToRadians(-(float)report.Track), 0, 0);
+            this.startOrientation = this.positionUpdateCount == 0 ? this.endOrientation : this.currentOrientation;
             this.startTimeStamp = this.currentTimeStamp;
             this.interpolationTime = 0;
             this.initialStep = this.positionUpdateCount < 2;

@@ -1023,6 +1023,7 @@ namespace Alvatec.InfiniteRunway.Core
                 var aircraft = this.aircrafts[index] as UserAircraft;
                 if (aircraft != null) this.earth.RenderAircraft(aircraft, this._currentCamera, this.ShadingData, this.FogQuality);
             }
+            if (this.atcManager != null) this.atcManager.Render();
         }
 
         public void DisplayText(string format, params object[] items)

@@ -211,26 +211,39 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AMessageReachesTheProgramsOnItsFrequencyOnlyAndFrequentOnesBecomeShortcuts()
+        public void AMessageMadeInTheATCWindowReachesTheProgramsOnItsFrequencyOnlyAndBecomesAShortcut()
         {
             SignUp("fay");
             ChooseSession(0);
-            Guid tower = Guid.NewGuid(), ground = Guid.NewGuid();
+            Guid ground = Guid.NewGuid();
             ATCManager pilot = Join("FAY1"), listener = Join("FAY2"), elsewhere = Join("FAY3");
-            pilot.Tune(tower);
-            listener.Tune(ground, tower);
+            listener.Tune(ground, Guid.Empty);
             elsewhere.Tune(ground);
-            WaitUntil(() => live.Sessions[0].Members.Values.All(m => m.Frequencies.Count > 0), pilot, listener, elsewhere);
+            WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Frequencies.Contains(ground.ToString())) == 2, pilot, listener, elsewhere);
 
-            pilot.SendMessage(new MessageBase { FrequencyID = tower, Text = "Ready for departure" });
-            pilot.SendMessage(new MessageBase { FrequencyID = tower, Text = "Ready for departure" });
+            // To all stations, on unicom, ready for departure (no runway without a flight), send;
+            // then once more, from its shortcut.
+            ATCManager.Instance = pilot;
+            var window = new ATCPage();
+            window.NavigatedTo();
+            var entries = TestUi.Find<MessageEntriesListBox>(window).Single();
+            foreach (string entry in new[] { Strings.ATCAllStations, Strings.ATCUnicom + " 122.800", Strings.ATCReadyForDeparture, Strings.ATCSend })
+                entries.SelectedIndex = entries.Items.FindIndex(i => ((string)i).EndsWith(entry));
+            pilot.Update(0);
+            Assert.Equal(Strings.ATCReadyForDeparture, pilot.MessageShortcutManager.Shortcuts.Single().Name);
+            foreach (string entry in new[] { Strings.ATCAllStations, Strings.ATCUnicom + " 122.800" })
+                entries.SelectedIndex = entries.Items.FindIndex(i => ((string)i).EndsWith(entry));
+            entries.SelectedIndex = 0;
+            entries.SelectedIndex = entries.Items.FindIndex(i => ((string)i).EndsWith(Strings.ATCSend));
+
             WaitUntil(() => listener.MessageManager.Log.Count == 2, pilot, listener, elsewhere);
-            Assert.Equal("Ready for departure", listener.MessageManager.Log[0].Text);
             Assert.Equal("FAY1", listener.MessageManager.Log[0].CallSign);
+            Assert.Equal(Strings.ATCReadyForDeparture, listener.MessageManager.Log[1].Text);
             Assert.Empty(live.Sessions[0].Members.Values.SelectMany(m => m.Messages));
             Assert.Empty(elsewhere.MessageManager.Log);
             Assert.Equal(2, pilot.MessageShortcutManager.Shortcuts.Single().SendCount);
-            foreach (ATCManager program in new[] { pilot, listener, elsewhere })
+            window.Dispose();
+            foreach (ATCManager program in new[] { listener, elsewhere })
                 program.Destroy();
         }
 
