@@ -399,10 +399,12 @@ namespace Alvatec.InfiniteRunway
         {
             var user = InfiniteFlightCloudService.UserInfo;
             var core = Core.InfiniteRunwayCore.Instance;
+            var aircraft = core != null && core.CurrentSituation != null ? DynamicList.Aircraft[core.CurrentSituation.AircraftId] : null;
             Connect(new WorldEntity
             {
                 CallSign = user != null ? user.CallSign : null,
-                AircraftID = core != null && core.CurrentSituation != null ? DynamicList.Aircraft[core.CurrentSituation.AircraftId].ID : Guid.Empty,
+                AircraftID = aircraft != null ? aircraft.ID : Guid.Empty,
+                AircraftName = aircraft != null ? aircraft.Name : null,
             });
         }
 
@@ -435,6 +437,8 @@ namespace Alvatec.InfiniteRunway
             world.MessageReceived += World_MessageReceived;
             world.MessageSent += World_MessageSent;
             world.PongReceived += World_PongReceived;
+            if (Core.InfiniteRunwayCore.Instance != null)
+                Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged += FlightPlan_FlightPlanChanged;
         }
 
 
@@ -509,6 +513,8 @@ namespace Alvatec.InfiniteRunway
             world.MessageReceived -= World_MessageReceived;
             world.MessageSent -= World_MessageSent;
             world.PongReceived -= World_PongReceived;
+            if (Core.InfiniteRunwayCore.Instance != null)
+                Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged -= FlightPlan_FlightPlanChanged;
         }
 
         public void UpdateCallsign(string callsign)
@@ -559,7 +565,8 @@ namespace Alvatec.InfiniteRunway
 
         private void FlightPlan_FlightPlanChanged(object sender, EventArgs e)
         {
-            
+            flightPlanUpdated = false;
+            flightPlanUpdateTime = 2f;
         }
 
         private void Aircraft_SpoilersStateChanged(object sender, EventArgs e)
@@ -653,8 +660,11 @@ namespace Alvatec.InfiniteRunway
                 return;
             world.Update();
             totalTime += p;
-            if (world.IsConnected)
+            flightPlanUpdateTime -= p;
+            if (world.IsConnected && !connectionPending)
             {
+                if (!flightPlanUpdated && flightPlanUpdateTime <= 0)
+                    SendFlightPlanUpdate();
                 SendPositionReport();
                 UpdateLightStates(p);
                 SendStateUpates();
@@ -746,7 +756,13 @@ namespace Alvatec.InfiniteRunway
 
         private void SendFlightPlanUpdate()
         {
-            
+            flightPlanUpdated = true;
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null)
+                return;
+            var waypoints = core.FlightPlan.Waypoints;
+            entity.Destination = waypoints.Count > 0 ? waypoints[waypoints.Count - 1].ICAO : null;
+            world.UpdateEntity(entity);
         }
 
         private void SendPositionReport()

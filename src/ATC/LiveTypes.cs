@@ -55,6 +55,9 @@ namespace Alvatec.InfiniteRunway.ATC
         public string DisplayName { get; set; }
         public string CallSign { get; set; }
         public Guid AircraftID { get; set; }
+        public string AircraftName { get; set; }
+        /// <summary>The airport the flight plan ends at.</summary>
+        public string Destination { get; set; }
         public ATCEntityType? Role { get; set; }
         public Guid? FrequencyID { get; set; }
     }

@@ -50,6 +50,23 @@ namespace GameServer
             routes.Add("POST", "live/{session}/report", call => Keep(Reports, call));
             routes.Add("POST", "live/{session}/rate", call => Keep(Ratings, call));
             routes.Add("POST", "live/{session}/ghost", call => Keep(Ghostings, call));
+            routes.Add("GET", "api/GetFlightPositions", call => Sessions.SelectMany(s => s.Members.Values).Where(m => m.Position != null)
+                .Select(m => new { Latitude = m.Position["Latitude"], Longitude = m.Position["Longitude"], Destination = m.Entity["Destination"], Aircraft = m.Entity["AircraftName"] }));
+            routes.Add("GET", "api/GetAtcSession", AtcSession);
+        }
+
+        /// <summary>
+        /// The controller position the caller holds in a world: its airport's place and the
+        /// facility's type; none (null) for a caller who controls nothing.
+        /// </summary>
+        object AtcSession(Call call)
+        {
+            Account account = call.Token == null ? null : Server.Area<Accounts>().Caller(call);
+            Member controller = account == null ? null : Sessions.SelectMany(s => s.Members.Values)
+                .FirstOrDefault(m => (string)m.Entity["UserID"] == account.UserID && m.Entity["Role"] != null && m.Entity["Role"].Type != JTokenType.Null);
+            if (controller == null)
+                return null;
+            return new { Id = controller.Entity["ID"], Latitude = controller.Entity["Latitude"], Longitude = controller.Entity["Longitude"], StationType = controller.Entity["Role"] };
         }
 
         Session Find(Call call)

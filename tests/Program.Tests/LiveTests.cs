@@ -248,6 +248,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheJobBoardCountsTheIncomingFlightsPerAirport()
+        {
+            SignUp("ivy");
+            ChooseSession(0);
+            Place[] airports = AviationDatabase.Instance.Airports.Take(2).ToArray();
+            var flights = new[] { airports[1], airports[0], airports[1] }.Select((airport, i) =>
+            {
+                var program = new ATCManager();
+                program.Connect(new WorldEntity { CallSign = "IVY" + i, Destination = airport.ICAO, AircraftName = "A380" });
+                WaitUntil(() => program.World.IsConnected);
+                program.World.SendPositionReport(new PositionReport { Latitude = 37.5, Longitude = -122.3 });
+                return program;
+            }).ToList();
+            WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Position != null) == 3);
+
+            var board = new ATCJobBoardControl(true);
+            var rows = TestUi.Find<DataGrid>(board).Single().ListBox.Items;
+            WaitUntil(() => rows.Count == 2);
+            Assert.Equal(new[] { airports[1].Name + " 2 A380|A380", airports[0].Name + " 1 A380" },
+                rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
+            board.Dispose();
+            flights.ForEach(f => f.Destroy());
+        }
+
+        [Fact]
         public void AReportOfAUserReachesTheServer()
         {
             SignUp("gil");
