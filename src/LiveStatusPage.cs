@@ -121,7 +121,7 @@ namespace Alvatec.InfiniteRunway
         void SetupTabControl()
         {
             serversDataGrid = new DataGrid { Foreground = Color.White, HeaderForeground = Color.White, BackgroundColor = UIResources.BackgroundColor2, AlternateBackground = UIResources.AlternatingColor };
-            serversDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "", Percentage = 1, HasStar = true });
+            serversDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "", BindingStringFormat = "", Percentage = 1, HasStar = true });
             serversDataGrid.Columns.Add(new DataGridColumnDefinition { Header = Strings.Servers, Binding = "Name", Percentage = 5, HasStar = true });
             serversDataGrid.Columns.Add(new DataGridColumnDefinition { Header = Strings.Users, Binding = "LoadString", Percentage = 2, HasStar = true });
             serversDataGrid.Columns.Add(new DataGridColumnDefinition { Header = Strings.Region, Binding = "ServerRegion", Percentage = 3, HasStar = true });
@@ -130,7 +130,8 @@ namespace Alvatec.InfiniteRunway
             {
                 var session = serversDataGrid.SelectedItem as SessionInfo;
                 descriptionTextBlock.Text = session != null ? session.Description : string.Empty;
-                useServerButton.IsEnabled = session != null;
+                // The session is kept with the signed-in user's details.
+                useServerButton.IsEnabled = session != null && InfiniteFlightCloudService.UserInfo != null;
             };
             descriptionTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
             useServerButton = new Button(Strings.UseServer, true) { IsEnabled = false, Margin = new Margin(10, 10) };

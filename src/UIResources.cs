@@ -15,7 +15,7 @@ namespace Alvatec.Framework
         public static readonly Color AccentColor = new Color(0, 122, 204);
         public static readonly int NormalFont = FontHelper.CreateFont("Sans", 18);
         public static readonly Color AccentColor2 = new Color(255, 176, 32);
-        public static readonly Color AlternatingColor = new Color(255, 255, 255, 12);
+        public static readonly Color AlternatingColor = new Color(12, 12, 12, 12);
         public static readonly Color LineColor = new Color(150, 160, 175);
         public static readonly Color PassColor = new Color(96, 200, 110);
         public static readonly Color FailColor = new Color(230, 72, 72);
