@@ -543,14 +543,15 @@ namespace Alvatec.InfiniteRunway
             if (core == null || core.Aircraft == null)
                 return;
             var state = core.Aircraft.State;
-            if (state.StrobeLights != lastStrobeState)
-                QueueStateUpdate((int)AircraftStateType.Lights, "Strobe=" + (lastStrobeState = state.StrobeLights), false);
-            if (state.NavLights != lastNavLightsState)
-                QueueStateUpdate((int)AircraftStateType.Lights, "Nav=" + (lastNavLightsState = state.NavLights), false);
-            if (state.LandingLights != lastLandingLightState)
-                QueueStateUpdate((int)AircraftStateType.Lights, "Landing=" + (lastLandingLightState = state.LandingLights), false);
-            if (state.BeaconLights != lastBeaconState)
-                QueueStateUpdate((int)AircraftStateType.Lights, "Beacon=" + (lastBeaconState = state.BeaconLights), false);
+            if (state.StrobeLights == lastStrobeState && state.NavLights == lastNavLightsState && state.LandingLights == lastLandingLightState && state.BeaconLights == lastBeaconState)
+                return;
+            lastStrobeState = state.StrobeLights;
+            lastNavLightsState = state.NavLights;
+            lastLandingLightState = state.LandingLights;
+            lastBeaconState = state.BeaconLights;
+            // The lights go as one byte: strobe, navigation, landing and beacon lights.
+            int lights = (lastStrobeState ? 1 : 0) | (lastNavLightsState ? 2 : 0) | (lastLandingLightState ? 4 : 0) | (lastBeaconState ? 8 : 0);
+            QueueStateUpdate((int)AircraftStateType.Lights, lights.ToString(), false);
         }
 
         private void World_ConnectionEstablished(object sender, EventArgs e)
@@ -563,6 +564,28 @@ namespace Alvatec.InfiniteRunway
         
 
 
+        /// <summary>
+        /// The gear, flaps, spoilers and reverse of the user's aircraft as last sent.
+        /// </summary>
+        int[] lastAircraftStates;
+
+        /// <summary>
+        /// Tells the handlers of the changes of the aircraft's gear, flaps, spoilers and reverse.
+        /// </summary>
+        private void UpdateAircraftStates()
+        {
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            var aircraft = core.Aircraft;
+            var states = new[] { (int)aircraft.State.GearState, aircraft.FlapsIndex, (int)aircraft.State.SpoilersCommandState, aircraft.State.ReverseThrustState ? 1 : 0 };
+            var handlers = new EventHandler[] { Aircraft_GearStateChanged, Aircraft_FlapsIndexChanged, Aircraft_SpoilersStateChanged, Aircraft_ReverseStateChanged };
+            for (int i = 0; i < states.Length; i++)
+                if (lastAircraftStates == null || lastAircraftStates[i] != states[i])
+                    handlers[i](aircraft, EventArgs.Empty);
+            lastAircraftStates = states;
+        }
+
         private void FlightPlan_FlightPlanChanged(object sender, EventArgs e)
         {
             flightPlanUpdated = false;
@@ -571,22 +594,23 @@ namespace Alvatec.InfiniteRunway
 
         private void Aircraft_SpoilersStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Spoilers, ((int)((Core.UserAircraft)sender).State.SpoilersCommandState).ToString(), false);
         }
 
 
         private void Aircraft_ReverseStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Reverse, ((Core.UserAircraft)sender).State.ReverseThrustState ? "1" : "0", false);
         }
 
         private void Aircraft_GearStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Gear, ((int)((Core.UserAircraft)sender).State.GearState).ToString(), false);
         }
 
         private void Aircraft_FlapsIndexChanged(object sender, EventArgs e)
         {
+            QueueStateUpdate((int)AircraftStateType.Flaps, ((Core.UserAircraft)sender).FlapsIndex.ToString(), false);
         }
 
 
@@ -608,8 +632,13 @@ namespace Alvatec.InfiniteRunway
             foreach (AircraftStateInfo state in e.States)
             {
                 NetworkedAircraft aircraft = airplanes.Find(a => a.Id == state.EntityID);
-                if (aircraft != null)
-                    aircraft.ApplyStateChange(new[] { state });
+                if (aircraft == null)
+                    continue;
+                // The values come as text: lights as a byte, parts as a flag, an airport
+                // configuration as its name, the others as numbers.
+                string value = Convert.ToString(state.Value, System.Globalization.CultureInfo.InvariantCulture);
+                state.Value = state.Type == 1 ? (object)byte.Parse(value) : state.Type == 2 ? bool.Parse(value) : state.Type == 3 ? (object)value : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                aircraft.ApplyStateChange(new[] { state });
             }
         }
 
@@ -667,6 +696,7 @@ namespace Alvatec.InfiniteRunway
                     SendFlightPlanUpdate();
                 SendPositionReport();
                 UpdateLightStates(p);
+                UpdateAircraftStates();
                 SendStateUpates();
             }
             foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())

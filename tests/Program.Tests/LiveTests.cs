@@ -8,6 +8,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.ATC;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.Utils;
@@ -148,7 +149,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheServersPageListsTheSessionsAndUseServerChoosesOne()
+        public void TheServersPageListsTheSessionsUseServerChoosesOneAndSignOutSignsOut()
         {
             SignUp("cid");
             ChooseSession(1);
@@ -156,6 +157,10 @@ namespace Program.Tests
             Assert.Equal(live.Sessions.Select(s => s.Name + " " + s.MaxUsers + " " + s.ServerRegion), sessions.Select(s => s.Name + " " + s.MaxUsers + " " + s.ServerRegion));
             Assert.Equal(new Guid(live.Sessions[1].Id), Session.MultiplayerSessionID);
             Assert.Same(sessions[1], InfiniteFlightCloudService.CurrentSession);
+
+            // The page's sign out signs the user out.
+            Tap(Strings.CloudLoginDialog_LogoutButton);
+            Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
         }
 
         [Fact]
@@ -187,6 +192,10 @@ namespace Program.Tests
             other.World.SendPositionReport(new PositionReport { Latitude = start.Latitude + 0.02, Longitude = start.Longitude, Altitude = 300, Track = 90 });
             WaitUntil(() => mine.Airplanes[0].Location.Latitude > start.Latitude + 0.015, mine, other);
             Assert.True(mine.Airplanes[0].CurrentReport.Location.Z < -2000);
+            // The other sees the flight's landing lights come on.
+            InputService.Instance.CommandsManager.LandingLightsCommand.Executing(null);
+            float lights = 0;
+            WaitUntil(() => { flight.Udpate(Frame); return other.Airplanes[0].States.TryGetValue(AircraftStateType.Lights, out lights) && ((int)lights & 4) != 0; }, other);
 
             // Gone from the world, the other stays for the removal time, then goes.
             other.Destroy();
