@@ -47,7 +47,22 @@ namespace Alvatec.InfiniteRunway
                 strip(RunwayLength - 240, 30, offset, 1.8f, Color.White);
             }
             runway = quads.ToArray();
+            string name = ((int)Math.Round(runwayHeading / 10) + 35) % 36 + 1 + "", other = ((int)Math.Round(runwayHeading / 10) + 17) % 36 + 1 + "";
+            Runway = new Runway
+            {
+                Name = name + "/" + other,
+                Ends = new[]
+                {
+                    new RunwayEndDefinition { Name = name, Threshold = along * -200, Heading = runwayHeading, Length = RunwayLength, Width = RunwayWidth },
+                    new RunwayEndDefinition { Name = other, Threshold = along * (RunwayLength - 200), Heading = (runwayHeading + 180) % 360, Length = RunwayLength, Width = RunwayWidth },
+                },
+            };
         }
+
+        /// <summary>
+        /// The runway the flight starts on.
+        /// </summary>
+        public Runway Runway { get; private set; }
 
         /// <summary>
         /// Two triangles, facing up, over the parallelogram at corner with sides a and b.

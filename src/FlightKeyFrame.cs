@@ -22,30 +22,26 @@ namespace Alvatec.InfiniteRunway
 
         public SavedAircraftState AircraftState
         {
-            set
-            {
-            }
+            get { return this.aircraftState; }
+            set { this.aircraftState = value; }
         }
 
         public float[] AxisValues
         {
-            set
-            {
-            }
+            get { return this.axisValues; }
+            set { this.axisValues = value; }
         }
 
         public Dictionary<int, object> Properties
         {
-            set
-            {
-            }
+            get { return this.properties; }
+            set { this.properties = value; }
         }
 
         public long Time
         {
-            set
-            {
-            }
+            get { return this.time; }
+            set { this.time = value; }
         }
 
         public FlightKeyFrame()
@@ -54,16 +50,14 @@ namespace Alvatec.InfiniteRunway
 
         public SimulatorCommand[] Commands
         {
-            set
-            {
-            }
+            get { return this.commands; }
+            set { this.commands = value; }
         }
 
         public int Index
         {
-            set
-            {
-            }
+            get { return this.index; }
+            set { this.index = value; }
         }
     }
 }

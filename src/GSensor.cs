@@ -22,12 +22,12 @@ namespace Alvatec.InfiniteRunway
 
         public Vector3 Position { get; set; }
 
-        public string Name { set { this.name = value; } }
+        public string Name { set { this.name = value; } get { return this.name; } }
 
         /// <summary>
         /// Total of the deviation from one g, as set by the owner.
         /// </summary>
-        public float OffOneGTotal { set { this.offOneGTotal = value; } }
+        public float OffOneGTotal { set { this.offOneGTotal = value; } get { return this.offOneGTotal; } }
 
         #region Methods
 
@@ -36,19 +36,24 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Update(float dt)
         {
+            maxGForce = System.Math.Max(maxGForce, gForce);
+            maxSideForce = System.Math.Max(maxSideForce, System.Math.Abs(sideForce));
+            totalGForces += gForce * dt;
+            sideForcesTotal += System.Math.Abs(sideForce) * dt;
+            offOneGTotal += System.Math.Abs(gForce - 1) * dt;
         }
 
-        public float SideForce { set { this.sideForce = value; } }
+        public float SideForce { set { this.sideForce = value; } get { return this.sideForce; } }
 
-        public float GForce { set { this.gForce = value; } }
+        public float GForce { set { this.gForce = value; } get { return this.gForce; } }
 
-        public float MaxSideForce { set { this.maxSideForce = value; } }
+        public float MaxSideForce { set { this.maxSideForce = value; } get { return this.maxSideForce; } }
 
-        public float MaxGForce { set { this.maxGForce = value; } }
+        public float MaxGForce { set { this.maxGForce = value; } get { return this.maxGForce; } }
 
-        public float TotalGForces { set { this.totalGForces = value; } }
+        public float TotalGForces { set { this.totalGForces = value; } get { return this.totalGForces; } }
 
-        public float SideForceTotal { set { this.sideForcesTotal = value; } }
+        public float SideForceTotal { set { this.sideForcesTotal = value; } get { return this.sideForcesTotal; } }
         #endregion Methods ¥
     }
 }

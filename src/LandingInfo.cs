@@ -17,47 +17,33 @@ namespace Alvatec.InfiniteRunway
         private float presetWind;
         private float presetGust;
 
-        public DateTime Time
-        {
-            set
-            {
-
-            }
-        }
+        public DateTime Time { get; set; }
         public float WindSpeed
         {
-            set
-            {
-
-            }
+            get { return this.windSpeed; }
+            set { this.windSpeed = value; }
         }
         public float CrossWindComponent
         {
-            set
-            {
-
-            }
+            get { return this.crossWindComponent; }
+            set { this.crossWindComponent = value; }
         }
         public float GForces
         {
-            set
-            {
-
-            }
+            get { return this.gForces; }
+            set { this.gForces = value; }
         }
         public Runway Runway
         {
-            set
-            {
-
-            }
+            get { return this.runway; }
+            set { this.runway = value; }
         }
         /// <summary>
         /// The preset wind and gust are kept apart from the measured wind speed, so both values can
         /// be stored for the same landing.
         /// </summary>
-        public float PresetWind { set { presetWind = value; } }
-        public float PresetGust { set { presetGust = value; } }
-        public float TurbulenceFactor { set { turbulenceFactor = value; } }
+        public float PresetWind { set { presetWind = value; } get { return presetWind; } }
+        public float PresetGust { set { presetGust = value; } get { return presetGust; } }
+        public float TurbulenceFactor { set { turbulenceFactor = value; } get { return turbulenceFactor; } }
     }
 }

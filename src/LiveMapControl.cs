@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Alvatec.Framework;
 using Microsoft.Xna.Framework;
-using BEPUphysics.CollisionRuleManagement;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.InfiniteRunway

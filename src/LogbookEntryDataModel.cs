@@ -1,5 +1,4 @@
 using InfiniteFlight;
-using InfiniteFlight.Common;
 using InfiniteFlight.DataTypes;
 
 namespace Alvatec.InfiniteRunway

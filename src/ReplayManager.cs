@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Alvatec.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using InfiniteFlight.DataTypes;
-using Alvatec.Scripting;
-using InfiniteFlight.DataTypes.Lessons;
-using InfiniteFlight.Enums;
-using InfiniteFlight.Extensions;
 using InfiniteFlight;
+using Alvatec.InfiniteRunway.Core;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -79,7 +75,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public long CurrentTime
         {
-            set { }
+            get { return currentTime; }
+            set { currentTime = value; }
         }
 
         /// <summary>
@@ -149,7 +146,35 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public PlayState PlayState
         {
-            set { }
+            get { return playState; }
+            set
+            {
+                if (playState == value)
+                    return;
+                var aircraft = InfiniteRunwayCore.Instance.Aircraft;
+                var axes = InfiniteRunwayCore.Instance.FlightCommands.Axes;
+                if (value == PlayState.Replay)
+                {
+                    // The controls take the recorded values; how each was held before is kept.
+                    axisOverrideState = axes.Select(a => a.Override).ToList();
+                    time = 0;
+                    SetKeyFrame(0);
+                }
+                else if (playState == PlayState.Replay)
+                {
+                    // Flying on from the frame shown: what was recorded after it is dropped.
+                    currentSession.RemoveKeys(currentIndex + 1);
+                    aircraft.RestoreState(currentKeyFrame.AircraftState);
+                    for (int i = 0; i < axes.Count && i < axisOverrideState.Count; i++)
+                        axes[i].Override = axisOverrideState[i];
+                    currentTime = currentKeyFrame.Time;
+                    deltaTime = 0;
+                    isPaused = false;
+                    seekSpeed = 0;
+                }
+                playState = value;
+                PlayStateChanged(this, EventArgs.Empty);
+            }
         }
 
 
@@ -161,7 +186,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public RecordedSession CurrentSession
         {
-            set { }
+            get { return currentSession; }
+            set { currentSession = value; }
         }
 
         /// <summary>
@@ -172,7 +198,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public FlightKeyFrame CurrentKeyFrame
         {
-            set { }
+            get { return currentKeyFrame; }
+            set { currentKeyFrame = value; }
         }
 
         /// <summary>
@@ -183,12 +210,14 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public FlightKeyFrame NextKeyFrame
         {
-            set { }
+            get { return nextKeyFrame; }
+            set { nextKeyFrame = value; }
         }
 
         public int CurrentIndex
         {
-            set { }
+            get { return currentIndex; }
+            set { currentIndex = value; }
         }
 
 
@@ -200,7 +229,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public bool IsPaused
         {
-            set { }
+            get { return isPaused; }
+            set { isPaused = value; }
         }
 
         /// <summary>
@@ -211,7 +241,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public float SeekSpeed
         {
-            set { }
+            get { return seekSpeed; }
+            set { seekSpeed = value; }
         }
 
 
@@ -223,7 +254,8 @@ namespace Alvatec.InfiniteRunway
         /// </value>
         public float PlaySpeed
         {
-            set { }
+            get { return playSpeed; }
+            set { playSpeed = value; }
         }
 
         /// <summary>
@@ -232,14 +264,19 @@ namespace Alvatec.InfiniteRunway
         /// <value>
         /// The final replay speed.
         /// </value>
-        public float FinalReplaySpeed { get; }
+        public float FinalReplaySpeed
+        {
+            // Seeking, the tune slider's speed; else the play speed, nothing while paused.
+            get { return seekSpeed != 0 ? seekSpeed : isPaused ? 0 : playSpeed; }
+        }
 
         /// <summary>
         /// Sets a value indicating whether replay is disabled.
         /// </summary>
         public bool Disabled
         {
-            set { }
+            get { return disabled; }
+            set { disabled = value; }
         }
 
         /// <summary>
@@ -252,6 +289,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public ReplayManager()
         {
+            playState = PlayState.Record;
+            playSpeed = 1;
         }
 
         /// <summary>
@@ -259,6 +298,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void PauseRecording()
         {
+            isPaused = true;
         }
 
         /// <summary>
@@ -266,6 +306,12 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Destroy()
         {
+            var aircraft = InfiniteRunwayCore.Instance == null ? null : InfiniteRunwayCore.Instance.Aircraft;
+            if (aircraft != null)
+                aircraft.AircraftPositionReset -= Aircraft_AircraftPositionReset;
+            if (currentSession != null)
+                currentSession.Destroy();
+            currentSession = null;
         }
 
         /// <summary>
@@ -273,12 +319,19 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void StartSession()
         {
-            
+            var core = InfiniteRunwayCore.Instance;
+            currentSession = new RecordedSession(this);
+            currentSession.Name = core.Aircraft.DataModel.Name;
+            currentSession.StartLocation = core.Aircraft.State.Location;
+            core.Aircraft.AircraftPositionReset += Aircraft_AircraftPositionReset;
+            playState = PlayState.Record;
+            isPaused = false;
+            ResetRecording();
         }
 
         private void Aircraft_AircraftPositionReset(object sender, EventArgs e)
         {
-            
+            ResetRecording();
         }
 
 
@@ -287,7 +340,10 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void ResetRecording()
         {
-            
+            currentSession.RemoveKeys(0);
+            currentTime = 0;
+            deltaTime = 0;
+            currentIndex = 0;
         }
 
         /// <summary>
@@ -301,7 +357,31 @@ namespace Alvatec.InfiniteRunway
         /// <param name="dt">The dt.</param>
         public void Update(float dt)
         {
-            
+            if (disabled || currentSession == null)
+                return;
+            if (playState == PlayState.Record)
+            {
+                // A frame each interval of flown time; none while the flight or recording is paused.
+                if (isPaused || InfiniteRunwayCore.Instance.IsPaused)
+                    return;
+                deltaTime += dt;
+                while (deltaTime >= UpdateInterval)
+                {
+                    deltaTime -= UpdateInterval;
+                    currentTime += TimeSpan.FromSeconds(UpdateInterval).Ticks;
+                    currentSession.AddKeyFrame(currentTime);
+                }
+                return;
+            }
+            if (playState != PlayState.Replay)
+                return;
+
+            var keyFrames = currentSession.KeyFrames;
+            float total = (keyFrames.Count - 1) * UpdateInterval;
+            time = MathHelper.Clamp(time + dt * FinalReplaySpeed, 0, total);
+            if (time >= total && !isPaused && seekSpeed == 0)
+                Pause();
+            SetKeyFrame((int)(time / UpdateInterval));
         }
 
         /// <summary>
@@ -310,7 +390,40 @@ namespace Alvatec.InfiniteRunway
         /// <param name="index">The index.</param>
         private void SetKeyFrame(int index)
         {
-            
+            var keyFrames = currentSession.KeyFrames;
+            if (keyFrames.Count == 0)
+                return;
+            index = MathHelper.Clamp(index, 0, keyFrames.Count - 1);
+            bool changed = currentKeyFrame != keyFrames[index];
+            currentIndex = index;
+            currentKeyFrame = keyFrames[index];
+            nextKeyFrame = keyFrames[Math.Min(index + 1, keyFrames.Count - 1)];
+            keyFrameRatio = MathHelper.Clamp(time / UpdateInterval - index, 0, 1);
+            progressPercentage = keyFrames.Count > 1 ? time / ((keyFrames.Count - 1) * UpdateInterval) : 0;
+
+            // The aircraft goes between this frame and the next by the ratio, its controls with it.
+            SavedAircraftState current = currentKeyFrame.AircraftState, next = nextKeyFrame.AircraftState;
+            Vector3 scale, position1, position2;
+            Quaternion rotation1, rotation2;
+            current.Transformation.Decompose(out scale, out rotation1, out position1);
+            next.Transformation.Decompose(out scale, out rotation2, out position2);
+            Matrix transform = Matrix.CreateFromQuaternion(Quaternion.Slerp(rotation1, rotation2, keyFrameRatio));
+            transform.Translation = Vector3.Lerp(position1, position2, keyFrameRatio);
+            var state = new SavedAircraftState
+            {
+                Transformation = transform,
+                VelocityVector = Vector3.Lerp(current.VelocityVector, next.VelocityVector, keyFrameRatio),
+                AngularVelocity = Vector3.Lerp(current.AngularVelocity, next.AngularVelocity, keyFrameRatio),
+                Throttle = MathHelper.Lerp(current.Throttle, next.Throttle, keyFrameRatio),
+                FlapsIndex = current.FlapsIndex, GearState = current.GearState, IsBraking = current.IsBraking, SpoilersState = current.SpoilersState,
+            };
+            var core = InfiniteRunwayCore.Instance;
+            core.Aircraft.RestoreState(state);
+            var axes = core.FlightCommands.Axes;
+            for (int i = 0; i < axes.Count && i < currentKeyFrame.AxisValues.Length; i++)
+                axes[i].OverrideValue = MathHelper.Lerp(currentKeyFrame.AxisValues[i], nextKeyFrame.AxisValues[i], keyFrameRatio);
+            if (changed)
+                CurrentKeyFrameChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -319,7 +432,13 @@ namespace Alvatec.InfiniteRunway
         /// <param name="percentage">The percentage.</param>
         internal void SetProgress(float percentage, bool pausePlayback)
         {
-            
+            if (playState != PlayState.Replay)
+                return;
+            int index = (int)(MathHelper.Clamp(percentage, 0, 1) * Math.Max(0, currentSession.KeyFrames.Count - 1));
+            time = index * UpdateInterval;
+            SetKeyFrame(index);
+            if (pausePlayback)
+                Pause();
         }
 
         /// <summary>
@@ -328,7 +447,10 @@ namespace Alvatec.InfiniteRunway
         /// <param name="p">The p.</param>
         internal void Play(float p)
         {
-     
+            PlaySpeed = p;
+            PlayState = PlayState.Replay;
+            isPaused = false;
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -336,7 +458,9 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void ResumePlay()
         {
-          
+            playSpeed = 1;
+            isPaused = false;
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -344,7 +468,12 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void Stop()
         {
-            
+            if (playState != PlayState.Replay)
+                return;
+            time = Math.Max(0, currentSession.KeyFrames.Count - 1) * UpdateInterval;
+            SetKeyFrame(currentSession.KeyFrames.Count - 1);
+            PlayState = PlayState.Record;
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -352,7 +481,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public float ProgressPercentage
         {
-            set { }
+            get { return progressPercentage; }
+            set { progressPercentage = value; }
         }
 
         /// <summary>
@@ -360,7 +490,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public float KeyFrameRatio
         {
-            set { }
+            get { return keyFrameRatio; }
+            set { keyFrameRatio = value; }
         }
 
 
@@ -370,7 +501,8 @@ namespace Alvatec.InfiniteRunway
         /// <param name="keyFrame">The key frame.</param>
         internal void OnRecordKeyFrame(FlightKeyFrame keyFrame)
         {
-           
+            totalSize = currentSession.KeyFrames.Count;
+            RecordKeyFrame(this, new KeyFrameRecordEventArgs { KeyFrame = keyFrame });
         }
 
         /// <summary>
@@ -378,7 +510,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void Pause()
         {
-            
+            isPaused = true;
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -386,7 +519,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void DecreaseReplaySpeed()
         {
- 
+            playSpeed = Math.Max(0.25f, playSpeed / 2);
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -394,7 +528,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void IncreaseReplaySpeed()
         {
-            
+            playSpeed = Math.Min(8f, playSpeed * 2);
+            PlaybackStateChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -412,7 +547,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public int TotalSize
         {
-            set { }
+            get { return totalSize; }
+            set { totalSize = value; }
         }
     }
 }

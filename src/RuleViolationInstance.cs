@@ -11,5 +11,15 @@ namespace Alvatec.InfiniteRunway
 	{
 		private ATCRule rule;
 		private float multiplier;
+
+		public RuleViolationInstance(ATCRule rule, float multiplier)
+		{
+			this.rule = rule;
+			this.multiplier = multiplier;
+		}
+
+		public ATCRule Rule { get { return rule; } }
+
+		public float Multiplier { get { return multiplier; } }
 	}
 }

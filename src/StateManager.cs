@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Alvatec.Framework;
-using Alvatec.Common;
-using Alvatec.Storage;
 
 namespace Alvatec.InfiniteRunway
 {

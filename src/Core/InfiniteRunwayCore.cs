@@ -49,9 +49,7 @@ namespace Alvatec.InfiniteRunway.Core
 #endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
-#if STATES
         private StateManager stateManager;
-#endif
         private Earth earth;
 
 #if SCENERY
@@ -71,9 +69,7 @@ namespace Alvatec.InfiniteRunway.Core
 #if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
 #endif
-#if REPLAY
         private ReplayManager replayManager;
-#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -94,6 +90,12 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private FlightRatingResults lastFlightRating;
 #endif
+        private DateTime flightStart;
+
+        /// <summary>
+        /// Watches the flight for its landings and the rules it breaks.
+        /// </summary>
+        public ATCFlightAnalyzer FlightAnalyzer { get; private set; }
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -255,13 +257,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if STATES
         public StateManager StateManager
         {
             get { return this.stateManager; }
             set { this.stateManager = value; }
         }
-#endif
 
         public Earth Earth
         {
@@ -375,13 +375,11 @@ namespace Alvatec.InfiniteRunway.Core
         }
 #endif
 
-#if REPLAY
         public ReplayManager ReplayManager
         {
             get { return this.replayManager; }
             set { this.replayManager = value; }
         }
-#endif
 
         public bool DisableReplay
         {
@@ -638,6 +636,11 @@ namespace Alvatec.InfiniteRunway.Core
             this.ApplyApplicationSettings();
             this.GameState = GameState.Playing;
             this.LoadingStateString = null;
+            // The flight is recorded for its replay, and watched for its rating, from its start.
+            this.ReplayManager = new ReplayManager { Disabled = this.disableReplay };
+            this.ReplayManager.StartSession();
+            this.FlightAnalyzer = new ATCFlightAnalyzer(this._aircraft, null);
+            this.flightStart = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
 
@@ -927,12 +930,16 @@ public void ConnectToLive()
             this.frameTime = dt;
             this.UpdateFps();
             if (InputService.Instance != null) InputService.Instance.Update(dt);
-            if (!this._isPaused)
+            // In a replay the aircraft goes where the recording has it, not where it flies.
+            bool replaying = this.replayManager.PlayState == PlayState.Replay;
+            if (!this._isPaused && !replaying)
             {
                 this.UpdateAtmosphereSettings();
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
+                this.FlightAnalyzer.Update(dt);
             }
+            this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -1115,6 +1122,19 @@ public void ConnectToLive()
         /// </summary>
         internal void EndFlight()
         {
+            // The flight goes into the logbook, and its rating is worked out for the rating page.
+            if (this.FlightAnalyzer != null && this._aircraft != null)
+            {
+                var results = this.FlightAnalyzer.Rate();
+                LogbookManager.AddEntry(new LogBookEntry
+                {
+                    Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
+                    DepartingAirport = this.ToCoordinate(Vector3.Zero).ToString(), DestinationAirport = this._aircraft.State.Location.ToString(),
+                    Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
+                });
+                ATCFlightAnalyzer.UploadFlightRating();
+            }
+            if (this.replayManager != null) this.replayManager.Destroy();
             this.IsPaused = false;
             this.ResetControls();
             this.Uninitialize();

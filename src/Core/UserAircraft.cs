@@ -29,6 +29,7 @@ namespace Alvatec.InfiniteRunway.Core
 	    /// </summary>
 	    public event EventHandler AircraftLanded;
         public event EventHandler Crashed;
+        public event EventHandler AircraftPositionReset;
         
 	    #endregion
 
@@ -356,9 +357,9 @@ namespace Alvatec.InfiniteRunway.Core
 			recordTime += dt;
 			if (recordTime >= 1)
 			{
-				recordTime = 0;
-				_aircraftStates.Enqueue(new SavedAircraftState { Transformation = transform, VelocityVector = velocity, AngularVelocity = _physics.AngularVelocity, FlapsIndex = FlapsIndex, GearState = state.GearState });
-				if (_aircraftStates.Count > 15) _aircraftStates.Dequeue();
+				recordTime -= 1;
+				_aircraftStates.Enqueue(SaveState());
+				if (_aircraftStates.Count > 16) _aircraftStates.Dequeue();
 			}
 		}
 
@@ -393,6 +394,7 @@ namespace Alvatec.InfiniteRunway.Core
 			State.IsOnGround = false;
 			timeSinceLastLanding = 0;
 			_aircraftStates.Clear();
+			AircraftPositionReset?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -402,12 +404,42 @@ namespace Alvatec.InfiniteRunway.Core
 		public void Reset15SecondsAgo()
 		{
 			if (_aircraftStates.Count == 0) return;
-			var saved = _aircraftStates.Dequeue();
+			RestoreState(_aircraftStates.Dequeue());
+			_aircraftStates.Clear();
+		}
+
+		/// <summary>
+		/// The aircraft as it is now: where, how fast and how it turns, and its controls.
+		/// </summary>
+		public SavedAircraftState SaveState()
+		{
+			var commands = FlightCommands;
+			return new SavedAircraftState
+			{
+				Location = State.Location, Heading = State.HeadingTrue, BankAngle = State.Bank, Pitch = State.Pitch,
+				Altitude = State.AltitudeMSL, GroundSpeed = State.GroundSpeed, Transformation = _physics.Transform,
+				VelocityVector = _physics.LinearVelocity, AngularVelocity = _physics.AngularVelocity,
+				Throttle = commands == null ? 0 : commands.ThrottleAxis.Value, FlapsIndex = FlapsIndex, IsBraking = isBraking,
+				GearState = State.GearState, SpoilersState = State.SpoilersCommandState,
+			};
+		}
+
+		/// <summary>
+		/// Puts the aircraft back in a saved state; the throttle stays where it was put, as the
+		/// throttle slider leaves it.
+		/// </summary>
+		public void RestoreState(SavedAircraftState saved)
+		{
 			_physics.ResetPosition(saved.Transformation, saved.VelocityVector, saved.AngularVelocity);
+			State.Position = saved.Transformation.Translation;
 			State.WorldVelocityVector = saved.VelocityVector;
 			FlapsIndex = saved.FlapsIndex;
 			GearState = saved.GearState;
-			_aircraftStates.Clear();
+			IsBraking = saved.IsBraking;
+			State.SpoilersCommandState = saved.SpoilersState;
+			var throttle = FlightCommands == null ? null : FlightCommands.ThrottleAxis;
+			if (throttle != null && throttle.Override) throttle.OverrideValue = saved.Throttle;
+			else if (throttle != null) throttle.AdditionalValue = saved.Throttle - throttle.AxisValue;
 		}
 		#endregion
 	}

@@ -27,7 +27,7 @@ namespace Program.Tests
             return core;
         }
 
-        static void Fly(InfiniteRunwayCore core, float seconds)
+        internal static void Fly(InfiniteRunwayCore core, float seconds)
         {
             for (int i = 0; i < seconds / Frame; i++) core.Update(Frame);
         }

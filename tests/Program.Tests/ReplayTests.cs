@@ -1,0 +1,78 @@
+using System.Linq;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Core;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The flight's recording, its replay and its rewind, through the simulator core.
+    /// </summary>
+    public class ReplayTests
+    {
+        const float Frame = 1 / 60f;
+
+        [Fact]
+        public void ReplayPassesThroughTheRecordedFramesAndFliesOnFromAPoint()
+        {
+            var core = FlightTests.Load(new Situation());
+            core.FlightCommands.ThrottleAxis.OverrideValue = 1;
+            var replay = core.ReplayManager;
+            int recorded = 0;
+            replay.RecordKeyFrame += (sender, e) => recorded++;
+            FlightTests.Fly(core, 10);
+            var frames = replay.CurrentSession.KeyFrames;
+            int count = frames.Count, middle = (count - 1) / 2;
+            Assert.InRange(count, 99, 101);
+            Assert.Equal(count, recorded);
+
+            // Played back at 1x the aircraft goes through the recorded frames in order.
+            replay.Play(1);
+            var positions = frames.Select(f => f.AircraftState.Transformation.Translation).ToList();
+            int last = 0;
+            for (int i = 0; i < 5 / Frame; i++)
+            {
+                core.Update(Frame);
+                Assert.True(replay.CurrentIndex >= last);
+                last = replay.CurrentIndex;
+                var expected = Vector3.Lerp(positions[last], positions[replay.NextKeyFrame.Index], replay.KeyFrameRatio);
+                Assert.True(Vector3.Distance(expected, core.Aircraft.Physics.Transform.Translation) < 0.05f);
+            }
+            Assert.InRange(last, 48, 51);
+
+            // Seeking to half shows the middle frame; flying on from there drops the rest.
+            replay.SetProgress(0.5f, true);
+            Assert.Equal(middle, replay.CurrentIndex);
+            Assert.True(Vector3.Distance(positions[replay.CurrentIndex], core.Aircraft.Physics.Transform.Translation) < 0.05f);
+            Assert.Equal(0f, replay.FinalReplaySpeed);
+            replay.PlayState = PlayState.Record;
+            Assert.Equal(middle + 1, frames.Count);
+            FlightTests.Fly(core, 1);
+            Assert.InRange(frames.Count, middle + 10, middle + 11);
+            core.EndFlight();
+        }
+
+        [Fact]
+        public void RewindAfterTwentySecondsGoesBackFifteen()
+        {
+            var core = FlightTests.Load(new Situation { StartAltitude = 500, StartSpeed = 50 });
+            var aircraft = core.Aircraft;
+            core.FlightCommands.ThrottleAxis.OverrideValue = 0.8f;
+            SavedAircraftState at5 = null;
+            // A state is kept each second: by 20.5 s, the one of 20 s is in.
+            for (int i = 1; i <= 20.5f / Frame; i++)
+            {
+                core.Update(Frame);
+                if (i == 300) at5 = aircraft.SaveState();
+            }
+            core.FlightCommands.ThrottleAxis.OverrideValue = 0.2f;
+            aircraft.Reset15SecondsAgo();
+            Assert.True(Vector3.Distance(at5.Transformation.Translation, aircraft.Physics.Transform.Translation) < 1f);
+            Assert.True(Vector3.Distance(at5.VelocityVector, aircraft.Physics.LinearVelocity) < 0.5f);
+            Assert.Equal(0.8f, core.FlightCommands.ThrottleAxis.Value, 2);
+            core.EndFlight();
+        }
+    }
+}
