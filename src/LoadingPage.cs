@@ -17,6 +17,10 @@ namespace Alvatec.InfiniteRunway
         readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
+        readonly Button rewindButton = new Button(Strings.BtnRewind, false);
+        readonly Button replayButton = new Button(Strings.BtnReplay, false);
+        readonly ReplayPage replayPage = new ReplayPage();
+        readonly Grid flightButtons;
         readonly Grid flightGrid = new Grid();
 
         public LoadingPage(PlayMode playMode, Situation situation)
@@ -40,6 +44,20 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
             flightGrid.AddChild(0, 1, 3, 1, controlsPage);
+            // In a replay its own controls take the place of the flight's.
+            flightGrid.AddChild(0, 1, 3, 1, replayPage);
+            replayPage.IsVisible = false;
+            flightButtons = new Grid();
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            rewindButton.Margin = new Margin(10, 10);
+            replayButton.Margin = new Margin(10, 10);
+            flightButtons.AddChild(0, 0, rewindButton);
+            flightButtons.AddChild(1, 0, replayButton);
+            flightGrid.AddChild(0, 2, flightButtons);
+            rewindButton.ButtonClicked += (sender, e) => Core.Aircraft.Reset15SecondsAgo();
+            replayButton.ButtonClicked += (sender, e) => Core.ReplayManager.Play(1);
             flightGrid.AddChild(0, 0, 3, 1, flightInfo);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
@@ -87,6 +105,15 @@ namespace Alvatec.InfiniteRunway
             {
                 stateTextBlock.Text = Core.LoadingStateString;
                 return;
+            }
+
+            bool replaying = Core.ReplayManager.PlayState == PlayState.Replay;
+            if (replayPage.IsVisible != replaying)
+            {
+                replayPage.IsVisible = replaying;
+                controlsPage.IsVisible = !replaying;
+                flightButtons.IsVisible = !replaying;
+                pauseButton.IsVisible = !replaying;
             }
 
             if (!stateTextBlock.IsVisible)

@@ -164,9 +164,9 @@ namespace Alvatec.InfiniteRunway
                 {
                     // Flying on from the frame shown: what was recorded after it is dropped.
                     currentSession.RemoveKeys(currentIndex + 1);
-                    aircraft.RestoreState(currentKeyFrame.AircraftState);
                     for (int i = 0; i < axes.Count && i < axisOverrideState.Count; i++)
                         axes[i].Override = axisOverrideState[i];
+                    aircraft.RestoreState(currentKeyFrame.AircraftState);
                     currentTime = currentKeyFrame.Time;
                     deltaTime = 0;
                     isPaused = false;

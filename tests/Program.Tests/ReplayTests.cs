@@ -18,7 +18,9 @@ namespace Program.Tests
         public void ReplayPassesThroughTheRecordedFramesAndFliesOnFromAPoint()
         {
             var core = FlightTests.Load(new Situation());
-            core.FlightCommands.ThrottleAxis.OverrideValue = 1;
+            var throttle = core.FlightCommands.ThrottleAxis;
+            throttle.Override = false;
+            throttle.AdditionalValue = 1 - throttle.AxisValue;
             var replay = core.ReplayManager;
             int recorded = 0;
             replay.RecordKeyFrame += (sender, e) => recorded++;
@@ -49,8 +51,10 @@ namespace Program.Tests
             Assert.Equal(0f, replay.FinalReplaySpeed);
             replay.PlayState = PlayState.Record;
             Assert.Equal(middle + 1, frames.Count);
+            Assert.False(throttle.Override);
             FlightTests.Fly(core, 1);
             Assert.InRange(frames.Count, middle + 10, middle + 11);
+            Assert.Equal(1f, throttle.Value);
             core.EndFlight();
         }
 
