@@ -1,3 +1,4 @@
+using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
@@ -56,9 +57,10 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void LoadAppState(string persistencyString)
         {
-            if (LocalSettings.Instance.SituationPersistencyString != persistencyString || LocalSettings.Instance.SharedSituation == null)
+            var situation = new StateManager().States.FirstOrDefault();
+            if (LocalSettings.Instance.SituationPersistencyString != persistencyString || situation == null)
                 return;
-            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, JsonConvert.DeserializeObject<Situation>(LocalSettings.Instance.SharedSituation)));
+            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, situation));
         }
 
         protected override void Initialize()

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Cloud;
+using Newtonsoft.Json;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -25,12 +27,16 @@ namespace Alvatec.InfiniteRunway
 
 		public StateManager()
         {
-            // LoadStates leaves states unset here, so States stays null until a caller assigns it.
             LoadStates();
         }
 
+		/// <summary>
+		/// The situations kept on this device: the one the setup menu last kept, if any.
+		/// </summary>
 		private void LoadStates()
         {
+            string kept = LocalSettings.Instance.SharedSituation;
+            states = kept == null ? new Situation[0] : new[] { JsonConvert.DeserializeObject<Situation>(kept) };
         }
     }
 }

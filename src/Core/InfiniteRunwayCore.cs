@@ -626,6 +626,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
                                                     this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
             this.initializeStep = 0;
+            this.StateManager = new StateManager();
             this.Initialized = false;
             this.unloadingFlight = false;
             this.LoadingStateString = Strings.LoadingStarting;

@@ -1,6 +1,8 @@
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -77,6 +79,40 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(at5.VelocityVector, aircraft.Physics.LinearVelocity) < 0.5f);
             Assert.Equal(0.8f, core.FlightCommands.ThrottleAxis.Value, 2);
             core.EndFlight();
+        }
+    
+        [Fact]
+        public void SavedSituationStartsTheFlightAsItWasSaved()
+        {
+            string kept = LocalSettings.Instance.SharedSituation, keptName = LocalSettings.Instance.SituationPersistencyString;
+            try
+            {
+                new UIManager(null);
+                LocalSettings.Instance.SituationPersistencyString = "Solo";
+                LocalSettings.Instance.SharedSituation = new Situation { StartAltitude = 300, StartHeading = 90, StartSpeed = 45 }.Serialize();
+                // A game that was never run: starting a flight only sets the next page.
+                var game = (InfiniteRunwayGame)RuntimeHelpers.GetUninitializedObject(typeof(InfiniteRunwayGame));
+                game.LoadAppState("Live");
+                PageManager.Update(0);
+                Assert.IsNotType<LoadingPage>(PageManager.CurrentPage);
+
+                game.LoadAppState("Solo");
+                PageManager.Update(0);
+                var page = Assert.IsType<LoadingPage>(PageManager.CurrentPage);
+                while (!page.Core.Initialized) page.Udpate(Frame);
+                page.Udpate(Frame);
+                var state = page.Core.Aircraft.State;
+                Assert.Equal(90f, state.HeadingTrue, 0);
+                Assert.InRange(state.AltitudeAGL, 299f, 301f);
+                Assert.Equal(45f, page.Core.Aircraft.Physics.LinearVelocity.Length(), 0);
+            }
+            finally
+            {
+                LocalSettings.Instance.SharedSituation = kept;
+                LocalSettings.Instance.SituationPersistencyString = keptName;
+                PageManager.ResetPage(new PageBase());
+                PageManager.Update(0);
+            }
         }
     }
 }
