@@ -371,18 +371,20 @@ namespace Alvatec.InfiniteRunway
     /// The value of the flight id is in the 
     /// FlightUploadedEventArg.id property.
     /// </summary>
-    public event EventHandler<FlightUploadedEventArgs> FlightUploadedSuccessfully
+    public static event EventHandler<FlightUploadedEventArgs> FlightUploadedSuccessfully
     {
       add
       {
-
+        flightUploadedSuccessfully += value;
       }
 
       remove
       {
-
+        flightUploadedSuccessfully -= value;
       }
     }
+
+    static EventHandler<FlightUploadedEventArgs> flightUploadedSuccessfully = IgnoreFlightUploadedSuccessfully;
 
     /// <summary>
     /// This event is raised when the user flight sims flight upload has failed. No value can be obtained.
@@ -724,8 +726,9 @@ namespace Alvatec.InfiniteRunway
     /// uploads.
     /// </summary>
     /// <param name="id">ID of the flight that successfully uploaded to the server.</param>
-    protected void OnFlightUploadedSuccessfully(Guid id)
+    protected internal void OnFlightUploadedSuccessfully(Guid id)
     {
+      flightUploadedSuccessfully(this, new FlightUploadedEventArgs { ID = id, Logbook = LogbookManager.Entries.LastOrDefault() });
     }
     #endregion
 

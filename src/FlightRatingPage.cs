@@ -1,3 +1,4 @@
+using Alvatec.Framework;
 using Alvatec.InfiniteRunway.ATC.Utils;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.UI;
@@ -21,10 +22,49 @@ namespace Alvatec.InfiniteRunway
         GradeControl control;
 
         #region Ctor
+        /// <summary>
+        /// The rating of the flight just ended: the reputation it earned, counting up, its
+        /// violations and their penalty, then the pilot's standing and grades, which open the
+        /// account page when tapped, and Continue.
+        /// </summary>
         public FlightRatingPage()
         {
+            flightRatingResults = ATCFlightAnalyzer.Results ?? new FlightRatingResults();
+            targetReputation = (float)flightRatingResults.Value;
+            NextPage = new IntroPage();
+
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+            for (int row = 0; row < 6; row++)
+                mainGrid.RowDefinitions.Add(new RowDefinition(row == 0 ? 100f : 60f, 0f));
+            mainGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
+            mainGrid.RowDefinitions.Add(new RowDefinition(100f, 0f));
+
+            var title = new TextBlock { Text = Strings.FlightRatingTitle, FontSize = 32, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
+            mainGrid.AddChild(0, 0, title);
+            reputationEarnedTextBlock = new TextBlock { Text = Strings.ReputationEarned, TextAlignment = HorizontalAlignment.Center };
+            mainGrid.AddChild(0, 1, reputationEarnedTextBlock);
+            currentReputationTextBlock = new TextBlock { FontSize = 28, TextAlignment = HorizontalAlignment.Center };
+            mainGrid.AddChild(0, 2, currentReputationTextBlock);
+            violationCountTextBlock = new TextBlock { Text = string.Format(Strings.ViolationCountFormat, flightRatingResults.ViolationCount), TextAlignment = HorizontalAlignment.Center };
+            mainGrid.AddChild(0, 3, violationCountTextBlock);
+            penaltyTextBlock = new TextBlock { Text = string.Format(Strings.PenaltyFormat, flightRatingResults.PenaltyRatio * 100), TextAlignment = HorizontalAlignment.Center };
+            mainGrid.AddChild(0, 4, penaltyTextBlock);
+            currentStandingTextBlock = new TextBlock { TextAlignment = HorizontalAlignment.Center };
+            currentStandingTextBlock.Clicked += standingTextBlock_Clicked;
+            mainGrid.AddChild(0, 5, currentStandingTextBlock);
+            control = new GradeControl { Margin = new Margin(20, 10) };
+            control.Tapped += control_Clicked;
+            mainGrid.AddChild(0, 6, control);
+            var continueButton = new Button(Strings.BtnContinue, true) { Margin = new Margin(300, 20) };
+            continueButton.ButtonClicked += (sender, e) => PageManager.ResetPage(NextPage);
+            mainGrid.AddChild(0, 7, continueButton);
         }
         #endregion
+
+        /// <summary>
+        /// Where Continue goes: home, unless the page that showed this one says otherwise.
+        /// </summary>
+        public PageBase NextPage { get; set; }
 
         #region Implementations
         void standingTextBlock_Clicked(object sender, EventArgs e)
@@ -42,6 +82,9 @@ namespace Alvatec.InfiniteRunway
         public override void Udpate(float dt)
         {
             base.Udpate(dt);
+            // The reputation counts up to what the flight earned in about two seconds.
+            currentReputation = Math.Min(targetReputation, currentReputation + Math.Max(targetReputation / 2, 1) * dt);
+            currentReputationTextBlock.Text = string.Format(Strings.ReputationFormat, currentReputation);
         }
         #endregion
         

@@ -10,6 +10,11 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		public Guid ID { set; private get; }
 
+		/// <summary>
+		/// The logbook entry of the flight.
+		/// </summary>
+		public LogBookEntry Logbook { set; get; }
+
 		public FlightUploadedEventArgs ()
 		{
 		}

@@ -152,7 +152,8 @@ namespace Alvatec.InfiniteRunway
         void endFlightButton_ButtonClicked(object sender, EventArgs e)
         {
             EndFlight();
-            PageManager.ResetPage(PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode));
+            // The flight's rating first, then the menu the flight came from.
+            PageManager.ResetPage(new FlightRatingPage { NextPage = PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode) });
         }
 
         void EndFlight()

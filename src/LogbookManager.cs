@@ -70,3 +70,57 @@ namespace Alvatec.InfiniteRunway
 		}
 	}
 }
+
+namespace Alvatec.InfiniteRunway.Persistent_Data.Cloud
+{
+	using Alvatec.InfiniteRunway.Cloud;
+
+	/// <summary>
+	/// Sends one flight of the logbook to the signed-in user's cloud logbook.
+	/// </summary>
+	public class SaveLogBookEntry
+	{
+		private readonly LogBookEntry entry;
+
+		public SaveLogBookEntry(LogBookEntry entry)
+		{
+			this.entry = entry;
+		}
+
+		/// <summary>
+		/// True once the cloud has the flight.
+		/// </summary>
+		public async System.Threading.Tasks.Task<bool> UploadAsync()
+		{
+			var aircraft = AircraftManager.Instance == null || AircraftManager.Instance.Aircrafts == null ? null : AircraftManager.Instance.Aircrafts.Find(a => a.Name == entry.AircraftModel);
+			await InfiniteFlightCloudService.MobileService.GetTable<LogbookEntry>().InsertAsync(new LogbookEntry
+			{
+				Date = entry.Date, AircraftID = aircraft == null ? Guid.Empty : aircraft.ID, OriginAirport = entry.DepartingAirport, DestinationAirport = entry.DestinationAirport,
+				TotalTime = entry.TimeSeconds, NightTime = entry.NightSeconds, DayTime = entry.TimeSeconds - entry.NightSeconds, LandingCount = entry.Landings, UserID = AuthenticationManager.UserId,
+			});
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Reads the signed-in user's cloud logbook.
+	/// </summary>
+	public class GetLogBookEntries
+	{
+		public async System.Threading.Tasks.Task<IEnumerable<LogBookEntry>> DownloadAsync()
+		{
+			string user = AuthenticationManager.UserId;
+			var rows = await InfiniteFlightCloudService.MobileService.GetTable<LogbookEntry>().Where(e => e.UserID == user).ToListAsync();
+			var aircrafts = AircraftManager.Instance == null ? null : AircraftManager.Instance.Aircrafts;
+			return rows.ConvertAll(row =>
+			{
+				var aircraft = aircrafts == null ? null : aircrafts.Find(a => a.ID == row.AircraftID);
+				return new LogBookEntry
+				{
+					Date = row.Date, AircraftModel = aircraft == null ? row.AircraftID.ToString() : aircraft.Name, DepartingAirport = row.OriginAirport,
+					DestinationAirport = row.DestinationAirport, Landings = row.LandingCount, TimeSeconds = row.TotalTime, NightSeconds = row.NightTime,
+				};
+			});
+		}
+	}
+}

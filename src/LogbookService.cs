@@ -43,7 +43,7 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		public static void UploadEntries()
 		{
-			// Only stores the sync routine. Nothing in this method runs it.
+			// Only stores the sync routine: it runs once the flight's upload has succeeded.
 			uploadCallback = async delegate
 			{
 				// Get all entries in the user's logbook
@@ -74,6 +74,14 @@ namespace Alvatec.InfiniteRunway
 						SaveLogBookEntry save = new SaveLogBookEntry(entry);
 						await save.UploadAsync();
 					}
+				}
+
+				// And the cloud's entries that this device lacks to the logbook
+				List<LogBookEntry> missing = downloaded.Where(entry => !entries.Contains(entry, comparer)).ToList();
+				if (missing.Any())
+				{
+					entries.AddRange(missing);
+					LogbookManager.Save();
 				}
 			};
 		}
@@ -116,9 +124,11 @@ namespace Alvatec.InfiniteRunway
 		#region Callbacks
 		private static void CloudUploadCallback()
 		{
+			// A moment after the flight's entry is sent, the logbook is synced with the cloud.
 			cloudUploadCallback = async delegate
 			{
 				await Task.Delay(3000);
+				uploadCallback();
 			};
 		}
 		#endregion

@@ -94,6 +94,11 @@ namespace Microsoft.WindowsAzure.MobileServices
             return rows == null ? new List<T>() : rows.ToObject<List<T>>();
         }
 
+        public Task InsertAsync(T instance)
+        {
+            return client.SendAsync(HttpMethod.Post, Path, JObject.FromObject(instance));
+        }
+
         public Task UpdateAsync(T instance)
         {
             JObject row = JObject.FromObject(instance);

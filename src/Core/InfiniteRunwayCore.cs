@@ -1133,6 +1133,7 @@ public void ConnectToLive()
                     DepartingAirport = this.ToCoordinate(Vector3.Zero).ToString(), DestinationAirport = this._aircraft.State.Location.ToString(),
                     Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
                 });
+                LogbookService.UploadEntries();
                 ATCFlightAnalyzer.UploadFlightRating();
             }
             if (this.replayManager != null) this.replayManager.Destroy();

@@ -18,5 +18,13 @@ namespace Alvatec.InfiniteRunway.UI
         public static string ViolationGroundOverspeed = "taxi speed";
         public static string ViolationRunwayCamping = "standing on the runway";
         public static string ViolationAerobatics = "aerobatics";
+
+        public static string FlightRatingTitle = "Flight rating";
+        public static string ReputationEarned = "Reputation earned";
+        public static string ReputationFormat = "{0:0.0}";
+        public static string ViolationCountFormat = "Violations: {0}";
+        public static string PenaltyFormat = "Penalty: {0:0} %";
+        public static string StandingFormat = "Standing: {0:0} %";
+        public static string BtnContinue = "Continue";
     }
 }

@@ -115,6 +115,9 @@ namespace Program.Tests
             TestUi.Tap(buttons.Single(b => b.Text == "End flight"));
             Assert.Null(InfiniteRunwayCore.Instance);
             PageManager.Update(Frame);
+            var rating = Assert.IsType<FlightRatingPage>(PageManager.CurrentPage);
+            TestUi.Tap(TestUi.Find<Button>(rating.mainGrid).Single(b => b.Text == "Continue"));
+            PageManager.Update(Frame);
             Assert.IsType<MenuPageBase>(PageManager.CurrentPage);
             // A blank page in its place, so that later tests see only their own home page.
             PageManager.ResetPage(new PageBase());
