@@ -114,5 +114,29 @@ namespace Program.Tests
                 PageManager.Update(0);
             }
         }
+    
+        [Fact]
+        public void LandingIsMeasuredAtTouchdown()
+        {
+            var core = FlightTests.Load(new Situation { FlightConditionsId = (int)FlightConditionsType.Windy, StartAltitude = 20, StartSpeed = 35 });
+            var analyzer = core.FlightAnalyzer;
+            var aircraft = core.Aircraft;
+            float touchdownG = 0;
+            int frames = 0;
+            while (analyzer.Landings.Count == 0 && frames++ < 20 / Frame)
+            {
+                var before = aircraft.State.WorldVelocityVector;
+                core.Update(Frame);
+                var force = (aircraft.State.WorldVelocityVector - before) / Frame - UserAircraft.Gravity;
+                touchdownG = Vector3.Dot(force, aircraft.Physics.Transform.Up) / 9.81f;
+            }
+            var landing = Assert.Single(analyzer.Landings);
+            // The g of the touchdown frame, and the wind of 8 m/s from 270 across runway 30 (298).
+            Assert.Equal(touchdownG, landing.GForces, 3);
+            Assert.True(landing.GForces > 1.2f);
+            Assert.Equal(8 * System.Math.Sin(MathHelper.ToRadians(28)) * 1.943844, landing.CrossWindComponent, 2);
+            Assert.Equal("30/12", landing.Runway.Name);
+            core.EndFlight();
+        }
     }
 }
