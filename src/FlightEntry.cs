@@ -45,6 +45,11 @@ namespace Alvatec.InfiniteRunway
 	public class FlightEntry
 	{
 		/// <summary>
+		/// The details of the flight.
+		/// </summary>
+		public FlightData FlightData { get; set; }
+
+		/// <summary>
 		/// Plain class without DataContract; the data is held only in private fields, and with no
 		/// getters it is never read back.
 		/// </summary>

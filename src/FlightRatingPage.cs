@@ -55,9 +55,17 @@ namespace Alvatec.InfiniteRunway
             control = new GradeControl { Margin = new Margin(20, 10) };
             control.Tapped += control_Clicked;
             mainGrid.AddChild(0, 6, control);
-            var continueButton = new Button(Strings.BtnContinue, true) { Margin = new Margin(300, 20) };
+            var buttons = new Grid();
+            buttons.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            buttons.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
+            buttons.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            var logbookButton = new Button(Strings.Logbook, false) { Margin = new Margin(60, 20) };
+            logbookButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new LogbookPage());
+            buttons.AddChild(0, 0, logbookButton);
+            var continueButton = new Button(Strings.BtnContinue, true) { Margin = new Margin(60, 20) };
             continueButton.ButtonClicked += (sender, e) => PageManager.ResetPage(NextPage);
-            mainGrid.AddChild(0, 7, continueButton);
+            buttons.AddChild(1, 0, continueButton);
+            mainGrid.AddChild(0, 7, buttons);
         }
         #endregion
 

@@ -39,6 +39,20 @@ namespace Alvatec.InfiniteRunway
 		private Color heightColor;
 		private float mult;
 		private float targetOpacity;
+		private Color background;
+		private Coordinate center;
+
+		/// <summary>
+		/// The degrees of latitude the map spans, top to bottom.
+		/// </summary>
+		private const float SpanDegrees = 2;
+
+		private int MapWidth { get { return Math.Max(ActualWidth, 1); } }
+
+		private int MapHeight { get { return Math.Max(ActualHeight, 1); } }
+
+		private float CharWidth { get { return FontHelper.Get(atcTextFont, 14).MeasureString(" ").X; } }
+
 		public LiveMapControl()
 		{
 			ClipChildren = true;
@@ -47,7 +61,7 @@ namespace Alvatec.InfiniteRunway
 			heightColor = new Color();
 			// Scale from a 1644-unit design width to the current inspector width minus its 20 px
 			// margin.
-			mult = (DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] - 20) / 1644f;
+			mult = (600 - 20) / 1644f;
 
 			if (animations == null)
 			{
@@ -59,7 +73,7 @@ namespace Alvatec.InfiniteRunway
 			}
 			if (atcTextFont == 0)
 			{
-				atcTextFont = Main.API.Gui.GetFont("LucidaConsole");
+				atcTextFont = FontHelper.CreateFont("LucidaConsole", 14);
 			}
 		}
 
@@ -68,8 +82,10 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		private void LoadImages()
 		{
-			airplaneCircleImage = ContentManager.GetTexture("atcplane_live.png");
-			airplaneDotImage = ContentManager.GetTexture("livemap_iris.png");
+			if (PageBase.ContentCache == null)
+				return;
+			airplaneCircleImage = PageBase.ContentCache.Load<Texture2D>("Textures/atcplane_live");
+			airplaneDotImage = PageBase.ContentCache.Load<Texture2D>("Textures/livemap_iris");
 		}
 
 		/// <summary>
@@ -98,15 +114,13 @@ namespace Alvatec.InfiniteRunway
 					continue;
 				}
 
-				var polar = coord.ToPolar();
-				var cart = polar.ToFlight().ToCartesian();
-				
-				var normal = cart.ToExtendedMath().Normalize();
+				float x, y;
+				ToMapFast((float)coord.Value.Longitude, (float)coord.Value.Latitude, out x, out y);
 
 				// Aircraft are matched by ID, so each ID keeps one animation across refreshes.
 				MapAirplaneAnimation animation = animations.FirstOrDefault(x => x.ID == entry.ID);
 
-				Vector2 position = new Vector2((float)normal.Y, (float)normal.Z);
+				Vector2 position = new Vector2(x, y);
 
 				if (animation == null)
 				{
@@ -116,10 +130,10 @@ namespace Alvatec.InfiniteRunway
 					animation.Opacity = 0;
 					animation.Time = animTime;
 					animation.Position = position;
-					float xm = entry.Message.Length * TextRendererManager.Instance.CalculateWidth(atcTextFont, ' ') * mult;
+					float xm = entry.Message.Length * CharWidth * mult;
 					// If the message would run past the map's right edge at this x, it is stored
 					// reversed.
-					animation.Message = (xm + animation.Position.X * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] > DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector]) ? new string(entry.Message.Reverse().ToArray()) : entry.Message;
+					animation.Message = (xm + animation.Position.X * MapWidth > MapWidth) ? new string(entry.Message.Reverse().ToArray()) : entry.Message;
 					animations.Add(animation);
 				}
 				else
@@ -139,7 +153,7 @@ namespace Alvatec.InfiniteRunway
 
 			base.Update(p);
 
-			Color = new Color(0, 0, 0, 100);
+			background = new Color(0, 0, 0, 100);
 
 			if (timeout <= 0)
 			{
@@ -169,10 +183,7 @@ namespace Alvatec.InfiniteRunway
 				}
 				infoText.Clear();
 
-				double dist = Math.Atan(Math.Sqrt(Math.Pow(DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] / 2 - ((an.Position.X + 4.5f)) * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector], 2) + Math.Pow(DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] / 2 - ((an.Position.Y + 8f) * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector]), 2))) * 10.5f / 4.9f;
-				double distn = dist / (DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] * 0.701);
-				float planetUp = planetShapes.GetAxis((float)((1.0f - (Math.Min(1, distn / (DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector]*0.701))) + Math.Acos(an.Position.Y / (DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Down])))));
-				heightColor = (dist / DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] > planetUp) ? Colors.ALVATECAtcColor2 : Colors.ALVATECAtcColor2;
+				heightColor = UIResources.TextForegroundColor2;
 			}
 		}
 
@@ -191,17 +202,12 @@ namespace Alvatec.InfiniteRunway
 				LoadImages();
 			}
 
-			// The map is dimmed to 0.01 while another layer is stacked above the dialog.
-			if (UpperLayer.Instance.Count <= 1)
-			{
-				targetOpacity = 1 - Opacity;
-			}
-			else
-			{
-				targetOpacity = 0.01f;
-			}
+			// One dialog shows at a time, so nothing is stacked above the map's.
+			targetOpacity = 1;
 
-			context.DrawFilledRectangle(Color, Y, X, X2 - X, Y2 - Y);
+			context.DrawRectangle(Bounds, background);
+			// Where the flight started, in the middle.
+			DrawAirplane(context, new Vector2(0.5f, 0.5f));
 
 
 			base.Render(context);
@@ -209,7 +215,7 @@ namespace Alvatec.InfiniteRunway
 			infoText.Clear();
 			index = 0;
 			// The seed comes from elapsed time, so the letter scramble changes as time passes.
-			Random chooseWord = new Random(MathHelper.RealFloor(totalTime * mult * (DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] - 20)));
+			Random chooseWord = new Random((int)Math.Floor(totalTime * mult * (MapWidth - 20)));
 			foreach (var an in animations)
 			{
 				DrawAirplane(context, an.Position);
@@ -224,8 +230,8 @@ namespace Alvatec.InfiniteRunway
 				if (0 < an.Time && an.Time < 0.1f)
 				{
 					int m = (int)(layer1.Length * an.Time / 0.1f);
-					int offset = chooseWord.Next(64) + MathHelper.SafeMod((int)(totalTime * 8),64);
-					for (int i = 1 + offset; i <= (int)(layer1.Length) - m + offset; i++)
+					int offset = chooseWord.Next(64) + ((int)(totalTime * 8) % 64 + 64) % 64;
+					for (int i = 1 + offset; i <= (int)(layer1.Length) - m + offset && i <= layer1.Length; i++)
 					{
 						layer1 = layer1.Remove(i - 1, 1);
 					}
@@ -243,9 +249,9 @@ namespace Alvatec.InfiniteRunway
 				}
 				for (int i = 0; i < an.ID.Length; i++)
 				{
-					DrawFont((layer2index + 1 < layer2.Length && an.Message[layer2index + 1] != ' ') ? heightColor : Colors.ALVATECBlue * an.Opacity, atcTextFont, mult * layer2[layer2index], an.Position * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector], new Vector2(index * TextRendererManager.Instance.CalculateWidth(atcTextFont, ' '), 25), -index % 2, context);
+					DrawFont((layer2index + 1 < layer2.Length && an.Message[layer2index + 1] != ' ') ? heightColor : UIResources.AccentColor * an.Opacity, atcTextFont, layer2[layer2index], an.Position * MapWidth, new Vector2(index * CharWidth, 25), context);
 					
-					DrawFont(Colors.ALVATECWhite * an.Opacity, atcTextFont, mult * layer1[layer2index], an.Position * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector], new Vector2(index * TextRendererManager.Instance.CalculateWidth(atcTextFont, ' '), 25), -index % 2, context);
+					DrawFont(Color.White * an.Opacity, atcTextFont, layer2index < layer1.Length ? layer1[layer2index] : ' ', an.Position * MapWidth, new Vector2(index * CharWidth, 25), context);
 					index++;
 					layer2index++;
 				}
@@ -257,9 +263,7 @@ namespace Alvatec.InfiniteRunway
 		{ 
 			set
 			{
-				var center = value.ToPolar();
-
-				
+				center = value;
 			}
 		}
 
@@ -269,51 +273,26 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		private void ToMapFast(float longitude, float latitude, out float x, out float y)
 		{
-			var polar = new Coordinate(longitude, latitude).ToPolar();
-			var cart = polar.ToFlight().ToCartesian();
+			y = 0.5f - (float)(latitude - center.Latitude) / SpanDegrees;
 
-			y = cart.Z;
+			x = 0.5f + (float)((longitude - center.Longitude) * Math.Cos(MathHelper.ToRadians((float)center.Latitude))) / SpanDegrees * MapHeight / MapWidth;
+		}
 
-			x = cart.Y;
+		private void DrawFont(Color color, int font, char character, Vector2 position, Vector2 offset, RenderingContext context)
+		{
+			var at = new Point(Bounds.X + (int)(position.X + offset.X), Bounds.Y + (int)(position.Y + offset.Y));
+			context.DrawString(font, character.ToString(), new Rectangle(at.X, at.Y, 20, 20), HorizontalAlignment.Left, VerticalAlignment.Top, Trimming.None, true, color);
 		}
 
 		private void DrawAirplane(RenderingContext context, Vector2 location)
 		{
 			// The icon is drawn at 3.75/2048 of the inspector width per 128 texture pixels.
-			context.DrawTexture(airplaneCircleImage, location.X * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector], location.Y * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector], airplaneCircleImage.Width / 128 * (3.75f * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] / 2048), airplaneCircleImage.Height / 128 * (3.75f * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector] / 2048), 1);
-		}
-
-		/// <summary>
-		/// Fills planetShapes with one height per pixel column, built from the noise rows.
-		/// </summary>
-		private void calcShapes()
-		{
-			double[,] planetHeights = new double[12, 2] { {0.76039494687414167, 22} , {0.99246620623145022, 29} , {0.95586859122559651, 5}, {0.82113449426267345, 14}, { 0.8616881067362264, 11}, { 0.98357958589702404, 17}, {0.88961121425510395, 24}, {0.81510509945260209, 8}, {0.89022596299859852, 15}, {0.94991729095641855, 20}, {0.74565162655949002,5}, {0.77381939398941526, 27} };
-			RangeD xBounds = new RangeD(0, 2 * Math.PI);
-			RangeD yBounds = new RangeD(0, 1);
-			int width = DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector];
-			int xSlices = 491;
-			int ySlices = 65;
-			planetShapes = new float[width];
-			float[,] temp = new float[xSlices, ySlices];
-			NoiseGenerator.GenerateNoise(temp, xBounds, yBounds, GeometryHelper.GetCircularPath(0, 0, 0.5f, 0.5f), 0, NoiseType.RidgedMulti, 0.5f, 0.0f, 0.3f, 0.010f, 12, planetHeights, null);
-
-			float[] rows = new float[xSlices];
-			for (int index2 = 0; index2 < ySlices; index2++)
-			{
-				for (int index1 = 0; index1 < xSlices; ++index1)
-				{
-					rows[index1] = temp[index1, index2];
-				}
-				// Uses integer division, so width / xSlices drops the remainder before it is
-				// scaled.
-				Vector2[] vector2Array = new PathBuilder(new Rectangle(0, 0, width, 1)).AddValueAxis((int)((width / xSlices * 2 - 2) / 2 + 1), rows).CreateVector2("X", "Y");
-				foreach (Vector2 vector2 in vector2Array)
-				{
-					if (planetShapes[(int)vector2.X] == 0 || planetShapes[(int)vector2.X] < vector2.Y / 400 + 0.05f)
-						planetShapes[(int)vector2.X] = vector2.Y / 300 + ((float)Math.Pow(1.1724273333128913f - index2 / ySlices,5)/4+0.7991880692232486f) * 5f * DisplaySettings.Instance.DialogueWidths[(int)DialogueType.Inspector];
-				}
-			}
+			int size = airplaneCircleImage == null || airplaneCircleImage.Width <= 1 ? 12 : (int)(airplaneCircleImage.Width / 128 * (3.75f * MapWidth / 2048));
+			var bounds = new Rectangle(Bounds.X + (int)(location.X * MapWidth) - size / 2, Bounds.Y + (int)(location.Y * MapHeight) - size / 2, size, size);
+			if (airplaneCircleImage == null || airplaneCircleImage.Width <= 1)
+				context.DrawRectangle(bounds, UIResources.AccentColor2);
+			else
+				context.Draw(airplaneCircleImage, bounds, Color.White);
 		}
 	}
 }

@@ -36,5 +36,20 @@ namespace Alvatec.InfiniteRunway
     {
         public FlightEntryLight[] Flights { private get; set; }
         public ATCMessageLogEntry[] Messages { private get; set; }
+
+        /// <summary>
+        /// The players on line that the live map shows; the live session fills it.
+        /// </summary>
+        public System.Collections.Generic.List<PlayerOnline> PlayersOnline { get; } = new System.Collections.Generic.List<PlayerOnline>();
+    }
+
+    /// <summary>
+    /// A player on line: who, where (when known) and the message the map writes beside it.
+    /// </summary>
+    public class PlayerOnline
+    {
+        public string ID { get; set; }
+        public Coordinate? PositionCenter { get; set; }
+        public string Message { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using InfiniteFlight;
-using InfiniteFlight.DataTypes;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -10,26 +8,40 @@ namespace Alvatec.InfiniteRunway
 	{
 		LogBookEntry entry;
 
+		public LogbookEntryDataModel(LogBookEntry entry)
+		{
+			this.entry = entry;
+		}
+
 		public LogBookEntry Entry
 		{
-			set { }
+			get { return entry; }
+			set { entry = value; }
 		}
 
 		/// <summary>
 		/// Read-only strings, each produced from the wrapped entry.
 		/// </summary>
-		public string Date { get; }
+		public string Date { get { return entry.Date.ToString("yyyy-MM-dd HH:mm"); } }
 
-		public string Airplane { get; }
+		public string Airplane { get { return entry.AircraftModel; } }
 
-		public string From { get; }
+		public string From { get { return entry.DepartingAirport; } }
 
-		public string To { get; }
+		public string To { get { return entry.DestinationAirport; } }
 
-		public string DayTime { get; }
+		public string DayTime { get { return Hours(entry.TimeSeconds - entry.NightSeconds); } }
 
-		public string NightTime { get; }
+		public string NightTime { get { return Hours(entry.NightSeconds); } }
 
-		public string TotalTime { get; }
+		public string TotalTime { get { return Hours(entry.TimeSeconds); } }
+
+		/// <summary>
+		/// Seconds as hours, minutes and seconds, e.g. 5415 as "1:30:15".
+		/// </summary>
+		public static string Hours(double seconds)
+		{
+			return string.Format("{0}:{1:00}:{2:00}", (int)(seconds / 3600), (int)(seconds % 3600 / 60), (int)(seconds % 60));
+		}
 	}
 }

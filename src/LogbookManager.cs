@@ -25,6 +25,21 @@ namespace Alvatec.InfiniteRunway
 		public double TimeSeconds { get; set; }
 
 		public double NightSeconds { get; set; }
+
+		/// <summary>
+		/// Where the flight started, in degrees.
+		/// </summary>
+		public double StartLatitude { get; set; }
+
+		public double StartLongitude { get; set; }
+
+		/// <summary>
+		/// A place as its latitude and longitude, e.g. "37.61N 122.36W".
+		/// </summary>
+		public static string PlaceName(Coordinate place)
+		{
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}{1} {2:0.00}{3}", Math.Abs(place.Latitude), place.Latitude < 0 ? "S" : "N", Math.Abs(place.Longitude), place.Longitude < 0 ? "W" : "E");
+		}
 	}
 
 	/// <summary>

@@ -1130,7 +1130,8 @@ public void ConnectToLive()
                 LogbookManager.AddEntry(new LogBookEntry
                 {
                     Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
-                    DepartingAirport = this.ToCoordinate(Vector3.Zero).ToString(), DestinationAirport = this._aircraft.State.Location.ToString(),
+                    DepartingAirport = LogBookEntry.PlaceName(this.OriginLocation), DestinationAirport = LogBookEntry.PlaceName(this._aircraft.State.Location),
+                    StartLatitude = this.OriginLocation.Latitude, StartLongitude = this.OriginLocation.Longitude,
                     Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
                 });
                 LogbookService.UploadEntries();
