@@ -447,6 +447,8 @@ namespace Alvatec.InfiniteRunway
         /// <param name="p">The p.</param>
         internal void Play(float p)
         {
+            if (currentSession == null || currentSession.KeyFrames.Count == 0)
+                return;
             PlaySpeed = p;
             PlayState = PlayState.Replay;
             isPaused = false;

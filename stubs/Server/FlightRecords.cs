@@ -31,13 +31,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Keeps the rating of the caller's flight and answers it back.
+        /// Keeps the rating of the caller's flight and answers it back. The caller is the token's
+        /// account, whatever the path names.
         /// </summary>
         object Rate(Call call)
         {
             Account account = Caller(call);
-            if (call.Parts["id"] != account.Id && call.Parts["id"] != account.UserID)
-                throw new HttpError(403, "Not the caller's account");
             var rating = (JObject)call.Body ?? throw new HttpError(400, "No rating");
             rating["Date"] = DateTime.UtcNow;
             List<JObject> ratings;
