@@ -174,7 +174,9 @@ namespace Alvatec.InfiniteRunway
 
 	    private void UpdateAutopilotStatus(float dt)
 	    {
-
+	        var userAircraft = aircraft as UserAircraft;
+	        if (userAircraft != null && userAircraft.Systems.Autopilot != null && userAircraft.Systems.Autopilot.Enabled)
+	            autopilotOnTime += dt;
 	    }
 
 	    private void UpdateGForces(float dt)
@@ -263,7 +265,16 @@ namespace Alvatec.InfiniteRunway
 	    /// </summary>
 	    public static void UploadFlightRating()
 	    {
-
+	        // A signed-in pilot's rating goes to the service; once it has it, the flight counts as
+	        // uploaded, and the logbook follows.
+	        var results = Results;
+	        if (results == null || !CloudService.UserState.IsAuthenticated)
+	            return;
+	        new ApiCall().GetFlightRating(results).ContinueWith(t =>
+	        {
+	            if (t.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && t.Result && CloudService.Instance != null)
+	                CloudService.Instance.OnFlightUploadedSuccessfully(Guid.NewGuid());
+	        });
 	    }
 
 	    private void UpdateAirspaceViolations(float dt)

@@ -5,6 +5,7 @@ using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Alvatec.InfiniteRunway
@@ -66,6 +67,29 @@ namespace Alvatec.InfiniteRunway
             continueButton.ButtonClicked += (sender, e) => PageManager.ResetPage(NextPage);
             buttons.AddChild(1, 0, continueButton);
             mainGrid.AddChild(0, 7, buttons);
+            if (CloudService.UserState.IsAuthenticated)
+                LoadStanding();
+        }
+
+        /// <summary>
+        /// The pilot's standing and grades, as the service has them.
+        /// </summary>
+        async void LoadStanding()
+        {
+            try
+            {
+                var api = new ApiCall();
+                UserDetails details = (await api.GetUserDetails(true)).FirstOrDefault();
+                ATCSettings settings = await api.GetATCSettings(new ATCSettings());
+                if (details != null)
+                    currentStandingTextBlock.Text = string.Format(Strings.StandingFormat, details.Standing);
+                if (settings != null && settings.GradeLevels != null)
+                    control.Levels = settings.GradeLevels;
+            }
+            catch (Exception)
+            {
+                // Without the service the page shows the flight's rating alone.
+            }
         }
         #endregion
 

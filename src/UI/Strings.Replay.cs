@@ -24,7 +24,7 @@ namespace Alvatec.InfiniteRunway.UI
         public static string ReputationFormat = "{0:0.0}";
         public static string ViolationCountFormat = "Violations: {0}";
         public static string PenaltyFormat = "Penalty: {0:0} %";
-        public static string StandingFormat = "Standing: {0:0} %";
+        public static string StandingFormat = "Standing: {0:0.#}";
         public static string BtnContinue = "Continue";
         public static string Logbook = "Logbook";
         public static string LogbookDate = "Date (UTC)";

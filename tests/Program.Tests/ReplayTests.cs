@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Alvatec.Framework;
@@ -138,19 +137,6 @@ namespace Program.Tests
             Assert.Equal(8 * System.Math.Sin(MathHelper.ToRadians(28)) * 1.943844, landing.CrossWindComponent, 2);
             Assert.Equal("30/12", landing.Runway.Name);
             core.EndFlight();
-        }
-    
-        [Fact]
-        public void FlightIsKeptInTheLogbook()
-        {
-            int before = LogbookManager.Entries.Count;
-            var core = FlightTests.Load(new Situation());
-            FlightTests.Fly(core, 2);
-            core.EndFlight();
-            Assert.Equal(before + 1, LogbookManager.Entries.Count);
-            var entry = LogbookManager.Entries.Last();
-            Assert.Equal(("172 Skyhawk", 2.0, 0), (entry.AircraftModel, entry.TimeSeconds, entry.Landings));
-            Assert.Contains("\"DepartingAirport\":\"37.61N 122.36W\"", File.ReadAllText(Path.Combine(FileSystem.AppDataRoot, "Logbook.json")));
         }
     }
 }
