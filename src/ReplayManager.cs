@@ -419,6 +419,8 @@ namespace Alvatec.InfiniteRunway
             };
             var core = InfiniteRunwayCore.Instance;
             core.Aircraft.RestoreState(state);
+            // The readouts follow the replayed aircraft.
+            core.Aircraft.UpdateAircraftState(0);
             var axes = core.FlightCommands.Axes;
             for (int i = 0; i < axes.Count && i < currentKeyFrame.AxisValues.Length; i++)
                 axes[i].OverrideValue = MathHelper.Lerp(currentKeyFrame.AxisValues[i], nextKeyFrame.AxisValues[i], keyFrameRatio);
