@@ -50,6 +50,18 @@ namespace Program.Tests
             FileSystem.AppDataRoot = appData;
         }
 
+        static bool Saved(string place)
+        {
+            try
+            {
+                return File.ReadAllText(Path.Combine(FileSystem.AppDataRoot, "Logbook.json")).Contains(place);
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
+
         [Fact]
         public void SignedInFlightSendsItsRatingAndItsLogbookEntryOnce()
         {
@@ -62,20 +74,21 @@ namespace Program.Tests
             var records = server.Area<FlightRecords>();
             records.Logbook.Add(new JObject { ["Date"] = new DateTime(2020, 5, 1, 10, 0, 0, DateTimeKind.Utc), ["OriginAirport"] = "47.46N 8.55E", ["DestinationAirport"] = "46.24N 6.11E", ["TotalTime"] = 3000.0, ["LandingCount"] = 1, ["UserID"] = account.UserID });
 
-            var core = FlightTests.Load(new Situation());
+            // A place no other test flies from, so that this flight is told apart by its identity.
+            var core = FlightTests.Load(new Situation { StartLatitude = 40.64, StartLongitude = -73.78 });
             FlightTests.Fly(core, 2);
             core.EndFlight();
             LogBookEntry flight = LogbookManager.Entries.Last();
             Assert.Equal(("172 Skyhawk", 2.0, 0), (flight.AircraftModel, flight.TimeSeconds, flight.Landings));
-            Assert.Contains("\"DepartingAirport\":\"37.61N 122.36W\"", File.ReadAllText(Path.Combine(FileSystem.AppDataRoot, "Logbook.json")));
+            Assert.Contains("\"DepartingAirport\":\"40.64N 73.78W\"", File.ReadAllText(Path.Combine(FileSystem.AppDataRoot, "Logbook.json")));
 
-            // The sync comes last: the cloud's flight reaches this device.
+            // The sync comes last: the cloud's flight reaches this device, and its logbook file.
             var watch = Stopwatch.StartNew();
-            while (!LogbookManager.Entries.Any(e => e.DepartingAirport == "47.46N 8.55E") && watch.ElapsedMilliseconds < 20000)
+            while (!Saved("47.46N 8.55E") && watch.ElapsedMilliseconds < 20000)
                 Thread.Sleep(50);
             Assert.Contains(LogbookManager.Entries, e => e.DepartingAirport == "47.46N 8.55E" && e.TimeSeconds == 3000);
-            Assert.Single(LogbookManager.Entries, e => e.Date == flight.Date);
-            Assert.Single(records.Logbook, row => (DateTime)row["Date"] == flight.Date);
+            Assert.Single(LogbookManager.Entries, e => e.Date == flight.Date && e.DepartingAirport == flight.DepartingAirport);
+            Assert.Single(records.Logbook, row => (DateTime)row["Date"] == flight.Date && (string)row["OriginAirport"] == flight.DepartingAirport);
             Assert.Equal(ATCFlightAnalyzer.Results.Value, (double)Assert.Single(records.Ratings[account.Id])["Value"]);
         }
     }
