@@ -29,6 +29,8 @@ namespace Program.Tests
 
         public FlightRecordTests()
         {
+            // The input service keeps the folder it was made in: it is made first, in its own.
+            InputTests.Input();
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("records").FullName;
             var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
