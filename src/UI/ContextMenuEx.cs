@@ -1,5 +1,6 @@
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,20 +17,20 @@ namespace Alvatec.InfiniteRunway.UI
 
         public ContextMenuItemEx()
         {
-            ButtonControl buttonControl = new ButtonControl();
-            buttonControl.Background = UIResources.DashboardBackground2;
+            Button buttonControl = new Button();
+            buttonControl.Background = UIResources.BackgroundColor2;
             AddChild(buttonControl);
 
             LayoutStack messageStack = new LayoutStack();
             messageStack.Orientation = StackLayoutOrientation.Horizontal;
-            messageStack.Margin = new Thickness(6);
+            messageStack.Margin = new Margin(6, 6);
             AddChild(messageStack);
 
             infoTextBlock = new TextBlock();
-            infoTextBlock.Margin = new Thickness(0, 2, 0, 2);
-            infoTextBlock.Width = new GridLength(75, GridUnitType.Star);
-            infoTextBlock.HorizontalTextAlignment = HorizontalTextAlignment.Center;
-            infoTextBlock.VerticalTextAlignment = VerticalTextAlignment.Center;
+            infoTextBlock.Margin = new Margin(0, 2, 0, 2);
+            infoTextBlock.HorizontalAlignment = HorizontalAlignment.Stretch;
+            infoTextBlock.TextAlignment = HorizontalAlignment.Center;
+            infoTextBlock.VerticalTextAlignment = VerticalAlignment.Center;
             infoTextBlock.FontSize = UIResources.FontSizeSmall;
             messageStack.AddChild(infoTextBlock);
 
@@ -115,8 +116,7 @@ namespace Alvatec.InfiniteRunway.UI
             itemsListBox = new ControlsListBox();
             // Slot 0 is filled nowhere in this class, so the template may be null.
             itemsListBox.ItemTemplate = ContextMenuItemCache[0];
-            itemsListBox.Padding = new Thickness(4);
-            itemsListBox.HoverSelect = true;
+            itemsListBox.Margin = new Margin(4, 4);
             itemsListBox.ItemTapped += (s, o) => {
                 if (ItemClicked != null)
                 {
@@ -136,13 +136,13 @@ namespace Alvatec.InfiniteRunway.UI
             base.Dispose();
             // Both handlers are attached in Open; they are removed here with -=, which does
             // nothing if Open never ran.
-            IRGame.Instance.Paused -= Instance_Paused;
-            UIKit.Instance.ModalDialogChanged -= UIManager_ModalDialogChanged;
+            InfiniteRunwayCore.Instance.Paused -= Instance_Paused;
+            UIManager.Instance.ModalDialogChanged -= UIManager_ModalDialogChanged;
         }
 
         private void UIManager_ModalDialogChanged(object sender, EventArgs e)
         {
-            if (!(UIKit.Instance.ModalDialog is ListBox))
+            if (!(UIManager.Instance.ModalDialog is ListBox))
             {
                 Close();
             }
@@ -150,7 +150,7 @@ namespace Alvatec.InfiniteRunway.UI
 
         public void Close()
         {
-            Visible = false;
+            IsVisible = false;
         }
 
         internal void Open(Vector2 position)
@@ -163,13 +163,13 @@ namespace Alvatec.InfiniteRunway.UI
         {
             // Each call to Open subscribes again, so opening twice without Dispose runs the
             // handlers twice.
-            IRGame.Instance.Paused += Instance_Paused;
-            UIKit.Instance.ModalDialogChanged += UIManager_ModalDialogChanged;
+            InfiniteRunwayCore.Instance.Paused += Instance_Paused;
+            UIManager.Instance.ModalDialogChanged += UIManager_ModalDialogChanged;
 
             // Width is 450 or the room left in maxBounds if that is smaller; height is 48 pixels
             // per item.
             Bounds = new Rectangle((int)position.X, (int)position.Y, (maxBounds.Width - maxBounds.X < 450) ? (maxBounds.Width - maxBounds.X) : 450, (48 * ItemsSource.Count()));
-            Visible = true;
+            IsVisible = true;
         }
 
         private void control_Clicked(object sender, EventArgs e)
@@ -191,7 +191,7 @@ namespace Alvatec.InfiniteRunway.UI
                 Height = Parent.Height;
             }
 
-            if (Y > Parent.Height)
+            if (Bounds.Y > Parent.Height)
             {
                 Height = Parent.Height;
             }
@@ -199,7 +199,7 @@ namespace Alvatec.InfiniteRunway.UI
             if (Bounds.Bottom > Parent.Height)
             {
                 // Example: parent 600, Y 500, height 200 moves Y up by 100, to 400.
-                Y -= (int)((Y + Height) - Parent.Height);
+                Bounds = new Rectangle(Bounds.X, Bounds.Y - (int)((Bounds.Y + Height) - Parent.Height), Bounds.Width, Bounds.Height);
             }
 
             base.Render(context);
