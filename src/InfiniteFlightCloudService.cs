@@ -17,6 +17,7 @@ using Newtonsoft.Json;
 using Alvatec.InfiniteRunway.Utils;
 using System.Threading;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.ATC;
 
 using UIKit;
@@ -124,6 +125,9 @@ namespace Alvatec.InfiniteRunway
 			currentCloudService = this;
 			Instance = this;
 			LoadAuthentication();
+			InitializeStandaloneIAP();
+			if (authenticationInfo != null)
+				LoadProducts();
 		}
 
 		public AuthData AuthenticationInfo { set { authenticationInfo = value; } }
@@ -159,6 +163,22 @@ namespace Alvatec.InfiniteRunway
 				}
 			}
 			IsAuthenticated = authenticationInfo != null;
+			if (authenticationInfo != null)
+			{
+				MobileService.CurrentUser = new MobileServiceUser(authenticationInfo.UserID) { MobileServiceAuthenticationToken = authenticationInfo.Token };
+				SessionManager.SessionKey = authenticationInfo.Token;
+				LoadUserInfo().ContinueWith(t => t.Exception);
+			}
+		}
+
+		/// <summary>
+		/// Reads the signed-in user's account into UserInfo.
+		/// </summary>
+		public static async Task LoadUserInfo()
+		{
+			string id = currentCloudService.authenticationInfo.UserID;
+			var users = await MobileService.GetTable<User>().Where(u => u.UserID == id).ToListAsync();
+			UserInfo = users.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -188,7 +208,11 @@ namespace Alvatec.InfiniteRunway
 			DeleteCacheandCookies ();
 			LogoutMobileService ();
 			authenticationInfo = null;
+			PurchasedItems = new List<Guid>();
+			SaveProducts();
 			IsAuthenticated = false;
+			SessionManager.SessionKey = null;
+			UserInfo = null;
 		}
 
 		/// <summary>
@@ -202,7 +226,26 @@ namespace Alvatec.InfiniteRunway
 		public static async Task<SignInResponse> SignIn(string provider)
 		{
 			JToken response = await MobileService.InvokeApiAsync("SignIn", HttpMethod.Post, new Dictionary<string, string> { { "provider", provider } });
-			return response.ToObject<SignInResponse>();
+			var signIn = response.ToObject<SignInResponse>();
+			if (signIn.ResponseCode == (int)SignInResponseCode.Success)
+			{
+				// The sign-in is kept for the next start.
+				currentCloudService.SaveAuthentication();
+				currentCloudService.IsAuthenticated = true;
+				SessionManager.SessionKey = currentCloudService.authenticationInfo.Token;
+				await LoadUserInfo();
+				// What the user owns is the service's to say.
+				await currentCloudService.UpdateGameItems();
+			}
+			return signIn;
+		}
+
+		/// <summary>
+		/// Makes the account of the user signed in with a provider, under displayName.
+		/// </summary>
+		public static Task Register(string displayName)
+		{
+			return MobileService.GetTable<User>().InsertAsync(new User { UserID = currentCloudService.authenticationInfo.UserID, DisplayName = displayName });
 		}
 
 		public static void SignOut()
@@ -229,6 +272,56 @@ namespace Alvatec.InfiniteRunway
 		}
 
 		/// <summary>
+		/// Asks the service whether it is up and which version it still serves; while it is down
+		/// for maintenance, or this program is older, the program stays stand-alone and the
+		/// state's Message says why. With no answer nothing changes.
+		/// </summary>
+		public static async Task CheckSystemState()
+		{
+			try
+			{
+				SystemState state = await new ApiCall().GetSystemState();
+				if (state == null)
+					return;
+				bool outdated = state.MinVersion != null && Version.Parse(Helpers.GetVersion()) < Version.Parse(state.MinVersion);
+				if (state.IsAvailable && outdated)
+					state.Message = Strings.NewVersionRequired;
+				else if (!state.IsAvailable && state.Message == null)
+					state.Message = Strings.ServerMaintenance;
+				Settings.WebserviceStatus = state;
+				Settings.MinVersion = state.MinVersion;
+				Instance.IsServerDownForMaintenance = !state.IsAvailable || outdated;
+			}
+			catch (Exception ex)
+			{
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:CheckSystemState - " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// The service's global configuration, asked for anew at each read.
+		/// </summary>
+		public static Task<GlobalConfiguration> GlobalConfig
+		{
+			get { return GetGlobalConfig(); }
+		}
+
+		static async Task<GlobalConfiguration> GetGlobalConfig()
+		{
+			try
+			{
+				JToken response = await MobileService.InvokeApiAsync("GetGlobalConfiguration", HttpMethod.Get, null);
+				return response.ToObject<GlobalConfiguration>();
+			}
+			catch (Exception ex)
+			{
+				// Without the service there is no configuration to go by.
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:GetGlobalConfig - " + ex.Message);
+				return new GlobalConfiguration();
+			}
+		}
+
+		/// <summary>
 		/// Sends the user's Settings to the service.
 		/// </summary>
 		public static Task UpdateSettings(string userId)
@@ -237,6 +330,42 @@ namespace Alvatec.InfiniteRunway
 		}
 
 
+
+		//---------------------------------------------
+		//rankings and leaderboards: the answer, or its failure, comes as the service's events.
+
+		public override async void GetFlightRanking(TimeScope scope, int maxCount)
+		{
+			OnFlightRankingRetrieved(await Request<GetFlightRankingResponse>("GetFlightRanking", new GetFlightRankingRequest { TimeScope = scope, MaxCount = maxCount }));
+		}
+
+		public override async void GetUserFlightRanking(TimeScope scope)
+		{
+			OnUserFlightRankingRetrieved(await Request<GetUserFlightRankingResponse>("GetUserFlightRanking", new GetUserFlightRankingRequest { TimeScope = scope }));
+		}
+
+		public override async void GetScores(Guid leaderboardID, TimeScope scope)
+		{
+			var response = await Request<GetLeaderboardScoresResponse>("GetLeaderboardScores", new GetLeaderboardScoresRequest { LeaderboardID = leaderboardID, TimeScope = scope });
+			OnScoresRetrieved(response == null ? null : response.Items);
+		}
+
+		/// <summary>
+		/// Posts a request to the service's API of that name; null when there is no answer.
+		/// </summary>
+		static async Task<T> Request<T>(string api, RequestBase request) where T : class
+		{
+			try
+			{
+				JToken response = await MobileService.InvokeApiAsync(api, JToken.FromObject(request), HttpMethod.Post, null);
+				return response == null ? null : response.ToObject<T>();
+			}
+			catch (Exception ex)
+			{
+				DebugUtil.WriteLine(DebugFlags.Cloud, "InfiniteFlightCloudService:" + api + " - " + ex.Message);
+				return null;
+			}
+		}
 
 		//---------------------------------------------
 		//updates a user with who they are, and  who they are signed in as.
@@ -255,7 +384,7 @@ namespace Alvatec.InfiniteRunway
 			await table.UpdateAsync (user);
 		}
 
-		internal async void UpdateCallSign (string callSign)
+		internal async Task UpdateCallSign (string callSign)
 		{
 			var table = InfiniteFlightCloudService.MobileService.GetTable<User> ();
 
@@ -352,8 +481,20 @@ namespace Alvatec.InfiniteRunway
 
 		#region Region - IAP
 
+		/// <summary>
+		/// Starts the store's purchase manager once for the program; what it reports goes to the
+		/// cloud service of the moment.
+		/// </summary>
 		public override void InitializeStandaloneIAP() {
-
+			if (PurchaseManager.CurrentManager != null)
+				return;
+			var manager = new InAppPurchaseManagerIOS();
+			manager.ProductsPurchaseComplete += (s, e) => currentCloudService.OnGameItemPurchaseCompleted(e.ID);
+			manager.TransactionFailed += (s, e) => currentCloudService.OnGameItemPurchaseFailed(null, e.Message);
+			manager.ProductRestoreComplete += (s, e) => currentCloudService.ProductRestoreComplete(s, e);
+			manager.ProductsSychronizationComplete += (s, e) => currentCloudService.ProductsSynchronizationComplete(s, e);
+			PurchaseManager.CurrentManager = manager;
+			manager.SynchronizeProducts(Model.MyContentManager.InAppPurchaseProductNames.Select(Model.MyContentManager.GetLocalIDFromOfficialName));
 		}
 
 		//---------------------------------------------
@@ -471,7 +612,7 @@ namespace Alvatec.InfiniteRunway
 		//---------------------------------------------
 		//gets purchased items from the server
 
-		internal async void UpdateGameItems()
+		internal async Task UpdateGameItems()
 		{
 			try
 			{
@@ -502,6 +643,8 @@ namespace Alvatec.InfiniteRunway
 									{
 										ownedGameItems.Add(item.ProductID);
 									}
+									PurchasedItems = new List<Guid>(ownedGameItems);
+									SaveProducts();
 								}
 							}
 						}
@@ -739,7 +882,13 @@ namespace Alvatec.InfiniteRunway
 
 				//---------------------------------------------
 				//check for any game Item upgrades, the ones we bought, or just any unlocks 
-				UpdateGameItems();
+				await UpdateGameItems();
+
+				// The item is bought once the service counts it among the user's items.
+				if (ownedGameItems.Contains(gameItemID))
+					OnGameItemPurchaseCompleted(gameItemID);
+				else
+					OnGameItemPurchaseFailed(null, null);
 
 				//update the plug-ins in case they got upgrades from buying something
 				Alvatec.InfiniteRunway.Plugins.UpdatePlugins();
