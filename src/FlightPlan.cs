@@ -100,8 +100,37 @@ namespace Alvatec.InfiniteRunway
             ActivateLeg(ActiveLeg + 1 < Waypoints.Count ? ActiveLeg + 1 : -1);
         }
 
+        /// <summary>
+        /// Whether the GPS flies the plan as it stands.
+        /// </summary>
+        bool synchronized = true;
+
+        /// <summary>
+        /// The GPS flies the active leg's waypoint, then the ones after. Once it has passed the
+        /// waypoint (it flies another, or none), the next leg becomes the active one.
+        /// </summary>
+        internal void Update(GPS gps)
+        {
+            var active = ActiveWaypoint;
+            if (synchronized && active != null && gps.NextWaypointName != active.ICAO)
+                Sequence();
+            if (synchronized)
+                return;
+            synchronized = true;
+            active = ActiveWaypoint;
+            gps.Waypoints.Clear();
+            gps.NavModeEnabled = active != null;
+            gps.NextWaypointName = active == null ? null : active.ICAO;
+            if (active == null)
+                return;
+            gps.NextWaypoint = new Coordinate(active.Latitude, active.Longitude);
+            for (int i = ActiveLeg + 1; i < Waypoints.Count; i++)
+                gps.Waypoints.Enqueue(new Place { ICAO = Waypoints[i].ICAO, Name = Waypoints[i].Name, Position = new Coordinate(Waypoints[i].Latitude, Waypoints[i].Longitude) });
+        }
+
         void OnChanged()
         {
+            synchronized = false;
             if (FlightPlanChanged != null) FlightPlanChanged(this, EventArgs.Empty);
         }
     }

@@ -922,6 +922,7 @@ public void ConnectToLive()
         {
             this.RefreshPhysicsTerrainMesh();
             this._aircraft.Update(dt);
+            this.FlightPlan.Update((GPS)this._aircraft.Systems.GPS);
             this._physicsEngine.Update(dt);
             this._aircraft.UpdateAircraftState(dt);
             var state = this._aircraft.State;

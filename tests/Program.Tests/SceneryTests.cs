@@ -4,6 +4,7 @@ using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Core;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -65,6 +66,44 @@ namespace Program.Tests
             core.EndFlight();
             PageManager.ResetPage(new PageBase());
             PageManager.Update(0);
+        }
+
+        static float BearingFrom(AircraftState state, double latitude, double longitude)
+        {
+            AirportManager.Offset(state.Location.Latitude, state.Location.Longitude, new Coordinate(latitude, longitude), out double east, out double north);
+            return MathHelper.ToDegrees((float)Math.Atan2(east, north));
+        }
+
+        static float TurnLeft(float heading, float bearing)
+        {
+            return Math.Abs(MathHelper.ToDegrees(MathHelper.WrapAngle(MathHelper.ToRadians(bearing - heading))));
+        }
+
+        [Fact]
+        public void AutopilotInNavTurnsTowardTheNextWaypointAndTakesTheOneAfterOnPassage()
+        {
+            // 3 km south-east of the SFO VOR, heading west; then Oakland's VOR, north-east of it.
+            var core = FlightTests.Load(new Situation { StartLatitude = 37.6004, StartLongitude = -122.3497, StartHeading = 270, StartAltitude = 600, StartSpeed = 50 });
+            var state = core.Aircraft.State;
+            var autopilot = core.Aircraft.Systems.Autopilot;
+            core.FlightCommands.ThrottleAxis.OverrideValue = 0.8f;
+            core.Update(1 / 60f);
+            InputService.Instance.CommandsManager.AddWaypointsCommand.Execute(new[] { new CommandParameter { Value = "SFO" }, new CommandParameter { Value = "OAK" } });
+            core.Update(1 / 60f);
+            autopilot.EnableNavMode = autopilot.EnableAltitude = true;
+            autopilot.TargetAltitude = state.AltitudeMSL * 3.28084f;
+            autopilot.Enabled = true;
+
+            for (int i = 0; i < 20 * 60; i++) core.Update(1 / 60f);
+            Assert.Equal(0, core.FlightPlan.ActiveLeg);
+            Assert.InRange(TurnLeft(state.HeadingTrue, BearingFrom(state, 37.6195, -122.3738)), 0, 15);
+
+            for (int i = 0; i < 90 * 60 && core.FlightPlan.ActiveLeg == 0; i++) core.Update(1 / 60f);
+            Assert.Equal(1, core.FlightPlan.ActiveLeg);
+            for (int i = 0; i < 60 * 60; i++) core.Update(1 / 60f);
+            Assert.True(autopilot.Enabled && autopilot.EnableNavMode);
+            Assert.InRange(TurnLeft(state.HeadingTrue, BearingFrom(state, 37.7259, -122.2237)), 0, 15);
+            core.EndFlight();
         }
 
         [Fact]
