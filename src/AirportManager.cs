@@ -77,6 +77,21 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
+        /// The runway end becomes the autopilot's approach: the localizer along its heading, the
+        /// glide slope 3 degrees down to 300 m past its threshold, at the airport's elevation.
+        /// </summary>
+        public void SetApproachRunway(AirportDefinition airport, RunwayDefinition runway)
+        {
+            var core = Core.InfiniteRunwayCore.Instance;
+            var aircraft = core.Aircraft;
+            var threshold = core.ToPosition(new Coordinate(runway.Latitude, runway.Longitude) { Altitude = airport.Elevation + aircraft.Configuration.ResetAltitudeOffset });
+            var angle = MathHelper.ToRadians(runway.Heading);
+            var autopilot = aircraft.Systems.Autopilot;
+            autopilot.GlidePath = new Core.GlidePathInfo(threshold + new Vector3((float)Math.Sin(angle), 0, -(float)Math.Cos(angle)) * 300, MathHelper.ToRadians(3));
+            autopilot.RunwayHeading = runway.Heading;
+        }
+
+        /// <summary>
         /// Meters east and north of a place (degrees) to another.
         /// </summary>
         internal static void Offset(double latitude, double longitude, Coordinate location, out double east, out double north)

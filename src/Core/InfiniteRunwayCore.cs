@@ -990,6 +990,18 @@ public void ConnectToLive()
         }
 
         /// <summary>
+        /// The point of the world at a place, as ToCoordinate finds it back.
+        /// </summary>
+        public Vector3 ToPosition(Coordinate location)
+        {
+            const double EarthRadius = 6371000;
+            var origin = this.OriginLocation;
+            var north = MathHelper.ToRadians((float)(location.Latitude - origin.Latitude)) * EarthRadius;
+            var east = MathHelper.ToRadians((float)(location.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
+            return new Vector3((float)east, (float)(location.Altitude - origin.Altitude), -(float)north);
+        }
+
+        /// <summary>
         /// The scene through the current camera: the sky and the ground, then the aircraft. Before
         /// the flight is loaded, or without a graphics device, nothing is drawn.
         /// </summary>

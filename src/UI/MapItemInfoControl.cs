@@ -4,6 +4,7 @@ using Alvatec.Framework;
 
 using Alvatec.InfiniteRunway.ATC;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core;
 
 namespace Alvatec.InfiniteRunway.UI
 {
@@ -107,6 +108,13 @@ namespace Alvatec.InfiniteRunway.UI
             AddChild(0, 3, 2, 1, selectorItem);
             closeButton.ButtonClicked += closeButton_ButtonClicked;
             runwaysListbox.RenderingItem += runwaysListbox_RenderingItem;
+            // The runway tapped is the one the autopilot's approach flies to.
+            runwaysListbox.SelectedIndexChanged += (sender, e) =>
+            {
+                var runway = runwaysListbox.SelectedItem as RunwayDefinition;
+                if (runway != null)
+                    InfiniteRunwayCore.Instance.AirportManager.SetApproachRunway(((AirportItem)selectedObject).Airport, runway);
+            };
             IsVisible = false;
         }
 
