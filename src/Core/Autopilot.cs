@@ -440,7 +440,7 @@ namespace Alvatec.InfiniteRunway.Core
                 approachGlideSlopeController.TargetValue = 0;
                 approachGlideSlopeController.CurrentValue = vertical;
                 approachGlideSlopeController.Update(dt);
-                headingTarget = autolandLocalizerState == AutolandState.Captured ? RunwayHeading - approachLocalizerController.Output : autolandInitialHDG;
+                headingTarget = autolandLocalizerState == AutolandState.Captured ? RunwayHeading + approachLocalizerController.Output : autolandInitialHDG;
                 climbRateTarget = autolandGlideSlopeState == AutolandState.Captured
                     ? -state.GroundSpeed * MetersToFeet * (float)Math.Tan(GlidePath.Angle) + approachGlideSlopeController.Output : autolandInitialVS;
                 // The flare: below 50 ft, along the runway, sinking slowly, the throttle closed.

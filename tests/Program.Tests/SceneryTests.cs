@@ -107,6 +107,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ApproachCapturesTheChosenRunwaysLocalizerAndGlideSlopeAndLandsOnIt()
+        {
+            // 8 km out on the extended centre line of San Francisco's 28R, on the glide slope.
+            var core = FlightTests.Load(new Situation { StartLatitude = 37.5798, StartLongitude = -122.2771, StartHeading = 298, StartAltitude = 420, StartSpeed = 40 });
+            var state = core.Aircraft.State;
+            var autopilot = core.Aircraft.Systems.Autopilot;
+            core.FlightCommands.ThrottleAxis.OverrideValue = 0.5f;
+            core.Update(1 / 60f);
+            var ksfo = core.AirportManager.Airports.Single(a => a.Definition.ICAO == "KSFO").Definition;
+            core.AirportManager.SetApproachRunway(ksfo, ksfo.Runway[0]);
+            autopilot.EnableApproach = autopilot.EnableSpeed = true;
+            autopilot.TargetSpeed = 70;
+            autopilot.Enabled = true;
+            for (int i = 0; i < 300 * 60 && !state.IsOnGround; i++) core.Update(1 / 60f);
+            Assert.True(state.IsOnGround);
+            Assert.Equal("28R", state.CurrentRunway.Name);
+            core.EndFlight();
+        }
+
+        [Fact]
         public void TileWrittenAndReadBackHasTheSameLayers()
         {
             var tile = new TileData { Bounds = new RectangleD(-123, 37, 1, 1) };
