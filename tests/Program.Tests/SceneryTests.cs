@@ -74,20 +74,29 @@ namespace Program.Tests
             return MathHelper.ToDegrees((float)Math.Atan2(east, north));
         }
 
-        static float TurnLeft(float heading, float bearing)
+        static float AngleOff(float heading, float bearing)
         {
             return Math.Abs(MathHelper.ToDegrees(MathHelper.WrapAngle(MathHelper.ToRadians(bearing - heading))));
+        }
+
+        /// <summary>
+        /// A flight started in the air, the throttle held, after its first frame.
+        /// </summary>
+        static InfiniteRunwayCore Airborne(Situation situation, float throttle)
+        {
+            var core = FlightTests.Load(situation);
+            core.FlightCommands.ThrottleAxis.OverrideValue = throttle;
+            core.Update(1 / 60f);
+            return core;
         }
 
         [Fact]
         public void AutopilotInNavTurnsTowardTheNextWaypointAndTakesTheOneAfterOnPassage()
         {
             // 3 km south-east of the SFO VOR, heading west; then Oakland's VOR, north-east of it.
-            var core = FlightTests.Load(new Situation { StartLatitude = 37.6004, StartLongitude = -122.3497, StartHeading = 270, StartAltitude = 600, StartSpeed = 50 });
+            var core = Airborne(new Situation { StartLatitude = 37.6004, StartLongitude = -122.3497, StartHeading = 270, StartAltitude = 600, StartSpeed = 50 }, 0.8f);
             var state = core.Aircraft.State;
             var autopilot = core.Aircraft.Systems.Autopilot;
-            core.FlightCommands.ThrottleAxis.OverrideValue = 0.8f;
-            core.Update(1 / 60f);
             InputService.Instance.CommandsManager.AddWaypointsCommand.Execute(new[] { new CommandParameter { Value = "SFO" }, new CommandParameter { Value = "OAK" } });
             core.Update(1 / 60f);
             autopilot.EnableNavMode = autopilot.EnableAltitude = true;
@@ -96,13 +105,13 @@ namespace Program.Tests
 
             for (int i = 0; i < 20 * 60; i++) core.Update(1 / 60f);
             Assert.Equal(0, core.FlightPlan.ActiveLeg);
-            Assert.InRange(TurnLeft(state.HeadingTrue, BearingFrom(state, 37.6195, -122.3738)), 0, 15);
+            Assert.InRange(AngleOff(state.HeadingTrue, BearingFrom(state, 37.6195, -122.3738)), 0, 15);
 
             for (int i = 0; i < 90 * 60 && core.FlightPlan.ActiveLeg == 0; i++) core.Update(1 / 60f);
             Assert.Equal(1, core.FlightPlan.ActiveLeg);
             for (int i = 0; i < 60 * 60; i++) core.Update(1 / 60f);
             Assert.True(autopilot.Enabled && autopilot.EnableNavMode);
-            Assert.InRange(TurnLeft(state.HeadingTrue, BearingFrom(state, 37.7259, -122.2237)), 0, 15);
+            Assert.InRange(AngleOff(state.HeadingTrue, BearingFrom(state, 37.7259, -122.2237)), 0, 15);
             core.EndFlight();
         }
 
@@ -110,11 +119,9 @@ namespace Program.Tests
         public void ApproachCapturesTheChosenRunwaysLocalizerAndGlideSlopeAndLandsOnIt()
         {
             // 8 km out on the extended centre line of San Francisco's 28R, on the glide slope.
-            var core = FlightTests.Load(new Situation { StartLatitude = 37.5798, StartLongitude = -122.2771, StartHeading = 298, StartAltitude = 420, StartSpeed = 40 });
+            var core = Airborne(new Situation { StartLatitude = 37.5798, StartLongitude = -122.2771, StartHeading = 298, StartAltitude = 420, StartSpeed = 40 }, 0.5f);
             var state = core.Aircraft.State;
             var autopilot = core.Aircraft.Systems.Autopilot;
-            core.FlightCommands.ThrottleAxis.OverrideValue = 0.5f;
-            core.Update(1 / 60f);
             var ksfo = core.AirportManager.Airports.Single(a => a.Definition.ICAO == "KSFO").Definition;
             core.AirportManager.SetApproachRunway(ksfo, ksfo.Runway[0]);
             autopilot.EnableApproach = autopilot.EnableSpeed = true;
