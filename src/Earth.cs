@@ -48,9 +48,8 @@ namespace Alvatec.InfiniteRunway
             }
             runway = quads.ToArray();
             string name = ((int)Math.Round(runwayHeading / 10) + 35) % 36 + 1 + "", other = ((int)Math.Round(runwayHeading / 10) + 17) % 36 + 1 + "";
-            Runway = new Runway
+            Runway = new Runway(0, null, name + "/" + other)
             {
-                Name = name + "/" + other,
                 Ends = new[]
                 {
                     new RunwayEndDefinition { Name = name, Threshold = along * -200, Heading = runwayHeading, Length = RunwayLength, Width = RunwayWidth },

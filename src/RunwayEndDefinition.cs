@@ -3,18 +3,6 @@ using Microsoft.Xna.Framework;
 namespace Alvatec.InfiniteRunway
 {
     /// <summary>
-    /// A runway: its name, the height of its surface and its two ends.
-    /// </summary>
-    public class Runway
-    {
-        public string Name { get; set; }
-
-        public float Elevation { get; set; }
-
-        public RunwayEndDefinition[] Ends { get; set; }
-    }
-
-    /// <summary>
     /// One end of a runway: its name, where its threshold lies in the world (x east, -z north),
     /// the heading of the runway from there, and the runway's length and width in meters.
     /// </summary>
