@@ -84,6 +84,10 @@ namespace Alvatec.InfiniteRunway
         public float Elevation { get; private set; }
         public RunwayDefinition[] Definitions { get; private set; }
         public string Name { get; private set; }
+        /// <summary>
+        /// Its two ends as the flight's world places them.
+        /// </summary>
+        public RunwayEndDefinition[] Ends { get; set; }
 
         public Runway(float elevation, RunwayDefinition[] definitions, string name)
         {

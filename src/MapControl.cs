@@ -317,11 +317,6 @@ namespace Alvatec.InfiniteRunway
 			base.Update(p);
 			var core = Core.InfiniteRunwayCore.Instance;
 			terrainTime += p;
-			if (Settings.ShowTerrain && terrainTime >= 1 && core != null && core.Aircraft != null)
-			{
-				terrainTime = 0;
-				MapTilesManager.Update(core.Aircraft.State.AltitudeMSL);
-			}
 			if (trackingMode && core != null && core.Aircraft != null)
 			{
 				var location = core.Aircraft.State.Location;
@@ -395,6 +390,13 @@ namespace Alvatec.InfiniteRunway
 		public override void Render(RenderingContext context)
 		{
 			context.DrawRectangle(Bounds, new Color(18, 32, 48));
+			// The terrain's textures are made and filled where they are drawn, on the game's thread.
+			var flight = Core.InfiniteRunwayCore.Instance;
+			if (Settings.ShowTerrain && terrainTime >= 1 && flight != null && flight.Aircraft != null)
+			{
+				terrainTime = 0;
+				MapTilesManager.Update(flight.Aircraft.State.AltitudeMSL);
+			}
 			context.PushScissorRectangle(Bounds, true);
 			foreach (var tile in MapTilesManager.Tiles)
 			{

@@ -48,9 +48,7 @@ namespace Alvatec.InfiniteRunway.Core
         private ATCManager atcManager;
         private CameraContainer currentCameraContainer;
         private int initializeStep;
-#if STATES
         private StateManager stateManager;
-#endif
         private Earth earth;
 
         private AviationDataManager aviationDataManager;
@@ -62,9 +60,7 @@ namespace Alvatec.InfiniteRunway.Core
         private List<Scenery> sceneries;
         private Scenery currentScenery;
         private InAppPurchaseManager inAppPurchaseManager;
-#if REPLAY
         private ReplayManager replayManager;
-#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -83,6 +79,12 @@ namespace Alvatec.InfiniteRunway.Core
         private float targetGustVelocity;
         private float targetWindDirection;
         private FlightRatingResults lastFlightRating;
+        private DateTime flightStart;
+
+        /// <summary>
+        /// Watches the flight for its landings and the rules it breaks.
+        /// </summary>
+        public ATCFlightAnalyzer FlightAnalyzer { get; private set; }
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -242,13 +244,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if STATES
         public StateManager StateManager
         {
             get { return this.stateManager; }
             set { this.stateManager = value; }
         }
-#endif
 
         public Earth Earth
         {
@@ -356,13 +356,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { this.inAppPurchaseManager = value; }
         }
 
-#if REPLAY
         public ReplayManager ReplayManager
         {
             get { return this.replayManager; }
             set { this.replayManager = value; }
         }
-#endif
 
         public bool DisableReplay
         {
@@ -625,6 +623,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
                                                     this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
             this.initializeStep = 0;
+            this.StateManager = new StateManager();
             this.Initialized = false;
             this.unloadingFlight = false;
             this.LoadingStateString = Strings.LoadingStarting;
@@ -635,6 +634,11 @@ namespace Alvatec.InfiniteRunway.Core
             this.ApplyApplicationSettings();
             this.GameState = GameState.Playing;
             this.LoadingStateString = null;
+            // The flight is recorded for its replay, and watched for its rating, from its start.
+            this.ReplayManager = new ReplayManager { Disabled = this.disableReplay };
+            this.ReplayManager.StartSession();
+            this.FlightAnalyzer = new ATCFlightAnalyzer(this._aircraft, null);
+            this.flightStart = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
 
@@ -911,6 +915,7 @@ namespace Alvatec.InfiniteRunway.Core
         {
             this.RefreshPhysicsTerrainMesh();
             this._aircraft.Update(dt);
+            this.FlightPlan.Update((GPS)this._aircraft.Systems.GPS);
             this._physicsEngine.Update(dt);
             this._aircraft.UpdateAircraftState(dt);
             var state = this._aircraft.State;
@@ -940,13 +945,17 @@ namespace Alvatec.InfiniteRunway.Core
             this.frameTime = dt;
             this.UpdateFps();
             if (InputService.Instance != null) InputService.Instance.Update(dt);
-            if (!this._isPaused)
+            // In a replay the aircraft goes where the recording has it, not where it flies.
+            bool replaying = this.replayManager.PlayState == PlayState.Replay;
+            if (!this._isPaused && !replaying)
             {
                 this.UpdateAtmosphereSettings();
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
+                this.FlightAnalyzer.Update(dt);
             }
             if (this.atcManager != null) this.atcManager.Update(dt);
+            this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -976,6 +985,18 @@ namespace Alvatec.InfiniteRunway.Core
             var latitude = origin.Latitude + MathHelper.ToDegrees((float)(-position.Z / EarthRadius));
             var longitude = origin.Longitude + MathHelper.ToDegrees((float)(position.X / (EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude)))));
             return new Coordinate(latitude, longitude) { Altitude = origin.Altitude + position.Y };
+        }
+
+        /// <summary>
+        /// The point of the world at a place, as ToCoordinate finds it back.
+        /// </summary>
+        public Vector3 ToPosition(Coordinate location)
+        {
+            const double EarthRadius = 6371000;
+            var origin = this.OriginLocation;
+            var north = MathHelper.ToRadians((float)(location.Latitude - origin.Latitude)) * EarthRadius;
+            var east = MathHelper.ToRadians((float)(location.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
+            return new Vector3((float)east, (float)(location.Altitude - origin.Altitude), -(float)north);
         }
 
         /// <summary>
@@ -1130,6 +1151,21 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         internal void EndFlight()
         {
+            // The flight goes into the logbook, and its rating is worked out for the rating page.
+            if (this.FlightAnalyzer != null && this._aircraft != null)
+            {
+                var results = this.FlightAnalyzer.Rate();
+                LogbookManager.AddEntry(new LogBookEntry
+                {
+                    Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
+                    DepartingAirport = LogBookEntry.PlaceName(this.OriginLocation), DestinationAirport = LogBookEntry.PlaceName(this._aircraft.State.Location),
+                    StartLatitude = this.OriginLocation.Latitude, StartLongitude = this.OriginLocation.Longitude,
+                    Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
+                });
+                LogbookService.UploadEntries();
+                ATCFlightAnalyzer.UploadFlightRating();
+            }
+            if (this.replayManager != null) this.replayManager.Destroy();
             this.IsPaused = false;
             this.ResetControls();
             this.Uninitialize();
