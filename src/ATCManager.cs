@@ -773,17 +773,6 @@ namespace Alvatec.InfiniteRunway
 
         }
 
-        /// <summary>
-        /// A point of the world as the scene places it around origin (x east, -z north, y up).
-        /// </summary>
-        static Vector3 ToLocal(Coordinate origin, Coordinate point)
-        {
-            const double EarthRadius = 6371000;
-            double north = MathHelper.ToRadians((float)(point.Latitude - origin.Latitude)) * EarthRadius;
-            double east = MathHelper.ToRadians((float)(point.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
-            return new Vector3((float)east, (float)(point.Altitude - origin.Altitude), (float)-north);
-        }
-
         private void SendFlightPlanUpdate()
         {
             flightPlanUpdated = true;
@@ -854,7 +843,7 @@ namespace Alvatec.InfiniteRunway
                     airplaneLoaderQueue.Add(aircraft, DynamicList.Aircraft.Find(a => a.ID == info.AircraftID));
                 }
                 var coordinate = new Coordinate(report.Latitude, report.Longitude) { Altitude = report.Altitude };
-                Vector3 location = core == null ? Vector3.Zero : ToLocal(core.OriginLocation, coordinate);
+                Vector3 location = core == null ? Vector3.Zero : core.ToPosition(coordinate);
                 float track = MathHelper.ToRadians((float)report.Track), speed = (float)report.Speed * 0.514444f;
                 aircraft.Report(report, location, new Vector3((float)Math.Sin(track) * speed, (float)report.VerticalSpeed, -(float)Math.Cos(track) * speed), coordinate);
                 aircraft.LastReportTime = totalTime;

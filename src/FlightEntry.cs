@@ -50,17 +50,16 @@ namespace Alvatec.InfiniteRunway
 		public FlightData FlightData { get; set; }
 
 		/// <summary>
-		/// Plain class without DataContract; the data is held only in private fields, and with no
-		/// getters it is never read back.
+		/// Plain class without DataContract; the data is held in private fields.
 		/// </summary>
-		public string FlightID{ set{ flightID = value; } }
+		public string FlightID{ get { return flightID; } set{ flightID = value; } }
 		private string flightID;
 
-		public string DisplayName { set { displayName = value; } }
+		public string DisplayName { get { return displayName; } set { displayName = value; } }
 
 		private string displayName;
 
-		public string CallSign{ set{ callSign = value; } }
+		public string CallSign{ get { return callSign; } set{ callSign = value; } }
 		private string callSign;
 
 		public string AircraftName { set { aircraftName = value; } }
@@ -78,9 +77,9 @@ namespace Alvatec.InfiniteRunway
 		/// Float here, while FlightPositionEntry uses double, so a position copied between the two
 		/// loses precision.
 		/// </summary>
-		public float? Latitude { set { latitude = value; } }
+		public float? Latitude { get { return latitude; } set { latitude = value; } }
 		private float? latitude;
-		public float? Longitude { set { longitude = value; } }
+		public float? Longitude { get { return longitude; } set { longitude = value; } }
 		private float? longitude;
 		/// <summary>
 		/// Raw long timestamp; nothing here fixes its unit or epoch.

@@ -7,11 +7,10 @@ namespace Alvatec.InfiniteRunway
   public class FlightsRequest
   {
     /// <summary>
-    /// DataMember on a property with only a setter; the value is discarded, so SessionID is never
-    /// sent.
+    /// The session whose flights are asked for.
     /// </summary>
     [DataMember]
-    public Guid SessionID { set { } }
+    public Guid SessionID { get; set; }
 
     /// <summary>
     /// Only stored in a private field; with no getter the value is not read back out by the

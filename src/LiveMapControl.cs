@@ -43,6 +43,18 @@ namespace Alvatec.InfiniteRunway
 		private Coordinate center;
 
 		/// <summary>
+		/// The flights of the chosen session as the server last sent them, taken into the players
+		/// on line at the next update; they are asked for every few seconds.
+		/// </summary>
+		private static FlightEntry[] fetchedFlights;
+		private float fetchTimeout;
+
+		/// <summary>
+		/// The players on line and the messages the map shows.
+		/// </summary>
+		public static LiveStatusData LiveStatus { get { return liveStatusData; } }
+
+		/// <summary>
 		/// The degrees of latitude the map spans, top to bottom.
 		/// </summary>
 		private const float SpanDegrees = 2;
@@ -145,8 +157,38 @@ namespace Alvatec.InfiniteRunway
 
 		}
 
+		private async void FetchPlayers()
+		{
+			try
+			{
+				fetchedFlights = await new ApiCall().GetAllFlights(new FlightsRequest { SessionID = Cloud.Session.MultiplayerSessionID });
+			}
+			catch (Exception)
+			{
+				// No server or no answer: the players stay as they were.
+			}
+		}
+
 		public override void Update(float p)
 		{
+			fetchTimeout -= p;
+			if (fetchTimeout <= 0)
+			{
+				fetchTimeout = 5;
+				FetchPlayers();
+			}
+			FlightEntry[] flights = fetchedFlights;
+			if (flights != null)
+			{
+				fetchedFlights = null;
+				liveStatusData.PlayersOnline.Clear();
+				liveStatusData.PlayersOnline.AddRange(flights.Select(f => new PlayerOnline
+				{
+					ID = f.CallSign ?? f.DisplayName ?? f.FlightID,
+					Message = f.DisplayName ?? string.Empty,
+					PositionCenter = f.Latitude.HasValue && f.Longitude.HasValue ? new Coordinate(f.Latitude.Value, f.Longitude.Value) : (Coordinate?)null,
+				}));
+			}
 			totalTime += p;
 			animTime += p;
 			timeout -= p;

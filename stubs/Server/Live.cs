@@ -53,6 +53,10 @@ namespace GameServer
             routes.Add("GET", "api/GetFlightPositions", call => Sessions.SelectMany(s => s.Members.Values).Where(m => m.Position != null)
                 .Select(m => new { Latitude = m.Position["Latitude"], Longitude = m.Position["Longitude"], Destination = m.Entity["Destination"], Aircraft = m.Entity["AircraftName"] }));
             routes.Add("GET", "api/GetAtcSession", AtcSession);
+            routes.Add("POST", "v1/world/flights", call => Sessions.Where(s => s.Id == (string)call.Body?["SessionID"]).SelectMany(s => s.Members).Where(m => m.Value.Position != null)
+                .Select(m => new { FlightID = m.Key, DisplayName = m.Value.Entity["DisplayName"], CallSign = m.Value.Entity["CallSign"], AircraftName = m.Value.Entity["AircraftName"],
+                                   Latitude = m.Value.Position["Latitude"], Longitude = m.Value.Position["Longitude"], Altitude = m.Value.Position["Altitude"],
+                                   Speed = m.Value.Position["Speed"], Track = m.Value.Position["Track"], DestinationAirport = m.Value.Entity["Destination"] }));
         }
 
         /// <summary>

@@ -282,6 +282,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLiveMapShowsThePlayersOnlineOfTheSession()
+        {
+            SignUp("joe");
+            ChooseSession(0);
+            ATCManager pilot = Join("JOE1");
+            pilot.World.SendPositionReport(new PositionReport { Latitude = 37.6, Longitude = -122.4 });
+            WaitUntil(() => live.Sessions[0].Members.Values.Single().Position != null);
+
+            var map = new LiveMapControl();
+            WaitUntil(() => { map.Update(0.1f); return LiveMapControl.LiveStatus.PlayersOnline.Count == 1; });
+            PlayerOnline player = LiveMapControl.LiveStatus.PlayersOnline[0];
+            Assert.Equal("JOE1 joe Pilot 37.6", player.ID + " " + player.Message + " " + player.PositionCenter.Value.Latitude.ToString("0.0"));
+            pilot.Destroy();
+            LiveMapControl.LiveStatus.PlayersOnline.Clear();
+        }
+
+        [Fact]
         public void AReportOfAUserReachesTheServer()
         {
             SignUp("gil");
