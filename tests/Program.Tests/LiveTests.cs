@@ -39,6 +39,8 @@ namespace Program.Tests
 
         public LiveTests()
         {
+            // The input service keeps the folder it was made in: it is made first, in its own.
+            InputTests.Input();
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("live").FullName;
             var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
