@@ -10,6 +10,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.ATC.Logging;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -883,7 +884,18 @@ namespace Alvatec.InfiniteRunway
 
         public void RenderAirplaneMarkers(RenderingContext renderingContext)
         {
-            
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.CurrentCamera == null)
+                return;
+            // Each aircraft in front of the camera is named where it is on the screen.
+            Viewport viewport = renderingContext.Game.GraphicsDevice.Viewport;
+            foreach (NetworkedAircraft aircraft in airplanes)
+            {
+                Vector3 place = viewport.Project(aircraft.AirplaneEntity.LocalPosition + new Vector3(0, 8, 0), core.CurrentCamera.Projection, core.CurrentCamera.View, Matrix.Identity);
+                if (place.Z < 0 || place.Z > 1)
+                    continue;
+                renderingContext.DrawString(UIResources.NormalFont, UIResources.FontSizeSmall, aircraft.Name + " " + aircraft.Label, new Rectangle((int)place.X - 150, (int)place.Y - 30, 300, 30), HorizontalAlignment.Center, VerticalAlignment.Bottom, Trimming.None, false, Color.White);
+            }
         }
 
         private void RenderAirplanes()

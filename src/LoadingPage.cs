@@ -166,6 +166,8 @@ namespace Alvatec.InfiniteRunway
             ShowBackground = !flying;
             if (flying)
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+            if (flying && Core.ATCManager != null)
+                Core.ATCManager.RenderAirplaneMarkers(context);
             base.Render(context);
         }
 
