@@ -228,6 +228,15 @@ namespace Alvatec.InfiniteRunway
             }
 		}
 		
+		/// <summary>
+		/// The window is drawn over the flight on a panel of its own.
+		/// </summary>
+		public override void Render(RenderingContext context)
+		{
+			context.DrawRectangle(Bounds, UIResources.BackgroundColor2);
+			base.Render(context);
+		}
+
 		public override void Update(float p)
 		{
             base.Update(p);

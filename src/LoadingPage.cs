@@ -129,27 +129,30 @@ namespace Alvatec.InfiniteRunway
                 return;
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
+            controlsPage.NavigatedTo();
+            // The minimap: at the top of the view, right of the flight controls' left-hand column.
+            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
             if (PlayMode == PlayMode.Multiplayer)
             {
                 // Live: the flight joins the session's world; the ATC window opens over the
                 // flight controls from its button or key.
                 Core.ConnectToLive();
-                var atcPage = new ATCPage { IsVisible = false };
-                var atcButton = new Button(Strings.ATCPromotionTitle, false) { Margin = new Margin(200, 10, 10, 10), HorizontalAlignment = HorizontalAlignment.Left, Width = 300 };
+                var atcPage = new ATCPage { IsVisible = false, Margin = new Margin(0, 64, 0, 0) };
+                var atcButton = new Button(Strings.ATCButton, false) { Margin = new Margin(0, 8, 0, 0), Width = 180, Height = 52, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Top };
                 flightGrid.AddChild(0, 1, 3, 1, atcPage);
-                flightGrid.AddChild(0, 2, atcButton);
+                flightGrid.AddChild(0, 1, 3, 1, atcButton);
                 Action toggle = () =>
                 {
                     atcPage.IsVisible = !atcPage.IsVisible;
+                    controlsPage.IsVisible = !atcPage.IsVisible;
                     if (atcPage.IsVisible)
                         atcPage.NavigatedTo();
+                    else
+                        controlsPage.NavigatedTo();
                 };
                 atcButton.ButtonClicked += (sender, e) => toggle();
                 InputService.Instance.CommandsManager.ToggleATCWindowCommand.Executing = p => toggle();
             }
-            controlsPage.NavigatedTo();
-            // The minimap: at the top of the view, right of the flight controls' left-hand column.
-            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
             // The debug page shows over the flight controls when the settings ask for it.
             Core.ShowDebug = Settings.ShowDebug;
             debugPage.IsVisible = Core.ShowDebug;

@@ -7,6 +7,7 @@ namespace Alvatec.InfiniteRunway.UI
         public static string Users = "Users";
         public static string Region = "Region";
         public static string UseServer = "Use server";
+        public static string ATCButton = "ATC";
         public static string ATCRequestTaxi = "Request taxi";
         public static string ATCReadyForDeparture = "Ready for departure";
         public static string ATCInboundForLanding = "Inbound for landing";
