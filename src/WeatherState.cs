@@ -1,7 +1,4 @@
-using Alvatec.ATC;
-using Alvatec.Common;
 using Alvatec.Framework;
-using Alvatec.Io;
 using ProtoBuf;
 using System.Runtime.Serialization;
 using Microsoft.Xna.Framework;

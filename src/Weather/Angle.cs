@@ -18,6 +18,7 @@ namespace Alvatec.InfiniteRunway.Weather
 
         public Angle() : base(unitStr, cnvDelegates)
         {
+            FormatArray = fmtArray;
         }
     }
 }

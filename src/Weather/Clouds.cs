@@ -13,17 +13,27 @@ namespace Alvatec.InfiniteRunway.Weather
         public LDistance Height;
 
         private How m_how;
+        private string m_cumulus;
 
         public Clouds()
         {
         }
 
-        public string Cumulus { set { } }
+        public string Cumulus { set { m_cumulus = value; } }
         public How HowTo { set { m_how = value; } }
 
+        /// <summary>
+        /// The cover, then its height and any convective cloud: "OVC 200 FT CB".
+        /// </summary>
         public override string TextandUnit
         {
-            get;
+            get
+            {
+                string how = m_how == How.LessThan ? "<" : m_how == How.GreaterThan ? ">" : "";
+                string text = base.TextandUnit;
+                if (Height != null) text += " " + how + Height.TextandUnit;
+                return m_cumulus == null ? text : text + " " + m_cumulus;
+            }
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Alvatec.InfiniteRunway.Weather
         public enum Units { Degrees = 0 };
 
         private static string[] unitStr = { "°" };
-        private static string[] fmtArray = { "°" };
+        private static string[] fmtArray = { "#°" };
 
         /// <summary>
         /// Compass names listed clockwise from north in 90, 45 and 22.5 degree steps.
@@ -27,7 +27,7 @@ namespace Alvatec.InfiniteRunway.Weather
 
         public Direction() : base(unitStr, cnvDelegates)
         {
-            
+            FormatArray = fmtArray;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Alvatec.InfiniteRunway.Weather
         private const double MilesPerMeter = 0.00062; // statuteMilesPerMeter
         private const double FeetPerMile = 5280.0;
         private const double MilesPerKm = 0.621;
-        private const double MeterPerFeet = 0.304;
+        private const double MeterPerFeet = 0.3048;
         private const double MilesPerNautical = 1.15077945;
         private const double KmPerNautical = 1.852;
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace Alvatec.InfiniteRunway.Weather
 {
@@ -14,6 +16,7 @@ namespace Alvatec.InfiniteRunway.Weather
 
         // file parameters
         public string icao; // identifies the source of the data               "KPIT"
+        public WxTime time; // day and time of the observation, UTC            "300152Z"
         public string type; // station type                                   "AO2" -> AUTO is for an automatic weather station
 
         public string remarks; // anything after RMK
@@ -46,6 +49,7 @@ namespace Alvatec.InfiniteRunway.Weather
         {
             metarStr = "";
             notes = "";
+            time = new WxTime();
             icao = "";
             type = "";
             remarks = "";
@@ -69,8 +73,181 @@ namespace Alvatec.InfiniteRunway.Weather
         const int MaxWeatherGroup = 3;
         const int MaxRunwayGroup = 4;
 
+        static readonly RegCompare timeReg = new RegCompare(@"^(\d{2})(\d{2})(\d{2})Z$");
+        static readonly RegCompare modReg = new RegCompare(@"^(AUTO|COR|AMD|RTD|NIL|CC[A-Z])$");
+        static readonly RegCompare windReg = new RegCompare(@"^(\d{3}|VRB)(\d{2,3})(G(\d{2,3}))?(KT|MPS|KMH)$");
+        static readonly RegCompare windVarReg = new RegCompare(@"^(\d{3})V(\d{3})$");
+        static readonly RegCompare milesReg = new RegCompare(@"^(M|P)?(?:(\d) )?(?:(\d+)/(\d+)|(\d+))SM$");
+        static readonly RegCompare metersReg = new RegCompare(@"^(\d{4})(N|NE|E|SE|S|SW|W|NW|NDV)?$");
+        static readonly RegCompare runwayReg = new RegCompare(@"^R(\d{2})([LRC]?)/(M|P)?(\d{4})(V(M|P)?(\d{4}))?(FT)?/?([UDN]?)$");
+        static readonly RegCompare weatherReg = new RegCompare(@"^(-|\+)?(VC)?(MI|PR|BC|DR|BL|SH|TS|FZ)?((?:DZ|RA|SN|SG|IC|PL|GR|GS|UP)*)(BR|FG|FU|VA|DU|SA|HZ|PY)?(PO|SQ|FC|SS|DS)?$");
+        static readonly RegCompare cloudsReg = new RegCompare(@"^(FEW|SCT|BKN|OVC|VV|SKC|CLR|NSC|NCD)(\d{3})?(CB|TCU)?$");
+        static readonly RegCompare tempReg = new RegCompare(@"^(M?\d{2})/(M?\d{2})?$");
+        static readonly RegCompare pressureReg = new RegCompare(@"^(A|Q)(\d{4})$");
+        static readonly RegCompare precipitationReg = new RegCompare(@"^P(\d{4}|////)$");
+
+        /// <summary>
+        /// Decodes a report into the fields: station, time, modifiers, wind and its variation,
+        /// visibilities, runway visual ranges, weather, clouds, temperature and dew point and
+        /// pressure, then the remarks after RMK (station type, hourly precipitation).
+        /// </summary>
+        public void Parse(string report)
+        {
+            ClearFields();
+            metarStr = Regex.Replace(report.Trim().ToUpperInvariant(), @"\s+", " ");
+            string[] tokens = metarStr.Split(' ');
+            int i = tokens[0] == "METAR" || tokens[0] == "SPECI" ? 1 : 0;
+            if (i < tokens.Length) icao = tokens[i++];
+            for (; i < tokens.Length; i++)
+            {
+                string token = tokens[i];
+                if (token == "RMK")
+                {
+                    remarks = string.Join(" ", tokens, i + 1, tokens.Length - i - 1);
+                    break;
+                }
+                // A whole number of miles may stand apart from its fraction: "1 1/2SM".
+                if (i + 1 < tokens.Length && Regex.IsMatch(token, @"^\d$") && milesReg.Compare(token + " " + tokens[i + 1]))
+                    token += " " + tokens[++i];
+                // Intensity or vicinity written apart from its weather: "VC FG".
+                if ((token == "VC" || token == "-" || token == "+") && i + 1 < tokens.Length && weatherReg.Compare(token + tokens[i + 1]))
+                    token += " " + tokens[++i];
+                ParseGroup(token);
+            }
+            foreach (string token in remarks.Split(' '))
+            {
+                if (token == "AO1" || token == "AO2") type = token;
+                else if (precipitationReg.Compare(token))
+                {
+                    if (token == "P0000") precipitation.Value = Precipitation.Trace;
+                    else if (token != "P////") precipitation.SetValue(int.Parse(precipitationReg.groups[1]) / 100.0, (int)SDistance.Units.Inches);
+                }
+            }
+            DerivedParameters();
+        }
+
+        void ParseGroup(string token)
+        {
+            string[] g;
+            if (timeReg.Compare(token))
+            {
+                g = timeReg.groups;
+                time.SetValue(int.Parse(g[1]) * 1440 + int.Parse(g[2]) * 60 + int.Parse(g[3]), (int)WxTime.Units.Gmt);
+            }
+            else if (modReg.Compare(token)) reportMod = (reportMod + " " + token).Trim();
+            else if (windReg.Compare(token))
+            {
+                g = windReg.groups;
+                string unit = g[5] == "KT" ? "KNOTS" : g[5] == "MPS" ? "m/s" : "km/h";
+                wind.Direction = new WindDir();
+                if (g[1] == "VRB") wind.Direction.Special = "VRB";
+                else wind.Direction.Degrees = int.Parse(g[1]);
+                wind.Speed = new WindSpeed();
+                wind.Speed.SetValue(int.Parse(g[2]), unit);
+                if (g[4] != "")
+                {
+                    wind.Gust = new WindSpeed();
+                    wind.Gust.SetValue(int.Parse(g[4]), unit);
+                }
+            }
+            else if (windVarReg.Compare(token))
+            {
+                wind.VarDirBeg = new WindDir { Degrees = int.Parse(windVarReg.groups[1]) };
+                wind.VarDirEnd = new WindDir { Degrees = int.Parse(windVarReg.groups[2]) };
+            }
+            else if (token == "CAVOK" || milesReg.Compare(token) || metersReg.Compare(token))
+                ParseVisibility(token);
+            else if (runwayReg.Compare(token))
+            {
+                if (runwayList.Count == MaxRunwayGroup) return;
+                g = runwayReg.groups;
+                var runway = new Runway { Id = g[1], Approach = g[2], MinTendency = g[3], MaxTendency = g[6], Tendency = g[9] };
+                string unit = g[8] == "FT" ? "FT" : "M";
+                runway.Length = new LDistance();
+                runway.Length.SetValue(int.Parse(g[4]), unit);
+                runway.HowTo = g[3] == "M" ? Runway.How.LessThan : g[3] == "P" ? Runway.How.GreaterThan : Runway.How.Exact;
+                if (g[5] != "")
+                {
+                    runway.MinLength = runway.Length;
+                    runway.MaxLength = new LDistance();
+                    runway.MaxLength.SetValue(int.Parse(g[7]), unit);
+                }
+                runwayList.Add(runway);
+            }
+            else if (cloudsReg.Compare(token))
+            {
+                if (cloudsList.Count == MaxCloudGroup) return;
+                g = cloudsReg.groups;
+                var clouds = new Clouds { Text = g[1], HowTo = Clouds.How.Exact };
+                if (g[2] != "")
+                {
+                    clouds.Height = new LDistance();
+                    clouds.Height.SetValue(int.Parse(g[2]) * 100, "FT");
+                }
+                if (g[3] != "") clouds.Cumulus = g[3];
+                cloudsList.Add(clouds);
+            }
+            else if (tempReg.Compare(token))
+            {
+                temperature.SetValue(int.Parse(tempReg.groups[1].Replace('M', '-')), (int)Temperature.Units.Celcius);
+                if (tempReg.groups[2] != "") dewpoint.SetValue(int.Parse(tempReg.groups[2].Replace('M', '-')), (int)Temperature.Units.Celcius);
+            }
+            else if (pressureReg.Compare(token))
+            {
+                if (pressureReg.groups[1] == "A") pressure.SetValue(int.Parse(pressureReg.groups[2]) / 100.0, (int)Pressure.Units.InchesHg);
+                else pressure.SetValue(int.Parse(pressureReg.groups[2]), (int)Pressure.Units.MilliBar);
+            }
+            else if (weatherReg.Compare(token.Replace(" ", "")) && weatherList.Count < MaxWeatherGroup)
+            {
+                g = weatherReg.groups;
+                weatherList.Add(new Weather { Intensity = g[1], Proximity = g[2], Descriptor = g[3], Precipitation = g[4], Obscuration = g[5], Other = g[6] });
+            }
+        }
+
+        /// <summary>
+        /// Statute miles ("1/2SM", "1 1/2SM" once joined, "P6SM"), metres with an optional
+        /// direction ("0800", "4000NE"; 9999 is 10 km or more) or CAVOK (10 km or more).
+        /// </summary>
+        void ParseVisibility(string token)
+        {
+            if (visibilityList.Count == MaxVisibilityGroup) return;
+            var visibility = new Visibility();
+            if (token == "CAVOK" || token == "9999")
+            {
+                visibility.SetValue(10, (int)LDistance.Units.Kilometer);
+                visibility.HowTo = Visibility.How.GreaterThan;
+            }
+            else if (metersReg.Compare(token)) visibility.SetValue(int.Parse(metersReg.groups[1]), (int)LDistance.Units.Meter);
+            else
+            {
+                milesReg.Compare(token);
+                string[] g = milesReg.groups;
+                double miles = g[5] != "" ? int.Parse(g[5]) : (g[2] != "" ? int.Parse(g[2]) : 0) + double.Parse(g[3]) / int.Parse(g[4]);
+                visibility.SetValue(miles, (int)LDistance.Units.Mile);
+                visibility.HowTo = g[1] == "M" ? Visibility.How.LessThan : g[1] == "P" ? Visibility.How.GreaterThan : Visibility.How.Exact;
+            }
+            visibilityList.Add(visibility);
+        }
+
+        /// <summary>
+        /// Relative humidity from the temperature and dew point (Magnus formula), and the flight
+        /// category from the lowest broken, overcast or vertical visibility ceiling and the first
+        /// visibility as the notes.
+        /// </summary>
         void DerivedParameters()
         {
+            if (temperature.IsPopulated && dewpoint.IsPopulated)
+            {
+                double t = temperature.Value - 273.15, td = dewpoint.Value - 273.15;
+                humidity.Value = 100 * Math.Exp(17.625 * td / (243.04 + td) - 17.625 * t / (243.04 + t));
+            }
+            double ceilingFeet = double.MaxValue;
+            foreach (Clouds clouds in cloudsList)
+                if (clouds.Height != null && Regex.IsMatch(clouds.TextandUnit, "^(BKN|OVC|VV)"))
+                    ceilingFeet = Math.Min(ceilingFeet, Metric.MtoF.To(clouds.Height.Value));
+            double miles = visibilityList.Count > 0 ? Metric.MtoMile.To(visibilityList[0].Value) : double.MaxValue;
+            if (ceilingFeet == double.MaxValue && visibilityList.Count == 0) return;
+            notes = ceilingFeet < 500 || miles < 1 ? "LIFR" : ceilingFeet < 1000 || miles < 3 ? "IFR" : ceilingFeet <= 3000 || miles <= 5 ? "MVFR" : "VFR";
         }
     }
 

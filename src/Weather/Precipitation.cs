@@ -11,6 +11,7 @@ namespace Alvatec.InfiniteRunway.Weather
         public const double Trace = -1;
         public Precipitation()
         {
+            SetLookup(Trace, "Trace");
         }
 
         public override string Text
@@ -18,9 +19,12 @@ namespace Alvatec.InfiniteRunway.Weather
             get { return base.Text; }
         }
 
+        /// <summary>
+        /// A trace is shown as the word alone, without the unit.
+        /// </summary>
         public override string TextandUnit
         {
-            get;
+            get { return m_value == Trace ? m_lookup[Trace] : base.TextandUnit; }
         }
     }
 }

@@ -11,11 +11,11 @@ namespace Alvatec.InfiniteRunway.Weather
         public enum How { LessThan = 0, Exact = 1, GreaterThan = 2 }
         private How m_how;
 
-        public string Id { set { } }
-        public string Approach { set { } }
-        public string Tendency { set { } }
-        public string MinTendency { set { } }
-        public string MaxTendency { set { } }
+        public string Id { get; set; }
+        public string Approach { get; set; }
+        public string Tendency { get; set; }
+        public string MinTendency { get; set; }
+        public string MaxTendency { get; set; }
 
         /// <summary>
         /// The constructor does not create these, so they stay null until assigned.
@@ -29,6 +29,6 @@ namespace Alvatec.InfiniteRunway.Weather
             
         }
 
-        public How HowTo { set { m_how = value; } }
+        public How HowTo { get { return m_how; } set { m_how = value; } }
     }
 }

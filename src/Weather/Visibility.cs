@@ -15,11 +15,11 @@ namespace Alvatec.InfiniteRunway.Weather
         
         }
 
-        public How HowTo { set { m_how = value; }}
+        public How HowTo { get { return m_how; } set { m_how = value; }}
 
         public override string Text
         {
-            get { return base.Text; }
+            get { return (m_how == How.LessThan ? "<" : m_how == How.GreaterThan ? ">" : "") + base.Text; }
         }
     }
 }

@@ -16,20 +16,30 @@ namespace Alvatec.InfiniteRunway.Weather
         {
         }
 
+        /// <summary>
+        /// The parts that are given, in the report's order: "VC FG", "- SH RA".
+        /// </summary>
         public override string TextandUnit
         {
-            get;  }
+            get { return Text; }  }
 
         /// <summary>
         /// Hides the inherited virtual Text, so code holding a WxString or WxBase reference still
         /// reaches the base property.
         /// </summary>
-        public string Text { get; }
-        public string Proximity { set { } }
-        public string Intensity { set { } }
-        public string Descriptor { set { } }
-        public string Precipitation { set { } }
-        public string Obscuration { set { } }
-        public string Other { set { } }
+        public string Text
+        {
+            get
+            {
+                string[] parts = { m_intensity, m_proximity, m_descriptor, m_preciptiation, m_obscruation, m_other };
+                return string.Join(" ", Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
+            }
+        }
+        public string Proximity { set { m_proximity = value; IsPopulated = true; } }
+        public string Intensity { set { m_intensity = value; IsPopulated = true; } }
+        public string Descriptor { set { m_descriptor = value; IsPopulated = true; } }
+        public string Precipitation { set { m_preciptiation = value; IsPopulated = true; } }
+        public string Obscuration { set { m_obscruation = value; IsPopulated = true; } }
+        public string Other { set { m_other = value; IsPopulated = true; } }
     }
 }

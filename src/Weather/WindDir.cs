@@ -20,9 +20,12 @@ namespace Alvatec.InfiniteRunway.Weather
             get { return base.Text; }
         }
 
+        /// <summary>
+        /// Special text (such as VRB) stands in place of the number.
+        /// </summary>
         public override string TextandUnit
         {
-            get;
+            get { return m_special ?? base.TextandUnit; }
         }
     }
 }

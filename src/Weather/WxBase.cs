@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Alvatec.InfiniteRunway.Weather
@@ -33,15 +34,29 @@ namespace Alvatec.InfiniteRunway.Weather
             m_cnvDelegates = cnvDelegates;
         }
 
+        /// <summary>
+        /// Sets the value as read in the given unit, which becomes the unit it is shown in.
+        /// </summary>
         public void SetValue(double val, int unit) 
         {
+            Unit = unit;
+            Value = m_cnvDelegates[m_unit].From(val);
         }
 
         public void SetValue(double val, string unitStr)
         {
+            int unit = Array.FindIndex(m_unitStrs, s => string.Equals(s, unitStr, StringComparison.OrdinalIgnoreCase));
+            if (unit >= 0) SetValue(val, unit);
         }
         
-        public void SetLookup(double val, string text) { }
+        /// <summary>
+        /// Shows the text in place of the number when the value is val.
+        /// </summary>
+        public void SetLookup(double val, string text)
+        {
+            if (m_lookup == null) m_lookup = new Dictionary<double, string>();
+            m_lookup[val] = text;
+        }
 
         #region Properties
 
@@ -53,6 +68,7 @@ namespace Alvatec.InfiniteRunway.Weather
         {
             set
             {
+                m_fmtStr = value;
             }
         }
         public string[] FormatArray
@@ -88,8 +104,9 @@ namespace Alvatec.InfiniteRunway.Weather
                 if (m_noDataStr != null &&
                     ((IsPopulated == false) || (IsNumber && m_value <= m_cnvDelegates[m_unit].NoData)))
                     return m_noDataStr;
-                // A per-unit format array takes precedence over the single format string.
-                return (m_fmtArray != null) ? m_fmtArray[m_unit] : m_fmtStr;
+                // A per-unit format array takes precedence over the single format string; with
+                // neither the number is followed by its unit.
+                return (m_fmtArray != null) ? m_fmtArray[m_unit] : m_fmtStr ?? "# " + UnitText;
             }
 
             set { }
@@ -102,8 +119,11 @@ namespace Alvatec.InfiniteRunway.Weather
                 // The no-data text is returned as is, without placeholder replacement.
                 if (m_noDataStr != null && str == m_noDataStr)
                     return m_noDataStr;
+                string value;
+                if (m_lookup == null || !m_lookup.TryGetValue(m_value, out value))
+                    value = m_cnvDelegates[m_unit].To(m_value).ToString("0.##", CultureInfo.InvariantCulture);
                 Regex reg = new Regex("#");
-                return reg.Replace(str, Text);
+                return reg.Replace(str, value);
             }
         }
         #endregion

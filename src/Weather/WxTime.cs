@@ -33,5 +33,13 @@ namespace Alvatec.InfiniteRunway.Weather
         {
             get { return false; }
         }
+
+        /// <summary>
+        /// The value is minutes from the start of the month: shown as day, hours and minutes.
+        /// </summary>
+        public override string TextandUnit
+        {
+            get { return TimeSpan.FromMinutes(m_cnvDelegates[m_unit].To(m_value)).ToString(@"d\ hh\:mm") + " " + UnitText; }
+        }
     }
 }
