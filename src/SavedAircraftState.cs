@@ -99,6 +99,13 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
+        /// The weather when the state was taken, so a return to it brings that weather back.
+        /// </summary>
+        [ProtoMember(15)]
+        [DataMember]
+        public WeatherState WeatherState { get; set; }
+
+        /// <summary>
         /// These members carry no ProtoMember or DataMember attribute, so they are never saved and
         /// come back at their defaults after a load.
         /// </summary>

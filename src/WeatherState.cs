@@ -1,4 +1,5 @@
 using Alvatec.Framework;
+using Alvatec.InfiniteRunway.Weather;
 using ProtoBuf;
 using System.Runtime.Serialization;
 using Microsoft.Xna.Framework;
@@ -50,5 +51,50 @@ namespace Alvatec.InfiniteRunway
 
 		float gustVelocity;
         float turbulenceFactor;
+
+        /// <summary>
+        /// The weather the atmosphere has now; the temperature is the ground level one, in °C.
+        /// </summary>
+        public static WeatherState Capture(Atmosphere atmosphere)
+        {
+            return new WeatherState
+            {
+                Visibility = atmosphere.Visibility, WindDirection = atmosphere.WindDirection, WindVelocity = atmosphere.WindSpeed,
+                GustVelocity = atmosphere.GustSpeed, Temperature = atmosphere.GroundLevelTemperature - 273.15f, TurbulenceFactor = atmosphere.TurbulenceFactor,
+            };
+        }
+
+        /// <summary>
+        /// Puts the atmosphere back in this weather at once.
+        /// </summary>
+        public void Restore(Atmosphere atmosphere)
+        {
+            atmosphere.Visibility = visibility;
+            atmosphere.WindDirection = windDirection;
+            atmosphere.WindSpeed = windVelocity;
+            atmosphere.GustSpeed = gustVelocity;
+            atmosphere.TurbulenceFactor = turbulenceFactor;
+            atmosphere.SetTemperature(temperature, 0);
+        }
+
+        /// <summary>
+        /// The weather a decoded report gives: the wind from its direction in m/s, the gust as what
+        /// it adds to the wind, the first visibility in metres and the temperature in °C. What the
+        /// report leaves out (a variable direction, the turbulence) stays as in the current weather.
+        /// </summary>
+        public static WeatherState FromReport(Metar report, WeatherState current)
+        {
+            var weather = (WeatherState)current.MemberwiseClone();
+            Wind wind = report.wind;
+            if (wind.Direction != null && wind.Direction.IsPopulated) weather.WindDirection = (float)wind.Direction.Value;
+            if (wind.Speed != null)
+            {
+                weather.WindVelocity = (float)wind.Speed.Value;
+                weather.GustVelocity = wind.Gust == null ? 0 : (float)(wind.Gust.Value - wind.Speed.Value);
+            }
+            if (report.visibilityList.Count > 0) weather.Visibility = (float)report.visibilityList[0].Value;
+            if (report.temperature.IsPopulated) weather.Temperature = (float)Metric.KtoC.To(report.temperature.Value);
+            return weather;
+        }
     }
 }

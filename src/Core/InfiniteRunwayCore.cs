@@ -839,6 +839,20 @@ public void ConnectToLive()
         }
 
         /// <summary>
+        /// A weather the flight moves toward, as it does to the situation's (a weather report's);
+        /// the temperature is set at once.
+        /// </summary>
+        public void SetWeatherTargets(WeatherState weather)
+        {
+            this.targetWindDirection = weather.WindDirection;
+            this.targetWindVelocity = weather.WindVelocity;
+            this.targetGustVelocity = weather.GustVelocity;
+            this.targetTurbulence = weather.TurbulenceFactor;
+            this.targetVisibility = weather.Visibility;
+            this.atmosphere.SetTemperature(weather.Temperature, 0);
+        }
+
+        /// <summary>
         /// The sun at the origin for the time of day, the sun over the equator.
         /// </summary>
         private void UpdateSun()

@@ -357,7 +357,7 @@ namespace Alvatec.InfiniteRunway.Core
 			if (recordTime >= 1)
 			{
 				recordTime = 0;
-				_aircraftStates.Enqueue(new SavedAircraftState { Transformation = transform, VelocityVector = velocity, AngularVelocity = _physics.AngularVelocity, FlapsIndex = FlapsIndex, GearState = state.GearState });
+				_aircraftStates.Enqueue(new SavedAircraftState { Transformation = transform, VelocityVector = velocity, AngularVelocity = _physics.AngularVelocity, FlapsIndex = FlapsIndex, GearState = state.GearState, WeatherState = WeatherState.Capture(Atmosphere) });
 				if (_aircraftStates.Count > 15) _aircraftStates.Dequeue();
 			}
 		}
@@ -407,6 +407,7 @@ namespace Alvatec.InfiniteRunway.Core
 			State.WorldVelocityVector = saved.VelocityVector;
 			FlapsIndex = saved.FlapsIndex;
 			GearState = saved.GearState;
+			saved.WeatherState.Restore(Atmosphere);
 			_aircraftStates.Clear();
 		}
 		#endregion

@@ -1,4 +1,6 @@
 using System.Linq;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Weather;
 using Xunit;
 
@@ -69,6 +71,60 @@ namespace Program.Tests
             Assert.Equal("+ TS RA", m.weatherList.Single().TextandUnit);
             Assert.Equal("Trace", m.precipitation.TextandUnit);
             Assert.Equal("IFR", m.notes);
+        }
+    
+        [Fact]
+        public void AReportMovesTheFlightsWeatherAndARewindBringsTheEarlierBack()
+        {
+            var core = FlightTests.Load(new Situation());
+            var atmosphere = core.Atmosphere;
+            for (int i = 0; i < 70; i++) core.Update(1 / 60f);
+            var report = Decode("KPIT 300152Z 29013G20KT 1/2SM FG VV002 27/27 A3004");
+            core.SetWeatherTargets(WeatherState.FromReport(report, WeatherState.Capture(atmosphere)));
+            Assert.Equal(27, atmosphere.GroundLevelTemperature - 273.15f, 3);
+
+            // The wind eases from calm toward 290° at 13 kt (6.69 m/s) gusting 7 kt more.
+            for (int i = 0; i < 180; i++) core.Update(1 / 60f);
+            Assert.InRange(atmosphere.WindSpeed, 1, 6.6f);
+            Assert.InRange(atmosphere.WindDirection, 271, 289);
+            Assert.InRange(atmosphere.GustSpeed, 0.5f, 3.5f);
+            Assert.InRange(atmosphere.Visibility, 805, 49000);
+
+            // Back to the oldest state kept: taken in the calm, before the report.
+            core.Aircraft.Reset15SecondsAgo();
+            Assert.Equal((0f, 270f, 50000f), (atmosphere.WindSpeed, atmosphere.WindDirection, atmosphere.Visibility));
+            Assert.Equal(15, atmosphere.GroundLevelTemperature - 273.15f, 3);
+            core.EndFlight();
+        }
+
+        [Fact]
+        public void EachValueShowsInEachOfItsUnits()
+        {
+            string[] Shown(WxBase value)
+            {
+                return value.UnitArray.Select((unit, i) => { value.Unit = i; return value.TextandUnit; }).ToArray();
+            }
+            var distance = new LDistance();
+            distance.SetValue(1, "NMI");
+            Assert.Equal(new[] { "1852 M", "1.85 KM", "6076.12 FT", "1.15 MI", "1 NMI" }, Shown(distance));
+            var speed = new Speed();
+            speed.SetValue(36, "km/h");
+            Assert.Equal(new[] { "10 m/s", "36 km/h", "32.81 ft/s", "22.37 MPH", "19.44 KNOTS" }, Shown(speed));
+            var pressure = new Pressure();
+            pressure.SetValue(1013.25, "mBar");
+            Assert.Equal(new[] { "29.92 inHg", "1013.25 mBar", "1 atm" }, Shown(pressure));
+            var depth = new SDistance();
+            depth.SetValue(2.54, "cm");
+            Assert.Equal(new[] { "1 In", "25.4 mm", "2.54 cm" }, Shown(depth));
+            var temperature = new Temperature { NoData = "n/a" };
+            Assert.Equal("n/a", temperature.TextandUnit);
+            temperature.SetValue(-40, "C");
+            Assert.Equal(new[] { "-40 F", "-40 C" }, Shown(temperature));
+            Assert.Equal(new[] { "45°" }, Shown(new Angle { Degrees = 45 }));
+            Assert.Equal(new[] { "55 %" }, Shown(new Humidity { Value = 55 }));
+            var time = new WxTime();
+            time.SetValue(1440 + 90, "Z");
+            Assert.Equal("1 01:30 Z", time.TextandUnit);
         }
     }
 }
