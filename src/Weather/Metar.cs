@@ -73,18 +73,18 @@ namespace Alvatec.InfiniteRunway.Weather
         const int MaxWeatherGroup = 3;
         const int MaxRunwayGroup = 4;
 
-        static readonly RegCompare timeReg = new RegCompare(@"^(\d{2})(\d{2})(\d{2})Z$");
-        static readonly RegCompare modReg = new RegCompare(@"^(AUTO|COR|AMD|RTD|NIL|CC[A-Z])$");
-        static readonly RegCompare windReg = new RegCompare(@"^(\d{3}|VRB)(\d{2,3})(G(\d{2,3}))?(KT|MPS|KMH)$");
-        static readonly RegCompare windVarReg = new RegCompare(@"^(\d{3})V(\d{3})$");
-        static readonly RegCompare milesReg = new RegCompare(@"^(M|P)?(?:(\d) )?(?:(\d+)/(\d+)|(\d+))SM$");
-        static readonly RegCompare metersReg = new RegCompare(@"^(\d{4})(N|NE|E|SE|S|SW|W|NW|NDV)?$");
-        static readonly RegCompare runwayReg = new RegCompare(@"^R(\d{2})([LRC]?)/(M|P)?(\d{4})(V(M|P)?(\d{4}))?(FT)?/?([UDN]?)$");
-        static readonly RegCompare weatherReg = new RegCompare(@"^(-|\+)?(VC)?(MI|PR|BC|DR|BL|SH|TS|FZ)?((?:DZ|RA|SN|SG|IC|PL|GR|GS|UP)*)(BR|FG|FU|VA|DU|SA|HZ|PY)?(PO|SQ|FC|SS|DS)?$");
-        static readonly RegCompare cloudsReg = new RegCompare(@"^(FEW|SCT|BKN|OVC|VV|SKC|CLR|NSC|NCD)(\d{3})?(CB|TCU)?$");
-        static readonly RegCompare tempReg = new RegCompare(@"^(M?\d{2})/(M?\d{2})?$");
-        static readonly RegCompare pressureReg = new RegCompare(@"^(A|Q)(\d{4})$");
-        static readonly RegCompare precipitationReg = new RegCompare(@"^P(\d{4}|////)$");
+        readonly RegCompare timeReg = new RegCompare(@"^(\d{2})(\d{2})(\d{2})Z$");
+        readonly RegCompare modReg = new RegCompare(@"^(AUTO|COR|AMD|RTD|NIL|CC[A-Z])$");
+        readonly RegCompare windReg = new RegCompare(@"^(\d{3}|VRB)(\d{2,3})(G(\d{2,3}))?(KT|MPS|KMH)$");
+        readonly RegCompare windVarReg = new RegCompare(@"^(\d{3})V(\d{3})$");
+        readonly RegCompare milesReg = new RegCompare(@"^(M|P)?(?:(\d) )?(?:(\d+)/(\d+)|(\d+))SM$");
+        readonly RegCompare metersReg = new RegCompare(@"^(\d{4})(N|NE|E|SE|S|SW|W|NW|NDV)?$");
+        readonly RegCompare runwayReg = new RegCompare(@"^R(\d{2})([LRC]?)/(M|P)?(\d{4})(V(M|P)?(\d{4}))?(FT)?/?([UDN]?)$");
+        readonly RegCompare weatherReg = new RegCompare(@"^(-|\+)?(VC)?(MI|PR|BC|DR|BL|SH|TS|FZ)?((?:DZ|RA|SN|SG|IC|PL|GR|GS|UP)*)(BR|FG|FU|VA|DU|SA|HZ|PY)?(PO|SQ|FC|SS|DS)?$");
+        readonly RegCompare cloudsReg = new RegCompare(@"^(FEW|SCT|BKN|OVC|VV|SKC|CLR|NSC|NCD)(\d{3})?(CB|TCU)?$");
+        readonly RegCompare tempReg = new RegCompare(@"^(M?\d{2})/(M?\d{2})?$");
+        readonly RegCompare pressureReg = new RegCompare(@"^(A|Q)(\d{4})$");
+        readonly RegCompare precipitationReg = new RegCompare(@"^P(\d{4}|////)$");
 
         /// <summary>
         /// Decodes a report into the fields: station, time, modifiers, wind and its variation,
@@ -97,7 +97,7 @@ namespace Alvatec.InfiniteRunway.Weather
             metarStr = Regex.Replace(report.Trim().ToUpperInvariant(), @"\s+", " ");
             string[] tokens = metarStr.Split(' ');
             int i = tokens[0] == "METAR" || tokens[0] == "SPECI" ? 1 : 0;
-            if (i < tokens.Length) icao = tokens[i++];
+            icao = tokens[i++];
             for (; i < tokens.Length; i++)
             {
                 string token = tokens[i];

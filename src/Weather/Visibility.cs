@@ -15,7 +15,7 @@ namespace Alvatec.InfiniteRunway.Weather
         
         }
 
-        public How HowTo { get { return m_how; } set { m_how = value; }}
+        public How HowTo { set { m_how = value; }}
 
         public override string Text
         {

@@ -35,11 +35,11 @@ namespace Alvatec.InfiniteRunway.Weather
                 return string.Join(" ", Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
             }
         }
-        public string Proximity { set { m_proximity = value; IsPopulated = true; } }
-        public string Intensity { set { m_intensity = value; IsPopulated = true; } }
-        public string Descriptor { set { m_descriptor = value; IsPopulated = true; } }
-        public string Precipitation { set { m_preciptiation = value; IsPopulated = true; } }
-        public string Obscuration { set { m_obscruation = value; IsPopulated = true; } }
-        public string Other { set { m_other = value; IsPopulated = true; } }
+        public string Proximity { set { m_proximity = value; } }
+        public string Intensity { set { m_intensity = value; } }
+        public string Descriptor { set { m_descriptor = value; } }
+        public string Precipitation { set { m_preciptiation = value; } }
+        public string Obscuration { set { m_obscruation = value; } }
+        public string Other { set { m_other = value; } }
     }
 }
