@@ -23,10 +23,14 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public List<Guid> PurchasedItems
     {
-      // The setter discards the value, so assigning a list here has no effect on any stored state.
+      get
+      {
+        return purchasedItems;
+      }
       set
 
       {
+        purchasedItems = value;
       }
     }
     /// <summary>
@@ -73,9 +77,13 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public bool IsServerDownForMaintenance
     {
-      // The assigned value is discarded; no maintenance state is kept by this class.
+      get
+      {
+        return isServerDownForMaintenance;
+      }
       set
       {
+        isServerDownForMaintenance = value;
       }
     }
 
@@ -233,12 +241,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        scoresRetrievedSuccessfully -= value;
       }
     }
 
@@ -249,12 +257,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievalFailed += value;
       }
 
       remove
       {
-
+        scoresRetrievalFailed -= value;
       }
     }
 
@@ -305,12 +313,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        flightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -321,12 +329,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        flightRankingRetrievalFailed -= value;
       }
     }
 
@@ -341,12 +349,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -357,12 +365,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievalFailed -= value;
       }
     }
 
@@ -371,18 +379,20 @@ namespace Alvatec.InfiniteRunway
     /// The value of the flight id is in the 
     /// FlightUploadedEventArg.id property.
     /// </summary>
-    public event EventHandler<FlightUploadedEventArgs> FlightUploadedSuccessfully
+    public static event EventHandler<FlightUploadedEventArgs> FlightUploadedSuccessfully
     {
       add
       {
-
+        flightUploadedSuccessfully += value;
       }
 
       remove
       {
-
+        flightUploadedSuccessfully -= value;
       }
     }
+
+    static EventHandler<FlightUploadedEventArgs> flightUploadedSuccessfully = IgnoreFlightUploadedSuccessfully;
 
     /// <summary>
     /// This event is raised when the user flight sims flight upload has failed. No value can be obtained.
@@ -611,10 +621,18 @@ namespace Alvatec.InfiniteRunway
     /// Backing field for GameItems, null until the setter has been called.
     /// </summary>
     private GameItem[] gameItems;
+    private List<Guid> purchasedItems = new List<Guid>();
+    private EventHandler<ScoresRetrievedEventArgs> scoresRetrievedSuccessfully = IgnoreScoresRetrievedSuccessfully;
+    private EventHandler scoresRetrievalFailed = IgnoreScoresRetrievalFailed;
+    private EventHandler<FlightRankingRetrievedEventArgs> flightRankingRetrievedSuccessfully = IgnoreFlightRankingRetrievedSuccessfully;
+    private EventHandler flightRankingRetrievalFailed = IgnoreFlightRankingRetrievalFailed;
+    private EventHandler<UserFlightRankingRetrievedEventArgs> userFlightRankingRetrievedSuccessfully = IgnoreUserFlightRankingRetrievedSuccessfully;
+    private EventHandler userFlightRankingRetrievalFailed = IgnoreUserFlightRankingRetrievalFailed;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
     private bool liveMode;
+    private bool isServerDownForMaintenance;
     private bool modeFlag;
     private bool controllerMode;
     private bool controllerModeSecondary;
@@ -677,6 +695,40 @@ namespace Alvatec.InfiniteRunway
 
 
     /// <summary>
+    /// Raises the event for the flight ranking the server answered, or its failure when there was
+    /// no answer.
+    /// </summary>
+    protected void OnFlightRankingRetrieved(GetFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        flightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        flightRankingRetrievedSuccessfully(this, new FlightRankingRetrievedEventArgs { RetrievedScores = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the user's own ranking the server answered, or its failure.
+    /// </summary>
+    protected void OnUserFlightRankingRetrieved(GetUserFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        userFlightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        userFlightRankingRetrievedSuccessfully(this, new UserFlightRankingRetrievedEventArgs { Ranking = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the scores of a leaderboard the server answered, or its failure.
+    /// </summary>
+    protected void OnScoresRetrieved(ScoreItem[] scores)
+    {
+      if (scores == null)
+        scoresRetrievalFailed(this, EventArgs.Empty);
+      else
+        scoresRetrievedSuccessfully(this, new ScoresRetrievedEventArgs { RetrievedScores = scores });
+    }
+
+    /// <summary>
     /// The OnGameItemPurchaseFailed protected method raises the event that there was
     /// a failure while attempting to purchase a game item. It can be for a variety
     /// of reasons.
@@ -724,8 +776,9 @@ namespace Alvatec.InfiniteRunway
     /// uploads.
     /// </summary>
     /// <param name="id">ID of the flight that successfully uploaded to the server.</param>
-    protected void OnFlightUploadedSuccessfully(Guid id)
+    protected internal void OnFlightUploadedSuccessfully(Guid id)
     {
+      flightUploadedSuccessfully(this, new FlightUploadedEventArgs { ID = id, Logbook = LogbookManager.Entries.LastOrDefault() });
     }
     #endregion
 
@@ -763,6 +816,22 @@ namespace Alvatec.InfiniteRunway
     /// <param name="scope">The time scope of the scores to be retrieved. It can be for now,
     /// if hte last three months or for all time.</param>
     public virtual void GetUserFlightRanking(TimeScope scope)
+    {
+    }
+
+    /// <summary>
+    /// The GetFlightRanking function is designed to retrieve the flight sims ranking
+    /// (flight time and landings) of all users from the server, at most maxCount of each.
+    /// </summary>
+    public virtual void GetFlightRanking(TimeScope scope, int maxCount)
+    {
+    }
+
+    /// <summary>
+    /// The GetScores function is designed to retrieve the scores of one leaderboard
+    /// (one mission) from the server.
+    /// </summary>
+    public virtual void GetScores(Guid leaderboardID, TimeScope scope)
     {
     }
 
@@ -848,11 +917,8 @@ namespace Alvatec.InfiniteRunway
       [ProtoMember(1)]
       public Guid[] Products
       {
-        // The setter discards the value, so deserializing into this class keeps no product list.
-        set
-        {
-
-        }
+        get;
+        set;
       }
     }
     /// <summary>
@@ -895,6 +961,8 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void SaveProducts()
     {
+      using (var stream = File.Create(Path.Combine(FileSystem.AppDataRoot, ProductsFilename)))
+        Serializer.Serialize(stream, new ProductsData { Products = PurchasedItems.ToArray() });
     }
 
     /// <summary>
@@ -902,6 +970,12 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public void LoadProducts()
     {
+      string path = Path.Combine(FileSystem.AppDataRoot, ProductsFilename);
+      wasProductFileAbsent = !File.Exists(path);
+      if (wasProductFileAbsent)
+        return;
+      using (var stream = File.OpenRead(path))
+        PurchasedItems = new List<Guid>(Serializer.Deserialize<ProductsData>(stream).Products ?? new Guid[0]);
     }
 
 

@@ -117,6 +117,19 @@ namespace Alvatec.InfiniteRunway
             this.AddChild(column, row, 1, 1, control);
         }
 
+        /// <summary>
+        /// Puts a control in the cell, and the place among the children, of another, which leaves
+        /// the grid.
+        /// </summary>
+        internal void ReplaceChild(UIControl control, UIControl replacement)
+        {
+            this.items.Find(i => i.Control == control).Control = replacement;
+            this.Children[this.Children.IndexOf(control)] = replacement;
+            control.Parent = null;
+            replacement.Parent = this;
+            this.InvalidateLayout();
+        }
+
         internal void RemoveChild(UIControl control)
         {
             // Index is not stepped back after RemoveAt, so the entry right after a removed match

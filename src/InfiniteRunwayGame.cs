@@ -1,3 +1,4 @@
+using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
@@ -56,20 +57,26 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void LoadAppState(string persistencyString)
         {
-            if (LocalSettings.Instance.SituationPersistencyString != persistencyString || LocalSettings.Instance.SharedSituation == null)
+            var situation = new StateManager().States.FirstOrDefault();
+            if (LocalSettings.Instance.SituationPersistencyString != persistencyString || situation == null)
                 return;
-            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, JsonConvert.DeserializeObject<Situation>(LocalSettings.Instance.SharedSituation)));
+            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, situation));
         }
 
         protected override void Initialize()
         {
             base.Initialize();
+            // Continuations asked to run on the game's context (the store's restore) find one.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
             Settings.Load();
             new InfiniteFlightCloudService();
             PageBase.ContentCache = Content;
             RenderingContext = new RenderingContext(this);
             UIManager = new UIManager(GraphicsDevice);
+            Window.TextInput += (sender, e) => TextBlock.Type(e.Character);
             PageManager.ResetPage(new IntroPage());
+            _ = InfiniteFlightCloudService.CheckSystemState();
+            DailySplashscreenDownloader.DownloadFile();
         }
 
         protected override void Update(GameTime gameTime)

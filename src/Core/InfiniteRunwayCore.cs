@@ -49,9 +49,7 @@ namespace Alvatec.InfiniteRunway.Core
 #endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
-#if STATES
         private StateManager stateManager;
-#endif
         private Earth earth;
 
 #if SCENERY
@@ -68,12 +66,8 @@ namespace Alvatec.InfiniteRunway.Core
         private List<Scenery> sceneries;
         private Scenery currentScenery;
 #endif
-#if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
-#endif
-#if REPLAY
         private ReplayManager replayManager;
-#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -94,6 +88,12 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private FlightRatingResults lastFlightRating;
 #endif
+        private DateTime flightStart;
+
+        /// <summary>
+        /// Watches the flight for its landings and the rules it breaks.
+        /// </summary>
+        public ATCFlightAnalyzer FlightAnalyzer { get; private set; }
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -255,13 +255,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if STATES
         public StateManager StateManager
         {
             get { return this.stateManager; }
             set { this.stateManager = value; }
         }
-#endif
 
         public Earth Earth
         {
@@ -367,21 +365,17 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if PURCHASES
         public InAppPurchaseManager InAppPurchaseManager
         {
             get { return this.inAppPurchaseManager; }
             set { this.inAppPurchaseManager = value; }
         }
-#endif
 
-#if REPLAY
         public ReplayManager ReplayManager
         {
             get { return this.replayManager; }
             set { this.replayManager = value; }
         }
-#endif
 
         public bool DisableReplay
         {
@@ -617,6 +611,16 @@ namespace Alvatec.InfiniteRunway.Core
             commands.FlapsFullUp.Executing = this.OnCommand6;
             commands.LandingGear.Executing = this.OnCommand7;
             commands.TogglePause.Executing = this.OnCommand8;
+            // Spoilers, reversers, the tug, the autopilot and the lights.
+            commands.Spoilers.Executing = this.OnCommand9;
+            commands.ReverseThrust.Executing = this.OnCommand10;
+            commands.PushbackCommand.Executing = this.OnCommand11;
+            commands.AutopilotToggleCommand.Executing = this.OnCommand12;
+            commands.NavLightsCommand.Executing = p => this.OnCommand13(LightType.Navigation);
+            commands.BeaconLightsCommand.Executing = p => this.OnCommand13(LightType.Beacon);
+            commands.StrobeLightsCommand.Executing = p => this.OnCommand13(LightType.Strobe);
+            commands.LandingLightsCommand.Executing = p => this.OnCommand13(LightType.Landing);
+            commands.TaxiLightsCommand.Executing = p => this.OnCommand13(LightType.Taxi);
         }
 
         /// <summary>
@@ -628,6 +632,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
                                                     this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
             this.initializeStep = 0;
+            this.StateManager = new StateManager();
             this.Initialized = false;
             this.unloadingFlight = false;
             this.LoadingStateString = Strings.LoadingStarting;
@@ -638,6 +643,11 @@ namespace Alvatec.InfiniteRunway.Core
             this.ApplyApplicationSettings();
             this.GameState = GameState.Playing;
             this.LoadingStateString = null;
+            // The flight is recorded for its replay, and watched for its rating, from its start.
+            this.ReplayManager = new ReplayManager { Disabled = this.disableReplay };
+            this.ReplayManager.StartSession();
+            this.FlightAnalyzer = new ATCFlightAnalyzer(this._aircraft, null);
+            this.flightStart = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
 
@@ -941,12 +951,16 @@ public void ConnectToLive()
             this.frameTime = dt;
             this.UpdateFps();
             if (InputService.Instance != null) InputService.Instance.Update(dt);
-            if (!this._isPaused)
+            // In a replay the aircraft goes where the recording has it, not where it flies.
+            bool replaying = this.replayManager.PlayState == PlayState.Replay;
+            if (!this._isPaused && !replaying)
             {
                 this.UpdateAtmosphereSettings();
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
+                this.FlightAnalyzer.Update(dt);
             }
+            this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -1129,6 +1143,21 @@ public void ConnectToLive()
         /// </summary>
         internal void EndFlight()
         {
+            // The flight goes into the logbook, and its rating is worked out for the rating page.
+            if (this.FlightAnalyzer != null && this._aircraft != null)
+            {
+                var results = this.FlightAnalyzer.Rate();
+                LogbookManager.AddEntry(new LogBookEntry
+                {
+                    Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
+                    DepartingAirport = LogBookEntry.PlaceName(this.OriginLocation), DestinationAirport = LogBookEntry.PlaceName(this._aircraft.State.Location),
+                    StartLatitude = this.OriginLocation.Latitude, StartLongitude = this.OriginLocation.Longitude,
+                    Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
+                });
+                LogbookService.UploadEntries();
+                ATCFlightAnalyzer.UploadFlightRating();
+            }
+            if (this.replayManager != null) this.replayManager.Destroy();
             this.IsPaused = false;
             this.ResetControls();
             this.Uninitialize();
@@ -1359,24 +1388,38 @@ public void ConnectToLive()
         }
 #endif
 
+        /// <summary>
+        /// The spoilers go from retracted to armed to extended, and back to retracted.
+        /// </summary>
         private void OnCommand9(CommandParameter[] parameters)
         {
+            if (this._aircraft == null || this._aircraft.Configuration.SpoilerType == SpoilerType.None) return;
+            var state = this._aircraft.State;
+            state.SpoilersCommandState = (SpoilerCommandState)(((int)state.SpoilersCommandState + 1) % 3);
         }
 
         private void OnCommand10(CommandParameter[] parameters)
         {
+            if (this._aircraft != null && this._aircraft.Systems.HasReverseThrust) this._aircraft.State.ReverseThrustState = !this._aircraft.State.ReverseThrustState;
         }
 
+        /// <summary>
+        /// The tug starts pushing, or is asked to stop.
+        /// </summary>
         private void OnCommand11(CommandParameter[] parameters)
         {
+            if (PushbackSystem.PushbackState == PushbackState.Stopped) PushbackSystem.StartPushback();
+            else PushbackSystem.RequestPushbackStop();
         }
 
         private void OnCommand12(CommandParameter[] parameters)
         {
+            if (this._aircraft != null) this._aircraft.Systems.Autopilot.Enabled = !this._aircraft.Systems.Autopilot.Enabled;
         }
 
-        private void OnCommand13(CommandParameter[] parameters)
+        private void OnCommand13(LightType light)
         {
+            if (this._aircraft != null) this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn = !this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn;
         }
 
         private void OnCommand14(CommandParameter[] parameters)

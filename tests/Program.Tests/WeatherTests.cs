@@ -3,6 +3,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Weather;
 using Xunit;
+using Runway = Alvatec.InfiniteRunway.Weather.Runway;
 
 namespace Program.Tests
 {
@@ -74,7 +75,7 @@ namespace Program.Tests
         }
     
         [Fact]
-        public void AReportMovesTheFlightsWeatherAndARewindBringsTheEarlierBack()
+        public void AReportMovesTheFlightsWeatherAndReplayAndRewindBringTheRecordedBack()
         {
             var core = FlightTests.Load(new Situation());
             var atmosphere = core.Atmosphere;
@@ -89,6 +90,16 @@ namespace Program.Tests
             Assert.InRange(atmosphere.WindDirection, 271, 289);
             Assert.InRange(atmosphere.GustSpeed, 0.5f, 3.5f);
             Assert.InRange(atmosphere.Visibility, 805, 49000);
+
+            // Played back, the weather is the one recorded: calm at the start, the report's at the end.
+            var replay = core.ReplayManager;
+            float windAtEnd = atmosphere.WindSpeed;
+            replay.Play(1);
+            core.Update(1 / 60f);
+            Assert.Equal(0f, atmosphere.WindSpeed);
+            replay.SetProgress(1, true);
+            Assert.Equal(windAtEnd, atmosphere.WindSpeed, 1);
+            replay.PlayState = PlayState.Record;
 
             // Back to the oldest state kept: taken in the calm, before the report.
             core.Aircraft.Reset15SecondsAgo();

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core.Utils;
+using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Utils;
+using GameServer;
+using Microsoft.WindowsAzure.MobileServices;
+using StoreKit;
+using UIKit;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Purchases, the Live subscription, restore and package downloads through the program's pages,
+    /// against the game server stand-in started in-process at a free port and the store stand-in,
+    /// which is paid only where a test says so. Alerts are answered and kept.
+    /// </summary>
+    public class PurchaseTests : IDisposable
+    {
+        readonly string appData = FileSystem.AppDataRoot;
+        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
+        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
+        readonly string keptSituation = LocalSettings.Instance.SharedSituation;
+        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
+        readonly List<string> alerts = new List<string>();
+        readonly Server server;
+        readonly AircraftDataModel spitfire = DynamicList.Aircraft[1];
+        readonly AircraftDataModel a380 = DynamicList.Aircraft.Single(a => a.ShortName == "A380");
+        readonly string packages;
+
+        public PurchaseTests()
+        {
+            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("purchase").FullName;
+            var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
+            probe.Stop();
+            packages = Path.Combine(FileSystem.AppDataRoot, "packages", "2016.06");
+            server = new Server(Settings.Get("ServerAddress", ""), Path.GetDirectoryName(packages));
+            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            new InfiniteFlightCloudService();
+            LocalSettings.Instance.SharedSituation = new Situation().Serialize();
+            UIAlertView.Answer = alert =>
+            {
+                lock (alerts)
+                    alerts.Add(alert.Message);
+                return alert.Buttons.Length - 1;
+            };
+            new UIManager(null);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            InfiniteFlightCloudService.SignOut();
+            InfiniteFlightCloudService.Settings = new CloudSettings();
+            SKPaymentQueue.DefaultQueue.Reset();
+            a380.Downloaded = false;
+            DI.Aircraft.missions.RemoveWhere(m => m.Description == "Sunset approach");
+            foreach (string folder in new[] { "Content", "Missions" })
+                if (Directory.Exists(Path.Combine(FileSystem.DocumentsRoot, folder)))
+                    Directory.Delete(Path.Combine(FileSystem.DocumentsRoot, folder), true);
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
+            UIAlertView.Answer = null;
+            InfiniteFlightCloudService.MobileService = mobileService;
+            LocalSettings.Instance.SharedSituation = keptSituation;
+            Settings.AddSetting("ServerAddress", serverAddress);
+            Settings.AddSetting("SignInAccount", signInAccount);
+            Directory.Delete(FileSystem.AppDataRoot, true);
+            FileSystem.AppDataRoot = appData;
+        }
+
+        static void WaitUntil(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 20000)
+            {
+                Thread.Sleep(20);
+                PageManager.Update(0);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// Signs up and in with a provider account of this name.
+        /// </summary>
+        Account SignUp(string name)
+        {
+            Settings.AddSetting("SignInAccount", name);
+            Assert.True(AuthenticationManager.Authenticate(AuthProvider.Facebook).Result);
+            InfiniteFlightCloudService.Register(name + " Pilot").Wait();
+            Assert.Equal(0, InfiniteFlightCloudService.SignIn("Facebook").Result.ResponseCode);
+            return server.Area<Accounts>().All.Single(a => a.DisplayName == name + " Pilot");
+        }
+
+        static T Show<T>(T page) where T : PageBase
+        {
+            PageManager.ResetPage(page);
+            PageManager.Update(0);
+            return page;
+        }
+
+        static void Tap(string text)
+        {
+            PageManager.Update(0);
+            TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
+        }
+
+        AircraftPage Buy(AircraftDataModel model)
+        {
+            var page = Show(new AircraftPage());
+            ListBox aircraft = TestUi.Find<ListBox>(page.mainGrid)[0];
+            TestUi.Tap(aircraft.GetItemBounds(aircraft.Items.IndexOf(model)).Center.ToVector2());
+            Assert.Equal(Strings.Buy, page.okButton.Text);
+            TestUi.Tap(page.okButton);
+            return page;
+        }
+
+        [Fact]
+        public void AnAircraftPaidIsOwnedOnceTheServerValidatesIt()
+        {
+            Account account = SignUp("ann");
+            SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
+            AircraftPage page = Buy(spitfire);
+            WaitUntil(() => page.okButton.Text == Strings.OK);
+            Assert.True(spitfire.IsPurchased);
+            Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
+
+            // The next start of the program still counts it as owned.
+            new InfiniteFlightCloudService();
+            Assert.True(spitfire.IsPurchased);
+        }
+
+        [Fact]
+        public void TheLiveSubscriptionUnpaidStaysLockedAndPaidIsRecordedAndOpensLive()
+        {
+            Account account = SignUp("bea");
+            Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
+            Tap(Strings.YearlyPlan);
+            Assert.Contains("error.transactFail", alerts);
+            Assert.NotEqual(SubscriptionStatus.Subscribed, InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0));
+
+            SKPaymentQueue.DefaultQueue.PayNext("EliteMember.Year");
+            Tap(Strings.YearlyPlan);
+            WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
+            Assert.True(server.Area<Purchases>().SubscribedUntil[account.Id] > DateTime.UtcNow.AddMonths(11));
+            Assert.Equal(SubscriptionStatus.Subscribed, (int)server.Area<Purchases>().Settings[account.Id]["Purchasestatus"]);
+
+            Show(new IntroPage());
+            Tap("Multiplayer");
+            WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
+            var menu = PageManager.CurrentPage;
+            menu.Udpate(0);
+            Assert.True(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
+        }
+
+        [Fact]
+        public void RestoreCreditsAPurchasePaidWhileSignedOut()
+        {
+            SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
+            Buy(spitfire);
+            WaitUntil(() => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
+            Assert.False(spitfire.IsPurchased);
+
+            Account account = SignUp("cid");
+            Show(new SettingsPage());
+            Tap(Strings.RestorePurchases);
+            Assert.Contains(Strings.PurchasesRestored + 1, alerts);
+            WaitUntil(() => spitfire.IsPurchased);
+            Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
+        }
+    
+        /// <summary>
+        /// A package on the host: a zip of these files under these names.
+        /// </summary>
+        void Host(string name, params (string Name, string Text)[] files)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(packages, name)));
+            using (var zip = ZipFile.Open(Path.Combine(packages, name), ZipArchiveMode.Create))
+                foreach (var file in files)
+                    using (var writer = new StreamWriter(zip.CreateEntry(file.Name).Open()))
+                        writer.Write(file.Text);
+        }
+
+        [Fact]
+        public void AnOwnedAircraftsPackageMissingOnTheHostFailsAndOnceThereIsInstalledAndRead()
+        {
+            SignUp("dan");
+            SKPaymentQueue.DefaultQueue.PayNext(a380.ID.ToString());
+            AircraftPage page = Buy(a380);
+            WaitUntil(() => page.okButton.Text == Strings.Download);
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => alerts.Any(a => a.StartsWith("The download failed")));
+            Assert.Equal(Strings.Get("Error"), page.okButton.Text);
+            Assert.False(a380.Downloaded);
+
+            string definition = File.ReadAllText(Path.Combine(FileSystem.ContentRoot, "Aircraft", "A380.json")).Replace("\"Airbus A380-800\"", "\"Airbus A380-800 (package)\"");
+            Host("A380.zip", ("Aircraft/A380.json", definition));
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => page.okButton.Text == Strings.OK);
+            Assert.True(a380.Downloaded);
+            try
+            {
+                new AircraftManager().Load();
+                Assert.Equal("Airbus A380-800 (package)", DynamicList.Aircraft.Single(a => a.ShortName == "A380").Configuration.FullName);
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(FileSystem.DocumentsRoot, "Content"), true);
+                new AircraftManager().Load();
+            }
+        }
+
+        [Fact]
+        public void TheMissionsPackageDownloadsFromTheAboutPageAndItsMissionsAreRead()
+        {
+            Host("Resources/Missions.zip", ("Sunset.json", "{ \"Description\": \"Sunset approach\" }"));
+            Show(new AboutPage());
+            Tap("Missions");
+            WaitUntil(() => PageManager.CurrentPage is MissionsPage);
+            Assert.Contains(DI.Aircraft.missions, m => m.Description == "Sunset approach");
+        }
+    }
+}
