@@ -121,10 +121,13 @@ namespace Alvatec.InfiniteRunway
 
             var creditsButton = new Button(Localize("Credits"), false) { Margin = new Margin(0, 0, 0, 260), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
             creditsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new CreditsPage());
+            var regionsButton = new Button(Localize("Regions"), false) { Margin = new Margin(0, 0, 0, 340), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
+            regionsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new RegionsPage());
             // The home page wires its buttons when it is shown, so Back starts it anew.
             var backButton = new Button(Localize("Back"), false) { Margin = new Margin(20, 0, 0, 20), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Left };
             backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
             mainGrid.AddChild(creditsButton);
+            mainGrid.AddChild(regionsButton);
             mainGrid.AddChild(backButton);
 
             // The buttons go in after the text blocks, so they lie over them.

@@ -157,7 +157,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         void RefreshStatus()
         {
-            isPurchased = isFree || CloudService.Instance != null && CloudService.Instance.PurchasedItems.Contains(id);
+            isPurchased = IsFree || CloudService.Instance != null && CloudService.Instance.PurchasedItems.Contains(ID);
             isAvailable = unlockThreshold <= 0;
         }
     }

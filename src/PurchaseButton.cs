@@ -119,7 +119,7 @@ namespace Alvatec.InfiniteRunway
         /// Has the download manager fetch and install the product's package from the package host;
         /// the button shows how far it has come.
         /// </summary>
-        private void StartDownload()
+        internal void StartDownload()
         {
             DownloadManager.Instance.PackageDownloadCompleted += PackageDownloadCompleted;
             DownloadManager.Instance.PackageDownloadFailed += PackageDownloadFailed;

@@ -16,6 +16,31 @@ namespace Alvatec.InfiniteRunway
         public string Id { get; set; }
 
         /// <summary>
+        /// The region is sold and downloaded under its definition's identifier.
+        /// </summary>
+        public override System.Guid ID
+        {
+            get { return definition.ID; }
+        }
+
+        /// <summary>
+        /// A downloadable region is on this device once its package is installed.
+        /// </summary>
+        public override bool Downloaded
+        {
+            get { return !Downloadable || Directory.Exists(InstalledPath); }
+        }
+
+        /// <summary>
+        /// Where a downloaded pack lies: the download manager installs packages under the
+        /// documents' Content folder.
+        /// </summary>
+        string InstalledPath
+        {
+            get { return Path.Combine(FileSystem.DocumentsRoot, SceneryRoot + definition.SceneryFiles[0]); }
+        }
+
+        /// <summary>
         /// The scenery packs that come with the program, from their database.
         /// </summary>
         public static List<Scenery> LoadDatabase()

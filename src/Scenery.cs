@@ -110,7 +110,7 @@ namespace Alvatec.InfiniteRunway
         {
             get
             {
-                return Constants.Scenery.RemotePath;
+                return Constants.Scenery.RemotePath + this.definition.SceneryFiles[0];
             }
         }
 
@@ -199,7 +199,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Initialize()
         {
-            var fullPath = DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + definition.SceneryFiles[0];
+            var fullPath = Directory.Exists(InstalledPath) ? InstalledPath : DiskFileSystem.PackOrContentPath + Scenery.SceneryRoot + definition.SceneryFiles[0];
 
             var fileSystem = new DiskFileSystem(fullPath);
             var indexedDataFileProvider = new IndexedDataFileProvider(

@@ -222,6 +222,55 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>
+        /// The regions page with a downloadable region of this name over the shipped pack's tile
+        /// added to its list and chosen.
+        /// </summary>
+        static RegionsPage ShowRegion(string name, bool free)
+        {
+            var region = new Scenery { Definition = new SceneryDefinition { ID = Guid.NewGuid(), Name = name, FullName = name, FreeIAP = free, Downloadable = true, SceneryFiles = new[] { name + ".pack" }, Bounds = new RectangleD(-123.5, 36.5, 1.5, 1.5) } };
+            var page = Show(new RegionsPage());
+            ListBox regions = TestUi.Find<ListBox>(page.mainGrid)[0];
+            regions.Items.Add(region);
+            regions.SelectedItem = region;
+            return page;
+        }
+
+        [Fact]
+        public void ARegionUnpaidStaysLockedAndPaidIsOwnedAndDownloads()
+        {
+            Account account = SignUp("eve");
+            RegionsPage page = ShowRegion("Alps", false);
+            var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => TestUi.Find<TextBlock>(page.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
+            Assert.False(region.IsPurchased);
+            Tap(Strings.OK);
+
+            SKPaymentQueue.DefaultQueue.PayNext(region.ID.ToString());
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => region.IsPurchased);
+            Assert.Contains(region.ID, server.Area<Purchases>().Owned[account.Id]);
+            // The purchase starts the download, which fails while the host lacks the package.
+            WaitUntil(() => page.okButton.Text == Strings.Get("Error"));
+        }
+
+        [Fact]
+        public void AFreeRegionsPackageIsInstalledWhereTheSceneryIsRead()
+        {
+            Host("Scenery/1.0/Rockies.pack.zip");
+            using (var zip = ZipFile.Open(Path.Combine(packages, "Scenery/1.0/Rockies.pack.zip"), ZipArchiveMode.Update))
+                zip.CreateEntryFromFile(Path.Combine(FileSystem.ContentRoot, "Scenery/1.0/SanFrancisco.pack/SanFrancisco+37-123.su2"), "Scenery/1.0/Rockies.pack/Rockies+37-123.su2");
+            RegionsPage page = ShowRegion("Rockies", true);
+            var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
+            Assert.Equal(Strings.Download, page.okButton.Text);
+            TestUi.Tap(page.okButton);
+            WaitUntil(() => page.okButton.Text == Strings.OK);
+            Assert.True(region.Downloaded);
+            region.Initialize();
+            Assert.True(region.GetElevation(37.45, -122.43) > 200);
+        }
+
         [Fact]
         public void TheMissionsPackageDownloadsFromTheAboutPageAndItsMissionsAreRead()
         {
