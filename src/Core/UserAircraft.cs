@@ -481,7 +481,7 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		/// <summary>
-		/// The aircraft as it is now: where, how fast and how it turns, and its controls.
+		/// The aircraft as it is now: where, how fast and how it turns, its controls, and the weather.
 		/// </summary>
 		public SavedAircraftState SaveState()
 		{
@@ -492,7 +492,7 @@ namespace Alvatec.InfiniteRunway.Core
 				Altitude = State.AltitudeMSL, GroundSpeed = State.GroundSpeed, Transformation = _physics.Transform,
 				VelocityVector = _physics.LinearVelocity, AngularVelocity = _physics.AngularVelocity,
 				Throttle = commands == null ? 0 : commands.ThrottleAxis.Value, FlapsIndex = FlapsIndex, IsBraking = isBraking,
-				GearState = State.GearState, SpoilersState = State.SpoilersCommandState,
+				GearState = State.GearState, SpoilersState = State.SpoilersCommandState, WeatherState = WeatherState.Capture(Atmosphere),
 			};
 		}
 
@@ -512,6 +512,7 @@ namespace Alvatec.InfiniteRunway.Core
 			var throttle = FlightCommands == null ? null : FlightCommands.ThrottleAxis;
 			if (throttle != null && throttle.Override) throttle.OverrideValue = saved.Throttle;
 			else if (throttle != null) throttle.AdditionalValue = saved.Throttle - throttle.AxisValue;
+			saved.WeatherState.Restore(Atmosphere);
 		}
 		#endregion
 	}

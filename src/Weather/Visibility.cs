@@ -19,7 +19,7 @@ namespace Alvatec.InfiniteRunway.Weather
 
         public override string Text
         {
-            get { return base.Text; }
+            get { return (m_how == How.LessThan ? "<" : m_how == How.GreaterThan ? ">" : "") + base.Text; }
         }
     }
 }
