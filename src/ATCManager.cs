@@ -438,6 +438,7 @@ namespace Alvatec.InfiniteRunway
             world.MessageReceived += World_MessageReceived;
             world.MessageSent += World_MessageSent;
             world.PongReceived += World_PongReceived;
+            world.WeatherUpdateReceived += World_WeatherUpdateReceived;
             if (Core.InfiniteRunwayCore.Instance != null)
                 Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged += FlightPlan_FlightPlanChanged;
         }
@@ -514,6 +515,7 @@ namespace Alvatec.InfiniteRunway
             world.MessageReceived -= World_MessageReceived;
             world.MessageSent -= World_MessageSent;
             world.PongReceived -= World_PongReceived;
+            world.WeatherUpdateReceived -= World_WeatherUpdateReceived;
             if (Core.InfiniteRunwayCore.Instance != null)
                 Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged -= FlightPlan_FlightPlanChanged;
         }
@@ -699,6 +701,7 @@ namespace Alvatec.InfiniteRunway
                 UpdateLightStates(p);
                 UpdateAircraftStates();
                 SendStateUpates();
+                UpdateWeather(p);
             }
             foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())
             {
@@ -749,21 +752,67 @@ namespace Alvatec.InfiniteRunway
 
         private void UpdateWeather(float p)
         {
-
+            weatherDownloadUpdateTime -= p;
+            weatherUpdateTime -= p;
+            if (weatherDownloadUpdateTime <= 0)
+            {
+                weatherDownloadUpdateTime = DownloadUpdateTime;
+                DownloadWeatherUpdates();
+            }
+            if (weatherUpdateTime <= 0)
+            {
+                weatherUpdateTime = CurrentWeatherUpdateTime;
+                UpdateWeather();
+            }
         }
 
         private void World_WeatherUpdateReceived(object sender, WeatherUpdateReceivedEventArgs e)
         {
+            foreach (WeatherReport report in e.Reports)
+                weatherReports[report.ICAO] = report;
         }
 
+        /// <summary>
+        /// The report of the station nearest to the aircraft becomes the atmosphere's targets; a
+        /// report already applied is not applied again.
+        /// </summary>
         private void UpdateWeather()
         {
-            
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            Coordinate location = core.ToCoordinate(core.Aircraft.State.Position);
+            WeatherReport nearest = weatherReports.Values.Where(r => AviationDatabase.Instance.GetAirportByICAO(r.ICAO) != null)
+                .OrderBy(r => Distance(AviationDatabase.Instance.GetAirportByICAO(r.ICAO), location)).FirstOrDefault();
+            if (nearest == null || nearest == lastAppliedWeatherReport)
+                return;
+            lastAppliedWeatherReport = nearest;
+            var metar = new Weather.Metar();
+            metar.Parse(nearest.Metar);
+            core.SetWeatherTargets(WeatherState.FromReport(metar, WeatherState.Capture(core.Atmosphere)));
         }
 
+        /// <summary>
+        /// Meters from the place to the location.
+        /// </summary>
+        private static double Distance(Place place, Coordinate location)
+        {
+            double east, north;
+            AirportManager.Offset(place.Position.Latitude, place.Position.Longitude, location, out east, out north);
+            return Math.Sqrt(east * east + north * north);
+        }
+
+        /// <summary>
+        /// Downloads the reports of the airports within the download range (in nautical miles) of
+        /// the aircraft.
+        /// </summary>
         private void DownloadWeatherUpdates()
         {
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            Coordinate location = core.ToCoordinate(core.Aircraft.State.Position);
+            DownloadWeatherUpdates(AviationDatabase.Instance.Airports.Where(a => Distance(a, location) < weatherDownloadRange * 1852).Select(a => a.ICAO).ToArray());
         }
         /// <summary>
         /// Downloads reports only for the given filter entries. async void, so the caller cannot
@@ -771,7 +820,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public async void DownloadWeatherUpdates(string[] filter)
         {
-
+            await world.RequestWeather(filter);
         }
 
         private void SendFlightPlanUpdate()

@@ -73,6 +73,7 @@ namespace Alvatec.InfiniteRunway.ATC
         public event EventHandler<ATCMessageReceivedEventArgs> MessageReceived;
         public event EventHandler<ATCMessageReceivedEventArgs> MessageSent;
         public event EventHandler<PongReceivedEventArgs> PongReceived;
+        public event EventHandler<WeatherUpdateReceivedEventArgs> WeatherUpdateReceived;
 
         Task<HttpResponseMessage> Post(string path, object body)
         {
@@ -145,6 +146,24 @@ namespace Alvatec.InfiniteRunway.ATC
         public Task Send(string what, object body)
         {
             return Post(what, body);
+        }
+
+        /// <summary>
+        /// Asks the session for the weather reports of the stations given; WeatherUpdateReceived
+        /// brings those it has.
+        /// </summary>
+        public async Task RequestWeather(string[] stations)
+        {
+            try
+            {
+                var response = await Post("weather", new { Stations = stations });
+                response.EnsureSuccessStatusCode();
+                var reports = JsonConvert.DeserializeObject<WeatherReport[]>(await response.Content.ReadAsStringAsync());
+                received.Enqueue(() => Raise(WeatherUpdateReceived, new WeatherUpdateReceivedEventArgs { Reports = reports }));
+            }
+            catch (Exception)
+            {
+            }
         }
 
         async Task Exchange(CancellationToken token)

@@ -1,10 +1,12 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using System.Linq;
 using Alvatec.Framework;
 
 using Alvatec.InfiniteRunway.ATC;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.Weather;
 
 namespace Alvatec.InfiniteRunway.UI
 {
@@ -70,10 +72,21 @@ namespace Alvatec.InfiniteRunway.UI
             selectorItem.DataContext = item;
             runwaysListbox.Items.Clear();
             var airport = item as AirportItem;
+            weatherTextInfoControl.Text = null;
+            currentWeatherReport = null;
             if (airport != null)
             {
                 genericTextInfoControl.Text = string.Format(Strings.MapItemAirport, airport.Airport.Elevation / 0.3048f);
                 runwaysListbox.Items.AddRange(airport.Airport.Runway);
+                // In a live session, the airport's report is asked for; it shows when it comes.
+                var atc = ATCManager.Instance;
+                if (atc != null && atc.World != null && atc.World.IsConnected)
+                {
+                    atc.World.WeatherUpdateReceived -= World_WeatherUpdateReceived;
+                    atc.World.WeatherUpdateReceived += World_WeatherUpdateReceived;
+                    weatherRequestPending = true;
+                    atc.DownloadWeatherUpdates(new[] { airport.ICAO });
+                }
             }
             else if (item is VORMapItem)
             {
@@ -91,17 +104,19 @@ namespace Alvatec.InfiniteRunway.UI
         public MapItemInfoControl()
         {
             ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(60f, 0f) });
-            RowDefinitions.AddRange(new[] { new RowDefinition(44f, 0f), new RowDefinition(36f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(70f, 0f) });
+            RowDefinitions.AddRange(new[] { new RowDefinition(44f, 0f), new RowDefinition(36f, 0f), new RowDefinition(66f, 0f), new RowDefinition(0f, 1f) { HasStar = true }, new RowDefinition(70f, 0f) });
             titleTextBlock = new TextBlock { Font = UIResources.BoldFont, VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(8, 0) };
             genericTextInfoControl = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(8, 0) };
+            weatherTextInfoControl = new TextBlock { TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, Margin = new Margin(8, 0) };
             closeButton = new Button("X", false) { Margin = new Margin(4, 4) };
             runwaysListbox = new ListBox { ItemHeight = 32 };
             selectorItem = new MapItemSelectorItemControl();
             AddChild(0, 0, titleTextBlock);
             AddChild(1, 0, closeButton);
             AddChild(0, 1, 2, 1, genericTextInfoControl);
-            AddChild(0, 2, 2, 1, runwaysListbox);
-            AddChild(0, 3, 2, 1, selectorItem);
+            AddChild(0, 2, 2, 1, weatherTextInfoControl);
+            AddChild(0, 3, 2, 1, runwaysListbox);
+            AddChild(0, 4, 2, 1, selectorItem);
             closeButton.ButtonClicked += closeButton_ButtonClicked;
             runwaysListbox.RenderingItem += runwaysListbox_RenderingItem;
             // The runway tapped is the one the autopilot's approach flies to.
@@ -138,6 +153,19 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         void World_WeatherUpdateReceived(object sender, WeatherUpdateReceivedEventArgs e)
         {
+            var airport = selectedObject as AirportItem;
+            WeatherReport report = airport == null ? null : e.Reports.FirstOrDefault(r => r.ICAO == airport.ICAO);
+            if (report == null)
+                return;
+            weatherRequestPending = false;
+            currentWeatherReport = report;
+            var metar = new Metar();
+            metar.Parse(report.Metar);
+            Wind wind = metar.wind;
+            weatherTextInfoControl.Text = string.Format(Strings.MapItemWeather, metar.time.TextandUnit,
+                wind.Speed == null ? null : wind.Direction.TextandUnit + " " + wind.Speed.TextandUnit + (wind.Gust == null ? null : " G " + wind.Gust.TextandUnit),
+                string.Join(" ", metar.visibilityList.Select(v => v.TextandUnit)), string.Join(", ", metar.weatherList.Select(w => w.TextandUnit).Concat(metar.cloudsList.Select(c => c.TextandUnit))),
+                metar.temperature.TextandUnit, metar.dewpoint.TextandUnit, metar.pressure.TextandUnit, metar.notes);
         }
 
         public void Close()
@@ -157,6 +185,8 @@ namespace Alvatec.InfiniteRunway.UI
 
         public override void Dispose()
         {
+            if (ATCManager.Instance != null && ATCManager.Instance.World != null)
+                ATCManager.Instance.World.WeatherUpdateReceived -= World_WeatherUpdateReceived;
             base.Dispose();
         }
 
@@ -166,7 +196,7 @@ namespace Alvatec.InfiniteRunway.UI
         /// </summary>
         internal void Show(Vector2 position, ref Rectangle maxBounds)
 		{
-            var bounds = new Rectangle((int)position.X + 270, (int)position.Y - 100, 420, 300);
+            var bounds = new Rectangle((int)position.X + 270, (int)position.Y - 100, 420, 366);
             bounds.X = MathHelper.Clamp(bounds.X, maxBounds.Left, maxBounds.Right - bounds.Width);
             bounds.Y = MathHelper.Clamp(bounds.Y, maxBounds.Top, maxBounds.Bottom - bounds.Height);
             Bounds = bounds;

@@ -19,5 +19,6 @@ namespace Alvatec.InfiniteRunway.UI
         public static string MapItemRunway = "Runway {0}: {1:000}\u00B0, {2:0} ft";
         public static string MapItemVOR = "VOR {0:0.00} MHz";
         public static string MapItemFix = "Fix";
+        public static string MapItemWeather = "{0}: wind {1}, visibility {2}, {3}, {4}/{5}, {6}, {7}";
     }
 }

@@ -77,7 +77,7 @@ namespace Program.Tests
             FileSystem.AppDataRoot = appData;
         }
 
-        static void WaitUntil(Func<bool> done, params ATCManager[] programs)
+        internal static void WaitUntil(Func<bool> done, params ATCManager[] programs)
         {
             var watch = Stopwatch.StartNew();
             while (!done() && watch.ElapsedMilliseconds < 20000)
@@ -90,14 +90,14 @@ namespace Program.Tests
             Assert.True(done());
         }
 
-        static T Show<T>(T page) where T : PageBase
+        internal static T Show<T>(T page) where T : PageBase
         {
             PageManager.ResetPage(page);
             PageManager.Update(0);
             return page;
         }
 
-        static void Tap(string text)
+        internal static void Tap(string text)
         {
             PageManager.Update(0);
             TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
@@ -107,7 +107,7 @@ namespace Program.Tests
         /// Signs up and in as name; subscribed, the Live membership is paid in the store by this
         /// test and bought on the program's purchase page.
         /// </summary>
-        static void SignUp(string name, bool subscribed = true)
+        internal static void SignUp(string name, bool subscribed = true)
         {
             Settings.AddSetting("SignInAccount", name);
             Assert.True(AuthenticationManager.Authenticate(AuthProvider.Facebook).Result);
@@ -125,7 +125,7 @@ namespace Program.Tests
         /// The Live menu's Servers page lists the server's sessions; Use server makes the picked
         /// one the session of the flights.
         /// </summary>
-        static void ChooseSession(int index)
+        internal static void ChooseSession(int index)
         {
             Show(new IntroPage());
             Tap("Multiplayer");
@@ -142,7 +142,7 @@ namespace Program.Tests
         /// Another program joining the session chosen, as the person signed in now; it makes no
         /// reports of the flight of this process.
         /// </summary>
-        static ATCManager Join(string callSign)
+        internal static ATCManager Join(string callSign)
         {
             var program = new ATCManager { DisablePositionReports = true };
             program.Connect(new WorldEntity { CallSign = callSign });

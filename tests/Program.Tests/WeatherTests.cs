@@ -1,6 +1,10 @@
 using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
+using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.Weather;
 using Xunit;
 using Runway = Alvatec.InfiniteRunway.Weather.Runway;
@@ -136,6 +140,79 @@ namespace Program.Tests
             var time = new WxTime();
             time.SetValue(1440 + 90, "Z");
             Assert.Equal("1 01:30 Z", time.TextandUnit);
+        }
+    }
+
+    /// <summary>
+    /// A live session's weather, set on the game server stand-in, in the flight and on the map.
+    /// </summary>
+    public class SessionWeatherTests : System.IDisposable
+    {
+        const float Frame = 1 / 60f;
+        readonly LiveTests live = new LiveTests();
+
+        public void Dispose()
+        {
+            live.Dispose();
+        }
+
+        /// <summary>
+        /// Signs up, chooses the first session and gives it these weather settings.
+        /// </summary>
+        static void JoinSessionWith(string name, WeatherSettings settings)
+        {
+            LiveTests.SignUp(name);
+            LiveTests.ChooseSession(0);
+            string address = Alvatec.InfiniteRunway.Core.Utils.Settings.ServerAddress("https://live.example/live/" + Alvatec.InfiniteRunway.Cloud.Session.MultiplayerSessionID + "/weather/settings");
+            var sent = new System.Net.Http.HttpClient().PostAsync(address, new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(settings))).Result;
+            Assert.True(sent.IsSuccessStatusCode);
+        }
+
+        [Fact]
+        public void TheNearestStationsReportMovesTheFlightsWindTowardIt()
+        {
+            JoinSessionWith("wes", new WeatherSettings { WeatherStations = new[]
+            {
+                new WeatherStation { ICAO = "KSFO", Metar = "KSFO 141200Z 18030KT 9999 15/10 Q1013" },
+                new WeatherStation { ICAO = "KHAF", Metar = "KHAF 141200Z 36005KT 9999 15/10 Q1013" },
+            } });
+            PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
+            LiveTests.Tap(Strings.OK);
+            LiveTests.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
+            var flight = (LoadingPage)PageManager.CurrentPage;
+            while (!flight.Core.Initialized) flight.Udpate(Frame);
+            Atmosphere atmosphere = flight.Core.Atmosphere;
+            Assert.Equal(0, atmosphere.WindSpeed);
+
+            // KSFO's report, 180° at 30 kt (15.4 m/s), is the one the wind eases toward.
+            LiveTests.WaitUntil(() => { flight.Udpate(Frame); return atmosphere.WindSpeed > 1; });
+            Assert.InRange(atmosphere.WindDirection, 180, 269);
+            Assert.InRange(atmosphere.WindSpeed, 1, 15);
+            // Signed out first: the logbook's upload waits for a signed-in flight's.
+            InfiniteFlightCloudService.SignOut();
+            flight.Core.EndFlight();
+        }
+
+        [Fact]
+        public void AnAirportTappedOnTheMapShowsItsDecodedReport()
+        {
+            JoinSessionWith("wyn", new WeatherSettings { GlobalOverride = "KHAF 141200Z 09005G15KT 9999 FEW012 BKN030 15/10 Q1013" });
+            ATCManager program = LiveTests.Join("WYN1");
+            ATCManager.Instance = program;
+            var core = FlightTests.Load(new Situation());
+            core.Update(Frame);
+            var page = new NavigationPage();
+            UIManager.Instance.Root = page;
+            page.Bounds = new Rectangle(0, 0, 1024, 768);
+            page.Update(0);
+            TestUi.Tap(page.CurrentMap.ToScreen(37.5134, -122.5012));
+            Assert.Equal("KHAF", page.CurrentMap.SelectedItem.ICAO);
+            UIManager.Instance.ModalDialog = null;
+
+            string shown = string.Format(Strings.MapItemWeather, "14 12:00 Z", "90° 5 KNOTS G 15 KNOTS", ">10 KM", "FEW 1200 FT, BKN 3000 FT", "15 C", "10 C", "1013 mBar", "MVFR");
+            LiveTests.WaitUntil(() => TestUi.Find<TextBlock>(page.InfoControl).Any(t => t.Text == shown), program);
+            InfiniteFlightCloudService.SignOut();
+            core.EndFlight();
         }
     }
 }
