@@ -215,6 +215,14 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public Frequency[] ActiveFacilities { get; private set; } = new Frequency[0];
 
+        /// <summary>
+        /// Whether a tower controls the airport in the live world of the moment.
+        /// </summary>
+        public static bool HasTower(Place airport)
+        {
+            return Instance != null && Instance.ActiveFacilities.Any(f => f.Type == ATCEntityType.TWR && f.Airport == airport.ICAO);
+        }
+
         public ATCManager()
         {
             airplanes = new List<NetworkedAircraft>();

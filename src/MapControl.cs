@@ -109,7 +109,6 @@ namespace Alvatec.InfiniteRunway
 		public override string Name { get { return airway.AirwayID;  } }
 	}
 
-#if LIVE
     public class NotamMapItem : MapItem
     {
 		Notam notam;
@@ -118,11 +117,10 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// Both names come from the notice; reading them before Notam is set throws.
 		/// </summary>
-		public override string ICAO { get { return notam.Code; } }
-		public override string Name { get { return notam.Text; } }
+		public override string ICAO { get { return notam.ICAO; } }
+		public override string Name { get { return notam.ShortMessage; } }
 		public bool Active { set { active = value; } }
 	}
-#endif
 
 	public class AirspaceMapItem : MapItem
 	{

@@ -74,7 +74,7 @@ namespace Alvatec.InfiniteRunway
         public int Id { private get; set; }
         
         [DataMember]
-        public string ICAO { private get; set; }
+        public string ICAO { get; set; }
         
         /// <summary>
         /// Floor and Ceiling are nullable so a notice may leave either altitude bound open.

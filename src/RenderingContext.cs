@@ -146,5 +146,13 @@ namespace Alvatec.Framework
         {
             DrawString(font, 0, text, bounds, horizontalAlignment, verticalAlignment, trimming, clip, color);
         }
+
+        /// <summary>
+        /// Text at a point, in the font's own size.
+        /// </summary>
+        public void DrawString(string text, int font, Color color, Vector2 position)
+        {
+            SpriteBatch.DrawString(FontHelper.Get(font, 0), text, position, color * Opacity);
+        }
     }
 }

@@ -17,6 +17,11 @@ namespace Alvatec.Framework
         public static readonly Color AccentColor2 = new Color(255, 176, 32);
         public static readonly Color AlternatingColor = new Color(12, 12, 12, 12);
         public static readonly Color LineColor = new Color(150, 160, 175);
+        /// <summary>
+        /// Airports and facilities in lists: pink where a tower is, white elsewhere.
+        /// </summary>
+        public static readonly Color EntityColor = Color.White;
+        public static readonly Color ToweredEntityColor = Color.LightPink;
         public static readonly Color PassColor = new Color(96, 200, 110);
         public static readonly Color FailColor = new Color(230, 72, 72);
         public static readonly int BoldFont = FontHelper.CreateFont("Sans Bold", 18);

@@ -60,8 +60,7 @@ namespace Alvatec.InfiniteRunway.UI
             // x + 23.
             base.RenderItem(context, yIndex, item, new Microsoft.Xna.Framework.Rectangle(bounds.X + 46, bounds.Y, bounds.Width - 46, bounds.Height), foregroundColor);
 
-#if ATC
-            Facility facility = item as Facility;
+            ActiveATCFacility facility = item as ActiveATCFacility;
 
             if (facility != null)
             {
@@ -75,9 +74,8 @@ namespace Alvatec.InfiniteRunway.UI
             {
                 // Airport icons take the towered colour when the simulator's ATC reports a tower
                 // there.
-                context.DrawString("Facility", iconFont, IRSimulator.Instance.FDM.Atc.HasTower(airport) ? UIResources.ToweredEntityColor : UIResources.EntityColor, new Microsoft.Xna.Framework.Vector2(bounds.Left + 23 - (context.MeasureString("Facility", iconFont).X / 2), bounds.Top + ((bounds.Height - context.MeasureString("Facility", iconFont).Y) / 2)));
+                context.DrawString("Facility", iconFont, ATCManager.HasTower(airport) ? UIResources.ToweredEntityColor : UIResources.EntityColor, new Microsoft.Xna.Framework.Vector2(bounds.Left + 23 - (context.MeasureString("Facility", iconFont).X / 2), bounds.Top + ((bounds.Height - context.MeasureString("Facility", iconFont).Y) / 2)));
             }
-#endif
         }
 
         public void Open(Microsoft.Xna.Framework.Vector2 position, int width)
@@ -113,7 +111,6 @@ namespace Alvatec.InfiniteRunway.UI
             Height = height;
             base.Render(context);
 
-#if ATC
             if (toweredAirportTexture == null)
             {
                 toweredAirportTexture = PageBase.ContentCache.Load<Texture2D>(@"Textures/UI/Symbols/ControlTower");
@@ -124,7 +121,7 @@ namespace Alvatec.InfiniteRunway.UI
             // the last row gets no icon texture.
             for (int i = 1; i < Items.Count; i++)
             {
-                Facility facility = Items[i - 1] as Facility;
+                ActiveATCFacility facility = Items[i - 1] as ActiveATCFacility;
 
                 if (facility != null)
                 {
@@ -132,7 +129,6 @@ namespace Alvatec.InfiniteRunway.UI
                     context.Draw((facility.Type == FacilityType.Tower) ? toweredAirportTexture : nonToweredAirportTexture, new Microsoft.Xna.Framework.Rectangle(bounds.X + 12, bounds.Y + 12, 22, 22), (facility.Type == FacilityType.Tower) ? UIResources.ToweredEntityColor : UIResources.EntityColor);
                 }
             }
-#endif
 
         }
 
