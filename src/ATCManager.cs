@@ -1,6 +1,7 @@
 using Alvatec.InfiniteRunway.Cloud;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alvatec.InfiniteRunway.ATC;
 using ProtoBuf;
 using System.Net.Http;
@@ -8,6 +9,8 @@ using System.Net.Http.Headers;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.ATC.Logging;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -50,26 +53,17 @@ namespace Alvatec.InfiniteRunway
 
         public MessageShortcutManager MessageShortcutManager
         {
-            set
-            {
-
-            }
+            get { return shortcutMessageManager; }
         }
 
         public bool FrequencyBusy
         {
-            set
-            {
-
-            }
+            get { return frequencyBusy; }
         }
 
         public NetworkStatusInfo NetworkStatus
         {
-            set
-            {
-
-            }
+            get { return networkStatus; }
         }
 
         public event EventHandler ReconnectionStarted;
@@ -201,8 +195,76 @@ namespace Alvatec.InfiniteRunway
 
         }
 
+        /// <summary>
+        /// The manager of the live flight of the moment.
+        /// </summary>
+        public static ATCManager Instance { get; set; }
+
+        /// <summary>
+        /// The strips of the other pilots connected, as the controller follows them.
+        /// </summary>
+        public readonly List<FlightProgressStrip> ConnectedHuman = new List<FlightProgressStrip>();
+
+        /// <summary>
+        /// The entities of the world by their ID, as their information came.
+        /// </summary>
+        readonly Dictionary<Guid, WorldEntity> entities = new Dictionary<Guid, WorldEntity>();
+
+        /// <summary>
+        /// The ATC facilities open in the session, with their frequencies.
+        /// </summary>
+        public Frequency[] ActiveFacilities { get; private set; } = new Frequency[0];
+
+        /// <summary>
+        /// Whether a tower controls the airport in the live world of the moment.
+        /// </summary>
+        public static bool HasTower(Place airport)
+        {
+            return Instance != null && Instance.ActiveFacilities.Any(f => f.Type == ATCEntityType.TWR && f.Airport == airport.ICAO);
+        }
+
         public ATCManager()
         {
+            airplanes = new List<NetworkedAircraft>();
+            stateUpdatesCache = new Dictionary<int, AircraftStateInfo>();
+            messageManager = new ATCMessageManager();
+            networkStatus = new NetworkStatusInfo();
+            airplaneLoaderQueue = new AirplaneLoaderQueue();
+            r = new Random();
+            shortcutMessageManager = new MessageShortcutManager(this);
+        }
+
+        public void Destroy()
+        {
+            Disconnect();
+            shortcutMessageManager.Destroy();
+        }
+
+        /// <summary>
+        /// Files the flight plan with the world: it goes with the next exchange.
+        /// </summary>
+        public void FileFlightPlan(bool silent)
+        {
+            flightPlanUpdated = false;
+            flightPlanUpdateTime = 0;
+        }
+
+        /// <summary>
+        /// Sends a message on its frequency, from this user.
+        /// </summary>
+        public void SendMessage(MessageBase message)
+        {
+            message.CallSign = entity.CallSign;
+            message.UserID = entity.UserID;
+            world.SendMessage(message);
+        }
+
+        /// <summary>
+        /// Listens on the frequencies given (COM1 and COM2), and no others.
+        /// </summary>
+        public void Tune(params Guid[] frequencies)
+        {
+            world.Frequencies = new HashSet<Guid>(frequencies);
         }
 
         public static void UpdateAirlpaneCount()
@@ -254,39 +316,27 @@ namespace Alvatec.InfiniteRunway
 
         public NetworkedATCWorld World
         {
-            set
-            {
-
-            }
+            get { return world; }
         }
 
         WorldEntity entity;
 
         public WorldEntity Entity
         {
-            set
-            {
-
-            }
+            get { return entity; }
         }
 
         ATCMessageManager messageManager;
 
         public ATCMessageManager MessageManager
         {
-            set
-            {
-
-            }
+            get { return messageManager; }
         }
         List<NetworkedAircraft> airplanes;
 
         public List<NetworkedAircraft> Airplanes
         {
-            set
-            {
-
-            }
+            get { return airplanes; }
         }
 
         
@@ -336,7 +386,11 @@ namespace Alvatec.InfiniteRunway
 
         internal void Disconnect()
         {
-
+            if (world == null)
+                return;
+            DisconnectWorldEvents();
+            world.Disconnect();
+            RemoveAllAircraft();
         }
 
         internal void Reconnect()
@@ -352,7 +406,15 @@ namespace Alvatec.InfiniteRunway
 
         public void Connect()
         {
-
+            var user = InfiniteFlightCloudService.UserInfo;
+            var core = Core.InfiniteRunwayCore.Instance;
+            var aircraft = core != null && core.CurrentSituation != null ? DynamicList.Aircraft[core.CurrentSituation.AircraftId] : null;
+            Connect(new WorldEntity
+            {
+                CallSign = user != null ? user.CallSign : null,
+                AircraftID = aircraft != null ? aircraft.ID : Guid.Empty,
+                AircraftName = aircraft != null ? aircraft.Name : null,
+            });
         }
 
         /// <summary>
@@ -361,19 +423,38 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public async void Connect(WorldEntity entity)
         {
-
+            this.entity = entity;
+            connectionPending = true;
+            ConnectInternal();
+            world.Connect(entity);
+            await System.Threading.Tasks.Task.Yield();
         }
 
         private void ConnectInternal()
         {
-
+            world = new NetworkedATCWorld(Session.MultiplayerSessionID.ToString());
+            // The radio starts on unicom.
+            world.Frequencies.Add(Guid.Empty);
+            world.ConnectionEstablished += World_ConnectionEstablished;
+            world.ConnectionFailed += World_ConnectionFailed;
+            world.Disconnected += World_Disconnected;
+            world.PositionReportListReceived += World_PositionReportListReceived;
+            world.AircraftStateUpdateListReceived += World_AircraftStateUpdateListReceived;
+            world.EntityInfoUpdateListReceived += World_EntityInfoUpdateListReceived;
+            world.DisconnectedEntitiesListReceived += World_DisconnectedEntitiesListReceived;
+            world.ActiveATCListReceived += World_ActiveATCListReceived;
+            world.MessageReceived += World_MessageReceived;
+            world.MessageSent += World_MessageSent;
+            world.PongReceived += World_PongReceived;
+            if (Core.InfiniteRunwayCore.Instance != null)
+                Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged += FlightPlan_FlightPlanChanged;
         }
 
 
 
         private void World_ActiveATCListReceived(object sender, ActiveATCListEventArgs e)
         {
-
+            ActiveFacilities = e.Facilities;
         }
 
         private void World_CallSignUpdateReceived(object sender, CallSignUpdateEventArgs e)
@@ -396,7 +477,9 @@ namespace Alvatec.InfiniteRunway
 
         private void World_PongReceived(object sender, PongReceivedEventArgs e)
         {
-
+            currentHighPriorityPing = currentLowPriorityPing = e.Milliseconds;
+            networkStatus.Ping = e.Milliseconds;
+            networkStatus.Received++;
         }
 
         private void SetStartPosition()
@@ -411,7 +494,8 @@ namespace Alvatec.InfiniteRunway
 
         private void World_ConnectionFailed(object sender, EventArgs e)
         {
-
+            connectionPending = false;
+            HandleDisconnection();
         }
 
         private void HandleReconnection()
@@ -421,12 +505,25 @@ namespace Alvatec.InfiniteRunway
 
         private void HandleDisconnection()
         {
-
+            RemoveAllAircraft();
+            connectionRecovery = false;
         }
 
         private void DisconnectWorldEvents()
         {
-
+            world.ConnectionEstablished -= World_ConnectionEstablished;
+            world.ConnectionFailed -= World_ConnectionFailed;
+            world.Disconnected -= World_Disconnected;
+            world.PositionReportListReceived -= World_PositionReportListReceived;
+            world.AircraftStateUpdateListReceived -= World_AircraftStateUpdateListReceived;
+            world.EntityInfoUpdateListReceived -= World_EntityInfoUpdateListReceived;
+            world.DisconnectedEntitiesListReceived -= World_DisconnectedEntitiesListReceived;
+            world.ActiveATCListReceived -= World_ActiveATCListReceived;
+            world.MessageReceived -= World_MessageReceived;
+            world.MessageSent -= World_MessageSent;
+            world.PongReceived -= World_PongReceived;
+            if (Core.InfiniteRunwayCore.Instance != null)
+                Core.InfiniteRunwayCore.Instance.FlightPlan.FlightPlanChanged -= FlightPlan_FlightPlanChanged;
         }
 
         public void UpdateCallsign(string callsign)
@@ -436,7 +533,7 @@ namespace Alvatec.InfiniteRunway
 
         private void World_Disconnected(object sender, DisconnectionEventArgs e)
         {
-
+            HandleDisconnection();
         }
 
         private void UpdateDisabledStates()
@@ -445,44 +542,84 @@ namespace Alvatec.InfiniteRunway
 
         private void RemoveAllAircraft()
         {
+            foreach (NetworkedAircraft aircraft in airplanes.ToArray())
+                RemoveAircraft(aircraft);
         }
 
         private void UpdateLightStates(float dt)
         {
-           
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            var state = core.Aircraft.State;
+            if (state.StrobeLights == lastStrobeState && state.NavLights == lastNavLightsState && state.LandingLights == lastLandingLightState && state.BeaconLights == lastBeaconState)
+                return;
+            lastStrobeState = state.StrobeLights;
+            lastNavLightsState = state.NavLights;
+            lastLandingLightState = state.LandingLights;
+            lastBeaconState = state.BeaconLights;
+            // The lights go as one byte: strobe, navigation, landing and beacon lights.
+            int lights = (lastStrobeState ? 1 : 0) | (lastNavLightsState ? 2 : 0) | (lastLandingLightState ? 4 : 0) | (lastBeaconState ? 8 : 0);
+            QueueStateUpdate((int)AircraftStateType.Lights, lights.ToString(), false);
         }
 
         private void World_ConnectionEstablished(object sender, EventArgs e)
         {
-
+            connectionPending = false;
+            entity = world.Entity;
+            positionUpdatePending = true;
         }
 
         
 
 
+        /// <summary>
+        /// The gear, flaps, spoilers and reverse of the user's aircraft as last sent.
+        /// </summary>
+        int[] lastAircraftStates;
+
+        /// <summary>
+        /// Tells the handlers of the changes of the aircraft's gear, flaps, spoilers and reverse.
+        /// </summary>
+        private void UpdateAircraftStates()
+        {
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Aircraft == null)
+                return;
+            var aircraft = core.Aircraft;
+            var states = new[] { (int)aircraft.State.GearState, aircraft.FlapsIndex, (int)aircraft.State.SpoilersCommandState, aircraft.State.ReverseThrustState ? 1 : 0 };
+            var handlers = new EventHandler[] { Aircraft_GearStateChanged, Aircraft_FlapsIndexChanged, Aircraft_SpoilersStateChanged, Aircraft_ReverseStateChanged };
+            for (int i = 0; i < states.Length; i++)
+                if (lastAircraftStates == null || lastAircraftStates[i] != states[i])
+                    handlers[i](aircraft, EventArgs.Empty);
+            lastAircraftStates = states;
+        }
+
         private void FlightPlan_FlightPlanChanged(object sender, EventArgs e)
         {
-            
+            flightPlanUpdated = false;
+            flightPlanUpdateTime = 2f;
         }
 
         private void Aircraft_SpoilersStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Spoilers, ((int)((Core.UserAircraft)sender).State.SpoilersCommandState).ToString(), false);
         }
 
 
         private void Aircraft_ReverseStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Reverse, ((Core.UserAircraft)sender).State.ReverseThrustState ? "1" : "0", false);
         }
 
         private void Aircraft_GearStateChanged(object sender, EventArgs e)
         {
-
+            QueueStateUpdate((int)AircraftStateType.Gear, ((int)((Core.UserAircraft)sender).State.GearState).ToString(), false);
         }
 
         private void Aircraft_FlapsIndexChanged(object sender, EventArgs e)
         {
+            QueueStateUpdate((int)AircraftStateType.Flaps, ((Core.UserAircraft)sender).FlapsIndex.ToString(), false);
         }
 
 
@@ -493,7 +630,7 @@ namespace Alvatec.InfiniteRunway
 
         private void World_AircraftStateUpdateListReceived(object sender, AircraftStateUpdateListEventArgs e)
         {
-
+            ApplyStateChange(e);
         }
 
         /// <summary>
@@ -501,29 +638,54 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void ApplyStateChange(AircraftStateUpdateListEventArgs e)
         {
-
+            foreach (AircraftStateInfo state in e.States)
+            {
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == state.EntityID);
+                if (aircraft == null)
+                    continue;
+                // The values come as text: lights as a byte, parts as a flag, an airport
+                // configuration as its name, the others as numbers.
+                string value = Convert.ToString(state.Value, System.Globalization.CultureInfo.InvariantCulture);
+                state.Value = state.Type == 1 ? (object)byte.Parse(value) : state.Type == 2 ? bool.Parse(value) : state.Type == 3 ? (object)value : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                aircraft.ApplyStateChange(new[] { state });
+            }
         }
 
         private void World_EntityInfoUpdateListReceived(object sender, EntityInfoUpdateListEventArgs e)
         {
-
+            foreach (WorldEntity info in e.Entities)
+                entities[info.ID] = info;
         }
 
         private void World_DisconnectedEntitiesListReceived(object sender, DisconnectedEntitiesListEventArgs e)
         {
-
+            foreach (Guid id in e.Entities)
+            {
+                entities.Remove(id);
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == id);
+                if (aircraft != null)
+                    aircraft.TimedOut = true;
+            }
         }
 
         private void RemoveAircraft(NetworkedAircraft aircraft)
         {
-
+            airplanes.Remove(aircraft);
+            aircraft.Dispose();
+            if (AircraftRemoved != null)
+                AircraftRemoved(aircraft, EventArgs.Empty);
         }
 
+        bool disablePositionReports;
+
+        /// <summary>
+        /// Stops the reports of the user's aircraft, e.g. for a program that only watches.
+        /// </summary>
         public bool DisablePositionReports
         {
             set
             {
-
+                disablePositionReports = value;
             }
         }
 
@@ -532,7 +694,33 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void Update(float p)
         {
-
+            if (world == null)
+                return;
+            world.Update();
+            totalTime += p;
+            flightPlanUpdateTime -= p;
+            if (world.IsConnected && !connectionPending)
+            {
+                if (!flightPlanUpdated && flightPlanUpdateTime <= 0)
+                    SendFlightPlanUpdate();
+                SendPositionReport();
+                UpdateLightStates(p);
+                UpdateAircraftStates();
+                SendStateUpates();
+            }
+            foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())
+            {
+                airplanes.Add(aircraft);
+                if (AircraftAdded != null)
+                    AircraftAdded(aircraft, EventArgs.Empty);
+            }
+            // An aircraft gone from the world, or silent, stays for the removal time and then goes.
+            foreach (NetworkedAircraft aircraft in airplanes.ToArray())
+            {
+                aircraft.Update(p);
+                if (totalTime - aircraft.LastReportTime > AircraftRemovalTime)
+                    RemoveAircraft(aircraft);
+            }
         }
 
 
@@ -596,19 +784,43 @@ namespace Alvatec.InfiniteRunway
 
         private void SendFlightPlanUpdate()
         {
-            
+            flightPlanUpdated = true;
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null)
+                return;
+            var waypoints = core.FlightPlan.Waypoints;
+            entity.Destination = waypoints.Count > 0 ? waypoints[waypoints.Count - 1].ICAO : null;
+            world.UpdateEntity(entity);
         }
 
         private void SendPositionReport()
         {
-
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            long now = Environment.TickCount64;
+            if (disablePositionReports || core == null || core.Aircraft == null || !positionUpdatePending && now - lastPositionReport < ATC.HttpClient.AirplaneUpdateIntervalMilliseconds)
+                return;
+            positionUpdatePending = false;
+            lastPositionReport = now;
+            var state = core.Aircraft.State;
+            Coordinate location = core.ToCoordinate(state.Position);
+            world.SendPositionReport(new PositionReport
+            {
+                Latitude = location.Latitude,
+                Longitude = location.Longitude,
+                Altitude = location.Altitude,
+                Track = state.HeadingTrue,
+                Speed = state.GroundSpeedKts,
+                VerticalSpeed = state.VerticalSpeed,
+            });
+            networkStatus.Sent++;
         }
 
         private void SendStateUpates()
         {
-            
-
+            if (stateUpdatesCache.Count == 0)
+                return;
+            world.SendStateUpdates(stateUpdatesCache.Values);
+            stateUpdatesCache.Clear();
         }
 
 
@@ -618,16 +830,39 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void QueueStateUpdate(int propertyId, string value, bool force)
         {
+            AircraftStateInfo queued;
+            if (!force && stateUpdatesCache.TryGetValue(propertyId, out queued) && (string)queued.Value == value)
+                return;
+            stateUpdatesCache[propertyId] = new AircraftStateInfo { Type = propertyId, Value = value };
         }
 
         private void World_PositionReportListReceived(object sender, PositionReportListEventArgs e)
         {
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            foreach (PositionReport report in e.Reports)
+            {
+                Guid id = Guid.Parse(report.Id);
+                WorldEntity info;
+                if (!entities.TryGetValue(id, out info))
+                    continue;
+                NetworkedAircraft aircraft = airplanes.Find(a => a.Id == id) ?? airplaneLoaderQueue.Find(id);
+                if (aircraft == null)
+                {
+                    aircraft = new NetworkedAircraft(id, info.CallSign ?? info.DisplayName);
+                    airplaneLoaderQueue.Add(aircraft, DynamicList.Aircraft.Find(a => a.ID == info.AircraftID));
+                }
+                var coordinate = new Coordinate(report.Latitude, report.Longitude) { Altitude = report.Altitude };
+                Vector3 location = core == null ? Vector3.Zero : core.ToPosition(coordinate);
+                float track = MathHelper.ToRadians((float)report.Track), speed = (float)report.Speed * 0.514444f;
+                aircraft.Report(report, location, new Vector3((float)Math.Sin(track) * speed, (float)report.VerticalSpeed, -(float)Math.Cos(track) * speed), coordinate);
+                aircraft.LastReportTime = totalTime;
+            }
         }
 
         private void World_MessageSent(object sender, ATCMessageReceivedEventArgs e)
         {
-
+            if (MessageSent != null)
+                MessageSent(this, e);
         }
 
         /// <summary>
@@ -645,38 +880,54 @@ namespace Alvatec.InfiniteRunway
 
         private void World_MessageReceived(object sender, ATCMessageReceivedEventArgs e)
         {
-
+            messageManager.Log.Add(e.Message);
+            if (MessageReceived != null)
+                MessageReceived(this, e);
         }
 
         internal void Render()
         {
-
+            RenderAirplanes();
         }
 
         public void RenderAirplaneMarkers(RenderingContext renderingContext)
         {
-            
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.CurrentCamera == null)
+                return;
+            // Each aircraft in front of the camera is named where it is on the screen.
+            Viewport viewport = renderingContext.Game.GraphicsDevice.Viewport;
+            foreach (NetworkedAircraft aircraft in airplanes)
+            {
+                Vector3 place = viewport.Project(aircraft.AirplaneEntity.LocalPosition + new Vector3(0, 8, 0), core.CurrentCamera.Projection, core.CurrentCamera.View, Matrix.Identity);
+                if (place.Z < 0 || place.Z > 1)
+                    continue;
+                renderingContext.DrawString(UIResources.NormalFont, UIResources.FontSizeSmall, aircraft.Name + " " + aircraft.Label, new Rectangle((int)place.X - 150, (int)place.Y - 30, 300, 30), HorizontalAlignment.Center, VerticalAlignment.Bottom, Trimming.None, false, Color.White);
+            }
         }
 
         private void RenderAirplanes()
         {
-
+            var core = Core.InfiniteRunwayCore.Instance;
+            if (core == null || core.Earth == null || core.CurrentCamera == null)
+                return;
+            core.Earth.RenderTraffic(airplanes.Select(a => Matrix.CreateFromQuaternion(a.AirplaneEntity.LocalRotation) * Matrix.CreateTranslation(a.AirplaneEntity.LocalPosition)), core.CurrentCamera, core.ShadingData, core.FogQuality);
         }
 
         internal void ReportUser(Guid guid, string initiatorName, double ghostingTime = 0)
         {
-
+            world.Send("report", new { UserID = guid, Initiator = initiatorName, GhostingTime = ghostingTime });
         }
 
 
         internal void RateUser(ControllerRatingRequest currentMessage)
         {
-
-
+            world.Send("rate", currentMessage);
         }
 
         internal void GhostUser()
         {
+            world.Send("ghost", new { UserID = entity.UserID });
         }
 
         ATCFlightStrip aircraftFlightStrip;

@@ -11,6 +11,7 @@ using Alvatec.InfiniteRunway.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Microsoft.Xna.Framework;
 using Alvatec.InfiniteRunway.ATC;
+using Alvatec.InfiniteRunway.ATC.Utils;
 using InfiniteFlight;
 using Microsoft.WindowsAzure.MobileServices;
 
@@ -44,9 +45,7 @@ namespace Alvatec.InfiniteRunway.Core
         protected string loadingStateString;
         private bool isObserver;
         protected AircraftManager aircraftManager;
-#if ATC
         private ATCManager atcManager;
-#endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
         private StateManager stateManager;
@@ -79,9 +78,7 @@ namespace Alvatec.InfiniteRunway.Core
         private float targetWindVelocity;
         private float targetGustVelocity;
         private float targetWindDirection;
-#if ATC
         private FlightRatingResults lastFlightRating;
-#endif
         private DateTime flightStart;
 
         /// <summary>
@@ -169,13 +166,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if ATC
         public ATCManager ATCManager
         {
             get { return atcManager; }
             set { atcManager = value; }
         }
-#endif
 
         public IAircraftPhysicsEngine PhysicsEngine
         {
@@ -409,13 +404,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { this.disableWeightAndBalance = value; }
         }
 
-#if ATC
         public FlightRatingResults LastFlightRating
         {
             get { return this.lastFlightRating; }
             set { this.lastFlightRating = value; }
         }
-#endif
 
         #endregion
 
@@ -472,7 +465,6 @@ namespace Alvatec.InfiniteRunway.Core
 
         internal void Uninitialize()
         {
-#if LIVE
             // Unsubscribe the disconnection handler before the manager is destroyed and the queue
             // is dropped, so a late packet cannot reach this core after teardown.
             if (this.aircraftManager != null && this.aircraftManager.ConnectionQueue != null)
@@ -480,9 +472,7 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.ConnectionQueue.PacketReceived -= new PacketReceivedEventHandler(this.World_DisconnectionPacketReceived);
                 this.aircraftManager.ConnectionQueue = null;
             }
-#endif
 
-#if LIVE
             // Checked again on its own because the block above only runs when a connection queue
             // exists; a manager without one must still be destroyed here.
             if (this.aircraftManager != null)
@@ -490,9 +480,7 @@ namespace Alvatec.InfiniteRunway.Core
                 this.aircraftManager.Destroy();
                 this.aircraftManager = null;
             }
-#endif
 
-#if ATC
 			// ATC is reached through a static instance, not this core's field, so it must be
 			// destroyed and cleared here or the next flight would find the old manager.
 			if (ATCManager.Instance != null)
@@ -500,7 +488,6 @@ namespace Alvatec.InfiniteRunway.Core
 				ATCManager.Instance.Destroy();
 				ATCManager.Instance = null;
 			}
-#endif
 
             // The user aircraft is destroyed and nulled so the Aircraft setter and the
             // disconnection handler see no aircraft once the flight is gone.
@@ -611,10 +598,6 @@ namespace Alvatec.InfiniteRunway.Core
             commands.FlapsFullUp.Executing = this.OnCommand6;
             commands.LandingGear.Executing = this.OnCommand7;
             commands.TogglePause.Executing = this.OnCommand8;
-            // The flight plan: waypoints by their identifiers, a leg by its number.
-            commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
-            commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
-            commands.ActivateFlightPlanLegCommand.Executing = p => this.FlightPlan.ActivateLeg(int.Parse(p[0].Value));
             // Spoilers, reversers, the tug, the autopilot and the lights.
             commands.Spoilers.Executing = this.OnCommand9;
             commands.ReverseThrust.Executing = this.OnCommand10;
@@ -625,6 +608,10 @@ namespace Alvatec.InfiniteRunway.Core
             commands.StrobeLightsCommand.Executing = p => this.OnCommand13(LightType.Strobe);
             commands.LandingLightsCommand.Executing = p => this.OnCommand13(LightType.Landing);
             commands.TaxiLightsCommand.Executing = p => this.OnCommand13(LightType.Taxi);
+            // The flight plan: waypoints by their identifiers, a leg by its number.
+            commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
+            commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
+            commands.ActivateFlightPlanLegCommand.Executing = p => this.FlightPlan.ActivateLeg(int.Parse(p[0].Value));
         }
 
         /// <summary>
@@ -655,11 +642,18 @@ namespace Alvatec.InfiniteRunway.Core
         }
 
 
-public void ConnectToLive()
+        /// <summary>
+        /// Joins the chosen session's world with this flight; a lost connection ends it.
+        /// </summary>
+        public void ConnectToLive()
         {
+            this.atcManager = ATCManager.Instance = new ATCManager();
+            this.atcManager.Connect();
+            this.aircraftManager = AircraftManager.Instance;
+            this.aircraftManager.ConnectionQueue = this.atcManager.World;
+            this.aircraftManager.ConnectionQueue.PacketReceived += new PacketReceivedEventHandler(this.World_DisconnectionPacketReceived);
         }
 
-#if LIVE
         /// <summary>
         /// Handles the disconnect packets sent by the connection queue while a multiplayer session
         /// is live.
@@ -670,13 +664,9 @@ public void ConnectToLive()
             // aircraft.
             if (e.Packet.DisconnectType == DisconnectTypes.PacketTimeout)
             {
-                // The root view controller is cast directly, so this throws if the key window's
-                // root is not an InfininiteFlightView.
-                InfininiteFlightView controller = (InfininiteFlightView)UIApplication.SharedApplication.KeyWindow.RootViewController;
-                // The current module is stored as the previous one before the switch, so the app
-                // can return to it after the lost connection screen.
-                InfininiteFlightView.perviousModule = InfininiteFlightView.currenteModule;
-                Delegates.UpdateModule(controller, ModuleType.Tools.Other.LostConnection);
+                // The flight ends and the Live menu comes back, telling that the connection is lost.
+                MessageBox.Show(Strings.LostConnection, Strings.DisconnectedFromLive);
+                PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
             }
             else if (e.Packet.DisconnectType == DisconnectTypes.CouldNotElectPilot)
             {
@@ -687,7 +677,6 @@ public void ConnectToLive()
                 }
             }
         }
-#endif
 
         protected void InitializeWeather()
         {
@@ -979,6 +968,7 @@ public void ConnectToLive()
                 this.UpdatePhysX(dt);
                 this.FlightAnalyzer.Update(dt);
             }
+            if (this.atcManager != null) this.atcManager.Update(dt);
             this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
@@ -1068,6 +1058,7 @@ public void ConnectToLive()
                 var aircraft = this.aircrafts[index] as UserAircraft;
                 if (aircraft != null) this.earth.RenderAircraft(aircraft, this._currentCamera, this.ShadingData, this.FogQuality);
             }
+            if (this.atcManager != null) this.atcManager.Render();
         }
 
         public void DisplayText(string format, params object[] items)
@@ -1398,7 +1389,6 @@ public void ConnectToLive()
         {
         }
 
-#if ATC
         /// <summary>
         /// Filing a flight plan is allowed only while playing, and the game is paused afterwards so
         /// the user can work with the ATC screen.
@@ -1417,7 +1407,6 @@ public void ConnectToLive()
                 }
             }
         }
-#endif
 
         /// <summary>
         /// The spoilers go from retracted to armed to extended, and back to retracted.

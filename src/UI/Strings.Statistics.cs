@@ -15,5 +15,13 @@ namespace Alvatec.InfiniteRunway.UI
         public static string NotamsFailed = "The notices could not be loaded.";
         public static string ServerMaintenance = "The service is down for maintenance.";
         public static string NewVersionRequired = "A newer version of the program is needed to connect.";
+        public static string noResults = "No results";
+        public static string Cost = "Cost";
+        public static string Experience = "Experience";
+        public static string Takeoffs = "Takeoffs";
+        public static string FuelConsumption = "Fuel consumption";
+        public static string Quality = "Quality";
+        public static string Violations = "Violations";
+        public static string Highscore = "Highscore";
     }
 }
