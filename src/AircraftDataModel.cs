@@ -16,6 +16,18 @@ namespace Alvatec.InfiniteRunway
 		private AircraftConfiguration configuration;
 
 		/// <summary>
+		/// When a mission was last started with this aircraft (UTC ticks), and that mission: the
+		/// one whose completion the aircraft can earn.
+		/// </summary>
+		public long LastMissionStarted { get; set; }
+		public string MissionCompletionAvailable { get; private set; }
+
+		public void RecomputeMissionCompletedAvailability(string mission)
+		{
+			MissionCompletionAvailable = mission;
+		}
+
+		/// <summary>
 		/// Sets the configuration.
 		/// </summary>
 		/// <value>The configuration.</value>

@@ -118,6 +118,8 @@ namespace Alvatec.InfiniteRunway
 			backButton.ButtonClicked += (sender, e) => PageManager.GoBack ();
 			okButton = new PurchaseButton { Margin = new Margin (40, 20) };
 			okButton.ButtonClicked += okButton_ButtonClicked;
+			missionsButton = new Button (Localize ("Missions"), false) { Margin = new Margin (40, 20) };
+			missionsButton.ButtonClicked += (sender, e) => ShowMissionsPage ();
 
 			mainGrid.ColumnDefinitions.AddRange (new[] { new ColumnDefinition (320f, 0f), new ColumnDefinition (0f, 1f, true), new ColumnDefinition (260f, 0f) });
 			mainGrid.RowDefinitions.AddRange (new[] { new RowDefinition (80f, 0f), new RowDefinition (0f, 1f) { HasStar = true }, new RowDefinition (100f, 0f) });
@@ -127,6 +129,7 @@ namespace Alvatec.InfiniteRunway
 			mainGrid.AddChild (2, 1, liveriesListbox);
 			mainGrid.AddChild (0, 2, backButton);
 			mainGrid.AddChild (2, 2, okButton);
+			mainGrid.AddChild (1, 2, missionsButton);
 
 			waitGrid = Overlay (new TextBlock { Text = Strings.Purchasing, FontSize = 24, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center });
 			errorHeader = new TextBlock { FontSize = 20, TextWrapping = TextWrapping.Wrap, TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
@@ -207,8 +210,14 @@ namespace Alvatec.InfiniteRunway
 				+ (dm.MMO > 0 ? string.Format (" - MMO {0:F2}", dm.MMO) : "");
 		}
 
+		/// <summary>
+		/// The missions flown with the aircraft chosen.
+		/// </summary>
 		void ShowMissionsPage ()
-		{ }
+		{
+			var dm = (AircraftDataModel)aircraftsListbox.SelectedItem;
+			PageManager.SetNextPage (new MissionsPage (MissionType.Mission, dm == null ? Guid.Empty : dm.ID));
+		}
 
 		/// <summary>
 		/// Each row: the maker and name, and what buying it takes when it is not owned.

@@ -174,6 +174,12 @@ namespace Alvatec.InfiniteRunway
         public float Heading { get; set; }
         public float Elevation { get; set; }
 
+        /// <summary>
+        /// A start in the air: the height above the ground (meters) and the speed (m/s).
+        /// </summary>
+        public float Altitude { get; set; }
+        public float Speed { get; set; }
+
         public override string ToString()
         {
             return AirportICAO + " " + RunwayName;

@@ -469,6 +469,8 @@ namespace Alvatec.InfiniteRunway
         Multiplayer = 1,
         [ProtoEnum]
         ATC = 2,
+        [ProtoEnum]
+        Spectator = 3,
     }
 
     public enum PlayState

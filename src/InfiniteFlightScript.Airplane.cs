@@ -17,7 +17,7 @@ namespace Alvatec.InfiniteRunway
 
 			// Runs once after one tick and removes itself, so the autopilot is switched off on the
 			// game loop rather than immediately.
-			a = GameManager.StartAction<AutopilotAction>(Compose.Transiting(1, delegate
+			a = InfiniteRunwayGame.StartAction<AutopilotAction>(Compose.Transiting(1, delegate
 				{
 					if (Autopilot.System.Enabled)
 						Autopilot.System.Enabled = false;

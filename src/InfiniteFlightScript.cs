@@ -99,7 +99,7 @@ namespace Alvatec.InfiniteRunway
 			{
 				if (icon == null)
 				{
-					ContentProvider contentProvider = Alvatec.Services.FindService<ContentProvider>();
+					InfiniteRunwayGame contentProvider = InfiniteRunwayGame.Instance;
 
 					icon = null;
 
@@ -137,7 +137,7 @@ namespace Alvatec.InfiniteRunway
 
 		public override void SetStartPosition()
 		{
-			GameManager.SetSituation(Situation, true);
+			InfiniteRunwayGame.SetSituation(Situation, true);
 		}
 
 		protected void ShowMessage(string message, float timeout)
@@ -146,9 +146,9 @@ namespace Alvatec.InfiniteRunway
 
 			// Takeoff clearance is withdrawn before every message, so showing text also holds the
 			// aircraft.
-			GameManager.GiveTakeoffClearance(false);
+			InfiniteRunwayGame.GiveTakeoffClearance(false);
 		
-			a = GameManager.StartAction<MessageAction>(Compose.Transiting(1, delegate
+			a = InfiniteRunwayGame.StartAction<MessageAction>(Compose.Transiting(1, delegate
 			{
 				// A timeout of zero selects the overload without a timeout. Any other value,
 				// including negative, is passed through.
@@ -167,11 +167,11 @@ namespace Alvatec.InfiniteRunway
 
 			// Puts the world back to a fixed state of noon, wind 10 at heading 100, then rebuilds
 			// five stacked weather layers.
-			a = GameManager.StartAction<WeatherAction>(Compose.Transiting(1, delegate
+			a = InfiniteRunwayGame.StartAction<WeatherAction>(Compose.Transiting(1, delegate
 				{
-					World.Time = new System.DateTime(2011, 1, 1, 12, 0, 0);
-					World.Weather.Wind.Speed = 10;
-					World.Weather.Wind.Heading = 100;
+					InfiniteRunwayCore.Instance.Time = new System.DateTime(2011, 1, 1, 12, 0, 0);
+					InfiniteRunwayCore.Instance.Weather.Wind.Speed = 10;
+					InfiniteRunwayCore.Instance.Weather.Wind.Heading = 100;
 
 					// Lower bounds for layers 1 to 4. Layer i starts where altitudes[i - 1] says,
 					// so layer 1 begins at 2000 and layer 4 at 30000. The last entry is never
@@ -182,7 +182,7 @@ namespace Alvatec.InfiniteRunway
 					{
 						// This assumes at least five layers, each with a first keyframe of type
 						// WeatherLayerKeyframe. Otherwise the cast or the index throws.
-						WeatherLayerKeyframe weather = (WeatherLayerKeyframe)World.Weather.Layers[i].Keyframes[0];
+						WeatherLayerKeyframe weather = (WeatherLayerKeyframe)InfiniteRunwayCore.Instance.Weather.Layers[i].Keyframes[0];
 
 						if (i == 0)
 						{
@@ -203,7 +203,7 @@ namespace Alvatec.InfiniteRunway
 
 					// Reset runs after all keyframes are edited so the new values are applied
 					// together.
-					World.Weather.Reset();
+					InfiniteRunwayCore.Instance.Weather.Reset();
 					RemoveAction(a);
 				}));
 		}

@@ -12,7 +12,7 @@ namespace Alvatec.InfiniteRunway
     /// and the rendering context, shows the home page, and each frame reads the fingers (the mouse
     /// is one), updates the page and draws it.
     /// </summary>
-    public class InfiniteRunwayGame : Game
+    public partial class InfiniteRunwayGame : Game
     {
         readonly GraphicsDeviceManager graphics;
 

@@ -65,6 +65,11 @@ namespace Alvatec.InfiniteRunway
 		{
 		}
 
+        public void SetHidden(bool hidden)
+        {
+            this.IsVisible = !hidden;
+        }
+
         internal void AutoHide(float p)
         {
         }

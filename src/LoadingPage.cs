@@ -93,8 +93,13 @@ namespace Alvatec.InfiniteRunway
             }
 
             if (!stateTextBlock.IsVisible)
+            {
+                InfiniteRunwayGame.UpdateScript(dt);
                 return;
+            }
             stateTextBlock.IsVisible = false;
+            // The mission or lesson flown, if any, starts where it starts.
+            InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
             // The debug page shows over the flight controls when the settings ask for it.
@@ -112,7 +117,10 @@ namespace Alvatec.InfiniteRunway
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
             if (flying)
+            {
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+                InfiniteRunwayGame.RenderScript();
+            }
             base.Render(context);
         }
 
@@ -131,6 +139,7 @@ namespace Alvatec.InfiniteRunway
         void EndFlight()
         {
             debugPage.NavigatedFrom();
+            InfiniteRunwayGame.EndScript();
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
             else if (Core != null)

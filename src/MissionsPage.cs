@@ -11,6 +11,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using System.Net.Http;
 using Microsoft.Xna.Framework.Input;
 using Alvatec.InfiniteRunway.Utils;
+using System.Linq;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -51,14 +52,53 @@ namespace Alvatec.InfiniteRunway
 			itemsListbox.Tapped += itemsListbox_SelectedIndexChanged;
 			
 			itemsListbox.RenderingItem += RenderingItem;
+			itemsListbox.Populate(((UIAircraft)DI.Aircraft).missions.Where(m => m.Type == missionType && (aircraftID == Guid.Empty || m.AircraftID == aircraftID)).OrderBy(m => m.Name));
+
+			CreatePage();
 		}
 
         public MissionsPage()
+            : this(MissionType.Mission, Guid.Empty)
         {
         }
 
+        /// <summary>
+        /// The list at the left, the description at the right, Fly under it and Back at the bottom.
+        /// </summary>
         void CreatePage()
 		{
+			var bounds = descriptionTextBlock.Bounds;
+			descriptionTextBlock.Margin = new Margin(bounds.X, bounds.Y, 0, 0);
+			descriptionTextBlock.Width = bounds.Width;
+			descriptionTextBlock.Height = bounds.Height;
+			descriptionTextBlock.HorizontalAlignment = HorizontalAlignment.Left;
+			descriptionTextBlock.VerticalAlignment = VerticalAlignment.Top;
+			itemsListbox.Margin = new Margin(20, 20, 340, 120);
+			var flyButton = new Button(Localize("Fly"), true) { Margin = new Margin(bounds.X, bounds.Bottom + 20, 0, 0), Width = bounds.Width, Height = 75, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
+			flyButton.ButtonClicked += delegate
+			{
+				var mission = itemsListbox.SelectedItem as Mission;
+				if (mission != null)
+					FlyMission(CreateScript(mission));
+			};
+			var backButton = new Button(Localize("Back"), false) { Width = 150, Height = 75, Margin = new Margin(20, 20), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Bottom };
+			backButton.ButtonClicked += (sender, e) => PageManager.GoBack();
+			mainGrid.AddChild(itemsListbox);
+			mainGrid.AddChild(descriptionTextBlock);
+			mainGrid.AddChild(flyButton);
+			mainGrid.AddChild(backButton);
+		}
+
+		/// <summary>
+		/// The mission's script, with the mission's attributes.
+		/// </summary>
+		static InfiniteFlightScript CreateScript(Mission mission)
+		{
+			var script = (InfiniteFlightScript)Activator.CreateInstance(Type.GetType(typeof(MissionsPage).Namespace + "." + mission.Script));
+			script.MissionID = mission.ID;
+			script.MissionType = mission.Type;
+			script.AircraftID = mission.AircraftID;
+			return script;
 		}
 		
 		/// <summary>
@@ -76,14 +116,26 @@ namespace Alvatec.InfiniteRunway
 			}
 		}
 
-#if SCRIPTS
+        /// <summary>
+        /// A solo flight in the mission's aircraft that flies the script, from the situation set
+        /// up last; the script puts it where the mission starts.
+        /// </summary>
         void FlyMission(InfiniteFlightScript script)
         {
+            var situation = Langulus.GetSituationForEdit();
+            if (AircraftManager.Instance == null || AircraftManager.Instance.Aircrafts == null)
+                new AircraftManager().Load();
+            int aircraft = AircraftManager.Instance.Aircrafts.FindIndex(a => a.ID == (Guid)script.Attributes["AircraftID"]);
+            if (aircraft >= 0)
+                situation.AircraftId = aircraft;
+            InfiniteRunwayGame.Script = script;
+            PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, situation));
         }
-#endif
 
         void RenderingItem(ListBox list, RenderingContext context, object item, Rectangle bounds, Color foreground, int rowIndex)
         {
+            bounds.Inflate(-10, 0);
+            context.DrawString(list.Font, list.FontSize, ((Mission)item).Name, bounds, HorizontalAlignment.Left, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, foreground);
         }
 	}
 }

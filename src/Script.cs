@@ -7,7 +7,8 @@ using Alvatec.Framework;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 using System.Linq;
-using Alvatec.InfiniteRunway.Core.Synchronization;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.SceneryFeatures;
 using Microsoft.Xna.Framework.Audio;
 
@@ -43,6 +44,7 @@ namespace Alvatec.InfiniteRunway
 
         bool landedOutsideRunway;
         bool landed;
+        float approachTime;
         protected SituationStartLocation startLocation;
 
         Color warningColor;
@@ -81,18 +83,83 @@ namespace Alvatec.InfiniteRunway
 
         public SmoothLandingcript()
         {
+            this.bubble = new InformationBubble(new Rectangle(20, 80, 320, 60), "");
+            this.warningColor = new Color(255, 165, 0);
+            this.okColor = new Color(112, 168, 121);
+            this.errorColor = new Color(215, 19, 19);
+            this.firstRun = true;
         }
 
         #endregion Constructors ¥
 
         #region Methods
 
+        /// <summary>
+        /// The mission starts distance meters out on the extended centreline of the runway the
+        /// flight was set up at, height meters above the ground at speed m/s.
+        /// </summary>
+        protected void SetApproach(float distance, float height, float speed)
+        {
+            var core = InfiniteRunwayCore.Instance;
+            var at = new Coordinate(core.CurrentSituation.StartLatitude, core.CurrentSituation.StartLongitude);
+            this.airport = core.AirportManager.GetNearestAirport(at);
+            this.airportDefinition = this.airport.Definition;
+            var definition = this.airportDefinition.Runway.OrderBy(r => Math.Abs(r.Latitude - at.Latitude) + Math.Abs(r.Longitude - at.Longitude)).First();
+            this.runway = new Runway(this.airport.ElevationInMeters, new[] { definition }, definition.Name);
+            double angle = MathHelper.ToRadians(definition.Heading);
+            const double MetersPerDegree = 6371000 * Math.PI / 180;
+            this.startLocation = new SituationStartLocation
+            {
+                AirportICAO = this.airportDefinition.ICAO,
+                RunwayName = definition.Name,
+                Latitude = definition.Latitude - distance * Math.Cos(angle) / MetersPerDegree,
+                Longitude = definition.Longitude - distance * Math.Sin(angle) / (MetersPerDegree * Math.Cos(MathHelper.ToRadians((float)definition.Latitude))),
+                Heading = definition.Heading,
+                Elevation = this.airport.ElevationInMeters,
+                Altitude = height,
+                Speed = speed,
+            };
+            base.SetStartPosition();
+        }
+
+        /// <summary>
+        /// Each frame: the loads felt and the distance off the centreline; at the touchdown,
+        /// whether it was on the runway; stopped on the ground, the score ends the mission.
+        /// </summary>
+        public override void Update(float dt)
+        {
+            var state = InfiniteRunwayCore.Instance.Aircraft.State;
+            this.UpdateGForces(dt);
+            this.UpdateLocalizerDiff(dt);
+            if (!this.landed && state.IsOnGround)
+            {
+                this.landed = true;
+                this.landedOutsideRunway = state.CurrentRunway == null;
+            }
+            if (this.landed && state.GroundSpeed < 1)
+            {
+                this.ComputeScore();
+                this.Complete();
+            }
+        }
+
         protected override void OnCompleted()
         {
+            var core = InfiniteRunwayCore.Instance;
+            core.Aircraft.Crashed -= this.Aircraft_Crashed;
+            core.CameraChanged -= this.Instance_CameraChanged;
+            core.Paused -= this.Instance_Paused;
+            this.Score = this.total;
+            this.bubble.SetHidden(true);
+            this.ShowMessage(this.landedOutsideRunway ? Strings.LANDING_FAILED : string.Format(Strings.LANDING_SCORE, this.total), "");
         }
 
         private void Aircraft_Crashed(object sender, EventArgs e)
         {
+            this.landed = true;
+            this.landedOutsideRunway = true;
+            this.total = 0;
+            this.Complete();
         }
 
         private void Instance_CameraChanged(object sender, EventArgs e)
@@ -107,6 +174,7 @@ namespace Alvatec.InfiniteRunway
 
         private void UpdateBubbleState()
         {
+            this.bubble.SetHidden(!this.MissionStarted || InfiniteRunwayCore.Instance.IsPaused);
         }
 
         public override void Start()
@@ -121,7 +189,7 @@ namespace Alvatec.InfiniteRunway
             this.bubble.SetHidden(true);
 
             var airports = new List<SceneryFeature>();
-            Scenery.Instance.GetFeatures("airport", this.airportDefinition.MinX, this.airportDefinition.MinY, this.airportDefinition.MaxX, this.airportDefinition.MaxY, airports);
+            InfiniteRunwayCore.Instance.CurrentScenery.GetFeatures("airport", this.airportDefinition.MinX, this.airportDefinition.MinY, this.airportDefinition.MaxX, this.airportDefinition.MaxY, airports);
             // Throws when the airport layer search returns nothing.
             this.airport = airports[0] as Airport;
 
@@ -132,7 +200,7 @@ namespace Alvatec.InfiniteRunway
                 // the loop.
                 if ((runwayDefinition.Variations & Runway.BestVariationFlag) != 0)
                 {
-                    this.runway = new Runway(airport.ElevationInMeters, new List<Reference> { runwayDefinition }.ToArray(), runwayDefinition.Name);
+                    this.runway = new Runway(airport.ElevationInMeters, new List<RunwayDefinition> { runwayDefinition }.ToArray(), runwayDefinition.Name);
 
                     continue;
                 }
@@ -145,8 +213,8 @@ namespace Alvatec.InfiniteRunway
 
             // The start time is stored in UTC ticks before mission completion availability is
             // recomputed.
-            GameManager.Instance.World.User.AircraftData.LastMissionStarted = DateTime.UtcNow.Ticks;
-            GameManager.Instance.World.User.AircraftData.RecomputeMissionCompletedAvailability(Name);
+            InfiniteRunwayCore.Instance.Aircraft.DataModel.LastMissionStarted = DateTime.UtcNow.Ticks;
+            InfiniteRunwayCore.Instance.Aircraft.DataModel.RecomputeMissionCompletedAvailability(Name);
 
             this.SetupAdvisoryMessages(new string[]
             {
@@ -159,25 +227,58 @@ namespace Alvatec.InfiniteRunway
 
             this.advisoryHeader.Reset();
 
+            var core = InfiniteRunwayCore.Instance;
+            core.Aircraft.Crashed += this.Aircraft_Crashed;
+            core.CameraChanged += this.Instance_CameraChanged;
+            core.Paused += this.Instance_Paused;
+            this.MissionStarted = true;
+
             // Spectators do not get the briefing message.
-            if (GameManager.Instance.PlayMode != PlayMode.Spectator)
+            if (InfiniteRunwayGame.PlayMode != PlayMode.Spectator)
             {
                 this.advisoryDisplay.TrySetCurrentMessage("LANDING_BRIEFING_MESSAGE");
             }
         }
 
+        /// <summary>
+        /// One sensor at the centre of gravity.
+        /// </summary>
         protected virtual void SetupGSensors()
         {
+            this.gSensors = new[] { new GSensor { Name = "CG", Position = Vector3.Zero } };
         }
 
+        /// <summary>
+        /// Out of 1000: half for a soft touchdown (1 g best, 2.5 g nothing), 300 for staying on
+        /// the centreline (50 m off on average gives nothing), 200 for the runway left unused.
+        /// Touching down off the runway scores nothing.
+        /// </summary>
         private void ComputeScore()
         {
-
+            float g = this.gSensors.Max(s => s.MaxGForce);
+            float offCentre = this.offLocalizerTotal / Math.Max(this.approachTime, 1);
+            float length = this.runway.Definitions[0].Length;
+            this.total = this.landedOutsideRunway ? 0 : (float)Math.Round(500 * MathHelper.Clamp((2.5f - g) / 1.5f, 0, 1)
+                + 300 * MathHelper.Clamp(1 - offCentre / 50, 0, 1) + 200 * MathHelper.Clamp(1 - this.runwayLengthConsumed / length, 0, 1));
         }
 
+        /// <summary>
+        /// The distance off the runway's centreline, summed over time; once down, the roll and
+        /// how far along the runway it ends.
+        /// </summary>
         private void UpdateLocalizerDiff(float dt)
         {
-
+            var state = InfiniteRunwayCore.Instance.Aircraft.State;
+            var definition = this.runway.Definitions[0];
+            AirportManager.Offset(definition.Latitude, definition.Longitude, state.Location, out double east, out double north);
+            double angle = MathHelper.ToRadians(definition.Heading);
+            this.offLocalizerTotal += (float)Math.Abs(east * Math.Cos(angle) - north * Math.Sin(angle)) * dt;
+            this.approachTime += dt;
+            if (this.landed)
+            {
+                this.rollDistance += state.GroundSpeed * dt;
+                this.runwayLengthConsumed = (float)(east * Math.Sin(angle) + north * Math.Cos(angle));
+            }
         }
 
         private void UpdateGForces(float dt)
@@ -204,10 +305,13 @@ namespace Alvatec.InfiniteRunway
 
         protected override void SetupGSensors()
         {
+            base.SetupGSensors();
         }
 
         public override void SetStartPosition()
         {
+            this.SetApproach(1500, 80, 35);
+            InfiniteRunwayCore.Instance.Aircraft.GearState = GearState.Down;
         }
     }
 }
@@ -225,10 +329,13 @@ namespace Alvatec.InfiniteRunway
 
         protected override void SetupGSensors()
         {
+            base.SetupGSensors();
         }
 
         public override void SetStartPosition()
         {
+            this.SetApproach(3000, 160, 38);
+            InfiniteRunwayCore.Instance.Aircraft.GearState = GearState.Down;
         }
     }
 }
@@ -246,10 +353,12 @@ namespace Alvatec.InfiniteRunway
 
         protected override void SetupGSensors()
         {
+            base.SetupGSensors();
         }
 
         public override void SetStartPosition()
         {
+            this.SetApproach(5000, 300, 42);
         }
     }
 }

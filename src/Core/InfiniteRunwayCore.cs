@@ -449,7 +449,24 @@ namespace Alvatec.InfiniteRunway.Core
         /// <summary>
         /// The local time of day at the origin.
         /// </summary>
-        public DateTime Time { get; private set; }
+        public DateTime Time { get; set; }
+
+        /// <summary>
+        /// The weather layers scripts set (ResetWeather, the lessons).
+        /// </summary>
+        public Alvatec.Simulation.Scenery.WeatherLayers Weather { get; } = new Alvatec.Simulation.Scenery.WeatherLayers();
+
+        /// <summary>
+        /// The weather the flight moves to, as a script sets it: wind from a heading (m/s),
+        /// turbulence and the temperature at the ground.
+        /// </summary>
+        public void SetWeather(float windDirection, float windSpeed, float turbulence, float temperature)
+        {
+            this.targetWindDirection = windDirection;
+            this.targetWindVelocity = windSpeed;
+            this.targetTurbulence = turbulence;
+            this.atmosphere.SetTemperature(temperature, 0);
+        }
 
         #endregion
 

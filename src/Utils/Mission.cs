@@ -16,7 +16,20 @@ namespace Alvatec.InfiniteRunway.Utils
     /// </summary>
     public class Mission
     {
+        public System.Guid ID { get; set; }
+
+        public string Name { get; set; }
+
         public string Description { get; set; }
+
+        public MissionType Type { get; set; }
+
+        /// <summary>
+        /// The aircraft it is flown with, and the script (its class name) it flies.
+        /// </summary>
+        public System.Guid AircraftID { get; set; }
+
+        public string Script { get; set; }
 
         public Source Source { get; set; }
     }

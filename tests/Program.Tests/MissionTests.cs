@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using Alvatec.Framework;
+using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Core;
+using Alvatec.Scripting;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Missions and lessons run as the flight runs them: the flight's page starts the script once
+    /// the flight is loaded and updates it and its actions each frame.
+    /// </summary>
+    public class MissionTests
+    {
+        const float Frame = 1 / 60f;
+
+        static InfiniteRunwayCore Fly(Script script, Situation situation)
+        {
+            var core = FlightTests.Load(situation);
+            InfiniteRunwayGame.Script = script;
+            InfiniteRunwayGame.StartScript(PlayMode.SinglePlayer);
+            return core;
+        }
+
+        static void Run(InfiniteRunwayCore core, float seconds, Func<bool> until = null)
+        {
+            for (int i = 0; i < seconds / Frame && (until == null || !until()); i++)
+            {
+                core.Update(Frame);
+                InfiniteRunwayGame.UpdateScript(Frame);
+            }
+        }
+
+        static void End(InfiniteRunwayCore core)
+        {
+            InfiniteRunwayGame.EndScript();
+            core.EndFlight();
+        }
+
+        [Fact]
+        public void MissionPickedFromTheListFliesItsScriptFromItsSituation()
+        {
+            var page = TestUi.Show(new MissionsPage(MissionType.Mission, new Guid("04dca77b-ee4b-5e20-a8b1-c177827cf156")));
+            var list = TestUi.Find<ListBox>(page.mainGrid).Single();
+            int row = list.Items.FindIndex(m => ((Alvatec.InfiniteRunway.Utils.Mission)m).Name == "Smooth landing (easy)");
+            TestUi.Tap(list.GetItemBounds(row).Center.ToVector2());
+            Assert.StartsWith("Land on the runway ahead", TestUi.Find<TextBlock>(page.mainGrid).Single().Text);
+            TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
+            PageManager.Update(Frame);
+            var loading = Assert.IsType<LoadingPage>(PageManager.CurrentPage);
+            while (!loading.Core.Initialized) loading.Udpate(Frame);
+            loading.Udpate(Frame);
+            loading.Udpate(Frame);
+            var script = Assert.IsType<SmoothLandingcriptEasy>(InfiniteRunwayGame.Script);
+            var state = loading.Core.Aircraft.State;
+            // 1.5 km out on the runway's centreline, 80 m up, lined up with it, the gear down.
+            Assert.Equal(script.Situation.Heading, state.HeadingTrue, 1f);
+            Assert.InRange(state.AltitudeAGL, 70, 90);
+            Assert.Equal(GearState.Down, state.GearState);
+            AirportManager.Offset(script.Situation.Latitude, script.Situation.Longitude, loading.Core.ToCoordinate(state.Position), out double east, out double north);
+            Assert.InRange(east * east + north * north, 0, 25);
+            Assert.Equal("Land on the runway ahead as softly as you can, on its centreline, and stop in as little runway as you can.", script.Message);
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
+            Assert.Null(InfiniteRunwayGame.Script);
+        }
+
+        /// <summary>
+        /// The aircraft let down onto the runway 300 m past its threshold: from a metre up on the
+        /// centreline, and from 12 m up 15 m to its side.
+        /// </summary>
+        static float Land(float height, float offCentre)
+        {
+            var script = new SmoothLandingcriptEasy();
+            var core = Fly(script, new Situation());
+            var runway = core.AirportManager.StartLocations[0];
+            double angle = MathHelper.ToRadians(runway.Heading), metersPerDegree = 6371000 * Math.PI / 180;
+            double east = 300 * Math.Sin(angle) + offCentre * Math.Cos(angle), north = 300 * Math.Cos(angle) - offCentre * Math.Sin(angle);
+            InfiniteRunwayGame.SetSituation(new SituationStartLocation { Latitude = runway.Latitude + north / metersPerDegree, Longitude = runway.Longitude + east / (metersPerDegree * Math.Cos(MathHelper.ToRadians((float)runway.Latitude))), Heading = runway.Heading, Altitude = height, Speed = 30 }, true);
+            core.Aircraft.GearState = GearState.Down;
+            core.Aircraft.IsBraking = true;
+            Run(core, 60, () => script.IsCompleted);
+            Assert.True(script.IsCompleted);
+            End(core);
+            return script.Score;
+        }
+
+        [Fact]
+        public void SoftTouchdownOnTheCentrelineScoresHigherThanAHardOneOffIt()
+        {
+            float soft = Land(0.2f, 0), hard = Land(1.5f, 15);
+            Assert.True(soft > 600, "soft " + soft + " hard " + hard);
+            Assert.True(soft > hard + 100, soft + " against " + hard);
+        }
+    }
+}
