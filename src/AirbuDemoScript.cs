@@ -14,7 +14,7 @@ namespace Alvatec.InfiniteRunway
 
         public override void Start()
         {
-            GameManager.Start(action =>
+            InfiniteRunwayGame.Start(action =>
             {
                 // Each leg is nested inside the previous leg's completion callback, so the
                 // waypoints are demanded strictly in order. Every wait uses 15 and the chain ends

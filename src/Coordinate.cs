@@ -22,5 +22,29 @@ namespace Alvatec.InfiniteRunway
             Longitude = longitude;
             Altitude = 0;
         }
+
+        /// <summary>
+        /// The latitude and longitude written out with four decimals.
+        /// </summary>
+        public string HigherPrecisionLatitude
+        {
+            get { return Latitude.ToString("F4", System.Globalization.CultureInfo.InvariantCulture); }
+        }
+
+        public string HigherPrecisionLongitude
+        {
+            get { return Longitude.ToString("F4", System.Globalization.CultureInfo.InvariantCulture); }
+        }
+
+        /// <summary>
+        /// The bearing (degrees from true north) on which the way to the other place starts.
+        /// </summary>
+        public double Bearing(Coordinate to)
+        {
+            double latitude1 = Latitude * System.Math.PI / 180, latitude2 = to.Latitude * System.Math.PI / 180, longitude = (to.Longitude - Longitude) * System.Math.PI / 180;
+            double y = System.Math.Sin(longitude) * System.Math.Cos(latitude2);
+            double x = System.Math.Cos(latitude1) * System.Math.Sin(latitude2) - System.Math.Sin(latitude1) * System.Math.Cos(latitude2) * System.Math.Cos(longitude);
+            return (System.Math.Atan2(y, x) * 180 / System.Math.PI + 360) % 360;
+        }
     }
 }

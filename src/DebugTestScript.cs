@@ -2,6 +2,7 @@ using Alvatec.Scripting;
 using Microsoft.Xna.Framework;
 using RunwayEngine.Chat.Services;
 using System;
+using System.Globalization;
 using Alvatec.InfiniteRunway.Core;
 using RunwayEngine.Chat;
 
@@ -11,7 +12,7 @@ namespace Alvatec.InfiniteRunway
     class DebugTestScript : InfiniteFlightScript
     {
         protected SituationStartLocation runway;
-        public Coordinate Coordinate
+        public Coordinate? Coordinate
         {
             set;
             private get;
@@ -32,7 +33,7 @@ namespace Alvatec.InfiniteRunway
 
         public override void Start()
         {
-            GameManager.Start(action =>
+            InfiniteRunwayGame.Start(action =>
                 {
                     SetStartPosition();
                     Autopilot.Console.Write("SIAM tower, experimental aircraft xy at Test Location, holding.");
@@ -41,13 +42,12 @@ namespace Alvatec.InfiniteRunway
                     // tower call.
                     if (Coordinate != null)
                     {
-                        // Converts degrees and minutes to decimal degrees. For example, 37° 30'
-                        // gives 37 + 30/60 = 37.5.
-                        double latitude = (double)Coordinate.Latitude[0] + (double)Coordinate.Latitude[1] / 60;
-                        double longitude = (double)Coordinate.Longitude[0] + (double)Coordinate.Longitude[1] / 60;
+                        // The place in degrees, also written as degrees and minutes.
+                        double latitude = Coordinate.Value.Latitude;
+                        double longitude = Coordinate.Value.Longitude;
                         // The hemisphere letters are fixed text and do not change with the sign of
                         // the values.
-                        Autopilot.Console.Write("Given Coordinates are " + Coordinate.Latitude[0] + "°" + Coordinate.Latitude[1] + "' N  " + Coordinate.Longitude[0] + "°" + Coordinate.Longitude[1] + "' W " + "[" + latitude + "," + longitude + "]");
+                        Autopilot.Console.Write("Given Coordinates are " + (int)latitude + "°" + (int)(Math.Abs(latitude) % 1 * 60) + "' N  " + (int)longitude + "°" + (int)(Math.Abs(longitude) % 1 * 60) + "' W " + "[" + latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture) + "]");
                         action.Velocity = 0;
                         // Velocity is set to zero before waiting. The wait argument is 100000, and
                         // when the position is reached the autopilot is turned off and a message

@@ -37,6 +37,16 @@ namespace Alvatec.InfiniteRunway
         public WaypointType Type { get; set; }
 
         /// <summary>
+        /// The speed (knots) a mission plans at the waypoint, and the waypoint's place.
+        /// </summary>
+        public float Speed { get; set; }
+
+        public Coordinate Coordinate
+        {
+            get { return new Coordinate(Latitude, Longitude); }
+        }
+
+        /// <summary>
         /// The airport, navaid or fix of the flight's scenery with this identifier; null when there
         /// is none.
         /// </summary>
@@ -58,7 +68,7 @@ namespace Alvatec.InfiniteRunway
     /// The waypoints the flight goes through, in order, and the leg being flown: the one that
     /// ends at Waypoints[ActiveLeg] (-1 with no waypoint).
     /// </summary>
-    public class FlightPlan
+    public partial class FlightPlan
     {
         public List<FlightPlanWaypoint> Waypoints { get; } = new List<FlightPlanWaypoint>();
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
@@ -211,6 +212,24 @@ namespace Alvatec.Scripting
     }
 
     /// <summary>
+    /// Completes once the user aircraft is within a kilometre of the place the autopilot was
+    /// told to fly to.
+    /// </summary>
+    public class PositionReachedAction : ScriptAction
+    {
+        public PositionReachedAction()
+        {
+            this.Condition = (a, dt) =>
+            {
+                var aircraft = InfiniteRunwayCore.Instance.Aircraft;
+                var target = aircraft.Systems.Autopilot.TargetWaypoint;
+                AirportManager.Offset(target.Latitude, target.Longitude, aircraft.State.Location, out double east, out double north);
+                return east * east + north * north < 1000 * 1000;
+            };
+        }
+    }
+
+    /// <summary>
     /// Shows one of a script's advisory messages at a time.
     /// </summary>
     public class AdvisoryDisplay
@@ -255,9 +274,9 @@ namespace Alvatec.Scripting
     }
 
     /// <summary>
-    /// The autopilot's text console: each line is shown over the flight; a line that demands a
-    /// place ("... demand ... 3112.9283, -12057.5407", degrees and minutes) makes the autopilot fly
-    /// there.
+    /// The autopilot's text console: each line is shown over the flight. A line that demands a
+    /// place ("... demand ... 3112.9283, -12057.5407", degrees and minutes) or gives one in
+    /// brackets ("[37.5, -122.25]", degrees) makes the autopilot fly there.
     /// </summary>
     public class AutopilotConsole
     {
@@ -268,12 +287,14 @@ namespace Alvatec.Scripting
             this.Lines.Add(line);
             if (InfiniteRunwayGame.Instance != null)
                 InfiniteRunwayGame.Instance.DisplayTemporaryMessage(line);
-            int at = line.IndexOf("emand ");
-            var parts = at < 0 ? null : line.Substring(line.LastIndexOf(' ', line.IndexOf(',')) + 1).Split(',');
-            if (parts == null || parts.Length != 2 || !double.TryParse(parts[0], out double latitude) || !double.TryParse(parts[1], out double longitude))
+            int bracket = line.IndexOf('[');
+            bool minutes = bracket < 0;
+            string place = !minutes ? line.Substring(bracket + 1).TrimEnd(']') : line.IndexOf("emand ") < 0 || line.IndexOf(',') < 0 ? "" : line.Substring(line.LastIndexOf(' ', line.IndexOf(',')) + 1);
+            var parts = place.Split(',');
+            if (parts.Length != 2 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double latitude) || !double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double longitude))
                 return;
             var autopilot = InfiniteRunwayCore.Instance.Aircraft.Systems.Autopilot;
-            autopilot.TargetWaypoint = new Coordinate(Degrees(latitude), Degrees(longitude));
+            autopilot.TargetWaypoint = minutes ? new Coordinate(Degrees(latitude), Degrees(longitude)) : new Coordinate(latitude, longitude);
             autopilot.EnableNavMode = true;
             autopilot.Enabled = true;
         }
@@ -331,5 +352,17 @@ namespace RunwayEngine.Chat.Services
     /// </summary>
     public class AutopilotAction : ScriptAction
     {
+    }
+
+    /// <summary>
+    /// Shows a message over the flight for a while (seconds).
+    /// </summary>
+    public static class MessageHelper
+    {
+        public static void ShowMessage(string message, float timeout)
+        {
+            if (InfiniteRunwayGame.Instance != null)
+                InfiniteRunwayGame.Instance.DisplayTemporaryMessage(message);
+        }
     }
 }

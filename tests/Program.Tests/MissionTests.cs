@@ -95,5 +95,21 @@ namespace Program.Tests
             Assert.True(soft > 600, "soft " + soft + " hard " + hard);
             Assert.True(soft > hard + 100, soft + " against " + hard);
         }
+
+        [Fact]
+        public void DebugTestScriptHasTheAutopilotFlyToItsPlaceAndLetsGoThere()
+        {
+            var target = new Coordinate(37.635, -122.407);
+            var core = Fly(new DebugTestScript(target), new Situation { StartAltitude = 300, StartSpeed = 50 });
+            var autopilot = core.Aircraft.Systems.Autopilot;
+            Run(core, 1);
+            Assert.True(autopilot.Enabled && autopilot.EnableNavMode);
+            Assert.Equal(target.Latitude, autopilot.TargetWaypoint.Latitude, 1e-6);
+            Run(core, 150, () => !autopilot.Enabled);
+            Assert.False(autopilot.Enabled);
+            AirportManager.Offset(target.Latitude, target.Longitude, core.Aircraft.State.Location, out double east, out double north);
+            Assert.InRange(Math.Sqrt(east * east + north * north), 0, 1000);
+            End(core);
+        }
     }
 }
