@@ -167,6 +167,11 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public class SituationStartLocation
     {
+        /// <summary>
+        /// Parked off the situation's runway, beside its end, facing it: the scenery has no gates.
+        /// </summary>
+        public static readonly SituationStartLocation AtGate = new SituationStartLocation { RunwayName = "Gate" };
+
         public string AirportICAO { get; set; }
         public string RunwayName { get; set; }
         public double Latitude { get; set; }

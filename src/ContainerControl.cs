@@ -87,6 +87,16 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// Depth-first search, with parents added before their descendants.
         /// </summary>
+        /// <summary>
+        /// The control of that name among the children and theirs; null when none has it.
+        /// </summary>
+        public UIControl FindControl(string name)
+        {
+            var found = new List<UIControl>();
+            this.FindControls(this.children, found);
+            return found.Find(c => c.Name == name);
+        }
+
         public void FindControls<T>(IEnumerable<UIControl> children, List<T> found) where T : class
         {
             foreach (UIControl child in children)

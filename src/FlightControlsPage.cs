@@ -32,7 +32,7 @@ namespace Alvatec.InfiniteRunway
 		public FlightControlsPage(string page)
 			: base(page)
 		{
-			brakesButton = new CheckBox { Text = Strings.Brakes, Margin = new Margin(8, 8) };
+			brakesButton = new CheckBox { Text = Strings.Brakes, Margin = new Margin(8, 8), Name = "brakesButton" };
 			brakesButton.ButtonClicked += brakesButton_ButtonClicked;
 			controlsPanel.AddChild(0, 3, brakesButton);
 			trimButton = new PopInSlider { Margin = new Margin(8, 8), MinValue = -100, MaxValue = 100, DefaultValue = 0, ShowSidePreview = true };
@@ -40,7 +40,7 @@ namespace Alvatec.InfiniteRunway
 			trimButton.FingerReleased += TrimButton_PopoutDismissed;
 			controlsPanel.AddChild(0, 4, trimButton);
 
-			rudderSlider = new Slider { Margin = new Margin(8, 8) };
+			rudderSlider = new Slider { Margin = new Margin(8, 8), Name = "rudderSlider" };
 			rudderSlider.SetTicks(100, -1, 1);
 			rudderSlider.MinimumTrackColor = rudderSlider.MaximumTrackColor;
 			rudderSlider.SliderPositionChanged += t_SliderPositionChanged;

@@ -68,7 +68,7 @@ namespace Alvatec.InfiniteRunway
                 RowDefinitions.Add(new RowDefinition(70f, 0f));
             RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             RowDefinitions.Add(new RowDefinition(70f, 0f));
-            AddChild(0, 0, 4, 7, new JoystickPanningArea());
+            AddChild(0, 0, 4, 7, new JoystickPanningArea { Name = "joystick" });
 
             controlsPanel = new Canvas();
             controlsPanel.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
@@ -99,7 +99,7 @@ namespace Alvatec.InfiniteRunway
 
             throttleTextBlock = new TextBlock { Margin = new Margin(8, 8), TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
             AddChild(0, 6, throttleTextBlock);
-            throttleSlider = new Slider { Margin = new Margin(8, 8) };
+            throttleSlider = new Slider { Margin = new Margin(8, 8), Name = "throttleSlider" };
             throttleSlider.SetTicks(100, 0, 1);
             throttleSlider.SliderPositionChanged += throttleSlider_SliderPositionChanged;
             throttleSlider.FingerReleased += throttleSlider_FingerReleased;

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alvatec.Analytics.Clients;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.Scripting;
+using Microsoft.Xna.Framework;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -15,6 +17,7 @@ namespace Alvatec.InfiniteRunway
     public partial class InfiniteRunwayGame
     {
         static readonly List<ScriptAction> actions = new List<ScriptAction>();
+        static ScriptAction updating;
 
         /// <summary>
         /// The mission or lesson the next flight flies; null for a free flight.
@@ -29,6 +32,27 @@ namespace Alvatec.InfiniteRunway
         public static PlayMode PlayMode { get; private set; }
 
         public static bool TutorialMode { get; set; }
+
+        /// <summary>
+        /// The size of the picture drawn, in pixels.
+        /// </summary>
+        public int MainRenderTargetWidth
+        {
+            get { return GraphicsDevice.PresentationParameters.BackBufferWidth; }
+        }
+
+        public int MainRenderTargetHeight
+        {
+            get { return GraphicsDevice.PresentationParameters.BackBufferHeight; }
+        }
+
+        /// <summary>
+        /// The actions of lessons end: those that wait for a step, but the one running now.
+        /// </summary>
+        public static void ClearTutorialActions()
+        {
+            actions.RemoveAll(a => a is TutorialScriptActionBase && a != updating);
+        }
 
         public static bool TakeoffClearance { get; private set; }
 
@@ -52,15 +76,25 @@ namespace Alvatec.InfiniteRunway
         {
             GameTime += dt;
             foreach (var action in actions.ToArray())
+            {
+                updating = action;
                 action.Update(dt);
+            }
+            updating = null;
             if (Script != null && !Script.IsCompleted)
                 Script.Update(dt);
         }
 
-        public static void RenderScript()
+        /// <summary>
+        /// The script draws, and its hint bubbles show over the flight.
+        /// </summary>
+        public static void RenderScript(RenderingContext context)
         {
-            if (Script != null)
-                Script.Render();
+            if (Script == null)
+                return;
+            Script.Render();
+            foreach (var bubble in (Script.RemoteBubbles ?? Script.Bubbles).Values)
+                bubble.Render(context);
         }
 
         public static void EndScript()
@@ -112,6 +146,18 @@ namespace Alvatec.InfiniteRunway
             if (location == null || core == null)
                 return;
             var situation = core.CurrentSituation;
+            if (location == SituationStartLocation.AtGate)
+            {
+                // Beside the end of the runway the situation starts nearest to, facing it.
+                var runway = core.AirportManager.StartLocations.OrderBy(l => Math.Abs(l.Latitude - situation.StartLatitude) + Math.Abs(l.Longitude - situation.StartLongitude)).First();
+                double right = MathHelper.ToRadians(runway.Heading + 90), metersPerDegree = 6371000 * Math.PI / 180;
+                location = new SituationStartLocation
+                {
+                    Latitude = runway.Latitude + 120 * Math.Cos(right) / metersPerDegree,
+                    Longitude = runway.Longitude + 120 * Math.Sin(right) / (metersPerDegree * Math.Cos(MathHelper.ToRadians((float)runway.Latitude))),
+                    Heading = (runway.Heading + 270) % 360,
+                };
+            }
             situation.StartLatitude = location.Latitude;
             situation.StartLongitude = location.Longitude;
             situation.StartHeading = location.Heading;

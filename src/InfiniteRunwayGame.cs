@@ -88,6 +88,7 @@ namespace Alvatec.InfiniteRunway
             RenderingContext.Begin();
             PageManager.Render(RenderingContext);
             UIManager.Render(RenderingContext);
+            RenderingContext.Highlight.Render(RenderingContext, gameTime.TotalGameTime.TotalSeconds);
             if (temporaryMessageTime > 0)
             {
                 var bounds = new Rectangle(0, UiDevice.Instance.ScreenHeight - 80, UiDevice.Instance.ScreenWidth, 60);

@@ -1,4 +1,6 @@
+using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.Simulation.Aircraft;
 using Alvatec.Scripting;
 using Microsoft.Xna.Framework;
 using RunwayEngine.Chat;
@@ -34,11 +36,11 @@ namespace Alvatec.InfiniteRunway
         {
             ScriptAction a = null;
 
-            GameManager.GiveTakeoffClearance(false);
+            InfiniteRunwayGame.GiveTakeoffClearance(false);
 
             // Delayed by 0.1 instead of firing at once. It calls the two-argument overload with
             // zero, meaning no timeout.
-            a = GameManager.StartAction<WeatherAction>(0.1f, delegate
+            a = InfiniteRunwayGame.StartAction<MessageAction>(0.1f, delegate
             {
                 ShowMessage(message, 0.0f);
                 RemoveAction(a);
@@ -50,20 +52,20 @@ namespace Alvatec.InfiniteRunway
             time = 0;
 			// Tutorial mode is switched on at once. The weather swap and the situation change wait
 			// 0.1 so they happen inside the action loop.
-			GameManager.TutorialMode = true;
+			InfiniteRunwayGame.TutorialMode = true;
 			ScriptAction a=null;
 
-			a = GameManager.StartAction<WeatherAction>(0.1f, delegate
+			a = InfiniteRunwayGame.StartAction<WeatherAction>(0.1f, delegate
 			{
 				InformationBubble.Hide();
 
 				// Depends on package 1 having at least four weather keyframes.
-				World.Weather.Swap(SceneryResources.Packages[1].Weather.Keyframes[3], 0, 1);
+				InfiniteRunwayCore.Instance.Weather.Swap(SceneryResources.Packages[1].Weather.Keyframes[3], 0, 1);
 
-				World.Weather.Reset();
+				InfiniteRunwayCore.Instance.Weather.Reset();
                 
                 if(Situation != null)
-				 GameManager.SetSituation(Situation, true);
+				 InfiniteRunwayGame.SetSituation(Situation, true);
 				RemoveAction(a);
 
                });
@@ -75,9 +77,9 @@ namespace Alvatec.InfiniteRunway
             showHighlightArea = true;
             InfiniteRunwayGame.Instance.RenderingContext.Highlight.Color = Color.Orange;
 
-            float scale = TouchHelper.APPLICATION.RenderingContext.ResolutionScale;
-            float screenHeight = TouchHelper.APPLICATION.MainRenderTargetHeight / scale;
-            float screenWidth = TouchHelper.APPLICATION.MainRenderTargetWidth / scale;
+            float scale = InfiniteRunwayGame.Instance.RenderingContext.ResolutionScale;
+            float screenHeight = InfiniteRunwayGame.Instance.MainRenderTargetHeight / scale;
+            float screenWidth = InfiniteRunwayGame.Instance.MainRenderTargetWidth / scale;
             // Scales against a 320-unit reference height. A 640-high screen gives ratio 2 and a
             // border of 8.
             float ratio = screenHeight / 320;
@@ -92,13 +94,11 @@ namespace Alvatec.InfiniteRunway
             // countdown.
             if (InfoBubbleTimeout == -1)
             {
-                // In this branch the border equals twice the target width. For a control 40 wide
-                // that is 80.
-                borderWidth = rectangle.Width * 2.0f;
+                // The mask: above, left of, right of and below the control.
                 Rectangle rectangle1 = new Rectangle(0, 0, (int)screenWidth_with_relative_scale, (int)rectangle.Y);
-                Rectangle rectangle2 = new Rectangle(0, rectangle.Y, (int)rectangle.X + (int)borderWidth, rectangle.Height + (int)borderWidth);
+                Rectangle rectangle2 = new Rectangle(0, rectangle.Y, (int)rectangle.X, rectangle.Height);
                 Rectangle rectangle3 = new Rectangle(rectangle.X + rectangle.Width, rectangle.Y, (int)(screenWidth_with_relative_scale - (rectangle.X + rectangle.Width)), rectangle.Height);
-                Rectangle rectangle4 = new Rectangle(0 + rectangle.Width + (int)(2.0f * borderWidth), rectangle.Y + rectangle.Height + (int)borderWidth, (int)(screenWidth_with_relative_scale - rectangle.Width), (int)(screenHeight_with_relative_scale - (rectangle.Y + rectangle.Height)));
+                Rectangle rectangle4 = new Rectangle(0, rectangle.Y + rectangle.Height, (int)screenWidth_with_relative_scale, (int)(screenHeight_with_relative_scale - (rectangle.Y + rectangle.Height)));
                 InfiniteRunwayGame.Instance.RenderingContext.Highlight.Draw(rectangle1);
                 InfiniteRunwayGame.Instance.RenderingContext.Highlight.Draw(rectangle2);
                 InfiniteRunwayGame.Instance.RenderingContext.Highlight.Draw(rectangle3);
@@ -115,45 +115,44 @@ namespace Alvatec.InfiniteRunway
 
         public static void HighlightControl(string name, float timeout)
         {
-            Canvas canvas = TouchHelper.APPLICATION.CloudService.Options.BackgroundTheme;
+            var canvas = (ContainerControl)UIManager.Instance.Root;
 
-            using (new Overlay(canvas))
             {
-                // The direct cast throws if the name is missing or is not a MultiTouchControl.
-                MultiTouchControl c = (MultiTouchControl)canvas.FindControl(name);
-                Microsoft.Xna.Framework.Rectangle r = new Microsoft.Xna.Framework.Rectangle(c.InnerX, c.InnerY, c.Width, c.Height);
+                // Throws if no control has the name.
+                UIControl c = canvas.FindControl(name);
+                Microsoft.Xna.Framework.Rectangle r = c.Bounds;
                 LessonBase.HighlightArea(r, timeout);
             }
 
-            HighlightCanvas1 = TouchHelper.APPLICATION.CloudService.Options.BackgroundTheme.FindControl("controlSurfaceSensitivityHorizontalBar") as Canvas;
-            HighlightCanvas2 = TouchHelper.APPLICATION.CloudService.Options.BackgroundTheme.FindControl("controlSurfaceSensitivityVerticalBar") as Canvas;
-            HighlightCanvas3 = TouchHelper.APPLICATION.CloudService.Options.BackgroundTheme.FindControl("controlSurfaceRangeVertical") as Canvas;
+            HighlightCanvas1 = canvas.FindControl("controlSurfaceSensitivityHorizontalBar") as Canvas;
+            HighlightCanvas2 = canvas.FindControl("controlSurfaceSensitivityVerticalBar") as Canvas;
+            HighlightCanvas3 = canvas.FindControl("controlSurfaceRangeVertical") as Canvas;
 
             // DEBUG
             if (HighlightCanvas1 != null && HighlightCanvas2 != null)
             {
                 Console.WriteLine("-----------------------------------------");
-                Console.WriteLine("HorizonalBar X=" + HighlightCanvas1.RenderingBounds.X + " Y=" + HighlightCanvas1.RenderingBounds.Y +
-                    " Width=" + HighlightCanvas1.RenderingBounds.Width + " Height=" + HighlightCanvas1.RenderingBounds.Height);
-                Console.WriteLine("VertikalBar  X=" + HighlightCanvas2.RenderingBounds.X + " Y=" + HighlightCanvas2.RenderingBounds.Y +
-                    " Width=" + HighlightCanvas2.RenderingBounds.Width + " Height=" + HighlightCanvas2.RenderingBounds.Height);
+                Console.WriteLine("HorizonalBar X=" + HighlightCanvas1.Bounds.X + " Y=" + HighlightCanvas1.Bounds.Y +
+                    " Width=" + HighlightCanvas1.Bounds.Width + " Height=" + HighlightCanvas1.Bounds.Height);
+                Console.WriteLine("VertikalBar  X=" + HighlightCanvas2.Bounds.X + " Y=" + HighlightCanvas2.Bounds.Y +
+                    " Width=" + HighlightCanvas2.Bounds.Width + " Height=" + HighlightCanvas2.Bounds.Height);
                 // Reads HighlightCanvas3 although only canvases 1 and 2 are null-checked.
-                Console.WriteLine("Vertikal-2Bar  X=" + HighlightCanvas3.RenderingBounds.X + " Y=" + HighlightCanvas3.RenderingBounds.Y +
-                    " Width=" + HighlightCanvas3.RenderingBounds.Width + " Height=" + HighlightCanvas3.RenderingBounds.Height);
+                Console.WriteLine("Vertikal-2Bar  X=" + HighlightCanvas3.Bounds.X + " Y=" + HighlightCanvas3.Bounds.Y +
+                    " Width=" + HighlightCanvas3.Bounds.Width + " Height=" + HighlightCanvas3.Bounds.Height);
             }
 
             if (HighlightCanvas1 != null && HighlightCanvas2 != null)
             {
-                Alvatec.InfiniteRunway.Core.InfiniteRunwayCore core = TouchHelper.APPLICATION.CloudService.Options.BackgroundTheme.Services.GetService<Alvatec.InfiniteRunway.Core.InfiniteRunwayCore>();
+                InfiniteRunwayGame core = InfiniteRunwayGame.Instance;
                 core.RenderingContext.FocusRectangle.MinimumAlpha = 0;
                 core.RenderingContext.FocusRectangle.MaximumAlpha = 128;
                 // The sensitivity bars are drawn only when one of these two control names is
                 // highlighted.
                 if (name == "controlSurfaceSensitivityVertical" || name == "controlSurfaceSensitivityHorizontal")
                 {
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas1.RenderingBounds);
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas2.RenderingBounds);
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas3.RenderingBounds);
+                    core.RenderingContext.Highlight.Draw(HighlightCanvas1.Bounds);
+                    core.RenderingContext.Highlight.Draw(HighlightCanvas2.Bounds);
+                    core.RenderingContext.Highlight.Draw(HighlightCanvas3.Bounds);
                 }
             }
         }
@@ -167,7 +166,7 @@ namespace Alvatec.InfiniteRunway
 
 				if (InfoBubbleTimeout <= 0)
 				{
-					GameManager.ClearTutorialActions();
+					InfiniteRunwayGame.ClearTutorialActions();
 				}
             				
             }
@@ -179,10 +178,12 @@ namespace Alvatec.InfiniteRunway
                     InfiniteRunwayGame.Instance.RenderingContext.Highlight.Color = Color.Transparent;
                     showHighlightArea = false;
                     time = 0;
-                    // Canvas 1 and canvas 2 must be non-null by now. Reaching this point while
-                    // either is null throws.
-                    HighlightCanvas1.Color.A = 0;
-                    HighlightCanvas2.Color.A = 0;
+                    // The sensitivity bars, where the flight's controls have them, lose their colour.
+                    if (HighlightCanvas1 != null && HighlightCanvas2 != null)
+                    {
+                        HighlightCanvas1.BackgroundColor = Color.Transparent;
+                        HighlightCanvas2.BackgroundColor = Color.Transparent;
+                    }
                 }
             }
         }

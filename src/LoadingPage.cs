@@ -117,11 +117,10 @@ namespace Alvatec.InfiniteRunway
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
             if (flying)
-            {
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
-                InfiniteRunwayGame.RenderScript();
-            }
             base.Render(context);
+            if (flying)
+                InfiniteRunwayGame.RenderScript(context);
         }
 
         void pauseButton_ButtonClicked(object sender, EventArgs e)

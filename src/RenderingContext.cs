@@ -36,6 +36,18 @@ namespace Alvatec.Framework
 
         public Rectangle Bounds { get { return Game.GraphicsDevice.Viewport.Bounds; } }
 
+        /// <summary>
+        /// Pixels to a point of the reference screen.
+        /// </summary>
+        public float ResolutionScale { get { return UiDevice.Instance.GetPixels(1); } }
+
+        /// <summary>
+        /// The areas a lesson lays over the screen around the control it speaks of; its focus
+        /// rectangle is the same layer.
+        /// </summary>
+        public Highlight Highlight { get; } = new Highlight();
+        public Highlight FocusRectangle { get { return Highlight; } }
+
         public void Begin()
         {
             Opacity = 1f;
@@ -145,6 +157,40 @@ namespace Alvatec.Framework
         public void DrawString(int font, string text, Rectangle bounds, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment, Trimming trimming, bool clip, Color color)
         {
             DrawString(font, 0, text, bounds, horizontalAlignment, verticalAlignment, trimming, clip, color);
+        }
+    }
+
+    /// <summary>
+    /// Rectangles drawn over everything in one colour, whose opacity pulses between the minimum
+    /// and maximum alpha; setting the colour starts a new set.
+    /// </summary>
+    public class Highlight
+    {
+        readonly List<Rectangle> rectangles = new List<Rectangle>();
+        Color color;
+
+        public Color Color
+        {
+            get { return color; }
+            set { color = value; rectangles.Clear(); }
+        }
+
+        public byte MinimumAlpha { get; set; } = 64;
+        public byte MaximumAlpha { get; set; } = 160;
+        public IList<Rectangle> Rectangles { get { return rectangles; } }
+
+        public void Draw(Rectangle rectangle)
+        {
+            rectangles.Add(rectangle);
+        }
+
+        public void Render(RenderingContext context, double seconds)
+        {
+            float pulse = (float)(Math.Sin(seconds * 4) + 1) / 2;
+            var shade = new Color(color, (int)MathHelper.Lerp(MinimumAlpha, MaximumAlpha, pulse));
+            if (color.A > 0)
+                foreach (var rectangle in rectangles)
+                    context.DrawRectangle(rectangle, shade);
         }
     }
 }

@@ -59,11 +59,16 @@ namespace Alvatec.InfiniteRunway
         {
             set { valueReachedStartTime = value; }
         }
-        float valueReachedTimeout;
+        protected float valueReachedTimeout;
         public float ValueReachedTimeout
         {
             set { valueReachedTimeout = value; }
         }
+
+        /// <summary>
+        /// How long the validation has held without a break.
+        /// </summary>
+        float valueReachedHeld;
 
         // validation: nameOfActionToValidate.ValidationFunction = () => ... in lambda
         public Func<TutorialScriptActionBase, bool> ValidationFunction;
@@ -81,16 +86,15 @@ namespace Alvatec.InfiniteRunway
                 // the full timeout.
                 if (this.ValidationFunction(this))
                 {
-                    if (this.valueReachedStartTime != 0)
+                    if (this.valueReachedStartTime > 0)
                     {
                         this.valueReachedStartTime -= dt;
                     }
                     else
                     {
-                        // Decrements valueReachedTimeout itself and copies the result back.
-                        // Complete fires once it reaches zero or below.
-                        this.valueReachedStartTime = this.valueReachedTimeout -= dt;
-                        if (this.valueReachedStartTime <= 0.0f)
+                        // Complete fires once the hold reaches the timeout.
+                        this.valueReachedHeld += dt;
+                        if (this.valueReachedHeld >= this.valueReachedTimeout)
                         {
                             this.Complete();
                         }
@@ -99,7 +103,7 @@ namespace Alvatec.InfiniteRunway
                 else
                 {
                     // Reset ValidationTimeout
-                    this.valueReachedStartTime = this.valueReachedTimeout;
+                    this.valueReachedHeld = 0;
                 }
             }
         }
@@ -115,9 +119,10 @@ namespace Alvatec.InfiniteRunway
         protected bool Heading2Completed = false;
         public Complete360DegreesTurnAction()
         {
+            this.ValidationFunction = action => Heading1Completed && Heading2Completed;
             this.Attach(action =>
             {
-                int heading = (int)World.Airplane.Heading;
+                int heading = (int)InfiniteRunwayCore.Instance.Aircraft.State.HeadingTrue;
                 if (heading < 180)
                     Heading1Completed = true;
                 else 
@@ -126,7 +131,7 @@ namespace Alvatec.InfiniteRunway
         }
     }
 
-    public class WaitScriptAction : ScriptAction
+    public class WaitScriptAction : TutorialScriptActionBase
     {
          /// <summary>
          /// Stores the timeout as the hold length the action waits before completing.
@@ -134,6 +139,7 @@ namespace Alvatec.InfiniteRunway
          public WaitScriptAction(float timeout )
         {
             valueReachedTimeout = timeout;
+            ValidationFunction = action => true;
         }
     }
 
@@ -150,7 +156,7 @@ namespace Alvatec.InfiniteRunway
         {
             base.Start();
             // Starting this action clears every queued tutorial action.
-            GameManager.ClearTutorialActions();
+            InfiniteRunwayGame.ClearTutorialActions();
         }
     }
 

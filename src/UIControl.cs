@@ -119,6 +119,7 @@ namespace Alvatec.InfiniteRunway
 
         public string Name
         {
+            get { return this.name; }
             set { this.name = value; }
         }
 

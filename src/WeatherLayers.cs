@@ -39,7 +39,7 @@ namespace Alvatec.Simulation.Scenery
 
     public class WeatherLayer
     {
-        public List<WeatherLayerKeyframe> Keyframes { get; } = new List<WeatherLayerKeyframe> { new WeatherLayerKeyframe() };
+        public List<WeatherLayerKeyframe> Keyframes { get; set; } = new List<WeatherLayerKeyframe> { new WeatherLayerKeyframe() };
     }
 
     public class WeatherLayerKeyframe

@@ -7,5 +7,17 @@ namespace Alvatec.InfiniteRunway.UI
         public static string LANDING_IMPOSSIBLE_INSTRUCTIONS = "Land on the runway: off it, the landing does not count.";
         public static string LANDING_SCORE = "Landed. Score: {0}";
         public static string LANDING_FAILED = "The landing failed.";
+        public static string Lessons = "Lessons";
+        public static string TakeoffTaxi = "Release the brakes and add a little throttle: taxi towards the runway.";
+        public static string TakeoffLineUp = "Steer with the rudder and line up on the runway.";
+        public static string TakeoffRotate = "The throttle is open. At 55 knots pull back gently to lift off.";
+        public static string TakeoffClimb = "Keep the nose about 10 degrees up and climb at 70 knots to 500 feet.";
+        public static string TakeoffDone = "Well done: you took off.";
+        public static string PitchFormat = "Pitch {0:F0}°";
+        public static string AirspeedFormat = "Airspeed {0:F0} kt";
+        public static string LessonTakeoff = "Takeoff";
+        public static string LessonTakeoffDescription = "From the stand to the runway, the takeoff roll, the rotation and the climb.";
+        public static string LessonFirstFlight = "First flight";
+        public static string LessonFirstFlightDescription = "A first flight from Half Moon Bay.";
     }
 }

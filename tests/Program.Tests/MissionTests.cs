@@ -111,5 +111,32 @@ namespace Program.Tests
             Assert.InRange(Math.Sqrt(east * east + north * north), 0, 1000);
             End(core);
         }
+    
+        [Fact]
+        public void LessonStepCompletesOnceItsConditionHeldForItsTimeAndAFalseFrameRestartsTheWait()
+        {
+            var core = Fly(new TakeoffTutorial(), new Situation());
+            Run(core, 1.5f);
+            // Parked beside the runway, facing it, with the first step's hint shown.
+            Assert.Equal(208, core.Aircraft.State.HeadingTrue, 1f);
+            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffTaxi, InfiniteRunwayGame.Script.Message);
+            var step = InfiniteRunwayGame.Actions.OfType<TutorialScriptActionBase>().Single();
+            int completed = 0;
+            step.Completed += a => completed++;
+            bool holds = true;
+            step.ValidationFunction = a => holds;
+            Run(core, 0.9f);
+            holds = false;
+            Run(core, Frame);
+            holds = true;
+            Run(core, 0.9f);
+            Assert.Equal(0, completed);
+            Run(core, 0.5f);
+            Assert.Equal(1, completed);
+            Run(core, 1.5f);
+            Assert.Equal(1, completed);
+            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffLineUp, InfiniteRunwayGame.Script.Message);
+            End(core);
+        }
     }
 }
