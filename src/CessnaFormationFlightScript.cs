@@ -9,7 +9,6 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public class CessnaFormationFlightScript : FormationFlightScript
     {
-        protected FlightPlan flightPlan;
         protected SituationStartLocation startLocation;
 
         public override SituationStartLocation Situation
@@ -50,7 +49,7 @@ namespace Alvatec.InfiniteRunway
                 {
                     // The instructions stay until five seconds of game time pass, or at once while
                     // a sync timer is active.
-                    return GameManager.Instance.GameTime - action.StartTimestamp > 5 || GlobalTimerManager.SyncTimerEnabled;
+                    return InfiniteRunwayGame.GameTime - action.StartTimestamp > 5 || GlobalTimerManager.SyncTimerEnabled;
                 }
             ));
 

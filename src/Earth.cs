@@ -218,6 +218,26 @@ namespace Alvatec.InfiniteRunway
                     DrawBox(device, Matrix.CreateScale(wheel.Radius * 0.8f, wheel.Radius * 2, wheel.Radius * 2) * Matrix.CreateTranslation(wheel.Position) * transform, new Color(40, 40, 40));
         }
 
+        /// <summary>
+        /// A see-through box in one colour, such as the box a formation flies in.
+        /// </summary>
+        public void RenderBox(Matrix world, Color color, CameraBase camera)
+        {
+            var device = Device;
+            if (device == null || litEffect == null)
+                return;
+            device.BlendState = BlendState.AlphaBlend;
+            device.DepthStencilState = DepthStencilState.DepthRead;
+            device.RasterizerState = RasterizerState.CullNone;
+            litEffect.View = camera.View;
+            litEffect.Projection = camera.Projection;
+            litEffect.Alpha = 0.35f;
+            DrawBox(device, world, color);
+            litEffect.Alpha = 1;
+            device.BlendState = BlendState.Opaque;
+            device.DepthStencilState = DepthStencilState.Default;
+        }
+
         void DrawBox(GraphicsDevice device, Matrix world, Color color)
         {
             litEffect.World = world;

@@ -40,7 +40,7 @@ namespace Alvatec.InfiniteRunway
 
         public void CreateNavigationAction(string waypointName, float altitude, float speed, float distanceToSwitch, float windVelocity, float gusts, bool showMessage)
         {
-            this.CreateNavigationAction(FlightPlanWaypoint.Find(waypointName), altitude, speed, distanceToSwitch, windVelocity, gusts, showMessage);
+            this.CreateNavigationAction(FlightPlanWaypoint.Find(waypointName) ?? Alvatec.Simulation.Aircraft.SceneryResources.FindWaypoint(waypointName), altitude, speed, distanceToSwitch, windVelocity, gusts, showMessage);
         }
 
         /// <summary>

@@ -68,8 +68,9 @@ namespace Alvatec.InfiniteRunway
             actions.Clear();
             if (Script == null)
                 return;
-            Script.SetStartPosition();
+            // The script sets itself up (a plan, a runway), then puts the aircraft where it starts.
             Script.Start();
+            Script.SetStartPosition();
         }
 
         public static void UpdateScript(float dt)
@@ -86,13 +87,13 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// The script draws, and its hint bubbles show over the flight.
+        /// Over the flight: the mission's console and the script's hint bubbles.
         /// </summary>
         public static void RenderScript(RenderingContext context)
         {
             if (Script == null)
                 return;
-            Script.Render();
+            Aircrafts.DynamicConsole.Get().Render(context);
             foreach (var bubble in (Script.RemoteBubbles ?? Script.Bubbles).Values)
                 bubble.Render(context);
         }

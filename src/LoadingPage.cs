@@ -117,7 +117,11 @@ namespace Alvatec.InfiniteRunway
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
             if (flying)
+            {
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+                if (InfiniteRunwayGame.Script != null)
+                    InfiniteRunwayGame.Script.Render();
+            }
             base.Render(context);
             if (flying)
                 InfiniteRunwayGame.RenderScript(context);

@@ -46,6 +46,11 @@ namespace Alvatec.InfiniteRunway.SceneryFeatures
 
         public float ElevationInMeters { get; private set; }
 
+        public Coordinate Coordinate
+        {
+            get { return new Coordinate(Definition.Latitude, Definition.Longitude); }
+        }
+
         #endregion
 
         #region Constructors

@@ -22,6 +22,25 @@ namespace Alvatec.Simulation.Aircraft
 
         public WeatherLayer Weather { get; set; } = new WeatherLayer();
 
+        /// <summary>
+        /// The visual reporting points of the package, which its scenery does not list.
+        /// </summary>
+        public List<FlightPlanWaypoint> Waypoints { get; set; } = new List<FlightPlanWaypoint>();
+
+        /// <summary>
+        /// A copy of the reporting point of that name from the packages; null when none has it.
+        /// </summary>
+        public static FlightPlanWaypoint FindWaypoint(string name)
+        {
+            foreach (var package in Packages)
+            {
+                var waypoint = package.Waypoints.Find(w => w.Name == name);
+                if (waypoint != null)
+                    return new FlightPlanWaypoint { ICAO = waypoint.ICAO, Name = waypoint.Name, Latitude = waypoint.Latitude, Longitude = waypoint.Longitude };
+            }
+            return null;
+        }
+
         public static List<SceneryResources> Packages
         {
             get { return packages ?? (packages = JsonConvert.DeserializeObject<List<SceneryResources>>(File.ReadAllText(Path.Combine(FileSystem.ContentRoot, "SceneryResources.json")), new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace })); }

@@ -95,10 +95,9 @@ namespace Alvatec.InfiniteRunway
         #region Methods
 
         /// <summary>
-        /// The mission starts distance meters out on the extended centreline of the runway the
-        /// flight was set up at, height meters above the ground at speed m/s.
+        /// The airport and the runway end the flight was set up at.
         /// </summary>
-        protected void SetApproach(float distance, float height, float speed)
+        private void FindRunway()
         {
             var core = InfiniteRunwayCore.Instance;
             var at = new Coordinate(core.CurrentSituation.StartLatitude, core.CurrentSituation.StartLongitude);
@@ -106,6 +105,15 @@ namespace Alvatec.InfiniteRunway
             this.airportDefinition = this.airport.Definition;
             var definition = this.airportDefinition.Runway.OrderBy(r => Math.Abs(r.Latitude - at.Latitude) + Math.Abs(r.Longitude - at.Longitude)).First();
             this.runway = new Runway(this.airport.ElevationInMeters, new[] { definition }, definition.Name);
+        }
+
+        /// <summary>
+        /// The mission starts distance meters out on the extended centreline of its runway,
+        /// height meters above the ground at speed m/s.
+        /// </summary>
+        protected void SetApproach(float distance, float height, float speed)
+        {
+            var definition = this.runway.Definitions[0];
             double angle = MathHelper.ToRadians(definition.Heading);
             const double MetersPerDegree = 6371000 * Math.PI / 180;
             this.startLocation = new SituationStartLocation
@@ -188,6 +196,7 @@ namespace Alvatec.InfiniteRunway
 
             this.bubble.SetHidden(true);
 
+            this.FindRunway();
             var airports = new List<SceneryFeature>();
             InfiniteRunwayCore.Instance.CurrentScenery.GetFeatures("airport", this.airportDefinition.MinX, this.airportDefinition.MinY, this.airportDefinition.MaxX, this.airportDefinition.MaxY, airports);
             // Throws when the airport layer search returns nothing.

@@ -15,6 +15,11 @@ namespace Alvatec.InfiniteRunway
 
         protected SituationStartLocation startLocation;
 
+        /// <summary>
+        /// A leg ends this near (meters) its waypoint.
+        /// </summary>
+        public const float SectionMaxDistance = 1500;
+
         #endregion Fields ¥
 
         #region Properties

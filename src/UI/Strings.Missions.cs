@@ -8,6 +8,8 @@ namespace Alvatec.InfiniteRunway.UI
         public static string LANDING_SCORE = "Landed. Score: {0}";
         public static string LANDING_FAILED = "The landing failed.";
         public static string Lessons = "Lessons";
+        public static string FormationTimes = "In the box {0:F0} s, out {1:F0} s";
+        public static string FormationScore = "Landed. Score: {0} ({1:F0} s in the box, {2:F0} s out)";
         public static string TakeoffTaxi = "Release the brakes and add a little throttle: taxi towards the runway.";
         public static string TakeoffLineUp = "Steer with the rudder and line up on the runway.";
         public static string TakeoffRotate = "The throttle is open. At 55 knots pull back gently to lift off.";

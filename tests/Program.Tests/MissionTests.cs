@@ -138,5 +138,26 @@ namespace Program.Tests
             Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffLineUp, InfiniteRunwayGame.Script.Message);
             End(core);
         }
+    
+        [Fact]
+        public void TimeInsideTheFormationBoxCountsAsInAndOutsideAsOut()
+        {
+            var script = new MediumCessnaFormationFlightScript();
+            var core = Fly(script, new Situation());
+            // The leader joins 100 m ahead: the person is behind its box.
+            Run(core, 1);
+            Assert.Equal(0, script.TimeInBox);
+            Assert.InRange(script.TimeOutOfBox, 0.95f, 1.05f);
+            Assert.Equal(Color.Red, script.BoxColor);
+
+            var leader = (UserAircraft)script.Leader;
+            var centre = Vector3.Transform((script.TargetBox.Min + script.TargetBox.Max) / 2, leader.State.Transformation);
+            core.Aircraft.ResetPosition(centre - Vector3.UnitY * (core.Aircraft.GroundElevation + core.Aircraft.Configuration.ResetAltitudeOffset), leader.State.HeadingTrue, leader.State.Velocity);
+            Run(core, 1);
+            Assert.InRange(script.TimeInBox, 0.95f, 1.05f);
+            Assert.InRange(script.TimeOutOfBox, 0.95f, 1.05f);
+            Assert.Equal(Color.LimeGreen, script.BoxColor);
+            End(core);
+        }
     }
 }
