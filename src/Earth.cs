@@ -223,19 +223,16 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void RenderBox(Matrix world, Color color, CameraBase camera)
         {
-            var device = Device;
-            if (device == null || litEffect == null)
+            if (Device == null || litEffect == null)
                 return;
-            device.BlendState = BlendState.AlphaBlend;
-            device.DepthStencilState = DepthStencilState.DepthRead;
-            device.RasterizerState = RasterizerState.CullNone;
             litEffect.View = camera.View;
             litEffect.Projection = camera.Projection;
             litEffect.Alpha = 0.35f;
-            DrawBox(device, world, color);
+            Device.BlendState = BlendState.AlphaBlend;
+            Device.RasterizerState = RasterizerState.CullNone;
+            DrawBox(Device, world, color);
             litEffect.Alpha = 1;
-            device.BlendState = BlendState.Opaque;
-            device.DepthStencilState = DepthStencilState.Default;
+            Device.BlendState = BlendState.Opaque;
         }
 
         void DrawBox(GraphicsDevice device, Matrix world, Color color)

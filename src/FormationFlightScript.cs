@@ -149,6 +149,8 @@ namespace Alvatec.InfiniteRunway
                 this.PlaceLeader();
             leader.UpdateAircraftState(dt);
             leader.State.Location = InfiniteRunwayCore.Instance.ToCoordinate(leader.State.Position);
+            foreach (var axis in leader.FlightCommands.Axes)
+                axis.Update(dt);
             leader.Update(dt);
             this.gSensor.Update(dt);
             var active = this.flightPlan.ActiveWaypoint;
@@ -169,7 +171,7 @@ namespace Alvatec.InfiniteRunway
                     this.timeOutOfBox += dt;
                 this.dataBubble.Text = string.Format(Strings.FormationTimes, this.timeInBox, this.timeOutOfBox);
             }
-            if (!this.landed && state.IsOnGround)
+            if (!this.landed && TouchedDown(state))
             {
                 this.landed = true;
                 this.monitorFormation = false;
@@ -207,7 +209,15 @@ namespace Alvatec.InfiniteRunway
             leader.GearState = user.GearState;
             leader.UpdateAircraftState(0);
             leader.State.Location = InfiniteRunwayCore.Instance.ToCoordinate(leader.State.Position);
-            leader.Systems.Autopilot.Enabled = true;
+            // Its autopilot is its pilot: it holds the height, heading and speed it joined at, and
+            // never lets go.
+            var autopilot = leader.Systems.Autopilot;
+            autopilot.TargetAltitude = leader.State.AltitudeMSL * 3.28084f;
+            autopilot.TargetHeading = leader.State.HeadingMagnetic;
+            autopilot.TargetSpeed = user.State.Velocity * 1.943844f;
+            autopilot.EnableAltitude = autopilot.EnableHeading = autopilot.EnableSpeed = true;
+            autopilot.DisableAutoDisengage = true;
+            autopilot.Enabled = true;
         }
 
         /// <summary>

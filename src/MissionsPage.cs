@@ -117,17 +117,19 @@ namespace Alvatec.InfiniteRunway
 		}
 
         /// <summary>
-        /// A solo flight in the mission's aircraft that flies the script, from the situation set
+        /// A solo flight in the mission's aircraft, when it is owned, that flies the script, from the situation set
         /// up last; the script puts it where the mission starts.
         /// </summary>
         void FlyMission(InfiniteFlightScript script)
         {
             var situation = Langulus.GetSituationForEdit();
-            if (AircraftManager.Instance == null || AircraftManager.Instance.Aircrafts == null)
-                new AircraftManager().Load();
-            int aircraft = AircraftManager.Instance.Aircrafts.FindIndex(a => a.ID == (Guid)script.Attributes["AircraftID"]);
-            if (aircraft >= 0)
-                situation.AircraftId = aircraft;
+            situation.AircraftId = DynamicList.Aircraft.FindIndex(a => a.ID == (Guid)script.Attributes["AircraftID"]);
+            // The mission's aircraft has to be owned, as for any flight.
+            if (situation.AircraftId < 0 || !DynamicList.Aircraft[situation.AircraftId].IsPurchased)
+            {
+                descriptionTextBlock.Text = Localize("MissionAircraftNotOwned");
+                return;
+            }
             InfiniteRunwayGame.Script = script;
             PageManager.SetNextPage(new LoadingPage(PlayMode.SinglePlayer, situation));
         }

@@ -107,7 +107,7 @@ namespace Alvatec.InfiniteRunway
         {
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
             this.gSensor.Update(dt);
-            if (!this.Landed && state.IsOnGround)
+            if (!this.Landed && TouchedDown(state))
             {
                 this.Landed = true;
                 this.landedOutsideRunway = state.CurrentRunway == null;

@@ -139,7 +139,7 @@ namespace Alvatec.InfiniteRunway
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
             this.UpdateGForces(dt);
             this.UpdateLocalizerDiff(dt);
-            if (!this.landed && state.IsOnGround)
+            if (!this.landed && TouchedDown(state))
             {
                 this.landed = true;
                 this.landedOutsideRunway = state.CurrentRunway == null;

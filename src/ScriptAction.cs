@@ -106,6 +106,15 @@ namespace Alvatec.Scripting
             core.DisableSettingsChanges = true;
         }
 
+        /// <summary>
+        /// The wheels on the ground, at the ground's height: the first step after the aircraft is
+        /// put in the air can still report the contact it had.
+        /// </summary>
+        protected static bool TouchedDown(AircraftState state)
+        {
+            return state.IsOnGround && state.AltitudeAGL < 3;
+        }
+
         protected void RemoveAction(ScriptAction action)
         {
             InfiniteRunwayGame.RemoveAction(action);

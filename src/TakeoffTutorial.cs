@@ -57,6 +57,11 @@ namespace Alvatec.InfiniteRunway
         private float runwayHeading;
 
         /// <summary>
+        /// The readouts show from the rotation on.
+        /// </summary>
+        private bool showReadouts;
+
+        /// <summary>
         /// Handles the action to take when the lesson has been completed signalling it should go
         /// to the next lesson in the series.
         /// </summary>
@@ -91,7 +96,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         private void UpdateBubbleState()
         {
-            if (InfiniteRunwayCore.Instance.IsPaused || this.IsCompleted)
+            if (InfiniteRunwayCore.Instance.IsPaused || this.IsCompleted || !this.showReadouts)
                 this.HideBubbles();
             else
                 this.ShowBubbles();
@@ -155,7 +160,7 @@ namespace Alvatec.InfiniteRunway
         {
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
             this.AddStep(Strings.TakeoffTaxi, "throttleSlider", 1, a => state.GroundSpeed > 3, () =>
-            this.AddStep(Strings.TakeoffLineUp, "rudderSlider", 2, a => Math.Abs((state.HeadingTrue - this.runwayHeading + 540) % 360 - 180) < 10, () =>
+            this.AddStep(Strings.TakeoffLineUp, "rudderSlider", 2, a => Math.Abs((state.HeadingTrue - this.runwayHeading + 540) % 360 - 180) < 20, () =>
             {
                 // The lesson opens the throttle for the roll and keeps the aircraft on the runway.
                 this.throttleInterpolator.Value = InfiniteRunwayCore.Instance.FlightCommands.ThrottleAxis.Value;
@@ -163,7 +168,7 @@ namespace Alvatec.InfiniteRunway
                 this.AddStep(Strings.TakeoffRotate, "joystick", 2, a => !state.IsOnGround, () =>
                 {
                     this.throttleInterpolator.Target = 0.8f;
-                    this.ShowBubbles();
+                    this.showReadouts = true;
                     this.AddStep(Strings.TakeoffClimb, "joystick", 3, a => state.AltitudeAGL > 150, this.Complete);
                 });
             }));

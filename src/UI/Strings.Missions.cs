@@ -8,6 +8,10 @@ namespace Alvatec.InfiniteRunway.UI
         public static string LANDING_SCORE = "Landed. Score: {0}";
         public static string LANDING_FAILED = "The landing failed.";
         public static string Lessons = "Lessons";
+        public static string PackageMissionsHelp = "Pick a mission, read what it asks, and tap Fly.";
+        public static string PackageTutorialsHelp = "Pick a lesson, read what it teaches, and tap Fly.";
+        public static string PackageChallengesHelp = "Pick a challenge, read what it asks, and tap Fly.";
+        public static string MissionAircraftNotOwned = "This mission is flown in an aircraft you do not own yet: buy it on the aircraft page.";
         public static string FormationTimes = "In the box {0:F0} s, out {1:F0} s";
         public static string FormationScore = "Landed. Score: {0} ({1:F0} s in the box, {2:F0} s out)";
         public static string TakeoffTaxi = "Release the brakes and add a little throttle: taxi towards the runway.";

@@ -68,6 +68,16 @@ namespace Program.Tests
             Assert.Null(InfiniteRunwayGame.Script);
         }
 
+        [Fact]
+        public void MissionInAnAircraftNotOwnedDoesNotFly()
+        {
+            var page = TestUi.Show(new MissionsPage(MissionType.Mission, new Guid("ad068e98-5b0f-5518-9689-339ffa721007")));
+            TestUi.Tap(TestUi.Find<ListBox>(page.mainGrid).Single().GetItemBounds(0).Center.ToVector2());
+            TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
+            Assert.Null(InfiniteRunwayGame.Script);
+            Assert.StartsWith("This mission is flown in an aircraft you do not own", TestUi.Find<TextBlock>(page.mainGrid).Single().Text);
+        }
+
         /// <summary>
         /// The aircraft let down onto the runway 300 m past its threshold: from a metre up on the
         /// centreline, and from 12 m up 15 m to its side.
