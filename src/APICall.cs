@@ -12,7 +12,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Alvatec.InfiniteRunway.ATC;
-using Alvatec.InfiniteRunway.ATC.Utils;
 using Alvatec.InfiniteRunway.Cloud;
 using InfiniteFlight.DataTypes;
 using ModernHttpClient;
@@ -44,8 +43,8 @@ namespace Alvatec.InfiniteRunway
         #endregion Server Strings
 
         /// <summary>
-        /// One HttpClient per base address, created lazily on first use and reused afterwards; the
-        /// bearer header is set once, at creation.
+        /// One HttpClient per base address, created lazily on first use and reused while the
+        /// session key its bearer header was set with stays the same.
         /// </summary>
         private static Dictionary<string, HttpClient> httpClients;
 
@@ -119,7 +118,7 @@ namespace Alvatec.InfiniteRunway
 
         public async Task<string> MakeGetRequest(string endPoint)
         {
-            return await MakeRequest(ApiServer, endPoint);
+            return await MakeRequest(ApiServer, endPoint, null, APICallMethods.GET);
         }
 
         public async Task<string> MakePostRequest(string endPoint, string postData)
@@ -206,7 +205,7 @@ namespace Alvatec.InfiniteRunway
         {
             RankingResult[] info = { };
 
-            Analytics.SendEvent("API", "GetGlobalRanking");           
+            Abacus.ReportEvent("API: GetGlobalRanking");           
 
 
             // XML parsing runs on the thread pool so the caller's thread is not held up.
@@ -226,17 +225,17 @@ namespace Alvatec.InfiniteRunway
 
                     for (int i = 0; i < rows.Count; i++)
                     {
-                        info[i].username = rows[i].Descendants("username").First().Value;
-                        info[i].callsign = rows[i].Descendants("callsign").First().Value;
+                        info[i].DisplayName = rows[i].Descendants("username").First().Value;
+                        info[i].Callsign = rows[i].Descendants("callsign").First().Value;
                         if (type == RankingType.Time)
                         {
                             var timeInSeconds = Convert.ToInt32(rows[i].Descendants("score").First().Value);
                             // Time scores arrive in seconds and are stored in hours, e.g. 5400
                             // becomes 1.5.
-                            info[i].score = timeInSeconds / 3600.0;
+                            info[i].Value = timeInSeconds / 3600.0;
                         } else
                         {
-                            info[i].score = Convert.ToInt32(rows[i].Descendants("score").First().Value);
+                            info[i].Value = Convert.ToInt32(rows[i].Descendants("score").First().Value);
                         }
                     }
                     x = null;
@@ -410,18 +409,16 @@ namespace Alvatec.InfiniteRunway
             {
                 UserID = userID,
                 AdditionalInfo = additionalInfo,
-                DeviceType = UIKit.UIDevice.CurrentDevice.Model + " " +
+                Device = UIKit.UIDevice.CurrentDevice.Model + " " +
                              UIKit.UIDevice.CurrentDevice.SystemName + " " +
                              UIKit.UIDevice.CurrentDevice.SystemVersion,
-                LastLog = lastLog,
+                LastLog = string.Join(Environment.NewLine, lastLog),
                 Message = message
             };
 
-            // The request is not awaited, so this returns true before the report is sent, and a
-            // failure is never seen here.
-            MakePostRequest("users/crash", JsonConvert.SerializeObject(crashReport));
+            var response = await MakePostRequest("users/crash", JsonConvert.SerializeObject(crashReport));
 
-            return true;
+            return response != null;
 
         }
 
@@ -518,11 +515,12 @@ namespace Alvatec.InfiniteRunway
                 return null;
             }
 
-            if (!httpClients.ContainsKey (baseAddress)) {
-                // The session key is read only when the client is first built; a later key change
-                // does not reach an existing client.
+            if (!httpClients.ContainsKey (baseAddress) || httpClients [baseAddress].DefaultRequestHeaders.Authorization.Parameter != SessionManager.SessionKey
+                || httpClients [baseAddress].BaseAddress.ToString () != Core.Utils.Settings.ServerAddress(baseAddress)) {
+                // The client is built anew when the session key or the server address has changed
+                // since, so the requests carry the key of the user signed in now to the server set.
                 httpClients [baseAddress] = new HttpClient(new NativeMessageHandler()) {
-                    BaseAddress = new Uri(baseAddress),
+                    BaseAddress = new Uri(Core.Utils.Settings.ServerAddress(baseAddress)),
                     DefaultRequestHeaders = {
                         Authorization = new AuthenticationHeaderValue("BEARER", SessionManager.SessionKey)
                     }

@@ -470,7 +470,9 @@ namespace Alvatec.InfiniteRunway
         [ProtoEnum]
         ATC = 2,
         [ProtoEnum]
-        Spectator = 3,
+        IPADAPP = 3,
+        [ProtoEnum]
+        Spectator = 4,
     }
 
     public enum PlayState

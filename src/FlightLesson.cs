@@ -33,7 +33,10 @@ namespace Alvatec.InfiniteRunway
             new FlightLesson(Strings.LessonFirstFlight, Strings.LessonFirstFlightDescription, () => new Tutorial01Script()),
         };
     }
+}
 
+namespace InfiniteFlight
+{
     /// <summary>
     /// The rows a list shows.
     /// </summary>

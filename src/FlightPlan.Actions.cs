@@ -61,10 +61,9 @@ namespace Alvatec.InfiniteRunway
                 var autopilot = this.Aircraft.Systems.Autopilot;
                 if (this.Autoflight)
                 {
-                    autopilot.TargetWaypoint = waypoint.Coordinate;
                     autopilot.TargetAltitude = altitude;
                     autopilot.TargetSpeed = speed;
-                    autopilot.EnableNavMode = autopilot.EnableAltitude = autopilot.EnableSpeed = true;
+                    autopilot.EnableHeading = autopilot.EnableAltitude = autopilot.EnableSpeed = true;
                     autopilot.Enabled = true;
                 }
                 if (windVelocity > 0)
@@ -76,6 +75,12 @@ namespace Alvatec.InfiniteRunway
                 if (showMessage && InfiniteRunwayGame.Instance != null)
                     InfiniteRunwayGame.Instance.DisplayTemporaryMessage(string.Format("{0}: {1} ft, {2} kt", waypoint.Name, altitude, speed));
             }, (a, dt) => this.DistanceTo(waypoint) < distanceToSwitch);
+            // Flown by the autopilot, the leg holds the heading to the waypoint.
+            action.Attach(a =>
+            {
+                if (this.Autoflight)
+                    this.Aircraft.Systems.Autopilot.TargetHeading = (float)this.Aircraft.State.Location.Bearing(waypoint.Coordinate) - this.Aircraft.State.MagneticDeviation;
+            });
             this.actions.Add(new KeyValuePair<ScriptAction, Action<ScriptAction>>(action, null));
         }
 

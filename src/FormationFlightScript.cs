@@ -21,7 +21,7 @@ namespace Alvatec.InfiniteRunway
         protected InformationBubble bubble;
         protected SituationStartLocation runway;
         protected InformationBubble dataBubble;
-        private static Model boundingBoxModel;
+        private static Microsoft.Xna.Framework.Graphics.Model boundingBoxModel;
         private Color warningColor;
         private Color okColor;
         private Color errorColor;
@@ -293,7 +293,7 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        public void Render(Model model, Matrix transformation, Matrix view, Matrix projection)
+        public void Render(Microsoft.Xna.Framework.Graphics.Model model, Matrix transformation, Matrix view, Matrix projection)
         {
             var transforms = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(transforms);

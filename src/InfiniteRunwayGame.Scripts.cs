@@ -93,7 +93,7 @@ namespace Alvatec.InfiniteRunway
         {
             if (Script == null)
                 return;
-            Aircrafts.DynamicConsole.Get().Render(context);
+            DynamicConsole.Get().Render(context);
             foreach (var bubble in (Script.RemoteBubbles ?? Script.Bubbles).Values)
                 bubble.Render(context);
         }

@@ -64,12 +64,17 @@ namespace Alvatec.InfiniteRunway
         protected override void Initialize()
         {
             base.Initialize();
+            // Continuations asked to run on the game's context (the store's restore) find one.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
             Settings.Load();
             new InfiniteFlightCloudService();
             PageBase.ContentCache = Content;
             RenderingContext = new RenderingContext(this);
             UIManager = new UIManager(GraphicsDevice);
+            Window.TextInput += (sender, e) => TextBlock.Type(e.Character);
             PageManager.ResetPage(new IntroPage());
+            _ = InfiniteFlightCloudService.CheckSystemState();
+            DailySplashscreenDownloader.DownloadFile();
         }
 
         protected override void Update(GameTime gameTime)

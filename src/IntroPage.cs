@@ -52,6 +52,17 @@ namespace Alvatec.InfiniteRunway
             socialGrid.AddChild(1, 0, twitterButton);
             mainGrid.AddChild(1, mainGrid.RowDefinitions.Count - 1, socialGrid);
 
+            var rankingTicker = new RankingTicker { Height = 36, Margin = new Margin(0, 10), VerticalAlignment = VerticalAlignment.Bottom };
+            mainGrid.AddChild(1, 0, rankingTicker);
+            var notamsControl = new NotamsControl
+            {
+                Margin = new Margin(20, 10),
+                ShowNotams = true,
+                FeedUrls = new[] { Core.Utils.Settings.ServerAddress("https://forum.example/c/announcements.json"), Core.Utils.Settings.ServerAddress("https://forum.example/c/events.json") },
+                ExcludedTitles = new[] { "About the Announcements category", "About the Events category" },
+            };
+            mainGrid.AddChild(2, 1, 1, 4, notamsControl);
+
             settingsButton = new Button(Strings.Settings, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
             settingsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new SettingsPage());
             mainGrid.AddChild(2, 0, settingsButton);
@@ -72,6 +83,27 @@ namespace Alvatec.InfiniteRunway
             atcButton.ButtonClicked += atcTextBlock_ButtonClicked;
             multiplayerButton.ButtonClicked += multiplayerTextBlock_ButtonClicked;
             soloButton.ButtonClicked += soloTextBlock_ButtonClicked;
+        }
+
+        static bool splashShown;
+
+        /// <summary>
+        /// The day's promotion image, once a start when it is on the device, over the home page
+        /// until a tap.
+        /// </summary>
+        public override void Udpate(float dt)
+        {
+            base.Udpate(dt);
+            if (splashShown || !DailySplashscreenDownloader.Available)
+                return;
+            splashShown = true;
+            var splash = new Image
+            {
+                Bitmap = Texture2D.FromFile(InfiniteRunwayGame.Instance.GraphicsDevice, DailySplashscreenDownloader.Path),
+                Bounds = new Rectangle(60, 60, UiDevice.Instance.ScreenWidth - 120, UiDevice.Instance.ScreenHeight - 120),
+            };
+            splash.Tapped += (sender, e) => UIManager.Instance.ModalDialog = null;
+            UIManager.Instance.ModalDialog = splash;
         }
 
         void atcTextBlock_ButtonClicked(object sender, EventArgs e)

@@ -302,10 +302,13 @@ namespace Alvatec.Scripting
             var parts = place.Split(',');
             if (parts.Length != 2 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double latitude) || !double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double longitude))
                 return;
-            var autopilot = InfiniteRunwayCore.Instance.Aircraft.Systems.Autopilot;
-            autopilot.TargetWaypoint = minutes ? new Coordinate(Degrees(latitude), Degrees(longitude)) : new Coordinate(latitude, longitude);
-            autopilot.EnableNavMode = true;
-            autopilot.Enabled = true;
+            // NAV flies to the GPS's next waypoint: the place becomes it.
+            var systems = InfiniteRunwayCore.Instance.Aircraft.Systems;
+            var gps = (GPS)systems.GPS;
+            gps.Waypoints.Clear();
+            gps.NextWaypoint = systems.Autopilot.TargetWaypoint = minutes ? new Coordinate(Degrees(latitude), Degrees(longitude)) : new Coordinate(latitude, longitude);
+            gps.NavModeEnabled = systems.Autopilot.EnableNavMode = true;
+            systems.Autopilot.Enabled = true;
         }
 
         static double Degrees(double degreesMinutes)

@@ -81,6 +81,10 @@ namespace UIKit
             Buttons = new[] { cancelButtonTitle }.Concat(otherButtons ?? new string[0]).ToArray();
         }
 
+        public UIAlertView(string title, string message, string cancelTitle) : this(title, message, null, cancelTitle)
+        {
+        }
+
         public event EventHandler<UIButtonEventArgs> Clicked;
 
         public string Title { get; }
@@ -93,5 +97,17 @@ namespace UIKit
             if (index >= 0)
                 Clicked?.Invoke(this, new UIButtonEventArgs(index));
         }
+    }
+
+    /// <summary>
+    /// The device the program runs on: this computer and its operating system.
+    /// </summary>
+    public class UIDevice
+    {
+        public static UIDevice CurrentDevice { get; } = new UIDevice();
+
+        public string Model { get { return Environment.MachineName; } }
+        public string SystemName { get { return Environment.OSVersion.Platform.ToString(); } }
+        public string SystemVersion { get { return Environment.OSVersion.Version.ToString(); } }
     }
 }

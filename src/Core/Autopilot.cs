@@ -306,11 +306,12 @@ namespace Alvatec.InfiniteRunway.Core
 
         /// <summary>
         /// Engages the locks set on the page; with none set it holds the present heading and
-        /// altitude. Each controller starts from where its control stands, so nothing jumps.
+        /// altitude. Each controller starts from where its control stands, so nothing jumps. On
+        /// the ground it stays off, as it would let go there at once.
         /// </summary>
         public void Activate()
         {
-            if (fcs == null || aircraftState == null) return;
+            if (fcs == null || aircraftState == null || aircraftState.IsOnGround && !disableAutoDisengage) return;
             if (!(bankAngle || heading || climbRate || altitude || speed || approach || enableNavMode))
             {
                 TargetHeading = aircraftState.HeadingMagnetic;
@@ -412,6 +413,7 @@ namespace Alvatec.InfiniteRunway.Core
             float headingTarget = targetHeading;
             float climbRateTarget = targetClimbRate;
             bool approaching = approach && GlidePath != null;
+            bool flare = approaching && autolandGlideSlopeState == AutolandState.Captured && state.AltitudeAGL * MetersToFeet < 50;
             if (approaching)
             {
                 if (state.IsOnGround)
@@ -441,6 +443,12 @@ namespace Alvatec.InfiniteRunway.Core
                 headingTarget = autolandLocalizerState == AutolandState.Captured ? RunwayHeading - approachLocalizerController.Output : autolandInitialHDG;
                 climbRateTarget = autolandGlideSlopeState == AutolandState.Captured
                     ? -state.GroundSpeed * MetersToFeet * (float)Math.Tan(GlidePath.Angle) + approachGlideSlopeController.Output : autolandInitialVS;
+                // The flare: below 50 ft, along the runway, sinking slowly, the throttle closed.
+                if (flare)
+                {
+                    headingTarget = RunwayHeading;
+                    climbRateTarget = -5;
+                }
             }
 
             if (heading || enableNavMode || approaching)
@@ -488,7 +496,7 @@ namespace Alvatec.InfiniteRunway.Core
                 speedController.TargetValue = targetSpeed;
                 speedController.CurrentValue = state.IndicatedAirspeedKts;
                 speedController.Update(dt);
-                fcs.ThrottleAxis.OverrideValue = speedController.Output;
+                fcs.ThrottleAxis.OverrideValue = flare ? 0 : speedController.Output;
             }
 		}
 

@@ -62,9 +62,7 @@ namespace Alvatec.InfiniteRunway.Core
         private GameState gameState;
         private List<Scenery> sceneries;
         private Scenery currentScenery;
-#if PURCHASES
         private InAppPurchaseManager inAppPurchaseManager;
-#endif
 #if REPLAY
         private ReplayManager replayManager;
 #endif
@@ -357,13 +355,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if PURCHASES
         public InAppPurchaseManager InAppPurchaseManager
         {
             get { return this.inAppPurchaseManager; }
             set { this.inAppPurchaseManager = value; }
         }
-#endif
 
 #if REPLAY
         public ReplayManager ReplayManager

@@ -32,5 +32,10 @@ namespace Alvatec.InfiniteRunway.Utils
         public string Script { get; set; }
 
         public Source Source { get; set; }
+
+        /// <summary>
+        /// The leaderboard that the mission's scores go to.
+        /// </summary>
+        public System.Guid LeaderboardID { get; set; }
     }
 }

@@ -71,6 +71,7 @@ namespace Program.Tests
         [Fact]
         public void MissionInAnAircraftNotOwnedDoesNotFly()
         {
+            InfiniteRunwayGame.Script = null;
             var page = TestUi.Show(new MissionsPage(MissionType.Mission, new Guid("ad068e98-5b0f-5518-9689-339ffa721007")));
             TestUi.Tap(TestUi.Find<ListBox>(page.mainGrid).Single().GetItemBounds(0).Center.ToVector2());
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
