@@ -57,13 +57,13 @@ namespace Alvatec.InfiniteRunway
         #region Methods
 
         /// <summary>
-        /// The flight starts over DUMBA, on the way to San Francisco, 4,000 feet up at 210 knots.
+        /// The flight starts over DUMBA, on the way to San Francisco, at 4,000 feet and 210 knots.
         /// </summary>
         public override void SetStartPosition()
         {
             var start = FlightPlanWaypoint.Find("DUMBA");
             var airport = FlightPlanWaypoint.Find("KSFO");
-            this.runway = new SituationStartLocation { AirportICAO = "KSFO", Latitude = start.Latitude, Longitude = start.Longitude, Heading = (float)start.Coordinate.Bearing(airport.Coordinate), Altitude = 4000 / 3.28084f, Speed = 210 / 1.943844f };
+            this.runway = new SituationStartLocation { AirportICAO = "KSFO", Latitude = start.Latitude, Longitude = start.Longitude, Heading = (float)start.Coordinate.Bearing(airport.Coordinate), Altitude = 4000 / 3.28084f - InfiniteRunwayCore.Instance.CurrentScenery.GetElevation(start.Latitude, start.Longitude), Speed = 210 / 1.943844f };
             base.SetStartPosition();
             this.lastHeading = this.runway.Heading;
         }
@@ -86,7 +86,7 @@ namespace Alvatec.InfiniteRunway
             this.SetInitialData();
             this.flightPlan.AddNextAction();
             this.ShowMessage("SKW5378, cleared for the approach to San Francisco, descend and maintain the profile, reduce speed to 140 knots.", 10);
-            this.ATCMessageTimeout = 30;
+            this.ATCMessageTimeout = 30000;
         }
 
         /// <summary>
@@ -136,13 +136,14 @@ namespace Alvatec.InfiniteRunway
             this.totalAltitudeOffsets += altitudeOffset * dt;
             this.totalSpeedOffsets += speedOffset * dt;
 
-            this.ATCMessageTimeout -= (int)Math.Ceiling(dt);
+            // The controller speaks at most every 30 seconds (the timeout is in milliseconds).
+            this.ATCMessageTimeout -= (int)(dt * 1000);
             float heading = (float)state.Location.Bearing(to.Coordinate);
             if (this.ATCMessageTimeout <= 0 && (altitudeOffset > 500 || Math.Abs((state.HeadingTrue - heading + 540) % 360 - 180) > 30))
             {
                 this.ShowMessage(string.Format("SKW5378, turn heading {0:000}, check altitude {1:F0} feet.", heading, MathHelper.Lerp(to.Altitude, from.Altitude, left)), 10);
                 this.lastHeading = heading;
-                this.ATCMessageTimeout = 30;
+                this.ATCMessageTimeout = 30000;
             }
         }
 

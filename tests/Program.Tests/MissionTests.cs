@@ -3,6 +3,7 @@ using System.Linq;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
+using Alvatec.InfiniteRunway.Utils;
 using Alvatec.Scripting;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -34,6 +35,16 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>
+        /// The missions that ship with the program, which a missions download replaces.
+        /// </summary>
+        static void ShippedMissions()
+        {
+            var missions = DI.Aircraft.missions;
+            if (!missions.Any(m => m.Script == "SmoothLandingcriptEasy"))
+                missions.UnionWith(LiveIO.FindMissions(System.IO.Path.Combine(FileSystem.ContentRoot, "Missions")));
+        }
+
         static void End(InfiniteRunwayCore core)
         {
             InfiniteRunwayGame.EndScript();
@@ -43,9 +54,10 @@ namespace Program.Tests
         [Fact]
         public void MissionPickedFromTheListFliesItsScriptFromItsSituation()
         {
+            ShippedMissions();
             var page = TestUi.Show(new MissionsPage(MissionType.Mission, new Guid("04dca77b-ee4b-5e20-a8b1-c177827cf156")));
             var list = TestUi.Find<ListBox>(page.mainGrid).Single();
-            int row = list.Items.FindIndex(m => ((Alvatec.InfiniteRunway.Utils.Mission)m).Name == "Smooth landing (easy)");
+            int row = list.Items.FindIndex(m => ((Mission)m).Name == "Smooth landing (easy)");
             TestUi.Tap(list.GetItemBounds(row).Center.ToVector2());
             Assert.StartsWith("Land on the runway ahead", TestUi.Find<TextBlock>(page.mainGrid).Single().Text);
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
@@ -72,11 +84,14 @@ namespace Program.Tests
         public void MissionInAnAircraftNotOwnedDoesNotFly()
         {
             InfiniteRunwayGame.Script = null;
+            ShippedMissions();
             var page = TestUi.Show(new MissionsPage(MissionType.Mission, new Guid("ad068e98-5b0f-5518-9689-339ffa721007")));
             TestUi.Tap(TestUi.Find<ListBox>(page.mainGrid).Single().GetItemBounds(0).Center.ToVector2());
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
             Assert.Null(InfiniteRunwayGame.Script);
             Assert.StartsWith("This mission is flown in an aircraft you do not own", TestUi.Find<TextBlock>(page.mainGrid).Single().Text);
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
         }
 
         /// <summary>
@@ -168,6 +183,24 @@ namespace Program.Tests
             Assert.InRange(script.TimeInBox, 0.95f, 1.05f);
             Assert.InRange(script.TimeOutOfBox, 0.95f, 1.05f);
             Assert.Equal(Color.LimeGreen, script.BoxColor);
+            End(core);
+        }
+    
+        [Fact]
+        public void AirlineApproachStartsOverItsFixAndTheControllerCallsOffTheProfile()
+        {
+            var script = new SKW5378();
+            var core = Fly(script, new Situation { AircraftId = 5 });
+            Run(core, 2);
+            var state = core.Aircraft.State;
+            Assert.Equal(4000, state.AltitudeMSL * 3.28084f, 200f);
+            Assert.Equal(210, state.IndicatedAirspeedKts, 15f);
+            Assert.StartsWith("SKW5378, cleared", script.Message);
+            Run(core, 27);
+            // At 6,000 feet, far above the profile, once the controller may speak again.
+            core.Aircraft.ResetPosition(new Vector3(state.Position.X, 6000 / 3.28084f - core.Aircraft.GroundElevation - core.Aircraft.Configuration.ResetAltitudeOffset, state.Position.Z), state.HeadingTrue, state.Velocity);
+            Run(core, 5);
+            Assert.StartsWith("SKW5378, turn heading", script.Message);
             End(core);
         }
     }
