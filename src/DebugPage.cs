@@ -44,18 +44,9 @@ namespace Alvatec.InfiniteRunway
 			AddButton("Add all airplanes", AddAllAirplanes);
 			AddButton("All at nearest airport", AddAllAirplanesAtNearestAirport);
 			AddButton("Wind test", WindTest);
-			AddButton("Test script", () => RunScript(new DebugTestScript(TestLocation())));
+			AddButton("Test script", () => RunScript(new DebugTestScript(InfiniteRunwayCore.Instance.Aircraft.State.NearestAirport.Coordinate)));
 			AddButton("Edge test script", () => RunScript(new EgdeTestScript()));
 			AddButton("Demo", () => RunScript(new AirbuDemoScript()));
-		}
-
-		/// <summary>
-		/// The test script's place: the airport nearest the aircraft.
-		/// </summary>
-		static Coordinate TestLocation()
-		{
-			var airport = InfiniteRunwayCore.Instance.Aircraft.State.NearestAirport.Definition;
-			return new Coordinate(airport.Latitude, airport.Longitude);
 		}
 
 		/// <summary>
