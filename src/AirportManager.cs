@@ -8,7 +8,8 @@ namespace Alvatec.InfiniteRunway
 {
     /// <summary>
     /// The airports of the flight's scenery, the runway ends a flight can start from (in that
-    /// order, the menu's location numbers), and the airport and runway an aircraft is at.
+    /// order, the menu's location numbers), and the airport and runway an aircraft is at. The
+    /// airports join the program's aviation database, found by their ICAO codes.
     /// </summary>
     public class AirportManager
     {
@@ -28,6 +29,8 @@ namespace Alvatec.InfiniteRunway
                 var definition = airport.Definition;
                 this.Airports.Add(airport);
                 Scenery.Airports.AirportPoints.Points.Add(new Vector2D(definition.Longitude, definition.Latitude));
+                if (AviationDatabase.Instance.GetAirportByICAO(definition.ICAO) == null)
+                    AviationDatabase.Instance.Airports.Add(new Place { Name = definition.FullName, ICAO = definition.ICAO, Position = new Coordinate(definition.Latitude, definition.Longitude), Region = scenery });
                 foreach (var runway in definition.Runway)
                 {
                     this.StartLocations.Add(new SituationStartLocation { AirportICAO = definition.ICAO, RunwayName = runway.Name, Latitude = runway.Latitude, Longitude = runway.Longitude, Heading = runway.Heading, Elevation = airport.ElevationInMeters });
@@ -71,6 +74,21 @@ namespace Alvatec.InfiniteRunway
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The runway end becomes the autopilot's approach: the localizer along its heading, the
+        /// glide slope 3 degrees down to 300 m past its threshold, at the airport's elevation.
+        /// </summary>
+        public void SetApproachRunway(AirportDefinition airport, RunwayDefinition runway)
+        {
+            var core = Core.InfiniteRunwayCore.Instance;
+            var aircraft = core.Aircraft;
+            var threshold = core.ToPosition(new Coordinate(runway.Latitude, runway.Longitude) { Altitude = airport.Elevation + aircraft.Configuration.ResetAltitudeOffset });
+            var angle = MathHelper.ToRadians(runway.Heading);
+            var autopilot = aircraft.Systems.Autopilot;
+            autopilot.GlidePath = new Core.GlidePathInfo(threshold + new Vector3((float)Math.Sin(angle), 0, -(float)Math.Cos(angle)) * 300, MathHelper.ToRadians(3));
+            autopilot.RunwayHeading = runway.Heading;
         }
 
         /// <summary>

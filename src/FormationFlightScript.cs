@@ -152,6 +152,7 @@ namespace Alvatec.InfiniteRunway
             foreach (var axis in leader.FlightCommands.Axes)
                 axis.Update(dt);
             leader.Update(dt);
+            Feel(this.gSensor, dt);
             this.gSensor.Update(dt);
             var active = this.flightPlan.ActiveWaypoint;
             if (active != null)

@@ -22,44 +22,38 @@ namespace Alvatec.InfiniteRunway
 
         public Vector3 Position { get; set; }
 
-        public string Name { set { this.name = value; } }
+        public string Name { set { this.name = value; } get { return this.name; } }
 
         /// <summary>
         /// Total of the deviation from one g, as set by the owner.
         /// </summary>
-        public float OffOneGTotal { get { return this.offOneGTotal; } set { this.offOneGTotal = value; } }
+        public float OffOneGTotal { set { this.offOneGTotal = value; } get { return this.offOneGTotal; } }
 
         #region Methods
 
         /// <summary>
-        /// Called once per frame from UpdateGForces with the frame time: the load and side force
-        /// the user aircraft feels, their peaks, and their totals over time.
+        /// Called once per frame from UpdateGForces with the frame time.
         /// </summary>
         public void Update(float dt)
         {
-            var state = Alvatec.InfiniteRunway.Core.InfiniteRunwayCore.Instance.Aircraft.State;
-            // Felt over a tenth of a second, as a g-meter reads it, not the physics step's jolts.
-            float rate = System.Math.Min(1, dt / 0.1f);
-            this.gForce += (state.GForce - this.gForce) * rate;
-            this.sideForce += (state.SideForce - this.sideForce) * rate;
-            this.maxGForce = System.Math.Max(this.maxGForce, this.gForce);
-            this.maxSideForce = System.Math.Max(this.maxSideForce, System.Math.Abs(this.sideForce));
-            this.totalGForces += this.gForce * dt;
-            this.sideForcesTotal += System.Math.Abs(this.sideForce) * dt;
-            this.offOneGTotal += System.Math.Abs(this.gForce - 1) * dt;
+            maxGForce = System.Math.Max(maxGForce, gForce);
+            maxSideForce = System.Math.Max(maxSideForce, System.Math.Abs(sideForce));
+            totalGForces += gForce * dt;
+            sideForcesTotal += System.Math.Abs(sideForce) * dt;
+            offOneGTotal += System.Math.Abs(gForce - 1) * dt;
         }
 
-        public float SideForce { get { return this.sideForce; } set { this.sideForce = value; } }
+        public float SideForce { set { this.sideForce = value; } get { return this.sideForce; } }
 
-        public float GForce { get { return this.gForce; } set { this.gForce = value; } }
+        public float GForce { set { this.gForce = value; } get { return this.gForce; } }
 
-        public float MaxSideForce { get { return this.maxSideForce; } set { this.maxSideForce = value; } }
+        public float MaxSideForce { set { this.maxSideForce = value; } get { return this.maxSideForce; } }
 
-        public float MaxGForce { get { return this.maxGForce; } set { this.maxGForce = value; } }
+        public float MaxGForce { set { this.maxGForce = value; } get { return this.maxGForce; } }
 
-        public float TotalGForces { get { return this.totalGForces; } set { this.totalGForces = value; } }
+        public float TotalGForces { set { this.totalGForces = value; } get { return this.totalGForces; } }
 
-        public float SideForceTotal { get { return this.sideForcesTotal; } set { this.sideForcesTotal = value; } }
+        public float SideForceTotal { set { this.sideForcesTotal = value; } get { return this.sideForcesTotal; } }
         #endregion Methods ¥
     }
 }

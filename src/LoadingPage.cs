@@ -19,6 +19,12 @@ namespace Alvatec.InfiniteRunway
         readonly DebugPage debugPage = new DebugPage();
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
+        readonly Button rewindButton = new Button(Strings.BtnRewind, false);
+        readonly Button replayButton = new Button(Strings.BtnReplay, false);
+        readonly ReplayPage replayPage = new ReplayPage();
+        readonly Grid flightButtons;
+        readonly Button mapButton = new Button(Strings.BtnMap, false);
+        NavigationPage navigationPage;
         readonly Grid flightGrid = new Grid();
 
         public LoadingPage(PlayMode playMode, Situation situation)
@@ -42,12 +48,30 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
             flightGrid.AddChild(0, 1, 3, 1, controlsPage);
+            // In a replay its own controls take the place of the flight's.
+            flightGrid.AddChild(0, 1, 3, 1, replayPage);
+            replayPage.IsVisible = false;
+            flightButtons = new Grid();
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            rewindButton.Margin = new Margin(10, 10);
+            replayButton.Margin = new Margin(10, 10);
+            flightButtons.AddChild(0, 0, rewindButton);
+            flightButtons.AddChild(1, 0, replayButton);
+            flightGrid.AddChild(0, 2, flightButtons);
+            rewindButton.ButtonClicked += (sender, e) => Core.Aircraft.Reset15SecondsAgo();
+            replayButton.ButtonClicked += (sender, e) => Core.ReplayManager.Play(1);
             flightGrid.AddChild(0, 0, 3, 1, flightInfo);
             flightGrid.AddChild(0, 1, 3, 1, debugPage);
             pauseButton.Margin = new Margin(10, 10);
             endFlightButton.Margin = new Margin(10, 10);
             flightGrid.AddChild(1, 2, pauseButton);
             flightGrid.AddChild(2, 2, endFlightButton);
+            mapButton.Margin = new Margin(10, 10);
+            flightButtons.AddChild(2, 0, mapButton);
+            mapButton.ButtonClicked += mapButton_ButtonClicked;
             flightGrid.IsVisible = false;
             mainGrid.AddChild(0, 0, flightGrid);
 
@@ -92,6 +116,15 @@ namespace Alvatec.InfiniteRunway
                 return;
             }
 
+            bool replaying = Core.ReplayManager.PlayState == PlayState.Replay;
+            if (replayPage.IsVisible != replaying)
+            {
+                replayPage.IsVisible = replaying;
+                controlsPage.IsVisible = !replaying;
+                flightButtons.IsVisible = !replaying;
+                pauseButton.IsVisible = !replaying;
+            }
+
             if (!stateTextBlock.IsVisible)
             {
                 InfiniteRunwayGame.UpdateScript(dt);
@@ -102,6 +135,8 @@ namespace Alvatec.InfiniteRunway
             InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
+            // The minimap: at the top of the view, right of the flight controls' left-hand column.
+            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
             // The debug page shows over the flight controls when the settings ask for it.
             Core.ShowDebug = Settings.ShowDebug;
             debugPage.IsVisible = Core.ShowDebug;
@@ -133,10 +168,36 @@ namespace Alvatec.InfiniteRunway
             pauseButton.Text = Core.IsPaused ? Strings.BtnResume : Strings.BtnPause;
         }
 
+        /// <summary>
+        /// Map shows the navigation page in place of the flight controls, and back.
+        /// </summary>
+        void mapButton_ButtonClicked(object sender, EventArgs e)
+        {
+            if (navigationPage == null)
+            {
+                navigationPage = new NavigationPage { IsVisible = false };
+                flightGrid.AddChild(0, 1, 3, 1, navigationPage);
+            }
+            bool toMap = !navigationPage.IsVisible;
+            navigationPage.IsVisible = toMap;
+            controlsPage.IsVisible = !toMap;
+            if (toMap)
+            {
+                navigationPage.NavigatedTo();
+            }
+            else
+            {
+                navigationPage.NavigatedFrom();
+                controlsPage.NavigatedTo();
+            }
+            mapButton.Text = toMap ? Strings.BtnFlight : Strings.BtnMap;
+        }
+
         void endFlightButton_ButtonClicked(object sender, EventArgs e)
         {
             EndFlight();
-            PageManager.ResetPage(PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode));
+            // The flight's rating first, then the menu the flight came from.
+            PageManager.ResetPage(new FlightRatingPage { NextPage = PlayMode == PlayMode.SinglePlayer ? new MenuPageBase("Solo", PlayMode) : new MultiplayerMenuPage("Live", PlayMode) });
         }
 
         void EndFlight()

@@ -106,6 +106,7 @@ namespace Alvatec.InfiniteRunway
         public override void Update(float dt)
         {
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
+            Feel(this.gSensor, dt);
             this.gSensor.Update(dt);
             if (!this.Landed && TouchedDown(state))
             {

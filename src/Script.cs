@@ -137,6 +137,8 @@ namespace Alvatec.InfiniteRunway
         public override void Update(float dt)
         {
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
+            foreach (var sensor in this.gSensors)
+                Feel(sensor, dt);
             this.UpdateGForces(dt);
             this.UpdateLocalizerDiff(dt);
             if (!this.landed && TouchedDown(state))

@@ -107,6 +107,18 @@ namespace Alvatec.Scripting
         }
 
         /// <summary>
+        /// The sensor reads the load and side force the user aircraft feels, over a tenth of a
+        /// second as a g-meter reads them, not the physics step's jolts.
+        /// </summary>
+        protected static void Feel(GSensor sensor, float dt)
+        {
+            var state = InfiniteRunwayCore.Instance.Aircraft.State;
+            float rate = Math.Min(1, dt / 0.1f);
+            sensor.GForce += (state.GForce - sensor.GForce) * rate;
+            sensor.SideForce += (state.SideForce - sensor.SideForce) * rate;
+        }
+
+        /// <summary>
         /// The wheels on the ground, at the ground's height: the first step after the aircraft is
         /// put in the air can still report the contact it had.
         /// </summary>

@@ -49,9 +49,7 @@ namespace Alvatec.InfiniteRunway.Core
 #endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
-#if STATES
         private StateManager stateManager;
-#endif
         private Earth earth;
 
         private AviationDataManager aviationDataManager;
@@ -63,9 +61,7 @@ namespace Alvatec.InfiniteRunway.Core
         private List<Scenery> sceneries;
         private Scenery currentScenery;
         private InAppPurchaseManager inAppPurchaseManager;
-#if REPLAY
         private ReplayManager replayManager;
-#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -86,6 +82,12 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private FlightRatingResults lastFlightRating;
 #endif
+        private DateTime flightStart;
+
+        /// <summary>
+        /// Watches the flight for its landings and the rules it breaks.
+        /// </summary>
+        public ATCFlightAnalyzer FlightAnalyzer { get; private set; }
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -247,13 +249,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if STATES
         public StateManager StateManager
         {
             get { return this.stateManager; }
             set { this.stateManager = value; }
         }
-#endif
 
         public Earth Earth
         {
@@ -361,13 +361,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { this.inAppPurchaseManager = value; }
         }
 
-#if REPLAY
         public ReplayManager ReplayManager
         {
             get { return this.replayManager; }
             set { this.replayManager = value; }
         }
-#endif
 
         public bool DisableReplay
         {
@@ -550,6 +548,7 @@ namespace Alvatec.InfiniteRunway.Core
             // next flight does not build on the old points.
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.Points.Clear();
             Alvatec.InfiniteRunway.Scenery.Airports.AirportPoints.WorldMapPoints.Clear();
+            MapTilesManager.Dispose();
 
             // Set only after every subsystem has been released, and before the collection, so
             // anything that reads the flag finds the flight already unloaded.
@@ -629,6 +628,10 @@ namespace Alvatec.InfiniteRunway.Core
             commands.FlapsFullUp.Executing = this.OnCommand6;
             commands.LandingGear.Executing = this.OnCommand7;
             commands.TogglePause.Executing = this.OnCommand8;
+            // The flight plan: waypoints by their identifiers, a leg by its number.
+            commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
+            commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
+            commands.ActivateFlightPlanLegCommand.Executing = p => this.FlightPlan.ActivateLeg(int.Parse(p[0].Value));
             // Spoilers, reversers, the tug, the autopilot and the lights.
             commands.Spoilers.Executing = this.OnCommand9;
             commands.ReverseThrust.Executing = this.OnCommand10;
@@ -639,10 +642,6 @@ namespace Alvatec.InfiniteRunway.Core
             commands.StrobeLightsCommand.Executing = p => this.OnCommand13(LightType.Strobe);
             commands.LandingLightsCommand.Executing = p => this.OnCommand13(LightType.Landing);
             commands.TaxiLightsCommand.Executing = p => this.OnCommand13(LightType.Taxi);
-            // The flight plan: waypoints by their identifiers, a leg by its number.
-            commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
-            commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
-            commands.ActivateFlightPlanLegCommand.Executing = p => this.FlightPlan.ActivateLeg(int.Parse(p[0].Value));
         }
 
         /// <summary>
@@ -654,6 +653,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
                                                     this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
             this.initializeStep = 0;
+            this.StateManager = new StateManager();
             this.Initialized = false;
             this.unloadingFlight = false;
             this.LoadingStateString = Strings.LoadingStarting;
@@ -664,6 +664,11 @@ namespace Alvatec.InfiniteRunway.Core
             this.ApplyApplicationSettings();
             this.GameState = GameState.Playing;
             this.LoadingStateString = null;
+            // The flight is recorded for its replay, and watched for its rating, from its start.
+            this.ReplayManager = new ReplayManager { Disabled = this.disableReplay };
+            this.ReplayManager.StartSession();
+            this.FlightAnalyzer = new ATCFlightAnalyzer(this._aircraft, null);
+            this.flightStart = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
 
@@ -938,6 +943,7 @@ public void ConnectToLive()
         {
             this.RefreshPhysicsTerrainMesh();
             this._aircraft.Update(dt);
+            this.FlightPlan.Update((GPS)this._aircraft.Systems.GPS);
             this._physicsEngine.Update(dt);
             this._aircraft.UpdateAircraftState(dt);
             var state = this._aircraft.State;
@@ -967,12 +973,16 @@ public void ConnectToLive()
             this.frameTime = dt;
             this.UpdateFps();
             if (InputService.Instance != null) InputService.Instance.Update(dt);
-            if (!this._isPaused)
+            // In a replay the aircraft goes where the recording has it, not where it flies.
+            bool replaying = this.replayManager.PlayState == PlayState.Replay;
+            if (!this._isPaused && !replaying)
             {
                 this.UpdateAtmosphereSettings();
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
+                this.FlightAnalyzer.Update(dt);
             }
+            this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -1002,6 +1012,18 @@ public void ConnectToLive()
             var latitude = origin.Latitude + MathHelper.ToDegrees((float)(-position.Z / EarthRadius));
             var longitude = origin.Longitude + MathHelper.ToDegrees((float)(position.X / (EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude)))));
             return new Coordinate(latitude, longitude) { Altitude = origin.Altitude + position.Y };
+        }
+
+        /// <summary>
+        /// The point of the world at a place, as ToCoordinate finds it back.
+        /// </summary>
+        public Vector3 ToPosition(Coordinate location)
+        {
+            const double EarthRadius = 6371000;
+            var origin = this.OriginLocation;
+            var north = MathHelper.ToRadians((float)(location.Latitude - origin.Latitude)) * EarthRadius;
+            var east = MathHelper.ToRadians((float)(location.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
+            return new Vector3((float)east, (float)(location.Altitude - origin.Altitude), -(float)north);
         }
 
         /// <summary>
@@ -1155,6 +1177,21 @@ public void ConnectToLive()
         /// </summary>
         internal void EndFlight()
         {
+            // The flight goes into the logbook, and its rating is worked out for the rating page.
+            if (this.FlightAnalyzer != null && this._aircraft != null)
+            {
+                var results = this.FlightAnalyzer.Rate();
+                LogbookManager.AddEntry(new LogBookEntry
+                {
+                    Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
+                    DepartingAirport = LogBookEntry.PlaceName(this.OriginLocation), DestinationAirport = LogBookEntry.PlaceName(this._aircraft.State.Location),
+                    StartLatitude = this.OriginLocation.Latitude, StartLongitude = this.OriginLocation.Longitude,
+                    Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
+                });
+                LogbookService.UploadEntries();
+                ATCFlightAnalyzer.UploadFlightRating();
+            }
+            if (this.replayManager != null) this.replayManager.Destroy();
             this.IsPaused = false;
             this.ResetControls();
             this.Uninitialize();
