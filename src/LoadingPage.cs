@@ -151,14 +151,14 @@ namespace Alvatec.InfiniteRunway
         {
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
+            // The script draws once it has started, with the flight's first frame.
+            bool scripted = flying && !stateTextBlock.IsVisible && InfiniteRunwayGame.Script != null;
             if (flying)
-            {
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
-                if (InfiniteRunwayGame.Script != null)
-                    InfiniteRunwayGame.Script.Render();
-            }
+            if (scripted)
+                InfiniteRunwayGame.Script.Render();
             base.Render(context);
-            if (flying)
+            if (scripted)
                 InfiniteRunwayGame.RenderScript(context);
         }
 

@@ -72,6 +72,7 @@ namespace Alvatec.InfiniteRunway
             core.CameraChanged -= this.Instance_CameraChanged;
             core.Paused -= this.Instance_Paused;
             this.HideBubbles();
+            this.Bubbles["hint"].SetHidden(true);
             InfiniteRunwayGame.ClearTutorialActions();
             this.ShowMessage(Strings.TakeoffDone, 0.0f);
         }
@@ -110,6 +111,7 @@ namespace Alvatec.InfiniteRunway
         {
             base.Update(dt);
             this.UpdateAutopilot(dt);
+            this.Bubbles["hint"].AutoHide(dt);
             var state = InfiniteRunwayCore.Instance.Aircraft.State;
             this.pitchBubble.Text = string.Format(Strings.PitchFormat, state.Pitch);
             this.pitchBubble.TextColor = state.Pitch > 15 ? this.errorColor : state.Pitch > 10 ? this.warningColor : this.okColor;
@@ -132,6 +134,7 @@ namespace Alvatec.InfiniteRunway
             this.airspeedBubble = new InformationBubble(new Rectangle(20, 150, 220, 50), "");
             this.Bubbles["pitch"] = this.pitchBubble;
             this.Bubbles["airspeed"] = this.airspeedBubble;
+            this.Bubbles["hint"] = new InformationBubble(new Rectangle(262, 90, 500, 70), "");
             this.HideBubbles();
             this.throttleInterpolator = new Alvatec.Framework.FloatInterpolator(0, 0.3f);
             core.Aircraft.Crashed += this.Aircraft_Crashed;
@@ -142,14 +145,14 @@ namespace Alvatec.InfiniteRunway
 
         private void HideBubbles()
         {
-            foreach (var bubble in this.Bubbles.Values)
-                bubble.SetHidden(true);
+            this.pitchBubble.SetHidden(true);
+            this.airspeedBubble.SetHidden(true);
         }
 
         private void ShowBubbles()
         {
-            foreach (var bubble in this.Bubbles.Values)
-                bubble.SetHidden(false);
+            this.pitchBubble.SetHidden(false);
+            this.airspeedBubble.SetHidden(false);
         }
 
         /// <summary>
@@ -175,19 +178,23 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// A step of the lesson: its hint shows and its control is highlighted; done follows
-        /// once the validation has held for the time.
+        /// A step of the lesson: its hint shows in its bubble and its control is highlighted;
+        /// done follows once the validation has held for the time.
         /// </summary>
         private void AddStep(string hint, string control, float time, Func<TutorialScriptActionBase, bool> validation, Action done)
         {
             InfiniteRunwayGame.StartAction<TutorialScriptActionBase>(a =>
             {
                 var step = (TutorialScriptActionBase)a;
+                // A moment after the one before, and after the lesson has set itself up.
+                step.StartTime = 0.2f;
                 step.ValueReachedTimeout = time;
                 step.ValidationFunction = validation;
                 step.Started = s =>
                 {
                     this.ShowMessage(hint);
+                    this.Bubbles["hint"].Text = hint;
+                    this.Bubbles["hint"].SetHidden(false);
                     if (InfiniteRunwayGame.Instance != null && UIManager.Instance != null && UIManager.Instance.Root is ContainerControl root && root.FindControl(control) != null)
                         HighlightControl(control);
                 };

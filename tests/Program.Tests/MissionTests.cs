@@ -145,7 +145,7 @@ namespace Program.Tests
             Run(core, 1.5f);
             // Parked beside the runway, facing it, with the first step's hint shown.
             Assert.Equal(208, core.Aircraft.State.HeadingTrue, 1f);
-            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffTaxi, InfiniteRunwayGame.Script.Message);
+            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffTaxi, InfiniteRunwayGame.Script.Bubbles["hint"].Text);
             var step = InfiniteRunwayGame.Actions.OfType<TutorialScriptActionBase>().Single();
             int completed = 0;
             step.Completed += a => completed++;
@@ -161,7 +161,7 @@ namespace Program.Tests
             Assert.Equal(1, completed);
             Run(core, 1.5f);
             Assert.Equal(1, completed);
-            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffLineUp, InfiniteRunwayGame.Script.Message);
+            Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffLineUp, InfiniteRunwayGame.Script.Bubbles["hint"].Text);
             End(core);
         }
     
