@@ -171,12 +171,23 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public class SituationStartLocation
     {
+        /// <summary>
+        /// Parked off the situation's runway, beside its end, facing it: the scenery has no gates.
+        /// </summary>
+        public static readonly SituationStartLocation AtGate = new SituationStartLocation { RunwayName = "Gate" };
+
         public string AirportICAO { get; set; }
         public string RunwayName { get; set; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
         public float Heading { get; set; }
         public float Elevation { get; set; }
+
+        /// <summary>
+        /// A start in the air: the height above the ground (meters) and the speed (m/s).
+        /// </summary>
+        public float Altitude { get; set; }
+        public float Speed { get; set; }
 
         public override string ToString()
         {

@@ -292,6 +292,23 @@ namespace Alvatec.InfiniteRunway
             return animation == null ? 0 : animation.Animation.Value;
         }
 
+        /// <summary>
+        /// A see-through box in one colour, such as the box a formation flies in.
+        /// </summary>
+        public void RenderBox(Matrix world, Color color, CameraBase camera)
+        {
+            if (Device == null || litEffect == null)
+                return;
+            litEffect.View = camera.View;
+            litEffect.Projection = camera.Projection;
+            litEffect.Alpha = 0.35f;
+            Device.BlendState = BlendState.AlphaBlend;
+            Device.RasterizerState = RasterizerState.CullNone;
+            DrawBox(Device, world, color);
+            litEffect.Alpha = 1;
+            Device.BlendState = BlendState.Opaque;
+        }
+
         void DrawBox(GraphicsDevice device, Matrix world, Color color)
         {
             litEffect.World = world;

@@ -471,6 +471,8 @@ namespace Alvatec.InfiniteRunway
         ATC = 2,
         [ProtoEnum]
         IPADAPP = 3,
+        [ProtoEnum]
+        Spectator = 4,
     }
 
     public enum PlayState

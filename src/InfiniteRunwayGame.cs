@@ -13,7 +13,7 @@ namespace Alvatec.InfiniteRunway
     /// and the rendering context, shows the home page, and each frame reads the fingers (the mouse
     /// is one), updates the page and draws it.
     /// </summary>
-    public class InfiniteRunwayGame : Game
+    public partial class InfiniteRunwayGame : Game
     {
         readonly GraphicsDeviceManager graphics;
 
@@ -104,6 +104,7 @@ namespace Alvatec.InfiniteRunway
             RenderingContext.Begin();
             PageManager.Render(RenderingContext);
             UIManager.Render(RenderingContext);
+            RenderingContext.Highlight.Render(RenderingContext, gameTime.TotalGameTime.TotalSeconds);
             if (temporaryMessageTime > 0)
             {
                 var bounds = new Rectangle(0, UiDevice.Instance.ScreenHeight - 80, UiDevice.Instance.ScreenWidth, 60);

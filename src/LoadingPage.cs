@@ -126,8 +126,13 @@ namespace Alvatec.InfiniteRunway
             }
 
             if (!stateTextBlock.IsVisible)
+            {
+                InfiniteRunwayGame.UpdateScript(dt);
                 return;
+            }
             stateTextBlock.IsVisible = false;
+            // The mission or lesson flown, if any, starts where it starts.
+            InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
             // The minimap: at the top of the view, right of the flight controls' left-hand column.
@@ -167,11 +172,17 @@ namespace Alvatec.InfiniteRunway
         {
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
+            // The script draws once it has started, with the flight's first frame.
+            bool scripted = flying && !stateTextBlock.IsVisible && InfiniteRunwayGame.Script != null;
             if (flying)
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
             if (flying && Core.ATCManager != null)
                 Core.ATCManager.RenderAirplaneMarkers(context);
+            if (scripted)
+                InfiniteRunwayGame.Script.Render();
             base.Render(context);
+            if (scripted)
+                InfiniteRunwayGame.RenderScript(context);
         }
 
         void pauseButton_ButtonClicked(object sender, EventArgs e)
@@ -215,6 +226,7 @@ namespace Alvatec.InfiniteRunway
         void EndFlight()
         {
             debugPage.NavigatedFrom();
+            InfiniteRunwayGame.EndScript();
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
             else if (Core != null)
