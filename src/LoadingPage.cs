@@ -135,8 +135,8 @@ namespace Alvatec.InfiniteRunway
             InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
-            // The minimap: at the top of the view, right of the flight controls' left-hand column.
-            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
+            // The minimap: at the top of the view under the autopilot status, right of the flight controls' left-hand column.
+            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 50, 0, 0) });
             if (PlayMode == PlayMode.Multiplayer)
             {
                 // Live: the flight joins the session's world; the ATC window opens over the
