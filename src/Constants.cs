@@ -24,5 +24,21 @@ namespace Alvatec.InfiniteRunway
         {
             get { return new TableInterpolator(new float[] { 0, 5, 30, 80, 160 }, new float[] { 0, 0.1f, 0.35f, 0.6f, 0.8f }); }
         }
+    
+        /// <summary>
+        /// The TCP port of the API for outside programs (InfiniteRunwayServer).
+        /// </summary>
+        public const int ipPortValue = 10111;
+
+        /// <summary>
+        /// The API's WebSocket port: the same commands after a WebSocket handshake.
+        /// </summary>
+        public const int webSocketPortValue = 10112;
+
+        /// <summary>
+        /// The UDP port on which the API server's address and port are announced to the local
+        /// network.
+        /// </summary>
+        public const int broadcastPortValue = 15000;
     }
 }

@@ -1,5 +1,6 @@
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -67,12 +68,32 @@ namespace Alvatec.InfiniteRunway
             // Continuations asked to run on the game's context (the store's restore) find one.
             System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
             Settings.Load();
+            StartApiServer();
             new InfiniteFlightCloudService();
             PageBase.ContentCache = Content;
             RenderingContext = new RenderingContext(this);
             UIManager = new UIManager(GraphicsDevice);
             Window.TextInput += (sender, e) => TextBlock.Type(e.Character);
             PageManager.ResetPage(new IntroPage());
+        }
+
+        /// <summary>
+        /// The API for outside programs (InfiniteRunwayServer); a second copy of the program finds
+        /// its ports taken and goes on without it.
+        /// </summary>
+        static void StartApiServer()
+        {
+            var server = new InfiniteRunwayServer();
+            try
+            {
+                server.Start();
+                InfiniteRunwayServer.Instance = server;
+            }
+            catch (System.Net.Sockets.SocketException e)
+            {
+                server.Dispose();
+                Logger.Log("API server not started: " + e.Message);
+            }
         }
 
         protected override void Update(GameTime gameTime)

@@ -16,6 +16,7 @@ using Alvatec.Input;
 using System.Runtime.Serialization;
 using Alvatec.IFAPI;
 using System.Xml.Linq;
+using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -27,12 +28,14 @@ namespace Alvatec.InfiniteRunway
     [DataMember(Name = "Path")]
     public string Path
     {
+      get { return _path; }
       set { _path = value; }
     }
 
     [DataMember(Name = "Value")]
     public string Value
     {
+      get { return _value; }
       set { _value = value; }
     }
   }
@@ -66,8 +69,10 @@ namespace Alvatec.InfiniteRunway
 
     private ReaderWriterLockSlim bufferLock;
     private StringBuilder sendBuffer;
+#if ATC
     private IEnumerable<ATCMessage> lastATCMessagesList;
     private bool enableATCMessageListUpdated;
+#endif
     private int currentTouchID = 1;
     private bool mouseDown;
     private NetworkJoystickController networkJoytsickController;
@@ -105,6 +110,7 @@ namespace Alvatec.InfiniteRunway
       SetNetworkJoystickButtonState("13", "false");
     }
 
+#if ATC
     void MessageEntriesListBox_MessageListUpdated(object sender, MessageListUpdatedEventArgs e)
     {
       if (enableATCMessageListUpdated)
@@ -159,8 +165,9 @@ namespace Alvatec.InfiniteRunway
     {
       enableATCMessageListUpdated = true;
     }
+#endif
 
-    private void ProcessCommand(string str)
+    internal void ProcessCommand(string str)
     {
       // Remove wrapping. This has been sent to handle string termination.
       str = str.Remove(0, 1);
@@ -174,11 +181,12 @@ namespace Alvatec.InfiniteRunway
           new CallParameter()
           {
             Name = e.Attribute("Name").Value,
-            Parameter = e.Value
+            Value = e.Value
           }).ToArray());
       }
     }
     
+#if ATC
     private void SendWeatherInformation(CallParameter[] callParameter)
     {
       var lat = 0.0f;
@@ -188,19 +196,19 @@ namespace Alvatec.InfiniteRunway
       var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
       if (latParameter.Count() > 0)
       {
-        float.TryParse(latParameter.First().Parameter, out lat);
+        float.TryParse(latParameter.First().Value, out lat);
       }
 
       var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
       if (lonParameter.Count() > 0)
       {
-        float.TryParse(lonParameter.First().Parameter, out lon);
+        float.TryParse(lonParameter.First().Value, out lon);
       }
 
       var altParameter = callParameter.Where(x => string.Equals(x.Name, "Altitude"));
       if (altParameter.Count() > 0)
       {
-        float.TryParse(altParameter.First().Parameter, out alt);
+        float.TryParse(altParameter.First().Value, out alt);
       }
 
       WeatherState.WeatherReport weatherReports = 
@@ -240,19 +248,20 @@ namespace Alvatec.InfiniteRunway
           {
             Name = "WeatherReports",
             Value = string.Format("<CallbackID>{0}</CallbackID>{1}",
-              callParameter.First(c => c.Name == "CallbackID").Parameter,
+              callParameter.First(c => c.Name == "CallbackID").Value,
               data.Aggregate((c, n) => c + n))
           }
         };
         WriteObject(commands);
       });
     }
+#endif
     
     private void SetMouseUp(CallParameter[] callParameters)
     {
       if (mouseDown)
       {
-        AndroidInput.AddMotionEvent(MotionEvent.ACTION_UP, 0.0f, 0.0f, currentTouchID);
+        TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Released, Vector2.Zero));
       }
 
       mouseDown = false;
@@ -267,16 +276,17 @@ namespace Alvatec.InfiniteRunway
     private void SetMousePosition(CallParameter[] callParameters)
     {
       double x;
-      if (!double.TryParse(callParameters[0].Parameter, out x)) return;
+      if (!double.TryParse(callParameters[0].Value, out x)) return;
 
       double y;
-      if (!double.TryParse(callParameters[1].Parameter, out y)) return;
+      if (!double.TryParse(callParameters[1].Value, out y)) return;
 
 
-      if (mouseDown) AndroidInput.AddMotionEvent(MotionEvent.ACTION_MOVE, (float)x, (float)y, currentTouchID);
-      else AndroidInput.AddMotionEvent(MotionEvent.ACTION_DOWN, (float)x, (float)y, currentTouchID);
+      if (mouseDown) TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Moved, new Vector2((float)x, (float)y)));
+      else TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Pressed, new Vector2((float)x, (float)y)));
     }
 
+#if SCENERY
     private void SendFlightPlan()
     {
       List<APIWaypoint> waypoints = new List<APIWaypoint>();
@@ -316,7 +326,9 @@ namespace Alvatec.InfiniteRunway
     {
       SendFlightPlan();
     }
+#endif
 
+#if ATC
     private void TuneToATCFrequency(CallParameter[] callParameter)
     {
       double frequency;
@@ -363,38 +375,43 @@ namespace Alvatec.InfiniteRunway
     {
       SendCurrentATCMessages();
     }
+#endif
 
     private void SendStatus()
     {
-      var aircraftName = Game1.Aircraft.AircraftName;
+      var core = InfiniteRunwayCore.Instance;
+      var aircraftName = core?.Aircraft?.Configuration.FullName;
       APIStatus apiStatus = new APIStatus();
 
-      apiStatus.UIIsGround = Game1.State.IsGround;
-      apiStatus.UIIsFlying = Game1.State.IsFlying;
-      apiStatus.UIAirspeedUnits = Game1.State.AirspeedUnits;
-      apiStatus.UIVerticalSpeedUnits = Game1.State.VerticalSpeedUnits;
-      apiStatus.UIAltitudeUnits = Game1.State.AltitudeUnits;
-      apiStatus.UILengthUnits = Game1.State.LengthUnits;
-      apiStatus.UIIsInMap = Game1.State.IsInMap;
-      apiStatus.UITemperatureUnits = Game1.State.TemperatureUnits;
+      // The flight's data shows knots, feet, feet a minute and degrees Celsius (FlightDataTextBlock).
+      apiStatus.UIIsGround = core?.Aircraft?.State.IsOnGround ?? false;
+      apiStatus.UIIsFlying = core != null && core.Initialized;
+      apiStatus.UIAirspeedUnits = "Knots";
+      apiStatus.UIVerticalSpeedUnits = "FeetPerMinute";
+      apiStatus.UIAltitudeUnits = "Feet";
+      apiStatus.UILengthUnits = "Feet";
+      apiStatus.UIIsInMap = false;
+      apiStatus.UITemperatureUnits = "Celsius";
 
-      apiStatus.CurrentLocalTime = Game1.World.LocalTimeString;
+      apiStatus.CurrentLocalTime = core?.Time.ToString("HH:mm");
 
       if (aircraftName != null)
       {
         apiStatus.AirframeName = aircraftName;
 
-        apiStatus.AirframeName = Game1.Aircraft.AircraftName;
+        apiStatus.AirframeName = core.Aircraft.Configuration.FullName;
         apiStatus.AirframeNumberOfEngines =
-            Game1.Aircraft.physics.engineForceHelpers.Length;
+            core.Aircraft.Systems.Engines.Length;
 
         apiStatus.AirframeName = aircraftName;
-        apiStatus.AirframeNumberOfEngines = Game1.Aircraft.physics.engineForceHelpers.Length;
+        apiStatus.AirframeNumberOfEngines = core.Aircraft.Systems.Engines.Length;
 
       }
 
+#if SCENERY
       apiStatus.FlightName = Game1.World.FlightPlan.Name;
       apiStatus.FlightCallsign = Game1.World.FlightPlan.Callsign;
+#endif
 
       Commands commands = new Commands();
       commands.Command = new Command[]
@@ -409,6 +426,7 @@ namespace Alvatec.InfiniteRunway
       WriteObject(commands);
     }
 
+#if ATC
     private void SendATCFacilities(CallParameter[] callParameter)
     {
       var lat = 0.0f;
@@ -417,13 +435,13 @@ namespace Alvatec.InfiniteRunway
       var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
       if (latParameter.Count() > 0)
       {
-        float.TryParse(latParameter.First().Parameter, out lat);
+        float.TryParse(latParameter.First().Value, out lat);
       }
 
       var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
       if (lonParameter.Count() > 0)
       {
-        float.TryParse(lonParameter.First().Parameter, out lon);
+        float.TryParse(lonParameter.First().Value, out lon);
       }
       
       ATCFacilityManager.ATCResult<ATCFacility>[] facilityResults = 
@@ -461,7 +479,7 @@ namespace Alvatec.InfiniteRunway
         new Command()
         {
           Name = "ATCFitemsCallbackID",
-          Value = callParameter.First(c => c.Name == "CallbackID").Parameter
+          Value = callParameter.First(c => c.Name == "CallbackID").Value
         }
       };
 
@@ -476,13 +494,13 @@ namespace Alvatec.InfiniteRunway
       var latParameter = callParameter.Where(x => string.Equals(x.Name, "Latitude"));
       if (latParameter.Count() > 0)
       {
-        float.TryParse(latParameter.First().Parameter, out lat);
+        float.TryParse(latParameter.First().Value, out lat);
       }
 
       var lonParameter = callParameter.Where(x => string.Equals(x.Name, "Longitude"));
       if (lonParameter.Count() > 0)
       {
-        float.TryParse(lonParameter.First().Parameter, out lon);
+        float.TryParse(lonParameter.First().Value, out lon);
       }
 
       APITraffic[] aircraftTraffic = Game1.TrafficState.TrafficNear(new Vector3(lat, lon, 0.0f), 50.0f)
@@ -510,24 +528,25 @@ namespace Alvatec.InfiniteRunway
         new Command()
         {
           Name = "TrafficCallbackID",
-          Value = callParameter.First(c => c.Name == "CallbackID").Parameter
+          Value = callParameter.First(c => c.Name == "CallbackID").Value
         }
       };
       WriteObject(commands);
     }
+#endif
 
     private void SetNetworkJoystickPOVState(CallParameter[] callParameters)
     {
       double newX = 0.0f, newY = 0.0f;
       if (callParameters.Length >= 2)
       {
-        newX = double.Parse(callParameters[0].Parameter);
-        newY = double.Parse(callParameters[1].Parameter);
+        newX = double.Parse(callParameters[0].Value);
+        newY = double.Parse(callParameters[1].Value);
       }
 
       networkJoystickPOVController.SetPOVFromXY(newX, newY);
 
-      Game1.ControllerState.SetController(networkJoystickPOVController);
+      InputService.Instance?.SetController(networkJoystickPOVController);
     }
 
     private void SetNetworkJoystickAxisState(string itemName, string value)
@@ -540,23 +559,23 @@ namespace Alvatec.InfiniteRunway
         switch (itemName)
         {
           case "X":
-            networkJoytsickController.XYZAxis.X = (double)angle / double.MaxValue;
+            networkJoytsickController.XYZAxis.X = (double)angle / short.MaxValue;
             break;
           case "Y":
-            networkJoytsickController.XYZAxis.Y = (double)angle / double.MaxValue;
+            networkJoytsickController.XYZAxis.Y = (double)angle / short.MaxValue;
             break;
           case "Z":
-            networkJoytsickController.XYZAxis.Z = (double)angle / double.MaxValue;
+            networkJoytsickController.XYZAxis.Z = (double)angle / short.MaxValue;
             break;
           case "Slider":
-            networkJoytsickController.Slider.X = (double)angle / double.MaxValue;
+            networkJoytsickController.Slider.X = (double)angle / short.MaxValue;
             break;
           case "RZ":
-            networkJoytsickController.RXYZ.X = (double)angle / double.MaxValue;
+            networkJoytsickController.RXYZ.X = (double)angle / short.MaxValue;
             break;
         }
 
-        Game1.ControllerState.SetController(networkJoytsickController);
+        InputService.Instance?.SetController(networkJoytsickController);
       }
     }
 
@@ -566,7 +585,7 @@ namespace Alvatec.InfiniteRunway
 
       if (buttonPressed)
       {
-        Game1.ControllerState.SetController(networkJoytsickController);
+        InputService.Instance?.SetController(networkJoytsickController);
       }
 
       switch (itemName)
@@ -623,10 +642,15 @@ namespace Alvatec.InfiniteRunway
             System.Reflection.BindingFlags.NonPublic |
             System.Reflection.BindingFlags.InvokeMethod);
 
-      if (methodInfo != null)
+      if (methodInfo != null && methodInfo.GetParameters().Length == 0)
+        methodInfo.Invoke(this, null);
+      else if (methodInfo != null && methodInfo.GetParameters().Length == 2)
+        foreach (var parameter in parameters)
+          methodInfo.Invoke(this, new object[] { parameter.Name, parameter.Value });
+      else if (methodInfo != null)
         methodInfo.Invoke(this, new object[] { parameters });
       else
-        Game1.PythonExecutor.Run(name, parameters);
+        PythonExecutor.Instance.Run(name, parameters);
     }
 
     // Primitive reflection capabilities
@@ -639,8 +663,8 @@ namespace Alvatec.InfiniteRunway
       // We can immediately get our track by querying "World", so
       // seed our track info with the associated root property
       PropertyPathInfo pathInfo = new PropertyPathInfo();
-      pathInfo.Instance = Game1.OurInstance;
-      pathInfo.Property = Game1.OurInstance.GetType().GetProperty(paths[0]);
+      pathInfo.Instance = InfiniteRunwayCore.Instance;
+      pathInfo.Property = InfiniteRunwayCore.Instance.GetType().GetProperty(paths[0]);
 
       for (int i = 1; i < paths.Length; i++)
       {
@@ -664,8 +688,8 @@ namespace Alvatec.InfiniteRunway
       // We can immediately get our track by querying "World", so
       // seed our track info with the associated root property
       PropertyPathInfo pathInfo = new PropertyPathInfo();
-      pathInfo.Instance = Game1.OurInstance;
-      pathInfo.Property = Game1.OurInstance.GetType().GetProperty(paths[0]);
+      pathInfo.Instance = InfiniteRunwayCore.Instance;
+      pathInfo.Property = InfiniteRunwayCore.Instance.GetType().GetProperty(paths[0]);
 
       for (int i = 1; i < paths.Length; i++)
       {

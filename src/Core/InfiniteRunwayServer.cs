@@ -26,6 +26,8 @@ namespace Alvatec.InfiniteRunway.Core
       var port = Constants.ipPortValue;
       System.Net.IPAddress serverAddr = System.Net.IPAddress.Any;
       _socketlistener = new TcpListener(serverAddr, port);
+      _socketlistener.Start();
+      _socketlistener.BeginAcceptTcpClient(TcpClientAccepted, _socketlistener);
 
       var webSocketPort = Constants.webSocketPortValue;
       _webSocketListener = new TcpListener(serverAddr, webSocketPort);
@@ -35,6 +37,8 @@ namespace Alvatec.InfiniteRunway.Core
 
     private void WebSocketClientAccepted(IAsyncResult o)
     {
+      if (_stopped)
+        return;
       TcpListener listener = (TcpListener)o.AsyncState;
       var client = listener.EndAcceptTcpClient(o);
 
@@ -63,6 +67,8 @@ namespace Alvatec.InfiniteRunway.Core
 
     private void TcpClientAccepted(IAsyncResult o)
     {
+      if (_stopped)
+        return;
       TcpListener listener = (TcpListener)o.AsyncState;
       var client = listener.EndAcceptTcpClient(o);
 
@@ -74,14 +80,34 @@ namespace Alvatec.InfiniteRunway.Core
     {
       WebSocketStateObject state = (WebSocketStateObject)ar.AsyncState;
 
-      int read = state.workStream.EndRead(ar);
+      int read = 0;
+      if (!_stopped && state.tcpClient.Connected)
+      {
+        try
+        {
+          read = state.workStream.EndRead(ar);
+        }
+        catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+        {
+        }
+      }
       if (read == 0)
       {
+        Disconnect(state.tcpClient);
         state.tcpClient.Close();
         return;
       }
 
-      state.sb.Append(Encoding.UTF8.GetString(state.buffer, 0, read));
+      // A character split between two reads is put together by the decoder.
+      char[] chars = new char[read];
+      string str = new string(chars, 0, state.decoder.GetChars(state.buffer, 0, read, chars, 0));
+      state.sb.Append(str);
+
+      if (!state.readingData && read > 1)
+      {
+        if (str.IndexOf((char)state.StartWrap) >= 0)
+          state.readingData = true;
+      }
 
       if (state.readingData)
       {
@@ -103,22 +129,25 @@ namespace Alvatec.InfiniteRunway.Core
           state.readingData = false;
         }
       }
-      else
-      {
-        if (read > 1)
-        {
-          string str = Encoding.UTF8.GetString(state.buffer, 0, read);
-          if (str[read - 1] == state.StartWrap)
-            state.readingData = true;
-        }
-      }
 
-      state.workStream.BeginRead(state.buffer, 0, state.buffer.Length, Read, state);
+      // The server may stop, or the client go, in the meantime.
+      try
+      {
+        state.workStream.BeginRead(state.buffer, 0, state.buffer.Length, Read, state);
+      }
+      catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+      {
+        Disconnect(state.tcpClient);
+      }
     }
     
     private void Receive(TcpClient client)
     {
-      Read(null);
+      WebSocketStateObject state = new WebSocketStateObject();
+      state.workStream = client.GetStream();
+      state.tcpClient = client;
+
+      state.workStream.BeginRead(state.buffer, 0, state.buffer.Length, Read, state);
     }
 
     public void Send(TcpClient client, string data)
@@ -141,9 +170,10 @@ namespace Alvatec.InfiniteRunway.Core
     public NetworkStream workStream;
     public byte[] buffer = new byte[BufferSize];
     public StringBuilder sb = new StringBuilder();
+    public Decoder decoder = Encoding.UTF8.GetDecoder();
     public bool readingData;
-    public byte StartWrap;
-    public byte EndWrap;
+    public byte StartWrap = 0x00;
+    public byte EndWrap = 0xff;
 
     private Action<string> _onCompleted;
     public Action<string> Completed

@@ -331,6 +331,49 @@ namespace Alvatec.InfiniteRunway.Core
 		{
 			this._commands.Add(command);
 		}
+
+		readonly System.Collections.Concurrent.ConcurrentQueue<IController> controllersToSet = new System.Collections.Concurrent.ConcurrentQueue<IController>();
+
+		/// <summary>
+		/// Makes a controller that a program outside feeds the one that flies, from any thread: at
+		/// the next update it joins the joystick device (once), and each flight axis takes its axis
+		/// of the same name.
+		/// </summary>
+		public void SetController(IController controller)
+		{
+			this.controllersToSet.Enqueue(controller);
+		}
+
+		/// <summary>
+		/// A hat goes with its controller; nothing reads a hat's direction yet.
+		/// </summary>
+		public void SetController(IControllerPOV pov)
+		{
+			if (pov.Controller != null)
+			{
+				this.SetController(pov.Controller);
+			}
+		}
+
+		private void SetQueuedControllers()
+		{
+			IController controller;
+			while (this.controllersToSet.TryDequeue(out controller))
+			{
+				if (!this._joystickDevice.Controllers.Contains(controller))
+				{
+					this._joystickDevice.AddDevice(controller);
+				}
+				foreach (FlightCommandAxis axis in this.flightCommands.Axes)
+				{
+					IControllerAxis controllerAxis = controller.Axes.FirstOrDefault(a => a.Name == axis.Name);
+					if (controllerAxis != null && axis.SimulatorCommand.AxisController != controllerAxis)
+					{
+						this.AssignAxis(axis.SimulatorCommand, controllerAxis);
+					}
+				}
+			}
+		}
 		/// <summary>
 		/// Any command already bound to this button is unbound first, so a button drives at most
 		/// one command.
@@ -383,6 +426,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// </summary>
 		public void Update(float p)
 		{
+			this.SetQueuedControllers();
 			this.flightCommands.InputDevices.Update(p);
 			if (!this.disableCommands)
 			{

@@ -35,7 +35,7 @@ namespace Program.Tests
         /// </summary>
         static NetworkJoystickAxis Stick(InputService input)
         {
-            var stick = input.JoystickDevice.Controllers.OfType<NetworkJoystickController>().FirstOrDefault();
+            var stick = input.JoystickDevice.Controllers.OfType<NetworkJoystickController>().FirstOrDefault(c => c.Axes[0].Name == "Y");
             if (stick == null)
             {
                 stick = new NetworkJoystickController();

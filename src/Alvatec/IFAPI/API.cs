@@ -1,7 +1,9 @@
 using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
+#if LIVE
 using Alvatec.InfiniteRunway.Social;
+#endif
 using Alvatec.InfiniteRunway.ATC;
 
 namespace Alvatec.IFAPI
@@ -16,11 +18,11 @@ namespace Alvatec.IFAPI
     {
         private string _address;
         [DataMember]
-        public string Address { set { _address = value; } }
+        public string Address { get { return _address; } set { _address = value; } }
 
         private int _port;
         [DataMember]
-        public int Port { set { _port = value; } }
+        public int Port { get { return _port; } set { _port = value; } }
 
     }
     #endregion
@@ -32,7 +34,9 @@ namespace Alvatec.IFAPI
     /// APIResponse.
     /// </summary>
     [DataContract]
+#if LIVE
     [KnownType(typeof(APIAircraftState))]
+#endif
     public class APIResponse
     {
         private APIResult _result;
@@ -196,11 +200,11 @@ namespace Alvatec.IFAPI
     {
         private string _name;
         [DataMember]
-        public string Name { set { _name = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
 
         private string _value;
         [DataMember]
-        public string Value { set { _value = value; } }
+        public string Value { get { return _value; } set { _value = value; } }
     }
 
     [DataContract]
@@ -243,6 +247,7 @@ namespace Alvatec.IFAPI
         }
     }
 
+#if ATC
     [DataContract]
     public class WeatherReports : APIResponse
     {
@@ -251,6 +256,9 @@ namespace Alvatec.IFAPI
         public WeatherReport[] Reports { set { _reports = value; } }
     }
 
+#endif
+
+#if LIVE
     [DataContract]
     public class LiveAirplaneList : APIResponse
     {
@@ -262,6 +270,7 @@ namespace Alvatec.IFAPI
             set { _airplanes = value; }
         }
     }
+#endif
 
     [DataContract]
     public class FacilityList : APIResponse

@@ -52,6 +52,9 @@ namespace Alvatec.Inputs
 			}
 		}
 
+		/// <summary>
+		/// A change raises ButtonPressed or ButtonReleased, as a joystick's button does.
+		/// </summary>
 		public bool Pressed
 		{
 			get
@@ -60,7 +63,13 @@ namespace Alvatec.Inputs
 			}
 			set
 			{
+				if (value == this.pressed)
+				{
+					return;
+				}
 				this.pressed = value;
+				this.state = value ? eButtonState.Pressed : eButtonState.Released;
+				(value ? this.ButtonPressed : this.ButtonReleased)(this, EventArgs.Empty);
 			}
 		}
 

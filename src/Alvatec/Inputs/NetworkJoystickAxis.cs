@@ -3,9 +3,6 @@ using Alvatec.Input;
 
 namespace Alvatec.Inputs
 {
-	/// <summary>
-	/// The constructor ignores its argument, so the controller stays null until it is set.
-	/// </summary>
 	public class NetworkJoystickAxis : IControllerAxis
 	{
 		int index;
@@ -70,6 +67,7 @@ namespace Alvatec.Inputs
 
 		public NetworkJoystickAxis(NetworkJoystickController controller)
 		{
+			this.controller = controller;
 		}
 	}
 }

@@ -33,18 +33,34 @@ namespace Alvatec.Inputs
 		}
 
 		public string Name { get; }
+		Vector2 value;
 		public Vector2 Value
 		{
+			get
+			{
+				return this.value;
+			}
 			set
 			{
+				this.value = value;
 			}
 		}
 
-		/// <summary>
-		/// The controller argument is ignored, and Value writes are dropped: nothing reads a POV.
-		/// </summary>
 		public NetworkPOVController(IController controller)
 		{
+			this.controller = controller;
+		}
+
+		public NetworkPOVController()
+		{
+		}
+
+		/// <summary>
+		/// The hat's direction as the program outside sends it, each coordinate from -1 to 1.
+		/// </summary>
+		public void SetPOVFromXY(double x, double y)
+		{
+			this.Value = new Vector2((float)x, (float)y);
 		}
 
 		public void Update()
