@@ -77,9 +77,13 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public bool IsServerDownForMaintenance
     {
-      // The assigned value is discarded; no maintenance state is kept by this class.
+      get
+      {
+        return isServerDownForMaintenance;
+      }
       set
       {
+        isServerDownForMaintenance = value;
       }
     }
 
@@ -237,12 +241,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        scoresRetrievedSuccessfully -= value;
       }
     }
 
@@ -253,12 +257,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoresRetrievalFailed += value;
       }
 
       remove
       {
-
+        scoresRetrievalFailed -= value;
       }
     }
 
@@ -309,12 +313,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        flightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -325,12 +329,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        flightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        flightRankingRetrievalFailed -= value;
       }
     }
 
@@ -345,12 +349,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievedSuccessfully += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievedSuccessfully -= value;
       }
     }
 
@@ -361,12 +365,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        userFlightRankingRetrievalFailed += value;
       }
 
       remove
       {
-
+        userFlightRankingRetrievalFailed -= value;
       }
     }
 
@@ -616,10 +620,17 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     private GameItem[] gameItems;
     private List<Guid> purchasedItems = new List<Guid>();
+    private EventHandler<ScoresRetrievedEventArgs> scoresRetrievedSuccessfully = IgnoreScoresRetrievedSuccessfully;
+    private EventHandler scoresRetrievalFailed = IgnoreScoresRetrievalFailed;
+    private EventHandler<FlightRankingRetrievedEventArgs> flightRankingRetrievedSuccessfully = IgnoreFlightRankingRetrievedSuccessfully;
+    private EventHandler flightRankingRetrievalFailed = IgnoreFlightRankingRetrievalFailed;
+    private EventHandler<UserFlightRankingRetrievedEventArgs> userFlightRankingRetrievedSuccessfully = IgnoreUserFlightRankingRetrievedSuccessfully;
+    private EventHandler userFlightRankingRetrievalFailed = IgnoreUserFlightRankingRetrievalFailed;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseStarted = IgnoreGameItemPurchaseStarted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseCompleted = IgnoreGameItemPurchaseCompleted;
     private EventHandler<GameItemPurchaseEventArgs> gameItemPurchaseFailed = IgnoreGameItemPurchaseFailed;
     private bool liveMode;
+    private bool isServerDownForMaintenance;
     private bool modeFlag;
     private bool controllerMode;
     private bool controllerModeSecondary;
@@ -680,6 +691,40 @@ namespace Alvatec.InfiniteRunway
     {
     }
 
+
+    /// <summary>
+    /// Raises the event for the flight ranking the server answered, or its failure when there was
+    /// no answer.
+    /// </summary>
+    protected void OnFlightRankingRetrieved(GetFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        flightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        flightRankingRetrievedSuccessfully(this, new FlightRankingRetrievedEventArgs { RetrievedScores = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the user's own ranking the server answered, or its failure.
+    /// </summary>
+    protected void OnUserFlightRankingRetrieved(GetUserFlightRankingResponse ranking)
+    {
+      if (ranking == null)
+        userFlightRankingRetrievalFailed(this, EventArgs.Empty);
+      else
+        userFlightRankingRetrievedSuccessfully(this, new UserFlightRankingRetrievedEventArgs { Ranking = ranking });
+    }
+
+    /// <summary>
+    /// Raises the event for the scores of a leaderboard the server answered, or its failure.
+    /// </summary>
+    protected void OnScoresRetrieved(ScoreItem[] scores)
+    {
+      if (scores == null)
+        scoresRetrievalFailed(this, EventArgs.Empty);
+      else
+        scoresRetrievedSuccessfully(this, new ScoresRetrievedEventArgs { RetrievedScores = scores });
+    }
 
     /// <summary>
     /// The OnGameItemPurchaseFailed protected method raises the event that there was
@@ -768,6 +813,22 @@ namespace Alvatec.InfiniteRunway
     /// <param name="scope">The time scope of the scores to be retrieved. It can be for now,
     /// if hte last three months or for all time.</param>
     public virtual void GetUserFlightRanking(TimeScope scope)
+    {
+    }
+
+    /// <summary>
+    /// The GetFlightRanking function is designed to retrieve the flight sims ranking
+    /// (flight time and landings) of all users from the server, at most maxCount of each.
+    /// </summary>
+    public virtual void GetFlightRanking(TimeScope scope, int maxCount)
+    {
+    }
+
+    /// <summary>
+    /// The GetScores function is designed to retrieve the scores of one leaderboard
+    /// (one mission) from the server.
+    /// </summary>
+    public virtual void GetScores(Guid leaderboardID, TimeScope scope)
     {
     }
 

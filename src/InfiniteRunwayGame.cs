@@ -75,6 +75,8 @@ namespace Alvatec.InfiniteRunway
             UIManager = new UIManager(GraphicsDevice);
             Window.TextInput += (sender, e) => TextBlock.Type(e.Character);
             PageManager.ResetPage(new IntroPage());
+            _ = InfiniteFlightCloudService.CheckSystemState();
+            DailySplashscreenDownloader.DownloadFile();
         }
 
         /// <summary>
