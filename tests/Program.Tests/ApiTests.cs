@@ -135,7 +135,10 @@ namespace Program.Tests
             Thread.Sleep(200);
             Send(stream, "lue\"><P Name=\"Aircraft.FlightCommands.RollAxis.Sensitivity\"/></C>");
             Thread.Sleep(200);
-            Send(stream, "</Commands>\u00ff");
+            byte[] end = Encoding.UTF8.GetBytes("</Commands>\u00ff");
+            stream.Write(end, 0, end.Length - 1);
+            Thread.Sleep(200);
+            stream.Write(end, end.Length - 1, 1);
             Assert.Contains("<Path>Aircraft.FlightCommands.RollAxis.Sensitivity</Path>", Reply(stream));
 
             float sensitivity = core.FlightCommands.RollAxis.Sensitivity;
