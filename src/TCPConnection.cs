@@ -16,7 +16,6 @@ using Alvatec.Input;
 using System.Runtime.Serialization;
 using Alvatec.IFAPI;
 using System.Xml.Linq;
-using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -261,7 +260,7 @@ namespace Alvatec.InfiniteRunway
     {
       if (mouseDown)
       {
-        TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Released, Vector2.Zero));
+        AndroidInput.AddMotionEvent(MotionEvent.ACTION_UP, 0.0f, 0.0f, currentTouchID);
       }
 
       mouseDown = false;
@@ -282,8 +281,8 @@ namespace Alvatec.InfiniteRunway
       if (!double.TryParse(callParameters[1].Value, out y)) return;
 
 
-      if (mouseDown) TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Moved, new Vector2((float)x, (float)y)));
-      else TouchPanelManager.AddTouchEvent(new TouchLocation(currentTouchID, TouchLocationState.Pressed, new Vector2((float)x, (float)y)));
+      if (mouseDown) AndroidInput.AddMotionEvent(MotionEvent.ACTION_MOVE, (float)x, (float)y, currentTouchID);
+      else AndroidInput.AddMotionEvent(MotionEvent.ACTION_DOWN, (float)x, (float)y, currentTouchID);
     }
 
 #if SCENERY

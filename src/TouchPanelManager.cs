@@ -33,11 +33,12 @@ namespace Alvatec.InfiniteRunway
 		public static List<TouchActionEventArgs> Events { get { return events; } set { events = value; } }
 
 		/// <summary>
-		/// Queues a touch to be handled with the next frame's touches, after them.
+		/// Queues a touch to be handled with the next frame's touches, after them; from any thread.
 		/// </summary>
 		public static void AddTouchEvent(TouchLocation location)
 		{
-			eventsOverride.Add(location);
+			lock (eventsOverride)
+				eventsOverride.Add(location);
 		}
 		
 		/// <summary>
@@ -54,8 +55,11 @@ namespace Alvatec.InfiniteRunway
 			if (down || mouseDown)
 				state.Add(new TouchLocation(MouseFingerId, down ? (mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed) : TouchLocationState.Released, new Vector2(x, y)));
 			mouseDown = down;
-			state.AddRange(eventsOverride);
-			eventsOverride.Clear();
+			lock (eventsOverride)
+			{
+				state.AddRange(eventsOverride);
+				eventsOverride.Clear();
+			}
 			ProcessTouchCollection(state);
 		}
 		
