@@ -89,7 +89,7 @@ namespace Alvatec.Inputs
 		{
 			this.axes = new List<IControllerAxis>();
 			this.XYZAxis = new NetworkAxes(this.AddAxis("Roll"), this.AddAxis("Pitch"), this.AddAxis("Z"));
-			this.Slider = new NetworkAxes(this.AddAxis("Throttle"));
+			this.Slider = new NetworkAxes(this.AddAxis("Throttle")) { Lever = true };
 			this.RXYZ = new NetworkAxes(this.AddAxis("Yaw"));
 			this.povControllers = new List<IControllerPOV>();
 			this.buttons = new NetworkButtons();
@@ -120,7 +120,8 @@ namespace Alvatec.Inputs
 	}
 
 	/// <summary>
-	/// Up to three axes set together, each from -1 to 1 (a joystick's full travel).
+	/// Up to three axes set together, each from -1 to 1 over a joystick's full travel, or from 0
+	/// to 1 for a lever, such as the slider, whose 0 is the travel's end (a throttle closed).
 	/// </summary>
 	public class NetworkAxes
 	{
@@ -131,13 +132,16 @@ namespace Alvatec.Inputs
 			this.axes = axes;
 		}
 
+		public bool Lever { get; set; }
+
 		public double X { set { this.Set(0, value); } }
 		public double Y { set { this.Set(1, value); } }
 		public double Z { set { this.Set(2, value); } }
 
 		void Set(int index, double value)
 		{
-			this.axes[index].Value = (int)(MathHelper.Clamp((float)value, -1f, 1f) * 32767f);
+			float travel = this.Lever ? (float)value * 2f - 1f : (float)value;
+			this.axes[index].Value = (int)(MathHelper.Clamp(travel, -1f, 1f) * 32767f);
 		}
 	}
 
