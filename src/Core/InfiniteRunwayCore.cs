@@ -49,9 +49,7 @@ namespace Alvatec.InfiniteRunway.Core
 #endif
         private CameraContainer currentCameraContainer;
         private int initializeStep;
-#if STATES
         private StateManager stateManager;
-#endif
         private Earth earth;
 
 #if SCENERY
@@ -69,9 +67,7 @@ namespace Alvatec.InfiniteRunway.Core
         private Scenery currentScenery;
 #endif
         private InAppPurchaseManager inAppPurchaseManager;
-#if REPLAY
         private ReplayManager replayManager;
-#endif
         private bool disableReplay;
         private bool disablePositionReset;
         private bool disableWeatherChanges;
@@ -92,6 +88,12 @@ namespace Alvatec.InfiniteRunway.Core
 #if ATC
         private FlightRatingResults lastFlightRating;
 #endif
+        private DateTime flightStart;
+
+        /// <summary>
+        /// Watches the flight for its landings and the rules it breaks.
+        /// </summary>
+        public ATCFlightAnalyzer FlightAnalyzer { get; private set; }
         public readonly ShadingData ShadingData = new ShadingData();
         public float[] DistanceArray;
         public int[] SortedAirplaneIndices;
@@ -253,13 +255,11 @@ namespace Alvatec.InfiniteRunway.Core
             }
         }
 
-#if STATES
         public StateManager StateManager
         {
             get { return this.stateManager; }
             set { this.stateManager = value; }
         }
-#endif
 
         public Earth Earth
         {
@@ -371,13 +371,11 @@ namespace Alvatec.InfiniteRunway.Core
             set { this.inAppPurchaseManager = value; }
         }
 
-#if REPLAY
         public ReplayManager ReplayManager
         {
             get { return this.replayManager; }
             set { this.replayManager = value; }
         }
-#endif
 
         public bool DisableReplay
         {
@@ -634,6 +632,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.initializeActions = new Action[] { this.InitializeStep1, this.InitializeStep2, this.InitializeStep3, this.InitializeStep4,
                                                     this.InitializeStep5, this.InitializeStep6, this.InitializeStep7, this.InitializeStep8 };
             this.initializeStep = 0;
+            this.StateManager = new StateManager();
             this.Initialized = false;
             this.unloadingFlight = false;
             this.LoadingStateString = Strings.LoadingStarting;
@@ -644,6 +643,11 @@ namespace Alvatec.InfiniteRunway.Core
             this.ApplyApplicationSettings();
             this.GameState = GameState.Playing;
             this.LoadingStateString = null;
+            // The flight is recorded for its replay, and watched for its rating, from its start.
+            this.ReplayManager = new ReplayManager { Disabled = this.disableReplay };
+            this.ReplayManager.StartSession();
+            this.FlightAnalyzer = new ATCFlightAnalyzer(this._aircraft, null);
+            this.flightStart = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
 
@@ -947,12 +951,16 @@ public void ConnectToLive()
             this.frameTime = dt;
             this.UpdateFps();
             if (InputService.Instance != null) InputService.Instance.Update(dt);
-            if (!this._isPaused)
+            // In a replay the aircraft goes where the recording has it, not where it flies.
+            bool replaying = this.replayManager.PlayState == PlayState.Replay;
+            if (!this._isPaused && !replaying)
             {
                 this.UpdateAtmosphereSettings();
                 this.atmosphere.Update(dt);
                 this.UpdatePhysX(dt);
+                this.FlightAnalyzer.Update(dt);
             }
+            this.replayManager.Update(dt);
             if (this._currentCamera != null) this._currentCamera.Update(dt);
             this.AfterUpdate(this, new UpdateEventArgs(dt));
             if (InputService.Instance != null) InputService.Instance.UpdateCompleted();
@@ -1135,6 +1143,21 @@ public void ConnectToLive()
         /// </summary>
         internal void EndFlight()
         {
+            // The flight goes into the logbook, and its rating is worked out for the rating page.
+            if (this.FlightAnalyzer != null && this._aircraft != null)
+            {
+                var results = this.FlightAnalyzer.Rate();
+                LogbookManager.AddEntry(new LogBookEntry
+                {
+                    Date = this.flightStart, AircraftModel = this._aircraft.DataModel.Name,
+                    DepartingAirport = LogBookEntry.PlaceName(this.OriginLocation), DestinationAirport = LogBookEntry.PlaceName(this._aircraft.State.Location),
+                    StartLatitude = this.OriginLocation.Latitude, StartLongitude = this.OriginLocation.Longitude,
+                    Landings = results.LandingCount, TimeSeconds = Math.Round(results.FlightTime), NightSeconds = Math.Round(this.FlightAnalyzer.NightTime),
+                });
+                LogbookService.UploadEntries();
+                ATCFlightAnalyzer.UploadFlightRating();
+            }
+            if (this.replayManager != null) this.replayManager.Destroy();
             this.IsPaused = false;
             this.ResetControls();
             this.Uninitialize();

@@ -27,7 +27,7 @@ namespace Program.Tests
             return core;
         }
 
-        static void Fly(InfiniteRunwayCore core, float seconds)
+        internal static void Fly(InfiniteRunwayCore core, float seconds)
         {
             for (int i = 0; i < seconds / Frame; i++) core.Update(Frame);
         }
@@ -114,6 +114,9 @@ namespace Program.Tests
             var buttons = TestUi.Find<Button>(page.mainGrid);
             TestUi.Tap(buttons.Single(b => b.Text == "End flight"));
             Assert.Null(InfiniteRunwayCore.Instance);
+            PageManager.Update(Frame);
+            var rating = Assert.IsType<FlightRatingPage>(PageManager.CurrentPage);
+            TestUi.Tap(TestUi.Find<Button>(rating.mainGrid).Single(b => b.Text == "Continue"));
             PageManager.Update(Frame);
             Assert.IsType<MenuPageBase>(PageManager.CurrentPage);
             // A blank page in its place, so that later tests see only their own home page.
