@@ -23,6 +23,8 @@ namespace Alvatec.InfiniteRunway
         readonly Button replayButton = new Button(Strings.BtnReplay, false);
         readonly ReplayPage replayPage = new ReplayPage();
         readonly Grid flightButtons;
+        readonly Button mapButton = new Button(Strings.BtnMap, false);
+        NavigationPage navigationPage;
         readonly Grid flightGrid = new Grid();
 
         public LoadingPage(PlayMode playMode, Situation situation)
@@ -52,6 +54,7 @@ namespace Alvatec.InfiniteRunway
             flightButtons = new Grid();
             flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
             flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
+            flightButtons.ColumnDefinitions.Add(new ColumnDefinition(200f, 0f));
             flightButtons.RowDefinitions.Add(new RowDefinition(0f, 1f));
             rewindButton.Margin = new Margin(10, 10);
             replayButton.Margin = new Margin(10, 10);
@@ -66,6 +69,9 @@ namespace Alvatec.InfiniteRunway
             endFlightButton.Margin = new Margin(10, 10);
             flightGrid.AddChild(1, 2, pauseButton);
             flightGrid.AddChild(2, 2, endFlightButton);
+            mapButton.Margin = new Margin(10, 10);
+            flightButtons.AddChild(2, 0, mapButton);
+            mapButton.ButtonClicked += mapButton_ButtonClicked;
             flightGrid.IsVisible = false;
             mainGrid.AddChild(0, 0, flightGrid);
 
@@ -124,6 +130,8 @@ namespace Alvatec.InfiniteRunway
             stateTextBlock.IsVisible = false;
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
+            // The minimap: at the top of the view, right of the flight controls' left-hand column.
+            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
             // The debug page shows over the flight controls when the settings ask for it.
             Core.ShowDebug = Settings.ShowDebug;
             debugPage.IsVisible = Core.ShowDebug;
@@ -147,6 +155,31 @@ namespace Alvatec.InfiniteRunway
         {
             Core.IsPaused = !Core.IsPaused;
             pauseButton.Text = Core.IsPaused ? Strings.BtnResume : Strings.BtnPause;
+        }
+
+        /// <summary>
+        /// Map shows the navigation page in place of the flight controls, and back.
+        /// </summary>
+        void mapButton_ButtonClicked(object sender, EventArgs e)
+        {
+            if (navigationPage == null)
+            {
+                navigationPage = new NavigationPage { IsVisible = false };
+                flightGrid.AddChild(0, 1, 3, 1, navigationPage);
+            }
+            bool toMap = !navigationPage.IsVisible;
+            navigationPage.IsVisible = toMap;
+            controlsPage.IsVisible = !toMap;
+            if (toMap)
+            {
+                navigationPage.NavigatedTo();
+            }
+            else
+            {
+                navigationPage.NavigatedFrom();
+                controlsPage.NavigatedTo();
+            }
+            mapButton.Text = toMap ? Strings.BtnFlight : Strings.BtnMap;
         }
 
         void endFlightButton_ButtonClicked(object sender, EventArgs e)
