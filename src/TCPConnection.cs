@@ -285,20 +285,19 @@ namespace Alvatec.InfiniteRunway
       else AndroidInput.AddMotionEvent(MotionEvent.ACTION_DOWN, (float)x, (float)y, currentTouchID);
     }
 
-#if SCENERY
     private void SendFlightPlan()
     {
       List<APIWaypoint> waypoints = new List<APIWaypoint>();
 
-      var _wayPoints = Game1.World.FlightPlan.Waypoints.ToArray();
+      var _wayPoints = InfiniteRunwayCore.Instance.FlightPlan.Waypoints.ToArray();
 
       for (int i = 0; i < _wayPoints.Length; i++)
       {
         waypoints.Add(new APIWaypoint()
         {
           Name = _wayPoints[i].Name,
-          Lat = _wayPoints[i].Latitude,
-          Lon = _wayPoints[i].Longitude,
+          Latitude = _wayPoints[i].Latitude,
+          Longitude = _wayPoints[i].Longitude,
           Altitude = _wayPoints[i].Altitude,
           IsAirport = _wayPoints[i].Type == FlightPlanWaypoint.WaypointType.normal ? false : true
         });
@@ -325,7 +324,6 @@ namespace Alvatec.InfiniteRunway
     {
       SendFlightPlan();
     }
-#endif
 
 #if ATC
     private void TuneToATCFrequency(CallParameter[] callParameter)
@@ -407,7 +405,7 @@ namespace Alvatec.InfiniteRunway
 
       }
 
-#if SCENERY
+#if LIVE
       apiStatus.FlightName = Game1.World.FlightPlan.Name;
       apiStatus.FlightCallsign = Game1.World.FlightPlan.Callsign;
 #endif

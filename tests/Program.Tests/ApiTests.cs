@@ -85,7 +85,7 @@ namespace Program.Tests
         const string GetSensitivity = "<C Name=\"GetValue\"><P Name=\"Aircraft.FlightCommands.RollAxis.Sensitivity\"/></C>";
 
         [Fact]
-        public void StatusNamesTheAircraftAndValuesAreGotAndSetByTheirPath()
+        public void StatusNamesTheAircraftValuesAreGotAndSetByTheirPathAndTheFlightPlanIsListed()
         {
             var stream = Connect(Constants.ipPortValue);
             string status = Ask(stream, "<C Name=\"SendStatus\"/>");
@@ -96,6 +96,11 @@ namespace Program.Tests
             Send(stream, "\0<Commands><C Name=\"SetValue\"><P Name=\"Aircraft.FlightCommands.RollAxis.Sensitivity\">0.75</P></C></Commands>\u00ff");
             Assert.Equal("<SetValueInfo><Path>Aircraft.FlightCommands.RollAxis.Sensitivity</Path><Value>0.75</Value></SetValueInfo>", Ask(stream, GetSensitivity));
             core.FlightCommands.RollAxis.Sensitivity = sensitivity;
+
+            core.FlightPlan.AddWaypoints(new[] { new FlightPlanWaypoint { Name = "Woodside", Latitude = 37.39, Longitude = -122.28, Altitude = 900 } });
+            Assert.Contains("<Name>FlightPlan</Name><Value>&lt;APIWaypoints&gt;&lt;APIWaypoint&gt;&lt;Latitude&gt;37.39&lt;/Latitude&gt;&lt;Longitude&gt;-122.28&lt;/Longitude&gt;&lt;Name&gt;Woodside&lt;/Name&gt;&lt;Altitude&gt;900&lt;/Altitude&gt;&lt;IsAirport&gt;false&lt;/IsAirport&gt;",
+                Ask(stream, "<C Name=\"SendFlightPlan\"/>"));
+            core.FlightPlan.Clear();
         }
 
         [Fact]

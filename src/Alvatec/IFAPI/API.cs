@@ -132,19 +132,28 @@ namespace Alvatec.IFAPI
     {
         private double _latitude;
         [DataMember]
-        public double Latitude { set { _latitude = value; } }
+        public double Latitude { get { return _latitude; } set { _latitude = value; } }
 
         private double _longitude;
         [DataMember]
-        public double Longitude { set { _longitude = value; } }
+        public double Longitude { get { return _longitude; } set { _longitude = value; } }
 
         private string _name;
         [DataMember]
-        public string Name { set { _name = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
 
         private string _code;
         [DataMember]
-        public string Code { set { _code = value; } }
+        public string Code { get { return _code; } set { _code = value; } }
+
+        /// <summary>
+        /// The altitude to cross the waypoint at, in meters.
+        /// </summary>
+        [DataMember]
+        public float Altitude { get; set; }
+
+        [DataMember]
+        public bool IsAirport { get; set; }
     }
 
     [DataContract]
