@@ -16,6 +16,18 @@ namespace Alvatec.InfiniteRunway
 		private AircraftConfiguration configuration;
 
 		/// <summary>
+		/// When a mission was last started with this aircraft (UTC ticks), and that mission: the
+		/// one whose completion the aircraft can earn.
+		/// </summary>
+		public long LastMissionStarted { get; set; }
+		public string MissionCompletionAvailable { get; private set; }
+
+		public void RecomputeMissionCompletedAvailability(string mission)
+		{
+			MissionCompletionAvailable = mission;
+		}
+
+		/// <summary>
 		/// Sets the configuration.
 		/// </summary>
 		/// <value>The configuration.</value>
@@ -184,5 +196,15 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         /// <value>The aircraft type designator.</value>
         public string AircraftTypeDesignator { get { return aircratTypeDesignator; } set { aircratTypeDesignator = value; } }
+
+        /// <summary>
+        /// What a networked aircraft of this type shows: its model's look, its TCAS level, the
+        /// parts file of its model, and the next waypoint and altitude given to it.
+        /// </summary>
+        public ATC.AirplaneModelState? ModelState { get; set; }
+        public int Bank { get; set; }
+        public string PartsFilePath { get { return path; } }
+        public string CurrentNextWaypoint { get; set; }
+        public int AssignedAltitude { get; set; }
     }
 }

@@ -197,20 +197,8 @@ namespace Alvatec.InfiniteRunway
         public void RenderAircraft(UserAircraft aircraft, CameraBase camera, ShadingData shading, Fog fog)
         {
             var device = Device;
-            if (device == null || litEffect == null)
+            if (!BeginLit(device, camera, shading, fog))
                 return;
-            device.DepthStencilState = DepthStencilState.Default;
-            device.RasterizerState = RasterizerState.CullCounterClockwise;
-            litEffect.View = camera.View;
-            litEffect.Projection = camera.Projection;
-            litEffect.AmbientLightColor = shading.AmbientColor;
-            litEffect.DirectionalLight0.Enabled = true;
-            litEffect.DirectionalLight0.Direction = shading.LightDirection;
-            litEffect.DirectionalLight0.DiffuseColor = shading.DiffuseColor;
-            litEffect.FogEnabled = true;
-            litEffect.FogStart = fog.Start;
-            litEffect.FogEnd = fog.End;
-            litEffect.FogColor = fog.Color;
 
             var transform = aircraft.Physics.Transform;
             var configuration = aircraft.Configuration;
@@ -259,12 +247,66 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
+        /// The other aircraft of a live session, each at its place and attitude: a body and a wing.
+        /// </summary>
+        public void RenderTraffic(IEnumerable<Matrix> aircraft, CameraBase camera, ShadingData shading, Fog fog)
+        {
+            var device = Device;
+            if (!BeginLit(device, camera, shading, fog))
+                return;
+            foreach (Matrix transform in aircraft)
+            {
+                DrawBox(device, Matrix.CreateScale(3, 3, 30) * transform, new Color(236, 236, 232));
+                DrawBox(device, Matrix.CreateScale(30, 0.4f, 4) * transform, new Color(210, 212, 216));
+            }
+        }
+
+        /// <summary>
+        /// Sets the lit effect for the camera, the sun and the fog; false without a device to draw on.
+        /// </summary>
+        bool BeginLit(GraphicsDevice device, CameraBase camera, ShadingData shading, Fog fog)
+        {
+            if (device == null || litEffect == null)
+                return false;
+            device.DepthStencilState = DepthStencilState.Default;
+            device.RasterizerState = RasterizerState.CullCounterClockwise;
+            litEffect.View = camera.View;
+            litEffect.Projection = camera.Projection;
+            litEffect.AmbientLightColor = shading.AmbientColor;
+            litEffect.DirectionalLight0.Enabled = true;
+            litEffect.DirectionalLight0.Direction = shading.LightDirection;
+            litEffect.DirectionalLight0.DiffuseColor = shading.DiffuseColor;
+            litEffect.FogEnabled = true;
+            litEffect.FogStart = fog.Start;
+            litEffect.FogEnd = fog.End;
+            litEffect.FogColor = fog.Color;
+            return true;
+        }
+
+        /// <summary>
         /// How far the animation that moves a part (named as its node) has gone, 0 without one.
         /// </summary>
         static float Travel(UserAircraft aircraft, string node)
         {
             var animation = aircraft.Animations.Find(a => Array.IndexOf(a.Definition.Nodes, node) >= 0);
             return animation == null ? 0 : animation.Animation.Value;
+        }
+
+        /// <summary>
+        /// A see-through box in one colour, such as the box a formation flies in.
+        /// </summary>
+        public void RenderBox(Matrix world, Color color, CameraBase camera)
+        {
+            if (Device == null || litEffect == null)
+                return;
+            litEffect.View = camera.View;
+            litEffect.Projection = camera.Projection;
+            litEffect.Alpha = 0.35f;
+            Device.BlendState = BlendState.AlphaBlend;
+            Device.RasterizerState = RasterizerState.CullNone;
+            DrawBox(Device, world, color);
+            litEffect.Alpha = 1;
+            Device.BlendState = BlendState.Opaque;
         }
 
         void DrawBox(GraphicsDevice device, Matrix world, Color color)

@@ -14,7 +14,7 @@ namespace Alvatec.InfiniteRunway
     /// and the rendering context, shows the home page, and each frame reads the fingers (the mouse
     /// is one), updates the page and draws it.
     /// </summary>
-    public class InfiniteRunwayGame : Game
+    public partial class InfiniteRunwayGame : Game
     {
         readonly GraphicsDeviceManager graphics;
 
@@ -30,6 +30,15 @@ namespace Alvatec.InfiniteRunway
             };
             Content = new InfiniteFlightContentManager(Services) { RootDirectory = "Content" };
             IsMouseVisible = true;
+        }
+
+        /// <summary>
+        /// An exited game is the program's game no more.
+        /// </summary>
+        protected override void OnExiting(object sender, ExitingEventArgs args)
+        {
+            Instance = null;
+            base.OnExiting(sender, args);
         }
 
         public RenderingContext RenderingContext { get; private set; }
@@ -116,6 +125,7 @@ namespace Alvatec.InfiniteRunway
             RenderingContext.Begin();
             PageManager.Render(RenderingContext);
             UIManager.Render(RenderingContext);
+            RenderingContext.Highlight.Render(RenderingContext, gameTime.TotalGameTime.TotalSeconds);
             if (temporaryMessageTime > 0)
             {
                 var bounds = new Rectangle(0, UiDevice.Instance.ScreenHeight - 80, UiDevice.Instance.ScreenWidth, 60);

@@ -126,12 +126,38 @@ namespace Alvatec.InfiniteRunway
             }
 
             if (!stateTextBlock.IsVisible)
+            {
+                InfiniteRunwayGame.UpdateScript(dt);
                 return;
+            }
             stateTextBlock.IsVisible = false;
+            // The mission or lesson flown, if any, starts where it starts.
+            InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
             // The minimap: at the top of the view, right of the flight controls' left-hand column.
             flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 10, 0, 0) });
+            if (PlayMode == PlayMode.Multiplayer)
+            {
+                // Live: the flight joins the session's world; the ATC window opens over the
+                // flight controls from its button or key.
+                Core.ConnectToLive();
+                var atcPage = new ATCPage { IsVisible = false, Margin = new Margin(0, 64, 0, 0) };
+                var atcButton = new Button(Strings.ATCButton, false) { Margin = new Margin(0, 8, 0, 0), Width = 180, Height = 52, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Top };
+                flightGrid.AddChild(0, 1, 3, 1, atcPage);
+                flightGrid.AddChild(0, 1, 3, 1, atcButton);
+                Action toggle = () =>
+                {
+                    atcPage.IsVisible = !atcPage.IsVisible;
+                    controlsPage.IsVisible = !atcPage.IsVisible;
+                    if (atcPage.IsVisible)
+                        atcPage.NavigatedTo();
+                    else
+                        controlsPage.NavigatedTo();
+                };
+                atcButton.ButtonClicked += (sender, e) => toggle();
+                InputService.Instance.CommandsManager.ToggleATCWindowCommand.Executing = p => toggle();
+            }
             // The debug page shows over the flight controls when the settings ask for it.
             Core.ShowDebug = Settings.ShowDebug;
             debugPage.IsVisible = Core.ShowDebug;
@@ -146,9 +172,17 @@ namespace Alvatec.InfiniteRunway
         {
             bool flying = Core != null && Core.Initialized;
             ShowBackground = !flying;
+            // The script draws once it has started, with the flight's first frame.
+            bool scripted = flying && !stateTextBlock.IsVisible && InfiniteRunwayGame.Script != null;
             if (flying)
                 Core.Render((float)context.Game.TargetElapsedTime.TotalSeconds);
+            if (flying && Core.ATCManager != null)
+                Core.ATCManager.RenderAirplaneMarkers(context);
+            if (scripted)
+                InfiniteRunwayGame.Script.Render();
             base.Render(context);
+            if (scripted)
+                InfiniteRunwayGame.RenderScript(context);
         }
 
         void pauseButton_ButtonClicked(object sender, EventArgs e)
@@ -192,6 +226,7 @@ namespace Alvatec.InfiniteRunway
         void EndFlight()
         {
             debugPage.NavigatedFrom();
+            InfiniteRunwayGame.EndScript();
             if (Core != null && Core.Initialized)
                 Core.EndFlight();
             else if (Core != null)

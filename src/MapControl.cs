@@ -109,7 +109,6 @@ namespace Alvatec.InfiniteRunway
 		public override string Name { get { return airway.AirwayID;  } }
 	}
 
-#if LIVE
     public class NotamMapItem : MapItem
     {
 		Notam notam;
@@ -118,19 +117,16 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// Both names come from the notice; reading them before Notam is set throws.
 		/// </summary>
-		public override string ICAO { get { return notam.Code; } }
-		public override string Name { get { return notam.Text; } }
+		public override string ICAO { get { return notam.ICAO; } }
+		public override string Name { get { return notam.ShortMessage; } }
 		public bool Active { set { active = value; } }
 	}
-#endif
 
-#if ATC
 	public class AirspaceMapItem : MapItem
 	{
 		ATCAirspace airspace;
 		public ATCAirspace Airspace { set { airspace = value; } }
 	}
-#endif
 
     /// <summary>
     /// Wraps another waypoint so user points can sit in map item lists.
@@ -154,9 +150,7 @@ namespace Alvatec.InfiniteRunway
 		float width;
 		Color color;
 		Airport runtimeAirport;
-#if ATC
 		ATCFrequencyInfo[] frequencies;
-#endif
 		string text;
 		Color textColor;
 
@@ -185,9 +179,7 @@ namespace Alvatec.InfiniteRunway
 
 		public Color Color { set { color = value; } }
 		public Airport RuntimeAirport { set { runtimeAirport = value; } }
-#if ATC
 		public ATCFrequencyInfo[] Frequencies { set { frequencies = value; } }
-#endif
 		public string Text { set { text = value; } }
 		public Color TextColor { set { textColor = value; } }
 		

@@ -416,6 +416,7 @@ namespace Alvatec.InfiniteRunway
                 AngularVelocity = Vector3.Lerp(current.AngularVelocity, next.AngularVelocity, keyFrameRatio),
                 Throttle = MathHelper.Lerp(current.Throttle, next.Throttle, keyFrameRatio),
                 FlapsIndex = current.FlapsIndex, GearState = current.GearState, IsBraking = current.IsBraking, SpoilersState = current.SpoilersState,
+                WeatherState = current.WeatherState,
             };
             var core = InfiniteRunwayCore.Instance;
             core.Aircraft.RestoreState(state);

@@ -21,6 +21,13 @@ namespace Alvatec.InfiniteRunway.Core
 	/// </summary>
 	public class UserAircraft : AircraftBase, IUserAircraft
 	{
+		/// <summary>
+		/// In a live session: whether the user flies the aircraft, and whether it follows the data
+		/// link instead.
+		/// </summary>
+		public bool Used { get; set; }
+		public bool IsDataLink { get; set; }
+
 	    #region Public Events
 
 	    /// <summary>
@@ -469,14 +476,12 @@ namespace Alvatec.InfiniteRunway.Core
 		public void Reset15SecondsAgo()
 		{
 			if (_aircraftStates.Count == 0) return;
-			SavedAircraftState saved = _aircraftStates.Dequeue();
-			RestoreState(saved);
-			saved.WeatherState.Restore(Atmosphere);
+			RestoreState(_aircraftStates.Dequeue());
 			_aircraftStates.Clear();
 		}
 
 		/// <summary>
-		/// The aircraft as it is now: where, how fast and how it turns, and its controls.
+		/// The aircraft as it is now: where, how fast and how it turns, its controls, and the weather.
 		/// </summary>
 		public SavedAircraftState SaveState()
 		{
@@ -487,8 +492,7 @@ namespace Alvatec.InfiniteRunway.Core
 				Altitude = State.AltitudeMSL, GroundSpeed = State.GroundSpeed, Transformation = _physics.Transform,
 				VelocityVector = _physics.LinearVelocity, AngularVelocity = _physics.AngularVelocity,
 				Throttle = commands == null ? 0 : commands.ThrottleAxis.Value, FlapsIndex = FlapsIndex, IsBraking = isBraking,
-				GearState = State.GearState, SpoilersState = State.SpoilersCommandState,
-				WeatherState = WeatherState.Capture(Atmosphere),
+				GearState = State.GearState, SpoilersState = State.SpoilersCommandState, WeatherState = WeatherState.Capture(Atmosphere),
 			};
 		}
 
@@ -508,6 +512,7 @@ namespace Alvatec.InfiniteRunway.Core
 			var throttle = FlightCommands == null ? null : FlightCommands.ThrottleAxis;
 			if (throttle != null && throttle.Override) throttle.OverrideValue = saved.Throttle;
 			else if (throttle != null) throttle.AdditionalValue = saved.Throttle - throttle.AxisValue;
+			saved.WeatherState.Restore(Atmosphere);
 		}
 		#endregion
 	}
