@@ -339,6 +339,19 @@ namespace Alvatec.InfiniteRunway
             get { return airplanes; }
         }
 
+        /// <summary>
+        /// Where the other aircraft of the session are that fly within a radius (nautical miles)
+        /// of a point (latitude and longitude in degrees, as X and Y).
+        /// </summary>
+        public IEnumerable<Coordinate> TrafficNear(Vector3 position, float radius)
+        {
+            return airplanes.ToList().Select(a => a.Location).Where(location =>
+            {
+                AirportManager.Offset(position.X, position.Y, location, out double east, out double north);
+                return Math.Sqrt(east * east + north * north) <= radius * 1852;
+            }).ToList();
+        }
+
         
         public List<ATCAirspace> Airspaces
         {

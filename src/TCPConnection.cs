@@ -483,6 +483,8 @@ namespace Alvatec.InfiniteRunway
       WriteObject(commands);
     }
 
+#endif
+
     private void SendTrafficInformation(CallParameter[] callParameter)
     {
       var lat = 0.0f;
@@ -500,7 +502,7 @@ namespace Alvatec.InfiniteRunway
         float.TryParse(lonParameter.First().Value, out lon);
       }
 
-      APITraffic[] aircraftTraffic = Game1.TrafficState.TrafficNear(new Vector3(lat, lon, 0.0f), 50.0f)
+      APITraffic[] aircraftTraffic = (ATCManager.Instance?.TrafficNear(new Vector3(lat, lon, 0.0f), 50.0f) ?? Enumerable.Empty<Coordinate>())
         .Select(item => 
         {
           return new APITraffic()
@@ -530,7 +532,6 @@ namespace Alvatec.InfiniteRunway
       };
       WriteObject(commands);
     }
-#endif
 
     private void SetNetworkJoystickPOVState(CallParameter[] callParameters)
     {

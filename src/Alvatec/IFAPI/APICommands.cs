@@ -44,6 +44,16 @@ namespace Alvatec.IFAPI
         public string FlightCallsign { get; set; }
     }
 
+    /// <summary>
+    /// Where another aircraft is, as the Traffic command lists it.
+    /// </summary>
+    public class APITraffic
+    {
+        public float Latitude { get; set; }
+        public float Longitude { get; set; }
+        public float Altitude { get; set; }
+    }
+
     public static class XmlWriting
     {
         /// <summary>
