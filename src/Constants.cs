@@ -33,5 +33,21 @@ namespace Alvatec.InfiniteRunway
             public const string Path = "Scenery/1.0/";
             public const string RemotePath = "Scenery/1.0/";
         }
+
+        /// <summary>
+        /// The TCP port of the API for outside programs (InfiniteRunwayServer).
+        /// </summary>
+        public const int ipPortValue = 10111;
+
+        /// <summary>
+        /// The API's WebSocket port: the same commands after a WebSocket handshake.
+        /// </summary>
+        public const int webSocketPortValue = 10112;
+
+        /// <summary>
+        /// The UDP port on which the API server's address and port are announced to the local
+        /// network.
+        /// </summary>
+        public const int broadcastPortValue = 15000;
     }
 }

@@ -59,7 +59,7 @@ namespace Program.Tests
             Assert.Equal("290°", m.wind.VarDirEnd.TextandUnit);
             Assert.Equal(">10 KM", m.visibilityList.Single().TextandUnit);
             var runway = m.runwayList.Single();
-            Assert.Equal(("27", "L", "U", Runway.How.LessThan), (runway.Id, runway.Approach, runway.Tendency, runway.HowTo));
+            Assert.Equal(("27", "L", "U", Alvatec.InfiniteRunway.Weather.Runway.How.LessThan), (runway.Id, runway.Approach, runway.Tendency, runway.HowTo));
             Assert.Equal(("600 FT", "1200 FT"), (runway.MinLength.TextandUnit, runway.MaxLength.TextandUnit));
             Assert.Equal("- SH RA", m.weatherList.Single().TextandUnit);
             Assert.Equal(new[] { "FEW 1200 FT", "SCT 2500 FT CB", "BKN 4000 FT" }, m.cloudsList.Select(c => c.TextandUnit));
