@@ -115,6 +115,15 @@ namespace Alvatec.InfiniteRunway
             return JsonConvert.DeserializeObject<SessionInfo[]>(response); 
         }
 
+        /// <summary>
+        /// The ATC facilities open in the sessions' worlds; none when the server cannot be reached.
+        /// </summary>
+        public async Task<ActiveATCFacility[]> GetActiveATCFacilities(ActiveATCFacilitiesRequest request)
+        {
+            var response = await MakePostRequest("atc/facilities", JsonConvert.SerializeObject(request));
+            return (response == null ? null : JsonConvert.DeserializeObject<ActiveATCFacility[]>(response)) ?? new ActiveATCFacility[0];
+        }
+
         #endregion Account Functions
 
         public async Task<string> MakeGetRequest(string endPoint)

@@ -71,7 +71,21 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public static void ShowPromotion()
         {
-            MessageBox.Show(Strings.ATCPromotionMessage, Strings.ATCPromotionTitle, MessageBoxButton.OK, null);
+            MessageBox.Show(Strings.ATCPromotionMessage, Strings.ATCPromotionTitle, MessageBoxButton.OK, result => ShowJobBoard());
+        }
+
+        /// <summary>
+        /// The job board on a page of its own: the airports with the flights bound for them and
+        /// their open facilities; a tapped airport opens the facility selection.
+        /// </summary>
+        public static void ShowJobBoard()
+        {
+            var page = new PageBase();
+            var backButton = new Button(Strings.Back, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
+            backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
+            page.mainGrid.AddChild(new ATCJobBoardControl());
+            page.mainGrid.AddChild(backButton);
+            PageManager.SetNextPage(page);
         }
 
         /// <summary>

@@ -100,6 +100,14 @@ namespace Alvatec.InfiniteRunway
 		//Holds information about available ATC Facilities
 
 		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; } = new ActiveATCFacility[0];
+
+		/// <summary>
+		/// Fetches the ATC facilities open now.
+		/// </summary>
+		public static async Task RefreshActiveATCFacilities()
+		{
+			ActiveATCFacilities = await new ApiCall().GetActiveATCFacilities(new ActiveATCFacilitiesRequest());
+		}
 		private static WorldStatus worldStatus;
 		public static WorldStatus WorldStatus { set { worldStatus = value; } }
 

@@ -60,6 +60,11 @@ namespace Alvatec.InfiniteRunway.ATC
         public string Destination { get; set; }
         public ATCEntityType? Role { get; set; }
         public Guid? FrequencyID { get; set; }
+        /// <summary>A controller's facility, and the airport it controls, with its place.</summary>
+        public FacilityType? Facility { get; set; }
+        public string Airport { get; set; }
+        public double? Latitude { get; set; }
+        public double? Longitude { get; set; }
     }
 
     /// <summary>

@@ -191,8 +191,17 @@ namespace Alvatec.InfiniteRunway.UI
             RefreshDashboard(true);
         }
 
+        /// <summary>
+        /// A tapped airport opens the facility selection, set on that airport.
+        /// </summary>
         private void destinationAirportDataGrid_CellTapped(object sender, CellTappedEventArgs e)
         {
+            FlightScheduleItem item = e.Item as FlightScheduleItem;
+            Place airport = item == null ? null : AviationDatabase.Instance.Airports.FirstOrDefault(p => p.Name == item.DestinationAirport);
+            if (airport != null)
+            {
+                PageManager.SetNextPage(new ATCFacilitySelectionPage(new Situation { StartLatitude = airport.Position.Latitude, StartLongitude = airport.Position.Longitude }));
+            }
         }
 
         /// <summary>
@@ -305,6 +314,7 @@ namespace Alvatec.InfiniteRunway.UI
                         // ignored.
                         if (flightPositionTask.Result != null)
                         {
+                            RefreshATCList();
                             Dictionary<string, int> airportCount = new Dictionary<string, int>();
 
                             foreach (var flightPosition in flightPositionTask.Result)
@@ -457,8 +467,12 @@ namespace Alvatec.InfiniteRunway.UI
             }
         }
 
+        /// <summary>
+        /// Fetches the facilities open now; on the fetch's own thread, which waits for it.
+        /// </summary>
         private void RefreshATCList()
         {
+            InfiniteFlightCloudService.RefreshActiveATCFacilities().Wait();
         }
 
         private class AirportStats

@@ -61,7 +61,7 @@ namespace GameServer
 
         /// <summary>
         /// The controller position the caller holds in a world: its airport's place and the
-        /// facility's type; none (null) for a caller who controls nothing.
+        /// facility's type (tower, ground...); none (null) for a caller who controls nothing.
         /// </summary>
         object AtcSession(Call call)
         {
@@ -70,7 +70,7 @@ namespace GameServer
                 .FirstOrDefault(m => (string)m.Entity["UserID"] == account.UserID && m.Entity["Role"] != null && m.Entity["Role"].Type != JTokenType.Null);
             if (controller == null)
                 return null;
-            return new { Id = controller.Entity["ID"], Latitude = controller.Entity["Latitude"], Longitude = controller.Entity["Longitude"], StationType = controller.Entity["Role"] };
+            return new { Id = controller.Entity["ID"], Latitude = controller.Entity["Latitude"], Longitude = controller.Entity["Longitude"], StationType = controller.Entity["Facility"] };
         }
 
         Session Find(Call call)

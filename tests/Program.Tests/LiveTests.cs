@@ -274,12 +274,42 @@ namespace Program.Tests
             }).ToList();
             WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Position != null) == 3);
 
-            var board = new ATCJobBoardControl(true);
-            var rows = TestUi.Find<DataGrid>(board).Single().ListBox.Items;
+            // The home page's job board, after its promotion.
+            Show(new IntroPage());
+            Tap(Strings.BtnMPJobBoard);
+            WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
+            var rows = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox.Items;
             WaitUntil(() => rows.Count == 2);
             Assert.Equal(new[] { airports[1].Name + " 2 A380|A380", airports[0].Name + " 1 A380" },
                 rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
-            board.Dispose();
+
+            // The first airport tapped, its tower taken: the board shows the tower open there.
+            var list = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox;
+            TestUi.Tap(new Microsoft.Xna.Framework.Vector2(list.Bounds.X + 20, list.Bounds.Y + list.ItemHeight / 2));
+            WaitUntil(() => PageManager.CurrentPage is ATCFacilitySelectionPage);
+            Assert.Equal(airports[1].ICAO, ((AirportDefinition)TestUi.Find<ListBox>(PageManager.CurrentPage.mainGrid)[0].SelectedItem).ICAO);
+            Tap("Tower");
+            Tap(Strings.TakePosition);
+            WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
+            WaitUntil(() => live.Sessions[0].Members.Count == 4);
+            var board = TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid)[0];
+            rows = TestUi.Find<DataGrid>(board).Single().ListBox.Items;
+            WaitUntil(() =>
+            {
+                if (rows.Count == 2 && ((ATCJobBoardControl.FlightScheduleItem)rows[0]).Tower)
+                    return true;
+                board.RefreshDashboard(true);
+                return false;
+            });
+            Assert.Equal(new[] { "True False False", "False False False" }, rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.Tower + " " + r.Ground + " " + r.Approach));
+
+            // The controller's message on the tower's frequency reaches a pilot tuned to it.
+            WaitUntil(() => flights[0].ActiveFacilities.Length == 1, flights[0]);
+            flights[0].Tune(flights[0].ActiveFacilities[0].ID);
+            WaitUntil(() => live.Sessions[0].Members.Values.Any(m => m.Frequencies.Contains(flights[0].ActiveFacilities[0].ID.ToString())), flights[0]);
+            ATCManager.Instance.SendMessage(new MessageBase { FrequencyID = flights[0].ActiveFacilities[0].ID, Text = "Cleared to land" });
+            WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
+            Assert.Equal(airports[1].ICAO + " Tower: Cleared to land", flights[0].MessageManager.Log[0].CallSign + ": " + flights[0].MessageManager.Log[0].Text);
             flights.ForEach(f => f.Destroy());
         }
 

@@ -1,0 +1,7 @@
+namespace Alvatec.InfiniteRunway.UI
+{
+    public static partial class Strings
+    {
+        public static string TakePosition = "Take position";
+    }
+}
