@@ -116,7 +116,7 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// The ATC facilities open in the sessions' worlds; none when the server cannot be reached.
+        /// The ATC facilities open in the sessions' worlds.
         /// </summary>
         public async Task<ActiveATCFacility[]> GetActiveATCFacilities(ActiveATCFacilitiesRequest request)
         {

@@ -102,11 +102,18 @@ namespace Alvatec.InfiniteRunway
 		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; } = new ActiveATCFacility[0];
 
 		/// <summary>
-		/// Fetches the ATC facilities open now.
+		/// Fetches the ATC facilities open now; none when the server cannot be reached.
 		/// </summary>
 		public static async Task RefreshActiveATCFacilities()
 		{
-			ActiveATCFacilities = await new ApiCall().GetActiveATCFacilities(new ActiveATCFacilitiesRequest());
+			try
+			{
+				ActiveATCFacilities = await new ApiCall().GetActiveATCFacilities(new ActiveATCFacilitiesRequest());
+			}
+			catch (HttpRequestException)
+			{
+				ActiveATCFacilities = new ActiveATCFacility[0];
+			}
 		}
 		private static WorldStatus worldStatus;
 		public static WorldStatus WorldStatus { set { worldStatus = value; } }
