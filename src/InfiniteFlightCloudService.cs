@@ -100,6 +100,21 @@ namespace Alvatec.InfiniteRunway
 		//Holds information about available ATC Facilities
 
 		public static ActiveATCFacility[] ActiveATCFacilities { get; private set; } = new ActiveATCFacility[0];
+
+		/// <summary>
+		/// Fetches the ATC facilities open now; none when the server cannot be reached.
+		/// </summary>
+		public static async Task RefreshActiveATCFacilities()
+		{
+			try
+			{
+				ActiveATCFacilities = await new ApiCall().GetActiveATCFacilities(new ActiveATCFacilitiesRequest());
+			}
+			catch (HttpRequestException)
+			{
+				ActiveATCFacilities = new ActiveATCFacility[0];
+			}
+		}
 		private static WorldStatus worldStatus;
 		public static WorldStatus WorldStatus { set { worldStatus = value; } }
 
