@@ -136,7 +136,7 @@ namespace Alvatec.InfiniteRunway
 			
 			mainGrid.AddChild(quitButton);
 			mainGrid.AddChild(missionsButton);
-			var lessonsButton = new Button(Localize("Lessons"), false) { Margin = new Margin(0, 0, 0, 340), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
+			var lessonsButton = new Button(Localize("Lessons"), false) { Margin = new Margin(0, 0, 0, 420), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
 			lessonsButton.ButtonClicked += (sender, e) => PageManager.SetNextPage(new FlightLessonsHelpPage());
 			mainGrid.AddChild(lessonsButton);
 		}
