@@ -802,15 +802,64 @@ namespace Alvatec.InfiniteRunway
             var core = Core.InfiniteRunwayCore.Instance;
             if (core == null || core.Aircraft == null)
                 return;
-            Coordinate location = core.ToCoordinate(core.Aircraft.State.Position);
-            WeatherReport nearest = weatherReports.Values.Where(r => AviationDatabase.Instance.GetAirportByICAO(r.ICAO) != null)
-                .OrderBy(r => Distance(AviationDatabase.Instance.GetAirportByICAO(r.ICAO), location)).FirstOrDefault();
+            WeatherReport nearest = NearestReport(core.ToCoordinate(core.Aircraft.State.Position));
             if (nearest == null || nearest == lastAppliedWeatherReport)
                 return;
             lastAppliedWeatherReport = nearest;
             var metar = new Weather.Metar();
             metar.Parse(nearest.Metar);
             core.SetWeatherTargets(WeatherState.FromReport(metar, WeatherState.Capture(core.Atmosphere)));
+        }
+
+        WeatherReport NearestReport(Coordinate location)
+        {
+            return weatherReports.Values.ToList().Where(r => AviationDatabase.Instance.GetAirportByICAO(r.ICAO) != null)
+                .OrderBy(r => Distance(AviationDatabase.Instance.GetAirportByICAO(r.ICAO), location)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The decoded report of the station nearest to a place (degrees, metres), or null when the
+        /// session has sent none.
+        /// </summary>
+        public WeatherState.WeatherReport GetWeatherReport(float latitude, float longitude, float altitude)
+        {
+            WeatherReport nearest = NearestReport(new Coordinate(latitude, longitude));
+            if (nearest == null)
+                return null;
+            var metar = new Weather.Metar();
+            metar.Parse(nearest.Metar);
+            return new WeatherState.WeatherReport(metar, AviationDatabase.Instance.GetAirportByICAO(nearest.ICAO), altitude);
+        }
+
+        /// <summary>
+        /// The facilities open in the session with the airports they control, nearest to a place
+        /// (degrees) first.
+        /// </summary>
+        public IEnumerable<KeyValuePair<Place, Frequency>> GetATCFacilitiesNear(float latitude, float longitude)
+        {
+            var location = new Coordinate(latitude, longitude);
+            return ActiveFacilities.Select(f => new KeyValuePair<Place, Frequency>(AviationDatabase.Instance.GetAirportByICAO(f.Airport), f))
+                .Where(f => f.Key != null).OrderBy(f => Distance(f.Key, location)).ToList();
+        }
+
+        /// <summary>
+        /// The open facility COM1 (the first frequency tuned) listens to, or null on unicom.
+        /// </summary>
+        public Frequency CurrentFrequencyInfo
+        {
+            get { return world == null ? null : ActiveFacilities.FirstOrDefault(f => f.ID == world.Frequencies.FirstOrDefault()); }
+        }
+
+        /// <summary>
+        /// Tunes COM1 to the highest frequency open in the session; false when none is.
+        /// </summary>
+        public bool TryTuneToHighestFrequency(out double frequency)
+        {
+            Frequency highest = ActiveFacilities.OrderByDescending(f => f.Value).FirstOrDefault();
+            frequency = highest == null ? 0 : highest.Value;
+            if (highest != null)
+                Tune(highest.ID);
+            return highest != null;
         }
 
         /// <summary>

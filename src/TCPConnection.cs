@@ -16,6 +16,7 @@ using Alvatec.Input;
 using System.Runtime.Serialization;
 using Alvatec.IFAPI;
 using System.Xml.Linq;
+using WeatherReport = Alvatec.IFAPI.WeatherReport;
 
 namespace Alvatec.InfiniteRunway
 {
@@ -68,10 +69,10 @@ namespace Alvatec.InfiniteRunway
 
     private ReaderWriterLockSlim bufferLock;
     private StringBuilder sendBuffer;
-#if ATC
-    private IEnumerable<ATCMessage> lastATCMessagesList;
+    private IEnumerable<MessageBase> lastATCMessagesList => ATCManager.Instance?.MessageManager.Log.ToList();
     private bool enableATCMessageListUpdated;
-#endif
+    private ATCManager hookedUpManager;
+    private FlightPlan hookedUpFlightPlan;
     private int currentTouchID = 1;
     private bool mouseDown;
     private NetworkJoystickController networkJoytsickController;
@@ -109,8 +110,7 @@ namespace Alvatec.InfiniteRunway
       SetNetworkJoystickButtonState("13", "false");
     }
 
-#if ATC
-    void MessageEntriesListBox_MessageListUpdated(object sender, MessageListUpdatedEventArgs e)
+    void MessageEntriesListBox_MessageListUpdated(object sender, ATCMessageReceivedEventArgs e)
     {
       if (enableATCMessageListUpdated)
       {
@@ -142,9 +142,9 @@ namespace Alvatec.InfiniteRunway
                     Name = "LastATCMessages",
                     Value = lastATCMessagesList.Select(item => new ATCMessage()
                         {
-                            Message = item.Message,
-                            Author = item.Author,
-                            Uid = item.Uid
+                            Text = item.Text,
+                            Author = item.CallSign,
+                            Uid = item.UserID
                         })
                         .Aggregate(new StringBuilder("<ATCMessages>"), (builder, message) =>
                           builder.Append(message.WriteXML()), (builder) =>
@@ -164,7 +164,41 @@ namespace Alvatec.InfiniteRunway
     {
       enableATCMessageListUpdated = true;
     }
-#endif
+
+    /// <summary>
+    /// The flight plan's changes and the session's messages are sent as they come, to the flight
+    /// and the session of the moment.
+    /// </summary>
+    private void HookUpEvents()
+    {
+      if (messageEventsHookedUp && hookedUpManager == ATCManager.Instance && hookedUpFlightPlan == InfiniteRunwayCore.Instance?.FlightPlan)
+        return;
+      UnhookEvents();
+      hookedUpManager = ATCManager.Instance;
+      hookedUpFlightPlan = InfiniteRunwayCore.Instance?.FlightPlan;
+      if (hookedUpManager != null)
+      {
+        hookedUpManager.MessageSent += World_MessageSent;
+        hookedUpManager.MessageReceived += World_MessageReceived;
+        hookedUpManager.MessageReceived += MessageEntriesListBox_MessageListUpdated;
+      }
+      if (hookedUpFlightPlan != null)
+        hookedUpFlightPlan.FlightPlanChanged += FlightPlan_FlightPlanChanged;
+      messageEventsHookedUp = true;
+    }
+
+    private void UnhookEvents()
+    {
+      if (hookedUpManager != null)
+      {
+        hookedUpManager.MessageSent -= World_MessageSent;
+        hookedUpManager.MessageReceived -= World_MessageReceived;
+        hookedUpManager.MessageReceived -= MessageEntriesListBox_MessageListUpdated;
+      }
+      if (hookedUpFlightPlan != null)
+        hookedUpFlightPlan.FlightPlanChanged -= FlightPlan_FlightPlanChanged;
+      messageEventsHookedUp = false;
+    }
 
     internal void ProcessCommand(string str)
     {
@@ -173,6 +207,7 @@ namespace Alvatec.InfiniteRunway
       str = str.Remove(str.Length - 1, 1);
 
       XDocument cmdDoc = XDocument.Parse(str);
+      HookUpEvents();
       
       foreach (var item in cmdDoc.Element("Commands").Elements())
       {
@@ -185,7 +220,6 @@ namespace Alvatec.InfiniteRunway
       }
     }
     
-#if ATC
     private void SendWeatherInformation(CallParameter[] callParameter)
     {
       var lat = 0.0f;
@@ -211,7 +245,7 @@ namespace Alvatec.InfiniteRunway
       }
 
       WeatherState.WeatherReport weatherReports = 
-        Game1.WeatherState.GetWeatherReport(lat, lon, alt);
+        ATCManager.Instance.GetWeatherReport(lat, lon, alt);
 
       List<string> data = new List<string>();
       List<WeatherReport> reports = new List<WeatherReport>();
@@ -254,7 +288,6 @@ namespace Alvatec.InfiniteRunway
         WriteObject(commands);
       });
     }
-#endif
     
     private void SetMouseUp(CallParameter[] callParameters)
     {
@@ -325,11 +358,10 @@ namespace Alvatec.InfiniteRunway
       SendFlightPlan();
     }
 
-#if ATC
     private void TuneToATCFrequency(CallParameter[] callParameter)
     {
       double frequency;
-      if (!Game1.World.ATCFacilityManager.TryTuneToHighestFrequency(out frequency))
+      if (!ATCManager.Instance.TryTuneToHighestFrequency(out frequency))
       {
         SendCurrentFrequencyInfo();
       }
@@ -337,17 +369,13 @@ namespace Alvatec.InfiniteRunway
 
     private void SendCurrentFrequencyInfo()
     {
-      var info = Game1.World.ATCFacilityManager.CurrentFrequencyInfo;
-      var addr = AddressFormatter.Format(info.Facility.Address.State, info.Facility.Address.Country);
+      var info = ATCManager.Instance.CurrentFrequencyInfo;
 
       APIFrequencyInfo frequencyInfo = new APIFrequencyInfo()
         {
-          Frequency = info.Frequency,
-          StationName = info.Facility.Identification,
-          FacilityName = info.Facility.Name,
-          CountryCode = addr.CountryCode,
-          StateName = addr.CountryStateDependency,
-          FlightID = info.Facility.FlightID
+          Frequency = info.Value,
+          StationName = info.Name,
+          FacilityName = AviationDatabase.Instance.GetAirportByICAO(info.Airport)?.Name
         };
 
       Commands commands = new Commands();
@@ -361,7 +389,7 @@ namespace Alvatec.InfiniteRunway
         new Command()
         {
           Name = "CurrentFrequencyInfoIsAtis",
-          Value = info.Facility.IsAtis.ToString()
+          Value = false.ToString()
         }
       };
 
@@ -372,7 +400,6 @@ namespace Alvatec.InfiniteRunway
     {
       SendCurrentATCMessages();
     }
-#endif
 
     private void SendStatus()
     {
@@ -405,10 +432,8 @@ namespace Alvatec.InfiniteRunway
 
       }
 
-#if LIVE
-      apiStatus.FlightName = Game1.World.FlightPlan.Name;
-      apiStatus.FlightCallsign = Game1.World.FlightPlan.Callsign;
-#endif
+      apiStatus.FlightName = ATCManager.Instance?.Entity?.DisplayName;
+      apiStatus.FlightCallsign = ATCManager.Instance?.Entity?.CallSign;
 
       Commands commands = new Commands();
       commands.Command = new Command[]
@@ -423,7 +448,6 @@ namespace Alvatec.InfiniteRunway
       WriteObject(commands);
     }
 
-#if ATC
     private void SendATCFacilities(CallParameter[] callParameter)
     {
       var lat = 0.0f;
@@ -441,9 +465,8 @@ namespace Alvatec.InfiniteRunway
         float.TryParse(lonParameter.First().Value, out lon);
       }
       
-      ATCFacilityManager.ATCResult<ATCFacility>[] facilityResults = 
-        Game1.World.ATCFacilityManager.GetATCFacilitiesNear(lat, lon)
-        .OrderBy(x => x.Value)
+      KeyValuePair<Place, Frequency>[] facilityResults = 
+        (ATCManager.Instance?.GetATCFacilitiesNear(lat, lon) ?? Enumerable.Empty<KeyValuePair<Place, Frequency>>())
         .ToArray();
 
       Commands commands = new Commands();
@@ -456,17 +479,13 @@ namespace Alvatec.InfiniteRunway
             facilityResult =>
             {
               var facility = facilityResult.Value;
-              var addr = AddressFormatter.Format(facility.Address.State, facility.Address.Country);
 
               return new APIATCFacility()
               {
                 FacilityType = (int)facility.Type,
-                StationName = facility.Identification,
-                AirportName = facility.Name,
-                CountryCode = addr.CountryCode,
-                StateName = addr.CountryStateDependency,
-                FlightID = facility.FlightID,
-                Frequency = facility.FrequencyList[0]
+                StationName = facility.Name,
+                AirportName = facilityResult.Key.Name,
+                Frequency = facility.Value
               };
             }).Aggregate(
               new StringBuilder("<ArrayOfAPIATCFacility xmlns=\"http://schemas.datacontract.org/2004/07/Alvatec.IFAPI\">"), 
@@ -483,7 +502,6 @@ namespace Alvatec.InfiniteRunway
       WriteObject(commands);
     }
 
-#endif
 
     private void SendTrafficInformation(CallParameter[] callParameter)
     {
@@ -721,6 +739,7 @@ namespace Alvatec.InfiniteRunway
 
     internal void Dispose()
     {
+      UnhookEvents();
       ConnectionStateManager.Instance.OnActiveClientsChanged(false);
     }
   }

@@ -96,5 +96,34 @@ namespace Alvatec.InfiniteRunway
             if (report.temperature.IsPopulated) weather.Temperature = (float)Metric.KtoC.To(report.temperature.Value);
             return weather;
         }
+
+        /// <summary>
+        /// A station's decoded report as the API gives it for a place: the altitude asked (m), the
+        /// wind from its direction (degrees) in knots, the first visibility (m), the temperature and
+        /// dew point (°C), the altimeter (hPa), the station and where it is, the time and the report.
+        /// </summary>
+        public class WeatherReport
+        {
+            public float Altitude, WindDirection, Visibility, WindSpeed, Temp, Dewpoint, Altimeter;
+            public double Latitude, Longitude;
+            public string ReportType = "METAR", RadarStation, Time, Value;
+
+            public WeatherReport(Metar report, Place station, float altitude)
+            {
+                Wind wind = report.wind;
+                Altitude = altitude;
+                WindDirection = wind.Direction != null && wind.Direction.IsPopulated ? (float)wind.Direction.Value : 0;
+                WindSpeed = wind.Speed == null ? 0 : (float)Metric.MPStoKTS.To(wind.Speed.Value);
+                Visibility = report.visibilityList.Count > 0 ? (float)report.visibilityList[0].Value : 0;
+                Temp = (float)Metric.KtoC.To(report.temperature.Value);
+                Dewpoint = (float)Metric.KtoC.To(report.dewpoint.Value);
+                Altimeter = (float)Metric.inHtomB.To(report.pressure.Value);
+                RadarStation = station.ICAO;
+                Latitude = station.Position.Latitude;
+                Longitude = station.Position.Longitude;
+                Time = report.time.TextandUnit;
+                Value = report.metarStr;
+            }
+        }
     }
 }

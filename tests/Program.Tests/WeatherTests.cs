@@ -159,7 +159,7 @@ namespace Program.Tests
         /// <summary>
         /// Signs up, chooses the first session and gives it these weather settings.
         /// </summary>
-        static void JoinSessionWith(string name, WeatherSettings settings)
+        internal static void JoinSessionWith(string name, Alvatec.InfiniteRunway.Cloud.WeatherSettings settings)
         {
             LiveTests.SignUp(name);
             LiveTests.ChooseSession(0);

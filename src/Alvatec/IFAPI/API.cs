@@ -117,6 +117,14 @@ namespace Alvatec.IFAPI
         private string _facilityCode;
         [DataMember]
         public string FacilityCode { set { _facilityCode = value; } }
+
+        /// <summary>
+        /// The frequency tuned (MHz), its station and the airport of its facility, as the current
+        /// frequency command gives them.
+        /// </summary>
+        public double Frequency { get; set; }
+        public string StationName { get; set; }
+        public string FacilityName { get; set; }
     }
 
     [DataContract]
@@ -256,7 +264,6 @@ namespace Alvatec.IFAPI
         }
     }
 
-#if ATC
     [DataContract]
     public class WeatherReports : APIResponse
     {
@@ -264,8 +271,6 @@ namespace Alvatec.IFAPI
         [DataMember]
         public WeatherReport[] Reports { set { _reports = value; } }
     }
-
-#endif
 
 #if LIVE
     [DataContract]
@@ -337,7 +342,13 @@ namespace Alvatec.IFAPI
     {
         private string _text;
         [DataMember]
-        public string Text { set { _text = value; } }
+        public string Text { get { return _text; } set { _text = value; } }
+
+        /// <summary>
+        /// The call sign and user of who sent it.
+        /// </summary>
+        public string Author { get; set; }
+        public string Uid { get; set; }
     }
 
     [DataContract]

@@ -54,6 +54,37 @@ namespace Alvatec.IFAPI
         public float Altitude { get; set; }
     }
 
+    /// <summary>
+    /// An ATC facility open near a place, as the ATC facilities command lists it.
+    /// </summary>
+    public class APIATCFacility
+    {
+        public int FacilityType { get; set; }
+        public string StationName { get; set; }
+        public string AirportName { get; set; }
+        public double Frequency { get; set; }
+    }
+
+    /// <summary>
+    /// The weather at a place, as the weather command gives it.
+    /// </summary>
+    public class WeatherReport
+    {
+        public int Altitude { get; set; }
+        public int WindDegrees { get; set; }
+        public int Visibility { get; set; }
+        public int WindSpeed { get; set; }
+        public int Temperature { get; set; }
+        public int Dewpoint { get; set; }
+        public string ReportType { get; set; }
+        public int Altimeter { get; set; }
+        public string RadarStation { get; set; }
+        public string Time { get; set; }
+        public int Latitude { get; set; }
+        public int Longitude { get; set; }
+        public string Value { get; set; }
+    }
+
     public static class XmlWriting
     {
         /// <summary>
