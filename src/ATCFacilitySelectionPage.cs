@@ -138,7 +138,7 @@ namespace Alvatec.InfiniteRunway
 
         /// <summary>
         /// Joins the session's world as the controller of the first facility checked, on a
-        /// frequency of its own, and goes back to the job board.
+        /// frequency of its own, and goes back to the job board under the controller's screen.
         /// </summary>
         void TakePosition()
         {
@@ -159,7 +159,10 @@ namespace Alvatec.InfiniteRunway
                 Latitude = airport.Latitude,
                 Longitude = airport.Longitude,
             });
-            ATCPage.ShowJobBoard();
+            NetworkedSession.Instance = new GameMultiplayerMenu();
+            var controller = new AirTrafficControllerPage();
+            controller.Initialize();
+            ATCPage.ShowJobBoard(controller);
         }
 
         void SetSituation(ATCFacilitySituation[] facilities)

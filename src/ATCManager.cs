@@ -911,6 +911,7 @@ namespace Alvatec.InfiniteRunway
                 if (aircraft == null)
                 {
                     aircraft = new NetworkedAircraft(id, info.CallSign ?? info.DisplayName);
+                    aircraft.Aircraft = new Core.AircraftBase { IFCUserCredential = new UserCredential { UserID = id.ToString() } };
                     airplaneLoaderQueue.Add(aircraft, DynamicList.Aircraft.Find(a => a.ID == info.AircraftID));
                 }
                 var coordinate = new Coordinate(report.Latitude, report.Longitude) { Altitude = report.Altitude };

@@ -76,15 +76,17 @@ namespace Alvatec.InfiniteRunway
 
         /// <summary>
         /// The job board on a page of its own: the airports with the flights bound for them and
-        /// their open facilities; a tapped airport opens the facility selection.
+        /// their open facilities; a tapped airport opens the facility selection. A controller's screen lies over it.
         /// </summary>
-        public static void ShowJobBoard()
+        public static void ShowJobBoard(UIControl controller = null)
         {
             var page = new PageBase();
             var backButton = new Button(Strings.Back, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
             backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
             page.mainGrid.AddChild(new ATCJobBoardControl());
             page.mainGrid.AddChild(backButton);
+            if (controller != null)
+                page.mainGrid.AddChild(controller);
             PageManager.SetNextPage(page);
         }
 

@@ -6,6 +6,7 @@ namespace Alvatec.InfiniteRunway
     using Alvatec.InfiniteRunway.ATC;
     using Alvatec.InfiniteRunway.Audio;
     using Alvatec.InfiniteRunway.Cloud;
+    using Alvatec.InfiniteRunway.Core.Utils;
     using Alvatec.InfiniteRunway.Timers;
     using Alvatec.InfiniteRunway.UI;
     using InfiniteRunway;
@@ -20,7 +21,7 @@ namespace Alvatec.InfiniteRunway
         private TabControl atcTabControl;
         private WorldEntity entity;
         private NetworkedATCWorld world;
-        private List<FrequencyInfo> tunedFrequencies;
+        private List<Frequency> tunedFrequencies;
         private Grid towerViewGrid;
         private List<ATCEntityControlBase> atcEntityControls;
         private UIControl layoutRoot;
@@ -112,7 +113,7 @@ namespace Alvatec.InfiniteRunway
                 this.atcTabControl = new TabControl();
 
                 var tabTower = new TabItem();
-                tabTower.Header = "Tower";
+                tabTower.Text = "Tower";
 
                 this.atcStatusControl = new ATCJobBoardControl();
 
@@ -122,9 +123,7 @@ namespace Alvatec.InfiniteRunway
 
                 // This content is replaced by the tower view further down, so grid2 ends up
                 // without a parent.
-                tabTower.Content = grid2;
-
-                this.atcTabControl.AddTab(tabTower);
+                tabTower.Control = grid2;
 
                 // layoutRoot is reparented into the right-hand column here while it is still a
                 // child of the page.
@@ -137,11 +136,22 @@ namespace Alvatec.InfiniteRunway
                 this.towerViewGrid.Tapped += this.towerViewGrid_Tapped;
 
                 this.towerViewGrid.AddChild(0, 0, this.cameraJog);
-                tabTower.Content = this.towerViewGrid;
+                tabTower.Control = this.towerViewGrid;
+                // Added once its content is the tower view: grid2 holds the tab control itself.
+                this.atcTabControl.AddTab(tabTower);
                 this.atcTabControl.SelectedTabChanged += this.atcTabControl_SelectedTabChanged;
 
                 this.atcStatusControl.SelectedItemChanged += this.atcStatusControl_SelectedItemChanged;
                 this.InitializeCameraButton();
+
+                // The controller works the frequency of the facility he took, and hears the world.
+                this.tunedFrequencies = new List<Frequency>();
+                this.atcEntityControls = new List<ATCEntityControlBase>();
+                ATCManager.Instance.MessageReceived += this.World_MessageReceived;
+                ATCManager.Instance.MessageSent += this.World_MessageSent;
+                WorldEntity self = ATCManager.Instance.Entity;
+                this.AddControlledEntity(new Frequency { ID = self.FrequencyID.Value, Name = self.CallSign, Airport = self.Airport },
+                                         new Coordinate(self.Latitude.Value, self.Longitude.Value));
             }
 
             Settings.DisconnectAction = DisconnectOptionsType.ShowATCMenu;
@@ -204,18 +214,18 @@ namespace Alvatec.InfiniteRunway
         private void atcTabControl_SelectedTabChanged(object sender, EventArgs e)
         {
             // layoutRoot shows only on the first tab.
-            this.layoutRoot.Visibility = this.atcTabControl.SelectedIndex == 0;
+            this.layoutRoot.Visibility = this.atcTabControl.SelectedTabIndex == 0;
             SimpleAudioSource.Instance.PlayEffect("112");
         }
 
         private void towerViewGrid_Tapped(object sender, EventArgs e)
         {
-            this.atcTabControl.SelectedIndex = 0;
+            this.atcTabControl.SelectedTabIndex = 0;
         }
 
         private void World_ConnectionEstablished(object sender, EventArgs e)
         {
-            this.incomingFlightsControl.AddMessage(Localizations.GetString("PencilKitATCIncomingFlightsMessageConnectionEstablished"));
+            this.incomingFlightsControl.AddMessage(Strings.Get("PencilKitATCIncomingFlightsMessageConnectionEstablished"));
             this.TuneToFrequencies();
         }
 
@@ -251,6 +261,12 @@ namespace Alvatec.InfiniteRunway
             // index for index.
             this.atcEntityControls.Add(item);
             this.tunedFrequencies.Add(frequency);
+            if (item != null)
+            {
+                item.Frequency = frequency;
+                item.SelectedItemChanged += this.atcStatusControl_SelectedItemChanged;
+                ((Grid)this.layoutRoot).AddChild(item);
+            }
         }
 
         public override void Dispose()

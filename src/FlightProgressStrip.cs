@@ -29,6 +29,8 @@ namespace Alvatec.InfiniteRunway
         private bool isLanded;
         private bool isReadOnly;
         private bool isSelected;
+        public static FlightProgressStrip SelectedAircraft;
+        public static bool GroundViewMode;
         public bool HasFlightStripControl { set; private get; }
         public event EventHandler FlightStateChanged = delegate { };
         public bool ReminderAlarm { set; private get; }

@@ -20,6 +20,8 @@ namespace Alvatec.InfiniteRunway
         private bool disableSmartScaling;
         private bool showLines;
         private bool layoutEnabled;
+        /// <summary>How large the controller's panels are drawn.</summary>
+        public float Scale { get; set; } = 1f;
 
         public List<ColumnDefinition> ColumnDefinitions
         {

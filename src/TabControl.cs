@@ -141,7 +141,11 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		internal void AddTab(string header, UIControl control)
 		{
-			var tab = new TabItem { Text = header, Control = control };
+			AddTab(new TabItem { Text = header, Control = control });
+		}
+
+		internal void AddTab(TabItem tab)
+		{
 			tab.ButtonClicked += ( s, e ) => SetSelectedTab ( tab.Index );
 			tabs.Add ( tab );
 			RefreshTabs ();

@@ -48,7 +48,7 @@ namespace Alvatec.InfiniteRunway.ATC
     /// <summary>
     /// An entity of the live world: one connected program, its user, call sign and aircraft.
     /// </summary>
-    public class WorldEntity
+    public partial class WorldEntity
     {
         public Guid ID { get; set; }
         public string UserID { get; set; }

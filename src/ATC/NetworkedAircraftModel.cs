@@ -33,7 +33,7 @@ namespace Alvatec.InfiniteRunway.ATC
             this.Name = name;
             this.entity = new AirplaneEntity();
             this.airplanePositions = new PositionReport[20];
-            this.flightProgressStrip = new FlightProgressStrip();
+            this.flightProgressStrip = new FlightProgressStrip { Name = name == null ? null : name.ToUpper() };
             this.startOrientation = this.endOrientation = this.currentOrientation = Quaternion.Identity;
             this.entity.LocalRotation = Quaternion.Identity;
         }
@@ -79,7 +79,7 @@ namespace Alvatec.InfiniteRunway.ATC
     /// <summary>
     /// The update rate of the live world and the models known.
     /// </summary>
-    public class HttpClient
+    public partial class HttpClient
     {
         public static readonly HttpClient Instance = new HttpClient();
         public static Version CurrentVersion = new Version(1, 0);
@@ -164,16 +164,16 @@ namespace Alvatec.InfiniteRunway.ATC
     /// <summary>
     /// The multiplayer menu of the session that takes the state changes of the strips.
     /// </summary>
-    public class GameMultiplayerMenu
+    public partial class GameMultiplayerMenu
     {
         public void HandleAircraftStateChange(FlightProgressStrip strip, AircraftStateInfo[] states)
         {
         }
     }
 
-    public static class NetworkedSession
+    public static partial class NetworkedSession
     {
-        public static object Instance;
+        public static GameMultiplayerMenu Instance;
     }
 
     public class AircraftRepository
@@ -256,7 +256,7 @@ namespace Alvatec.InfiniteRunway.ATC
     /// </summary>
     public class SimpleAudioSource
     {
-        public static SimpleAudioSource Instance;
+        public static SimpleAudioSource Instance = new SimpleAudioSource();
 
         public void PlayEffect(string name)
         {

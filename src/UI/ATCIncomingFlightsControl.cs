@@ -19,6 +19,7 @@ namespace Alvatec.InfiniteRunway.UI
         DataGrid incomingFlightsDataGrid;
         TextBlock incomingAirplanesTextBlock;
         ATCJobBoardControl.FlightScheduleItem selectedItem;
+        readonly ListBox messagesListBox = new ListBox { ItemHeight = 20 };
 
         public ATCJobBoardControl.FlightScheduleItem SelectedItem
         {
@@ -61,8 +62,22 @@ namespace Alvatec.InfiniteRunway.UI
             incomingFlightsDataGrid.Columns[0].HorizontalAlignment = HorizontalAlignment.Center;
             incomingFlightsDataGrid.BackgroundColor = UIResources.BackgroundColor2;
             stack.AddChild(incomingFlightsDataGrid);
+            stack.AddChild(messagesListBox);
 
             AddChild(stack);
+        }
+
+        /// <summary>
+        /// Logs a line of the session (the connection, the messages sent and those on no frequency).
+        /// </summary>
+        public void AddMessage(string message)
+        {
+            messagesListBox.Items.Add(message);
+        }
+
+        public void AddMessage(ATC.MessageBase message)
+        {
+            AddMessage(message.CallSign + ": " + message.Text);
         }
 
         /// <summary>

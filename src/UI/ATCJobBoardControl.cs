@@ -30,6 +30,8 @@ namespace Alvatec.InfiniteRunway.UI
     public class ATCJobBoardControl : Grid
     {
         public event EventHandler SelectedItemChanged;
+        /// <summary>The controller's own aircraft cannot be picked (in the follow camera).</summary>
+        public bool DisableMyPlaneSelection { get; set; }
 
         DataGrid destinationAirportDataGrid;
         Button refreshButton;

@@ -307,9 +307,15 @@ namespace Program.Tests
             WaitUntil(() => flights[0].ActiveFacilities.Length == 1, flights[0]);
             flights[0].Tune(flights[0].ActiveFacilities[0].ID);
             WaitUntil(() => live.Sessions[0].Members.Values.Any(m => m.Frequencies.Contains(flights[0].ActiveFacilities[0].ID.ToString())), flights[0]);
-            ATCManager.Instance.SendMessage(new MessageBase { FrequencyID = flights[0].ActiveFacilities[0].ID, Text = "Cleared to land" });
+            // ... sent from the controller's screen, to the strip picked there.
+            var controls = TestUi.Find<ATCEntityControlBase>(PageManager.CurrentPage.mainGrid);
+            var strips = TestUi.Find<ListBox>(controls[0])[0];
+            WaitUntil(() => strips.Items.Cast<FlightProgressStrip>().Any(s => s.Name == "IVY0"));
+            strips.SelectedItem = strips.Items.Cast<FlightProgressStrip>().First(s => s.Name == "IVY0");
+            Tap(Strings.ATCClearedToLand);
             WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
             Assert.Equal(airports[1].ICAO + " Tower: Cleared to land", flights[0].MessageManager.Log[0].CallSign + ": " + flights[0].MessageManager.Log[0].Text);
+            Assert.Equal("IVY0", flights[0].MessageManager.Log[0].To);
             flights.ForEach(f => f.Destroy());
         }
 

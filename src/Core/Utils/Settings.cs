@@ -34,6 +34,9 @@ namespace Alvatec.InfiniteRunway.Core.Utils
             get { return Path.Combine(FileSystem.AppDataRoot, "Settings.xml"); }
         }
 
+        /// <summary>What a lost live connection leads to.</summary>
+        public static DisconnectOptionsType DisconnectAction { get; set; }
+
         /// <summary>
         /// Dark mode greys the controls' backgrounds.
         /// </summary>
