@@ -267,7 +267,7 @@ namespace Alvatec.InfiniteRunway.ATC
     }
 
     /// <summary>
-    /// The controller's call sign and frequency.
+    /// The controller's call sign (the facility he took).
     /// </summary>
     public class ATCStatusBarControl : TextBlock
     {

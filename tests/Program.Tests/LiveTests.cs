@@ -316,6 +316,9 @@ namespace Program.Tests
             WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
             Assert.Equal(airports[1].ICAO + " Tower: Cleared to land", flights[0].MessageManager.Log[0].CallSign + ": " + flights[0].MessageManager.Log[0].Text);
             Assert.Equal("IVY0", flights[0].MessageManager.Log[0].To);
+            // The pilot's answer shows in the log of the controller's frequency.
+            flights[0].SendMessage(new MessageBase { FrequencyID = flights[0].ActiveFacilities[0].ID, Text = "Wilco" });
+            WaitUntil(() => TestUi.Find<ListBox>(controls[0])[1].Items.Contains("IVY0: Wilco"), flights[0]);
             flights.ForEach(f => f.Destroy());
         }
 
