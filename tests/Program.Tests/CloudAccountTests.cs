@@ -34,12 +34,7 @@ namespace Program.Tests
         public CloudAccountTests()
         {
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("cloud").FullName;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
-            probe.Stop();
-            server = new Server(Settings.Get("ServerAddress", ""));
-            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            server = TestUi.StartServer();
             new InfiniteFlightCloudService();
             UIAlertView.Answer = alert =>
             {

@@ -32,12 +32,7 @@ namespace Program.Tests
             // The input service keeps the folder it was made in: it is made first, in its own.
             InputTests.Input();
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("records").FullName;
-            var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
-            probe.Stop();
-            server = new Server(Settings.Get("ServerAddress", ""));
-            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            server = TestUi.StartServer();
             new InfiniteFlightCloudService();
         }
 

@@ -41,13 +41,8 @@ namespace Program.Tests
         public PurchaseTests()
         {
             FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("purchase").FullName;
-            var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
-            probe.Stop();
             packages = Path.Combine(FileSystem.AppDataRoot, "packages", "2016.06");
-            server = new Server(Settings.Get("ServerAddress", ""), Path.GetDirectoryName(packages));
-            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            server = TestUi.StartServer(Path.GetDirectoryName(packages));
             new InfiniteFlightCloudService();
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
             UIAlertView.Answer = alert =>

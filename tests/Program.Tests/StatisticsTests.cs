@@ -36,12 +36,7 @@ namespace Program.Tests
 
         public StatisticsTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
-            probe.Stop();
-            server = new Server(Settings.Get("ServerAddress", ""), packages);
-            InfiniteFlightCloudService.MobileService = new MobileServiceClient(Settings.ServerAddress("https://mobile-service.example/"), "key");
+            server = TestUi.StartServer(packages);
             new InfiniteFlightCloudService();
             Console.SetOut(TextWriter.Synchronized(output));
             UIAlertView.Answer = alert => 0;

@@ -14,6 +14,21 @@ namespace Program.Tests
     static class TestUi
     {
         /// <summary>
+        /// Starts the game server stand-in in-process at a free port of this machine, names it in the
+        /// ServerAddress setting and points the mobile service client at it.
+        /// </summary>
+        internal static GameServer.Server StartServer(string packageFolder = null)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            Alvatec.InfiniteRunway.Core.Utils.Settings.AddSetting("ServerAddress", "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
+            probe.Stop();
+            var server = new GameServer.Server(Alvatec.InfiniteRunway.Core.Utils.Settings.Get("ServerAddress", ""), packageFolder);
+            InfiniteFlightCloudService.MobileService = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Alvatec.InfiniteRunway.Core.Utils.Settings.ServerAddress("https://mobile-service.example/"), "key");
+            return server;
+        }
+
+        /// <summary>
         /// The tests keep what the program saves in folders of their own, not the user's.
         /// </summary>
         [ModuleInitializer]
