@@ -964,7 +964,8 @@ namespace Alvatec.InfiniteRunway
                     airplaneLoaderQueue.Add(aircraft, DynamicList.Aircraft.Find(a => a.ID == info.AircraftID));
                 }
                 var coordinate = new Coordinate(report.Latitude, report.Longitude) { Altitude = report.Altitude };
-                Vector3 location = core == null ? Vector3.Zero : core.ToPosition(coordinate);
+                // Outside a flight (a controller's) the world's origin is this program's place, its airport.
+                Vector3 location = core != null ? core.ToPosition(coordinate) : Core.InfiniteRunwayCore.ToPosition(new Coordinate(entity.Latitude ?? 0, entity.Longitude ?? 0), coordinate);
                 float track = MathHelper.ToRadians((float)report.Track), speed = (float)report.Speed * 0.514444f;
                 aircraft.Report(report, location, new Vector3((float)Math.Sin(track) * speed, (float)report.VerticalSpeed, -(float)Math.Cos(track) * speed), coordinate);
                 aircraft.LastReportTime = totalTime;

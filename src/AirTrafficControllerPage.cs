@@ -47,6 +47,8 @@ namespace Alvatec.InfiniteRunway
 
         public override void Render(RenderingContext context)
         {
+            if (NetworkedSession.Instance != null)
+                NetworkedSession.Instance.Render(this.entity);
             // A translucent black veil over the whole screen is drawn before the children, so it
             // lies underneath them.
             context.DrawRectangle(new Microsoft.Xna.Framework.Rectangle(0, 0, UiDevice.Instance.ScreenWidth,
@@ -356,6 +358,7 @@ namespace Alvatec.InfiniteRunway
                     }
 
                     NetworkedSession.Instance.Update(p);
+                    NetworkedSession.Instance.Update(this.entity);
                 }
 
                 base.Update(p);

@@ -124,13 +124,39 @@ namespace Alvatec.InfiniteRunway.ATC
             return ATCManager.Instance.Airplanes.FirstOrDefault(a => a.FlightProgressStrip == strip);
         }
 
+        public readonly FollowView Camera = new FollowView();
+        readonly Earth earth = new Earth(0);
+        readonly ShadingData shading = new ShadingData();
+        readonly Fog fog = new Fog();
+
         public void Update(float p)
         {
             ATCManager.Instance.Update(p);
         }
 
+        /// <summary>
+        /// The camera placed at the offset from the aircraft the view follows, looking at it.
+        /// </summary>
+        public void Update(WorldEntity view)
+        {
+            if (view != null && view.FollowTarget != null)
+                Camera.Follow(view.FollowTarget.AirplaneEntity.LocalPosition, view.FollowOffset);
+        }
+
+        /// <summary>
+        /// The session's aircraft, as the camera sees them, while it follows one.
+        /// </summary>
+        public void Render(WorldEntity view)
+        {
+            if (view == null || view.FollowTarget == null)
+                return;
+            earth.Render(Camera, shading, fog, 0);
+            earth.RenderTraffic(ATCManager.Instance.Airplanes.Select(a => Matrix.CreateFromQuaternion(a.AirplaneEntity.LocalRotation) * Matrix.CreateTranslation(a.AirplaneEntity.LocalPosition)), Camera, shading, fog);
+        }
+
         public void Dispose()
         {
+            earth.Dispose();
             if (ATCManager.Instance != null)
                 ATCManager.Instance.Destroy();
             ATCManager.Instance = null;
@@ -166,6 +192,21 @@ namespace Alvatec.InfiniteRunway.ATC
         {
             var aircraft = ATCManager.Instance == null ? null : ATCManager.Instance.Airplanes.FirstOrDefault(a => a.Name == callSign);
             return aircraft != null ? aircraft.FlightProgressStrip : null;
+        }
+    }
+
+    /// <summary>
+    /// The controller's view of the aircraft he follows: from its place plus an offset.
+    /// </summary>
+    public class FollowView : Core.CameraBase
+    {
+        public Vector3 Target { get; private set; }
+
+        public void Follow(Vector3 target, Vector3 offset)
+        {
+            Target = target;
+            Position = target + offset;
+            View = Matrix.CreateLookAt(Position, target, Vector3.Up);
         }
     }
 

@@ -1023,8 +1023,15 @@ namespace Alvatec.InfiniteRunway.Core
         /// </summary>
         public Vector3 ToPosition(Coordinate location)
         {
+            return ToPosition(this.OriginLocation, location);
+        }
+
+        /// <summary>
+        /// The point of a place in a world whose origin stands at origin.
+        /// </summary>
+        public static Vector3 ToPosition(Coordinate origin, Coordinate location)
+        {
             const double EarthRadius = 6371000;
-            var origin = this.OriginLocation;
             var north = MathHelper.ToRadians((float)(location.Latitude - origin.Latitude)) * EarthRadius;
             var east = MathHelper.ToRadians((float)(location.Longitude - origin.Longitude)) * EarthRadius * Math.Cos(MathHelper.ToRadians((float)origin.Latitude));
             return new Vector3((float)east, (float)(location.Altitude - origin.Altitude), -(float)north);

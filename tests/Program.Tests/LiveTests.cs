@@ -307,6 +307,10 @@ namespace Program.Tests
             var strips = TestUi.Find<ListBox>(controls[0])[0];
             WaitUntil(() => strips.Items.Cast<FlightProgressStrip>().Any(s => s.Name == "IVY0"));
             strips.SelectedItem = strips.Items.Cast<FlightProgressStrip>().First(s => s.Name == "IVY0");
+            // The controller's view follows it, placed from its report about the airport.
+            PageManager.Update(0);
+            Microsoft.Xna.Framework.Vector3 followed = ATCManager.Instance.Airplanes.First(a => a.Name == "IVY0").AirplaneEntity.LocalPosition;
+            Assert.True(followed != Microsoft.Xna.Framework.Vector3.Zero && NetworkedSession.Instance.Camera.Target == followed);
             Tap(Strings.ATCClearedToLand);
             WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
             Assert.Equal(airports[1].ICAO + " Tower: Cleared to land", flights[0].MessageManager.Log[0].CallSign + ": " + flights[0].MessageManager.Log[0].Text);
