@@ -76,11 +76,12 @@ namespace Alvatec.InfiniteRunway
 
         /// <summary>
         /// The job board on a page of its own: the airports with the flights bound for them and
-        /// their open facilities; a tapped airport opens the facility selection. A controller's screen lies over it.
+        /// their open facilities; a tapped airport opens the facility selection. A controller's screen lies over it,
+        /// its view in place of the page's background.
         /// </summary>
         public static void ShowJobBoard(UIControl controller = null)
         {
-            var page = new PageBase();
+            var page = new PageBase { ShowBackground = controller == null };
             var backButton = new Button(Strings.Back, false) { Width = 140, Height = 50, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(10, 10) };
             backButton.ButtonClicked += (sender, e) => PageManager.ResetPage(new IntroPage());
             page.mainGrid.AddChild(new ATCJobBoardControl());
