@@ -61,6 +61,17 @@ namespace GameServer
             return All.FirstOrDefault(a => a.UserID == CallerUser(call));
         }
 
+        /// <summary>
+        /// The account of the caller's token; HTTP 404 when the token's user has made no account.
+        /// </summary>
+        public Account CallerAccount(Call call)
+        {
+            Account account = Caller(call);
+            if (account == null)
+                throw new HttpError(404, "No account");
+            return account;
+        }
+
         string CallerUser(Call call)
         {
             string user;
@@ -172,9 +183,7 @@ namespace GameServer
         /// </summary>
         object Info(Call call)
         {
-            Account a = Caller(call);
-            if (a == null)
-                throw new HttpError(404, "No account");
+            Account a = CallerAccount(call);
             return new[] { new { a.Id, UserID = a.Id, IFC = a.CallSign ?? "", Username = a.DisplayName, Name = a.DisplayName, AccountStatus = 0, a.Standing, LandingCount = a.Landings, a.FlightTime,
                 PilotStats = new { TotalFlightTime = a.FlightTime, TotalLandings = a.Landings } } };
         }

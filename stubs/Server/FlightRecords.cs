@@ -22,21 +22,13 @@ namespace GameServer
             routes.Add("POST", "tables/LogbookEntry", Insert);
         }
 
-        Account Caller(Call call)
-        {
-            Account account = Server.Area<Accounts>().Caller(call);
-            if (account == null)
-                throw new HttpError(404, "No account");
-            return account;
-        }
-
         /// <summary>
         /// Keeps the rating of the caller's flight and answers it back. The caller is the token's
         /// account, whatever the path names.
         /// </summary>
         object Rate(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             var rating = (JObject)call.Body ?? throw new HttpError(400, "No rating");
             rating["Date"] = DateTime.UtcNow;
             List<JObject> ratings;
@@ -51,7 +43,7 @@ namespace GameServer
         /// </summary>
         object Entries(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             return Logbook.Where(row => (string)row["UserID"] == account.UserID).ToArray();
         }
 
@@ -60,7 +52,7 @@ namespace GameServer
         /// </summary>
         object Insert(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             var row = (JObject)call.Body ?? throw new HttpError(400, "No entry");
             row["Id"] = Guid.NewGuid().ToString("N");
             row["UserID"] = account.UserID;

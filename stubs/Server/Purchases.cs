@@ -39,14 +39,6 @@ namespace GameServer
             routes.Add("POST", "api/UpdateSettings", UpdateSettings);
         }
 
-        Account Caller(Call call)
-        {
-            Account account = Server.Area<Accounts>().Caller(call);
-            if (account == null)
-                throw new HttpError(404, "No account");
-            return account;
-        }
-
         /// <summary>
         /// The receipt's product and transaction, or null when it is not a receipt of the store, or
         /// its transaction is credited to another account.
@@ -71,7 +63,7 @@ namespace GameServer
 
         object SessionID(Call call)
         {
-            Caller(call);
+            Server.Area<Accounts>().CallerAccount(call);
             return new { Message = Guid.NewGuid().ToString() };
         }
 
@@ -82,7 +74,7 @@ namespace GameServer
         /// </summary>
         object PurchaseItem(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             JObject receipt = Receipt((string)call.Body?["StoreReceipt"], account);
             Guid item;
             int result = string.IsNullOrEmpty(account.DisplayName) ? 1
@@ -99,7 +91,7 @@ namespace GameServer
         object Inventory(Call call)
         {
             HashSet<Guid> items;
-            Owned.TryGetValue(Caller(call).Id, out items);
+            Owned.TryGetValue(Server.Area<Accounts>().CallerAccount(call).Id, out items);
             return new { Message = JsonConvert.SerializeObject((items ?? new HashSet<Guid>()).Select(i => new { ProductID = i })) };
         }
 
@@ -108,7 +100,7 @@ namespace GameServer
         /// </summary>
         object ValidatePurchase(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             string text = (string)call.Body?["Receipt"];
             JObject receipt = Receipt(text, account);
             Func<DateTime, DateTime> plan;
@@ -126,7 +118,7 @@ namespace GameServer
 
         object State(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             return new { UserID = account.Id, Subscribed = IsSubscribed(account) };
         }
 
@@ -136,7 +128,7 @@ namespace GameServer
         /// </summary>
         object UpdateSettings(Call call)
         {
-            Account account = Caller(call);
+            Account account = Server.Area<Accounts>().CallerAccount(call);
             if ((int?)call.Body?["Purchasestatus"] == 1 && !IsSubscribed(account))
                 throw new HttpError(403, "No subscription");
             Settings[account.Id] = call.Body;

@@ -42,10 +42,7 @@ namespace GameServer
 
         string CallerName(Call call)
         {
-            Account account = Server.Area<Accounts>().Caller(call);
-            if (account == null)
-                throw new HttpError(404, "No account");
-            return account.DisplayName;
+            return Server.Area<Accounts>().CallerAccount(call).DisplayName;
         }
 
         static DateTimeOffset Since(JToken request)
