@@ -140,7 +140,7 @@ namespace Program.Tests
             SessionWeatherTests.JoinSessionWith("apw", new WeatherSettings { GlobalOverride = "KHAF 141200Z 09005G15KT 9999 FEW012 BKN030 15/10 Q1013" });
             ATCManager program = ATCManager.Instance = LiveTests.Join("APW1");
             program.DownloadWeatherUpdates(new[] { "KHAF" });
-            LiveTests.WaitUntil(() => program.GetWeatherReport(37.5f, -122.5f, 0) != null, program);
+            TestUi.WaitUntil(() => program.GetWeatherReport(37.5f, -122.5f, 0) != null, program);
             string reply = Ask(Connect(Constants.ipPortValue), "<C Name=\"SendWeatherInformation\"><P Name=\"Latitude\">37.5</P><P Name=\"Longitude\">-122.5</P><P Name=\"Altitude\">900</P><P Name=\"CallbackID\">7</P></C>");
             Assert.Contains("<Name>WeatherReports</Name><Value>&lt;CallbackID&gt;7&lt;/CallbackID&gt;&lt;WeatherReport&gt;&lt;Altitude&gt;900&lt;/Altitude&gt;&lt;WindDegrees&gt;90&lt;/WindDegrees&gt;&lt;Visibility&gt;10000&lt;/Visibility&gt;&lt;WindSpeed&gt;5&lt;/WindSpeed&gt;&lt;Temperature&gt;15&lt;/Temperature&gt;&lt;Dewpoint&gt;10&lt;/Dewpoint&gt;&lt;ReportType&gt;METAR&lt;/ReportType&gt;&lt;Altimeter&gt;1013&lt;/Altimeter&gt;&lt;RadarStation&gt;KHAF&lt;/RadarStation&gt;", reply);
             InfiniteFlightCloudService.SignOut();

@@ -72,32 +72,6 @@ namespace Program.Tests
             FileSystem.AppDataRoot = appData;
         }
 
-        internal static void WaitUntil(Func<bool> done, params ATCManager[] programs)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 20000)
-            {
-                Thread.Sleep(20);
-                PageManager.Update(0);
-                foreach (ATCManager program in programs)
-                    program.Update(0.02f);
-            }
-            Assert.True(done());
-        }
-
-        internal static T Show<T>(T page) where T : PageBase
-        {
-            PageManager.ResetPage(page);
-            PageManager.Update(0);
-            return page;
-        }
-
-        internal static void Tap(string text)
-        {
-            PageManager.Update(0);
-            TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
-        }
-
         /// <summary>
         /// Signs up and in as name; subscribed, the Live membership is paid in the store by this
         /// test and bought on the program's purchase page.
@@ -111,9 +85,9 @@ namespace Program.Tests
             if (!subscribed)
                 return;
             SKPaymentQueue.DefaultQueue.PayNext("EliteMember.Year");
-            Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
-            Tap(Strings.YearlyPlan);
-            WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
+            TestUi.Navigate(new ConnectionPage(ConnectionPage.PurchaseOptions));
+            TestUi.Tap(Strings.YearlyPlan);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
         }
 
         /// <summary>
@@ -122,15 +96,15 @@ namespace Program.Tests
         /// </summary>
         internal static void ChooseSession(int index)
         {
-            Show(new IntroPage());
-            Tap("Multiplayer");
-            WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
-            Tap(Strings.Servers);
-            WaitUntil(() => PageManager.CurrentPage is LiveStatusPage);
+            TestUi.Navigate(new IntroPage());
+            TestUi.Tap("Multiplayer");
+            TestUi.WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
+            TestUi.Tap(Strings.Servers);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is LiveStatusPage);
             var servers = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid)[0];
-            WaitUntil(() => servers.ItemsSource is SessionInfo[] sessions && sessions.Length > 0);
+            TestUi.WaitUntil(() => servers.ItemsSource is SessionInfo[] sessions && sessions.Length > 0);
             servers.SelectedIndex = index;
-            Tap(Strings.UseServer);
+            TestUi.Tap(Strings.UseServer);
         }
 
         /// <summary>
@@ -141,7 +115,7 @@ namespace Program.Tests
         {
             var program = new ATCManager { DisablePositionReports = true };
             program.Connect(new WorldEntity { CallSign = callSign });
-            WaitUntil(() => program.World.IsConnected, program);
+            TestUi.WaitUntil(() => program.World.IsConnected, program);
             return program;
         }
 
@@ -156,7 +130,7 @@ namespace Program.Tests
             Assert.Same(sessions[1], InfiniteFlightCloudService.CurrentSession);
 
             // The page's sign out signs the user out.
-            Tap(Strings.CloudLoginDialog_LogoutButton);
+            TestUi.Tap(Strings.CloudLoginDialog_LogoutButton);
             Assert.False(InfiniteFlightCloudService.UserState.IsAuthenticated);
         }
 
@@ -170,33 +144,33 @@ namespace Program.Tests
             ChooseSession(0);
             PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
             PageManager.Update(0);
-            Tap(Strings.OK);
-            WaitUntil(() => PageManager.CurrentPage is LoadingPage);
+            TestUi.Tap(Strings.OK);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
             var flight = (LoadingPage)PageManager.CurrentPage;
             while (!flight.Core.Initialized) flight.Udpate(Frame);
             flight.Udpate(Frame);
             ATCManager mine = ATCManager.Instance;
-            WaitUntil(() => mine.World.IsConnected && live.Sessions[0].Members.Count == 2, mine, other);
+            TestUi.WaitUntil(() => mine.World.IsConnected && live.Sessions[0].Members.Count == 2, mine, other);
 
             // The other sees this flight where its aircraft stands.
             var start = flight.Core.ToCoordinate(flight.Core.Aircraft.State.Position);
-            WaitUntil(() => other.Airplanes.Count == 1, mine, other);
+            TestUi.WaitUntil(() => other.Airplanes.Count == 1, mine, other);
             Assert.Equal(new[] { "eve Pilot", "dan Pilot" }, live.Sessions[0].Members.Values.Select(m => (string)m.Entity["DisplayName"]));
             Assert.Equal(start.Latitude, other.Airplanes[0].Location.Latitude, 4);
             // This flight sees the other, and follows it as it moves.
             other.World.SendPositionReport(new PositionReport { Latitude = start.Latitude + 0.01, Longitude = start.Longitude, Altitude = 300, Track = 90 });
-            WaitUntil(() => mine.Airplanes.Count == 1, mine, other);
+            TestUi.WaitUntil(() => mine.Airplanes.Count == 1, mine, other);
             other.World.SendPositionReport(new PositionReport { Latitude = start.Latitude + 0.02, Longitude = start.Longitude, Altitude = 300, Track = 90 });
-            WaitUntil(() => mine.Airplanes[0].Location.Latitude > start.Latitude + 0.015, mine, other);
+            TestUi.WaitUntil(() => mine.Airplanes[0].Location.Latitude > start.Latitude + 0.015, mine, other);
             Assert.True(mine.Airplanes[0].CurrentReport.Location.Z < -2000);
             // The other sees the flight's landing lights come on.
             InputService.Instance.CommandsManager.LandingLightsCommand.Executing(null);
             float lights = 0;
-            WaitUntil(() => { flight.Udpate(Frame); return other.Airplanes[0].States.TryGetValue(AircraftStateType.Lights, out lights) && ((int)lights & 4) != 0; }, other);
+            TestUi.WaitUntil(() => { flight.Udpate(Frame); return other.Airplanes[0].States.TryGetValue(AircraftStateType.Lights, out lights) && ((int)lights & 4) != 0; }, other);
 
             // Gone from the world, the other stays for the removal time, then goes.
             other.Destroy();
-            WaitUntil(() => live.Sessions[0].Members.Count == 1, mine);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Count == 1, mine);
             mine.Update(5);
             Assert.Single(mine.Airplanes);
             mine.Update(6);
@@ -207,7 +181,7 @@ namespace Program.Tests
             try
             {
                 server.Dispose();
-                WaitUntil(() => { flight.Udpate(Frame); return PageManager.CurrentPage is MultiplayerMenuPage; });
+                TestUi.WaitUntil(() => { flight.Udpate(Frame); return PageManager.CurrentPage is MultiplayerMenuPage; });
                 Assert.Null(flight.Core);
             }
             finally
@@ -225,7 +199,7 @@ namespace Program.Tests
             ATCManager pilot = Join("FAY1"), listener = Join("FAY2"), elsewhere = Join("FAY3");
             listener.Tune(ground, Guid.Empty);
             elsewhere.Tune(ground);
-            WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Frequencies.Contains(ground.ToString())) == 2, pilot, listener, elsewhere);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Frequencies.Contains(ground.ToString())) == 2, pilot, listener, elsewhere);
 
             // To all stations, on unicom, ready for departure (no runway without a flight), send;
             // then once more, from its shortcut.
@@ -242,7 +216,7 @@ namespace Program.Tests
             entries.SelectedIndex = 0;
             entries.SelectedIndex = entries.Items.FindIndex(i => ((string)i).EndsWith(Strings.ATCSend));
 
-            WaitUntil(() => listener.MessageManager.Log.Count == 2, pilot, listener, elsewhere);
+            TestUi.WaitUntil(() => listener.MessageManager.Log.Count == 2, pilot, listener, elsewhere);
             Assert.Equal("FAY1", listener.MessageManager.Log[0].CallSign);
             Assert.Equal(Strings.ATCReadyForDeparture, listener.MessageManager.Log[1].Text);
             Assert.Empty(live.Sessions[0].Members.Values.SelectMany(m => m.Messages));
@@ -263,33 +237,33 @@ namespace Program.Tests
             {
                 var program = new ATCManager();
                 program.Connect(new WorldEntity { CallSign = "IVY" + i, Destination = airport.ICAO, AircraftName = "A380" });
-                WaitUntil(() => program.World.IsConnected);
+                TestUi.WaitUntil(() => program.World.IsConnected);
                 program.World.SendPositionReport(new PositionReport { Latitude = 37.5, Longitude = -122.3 });
                 return program;
             }).ToList();
-            WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Position != null) == 3);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Values.Count(m => m.Position != null) == 3);
 
             // The home page's job board, after its promotion.
-            Show(new IntroPage());
-            Tap(Strings.BtnMPJobBoard);
-            WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
+            TestUi.Navigate(new IntroPage());
+            TestUi.Tap(Strings.BtnMPJobBoard);
+            TestUi.WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
             var rows = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox.Items;
-            WaitUntil(() => rows.Count == 2);
+            TestUi.WaitUntil(() => rows.Count == 2);
             Assert.Equal(new[] { airports[1].Name + " 2 A380|A380", airports[0].Name + " 1 A380" },
                 rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
 
             // The first airport tapped, its tower taken: the board shows the tower open there.
             var list = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox;
             TestUi.Tap(new Microsoft.Xna.Framework.Vector2(list.Bounds.X + 20, list.Bounds.Y + list.ItemHeight / 2));
-            WaitUntil(() => PageManager.CurrentPage is ATCFacilitySelectionPage);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is ATCFacilitySelectionPage);
             Assert.Equal(airports[1].ICAO, ((AirportDefinition)TestUi.Find<ListBox>(PageManager.CurrentPage.mainGrid)[0].SelectedItem).ICAO);
-            Tap("Tower");
-            Tap(Strings.TakePosition);
-            WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
-            WaitUntil(() => live.Sessions[0].Members.Count == 4);
+            TestUi.Tap("Tower");
+            TestUi.Tap(Strings.TakePosition);
+            TestUi.WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Count == 4);
             var board = TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid)[0];
             rows = TestUi.Find<DataGrid>(board).Single().ListBox.Items;
-            WaitUntil(() =>
+            TestUi.WaitUntil(() =>
             {
                 if (rows.Count == 2 && ((ATCJobBoardControl.FlightScheduleItem)rows[0]).Tower)
                     return true;
@@ -299,25 +273,25 @@ namespace Program.Tests
             Assert.Equal(new[] { "True False False", "False False False" }, rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.Tower + " " + r.Ground + " " + r.Approach));
 
             // The controller's message on the tower's frequency reaches a pilot tuned to it.
-            WaitUntil(() => flights[0].ActiveFacilities.Length == 1, flights[0]);
+            TestUi.WaitUntil(() => flights[0].ActiveFacilities.Length == 1, flights[0]);
             flights[0].Tune(flights[0].ActiveFacilities[0].ID);
-            WaitUntil(() => live.Sessions[0].Members.Values.Any(m => m.Frequencies.Contains(flights[0].ActiveFacilities[0].ID.ToString())), flights[0]);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Values.Any(m => m.Frequencies.Contains(flights[0].ActiveFacilities[0].ID.ToString())), flights[0]);
             // ... sent from the controller's screen, to the strip picked there.
             var controls = TestUi.Find<ATCEntityControlBase>(PageManager.CurrentPage.mainGrid);
             var strips = TestUi.Find<ListBox>(controls[0])[0];
-            WaitUntil(() => strips.Items.Cast<FlightProgressStrip>().Any(s => s.Name == "IVY0"));
+            TestUi.WaitUntil(() => strips.Items.Cast<FlightProgressStrip>().Any(s => s.Name == "IVY0"));
             strips.SelectedItem = strips.Items.Cast<FlightProgressStrip>().First(s => s.Name == "IVY0");
             // The controller's view follows it, placed from its report about the airport.
             PageManager.Update(0);
             Microsoft.Xna.Framework.Vector3 followed = ATCManager.Instance.Airplanes.First(a => a.Name == "IVY0").AirplaneEntity.LocalPosition;
             Assert.True(followed != Microsoft.Xna.Framework.Vector3.Zero && NetworkedSession.Instance.Camera.Target == followed);
-            Tap(Strings.ATCClearedToLand);
-            WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
+            TestUi.Tap(Strings.ATCClearedToLand);
+            TestUi.WaitUntil(() => flights[0].MessageManager.Log.Count == 1, flights[0]);
             Assert.Equal(airports[1].ICAO + " Tower: Cleared to land", flights[0].MessageManager.Log[0].CallSign + ": " + flights[0].MessageManager.Log[0].Text);
             Assert.Equal("IVY0", flights[0].MessageManager.Log[0].To);
             // The pilot's answer shows in the log of the controller's frequency.
             flights[0].SendMessage(new MessageBase { FrequencyID = flights[0].ActiveFacilities[0].ID, Text = "Wilco" });
-            WaitUntil(() => TestUi.Find<ListBox>(controls[0])[1].Items.Contains("IVY0: Wilco"), flights[0]);
+            TestUi.WaitUntil(() => TestUi.Find<ListBox>(controls[0])[1].Items.Contains("IVY0: Wilco"), flights[0]);
             flights.ForEach(f => f.Destroy());
         }
 
@@ -328,10 +302,10 @@ namespace Program.Tests
             ChooseSession(0);
             ATCManager pilot = Join("JOE1");
             pilot.World.SendPositionReport(new PositionReport { Latitude = 37.6, Longitude = -122.4 });
-            WaitUntil(() => live.Sessions[0].Members.Values.Single().Position != null);
+            TestUi.WaitUntil(() => live.Sessions[0].Members.Values.Single().Position != null);
 
             var map = new LiveMapControl();
-            WaitUntil(() => { map.Update(0.1f); return LiveMapControl.LiveStatus.PlayersOnline.Count == 1; });
+            TestUi.WaitUntil(() => { map.Update(0.1f); return LiveMapControl.LiveStatus.PlayersOnline.Count == 1; });
             PlayerOnline player = LiveMapControl.LiveStatus.PlayersOnline[0];
             Assert.Equal("JOE1 joe Pilot 37.6", player.ID + " " + player.Message + " " + player.PositionCenter.Value.Latitude.ToString("0.0"));
             pilot.Destroy();
@@ -345,7 +319,7 @@ namespace Program.Tests
             ChooseSession(0);
             ATCManager reporter = Join("GIL1"), reported = Join("GIL2");
             reporter.ReportUser(reported.Entity.ID, "gil", 30);
-            WaitUntil(() => live.Reports.Count == 1);
+            TestUi.WaitUntil(() => live.Reports.Count == 1);
             Assert.Equal(reported.Entity.ID, (Guid)live.Reports[0]["UserID"]);
             Assert.Equal(30, (double)live.Reports[0]["GhostingTime"]);
             reporter.Destroy();
@@ -358,7 +332,7 @@ namespace Program.Tests
             SignUp("hal", subscribed: false);
             ChooseSession(0);
             var menu = new MultiplayerMenuPage("Live", PlayMode.Multiplayer);
-            Show(menu);
+            TestUi.Navigate(menu);
             menu.Udpate(0);
             Assert.False(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
             var program = new ATCManager();

@@ -76,17 +76,6 @@ namespace Program.Tests
             FileSystem.AppDataRoot = appData;
         }
 
-        static void WaitUntil(Func<bool> done)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 20000)
-            {
-                Thread.Sleep(20);
-                PageManager.Update(0);
-            }
-            Assert.True(done());
-        }
-
         /// <summary>
         /// Signs up and in with a provider account of this name.
         /// </summary>
@@ -99,22 +88,9 @@ namespace Program.Tests
             return server.Area<Accounts>().All.Single(a => a.DisplayName == name + " Pilot");
         }
 
-        static T Show<T>(T page) where T : PageBase
-        {
-            PageManager.ResetPage(page);
-            PageManager.Update(0);
-            return page;
-        }
-
-        static void Tap(string text)
-        {
-            PageManager.Update(0);
-            TestUi.Tap(TestUi.Find<UIControl>(PageManager.CurrentPage.mainGrid).First(c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
-        }
-
         AircraftPage Buy(AircraftDataModel model)
         {
-            var page = Show(new AircraftPage());
+            var page = TestUi.Navigate(new AircraftPage());
             ListBox aircraft = TestUi.Find<ListBox>(page.mainGrid)[0];
             TestUi.Tap(aircraft.GetItemBounds(aircraft.Items.IndexOf(model)).Center.ToVector2());
             Assert.Equal(Strings.Buy, page.okButton.Text);
@@ -128,7 +104,7 @@ namespace Program.Tests
             Account account = SignUp("ann");
             SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
             AircraftPage page = Buy(spitfire);
-            WaitUntil(() => page.okButton.Text == Strings.OK);
+            TestUi.WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(spitfire.IsPurchased);
             Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
 
@@ -141,20 +117,20 @@ namespace Program.Tests
         public void TheLiveSubscriptionUnpaidStaysLockedAndPaidIsRecordedAndOpensLive()
         {
             Account account = SignUp("bea");
-            Show(new ConnectionPage(ConnectionPage.PurchaseOptions));
-            Tap(Strings.YearlyPlan);
+            TestUi.Navigate(new ConnectionPage(ConnectionPage.PurchaseOptions));
+            TestUi.Tap(Strings.YearlyPlan);
             Assert.Contains("error.transactFail", alerts);
             Assert.NotEqual(SubscriptionStatus.Subscribed, InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0));
 
             SKPaymentQueue.DefaultQueue.PayNext("EliteMember.Year");
-            Tap(Strings.YearlyPlan);
-            WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
+            TestUi.Tap(Strings.YearlyPlan);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is UserAccountPage);
             Assert.True(server.Area<Purchases>().SubscribedUntil[account.Id] > DateTime.UtcNow.AddMonths(11));
             Assert.Equal(SubscriptionStatus.Subscribed, (int)server.Area<Purchases>().Settings[account.Id]["Purchasestatus"]);
 
-            Show(new IntroPage());
-            Tap("Multiplayer");
-            WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
+            TestUi.Navigate(new IntroPage());
+            TestUi.Tap("Multiplayer");
+            TestUi.WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
             var menu = PageManager.CurrentPage;
             menu.Udpate(0);
             Assert.True(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
@@ -165,14 +141,14 @@ namespace Program.Tests
         {
             SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
             Buy(spitfire);
-            WaitUntil(() => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
+            TestUi.WaitUntil(() => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
             Assert.False(spitfire.IsPurchased);
 
             Account account = SignUp("cid");
-            Show(new SettingsPage());
-            Tap(Strings.RestorePurchases);
+            TestUi.Navigate(new SettingsPage());
+            TestUi.Tap(Strings.RestorePurchases);
             Assert.Contains(Strings.PurchasesRestored + 1, alerts);
-            WaitUntil(() => spitfire.IsPurchased);
+            TestUi.WaitUntil(() => spitfire.IsPurchased);
             Assert.Contains(spitfire.ID, server.Area<Purchases>().Owned[account.Id]);
         }
     
@@ -194,16 +170,16 @@ namespace Program.Tests
             SignUp("dan");
             SKPaymentQueue.DefaultQueue.PayNext(a380.ID.ToString());
             AircraftPage page = Buy(a380);
-            WaitUntil(() => page.okButton.Text == Strings.Download);
+            TestUi.WaitUntil(() => page.okButton.Text == Strings.Download);
             TestUi.Tap(page.okButton);
-            WaitUntil(() => alerts.Any(a => a.StartsWith("The download failed")));
+            TestUi.WaitUntil(() => alerts.Any(a => a.StartsWith("The download failed")));
             Assert.Equal(Strings.Get("Error"), page.okButton.Text);
             Assert.False(a380.Downloaded);
 
             string definition = File.ReadAllText(Path.Combine(FileSystem.ContentRoot, "Aircraft", "A380.json")).Replace("\"Airbus A380-800\"", "\"Airbus A380-800 (package)\"");
             Host("A380.zip", ("Aircraft/A380.json", definition));
             TestUi.Tap(page.okButton);
-            WaitUntil(() => page.okButton.Text == Strings.OK);
+            TestUi.WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(a380.Downloaded);
             try
             {
@@ -224,7 +200,7 @@ namespace Program.Tests
         static RegionsPage ShowRegion(string name, bool free)
         {
             var region = new Scenery { Definition = new SceneryDefinition { ID = Guid.NewGuid(), Name = name, FullName = name, FreeIAP = free, Downloadable = true, SceneryFiles = new[] { name + ".pack" }, Bounds = new RectangleD(-123.5, 36.5, 1.5, 1.5) } };
-            var page = Show(new RegionsPage());
+            var page = TestUi.Navigate(new RegionsPage());
             ListBox regions = TestUi.Find<ListBox>(page.mainGrid)[0];
             regions.Items.Add(region);
             regions.SelectedItem = region;
@@ -238,16 +214,16 @@ namespace Program.Tests
             RegionsPage page = ShowRegion("Alps", false);
             var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
             TestUi.Tap(page.okButton);
-            WaitUntil(() => TestUi.Find<TextBlock>(page.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
+            TestUi.WaitUntil(() => TestUi.Find<TextBlock>(page.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
             Assert.False(region.IsPurchased);
-            Tap(Strings.OK);
+            TestUi.Tap(Strings.OK);
 
             SKPaymentQueue.DefaultQueue.PayNext(region.ID.ToString());
             TestUi.Tap(page.okButton);
-            WaitUntil(() => region.IsPurchased);
+            TestUi.WaitUntil(() => region.IsPurchased);
             Assert.Contains(region.ID, server.Area<Purchases>().Owned[account.Id]);
             // The purchase starts the download, which fails while the host lacks the package.
-            WaitUntil(() => page.okButton.Text == Strings.Get("Error"));
+            TestUi.WaitUntil(() => page.okButton.Text == Strings.Get("Error"));
         }
 
         [Fact]
@@ -260,7 +236,7 @@ namespace Program.Tests
             var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
             Assert.Equal(Strings.Download, page.okButton.Text);
             TestUi.Tap(page.okButton);
-            WaitUntil(() => page.okButton.Text == Strings.OK);
+            TestUi.WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(region.Downloaded);
             region.Initialize();
             Assert.True(region.GetElevation(37.45, -122.43) > 200);
@@ -270,9 +246,9 @@ namespace Program.Tests
         public void TheMissionsPackageDownloadsFromTheAboutPageAndItsMissionsAreRead()
         {
             Host("Resources/Missions.zip", ("Sunset.json", "{ \"Description\": \"Sunset approach\" }"));
-            Show(new AboutPage());
-            Tap("Missions");
-            WaitUntil(() => PageManager.CurrentPage is MissionsPage);
+            TestUi.Navigate(new AboutPage());
+            TestUi.Tap("Missions");
+            TestUi.WaitUntil(() => PageManager.CurrentPage is MissionsPage);
             Assert.Contains(DI.Aircraft.missions, m => m.Description == "Sunset approach");
         }
     }

@@ -67,5 +67,40 @@ namespace Program.Tests
         {
             Tap(control.Bounds.Center.ToVector2());
         }
+
+        /// <summary>
+        /// Runs the pages (and the given live programs) until done holds, 20 s at the most.
+        /// </summary>
+        internal static void WaitUntil(System.Func<bool> done, params ATCManager[] programs)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 20000)
+            {
+                System.Threading.Thread.Sleep(20);
+                PageManager.Update(0);
+                foreach (var program in programs)
+                    program.Update(0.02f);
+            }
+            Xunit.Assert.True(done());
+        }
+
+        /// <summary>
+        /// Makes the page the program's current page, as a navigation does.
+        /// </summary>
+        internal static T Navigate<T>(T page) where T : PageBase
+        {
+            PageManager.ResetPage(page);
+            PageManager.Update(0);
+            return page;
+        }
+
+        /// <summary>
+        /// Taps the visible button or text of the current page that shows text.
+        /// </summary>
+        internal static void Tap(string text)
+        {
+            PageManager.Update(0);
+            Tap(System.Linq.Enumerable.First(Find<UIControl>(PageManager.CurrentPage.mainGrid), c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
+        }
     }
 }

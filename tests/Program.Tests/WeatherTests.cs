@@ -177,15 +177,15 @@ namespace Program.Tests
                 new WeatherStation { ICAO = "KHAF", Metar = "KHAF 141200Z 36005KT 9999 15/10 Q1013" },
             } });
             PageManager.ResetPage(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
-            LiveTests.Tap(Strings.OK);
-            LiveTests.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
+            TestUi.Tap(Strings.OK);
+            TestUi.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
             var flight = (LoadingPage)PageManager.CurrentPage;
             while (!flight.Core.Initialized) flight.Udpate(Frame);
             Atmosphere atmosphere = flight.Core.Atmosphere;
             Assert.Equal(0, atmosphere.WindSpeed);
 
             // KSFO's report, 180° at 30 kt (15.4 m/s), is the one the wind eases toward.
-            LiveTests.WaitUntil(() => { flight.Udpate(Frame); return atmosphere.WindSpeed > 1; });
+            TestUi.WaitUntil(() => { flight.Udpate(Frame); return atmosphere.WindSpeed > 1; });
             Assert.InRange(atmosphere.WindDirection, 180, 269);
             Assert.InRange(atmosphere.WindSpeed, 1, 15);
             // Signed out first: the logbook's upload waits for a signed-in flight's.
@@ -210,7 +210,7 @@ namespace Program.Tests
             UIManager.Instance.ModalDialog = null;
 
             string shown = string.Format(Strings.MapItemWeather, "14 12:00 Z", "90° 5 KNOTS G 15 KNOTS", ">10 KM", "FEW 1200 FT, BKN 3000 FT", "15 C", "10 C", "1013 mBar", "MVFR");
-            LiveTests.WaitUntil(() => TestUi.Find<TextBlock>(page.InfoControl).Any(t => t.Text == shown), program);
+            TestUi.WaitUntil(() => TestUi.Find<TextBlock>(page.InfoControl).Any(t => t.Text == shown), program);
             InfiniteFlightCloudService.SignOut();
             core.EndFlight();
         }
