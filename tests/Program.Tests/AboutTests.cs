@@ -74,15 +74,13 @@ namespace Program.Tests
         public void MenuHelpIsFoundAndShownAtItsButton()
         {
             HelpItem item = HelpManager.HelpItems.Find(i => i.ItemName == "DataWindowMenu");
-            Assert.NotNull(item);
-            new UIManager(null);
-            var button = new Button("?", false) { Bounds = new Rectangle(900, 150, 60, 60) };
-            var box = new HelpMessageBox();
-            box.ShowMessage(item, button);
+            MenuPageBase menu = TestUi.Show(new MenuPageBase("Solo", PlayMode.SinglePlayer));
+            Button button = TestUi.Find<Button>(menu.mainGrid).Single(b => b.Text == "?");
+            TestUi.Tap(button);
+            var box = Assert.IsType<HelpMessageBox>(UIManager.Instance.ModalDialog);
             box.Update(0);
-            Assert.Same(box, UIManager.Instance.ModalDialog);
             // At its button, moved left so that its whole width stays on the screen.
-            Assert.Equal(new Point(UiDevice.Instance.ScreenWidth - 500, 150), box.Bounds.Location);
+            Assert.Equal(new Point(System.Math.Min(button.Bounds.X, UiDevice.Instance.ScreenWidth - 500), button.Bounds.Y), box.Bounds.Location);
             Assert.Contains(TestUi.Find<TextBlock>(box), t => t.Text.Contains(item.Title) && t.Text.Contains(item.Text));
             box.Close();
         }

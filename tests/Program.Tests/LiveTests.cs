@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Threading;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.ATC;
@@ -340,11 +339,10 @@ namespace Program.Tests
             InfiniteFlightCloudService.SignOut();
             var signedOut = new ATCManager();
             signedOut.Connect(new WorldEntity());
-            Thread.Sleep(500);
-            program.Update(0);
-            signedOut.Update(0);
-            Assert.False(program.World.IsConnected);
-            Assert.False(signedOut.World.IsConnected);
+            int failed = 0;
+            program.World.ConnectionFailed += (sender, e) => failed++;
+            signedOut.World.ConnectionFailed += (sender, e) => failed++;
+            TestUi.WaitUntil(() => failed == 2, program, signedOut);
             Assert.Empty(live.Sessions[0].Members);
         }
     }

@@ -76,7 +76,7 @@ namespace Program.Tests
         public void SoloAndMultiplayerLeadToTheirMenusAfterThePromotionAndBackReturnsHome()
         {
             UIAlertView.Answer = alert => 0;
-            Assert.IsType<MenuPageBase>(Tap<MenuPageBase>("Solo"));
+            Tap<MenuPageBase>("Solo");
             Tap<IntroPage>("Back");
             Tap<MultiplayerMenuPage>("Multiplayer");
         }
@@ -107,7 +107,7 @@ namespace Program.Tests
             TestUi.Tap(ButtonOf("Night"));
             Assert.Equal(3, Kept().TimeId);
             Tap<MenuPageBase>("Back");
-            Assert.NotNull(ButtonOf(Strings.NCustomLocal));
+            Assert.Equal(Strings.NCustomLocal, TestUi.Find<Button>(PageManager.CurrentPage.mainGrid)[2].Text);
 
             TestUi.Tap(ButtonOf("Clear"));
             Assert.Equal((int)FlightConditionsType.Windy, Kept().FlightConditionsId);
@@ -141,7 +141,7 @@ namespace Program.Tests
             TestUi.Tap(ButtonOf("KSFO 28R"));
             foreach (string shown in new[] { "KSFO 10L", "KSFO 28L", "KSFO 10R", "KOAK 30", "KOAK 12" })
                 TestUi.Tap(ButtonOf(shown));
-            Assert.NotNull(ButtonOf("KHAF 30"));
+            Assert.Equal("KHAF 30", TestUi.Find<Button>(PageManager.CurrentPage.mainGrid)[1].Text);
             Assert.Equal(6, LocalSettings.Instance.RecomendedLocationId);
 
             LoadingPage loading = Tap<LoadingPage>("OK");

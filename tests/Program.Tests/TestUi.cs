@@ -34,8 +34,7 @@ namespace Program.Tests
         [ModuleInitializer]
         internal static void UseTestFolders()
         {
-            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("appdata").FullName;
-            FileSystem.DocumentsRoot = Directory.CreateTempSubdirectory("documents").FullName;
+            System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("data").FullName);
             // The weights' file name is taken once, from the folder of the moment: this one, not
             // that of a test which deletes its folder.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(WeightAndBalanceSettings).TypeHandle);
