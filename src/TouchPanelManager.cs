@@ -48,10 +48,8 @@ namespace Alvatec.InfiniteRunway
 		public static void Update(float dt)
 		{
 			var state = new List<TouchLocation>(TouchPanel.GetState());
-			MouseState mouse = Mouse.GetState();
-			bool down = mouse.LeftButton == ButtonState.Pressed;
 			int x, y;
-			SDL_GetMouseState(out x, out y);
+			bool down = (SDL_GetMouseState(out x, out y) & 1) != 0;
 			if (down || mouseDown)
 				state.Add(new TouchLocation(MouseFingerId, down ? (mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed) : TouchLocationState.Released, new Vector2(x, y)));
 			mouseDown = down;
@@ -64,8 +62,9 @@ namespace Alvatec.InfiniteRunway
 		}
 		
 		/// <summary>
-		/// The mouse position in the window as SDL's motion events leave it: it follows a drag, where
-		/// the global position that <see cref="Mouse.GetState()"/> reads stays at the press while a button is held.
+		/// The mouse position and buttons (left is bit 1) in the window as SDL's events leave them: the position
+		/// follows a drag, where the global position that <see cref="Mouse.GetState()"/> reads stays at the press
+		/// while a button is held, and a click on another window (an alert) does not press the window's button.
 		/// </summary>
 		[DllImport("libSDL2-2.0.so.0")]
 		private static extern uint SDL_GetMouseState(out int x, out int y);
