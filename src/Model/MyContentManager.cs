@@ -53,13 +53,14 @@ namespace Alvatec.InfiniteRunway.Model
 namespace Alvatec.InfiniteRunway.Model.Administration
 {
     /// <summary>
-    /// The texts of the purchases, through the one lookup of the pages' texts.
+    /// The texts of the purchases, through the one lookup of the pages' texts: a dotted key
+    /// (error.transact) is the member named with '_' for '.'.
     /// </summary>
     public static class LocalizationManager
     {
         public static string Locale(string key)
         {
-            return Strings.Get(key);
+            return Strings.Get(key.Replace('.', '_'));
         }
     }
 }

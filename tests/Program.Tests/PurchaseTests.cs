@@ -119,7 +119,7 @@ namespace Program.Tests
             Account account = SignUp("bea");
             TestUi.Navigate(new ConnectionPage(ConnectionPage.PurchaseOptions));
             TestUi.Tap(Strings.YearlyPlan);
-            Assert.Contains("error.transactFail", alerts);
+            Assert.Contains(Strings.error_transactFail, alerts);
             Assert.NotEqual(SubscriptionStatus.Subscribed, InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0));
 
             SKPaymentQueue.DefaultQueue.PayNext("EliteMember.Year");
