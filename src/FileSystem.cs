@@ -20,7 +20,7 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		static FileSystem ()
 		{
-			string userRoot = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "InfiniteRunway");
+			string userRoot = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "InfiniteRunway");
 			ContentRoot = Path.Combine (AppContext.BaseDirectory, "Content");
 			DocumentsRoot = Path.Combine (userRoot, "Documents");
 			AppDataRoot = Path.Combine (userRoot, "AppData");
