@@ -130,7 +130,7 @@ namespace GameServer
         /// </summary>
         public Server(string address, string packageFolder = null)
         {
-            PackageFolder = packageFolder ?? Path.Combine(Directory.GetCurrentDirectory(), "packages");
+            PackageFolder = packageFolder ?? Path.Combine(AppContext.BaseDirectory, "packages");
             foreach (Type type in typeof(Server).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Area)) && !t.IsAbstract))
             {
                 var area = (Area)Activator.CreateInstance(type);
