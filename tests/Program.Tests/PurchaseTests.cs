@@ -194,16 +194,22 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// The regions page with a downloadable region of this name over the shipped pack's tile
-        /// added to its list and chosen.
+        /// The regions page with the shipped downloadable region chosen; a paid one is listed from
+        /// that region's shipped definition with its price to pay.
         /// </summary>
-        static RegionsPage ShowRegion(string name, bool free)
+        static RegionsPage ShowRegion(bool free)
         {
-            var region = new Scenery { Definition = new SceneryDefinition { ID = Guid.NewGuid(), Name = name, FullName = name, FreeIAP = free, Downloadable = true, SceneryFiles = new[] { name + ".pack" }, Bounds = new RectangleD(-123.5, 36.5, 1.5, 1.5) } };
             var page = TestUi.Navigate(new RegionsPage());
             ListBox regions = TestUi.Find<ListBox>(page.mainGrid)[0];
-            regions.Items.Add(region);
-            regions.SelectedItem = region;
+            int index = regions.Items.FindIndex(region => ((Scenery)region).Downloadable);
+            if (!free)
+                using (var stream = File.OpenRead(Path.Combine(FileSystem.ContentRoot, "Scenery/1.0/Sceneries.pbf")))
+                {
+                    SceneryDefinition definition = ProtoBuf.Serializer.Deserialize<List<SceneryDefinition>>(stream)[index];
+                    definition.FreeIAP = false;
+                    regions.Items[index] = new Scenery { Definition = definition };
+                }
+            regions.SelectedIndex = index;
             return page;
         }
 
@@ -211,7 +217,7 @@ namespace Program.Tests
         public void ARegionUnpaidStaysLockedAndPaidIsOwnedAndDownloads()
         {
             Account account = SignUp("eve");
-            RegionsPage page = ShowRegion("Alps", false);
+            RegionsPage page = ShowRegion(false);
             var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
             TestUi.Tap(page.okButton);
             TestUi.WaitUntil(() => TestUi.Find<TextBlock>(page.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
@@ -227,19 +233,21 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AFreeRegionsPackageIsInstalledWhereTheSceneryIsRead()
+        public void AFreeRegionsPackageIsInstalledWhereTheSceneryIsReadAndAFlightOverItReadsItsElevations()
         {
-            Host("Scenery/1.0/Rockies.pack.zip");
-            using (var zip = ZipFile.Open(Path.Combine(packages, "Scenery/1.0/Rockies.pack.zip"), ZipArchiveMode.Update))
-                zip.CreateEntryFromFile(Path.Combine(FileSystem.ContentRoot, "Scenery/1.0/SanFrancisco.pack/SanFrancisco+37-123.su2"), "Scenery/1.0/Rockies.pack/Rockies+37-123.su2");
-            RegionsPage page = ShowRegion("Rockies", true);
+            server.PackageFolder = Path.Combine(AppContext.BaseDirectory, "packages");
+            RegionsPage page = ShowRegion(true);
             var region = (Scenery)TestUi.Find<ListBox>(page.mainGrid)[0].SelectedItem;
             Assert.Equal(Strings.Download, page.okButton.Text);
             TestUi.Tap(page.okButton);
             TestUi.WaitUntil(() => page.okButton.Text == Strings.OK);
             Assert.True(region.Downloaded);
-            region.Initialize();
-            Assert.True(region.GetElevation(37.45, -122.43) > 200);
+
+            var core = FlightTests.Load(new Situation { StartLatitude = 38.5, StartLongitude = -120.5, StartAltitude = 600, StartSpeed = 50 });
+            core.Update(1 / 60f);
+            Assert.Equal(region.Name, core.CurrentScenery.Name);
+            Assert.Equal(1300, core.Aircraft.GroundElevation, 1f);
+            core.EndFlight();
         }
 
         [Fact]

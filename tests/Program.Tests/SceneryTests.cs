@@ -37,10 +37,10 @@ namespace Program.Tests
             Assert.Equal(600, core.Aircraft.State.AltitudeAGL, 5f);
             core.EndFlight();
 
-            // The regions page lists the pack (its purchase button asks the cloud service, which the game makes at start).
+            // The regions page lists the pack and the downloadable region (its purchase button asks the cloud service, which the game makes at start).
             new InfiniteFlightCloudService();
             var regions = TestUi.Show(new RegionsPage());
-            Assert.Equal("San Francisco Bay Area", TestUi.Find<ListBox>(regions.mainGrid).Single().Items.Cast<Scenery>().Single().FullName);
+            Assert.Equal(new[] { "San Francisco Bay Area", "Sierra Nevada Foothills" }, TestUi.Find<ListBox>(regions.mainGrid).Single().Items.Cast<Scenery>().Select(s => s.FullName));
         }
 
         [Fact]
