@@ -783,6 +783,8 @@ namespace Alvatec.InfiniteRunway.Core
             this._aircraft.GroundElevation = this.currentScenery.GetElevation(situation.StartLatitude, situation.StartLongitude);
             this._aircraft.ResetPosition(new Vector3(0, situation.StartAltitude, 0), situation.StartHeading, situation.StartSpeed);
             this._aircraft.State.Position = this._aircraft.Physics.Transform.Translation;
+            // The ground laid about the old origin is laid again about the new one.
+            this._physicsEngine.Meshes = new List<TerrainMesh>();
             this.RefreshPhysicsTerrainMesh();
             this._aircraft.Systems.AutoStart();
             if (situation.StartAltitude > 0) this._aircraft.GearState = GearState.Up;

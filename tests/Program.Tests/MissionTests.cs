@@ -164,6 +164,17 @@ namespace Program.Tests
             Assert.Equal(Alvatec.InfiniteRunway.UI.Strings.TakeoffLineUp, InfiniteRunwayGame.Script.Bubbles["hint"].Text);
             End(core);
         }
+
+        [Fact]
+        public void LessonFlownFromAFlightSetUpAtSanFranciscoStandsOnHalfMoonBaysRunway()
+        {
+            var core = Fly(new Tutorial01Script(), new Situation());
+            Run(core, 2);
+            var state = core.Aircraft.State;
+            Assert.Equal("KHAF", state.NearestAirport.Definition.ICAO);
+            Assert.InRange(state.AltitudeAGL, -1, 1);
+            End(core);
+        }
     
         [Fact]
         public void TimeInsideTheFormationBoxCountsAsInAndOutsideAsOut()
