@@ -16,6 +16,9 @@ namespace Alvatec.InfiniteRunway
         readonly TextBlock stateTextBlock = new TextBlock();
         readonly FlightInfoControl flightInfo = new FlightInfoControl();
         readonly FlightControlsPage controlsPage = new FlightControlsPage("FlightControlsPage");
+        // The cell of the flight controls, or of the autopilot or systems page put in their place.
+        readonly Grid hudPageGrid = new Grid();
+        MiniMapControl miniMap;
         readonly DebugPage debugPage = new DebugPage();
         readonly Button pauseButton = new Button(Strings.BtnPause, false);
         readonly Button endFlightButton = new Button(Strings.BtnEndFlight, true);
@@ -47,7 +50,10 @@ namespace Alvatec.InfiniteRunway
             flightGrid.RowDefinitions.Add(new RowDefinition(70f, 0f));
             flightGrid.RowDefinitions.Add(new RowDefinition(0f, 1f) { HasStar = true });
             flightGrid.RowDefinitions.Add(new RowDefinition(80f, 0f));
-            flightGrid.AddChild(0, 1, 3, 1, controlsPage);
+            hudPageGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f));
+            hudPageGrid.RowDefinitions.Add(new RowDefinition(0f, 1f));
+            hudPageGrid.AddChild(0, 0, controlsPage);
+            flightGrid.AddChild(0, 1, 3, 1, hudPageGrid);
             // In a replay its own controls take the place of the flight's.
             flightGrid.AddChild(0, 1, 3, 1, replayPage);
             replayPage.IsVisible = false;
@@ -120,13 +126,15 @@ namespace Alvatec.InfiniteRunway
             if (replayPage.IsVisible != replaying)
             {
                 replayPage.IsVisible = replaying;
-                controlsPage.IsVisible = !replaying;
+                hudPageGrid.IsVisible = !replaying;
                 flightButtons.IsVisible = !replaying;
                 pauseButton.IsVisible = !replaying;
             }
 
             if (!stateTextBlock.IsVisible)
             {
+                // The minimap shows over the flight controls and the replay: a page put in the controls' place has its rows there.
+                miniMap.IsVisible = replaying || hudPageGrid.Children[0] is FlightControlsPage;
                 InfiniteRunwayGame.UpdateScript(dt);
                 return;
             }
@@ -135,8 +143,9 @@ namespace Alvatec.InfiniteRunway
             InfiniteRunwayGame.StartScript(PlayMode);
             flightGrid.IsVisible = true;
             controlsPage.NavigatedTo();
-            // The minimap: at the top of the view under the autopilot status, right of the flight controls' left-hand column.
-            flightGrid.AddChild(0, 1, new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 50, 0, 0) });
+            // The minimap: at the top of the view under the autopilot status with its target rows, right of the flight controls' left-hand column.
+            miniMap = new MiniMapControl { Width = 200, Height = 200, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Margin(160, 150, 0, 0) };
+            flightGrid.AddChild(0, 1, miniMap);
             if (PlayMode == PlayMode.Multiplayer)
             {
                 // Live: the flight joins the session's world; the ATC window opens over the
@@ -149,7 +158,7 @@ namespace Alvatec.InfiniteRunway
                 Action toggle = () =>
                 {
                     atcPage.IsVisible = !atcPage.IsVisible;
-                    controlsPage.IsVisible = !atcPage.IsVisible;
+                    hudPageGrid.IsVisible = !atcPage.IsVisible;
                     if (atcPage.IsVisible)
                         atcPage.NavigatedTo();
                     else
@@ -203,7 +212,7 @@ namespace Alvatec.InfiniteRunway
             }
             bool toMap = !navigationPage.IsVisible;
             navigationPage.IsVisible = toMap;
-            controlsPage.IsVisible = !toMap;
+            hudPageGrid.IsVisible = !toMap;
             if (toMap)
             {
                 navigationPage.NavigatedTo();

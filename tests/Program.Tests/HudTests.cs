@@ -94,6 +94,45 @@ namespace Program.Tests
             page.Destroy();
         }
 
+        /// <summary>
+        /// Drawn: it and every control it lies in are visible.
+        /// </summary>
+        static bool Shown(UIControl control)
+        {
+            return control == null || control.IsVisible && Shown(control.Parent);
+        }
+
+        static void NothingUnderTheMinimap(LoadingPage page)
+        {
+            var map = TestUi.Find<MiniMapControl>(page.mainGrid).Single();
+            var drawn = TestUi.Find<UIControl>(page.mainGrid).Where(c => (c is Button || c is TextBlock) && Shown(c) && c.Parent != map);
+            Assert.DoesNotContain(drawn, c => Shown(map) && c.Bounds.Intersects(map.Bounds));
+        }
+
+        [Fact]
+        public void PagesInTheFlightControlsPlaceAreNotUnderTheMinimapNorLeftUnderTheReplay()
+        {
+            var page = Load(new Situation { StartAltitude = 1000, StartSpeed = 50 });
+            System.Action<string> tap = text =>
+            {
+                TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == text && Shown(b)));
+                Fly(page, 1);
+            };
+            tap("Systems");
+            NothingUnderTheMinimap(page);
+            tap("Back");
+            tap("Autopilot");
+            tap("Autopilot OFF");
+            NothingUnderTheMinimap(page);
+            // The flight controls with the autopilot's targets under its status.
+            tap("Back");
+            NothingUnderTheMinimap(page);
+            tap("Autopilot");
+            tap("Replay");
+            Assert.False(Shown(TestUi.Find<AutopilotPage>(page.mainGrid).Single()));
+            page.Destroy();
+        }
+
         [Fact]
         public void ReadoutShowsTheChosenValueAndKeepsTheChoice()
         {
