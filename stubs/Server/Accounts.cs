@@ -18,10 +18,6 @@ namespace GameServer
         public string LoginID;
         public string DisplayName;
         public string CallSign;
-        /// <summary>The flight time in hours, the landings and the standing the account has earned.</summary>
-        public int FlightTime;
-        public int Landings;
-        public float Standing;
     }
 
     public class Accounts : Area
@@ -179,13 +175,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The details of the caller's account, as a list of one.
+        /// The details of the caller's account, as a list of one: the flight time (whole hours) and
+        /// landings of its logbook rows, and as standing the mean share (percent) of standing that
+        /// the penalties of its flight ratings left, 0 before any rating.
         /// </summary>
         object Info(Call call)
         {
             Account a = CallerAccount(call);
-            return new[] { new { a.Id, UserID = a.Id, IFC = a.CallSign ?? "", Username = a.DisplayName, Name = a.DisplayName, AccountStatus = 0, a.Standing, LandingCount = a.Landings, a.FlightTime,
-                PilotStats = new { TotalFlightTime = a.FlightTime, TotalLandings = a.Landings } } };
+            var records = Server.Area<FlightRecords>();
+            var rows = records.Logbook.Where(row => (string)row["UserID"] == a.UserID).ToList();
+            int hours = (int)(rows.Sum(row => (double)row["TotalTime"]) / 3600), landings = rows.Sum(row => (int)row["LandingCount"]);
+            List<JObject> ratings;
+            float standing = records.Ratings.TryGetValue(a.Id, out ratings) ? ratings.Average(r => 100 * (1 - (float)r["PenaltyRatio"])) : 0;
+            return new[] { new { a.Id, UserID = a.Id, IFC = a.CallSign ?? "", Username = a.DisplayName, Name = a.DisplayName, AccountStatus = 0, Standing = standing, LandingCount = landings, FlightTime = hours,
+                PilotStats = new { TotalFlightTime = hours, TotalLandings = landings } } };
         }
     }
 }

@@ -1,7 +1,8 @@
-// The statistics area of the game server stand-in: the flights and mission scores that signed-in
-// users send (UploadFlight, UploadScore), and the rankings made from them for a time scope (0 this
-// month, 1 the last three months, 2 all time): flight time and landings of all users, the caller's
-// own ranks and totals, and the scores of one mission's leaderboard.
+// The statistics area of the game server stand-in: the mission scores that signed-in users send
+// (UploadScore), and the rankings for a time scope (0 this month, 1 the last three months, 2 all
+// time): flight time and landings of all users from the flights of their logbooks (the flight
+// records area's LogbookEntry rows), the caller's own ranks and totals, and the scores of one
+// mission's leaderboard.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,15 +12,6 @@ namespace GameServer
 {
     public class Statistics : Area
     {
-        public class Flight
-        {
-            public string Username;
-            /// <summary>Seconds.</summary>
-            public double FlightTime;
-            public int Landings;
-            public DateTimeOffset Time;
-        }
-
         public class Score
         {
             public Guid LeaderboardID;
@@ -28,12 +20,10 @@ namespace GameServer
             public DateTimeOffset Time;
         }
 
-        public readonly List<Flight> Flights = new List<Flight>();
         public readonly List<Score> Scores = new List<Score>();
 
         public override void Register(Routes routes)
         {
-            routes.Add("POST", "api/UploadFlight", UploadFlight);
             routes.Add("POST", "api/UploadScore", UploadScore);
             routes.Add("POST", "api/GetFlightRanking", GetFlightRanking);
             routes.Add("POST", "api/GetUserFlightRanking", GetUserFlightRanking);
@@ -61,13 +51,6 @@ namespace GameServer
             return request["Time"] == null ? DateTimeOffset.UtcNow : request["Time"].ToObject<DateTimeOffset>();
         }
 
-        object UploadFlight(Call call)
-        {
-            JToken body = call.Body;
-            Flights.Add(new Flight { Username = CallerName(call), FlightTime = (double)body["FlightTime"], Landings = (int)body["LandingCount"], Time = Time(body) });
-            return new { };
-        }
-
         object UploadScore(Call call)
         {
             JToken body = call.Body;
@@ -76,13 +59,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Each user's totals in the scope: (name, seconds, landings).
+        /// Each user's totals of the logbook flights dated in the scope: (name, seconds, landings).
         /// </summary>
         List<Tuple<string, double, int>> Totals(JToken request)
         {
             DateTimeOffset since = Since(request);
-            return Flights.Where(f => f.Time >= since).GroupBy(f => f.Username)
-                .Select(g => Tuple.Create(g.Key, g.Sum(f => f.FlightTime), g.Sum(f => f.Landings))).ToList();
+            var accounts = Server.Area<Accounts>().All;
+            return Server.Area<FlightRecords>().Logbook.Where(row => (DateTimeOffset)row["Date"] >= since).GroupBy(row => (string)row["UserID"])
+                .Select(g => Tuple.Create(accounts.First(a => a.UserID == g.Key).DisplayName, g.Sum(row => (double)row["TotalTime"]), g.Sum(row => (int)row["LandingCount"]))).ToList();
         }
 
         /// <summary>

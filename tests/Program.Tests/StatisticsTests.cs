@@ -11,6 +11,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
+using Alvatec.InfiniteRunway.Persistent_Data.Cloud;
 using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.Utils;
 using GameServer;
@@ -69,12 +70,13 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// Signs in the account of that display name, which the server is given.
+        /// Signs in the account of that display name, which the server is given the first time.
         /// </summary>
         void SignIn(string displayName)
         {
             string user = "Facebook:" + displayName;
-            server.Area<Accounts>().All.Add(new Account { Id = Guid.NewGuid().ToString("N"), UserID = user, DisplayName = displayName });
+            if (!server.Area<Accounts>().All.Any(a => a.UserID == user))
+                server.Area<Accounts>().All.Add(new Account { Id = Guid.NewGuid().ToString("N"), UserID = user, DisplayName = displayName });
             using (var client = new HttpClient())
             {
                 var login = JToken.Parse(client.PostAsync(Settings.ServerAddress("https://x.example/login/Facebook"), new StringContent("{\"account\":\"" + displayName + "\"}")).Result.Content.ReadAsStringAsync().Result);
@@ -86,12 +88,12 @@ namespace Program.Tests
         [Fact]
         public void TheLeaderboardListsTheServersEntriesInRankOrderWithTheUsersOwnRank()
         {
-            SignIn("Anna");
-            var flights = server.Area<Statistics>().Flights;
-            flights.Add(new Statistics.Flight { Username = "Bob", FlightTime = 7200, Landings = 1, Time = DateTimeOffset.UtcNow });
-            flights.Add(new Statistics.Flight { Username = "Anna", FlightTime = 3600, Landings = 2, Time = DateTimeOffset.UtcNow });
-            flights.Add(new Statistics.Flight { Username = "Anna", FlightTime = 1800, Landings = 3, Time = DateTimeOffset.UtcNow.AddYears(-1) });
-            flights.Add(new Statistics.Flight { Username = "Carl", FlightTime = 600, Landings = 9, Time = DateTimeOffset.UtcNow });
+            // Each pilot's flights reach the cloud logbook as the program sends them; Anna signs in last.
+            foreach (var flight in new[] { ("Bob", 7200, 1, 0), ("Carl", 600, 9, 0), ("Anna", 3600, 2, 0), ("Anna", 1800, 3, -1) })
+            {
+                SignIn(flight.Item1);
+                new SaveLogBookEntry(new LogBookEntry { Date = DateTime.UtcNow.AddYears(flight.Item4), TimeSeconds = flight.Item2, Landings = flight.Item3 }).UploadAsync().Wait();
+            }
 
             var page = TestUi.Show(new GlobalStatisticsPage());
             PageManager.ResetPage(page);
