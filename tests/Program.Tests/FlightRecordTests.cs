@@ -8,6 +8,7 @@ using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
+using Alvatec.InfiniteRunway.UI;
 using GameServer;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json.Linq;
@@ -17,7 +18,8 @@ namespace Program.Tests
 {
     /// <summary>
     /// What a signed-in pilot's flight leaves at the game server stand-in, started in-process at a
-    /// free port: its rating and its logbook entry.
+    /// free port: its rating and its logbook entry, and the figures of the account and the
+    /// leaderboards made from them.
     /// </summary>
     public class FlightRecordTests : IDisposable
     {
@@ -39,6 +41,8 @@ namespace Program.Tests
         public void Dispose()
         {
             server.Dispose();
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
             InfiniteFlightCloudService.SignOut();
             InfiniteFlightCloudService.MobileService = mobileService;
             Settings.AddSetting("ServerAddress", serverAddress);
@@ -59,13 +63,21 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>
+        /// Signs the Facebook account up under that display name, and in.
+        /// </summary>
+        static void SignUp(string account, string displayName)
+        {
+            Settings.AddSetting("SignInAccount", account);
+            Assert.True(AuthenticationManager.Authenticate(AuthProvider.Facebook).Result);
+            InfiniteFlightCloudService.Register(displayName).Wait();
+            Assert.Equal(0, InfiniteFlightCloudService.SignIn("Facebook").Result.ResponseCode);
+        }
+
         [Fact]
         public void SignedInFlightSendsItsRatingAndItsLogbookEntryOnce()
         {
-            Settings.AddSetting("SignInAccount", "logbook");
-            Assert.True(AuthenticationManager.Authenticate(AuthProvider.Facebook).Result);
-            InfiniteFlightCloudService.Register("Logbook Pilot").Wait();
-            Assert.Equal(0, InfiniteFlightCloudService.SignIn("Facebook").Result.ResponseCode);
+            SignUp("logbook", "Logbook Pilot");
             Account account = server.Area<Accounts>().All.Single();
             // A flight that only the cloud has, as from another device.
             var records = server.Area<FlightRecords>();
@@ -87,6 +99,39 @@ namespace Program.Tests
             Assert.Single(LogbookManager.Entries, e => e.Date == flight.Date && e.DepartingAirport == flight.DepartingAirport);
             Assert.Single(records.Logbook, row => (DateTime)row["Date"] == flight.Date && (string)row["OriginAirport"] == flight.DepartingAirport);
             Assert.Equal(ATCFlightAnalyzer.Results.Value, (double)Assert.Single(records.Ratings[account.Id])["Value"]);
+        }
+
+        [Fact]
+        public void AFlightEndedWithALandingCountsOnTheAccountPageAndTheLeaderboard()
+        {
+            SignUp("figures", "Figures Pilot");
+            // This device's logbook holds one earlier flight, of an hour and a half, that the sync sends too.
+            LogbookManager.Entries.Clear();
+            LogbookManager.AddEntry(new LogBookEntry { Date = new DateTime(2020, 6, 1, 9, 0, 0, DateTimeKind.Utc), AircraftModel = "172 Skyhawk", DepartingAirport = "51.47N 0.45W", DestinationAirport = "53.35N 2.27W", TimeSeconds = 5400, Landings = 2 });
+
+            Func<string[]> texts = () => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Where(t => t.IsVisible && t.Text != null).Select(t => t.Text).ToArray();
+            new UIManager(null);
+            var page = TestUi.Navigate(new LoadingPage(PlayMode.SinglePlayer, new Situation { StartAltitude = 20, StartSpeed = 35 }));
+            while (!page.Core.Initialized) PageManager.Update(1 / 60f);
+            foreach (var axis in page.Core.FlightCommands.Axes) axis.OverrideValue = 0;
+            for (int i = 0; i < 1200 && page.Core.FlightAnalyzer.Landings.Count == 0; i++) PageManager.Update(1 / 60f);
+            TestUi.Tap(Strings.BtnEndFlight);
+            double seconds = LogbookManager.Entries.Last().TimeSeconds;
+            Assert.Equal(1, LogbookManager.Entries.Last().Landings);
+            TestUi.WaitUntil(() => server.Area<FlightRecords>().Logbook.Count == 2);
+
+            TestUi.WaitUntil(() => texts().Any(t => t.StartsWith(Strings.Standing)));
+            TestUi.Tap(texts().First(t => t.StartsWith(Strings.Standing)));
+            TestUi.WaitUntil(() => PageManager.CurrentPage is UserAccountPage && texts().Contains("1 " + Strings.Hours) && InfiniteFlightCloudService.Stats?.TotalLandings == 3);
+            Assert.Contains(Strings.Standing + ": 100", texts());
+
+            TestUi.Tap(Strings.Standing + ": 100");
+            PageManager.Update(0);
+            var lists = TestUi.Find<ListBox>(PageManager.CurrentPage.mainGrid);
+            TestUi.WaitUntil(() => lists[0].Items.Count == 1 && lists[1].Items.Count == 1 && texts().Contains(Strings.YourRank + ": " + Strings.FlightTime + " #1 (1:30), " + Strings.Landings + " #1 (3)"));
+            var row = lists[0].Items.Cast<FlightTimeEntry>().Single();
+            Assert.Equal(("Figures Pilot", 5400 + seconds), (row.Username, Math.Round(row.TotalHours * 3600)));
+            Assert.Equal(3, lists[1].Items.Cast<LandingCountEntry>().Single().LandingCount);
         }
     }
 }
