@@ -12,7 +12,6 @@ using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
 using GameServer;
-using Microsoft.WindowsAzure.MobileServices;
 using UIKit;
 using Xunit;
 
@@ -22,43 +21,20 @@ namespace Program.Tests
     /// The cloud account through its pages, against the game server stand-in started in-process at
     /// a free port of this machine that the ServerAddress setting names; alerts are answered OK.
     /// </summary>
-    public class CloudAccountTests : IDisposable
+    public class CloudAccountTests : ServerTests
     {
-        readonly string appData = FileSystem.AppDataRoot;
-        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
-        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
-        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
         readonly List<string> alerts = new List<string>();
-        readonly Server server;
 
-        public CloudAccountTests()
+        public CloudAccountTests() : base("cloud")
         {
-            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("cloud").FullName;
-            server = TestUi.StartServer();
-            new InfiniteFlightCloudService();
             UIAlertView.Answer = alert =>
             {
                 lock (alerts)
                     alerts.Add(alert.Message);
                 return alert.Buttons.Length - 1;
             };
-            new UIManager(null);
             PageManager.ResetPage(new IntroPage());
             PageManager.Update(0);
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-            InfiniteFlightCloudService.SignOut();
-            PageManager.ResetPage(new PageBase());
-            PageManager.Update(0);
-            UIAlertView.Answer = null;
-            InfiniteFlightCloudService.MobileService = mobileService;
-            Settings.AddSetting("ServerAddress", serverAddress);
-            Settings.AddSetting("SignInAccount", signInAccount);
-            // The folder stays: the weights the Live menu loads keep their file there.
-            FileSystem.AppDataRoot = appData;
         }
 
         static T WaitFor<T>(Func<T, bool> done = null) where T : PageBase

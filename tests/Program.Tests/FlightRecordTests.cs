@@ -10,7 +10,6 @@ using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
 using GameServer;
-using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -21,34 +20,10 @@ namespace Program.Tests
     /// free port: its rating and its logbook entry, and the figures of the account and the
     /// leaderboards made from them.
     /// </summary>
-    public class FlightRecordTests : IDisposable
+    public class FlightRecordTests : ServerTests
     {
-        readonly string appData = FileSystem.AppDataRoot;
-        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
-        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
-        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
-        readonly Server server;
-
-        public FlightRecordTests()
+        public FlightRecordTests() : base("records")
         {
-            // The input service keeps the folder it was made in: it is made first, in its own.
-            InputTests.Input();
-            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("records").FullName;
-            server = TestUi.StartServer();
-            new InfiniteFlightCloudService();
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-            PageManager.ResetPage(new PageBase());
-            PageManager.Update(0);
-            InfiniteFlightCloudService.SignOut();
-            InfiniteFlightCloudService.MobileService = mobileService;
-            Settings.AddSetting("ServerAddress", serverAddress);
-            Settings.AddSetting("SignInAccount", signInAccount);
-            Directory.Delete(FileSystem.AppDataRoot, true);
-            FileSystem.AppDataRoot = appData;
         }
 
         static bool Saved(string place)

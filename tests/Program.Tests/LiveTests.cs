@@ -12,7 +12,6 @@ using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.Utils;
 using GameServer;
-using Microsoft.WindowsAzure.MobileServices;
 using StoreKit;
 using UIKit;
 using Xunit;
@@ -25,50 +24,32 @@ namespace Program.Tests
     /// stand-in started in-process; each person is signed up and pays the store by the test's own
     /// call. The other program of a session is a second ATCManager of this process.
     /// </summary>
-    public class LiveTests : IDisposable
+    public class LiveTests : ServerTests
     {
         const float Frame = 1 / 60f;
-        readonly string appData = FileSystem.AppDataRoot;
-        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
-        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
         readonly string keptSituation = LocalSettings.Instance.SharedSituation;
-        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
-        readonly Server server;
         readonly Live live;
 
-        public LiveTests()
+        public LiveTests() : base("live")
         {
-            // The input service keeps the folder it was made in: it is made first, in its own.
-            InputTests.Input();
-            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("live").FullName;
-            server = TestUi.StartServer();
             live = server.Area<Live>();
-            new InfiniteFlightCloudService();
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
             UIAlertView.Answer = alert => alert.Buttons.Length - 1;
-            new UIManager(null);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             if (ATCManager.Instance != null)
                 ATCManager.Instance.Destroy();
             ATCManager.Instance = null;
             PageManager.ResetPage(new PageBase());
             PageManager.Update(0);
-            server.Dispose();
-            InfiniteFlightCloudService.SignOut();
+            base.Dispose();
             InfiniteFlightCloudService.Settings = new CloudSettings();
             InfiniteFlightCloudService.CurrentSession = null;
             Session.MultiplayerSessionID = Guid.Empty;
             SKPaymentQueue.DefaultQueue.Reset();
-            UIAlertView.Answer = null;
-            InfiniteFlightCloudService.MobileService = mobileService;
             LocalSettings.Instance.SharedSituation = keptSituation;
-            Settings.AddSetting("ServerAddress", serverAddress);
-            Settings.AddSetting("SignInAccount", signInAccount);
-            Directory.Delete(FileSystem.AppDataRoot, true);
-            FileSystem.AppDataRoot = appData;
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ using Alvatec.InfiniteRunway.Core.Utils;
 using Alvatec.InfiniteRunway.UI;
 using Alvatec.InfiniteRunway.Utils;
 using GameServer;
-using Microsoft.WindowsAzure.MobileServices;
 using StoreKit;
 using UIKit;
 using Xunit;
@@ -25,25 +24,17 @@ namespace Program.Tests
     /// against the game server stand-in started in-process at a free port and the store stand-in,
     /// which is paid only where a test says so. Alerts are answered and kept.
     /// </summary>
-    public class PurchaseTests : IDisposable
+    public class PurchaseTests : ServerTests
     {
-        readonly string appData = FileSystem.AppDataRoot;
-        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
-        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
         readonly string keptSituation = LocalSettings.Instance.SharedSituation;
-        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
         readonly List<string> alerts = new List<string>();
-        readonly Server server;
         readonly AircraftDataModel spitfire = DynamicList.Aircraft[1];
         readonly AircraftDataModel a380 = DynamicList.Aircraft.Single(a => a.ShortName == "A380");
         readonly string packages;
 
-        public PurchaseTests()
+        public PurchaseTests() : base("purchase", Directory.CreateTempSubdirectory("packages").FullName)
         {
-            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory("purchase").FullName;
-            packages = Path.Combine(FileSystem.AppDataRoot, "packages", "2016.06");
-            server = TestUi.StartServer(Path.GetDirectoryName(packages));
-            new InfiniteFlightCloudService();
+            packages = Path.Combine(server.PackageFolder, "2016.06");
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
             UIAlertView.Answer = alert =>
             {
@@ -51,13 +42,10 @@ namespace Program.Tests
                     alerts.Add(alert.Message);
                 return alert.Buttons.Length - 1;
             };
-            new UIManager(null);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Dispose();
-            InfiniteFlightCloudService.SignOut();
             InfiniteFlightCloudService.Settings = new CloudSettings();
             SKPaymentQueue.DefaultQueue.Reset();
             a380.Downloaded = false;
@@ -65,15 +53,9 @@ namespace Program.Tests
             foreach (string folder in new[] { "Content", "Missions" })
                 if (Directory.Exists(Path.Combine(FileSystem.DocumentsRoot, folder)))
                     Directory.Delete(Path.Combine(FileSystem.DocumentsRoot, folder), true);
-            PageManager.ResetPage(new PageBase());
-            PageManager.Update(0);
-            UIAlertView.Answer = null;
-            InfiniteFlightCloudService.MobileService = mobileService;
             LocalSettings.Instance.SharedSituation = keptSituation;
-            Settings.AddSetting("ServerAddress", serverAddress);
-            Settings.AddSetting("SignInAccount", signInAccount);
-            Directory.Delete(FileSystem.AppDataRoot, true);
-            FileSystem.AppDataRoot = appData;
+            Directory.Delete(Path.GetDirectoryName(packages), true);
+            base.Dispose();
         }
 
         /// <summary>

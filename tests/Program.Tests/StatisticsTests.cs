@@ -26,36 +26,23 @@ namespace Program.Tests
     /// Leaderboards, notices, the daily splash, the service's state and crash reports, against the
     /// game server stand-in started in-process at a free port that the ServerAddress setting names.
     /// </summary>
-    public class StatisticsTests : IDisposable
+    public class StatisticsTests : ServerTests
     {
-        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
-        readonly MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
         readonly TextWriter console = Console.Out;
         readonly StringWriter output = new StringWriter();
-        readonly string packages = Directory.CreateTempSubdirectory("packages").FullName;
-        readonly Server server;
 
-        public StatisticsTests()
+        public StatisticsTests() : base("statistics", Directory.CreateTempSubdirectory("packages").FullName)
         {
-            server = TestUi.StartServer(packages);
-            new InfiniteFlightCloudService();
             Console.SetOut(TextWriter.Synchronized(output));
             UIAlertView.Answer = alert => 0;
-            new UIManager(null);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Dispose();
             Console.SetOut(console);
             InfiniteFlightCloudService.Instance.IsServerDownForMaintenance = false;
-            InfiniteFlightCloudService.SignOut();
-            PageManager.ResetPage(new PageBase());
-            PageManager.Update(0);
-            UIAlertView.Answer = null;
-            InfiniteFlightCloudService.MobileService = mobileService;
-            Settings.AddSetting("ServerAddress", serverAddress);
-            Directory.Delete(packages, true);
+            Directory.Delete(server.PackageFolder, true);
+            base.Dispose();
         }
 
         void WaitUntil(Func<bool> done)
@@ -146,7 +133,7 @@ namespace Program.Tests
         [Fact]
         public void ANewSplashImageIsFetchedOnceAndNoneIsShownWithoutOne()
         {
-            File.WriteAllBytes(Path.Combine(packages, "promo-1.png"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(Path.Combine(server.PackageFolder, "promo-1.png"), new byte[] { 1, 2, 3 });
             server.Area<Status>().Configuration["PromotionImagePath"] = Settings.ServerAddress("https://cdn.example/data/promo-1.png");
 
             DailySplashscreenDownloader.DownloadFile();

@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.Cloud;
+using Alvatec.InfiniteRunway.Core.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 
@@ -100,6 +103,44 @@ namespace Program.Tests
         {
             PageManager.Update(0);
             Tap(System.Linq.Enumerable.First(Find<UIControl>(PageManager.CurrentPage.mainGrid), c => c.IsVisible && c.Bounds.Width > 0 && (c is Button ? ((Button)c).Text : (c as TextBlock)?.Text) == text));
+        }
+    }
+
+    /// <summary>
+    /// Tests against the game server stand-in started in-process at a free port, with the program's
+    /// data in a folder of the test's own; the sign-in, the settings and the page they change are
+    /// put back after each.
+    /// </summary>
+    public abstract class ServerTests : IDisposable
+    {
+        readonly string appData = FileSystem.AppDataRoot;
+        readonly string serverAddress = Settings.Get("ServerAddress", "http://127.0.0.1:5080/");
+        readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
+        readonly Microsoft.WindowsAzure.MobileServices.MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
+        protected readonly GameServer.Server server;
+
+        protected ServerTests(string folder, string packageFolder = null)
+        {
+            // The input service keeps the folder it was made in: it is made first, in its own.
+            InputTests.Input();
+            FileSystem.AppDataRoot = Directory.CreateTempSubdirectory(folder).FullName;
+            server = TestUi.StartServer(packageFolder);
+            new InfiniteFlightCloudService();
+            new UIManager(null);
+        }
+
+        public virtual void Dispose()
+        {
+            server.Dispose();
+            InfiniteFlightCloudService.SignOut();
+            PageManager.ResetPage(new PageBase());
+            PageManager.Update(0);
+            UIKit.UIAlertView.Answer = null;
+            InfiniteFlightCloudService.MobileService = mobileService;
+            Settings.AddSetting("ServerAddress", serverAddress);
+            Settings.AddSetting("SignInAccount", signInAccount);
+            Directory.Delete(FileSystem.AppDataRoot, true);
+            FileSystem.AppDataRoot = appData;
         }
     }
 }
