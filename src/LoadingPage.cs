@@ -161,8 +161,6 @@ namespace Alvatec.InfiniteRunway
                     hudPageGrid.IsVisible = !atcPage.IsVisible;
                     if (atcPage.IsVisible)
                         atcPage.NavigatedTo();
-                    else
-                        controlsPage.NavigatedTo();
                 };
                 atcButton.ButtonClicked += (sender, e) => toggle();
                 InputService.Instance.CommandsManager.ToggleATCWindowCommand.Executing = p => toggle();
@@ -220,7 +218,6 @@ namespace Alvatec.InfiniteRunway
             else
             {
                 navigationPage.NavigatedFrom();
-                controlsPage.NavigatedTo();
             }
             mapButton.Text = toMap ? Strings.BtnFlight : Strings.BtnMap;
         }

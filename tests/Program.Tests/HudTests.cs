@@ -118,6 +118,10 @@ namespace Program.Tests
                 TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == text && Shown(b)));
                 Fly(page, 1);
             };
+            // The map and back again leave the one autopilot status.
+            tap("Map");
+            tap("Flight");
+            Assert.Single(TestUi.Find<AutopilotStatusControl>(page.mainGrid));
             tap("Systems");
             NothingUnderTheMinimap(page);
             tap("Back");
