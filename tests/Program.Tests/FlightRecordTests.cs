@@ -83,7 +83,6 @@ namespace Program.Tests
             LogbookManager.Entries.Clear();
             LogbookManager.AddEntry(new LogBookEntry { Date = new DateTime(2020, 6, 1, 9, 0, 0, DateTimeKind.Utc), AircraftModel = "172 Skyhawk", DepartingAirport = "51.47N 0.45W", DestinationAirport = "53.35N 2.27W", TimeSeconds = 5400, Landings = 2 });
 
-            Func<string[]> texts = () => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Where(t => t.IsVisible && t.Text != null).Select(t => t.Text).ToArray();
             new UIManager(null);
             var page = TestUi.Navigate(new LoadingPage(PlayMode.SinglePlayer, new Situation { StartAltitude = 20, StartSpeed = 35 }));
             while (!page.Core.Initialized) PageManager.Update(1 / 60f);
@@ -94,15 +93,15 @@ namespace Program.Tests
             Assert.Equal(1, LogbookManager.Entries.Last().Landings);
             TestUi.WaitUntil(() => server.Area<FlightRecords>().Logbook.Count == 2);
 
-            TestUi.WaitUntil(() => texts().Any(t => t.StartsWith(Strings.Standing)));
-            TestUi.Tap(texts().First(t => t.StartsWith(Strings.Standing)));
-            TestUi.WaitUntil(() => PageManager.CurrentPage is UserAccountPage && texts().Contains("1 " + Strings.Hours) && InfiniteFlightCloudService.Stats?.TotalLandings == 3);
-            Assert.Contains(Strings.Standing + ": 100", texts());
+            TestUi.WaitUntil(() => TestUi.Texts().Any(t => t.StartsWith(Strings.Standing)));
+            TestUi.Tap(TestUi.Texts().First(t => t.StartsWith(Strings.Standing)));
+            TestUi.WaitUntil(() => PageManager.CurrentPage is UserAccountPage && TestUi.Texts().Contains("1 " + Strings.Hours) && InfiniteFlightCloudService.Stats?.TotalLandings == 3);
+            Assert.Contains(Strings.Standing + ": 100", TestUi.Texts());
 
             TestUi.Tap(Strings.Standing + ": 100");
             PageManager.Update(0);
             var lists = TestUi.Find<ListBox>(PageManager.CurrentPage.mainGrid);
-            TestUi.WaitUntil(() => lists[0].Items.Count == 1 && lists[1].Items.Count == 1 && texts().Contains(Strings.YourRank + ": " + Strings.FlightTime + " #1 (1:30), " + Strings.Landings + " #1 (3)"));
+            TestUi.WaitUntil(() => lists[0].Items.Count == 1 && lists[1].Items.Count == 1 && TestUi.Texts().Contains(Strings.YourRank + ": " + Strings.FlightTime + " #1 (1:30), " + Strings.Landings + " #1 (3)"));
             var row = lists[0].Items.Cast<FlightTimeEntry>().Single();
             Assert.Equal(("Figures Pilot", 5400 + seconds), (row.Username, Math.Round(row.TotalHours * 3600)));
             Assert.Equal(3, lists[1].Items.Cast<LandingCountEntry>().Single().LandingCount);

@@ -32,7 +32,6 @@ namespace Program.Tests
         {
             live = server.Area<Live>();
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
-            UIAlertView.Answer = alert => alert.Buttons.Length - 1;
         }
 
         public override void Dispose()

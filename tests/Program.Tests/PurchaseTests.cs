@@ -24,7 +24,6 @@ namespace Program.Tests
     public class PurchaseTests : ServerTests
     {
         readonly string keptSituation = LocalSettings.Instance.SharedSituation;
-        readonly List<string> alerts = new List<string>();
         readonly AircraftDataModel spitfire = DynamicList.Aircraft[1];
         readonly AircraftDataModel a380 = DynamicList.Aircraft.Single(a => a.ShortName == "A380");
         readonly string packages;
@@ -33,12 +32,6 @@ namespace Program.Tests
         {
             packages = Path.Combine(server.PackageFolder, "2016.06");
             LocalSettings.Instance.SharedSituation = new Situation().Serialize();
-            UIAlertView.Answer = alert =>
-            {
-                lock (alerts)
-                    alerts.Add(alert.Message);
-                return alert.Buttons.Length - 1;
-            };
         }
 
         public override void Dispose()
@@ -120,7 +113,7 @@ namespace Program.Tests
         {
             SKPaymentQueue.DefaultQueue.PayNext(spitfire.ID.ToString());
             Buy(spitfire);
-            TestUi.WaitUntil(() => TestUi.Find<TextBlock>(PageManager.CurrentPage.mainGrid).Any(t => t.IsVisible && t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed)));
+            TestUi.WaitUntil(() => TestUi.Texts().Any(t => t.StartsWith(Strings.PurchaseFailed)));
             Assert.False(spitfire.IsPurchased);
 
             Account account = SignUp("cid");

@@ -97,6 +97,14 @@ namespace Program.Tests
         }
 
         /// <summary>
+        /// The texts of the current page's visible text blocks.
+        /// </summary>
+        internal static IEnumerable<string> Texts()
+        {
+            return System.Linq.Enumerable.Select(Find<TextBlock>(PageManager.CurrentPage.mainGrid).FindAll(t => t.IsVisible && t.Text != null), t => t.Text);
+        }
+
+        /// <summary>
         /// Taps the visible button or text of the current page that shows text.
         /// </summary>
         internal static void Tap(string text)
@@ -109,7 +117,7 @@ namespace Program.Tests
     /// <summary>
     /// Tests against the game server stand-in started in-process at a free port, with the program's
     /// data in a folder of the test's own; the sign-in, the settings and the page they change are
-    /// put back after each.
+    /// put back after each. Alerts are answered with their last button and their messages kept.
     /// </summary>
     public abstract class ServerTests : IDisposable
     {
@@ -118,6 +126,7 @@ namespace Program.Tests
         readonly string signInAccount = Settings.Get("SignInAccount", Environment.UserName);
         readonly Microsoft.WindowsAzure.MobileServices.MobileServiceClient mobileService = InfiniteFlightCloudService.MobileService;
         protected readonly GameServer.Server server;
+        protected readonly List<string> alerts = new List<string>();
 
         protected ServerTests(string folder, string packageFolder = null)
         {
@@ -127,6 +136,12 @@ namespace Program.Tests
             server = TestUi.StartServer(packageFolder);
             new InfiniteFlightCloudService();
             new UIManager(null);
+            UIKit.UIAlertView.Answer = alert =>
+            {
+                lock (alerts)
+                    alerts.Add(alert.Message);
+                return alert.Buttons.Length - 1;
+            };
         }
 
         public virtual void Dispose()
