@@ -172,12 +172,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoreSubmittedSuccessfully += value;
       }
 
       remove
       {
-
+        scoreSubmittedSuccessfully -= value;
       }
     }
 
@@ -189,12 +189,12 @@ namespace Alvatec.InfiniteRunway
     {
       add
       {
-
+        scoreSubmissionFailed += value;
       }
 
       remove
       {
-
+        scoreSubmissionFailed -= value;
       }
     }
 
@@ -622,6 +622,8 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     private GameItem[] gameItems;
     private List<Guid> purchasedItems = new List<Guid>();
+    private EventHandler<ScoreSubmissionEventArgs> scoreSubmittedSuccessfully = IgnoreScoreSubmittedSuccessfully;
+    private EventHandler<ScoreSubmissionEventArgs> scoreSubmissionFailed = IgnoreScoreSubmissionFailed;
     private EventHandler<ScoresRetrievedEventArgs> scoresRetrievedSuccessfully = IgnoreScoresRetrievedSuccessfully;
     private EventHandler scoresRetrievalFailed = IgnoreScoresRetrievalFailed;
     private EventHandler<FlightRankingRetrievedEventArgs> flightRankingRetrievedSuccessfully = IgnoreFlightRankingRetrievedSuccessfully;
@@ -729,6 +731,17 @@ namespace Alvatec.InfiniteRunway
     }
 
     /// <summary>
+    /// Raises the event for the score the server took, or its failure when there was no answer.
+    /// </summary>
+    protected void OnScoreSubmitted(UploadScoreResponse response)
+    {
+      if (response == null)
+        scoreSubmissionFailed(this, new ScoreSubmissionEventArgs());
+      else
+        scoreSubmittedSuccessfully(this, new ScoreSubmissionEventArgs());
+    }
+
+    /// <summary>
     /// The OnGameItemPurchaseFailed protected method raises the event that there was
     /// a failure while attempting to purchase a game item. It can be for a variety
     /// of reasons.
@@ -832,6 +845,14 @@ namespace Alvatec.InfiniteRunway
     /// (one mission) from the server.
     /// </summary>
     public virtual void GetScores(Guid leaderboardID, TimeScope scope)
+    {
+    }
+
+    /// <summary>
+    /// The SubmitScore function is designed to send the user's score of one leaderboard
+    /// (one mission) to the server.
+    /// </summary>
+    public virtual void SubmitScore(Guid leaderboardID, double score)
     {
     }
 

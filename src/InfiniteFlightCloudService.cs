@@ -365,6 +365,11 @@ namespace Alvatec.InfiniteRunway
 			OnScoresRetrieved(response == null ? null : response.Items);
 		}
 
+		public override async void SubmitScore(Guid leaderboardID, double score)
+		{
+			OnScoreSubmitted(await Request<UploadScoreResponse>("UploadScore", new UploadScoreRequest { LeaderboardID = leaderboardID, Value1 = score }));
+		}
+
 		/// <summary>
 		/// Posts a request to the service's API of that name; null when there is no answer.
 		/// </summary>

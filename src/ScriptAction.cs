@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Alvatec.InfiniteRunway;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.InfiniteRunway.UI;
+using Alvatec.InfiniteRunway.Utils;
 using Alvatec.Scripting;
 
 namespace Alvatec.Scripting
@@ -74,7 +76,8 @@ namespace Alvatec.Scripting
         }
 
         /// <summary>
-        /// Ends the script once: it shows its result in OnCompleted.
+        /// Ends the script once: it shows its result in OnCompleted. A mission's score then goes to
+        /// its leaderboard, for a signed-in pilot.
         /// </summary>
         public void Complete()
         {
@@ -82,6 +85,10 @@ namespace Alvatec.Scripting
                 return;
             this.IsCompleted = true;
             this.OnCompleted();
+            object id;
+            Mission mission = this.Attributes.TryGetValue("MissionID", out id) ? DI.Aircraft.missions.FirstOrDefault(m => m.ID == (Guid)id) : null;
+            if (mission != null && mission.LeaderboardID != Guid.Empty && CloudService.UserState.IsAuthenticated)
+                CloudService.Instance.SubmitScore(mission.LeaderboardID, this.Score);
         }
 
         /// <summary>

@@ -197,12 +197,14 @@ namespace InfiniteFlight
 			public global::System.Guid LeaderboardID
 			{
 				set { this.leaderboardID = value; }
+				get { return this.leaderboardID; }
 			}
 
 			[global::System.Runtime.Serialization.DataMemberAttribute()]
 			public double Value1
 			{
 				set { this.value1 = value; }
+				get { return this.value1; }
 			}
 
 			[global::System.Runtime.Serialization.DataMemberAttribute()]

@@ -95,12 +95,13 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// The aircraft let down onto the runway 300 m past its threshold: from a metre up on the
-        /// centreline, and from 12 m up 15 m to its side.
+        /// The easy smooth landing mission, the aircraft let down onto the runway 300 m past its
+        /// threshold: from a metre up on the centreline, and from 12 m up 15 m to its side.
         /// </summary>
-        static float Land(float height, float offCentre)
+        internal static float Land(float height, float offCentre)
         {
-            var script = new SmoothLandingcriptEasy();
+            ShippedMissions();
+            var script = new SmoothLandingcriptEasy { MissionID = new Guid("a1aed087-f8c8-5302-8dcc-fee700b9f4f8") };
             var core = Fly(script, new Situation());
             var runway = core.AirportManager.StartLocations[0];
             double angle = MathHelper.ToRadians(runway.Heading), metersPerDegree = 6371000 * Math.PI / 180;

@@ -91,19 +91,22 @@ namespace Program.Tests
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).First(b => b.Text == Strings.TimeScopeNow));
             WaitUntil(() => lists[0].Items.Cast<FlightTimeEntry>().Any(e => e.Username == "Anna" && e.TotalHours == 1));
 
-            var mission = new Mission { Description = "Night landing", LeaderboardID = Guid.NewGuid() };
-            DI.Aircraft.missions.Add(mission);
+            // A signed-in pilot's mission score reaches the mission's leaderboard when it completes.
+            LiveTests.SignUp("dora", false);
+            bool sent = false;
+            CloudService.Instance.ScoreSubmittedSuccessfully += (sender, e) => sent = true;
+            int score = (int)MissionTests.Land(0.2f, 0);
+            WaitUntil(() => sent);
+            var mission = DI.Aircraft.missions.First(m => m.Name == "Smooth landing (easy)");
             server.Area<Statistics>().Scores.Add(new Statistics.Score { LeaderboardID = mission.LeaderboardID, Username = "Bob", Value1 = 80, Time = DateTimeOffset.UtcNow });
-            server.Area<Statistics>().Scores.Add(new Statistics.Score { LeaderboardID = mission.LeaderboardID, Username = "Carl", Value1 = 95, Time = DateTimeOffset.UtcNow });
             page = TestUi.Show(new GlobalStatisticsPage());
             PageManager.ResetPage(page);
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).First(b => b.Text == Strings.Missions));
             PageManager.Update(0);
             lists = TestUi.Find<ListBox>(page.mainGrid);
-            TestUi.Tap(lists[2].GetItemBounds(0).Center.ToVector2());
+            TestUi.Tap(lists[2].GetItemBounds(lists[2].Items.IndexOf(mission)).Center.ToVector2());
             WaitUntil(() => lists[3].Items.Count == 2);
-            DI.Aircraft.missions.Remove(mission);
-            Assert.Equal(new[] { "Carl", "Bob" }, lists[3].Items.Cast<MissionRankingEntry>().Select(e => e.Username));
+            Assert.Equal(new[] { "dora Pilot " + score, "Bob 80" }, lists[3].Items.Cast<MissionRankingEntry>().Select(e => e.Username + " " + e.Score));
         }
 
         [Fact]
