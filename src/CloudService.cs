@@ -110,16 +110,18 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public event EventHandler AuthenticationCompleted
     {
-      // The add and remove accessors are empty, so subscribing or unsubscribing never stores a
-      // handler and the event has nothing to invoke.
       add
       {
+        authenticationCompleted += value;
       }
 
       remove
       {
+        authenticationCompleted -= value;
       }
     }
+
+    EventHandler authenticationCompleted = IgnoreAuthenticationCompleted;
 
     /// <summary>
     /// This event is raised when authentication failed for an unexpected reason
@@ -680,6 +682,7 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     protected void OnAuthenticationCompleted()
     {
+      authenticationCompleted(this, EventArgs.Empty);
     }
 
     /// <summary>

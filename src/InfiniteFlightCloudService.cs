@@ -251,6 +251,7 @@ namespace Alvatec.InfiniteRunway
 				await LoadUserInfo();
 				// What the user owns is the service's to say.
 				await currentCloudService.UpdateGameItems();
+				currentCloudService.OnAuthenticationCompleted();
 			}
 			return signIn;
 		}

@@ -174,7 +174,7 @@ namespace Alvatec.InfiniteRunway
         #region Commands
         void CloudService_AuthenticationCompleted(object sender, EventArgs e)
         {
-            UpdateControls();
+            LoadAccount();
         }
         #endregion
         #region Updates

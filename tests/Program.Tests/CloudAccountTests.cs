@@ -58,7 +58,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SignUpThenSignInReachesTheAccountPageWithTheNameAndTheNextStartIsSignedIn()
+        public void SignUpReachesTheAccountPageTheNextStartIsSignedInAndTheAccountPagesOwnSignInShowsTheStanding()
         {
             SignUp("anna", "Anna Pilot");
             WaitFor<UserAccountPage>(p => TestUi.Texts().Contains("Anna Pilot") && TestUi.Texts().Contains("Grade 5"));
@@ -68,11 +68,10 @@ namespace Program.Tests
 
             new InfiniteFlightCloudService();
             Assert.True(InfiniteFlightCloudService.UserState.IsAuthenticated);
-            InfiniteFlightCloudService.SignOut();
 
-            PageManager.ResetPage(new ConnectionPage());
+            TestUi.Tap("LOGOUT");
             TestUi.Tap(Strings.SignInWithFacebook);
-            WaitFor<UserAccountPage>(p => TestUi.Texts().Contains("Anna Pilot"));
+            WaitFor<UserAccountPage>(p => TestUi.Texts().Contains("Anna Pilot") && TestUi.Texts().Contains(Strings.Standing + ": 0"));
         }
 
         [Fact]
