@@ -115,12 +115,14 @@ namespace Alvatec.InfiniteRunway.UI
             destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Region", Binding = "Region", Percentage = 2, HasStar = true });
             destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Destination Airport", Binding = "DestinationAirport", Percentage = 4, HasStar = true });
             destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "Airplanes", Binding = "AirplaneCount", Percentage = 2, HasStar = true });
-            destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = "ATC", BindingStringFormat = "", Percentage = 4, HasStar = true });
+            for (int i = 0; i < 5; i++)
+                destinationAirportDataGrid.Columns.Add(new DataGridColumnDefinition { Header = i == 0 ? "ATC" : "", BindingStringFormat = "", Percentage = 0.8, HasStar = true });
             destinationAirportDataGrid.HeaderForeground = UIResources.AccentColor2;
             destinationAirportDataGrid.BackgroundColor = UIResources.BackgroundColor2;
             destinationAirportDataGrid.RowHeight = 48f;
             destinationAirportDataGrid.SelectedIndexChanged += destinationAirportDataGrid_SelectedIndexChanged;
             destinationAirportDataGrid.CellTapped += destinationAirportDataGrid_CellTapped;
+            destinationAirportDataGrid.CellRendering += destinationAirportDataGrid_CellRendering;
             AddChild(destinationAirportDataGrid);
             
             refreshButton = new Button();
@@ -208,7 +210,8 @@ namespace Alvatec.InfiniteRunway.UI
 
         /// <summary>
         /// Draws a 14x20 icon centred in the cell for columns 3 to 7: ground, tower, approach,
-        /// departure and center, purple when active and line-coloured when not.
+        /// departure and center, purple when active and line-coloured when not; the other columns'
+        /// text as the grid draws it.
         /// </summary>
         private void destinationAirportDataGrid_CellRendering(DataGrid grid, RenderingContext context, object item, string value, DataGridColumnDefinition column, Rectangle rowBounds, int columnIndex, Rectangle cellBounds, Color foreground)
         {
@@ -238,6 +241,11 @@ namespace Alvatec.InfiniteRunway.UI
                 {
                     context.Draw(UIResources.ATCCenter, bounds, flightScheduleItem.Center ? Color.Purple : UIResources.LineColor);
                 }
+            }
+            else
+            {
+                cellBounds.Inflate(-6, 0);
+                context.DrawString(grid.Font, grid.FontSize, value, cellBounds, column.HorizontalAlignment, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, foreground);
             }
         }
 
