@@ -13,7 +13,13 @@ namespace Alvatec.InfiniteRunway
     /// </summary>
     public partial class Scenery
     {
-        public string Id { get; set; }
+        /// <summary>
+        /// The region's short name, as the job board lists it.
+        /// </summary>
+        public string Id
+        {
+            get { return this.Name; }
+        }
 
         /// <summary>
         /// The region is sold and downloaded under its definition's identifier.

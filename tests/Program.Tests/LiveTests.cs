@@ -226,8 +226,8 @@ namespace Program.Tests
             TestUi.WaitUntil(() => TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid).Count == 1);
             var rows = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox.Items;
             TestUi.WaitUntil(() => rows.Count == 2);
-            Assert.Equal(new[] { airports[1].Name + " 2 A380|A380", airports[0].Name + " 1 A380" },
-                rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
+            Assert.Equal(new[] { "San Francisco " + airports[1].Name + " 2 A380|A380", "San Francisco " + airports[0].Name + " 1 A380" },
+                rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.Region + " " + r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
 
             // The first airport tapped, its tower taken: the board shows the tower open there.
             var list = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox;
