@@ -93,10 +93,13 @@ namespace Program.Tests
 
             // A signed-in pilot's mission score reaches the mission's leaderboard when it completes.
             LiveTests.SignUp("dora", false);
+            LogbookManager.Entries.Clear();
             bool sent = false;
             CloudService.Instance.ScoreSubmittedSuccessfully += (sender, e) => sent = true;
             int score = (int)MissionTests.Land(0.2f, 0);
             WaitUntil(() => sent);
+            // The flight's logbook sync, 3 s after its rating, is let end while the server is up.
+            WaitUntil(() => output.ToString().Contains("GET /tables/LogbookEntry"));
             var mission = DI.Aircraft.missions.First(m => m.Name == "Smooth landing (easy)");
             server.Area<Statistics>().Scores.Add(new Statistics.Score { LeaderboardID = mission.LeaderboardID, Username = "Bob", Value1 = 80, Time = DateTimeOffset.UtcNow });
             page = TestUi.Show(new GlobalStatisticsPage());
