@@ -89,10 +89,13 @@ namespace Alvatec.InfiniteRunway
 
 				foreach ( var word in words )
 				{
-					// Broken pieces are added straight to lines, so they never share a line with
-					// the words around them.
+					// Broken pieces are added straight to lines, after the line pending before
+					// them, so they never share a line with the words around them.
 					if ( context.MeasureString ( word, FontSize ).X > maxSize )
 					{
+						if ( currentLine != String.Empty )
+							lines.Add ( currentLine.TrimEnd ( ' ' ) );
+						currentLine = String.Empty;
 						String subString = String.Empty;
 						foreach ( var c in word )
 						{

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
 using Microsoft.Xna.Framework;
@@ -50,6 +53,17 @@ namespace Program.Tests
             grid.Update(0);
             Assert.False(child.IsVisible);
             Assert.Equal(300, child.Bounds.Width);
+        }
+
+        [Fact]
+        public void WrappedWordsBeforeAWordBrokenForTheWidthStayBeforeIt()
+        {
+            var block = new TextBlock { TextWrapping = Alvatec.Framework.Threading.TextWrapping.Wrap, FontSize = 20 };
+            var context = (RenderingContext)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RenderingContext));
+            typeof(TextBlock).GetMethod("RebuildLines", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(block, new object[] { context, "go to " + new string('x', 30), new Rectangle(0, 0, 200, 30) });
+            var lines = (List<string>)typeof(TextBlock).GetField("lines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(block);
+            Assert.Equal("go to", lines[0]);
+            Assert.Equal(new string('x', 30), string.Concat(lines.Skip(1)));
         }
 
         static (Grid grid, Button left, Button right, int[] clicks) TwoButtons()
