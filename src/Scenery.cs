@@ -278,11 +278,14 @@ namespace Alvatec.InfiniteRunway
 
                     if (tileData != null)
                     {
-                        // The "elevations" tree and elevationsFeatures are recreated for every
-                        // tile that is found.
-                        features["elevations"] = new RTree<SceneryFeature>();
+                        // The "elevations" tree and elevationsFeatures are created at the first
+                        // tile that is found and gather the elevations of every tile.
+                        if (!features.ContainsKey("elevations"))
+                        {
+                            features["elevations"] = new RTree<SceneryFeature>();
 
-                        elevationsFeatures = new List<SceneryFeature>();
+                            elevationsFeatures = new List<SceneryFeature>();
+                        }
 
                         for (var o = 0; o < tileData.Count; ++o)
                         {

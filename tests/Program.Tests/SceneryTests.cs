@@ -158,6 +158,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void EveryTileOfARegionKeepsItsElevations()
+        {
+            var folder = Path.Combine(FileSystem.DocumentsRoot, Scenery.SceneryRoot + "Two.pack");
+            Directory.CreateDirectory(folder);
+            foreach (var x in new[] { -122, -121 })
+            {
+                var tile = new TileData { Bounds = new RectangleD(x, 37, 1, 1) };
+                byte e = (byte)-x;
+                tile.AddLayer(new RasterLayer { Type = LayerType.Elevation, Width = 2, Height = 2, Data = new byte[] { e, 0, e, 0, e, 0, e, 0 } });
+                TileProcessor.Write(Path.Combine(folder, "Two+37" + x + ".su2"), tile);
+            }
+            var scenery = new Scenery { Definition = new SceneryDefinition { SceneryFiles = new[] { "Two.pack" }, Bounds = new RectangleD(-122.5, 36.5, 2, 1) } };
+            scenery.Initialize();
+            Assert.Equal((122f, 121f), (scenery.GetElevation(37.5, -121.5), scenery.GetElevation(37.5, -120.5)));
+        }
+
+        [Fact]
         public void LatitudeLongitudeAltitudeSurviveTheWayToEarthCentredCoordinatesAndBack()
         {
             var lla = new Coordinate(MathHelper.ToRadians(45), MathHelper.ToRadians(10)) { Altitude = 1000 };
