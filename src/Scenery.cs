@@ -425,6 +425,7 @@ namespace Alvatec.InfiniteRunway
                     (float)Terrain.Instance.Producer.TileBounds.Left,
                     (float)Terrain.Instance.Producer.TileBounds.Top,
                     tileSize + 1.0f, tileSize + 1.0f);
+                this.terrainLayerEffect.Parameters["AlphaMap"].GetValueTexture2D().Dispose();
             }
         }
 
