@@ -29,6 +29,7 @@ namespace Alvatec.InfiniteRunway
         private string _fontFamily;
         private float _fontSize;
         private int pressIndex;
+        private int pressTime;
         private int updates;
         protected int moveSampleCount;
         protected float totalTraveledDistance;
@@ -373,9 +374,8 @@ namespace Alvatec.InfiniteRunway
             {
                 this.totalTraveledDistance = 0.0f;
                 this.moveSampleCount = 0;
-                // pressIndex holds the press's touch index, so this compares tick count with an
-                // index rather than a timestamp.
-                if (Environment.TickCount - this.pressIndex <= 900)
+                // Fires once the finger has been held for more than 900 ms since it was pressed.
+                if (Environment.TickCount - this.pressTime <= 900)
                     return;
                 this.OnLongPress(new TouchActionEventArgs(0, new Vector2(), false));
                 this.longPressCalled = true;
@@ -481,6 +481,7 @@ namespace Alvatec.InfiniteRunway
                 this.hasMoved = false;
             this.longPressCalled = false;
             this.pressIndex = e.Index;
+            this.pressTime = Environment.TickCount;
             this.totalTraveledDistance = 0.0f;
             this.moveSampleCount = 0;
         }
