@@ -98,7 +98,7 @@ namespace Alvatec.InfiniteRunway
                 var height = imageBounds.Height;
 
                 // The longer side fills the bounds. For example, a 100x50 image in 80x80 bounds
-                // gets height 40 and is moved down by 20. Wide images are centred only vertically.
+                // gets height 40 and is moved down by 20; a tall image is moved right the same way.
                 if (imageRatio > 1.0f)
                 {
                     height = (int)(width / imageRatio);
@@ -108,6 +108,7 @@ namespace Alvatec.InfiniteRunway
                     width = (int)(height * imageRatio);
                 }
 
+                x += (imageBounds.Width - width) / 2;
                 y += (imageBounds.Height - height) / 2;
 
                 // When aspect is preserved, the sprite batch translation is added to the position.
