@@ -43,7 +43,7 @@ namespace Alvatec.InfiniteRunway
 		/// </summary>
 		[ PropertyName ( "Show Airways", "Show Airways in the Map",2 )]
 		[DataMember]
-		public bool ShowAirways { set { showAirways = value; } }
+		public bool ShowAirways { get { return showAirways; } set { showAirways = value; } }
 		/// <summary>
 		/// The properties from here on have no DataMember, so their values are not kept in
 		/// serialized settings.
