@@ -361,7 +361,7 @@ namespace Alvatec.InfiniteRunway
     private void TuneToATCFrequency(CallParameter[] callParameter)
     {
       double frequency;
-      if (!ATCManager.Instance.TryTuneToHighestFrequency(out frequency))
+      if (ATCManager.Instance.TryTuneToHighestFrequency(out frequency))
       {
         SendCurrentFrequencyInfo();
       }

@@ -103,7 +103,7 @@ namespace Alvatec.InfiniteRunway.Core
       string str = new string(chars, 0, state.decoder.GetChars(state.buffer, 0, read, chars, 0));
       state.sb.Append(str);
 
-      if (!state.readingData && read > 1)
+      if (!state.readingData)
       {
         if (str.IndexOf((char)state.StartWrap) >= 0)
           state.readingData = true;

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Alvatec.Framework;
 using Alvatec.InfiniteRunway;
+using Alvatec.InfiniteRunway.ATC;
 using Alvatec.InfiniteRunway.Cloud;
 using Alvatec.InfiniteRunway.Core;
 using Alvatec.Inputs;
@@ -134,15 +135,22 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheWeatherCommandGivesTheReportOfTheSessionsStationNearestThePlaceAsked()
+        public void TheWeatherCommandGivesTheReportOfTheSessionsStationNearestThePlaceAskedAndTuningGivesTheFrequencyTuned()
         {
             using var live = new LiveTests();
             SessionWeatherTests.JoinSessionWith("apw", new WeatherSettings { GlobalOverride = "KHAF 141200Z 09005G15KT 9999 FEW012 BKN030 15/10 Q1013" });
             ATCManager program = ATCManager.Instance = LiveTests.Join("APW1");
             program.DownloadWeatherUpdates(new[] { "KHAF" });
             TestUi.WaitUntil(() => program.GetWeatherReport(37.5f, -122.5f, 0) != null, program);
-            string reply = Ask(Connect(Constants.ipPortValue), "<C Name=\"SendWeatherInformation\"><P Name=\"Latitude\">37.5</P><P Name=\"Longitude\">-122.5</P><P Name=\"Altitude\">900</P><P Name=\"CallbackID\">7</P></C>");
+            var stream = Connect(Constants.ipPortValue);
+            string reply = Ask(stream, "<C Name=\"SendWeatherInformation\"><P Name=\"Latitude\">37.5</P><P Name=\"Longitude\">-122.5</P><P Name=\"Altitude\">900</P><P Name=\"CallbackID\">7</P></C>");
             Assert.Contains("<Name>WeatherReports</Name><Value>&lt;CallbackID&gt;7&lt;/CallbackID&gt;&lt;WeatherReport&gt;&lt;Altitude&gt;900&lt;/Altitude&gt;&lt;WindDegrees&gt;90&lt;/WindDegrees&gt;&lt;Visibility&gt;10000&lt;/Visibility&gt;&lt;WindSpeed&gt;5&lt;/WindSpeed&gt;&lt;Temperature&gt;15&lt;/Temperature&gt;&lt;Dewpoint&gt;10&lt;/Dewpoint&gt;&lt;ReportType&gt;METAR&lt;/ReportType&gt;&lt;Altimeter&gt;1013&lt;/Altimeter&gt;&lt;RadarStation&gt;KHAF&lt;/RadarStation&gt;", reply);
+
+            var tower = new ATCManager();
+            tower.Connect(new WorldEntity { CallSign = "KHAF Tower", Role = ATCEntityType.TWR, FrequencyID = Guid.NewGuid(), Airport = "KHAF" });
+            TestUi.WaitUntil(() => program.ActiveFacilities.Length == 1, program, tower);
+            Assert.Contains("&lt;StationName&gt;KHAF Tower&lt;/StationName&gt;", Ask(stream, "<C Name=\"TuneToATCFrequency\"/>"));
+            tower.Destroy();
             InfiniteFlightCloudService.SignOut();
         }
 
@@ -150,7 +158,9 @@ namespace Program.Tests
         public void SplitMessageIsJoinedAndUnknownCommandsRunAsPython()
         {
             var stream = Connect(Constants.ipPortValue);
-            Send(stream, "\0<Commands><C Name=\"GetVa");
+            Send(stream, "\0");
+            Thread.Sleep(200);
+            Send(stream, "<Commands><C Name=\"GetVa");
             Thread.Sleep(200);
             Send(stream, "lue\"><P Name=\"Aircraft.FlightCommands.RollAxis.Sensitivity\"/></C>");
             Thread.Sleep(200);
