@@ -41,11 +41,11 @@ namespace Alvatec.IFAPI
     {
         private APIResult _result;
         [DataMember]
-        public APIResult Result { set { _result = value; } }
+        public APIResult Result { get { return _result; } set { _result = value; } }
 
         private string _type;
         [DataMember]
-        public string Type { set { _type = value; } }
+        public string Type { get { return _type; } set { _type = value; } }
     }
 
     [DataContract]
@@ -53,27 +53,27 @@ namespace Alvatec.IFAPI
     {
         private string _appVersion;
         [DataMember]
-        public string AppVersion { set { _appVersion = value; } }
+        public string AppVersion { get { return _appVersion; } set { _appVersion = value; } }
 
         private string _apiVersion;
         [DataMember]
-        public string ApiVersion { set { _apiVersion = value; } }
+        public string ApiVersion { get { return _apiVersion; } set { _apiVersion = value; } }
 
         private string _loggedInUser;
         [DataMember]
-        public string LoggedInUser { set { _loggedInUser = value; } }
+        public string LoggedInUser { get { return _loggedInUser; } set { _loggedInUser = value; } }
 
         private int _displayWidth;
         [DataMember]
-        public int DisplayWidth { set { _displayWidth = value; } }
+        public int DisplayWidth { get { return _displayWidth; } set { _displayWidth = value; } }
 
         private int _displayHeight;
         [DataMember]
-        public int DisplayHeight { set { _displayHeight = value; } }
+        public int DisplayHeight { get { return _displayHeight; } set { _displayHeight = value; } }
 
         private string _deviceName;
         [DataMember]
-        public string DeviceName { set { _deviceName = value; } }
+        public string DeviceName { get { return _deviceName; } set { _deviceName = value; } }
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ namespace Alvatec.IFAPI
     {
         private string _type;
         [DataMember]
-        public string Type { set { _type = value; } }
+        public string Type { get { return _type; } set { _type = value; } }
 
         /// <summary>
         /// Longitude is declared before Latitude here, the reverse of APIWaypoint; without Order
@@ -93,11 +93,11 @@ namespace Alvatec.IFAPI
         /// </summary>
         private double _longitude;
         [DataMember]
-        public double Longitude { set { _longitude = value; } }
+        public double Longitude { get { return _longitude; } set { _longitude = value; } }
 
         private double _latitude;
         [DataMember]
-        public double Latitude { set { _latitude = value; } }
+        public double Latitude { get { return _latitude; } set { _latitude = value; } }
 
         /// <summary>
         /// Kept as an int, so the value has no fractional part on the wire; both sides must agree
@@ -105,18 +105,18 @@ namespace Alvatec.IFAPI
         /// </summary>
         private int _integerFrequency;
         [DataMember]
-        public int IntegerFrequency { set { _integerFrequency = value; } }
+        public int IntegerFrequency { get { return _integerFrequency; } set { _integerFrequency = value; } }
 
         /// <summary>
         /// Guid is a value type, so an unset ID is still sent rather than left out.
         /// </summary>
         private Guid _frequencyID;
         [DataMember]
-        public Guid FrequencyID { set { _frequencyID = value; } }
+        public Guid FrequencyID { get { return _frequencyID; } set { _frequencyID = value; } }
 
         private string _facilityCode;
         [DataMember]
-        public string FacilityCode { set { _facilityCode = value; } }
+        public string FacilityCode { get { return _facilityCode; } set { _facilityCode = value; } }
 
         /// <summary>
         /// The frequency tuned (MHz), its station and the airport of its facility, as the current
@@ -132,7 +132,7 @@ namespace Alvatec.IFAPI
     {
         private APIFrequencyInfo[] _frequencies;
         [DataMember]
-        public APIFrequencyInfo[] Frequencies { set { _frequencies = value; } }
+        public APIFrequencyInfo[] Frequencies { get { return _frequencies; } set { _frequencies = value; } }
     }
 
     [DataContract]
@@ -173,7 +173,7 @@ namespace Alvatec.IFAPI
         /// </summary>
         private APIWaypoint[] _waypoints;
         [DataMember]
-        public APIWaypoint[] Waypoints { set { _waypoints = value; } }
+        public APIWaypoint[] Waypoints { get { return _waypoints; } set { _waypoints = value; } }
     }
 
     [DataContract]
@@ -181,35 +181,35 @@ namespace Alvatec.IFAPI
     {
         private bool _received;
         [DataMember]
-        public bool Received { set { _received = value; } }
+        public bool Received { get { return _received; } set { _received = value; } }
 
         private Guid _emitterID;
         [DataMember]
-        public Guid EmitterID { set { _emitterID = value; } }
+        public Guid EmitterID { get { return _emitterID; } set { _emitterID = value; } }
 
         private string _emitterUserName;
         [DataMember]
-        public string EmitterUserName { set { _emitterUserName = value; } }
+        public string EmitterUserName { get { return _emitterUserName; } set { _emitterUserName = value; } }
 
         private string _emitterCallsign;
         [DataMember]
-        public string EmitterCallsign { set { _emitterCallsign = value; } }
+        public string EmitterCallsign { get { return _emitterCallsign; } set { _emitterCallsign = value; } }
 
         private string _message;
         [DataMember]
-        public string Message { set { _message = value; } }
+        public string Message { get { return _message; } set { _message = value; } }
 
         private string _synthesizableMessage;
         [DataMember]
-        public string SynthesizableMessage { set { _synthesizableMessage = value; } }
+        public string SynthesizableMessage { get { return _synthesizableMessage; } set { _synthesizableMessage = value; } }
 
         private Guid _frequencyID;
         [DataMember]
-        public Guid FrequencyID { set { _frequencyID = value; } }
+        public Guid FrequencyID { get { return _frequencyID; } set { _frequencyID = value; } }
 
         private string _frequencyName;
         [DataMember]
-        public string FrequencyName { set { _frequencyName = value; } }
+        public string FrequencyName { get { return _frequencyName; } set { _frequencyName = value; } }
     }
 
     [DataContract]
@@ -236,6 +236,7 @@ namespace Alvatec.IFAPI
         [DataMember]
         public string Command
         {
+            get { return _commandName; }
             set { _commandName = value; }
         }
 
@@ -245,7 +246,7 @@ namespace Alvatec.IFAPI
         /// </summary>
         private CallParameter[] _parameters;
         [DataMember]
-        public CallParameter[] Parameters { set { _parameters = value; } }
+        public CallParameter[] Parameters { get { return _parameters; } set { _parameters = value; } }
     }
 
     [DataContract]
@@ -260,6 +261,7 @@ namespace Alvatec.IFAPI
         [DataMember]
         public CallParameter[] Parameters
         {
+            get { return _parameters; }
             set { _parameters = value; }
         }
     }
@@ -269,7 +271,7 @@ namespace Alvatec.IFAPI
     {
         private WeatherReport[] _reports;
         [DataMember]
-        public WeatherReport[] Reports { set { _reports = value; } }
+        public WeatherReport[] Reports { get { return _reports; } set { _reports = value; } }
     }
 
 #if LIVE
@@ -281,6 +283,7 @@ namespace Alvatec.IFAPI
         [DataMember]
         public AirplaneInfo[] Airplanes
         {
+            get { return _airplanes; }
             set { _airplanes = value; }
         }
     }
@@ -291,7 +294,7 @@ namespace Alvatec.IFAPI
     {
         private FacilityInfo[] _facilities;
         [DataMember]
-        public FacilityInfo[] Facilities { set { _facilities = value; } }
+        public FacilityInfo[] Facilities { get { return _facilities; } set { _facilities = value; } }
     }
 
     /// <summary>
@@ -302,31 +305,31 @@ namespace Alvatec.IFAPI
     {
         private string _type;
         [DataMember]
-        public string Type { set { _type = value; } }
+        public string Type { get { return _type; } set { _type = value; } }
 
         private string _name;
         [DataMember]
-        public string Name { set { _name = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
 
         private int _integerFrequency;
         [DataMember]
-        public int IntegerFrequency { set { _integerFrequency = value; } }
+        public int IntegerFrequency { get { return _integerFrequency; } set { _integerFrequency = value; } }
 
         private string _airportName;
         [DataMember]
-        public string AirportName { set { _airportName = value; } }
+        public string AirportName { get { return _airportName; } set { _airportName = value; } }
 
         private Guid _id;
         [DataMember]
-        public Guid ID { set { _id = value; } }
+        public Guid ID { get { return _id; } set { _id = value; } }
 
         private string _username;
         [DataMember]
-        public string Username { set { _username = value; } }
+        public string Username { get { return _username; } set { _username = value; } }
 
         private Guid _userID;
         [DataMember]
-        public Guid UserID { set { _userID = value; } }
+        public Guid UserID { get { return _userID; } set { _userID = value; } }
 
         /// <summary>
         /// Only the name marks this as UTC; the setter stores the value as given, without
@@ -334,7 +337,7 @@ namespace Alvatec.IFAPI
         /// </summary>
         private DateTime _startTimeUTC;
         [DataMember]
-        public DateTime StartTimeUTC { set { _startTimeUTC = value; } }
+        public DateTime StartTimeUTC { get { return _startTimeUTC; } set { _startTimeUTC = value; } }
     }
 
     [DataContract]
@@ -356,7 +359,7 @@ namespace Alvatec.IFAPI
     {
         private ATCMessage[] _atcMessages;
         [DataMember]
-        public ATCMessage[] ATCMessages { set { _atcMessages = value; } }
+        public ATCMessage[] ATCMessages { get { return _atcMessages; } set { _atcMessages = value; } }
     }
     #endregion
 }

@@ -8,7 +8,7 @@ namespace Alvatec.IFAPI
         private APIATCAirplane[] _airplanes;
 
         [DataMember]
-        public APIATCAirplane[] Airplanes { set { _airplanes = value; } }
+        public APIATCAirplane[] Airplanes { get { return _airplanes; } set { _airplanes = value; } }
     }
 
     [DataContract()]
@@ -27,36 +27,36 @@ namespace Alvatec.IFAPI
         private string _userId;
 
         [DataMember]
-        public double Latitude { set { _latitude = value; } }
+        public double Latitude { get { return _latitude; } set { _latitude = value; } }
 
         [DataMember]
-        public double Longitude { set { _longitude = value; } }
+        public double Longitude { get { return _longitude; } set { _longitude = value; } }
 
         [DataMember]
-        public float Altitude { set { _altitude = value; } }
+        public float Altitude { get { return _altitude; } set { _altitude = value; } }
 
         [DataMember]
-        public int VerticalSpeed { set { _verticalSpeed = value; } }
+        public int VerticalSpeed { get { return _verticalSpeed; } set { _verticalSpeed = value; } }
 
         [DataMember]
-        public int Heading { set { _heading = value; } }
+        public int Heading { get { return _heading; } set { _heading = value; } }
 
         [DataMember]
-        public int Velocity { set { _velocity = value; } }
+        public int Velocity { get { return _velocity; } set { _velocity = value; } }
 
         [DataMember]
-        public string Name { set { _name = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
 
         [DataMember]
-        public string ID { set { _id = value; } }
+        public string ID { get { return _id; } set { _id = value; } }
 
         [DataMember]
-        public string FlightID { set { _flightId = value; } }
+        public string FlightID { get { return _flightId; } set { _flightId = value; } }
 
         [DataMember]
-        public string LiveryID { set { _liveryId = value; } }
+        public string LiveryID { get { return _liveryId; } set { _liveryId = value; } }
 
         [DataMember]
-        public string UserID { set { _userId = value; } }
+        public string UserID { get { return _userId; } set { _userId = value; } }
     }
 }

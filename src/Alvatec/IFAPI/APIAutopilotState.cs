@@ -19,35 +19,36 @@ namespace Alvatec.IFAPI
         private bool _eapproach = false;
 
         [DataMember(Name = "EnableBankAngle")]
-		public bool EnableBankAngle { set { _ebankAngle = value; } }
+		public bool EnableBankAngle { get { return _ebankAngle; } set { _ebankAngle = value; } }
 
         [DataMember(Name = "EnableHeading")]
-		public bool EnableHeading { set { _eheading = value; } }
+		public bool EnableHeading { get { return _eheading; } set { _eheading = value; } }
 
         [DataMember(Name = "EnableClimbRate")]
-		public bool EnableClimbRate { set { _eclimbrate = value; } }
+		public bool EnableClimbRate { get { return _eclimbrate; } set { _eclimbrate = value; } }
 
         [DataMember(Name="EnableAltitude")]
-		public bool EnableAltitude { set { _ealtitude = value; } }
+		public bool EnableAltitude { get { return _ealtitude; } set { _ealtitude = value; } }
 
         [DataMember(Name="EnableSpeed")]
-		public bool EnableSpeed { set { _espeed = value; } }
+		public bool EnableSpeed { get { return _espeed; } set { _espeed = value; } }
 
         [DataMember(Name="TargetHeading")]
-		public float TargetHeading { set { _headingTarget = value; } }
+		public float TargetHeading { get { return _headingTarget; } set { _headingTarget = value; } }
 
         [DataMember(Name = "TargetClimbRate")]
-		public float TargetClimbRate { set { _climbRateTarget = value; } }
+		public float TargetClimbRate { get { return _climbRateTarget; } set { _climbRateTarget = value; } }
 
         [DataMember(Name = "TargetAltitude")]
-		public float TargetAltitude { set { _altitudeTarget = value; } }
+		public float TargetAltitude { get { return _altitudeTarget; } set { _altitudeTarget = value; } }
 
         [DataMember(Name = "TargetSpeed")]
-		public float TargetSpeed { set { _speedTarget = value; } }
+		public float TargetSpeed { get { return _speedTarget; } set { _speedTarget = value; } }
 
         [DataMember(Name="EnableApproach")]
 		public bool EnableApproach
 		{
+			get { return _eapproach; }
 			set {_eapproach = value;}
 		}
 	}
