@@ -209,7 +209,7 @@ namespace Alvatec.InfiniteRunway
                 motionItems.Add(item);
             }
 
-            // Only one row listens at a time; the other axis rows drop their motion snapshots.
+            // Only one row listens at a time; the other axis rows end their pending binding.
             foreach (var controlSetupItem in ((ContainerControl)Parent).Children.Where(c => c is GameControlsAxisSetup).ToList())
             {
                 GameControlsAxisSetup activeSetup = (GameControlsAxisSetup)controlSetupItem;
@@ -325,6 +325,9 @@ namespace Alvatec.InfiniteRunway
         private void EndBinding()
         {
             motionItems.Clear();
+            assignmentPending = false;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            UpdateDataContext();
         }
 
         public override void Render(RenderingContext context)

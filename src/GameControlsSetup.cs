@@ -163,12 +163,12 @@ namespace Alvatec.InfiniteRunway
                 motionItems.Add(item);
             }
 
-            // Ends the pending binding only on rows whose command is still unassigned.
+            // Only one row waits for a key at a time; the others end their pending binding.
             foreach (var controlSetupItem in ((ContainerControl)Parent).Children.Where(c => (c is GameControlsKeySetup) && (c != this)))
             {
                 GameControlsKeySetup activeSetup = (GameControlsKeySetup)controlSetupItem;
 
-                if (activeSetup != this && !InputService.Instance.CommandsManager.IsSimulatorCommandAssigned(activeSetup.simulatorCommand))
+                if (activeSetup != this)
                 {
                     activeSetup.EndBinding();
                 }
@@ -346,6 +346,9 @@ namespace Alvatec.InfiniteRunway
         private void EndBinding()
         {
             motionItems.Clear();
+            assignmentPending = false;
+            KeyboardDevice.Instance.ButtonPressed -= Keyboard_ButtonPressed;
+            UpdateDataContext();
         }
 
         public override void Render(RenderingContext context)

@@ -95,13 +95,18 @@ namespace Program.Tests
             GameControlsSetupPage page = Open<GameControlsSetupPage>("Controls");
             InputService input = InputService.Instance;
             Assert.True(input.DisableCommands);
-            SimulatorCommand rollLeft = input.CommandsManager.RollLeftCommand;
-            TextBlock primary = TestUi.Find<TextBlock>(TestUi.Find<GameControlsKeySetup>(page.mainGrid).Single(r => r.DataContext == rollLeft))[1];
+            SimulatorCommand rollLeft = input.CommandsManager.RollLeftCommand, rollRight = input.CommandsManager.RollRightCommand;
+            Func<SimulatorCommand, TextBlock> primaryOf = c => TestUi.Find<TextBlock>(TestUi.Find<GameControlsKeySetup>(page.mainGrid).Single(r => r.DataContext == c))[1];
+            TextBlock primary = primaryOf(rollLeft);
+            string right = input.CommandsManager.Commands[rollRight];
 
+            // A row tapped before another no longer waits for the key.
+            TestUi.Tap(primaryOf(rollRight));
             TestUi.Tap(primary);
             input.Keyboard.Update(new KeyboardState(Keys.LeftControl));
             input.Keyboard.Update(new KeyboardState(Keys.LeftControl, Keys.F3));
             Assert.Equal("LeftControl + F3", primary.Text);
+            Assert.Equal(right, primaryOf(rollRight).Text);
             input.Keyboard.Update(new KeyboardState());
             Open<SettingsPage>("Back");
             Assert.False(input.DisableCommands);
