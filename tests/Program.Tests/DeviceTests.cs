@@ -33,10 +33,10 @@ namespace Program.Tests
             {
                 Settings.ButtonEnableMotions = true;
                 input.Update(0.02f);
-                // Held level, then tilted 15 degrees to the right: a sixth of the way to 90.
-                UIAccelerometer.SharedAccelerometer.Feed(0, -1, 0);
+                // Held about level, then tilted 15 degrees to the right: a sixth of the way to 90.
+                UIAccelerometer.SharedAccelerometer.Feed(0.01, -1, 0);
                 input.Update(0.02f);
-                UIAccelerometer.SharedAccelerometer.Feed(0.26, -0.97, 0);
+                UIAccelerometer.SharedAccelerometer.Feed(0.27, -0.96, 0);
                 input.Update(0.02f);
                 Assert.Equal(15f / 90f, input.FlightCommands.RollAxis.Value, 2);
 

@@ -19,6 +19,7 @@ namespace Alvatec.Inputs
 		/// </summary>
 		float currentPitch = 0f;
 		float currentRoll;
+		bool motionsEnabled;
 		List<IControllerAxis> axes;
 		List<IControllerPOV> povControllers;
 		public List<IControllerAxis> Axes
@@ -98,16 +99,17 @@ namespace Alvatec.Inputs
 			};
 		}
 		/// <summary>
-		/// Calibration is called on every update while motion is enabled in Settings. A tilt of
+		/// Calibration is called on the first update once motion is enabled in Settings. A tilt of
 		/// 90 degrees either way is the full deflection of an axis; with motion off (Tilt to Fly)
 		/// the axes rest centred.
 		/// </summary>
 		void UpdateValuesFromAccelerometer()
 		{
-			if (Settings.ButtonEnableMotions)
+			if (Settings.ButtonEnableMotions && !this.motionsEnabled)
 			{
 				MotionHelper.Motion.Calibrate();
 			}
+			this.motionsEnabled = Settings.ButtonEnableMotions;
 			AttitudeData attitude = Settings.ButtonEnableMotions ? MotionHelper.Motion.AttitudeData : null;
 			this.currentPitch = attitude == null ? 0f : attitude.Pitch;
 			this.currentRoll = attitude == null ? 0f : attitude.Roll;
