@@ -125,10 +125,10 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public void CreateSimpleElevatorTrimAction(float trim, float time)
         {
-            var axis = this.Aircraft.FlightCommands.ElevatorTrimAxis;
+            FlightCommandAxis axis = null;
             float from = 0;
             var action = this.CreateAction(0, time / 1000, null);
-            action.Started = a => from = axis.Value;
+            action.Started = a => from = (axis = this.Aircraft.FlightCommands.ElevatorTrimAxis).Value;
             action.Attach(a => axis.OverrideValue = from + (trim - from) * Math.Min(1, a.Time * 1000 / time));
         }
 

@@ -46,9 +46,8 @@ namespace Alvatec.InfiniteRunway
 
         public override void Start()
         {
-            // Subclasses assign actionRemove before calling base.Start, but this line replaces
-            // their version.
-            this.actionRemove = delegate(ScriptAction action)
+            // Subclasses assign actionRemove before calling base.Start; theirs is kept.
+            this.actionRemove ??= delegate(ScriptAction action)
             {
                 this.flightPlan.NextAction();
             };

@@ -199,6 +199,19 @@ namespace Program.Tests
         }
     
         [Fact]
+        public void SpitfireFormationGateRunsTheVariantsOwnHandler()
+        {
+            bool shown = DynamicConsole.IsVisible;
+            var core = Fly(new MediumSpitfireFormationFlightScript(), new Situation());
+            Run(core, 1);
+            // The leg to O'HARE V ends; its altitude gate then completes at once.
+            InfiniteRunwayGame.Actions.First().Complete();
+            Run(core, 2 * Frame);
+            Assert.NotEqual(shown, DynamicConsole.IsVisible);
+            End(core);
+        }
+
+        [Fact]
         public void AirlineApproachStartsOverItsFixAndTheControllerCallsOffTheProfile()
         {
             var script = new SKW5378();
