@@ -18,7 +18,7 @@ namespace Alvatec.InfiniteRunway.Core
       for (int i = 0; i < _pathInfo.Count; i++)
       {
         bool assignable = typeof(IConvertible).IsAssignableFrom(
-          _pathInfo[i].PropertyInfo.PropertyType);
+          Nullable.GetUnderlyingType(_pathInfo[i].PropertyInfo.PropertyType) ?? _pathInfo[i].PropertyInfo.PropertyType);
 
         if (assignable)
         {

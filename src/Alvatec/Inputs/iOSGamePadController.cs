@@ -48,6 +48,7 @@ namespace Alvatec.Inputs
 		{
 			this.buttons = new List<iOSGamePadButton>();
 			this.axes = new List<iOSGamePadAxis>();
+			this.povControllers = new List<iOSGamePadPovController>();
 			this.Controller = controller;
 			if (this.controller.Gamepad != null)
 			{
@@ -94,7 +95,6 @@ namespace Alvatec.Inputs
 		{
 			get
 			{
-				// povControllers is never assigned in this class, so this returns null.
 				return this.povControllers;
 			}
 		}
