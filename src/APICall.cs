@@ -68,8 +68,12 @@ namespace Alvatec.InfiniteRunway
         public async Task<LoginResult> Authenticate(string email, string password)
         {
             // The login body is JSON with the email sent in the username field.
-            var response = JsonConvert.DeserializeObject<LoginResponse>(await MakePostRequest("users/login",
-                            JsonConvert.SerializeObject(new LoginRequest() { username = email, password = password })));
+            var reply = await MakePostRequest("users/login",
+                            JsonConvert.SerializeObject(new LoginRequest() { username = email, password = password }));
+            // A failed status gives no reply: the login failed.
+            if (reply == null)
+                return new LoginResult() { Code = (int)SignInResponseCode.Failed };
+            var response = JsonConvert.DeserializeObject<LoginResponse>(reply);
 
             // Code 0 means success; any other code is passed back with the server's message and no
             // user.
@@ -79,13 +83,14 @@ namespace Alvatec.InfiniteRunway
                 // on the shared client must already be valid.
                 var userDetails = await GetUserDetails();
 
-                // The first details entry is used throughout; an empty array makes FirstOrDefault
-                // return null and every property read here throws.
+                // The first details entry is used throughout; with none the login failed.
+                if (userDetails.Length == 0)
+                    return new LoginResult() { Code = (int)SignInResponseCode.Failed };
                 var user = new User()
                 {
                     Id = userDetails.FirstOrDefault().Id,
                     CallSign =
-                        userDetails.FirstOrDefault().IFC.All(char.IsDigit)
+                        (userDetails.FirstOrDefault().IFC ?? "").All(char.IsDigit)
                             ? userDetails.FirstOrDefault().Username
                             : userDetails.FirstOrDefault().IFC,
                     DisplayName = userDetails.FirstOrDefault().Username,
@@ -112,7 +117,7 @@ namespace Alvatec.InfiniteRunway
             // The server reply is deserialized as is; an empty or null reply yields null rather
             // than the empty array declared above.
             var response = await MakePostRequest("sessions/current", JsonConvert.SerializeObject(sessionsRequest));
-            return JsonConvert.DeserializeObject<SessionInfo[]>(response); 
+            return response == null ? null : JsonConvert.DeserializeObject<SessionInfo[]>(response); 
         }
 
         /// <summary>
@@ -375,6 +380,8 @@ namespace Alvatec.InfiniteRunway
         {
             var result = PurchaseRegistrationResponseCode.Failed;
             var response = await MakePostRequest("subscription/register", JsonConvert.SerializeObject(purchases));
+            if (response == null)
+                return result;
             var dr = JsonConvert.DeserializeObject<PurchaseResponse>(response);
 
             // Codes 0, 1 and 2 map to registered, restored and APNs error; any other code counts

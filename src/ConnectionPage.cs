@@ -265,11 +265,20 @@ namespace Alvatec.InfiniteRunway
                     break;
             }
 
-            // Obtain Auth Credentials
-            if (!await AuthenticationManager.Authenticate(authProvider))
-                return;
+            SignInResponse response;
+            try
+            {
+                // Obtain Auth Credentials
+                if (!await AuthenticationManager.Authenticate(authProvider))
+                    return;
 
-            SignInResponse response = await InfiniteFlightCloudService.SignIn(provider);
+                response = await InfiniteFlightCloudService.SignIn(provider);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show(Strings.UnableConnectIF, Strings.Error);
+                return;
+            }
 
             // Handle response
             switch ((SignInResponseCode)response.ResponseCode)

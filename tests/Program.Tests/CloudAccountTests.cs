@@ -75,6 +75,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void WhatTheServerRefusesOrCannotAnswerEndsAsAFailure()
+        {
+            // The stand-in serves no e-mail login nor purchase registration.
+            Assert.Equal((int)SignInResponseCode.Failed, new ApiCall().Authenticate("eve@example.com", "secret").Result.Code);
+            Assert.Equal(PurchaseRegistrationResponseCode.Failed, new ApiCall().RegisterPurchases().Result);
+            server.Dispose();
+            PageManager.ResetPage(new ConnectionPage());
+            TestUi.Tap(Strings.SignUpLink);
+            TestUi.Tap(Strings.SignUpWithFacebook);
+            WaitForAlert(Strings.UnableConnectIF);
+        }
+
+        [Fact]
         public void ARefusedDisplayNameLeadsToTheDisplayNamePage()
         {
             var first = SignUp("bob", "x");
