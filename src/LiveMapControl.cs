@@ -101,8 +101,8 @@ namespace Alvatec.InfiniteRunway
 		}
 
 		/// <summary>
-		/// Stamps every known aircraft with the current time. It then adds or moves one animation
-		/// per online player that has a position.
+		/// Adds or moves, and stamps with the current time, one animation per online player that
+		/// has a position.
 		/// </summary>
 		private void RefreshData()
 		{
@@ -111,7 +111,6 @@ namespace Alvatec.InfiniteRunway
 			{
 				foreach (MapAirplaneAnimation ac in animations)
 				{
-					ac.Time = animTime;
 					index++;
 				}
 			}
@@ -203,8 +202,8 @@ namespace Alvatec.InfiniteRunway
 				timeout = 0.250f;
 				RefreshData();
 			}
-			// Entries whose stamp has passed 1 are dropped.
-			List<MapAirplaneAnimation> toRemove = animations.Where(x => x.Time > 1f).ToList();
+			// Entries no refresh has seen for a second are dropped.
+			List<MapAirplaneAnimation> toRemove = animations.Where(x => animTime - x.Time > 1f).ToList();
 
 
 			foreach (var tr in toRemove.ToList())
@@ -291,7 +290,7 @@ namespace Alvatec.InfiniteRunway
 				}
 				for (int i = 0; i < an.ID.Length; i++)
 				{
-					DrawFont((layer2index + 1 < layer2.Length && an.Message[layer2index + 1] != ' ') ? heightColor : UIResources.AccentColor * an.Opacity, atcTextFont, layer2[layer2index], an.Position * MapWidth, new Vector2(index * CharWidth, 25), context);
+					DrawFont((layer2index + 1 < layer2.Length && layer2[layer2index + 1] != ' ') ? heightColor : UIResources.AccentColor * an.Opacity, atcTextFont, layer2[layer2index], an.Position * MapWidth, new Vector2(index * CharWidth, 25), context);
 					
 					DrawFont(Color.White * an.Opacity, atcTextFont, layer2index < layer1.Length ? layer1[layer2index] : ' ', an.Position * MapWidth, new Vector2(index * CharWidth, 25), context);
 					index++;

@@ -285,7 +285,13 @@ namespace Program.Tests
             TestUi.WaitUntil(() => { map.Update(0.1f); return LiveMapControl.LiveStatus.PlayersOnline.Count == 1; });
             PlayerOnline player = LiveMapControl.LiveStatus.PlayersOnline[0];
             Assert.Equal("JOE1 joe Pilot 37.6", player.ID + " " + player.Message + " " + player.PositionCenter.Value.Latitude.ToString("0.0"));
+            // He stays past the map's first second, and fades out once he has left.
+            var shown = (System.Collections.Generic.List<MapAirplaneAnimation>)typeof(LiveMapControl).GetField("animations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            for (int i = 0; i < 20; i++)
+                map.Update(0.1f);
+            Assert.Single(shown);
             pilot.Destroy();
+            TestUi.WaitUntil(() => { map.Update(0.1f); return shown.Count == 0; });
             LiveMapControl.LiveStatus.PlayersOnline.Clear();
         }
 
