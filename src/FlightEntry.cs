@@ -14,11 +14,11 @@ namespace Alvatec.InfiniteRunway
     /// Nullable, so a flight with no known position can still be sent, with null coordinates.
     /// </summary>
     [DataMember]
-    public double? Latitude { set { latitude = value; } }
+    public double? Latitude { get { return latitude; } set { latitude = value; } }
     private double? latitude;
 
     [DataMember]
-    public double? Longitude { set { longitude = value; } }
+    public double? Longitude { get { return longitude; } set { longitude = value; } }
     private double? longitude;
 
     /// <summary>

@@ -5,10 +5,9 @@ namespace Alvatec.InfiniteRunway
 	public class FlightUploadedEventArgs : EventArgs
 	{
 		/// <summary>
-		/// Settable from anywhere but readable only inside this class, because the getter is
-		/// private.
+		/// The uploaded flight's id.
 		/// </summary>
-		public Guid ID { set; private get; }
+		public Guid ID { set; get; }
 
 		/// <summary>
 		/// The logbook entry of the flight.

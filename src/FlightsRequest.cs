@@ -13,11 +13,10 @@ namespace Alvatec.InfiniteRunway
     public Guid SessionID { get; set; }
 
     /// <summary>
-    /// Only stored in a private field; with no getter the value is not read back out by the
-    /// serializer.
+    /// Whether only the flights' positions are asked for.
     /// </summary>
     [DataMember]
-    public bool PositionsOnly { set { positionsOnly = value; } }
+    public bool PositionsOnly { get { return positionsOnly; } set { positionsOnly = value; } }
     private bool positionsOnly;
   }
 }
