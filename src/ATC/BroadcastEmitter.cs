@@ -23,41 +23,48 @@ namespace Alvatec.InfiniteRunway.ATC
             // Throws at construction if the configured broadcast address cannot be parsed.
             this.ip = new IPEndPoint(IPAddress.Parse(ConnectionSettings.Instance.Broadcastv4Address), port);
 
-            this.client = new UdpClient();
+            this.client = new UdpClient { EnableBroadcast = true };
 
             this.senderLock = new ReaderWriterLockSlim();
         }
 
         /// <summary>
-        /// Fire-and-forget: async void means exceptions from the send surface on the thread pool
-        /// and the caller cannot await completion.
+        /// Sends on the thread pool; a failed send faults the task returned, for the caller to
+        /// await or leave.
         /// </summary>
-        public async void SendDataAsync(string str)
+        public async Task SendDataAsync(string str)
         {
             await Task.Run(delegate
             {
                 // The write lock serialises sends from both the async and sync paths against
-                // Dispose closing the client; an exception from Send leaves the lock held, because
-                // the lock is not released in a finally block.
+                // Dispose closing the client; it is let go even when Send throws.
                 this.senderLock.EnterWriteLock();
+                try
+                {
+                    byte[] buffer = Encoding.UTF8.GetBytes(str);
 
-                byte[] buffer = Encoding.UTF8.GetBytes(str);
-
-                this.client.Send(buffer, buffer.Length, this.ip);
-
-                this.senderLock.ExitWriteLock();
+                    this.client.Send(buffer, buffer.Length, this.ip);
+                }
+                finally
+                {
+                    this.senderLock.ExitWriteLock();
+                }
             });
         }
 
         public void SendData(string str)
         {
             this.senderLock.EnterWriteLock();
+            try
+            {
+                byte[] buffer = Encoding.UTF8.GetBytes(str);
 
-            byte[] buffer = Encoding.UTF8.GetBytes(str);
-
-            this.client.Send(buffer, buffer.Length, this.ip);
-
-            this.senderLock.ExitWriteLock();
+                this.client.Send(buffer, buffer.Length, this.ip);
+            }
+            finally
+            {
+                this.senderLock.ExitWriteLock();
+            }
         }
 
         /// <summary>
@@ -66,9 +73,15 @@ namespace Alvatec.InfiniteRunway.ATC
         public void Dispose()
         {
             this.senderLock.EnterWriteLock();
-            this.client.Close();
-            this.client = null;
-            this.senderLock.ExitWriteLock();
+            try
+            {
+                this.client.Close();
+                this.client = null;
+            }
+            finally
+            {
+                this.senderLock.ExitWriteLock();
+            }
         }
     }
 }

@@ -323,5 +323,21 @@ namespace Program.Tests
             TestUi.WaitUntil(() => failed == 2, program, signedOut);
             Assert.Empty(live.Sessions[0].Members);
         }
+
+        [Fact]
+        public void ABroadcastTooLongForADatagramFailsAndTheNextIsStillSent()
+        {
+            var receiver = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+            string address = ConnectionSettings.Instance.Broadcastv4Address;
+            Settings.AddSetting("Broadcastv4Address", "127.0.0.1");
+            var emitter = new BroadcastEmitter(((System.Net.IPEndPoint)receiver.Client.LocalEndPoint).Port);
+            Settings.AddSetting("Broadcastv4Address", address);
+            Assert.Throws<System.Net.Sockets.SocketException>(() => emitter.SendData(new string('x', 70000)));
+            Assert.True(System.Threading.Tasks.Task.Run(() => emitter.SendData("next")).Wait(5000));
+            System.Net.IPEndPoint from = null;
+            Assert.Equal("next", System.Text.Encoding.UTF8.GetString(receiver.Receive(ref from)));
+            emitter.Dispose();
+            receiver.Dispose();
+        }
     }
 }
