@@ -320,9 +320,8 @@ namespace Alvatec.InfiniteRunway.UI
 
                     InfiniteFlightCloudService.Client.GetFlightPositions().ContinueWith((flightPositionTask) =>
                     {
-                        // A null result leaves updatePending true, so every later refresh is
-                        // ignored.
-                        if (flightPositionTask.Result != null)
+                        // A failed fetch or a null result ends the refresh with no rows.
+                        if (flightPositionTask.IsCompletedSuccessfully && flightPositionTask.Result != null)
                         {
                             RefreshATCList();
                             Dictionary<string, int> airportCount = new Dictionary<string, int>();
@@ -369,9 +368,9 @@ namespace Alvatec.InfiniteRunway.UI
                                             }
                                         }
 
-                                        // A session counts only when its latitude, longitude and
-                                        // station type are all present.
-                                        if (sessionTask.Result != null && sessionTask.Result.Latitude.HasValue && sessionTask.Result.Longitude.HasValue && sessionTask.Result.StationType.HasValue)
+                                        // A session counts only when it was fetched and its
+                                        // latitude, longitude and station type are all present.
+                                        if (sessionTask.IsCompletedSuccessfully && sessionTask.Result != null && sessionTask.Result.Latitude.HasValue && sessionTask.Result.Longitude.HasValue && sessionTask.Result.StationType.HasValue)
                                         {
                                             // Finds the session's airport by exact coordinate
                                             // equality after widening to double, so any rounding
@@ -472,17 +471,22 @@ namespace Alvatec.InfiniteRunway.UI
                                 task.MoveNext();
                             });
                         }
+                        else
+                        {
+                            updatePending = false;
+                        }
                     });
                 }
             }
         }
 
         /// <summary>
-        /// Fetches the facilities open now; on the fetch's own thread, which waits for it.
+        /// Fetches the facilities open now; on the fetch's own thread, which waits for it. A failed
+        /// fetch keeps the facilities known.
         /// </summary>
         private void RefreshATCList()
         {
-            InfiniteFlightCloudService.RefreshActiveATCFacilities().Wait();
+            System.Threading.Tasks.Task.WaitAny(InfiniteFlightCloudService.RefreshActiveATCFacilities());
         }
 
         private class AirportStats

@@ -228,6 +228,16 @@ namespace Program.Tests
             TestUi.WaitUntil(() => rows.Count == 2);
             Assert.Equal(new[] { "San Francisco " + airports[1].Name + " 2 A380|A380", "San Francisco " + airports[0].Name + " 1 A380" },
                 rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.Region + " " + r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
+            // Behind a network's sign-in page, which answers the service's requests with a page of
+            // its own, a refresh finds nothing; the next, with the service back, finds the flights.
+            var home = TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid)[0];
+            var service = InfiniteFlightCloudService.MobileService;
+            server.PackageFolder = FileSystem.AppDataRoot;
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(FileSystem.AppDataRoot, "api")).FullName, "GetFlightPositions"), "<html>Sign in</html>");
+            InfiniteFlightCloudService.MobileService = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Settings.Get("ServerAddress", "") + "data/", "key");
+            TestUi.WaitUntil(() => { home.RefreshDashboard(true); return rows.Count == 0; });
+            InfiniteFlightCloudService.MobileService = service;
+            TestUi.WaitUntil(() => { if (rows.Count == 2) return true; home.RefreshDashboard(true); return false; });
 
             // The first airport tapped, its tower taken: the board shows the tower open there.
             var list = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox;
