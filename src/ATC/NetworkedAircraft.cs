@@ -162,12 +162,12 @@ namespace Alvatec.InfiniteRunway.ATC
 
                 lock (obj)
                 {
-                    // Runs the label and colour setup only on first load or after a disconnect;
-                    // the strip is dereferenced here before the null check further down, so a
-                    // missing strip lands in the catch.
-                    if (this.airplanePositions == null || !this.flightProgressStrip.IsConnected)
+                    // Runs the label and colour setup on first load, after a disconnect, or with
+                    // no strip.
+                    if (this.airplanePositions == null || this.flightProgressStrip == null || !this.flightProgressStrip.IsConnected)
                     {
-                        this.flightProgressStrip.IsConnected = true;
+                        if (this.flightProgressStrip != null)
+                            this.flightProgressStrip.IsConnected = true;
                         this.airplaneNameFont = FontHelper.CreateFont("Arial", 12);
                         NetworkedAircraft.UpdateTrafficLabelLimit();
                         // Hidden names use a transparent colour, so the label keeps its layout
@@ -405,10 +405,9 @@ namespace Alvatec.InfiniteRunway.ATC
                     ConfigurationCollection airportConfigurations = this.aircraft.AirportConfigurations;
                     if (airportConfigurations != null)
                     {
-                        // Throws if the airport ID has no configuration, because Parts is read on
-                        // the result without a null check.
+                        // An airport ID with no configuration has no parts, so nothing changes.
                         AirportPartStateCollection activeParts = airportConfigurations.GetAirportConfiguration(
-                                                                   item.AirportID).Parts;
+                                                                   item.AirportID)?.Parts;
                         if (activeParts != null && this.aircraft.Parts != null)
                         {
                             WingPartModel wingPartModel = this.aircraft.Parts.GetPart("APInboardFlap");
@@ -568,11 +567,12 @@ namespace Alvatec.InfiniteRunway.ATC
             }
             else
             {
-                // When the load fails, transient states are reset and the load is retried
-                // recursively with no limit, which keeps going for as long as the load keeps
-                // returning null.
+                // When the load fails, transient states are reset and the load is tried once
+                // more, only when the reset changed the state.
+                AirplaneModelState modelState = this.currentModelState;
                 this.ResetTransientModelState();
-                this.LoadAircraftModel();
+                if (this.currentModelState != modelState)
+                    this.LoadAircraftModel();
             }
         }
     }
