@@ -42,15 +42,16 @@ namespace Alvatec.InfiniteRunway
 
         public NetworkedAircraft Aircraft
         {
-            // Copies the displayed fields from the aircraft's data model and subscribes to its
-            // flight strip's Updated event; setting it twice subscribes twice, so each update
-            // would be handled twice.
+            // Copies the displayed fields from the aircraft's data model and moves the
+            // subscription to its flight strip's Updated event from the strip before.
             set
             {
                 this.aircraftType = value.AircraftDataModel.Name;
                 this.nextWPT = value.AircraftDataModel.CurrentNextWaypoint;
                 this.assignedAltitude = value.AircraftDataModel.AssignedAltitude;
                 this.aircraft = value;
+                if (this.atcFlightStrip != null)
+                    this.atcFlightStrip.Updated -= this.atcFlightStrip_Updated;
                 this.atcFlightStrip = value.Aircraft.ATCFlightStrip;
                 this.atcFlightStrip.Updated += this.atcFlightStrip_Updated;
             }
@@ -153,6 +154,8 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         internal void Reconnect(NetworkedAircraft aircraft, ATCEntity entity)
         {
+            if (this.atcFlightStrip != null)
+                this.atcFlightStrip.Updated -= this.atcFlightStrip_Updated;
             this.IsConnected = true;
             if (entity == null)
                 entity = new ATCEntity();
@@ -162,8 +165,7 @@ namespace Alvatec.InfiniteRunway
             this.assignedAltitude = aircraft.AircraftDataModel.AssignedAltitude;
             this.aircraft = aircraft;
             this.atcFlightStrip = aircraft.Aircraft.ATCFlightStrip;
-            // The handler is attached again on every reconnect; if the same ATCFlightStrip
-            // instance comes back, it will now raise this handler once more per update.
+            // The handler, taken off the strip before at the start, is attached to this one.
             this.atcFlightStrip.Updated += this.atcFlightStrip_Updated;
         }
 
@@ -171,12 +173,14 @@ namespace Alvatec.InfiniteRunway
         {
             // The first true value after any state other than Landed takes away strip control;
             // previousState is then pinned to Landed, so later sets do nothing until it changes
-            // elsewhere.
+            // elsewhere. A false value changes nothing.
             set
             {
                 if (this.previousState != NetworkedAircraftFlightState.Landed && value)
+                {
                     this.HasFlightStripControl = false;
-                this.previousState = NetworkedAircraftFlightState.Landed;
+                    this.previousState = NetworkedAircraftFlightState.Landed;
+                }
             }
         }
 
