@@ -33,12 +33,14 @@ namespace Alvatec.InfiniteRunway
             [ProtoMember(1)]
             public string Username
             {
+                get { return username; }
                 set { username = value; }
             }
 
             [ProtoMember(2)]
             public string Callsign
             {
+                get { return callsign; }
                 set { callsign = value; }
             }
         }

@@ -17,20 +17,20 @@ namespace Alvatec.InfiniteRunway
     /// the default "D" format.
     /// </summary>
     [DataMember]
-		public Guid FrequencyID { set { frequencyID = value.ToString(); } }
+		public Guid FrequencyID { get { return frequencyID == null ? Guid.Empty : new Guid(frequencyID); } set { frequencyID = value.ToString(); } }
 		private string frequencyID;
 
 		/// <summary>
 		/// Stored as the Guid's string form, like FrequencyID.
 		/// </summary>
 		[DataMember]
-		public Guid UserID { set { userID = value.ToString(); } }
+		public Guid UserID { get { return userID == null ? Guid.Empty : new Guid(userID); } set { userID = value.ToString(); } }
 		private string userID;
 
 		[DataMember]
-		public string UserName { set { } }
+		public string UserName { get; set; }
 		[DataMember]
-		public string Name{ set{ } } 
+		public string Name { get; set; }
 		/// <summary>
 		/// The facility type as the service numbers it; nothing here restricts it to a defined range.
 		/// </summary>
@@ -43,18 +43,15 @@ namespace Alvatec.InfiniteRunway
 		/// about five decimal places.
 		/// </summary>
 		[DataMember]
-		public float Latitude { set { latitude = value; } }
+		public float Latitude { get { return latitude; } set { latitude = value; } }
 		private float latitude;
 
 		[DataMember]
-		public float Longitude { set { longitude = value; } }
+		public float Longitude { get { return longitude; } set { longitude = value; } }
 		private float longitude;
 
-		/// <summary>
-		/// The assigned start time is discarded.
-		/// </summary>
 		[DataMember]
-		public DateTime StartTime { set { } }
+		public DateTime StartTime { get; set; }
 
 		/// <summary>
 		/// Whether the ATC session found on the job board's last refresh is at this facility.
