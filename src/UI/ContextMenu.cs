@@ -117,11 +117,10 @@ namespace Alvatec.InfiniteRunway.UI
                 nonToweredAirportTexture = PageBase.ContentCache.Load<Texture2D>(@"Textures/UI/Symbols/Airport");
             }
 
-            // Starts at 1 and reads Items[i - 1] while drawing at GetItemBounds(i); the item in
-            // the last row gets no icon texture.
-            for (int i = 1; i < Items.Count; i++)
+            // Each facility's icon texture is drawn in its own row.
+            for (int i = 0; i < Items.Count; i++)
             {
-                ActiveATCFacility facility = Items[i - 1] as ActiveATCFacility;
+                ActiveATCFacility facility = Items[i] as ActiveATCFacility;
 
                 if (facility != null)
                 {
