@@ -236,9 +236,12 @@ namespace Alvatec.InfiniteRunway
             FlightProgressStrip strip =
                 HttpClient.Instance.Traffic.TrafficCollection.FindFlightStrip(HttpClient.Instance.ACARSSession.Callsign);
 
-            if (strip != null)
+            // Outside the airport mode there are no entity and no controls to tune; a strip with
+            // no entity leaves the airport name as it was.
+            if (strip != null && this.entity != null)
             {
-                this.entity.CurrentAirportName = strip.Entity.Name;
+                if (strip.Entity != null)
+                    this.entity.CurrentAirportName = strip.Entity.Name;
                 // One tuned-frequency slot per entity control.
                 this.entity.TunedFreqs = new string[this.atcEntityControls.Count];
             }
@@ -275,7 +278,8 @@ namespace Alvatec.InfiniteRunway
         {
             base.Dispose();
             this.TuneToFrequencies();
-            this.tunedFrequencies.Clear();
+            if (this.tunedFrequencies != null)
+                this.tunedFrequencies.Clear();
             this.tunedFrequencies = null;
             this.atcEntityControls = null;
             this.incomingFlightsControl = null;
@@ -307,9 +311,12 @@ namespace Alvatec.InfiniteRunway
                 int index = this.tunedFrequencies.FindIndex(f => { return f.ID == e.Message.FrequencyID; });
 
                 // Indexes from tunedFrequencies are used on atcEntityControls; the two lists are
-                // always added to in pairs.
-                if (index != -1 && this.tunedFrequencies.Count > index)
+                // always added to in pairs. A frequency of an unrecognised entity type has no
+                // control: its message goes to the log of the incoming flights.
+                if (index != -1 && this.tunedFrequencies.Count > index && this.atcEntityControls[index] != null)
                     this.atcEntityControls[index].AddMessage(e.Message);
+                else if (index != -1)
+                    this.incomingFlightsControl.AddMessage(e.Message);
             }
             else
                 this.incomingFlightsControl.AddMessage(e.Message);
