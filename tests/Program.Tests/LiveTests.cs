@@ -228,6 +228,16 @@ namespace Program.Tests
             TestUi.WaitUntil(() => rows.Count == 2);
             Assert.Equal(new[] { "San Francisco " + airports[1].Name + " 2 A380|A380", "San Francisco " + airports[0].Name + " 1 A380" },
                 rows.Cast<ATCJobBoardControl.FlightScheduleItem>().Select(r => r.Region + " " + r.DestinationAirport + " " + r.AirplaneCount + " " + r.AirplaneList));
+            // Behind a network's sign-in page, which answers the service's requests with a page of
+            // its own, a refresh finds nothing; the next, with the service back, finds the flights.
+            var home = TestUi.Find<ATCJobBoardControl>(PageManager.CurrentPage.mainGrid)[0];
+            var service = InfiniteFlightCloudService.MobileService;
+            server.PackageFolder = FileSystem.AppDataRoot;
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(FileSystem.AppDataRoot, "api")).FullName, "GetFlightPositions"), "<html>Sign in</html>");
+            InfiniteFlightCloudService.MobileService = new Microsoft.WindowsAzure.MobileServices.MobileServiceClient(Settings.Get("ServerAddress", "") + "data/", "key");
+            TestUi.WaitUntil(() => { home.RefreshDashboard(true); return rows.Count == 0; });
+            InfiniteFlightCloudService.MobileService = service;
+            TestUi.WaitUntil(() => { if (rows.Count == 2) return true; home.RefreshDashboard(true); return false; });
 
             // The first airport tapped, its tower taken: the board shows the tower open there.
             var list = TestUi.Find<DataGrid>(PageManager.CurrentPage.mainGrid).Single().ListBox;
@@ -328,6 +338,22 @@ namespace Program.Tests
             signedOut.World.ConnectionFailed += (sender, e) => failed++;
             TestUi.WaitUntil(() => failed == 2, program, signedOut);
             Assert.Empty(live.Sessions[0].Members);
+        }
+
+        [Fact]
+        public void ABroadcastTooLongForADatagramFailsAndTheNextIsStillSent()
+        {
+            var receiver = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+            string address = ConnectionSettings.Instance.Broadcastv4Address;
+            Settings.AddSetting("Broadcastv4Address", "127.0.0.1");
+            var emitter = new BroadcastEmitter(((System.Net.IPEndPoint)receiver.Client.LocalEndPoint).Port);
+            Settings.AddSetting("Broadcastv4Address", address);
+            Assert.Throws<System.Net.Sockets.SocketException>(() => emitter.SendData(new string('x', 70000)));
+            Assert.True(System.Threading.Tasks.Task.Run(() => emitter.SendData("next")).Wait(5000));
+            System.Net.IPEndPoint from = null;
+            Assert.Equal("next", System.Text.Encoding.UTF8.GetString(receiver.Receive(ref from)));
+            emitter.Dispose();
+            receiver.Dispose();
         }
     }
 }
