@@ -44,7 +44,7 @@ namespace Alvatec.InfiniteRunway.ATC
         private PositionReport lastState;
         private PositionReport newState;
         private double distanceFromUser;
-        private double currentVelicityKts;
+        private double currentVelocityKts;
         private static Color adminColor = new Color(153, 26, 255, 255);
         private static Color moderatorColor = new Color(26, 179, 255, 255);
         private Color currentTextColor;
@@ -224,7 +224,7 @@ namespace Alvatec.InfiniteRunway.ATC
             set
             {
                 // Stores only the magnitude; e.g. (3,4,0) gives 5.
-                this.currentVelicityKts = new Vector3(value.X, value.Y, value.Z).Length();
+                this.currentVelocityKts = new Vector3(value.X, value.Y, value.Z).Length();
             }
         }
 
