@@ -224,7 +224,7 @@ namespace Alvatec.InfiniteRunway.ATC
             set
             {
                 // Stores only the magnitude; e.g. (3,4,0) gives 5.
-                this.currentVelocityKts = new Vector3(value.X, value.Y, value.Z).Length();
+                this.currentVelocityKts = value.Length();
             }
         }
 
