@@ -235,33 +235,33 @@ namespace Alvatec.InfiniteRunway.ATC
         public void Update(float dt)
         {
             // Half the timestamp gap; e.g. a gap of 12 gives 6, which marks lag once it is over 5.
-            double num1 = (this.currentTimeStamp - this.startTimeStamp) / 2.0;
+            double halfGap = (this.currentTimeStamp - this.startTimeStamp) / 2.0;
             if (this.updateLag > 1.0)
                 this.isLagging = false;
-            if (num1 > 5.0 && this.updateLag <= 1.0)
+            if (halfGap > 5.0 && this.updateLag <= 1.0)
                 this.isLagging = true;
-            // Gaps under 1 give zero lag; otherwise lag is a tenth of num1, e.g. num1 = 15 gives
+            // Gaps under 1 give zero lag; otherwise lag is a tenth of halfGap, e.g. halfGap = 15 gives
             // 1.5.
-            this.updateLag = num1 >= 1.0 ? (float)(num1 / 10.0) : 0.0f;
+            this.updateLag = halfGap >= 1.0 ? (float)(halfGap / 10.0) : 0.0f;
             this.interpolationTime += dt;
             // interpolationTime is never reset here, so Lerp goes past 1 and extrapolates beyond
             // the new state.
-            Vector3 local1 = Vector3.Lerp(this.lastState.Location, this.newState.Location, interpolationTime);
-            Vector3 local2 = Vector3.Lerp(this.lastState.Velocity, this.newState.Velocity, interpolationTime);
+            Vector3 position = Vector3.Lerp(this.lastState.Location, this.newState.Location, interpolationTime);
+            Vector3 velocity = Vector3.Lerp(this.lastState.Velocity, this.newState.Velocity, interpolationTime);
             if (this.initialStep && this.interpolationTime < this.hermite.length)
             {
-                Vector4 local3 = this.hermite.Interpolate(this.interpolationTime);
-                this.entity.LocalPosition = new Vector3(local3.X, local3.Y, local3.Z);
+                Vector4 hermitePoint = this.hermite.Interpolate(this.interpolationTime);
+                this.entity.LocalPosition = new Vector3(hermitePoint.X, hermitePoint.Y, hermitePoint.Z);
             }
             else
-                this.entity.LocalPosition = local1;
-            this.entity.Velocity = local2;
+                this.entity.LocalPosition = position;
+            this.entity.Velocity = velocity;
             // With low lag, rotation is set directly from 1 − lag; e.g. lag 0.2 puts it 80% of the
             // way toward endOrientation.
             if (this.updateLag < 1.0)
             {
-                double num2 = 1.0 - this.updateLag;
-                this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)num2);
+                double slerpAmount = 1.0 - this.updateLag;
+                this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)slerpAmount);
                 this.entity.LocalRotation = this.currentOrientation;
             }
             // Queued state changes are handed to the multiplayer menu once, then dropped even if
