@@ -288,11 +288,11 @@ namespace Alvatec.InfiniteRunway.ATC
                 return;
             // Hands out the shared traffic-model slots in order; once every slot but the last is
             // used, aircraft fall back to Normal.
-            int index1 = MultiplayerPage.CurrentTrafficModelCount;
-            if (index1 < MultiplayerSettings.Models.Length - 1)
+            int modelIndex = MultiplayerPage.CurrentTrafficModelCount;
+            if (modelIndex < MultiplayerSettings.Models.Length - 1)
             {
-                MultiplayerPage.CurrentTrafficModelCount = index1 + 1;
-                this.currentModelState = MultiplayerSettings.Models[index1];
+                MultiplayerPage.CurrentTrafficModelCount = modelIndex + 1;
+                this.currentModelState = MultiplayerSettings.Models[modelIndex];
                 this.DestroyAirplaneModel();
                 this.modelReplaced = true;
                 this.model.ModelState = this.currentModelState;
