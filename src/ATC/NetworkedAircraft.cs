@@ -278,7 +278,7 @@ namespace Alvatec.InfiniteRunway.ATC
                 return;
             ++this.frameTotalTime;
             // Steps per update interval at 15 ms per frame; e.g. 300 ms gives 20 steps.
-            this.orientationSteps = (double)HttpClient.AirplaneUpdateIntervalMilliseconds / 15.0;
+            this.orientationSteps = HttpClient.AirplaneUpdateIntervalMilliseconds / 15.0;
             this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)(this.frameTotalTime / this.orientationSteps));
             this.entity.LocalRotation = this.currentOrientation;
             if (this.airplanePositions == null)
