@@ -158,9 +158,7 @@ namespace Alvatec.InfiniteRunway.ATC
 
                 // A static lock, so initialisation of aircraft is serialised across all aircraft,
                 // not just this one.
-                object obj = NetworkedAircraft.lockingObject;
-
-                lock (obj)
+                lock (NetworkedAircraft.lockingObject)
                 {
                     // Runs the label and colour setup on first load, after a disconnect, or with
                     // no strip.
