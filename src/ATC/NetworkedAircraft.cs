@@ -534,7 +534,7 @@ namespace Alvatec.InfiniteRunway.ATC
                     this.aircraft.UpdateState(HttpClient.AirplaneUpdateIntervalMilliseconds, false);
                 // Throws if InstanceSuffix is not numeric; the suffix picks between the slow and
                 // fast power animations.
-                int num1 = int.Parse(this.aircraft.InstanceSuffix);
+                int instanceSuffix = int.Parse(this.aircraft.InstanceSuffix);
                 switch (this.currentModelState)
                 {
                     case AirplaneModelState.Normal:
@@ -548,14 +548,14 @@ namespace Alvatec.InfiniteRunway.ATC
                         this.aircraft.AircraftModelState = AircraftModelState.EngFire;
                         break;
                     case AirplaneModelState.PowerUp:
-                        if (num1 > 5)
+                        if (instanceSuffix > 5)
                             this.aircraft.AircraftModelState = AircraftModelState.PowerUp;
                         else
                             this.aircraft.AircraftModelState = AircraftModelState.PowerUpFast;
                         this.aircraft.TempState = AircraftModelState.PoweredUp;
                         break;
                     case AirplaneModelState.PowerDown:
-                        if (num1 > 5)
+                        if (instanceSuffix > 5)
                             this.aircraft.AircraftModelState = AircraftModelState.PowerDown;
                         else
                             this.aircraft.AircraftModelState = AircraftModelState.PowerDownFast;
