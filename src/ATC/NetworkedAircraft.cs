@@ -361,8 +361,8 @@ namespace Alvatec.InfiniteRunway.ATC
 
         internal void ApplyStateChange(AircraftStateInfo[] aircraftStateInfo)
         {
-            foreach (AircraftStateInfo aircraftStateInfo1 in aircraftStateInfo)
-                this.ApplyStateChange(aircraftStateInfo1);
+            foreach (AircraftStateInfo stateInfo in aircraftStateInfo)
+                this.ApplyStateChange(stateInfo);
         }
 
         /// <summary>
