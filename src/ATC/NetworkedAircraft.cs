@@ -12,12 +12,12 @@ namespace Alvatec.InfiniteRunway.ATC
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
 
+    /// <summary>
+    /// Remote aircraft drawn from network position reports, smoothed between the last and
+    /// newest reports and tied to a flight progress strip.
+    /// </summary>
     public partial class NetworkedAircraft
     {
-        /// <summary>
-        /// Remote aircraft drawn from network position reports, smoothed between the last and
-        /// newest reports and tied to a flight progress strip.
-        /// </summary>
         private NetworkedAircraftFlightState state = NetworkedAircraftFlightState.Inbound;
         private AircraftDataModel model;
         protected int airplaneNameFont;
