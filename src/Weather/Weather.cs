@@ -8,7 +8,7 @@ namespace Alvatec.InfiniteRunway.Weather
         private string m_proximity;
         private string m_intensity;
         private string m_descriptor;
-        private string m_preciptiation;
+        private string m_precipitation;
         private string m_obscruation;
         private string m_other;
 
@@ -31,14 +31,14 @@ namespace Alvatec.InfiniteRunway.Weather
         {
             get
             {
-                string[] parts = { m_intensity, m_proximity, m_descriptor, m_preciptiation, m_obscruation, m_other };
+                string[] parts = { m_intensity, m_proximity, m_descriptor, m_precipitation, m_obscruation, m_other };
                 return string.Join(" ", Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
             }
         }
         public string Proximity { set { m_proximity = value; } }
         public string Intensity { set { m_intensity = value; } }
         public string Descriptor { set { m_descriptor = value; } }
-        public string Precipitation { set { m_preciptiation = value; } }
+        public string Precipitation { set { m_precipitation = value; } }
         public string Obscuration { set { m_obscruation = value; } }
         public string Other { set { m_other = value; } }
     }
