@@ -9,7 +9,7 @@ namespace Alvatec.InfiniteRunway.Weather
         private string m_intensity;
         private string m_descriptor;
         private string m_precipitation;
-        private string m_obscruation;
+        private string m_obscuration;
         private string m_other;
 
         public Weather()
@@ -31,7 +31,7 @@ namespace Alvatec.InfiniteRunway.Weather
         {
             get
             {
-                string[] parts = { m_intensity, m_proximity, m_descriptor, m_precipitation, m_obscruation, m_other };
+                string[] parts = { m_intensity, m_proximity, m_descriptor, m_precipitation, m_obscuration, m_other };
                 return string.Join(" ", Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
             }
         }
@@ -39,7 +39,7 @@ namespace Alvatec.InfiniteRunway.Weather
         public string Intensity { set { m_intensity = value; } }
         public string Descriptor { set { m_descriptor = value; } }
         public string Precipitation { set { m_precipitation = value; } }
-        public string Obscuration { set { m_obscruation = value; } }
+        public string Obscuration { set { m_obscuration = value; } }
         public string Other { set { m_other = value; } }
     }
 }
