@@ -13,7 +13,7 @@ namespace Alvatec.InfiniteRunway.UI
 	/// </summary>
 	public class MapItemSelectorItemControl : Grid
     {
-        private TextBlock infoTextBlock;
+        private TextBlock icaoTextBlock;
         private TextBlock nameTextBlock;
         private Button addToFplButton;
         private Button directToButton;
@@ -37,11 +37,11 @@ namespace Alvatec.InfiniteRunway.UI
         {
             ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 1f, true), new ColumnDefinition(130f, 0f), new ColumnDefinition(130f, 0f) });
             RowDefinitions.AddRange(new[] { new RowDefinition(0f, 0.5f), new RowDefinition(0f, 0.5f) });
-            infoTextBlock = new TextBlock { Font = UIResources.BoldFont, VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(6, 0) };
+            icaoTextBlock = new TextBlock { Font = UIResources.BoldFont, VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(6, 0) };
             nameTextBlock = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center, Margin = new Margin(6, 0) };
             addToFplButton = new Button(Strings.AddToFPL, false) { Margin = new Margin(4, 4) };
             directToButton = new Button(Strings.DirectTo, true) { Margin = new Margin(4, 4) };
-            AddChild(0, 0, infoTextBlock);
+            AddChild(0, 0, icaoTextBlock);
             AddChild(0, 1, nameTextBlock);
             AddChild(1, 0, 1, 2, addToFplButton);
             AddChild(2, 0, 1, 2, directToButton);
@@ -109,7 +109,7 @@ namespace Alvatec.InfiniteRunway.UI
         protected override void UpdateDataContext()
         {
             var item = DataContext as MapItem;
-            infoTextBlock.Text = item == null ? null : item.ICAO;
+            icaoTextBlock.Text = item == null ? null : item.ICAO;
             nameTextBlock.Text = item == null ? null : item.Name;
             base.UpdateDataContext();
         }
