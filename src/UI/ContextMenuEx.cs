@@ -51,8 +51,7 @@ namespace Alvatec.InfiniteRunway.UI
 
         public override void Render(RenderingContext context)
         {
-            float height = 36;
-            Height = height;
+            Height = 36;
             base.Render(context);
         }
     }
