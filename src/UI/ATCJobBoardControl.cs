@@ -373,9 +373,9 @@ namespace Alvatec.InfiniteRunway.UI
                                         if (sessionTask.IsCompletedSuccessfully && sessionTask.Result != null && sessionTask.Result.Latitude.HasValue && sessionTask.Result.Longitude.HasValue && sessionTask.Result.StationType.HasValue)
                                         {
                                             // Finds the session's airport by exact coordinate
-                                            // equality after widening to double, so any rounding
-                                            // difference leaves no airport and no active position.
-                                            Place activeAirport = AviationDatabase.Instance.Airports.FirstOrDefault(p => (double)p.Position.Latitude == sessionTask.Result.Latitude.Value && (double)p.Position.Longitude == sessionTask.Result.Longitude.Value);
+                                            // equality, so any rounding difference leaves no
+                                            // airport and no active position.
+                                            Place activeAirport = AviationDatabase.Instance.Airports.FirstOrDefault(p => p.Position.Latitude == sessionTask.Result.Latitude.Value && p.Position.Longitude == sessionTask.Result.Longitude.Value);
 
                                             if (activeAirport != null)
                                             {
