@@ -267,7 +267,7 @@ namespace Alvatec.InfiniteRunway.UI
             base.Render(context);
         }
 
-        public string currentSessionID { get; set; }
+        public string CurrentSessionID { get; set; }
         double timeLimit;
         DateTime lastUpdate;
 
@@ -311,7 +311,7 @@ namespace Alvatec.InfiniteRunway.UI
                     updatePending = true;
                     // Every facility is marked inactive before the fetch; only the session found
                     // below turns one back on.
-                    currentSessionID = null;
+                    CurrentSessionID = null;
 
                     foreach (ActiveATCFacility activeFacility in InfiniteFlightCloudService.ActiveATCFacilities)
                     {
@@ -379,7 +379,7 @@ namespace Alvatec.InfiniteRunway.UI
 
                                             if (activeAirport != null)
                                             {
-                                                currentSessionID = sessionTask.Result.Id;
+                                                CurrentSessionID = sessionTask.Result.Id;
 
                                                 if (InfiniteFlightCloudService.ActiveATCFacilities != null)
                                                 {
