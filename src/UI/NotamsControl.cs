@@ -77,7 +77,7 @@ namespace Alvatec.InfiniteRunway.UI
         /// <summary>
         /// Announcements and events are kept in separate lists; allNotams holds the combined set.
         /// </summary>
-        List<Notam> announcmentNotams = new List<Notam>();
+        List<Notam> announcementNotams = new List<Notam>();
 
         List<Notam> allNotams;
 
@@ -132,7 +132,7 @@ namespace Alvatec.InfiniteRunway.UI
                             Author = t.posters == null || t.posters.Length == 0 ? null : data.users.Where(u => u.id == t.posters[0].user_id).Select(u => u.username).FirstOrDefault(),
                         }).ToList();
                         if (i == 0)
-                            announcmentNotams = notams;
+                            announcementNotams = notams;
                         else
                             eventsNotams = notams;
                     }
@@ -169,7 +169,7 @@ namespace Alvatec.InfiniteRunway.UI
 		/// </summary>
 		private void ShowNotamsInternal()
 		{
-            allNotams = (notamsManager.Notams ?? new Notam[0]).Concat(announcmentNotams).Concat(eventsNotams)
+            allNotams = (notamsManager.Notams ?? new Notam[0]).Concat(announcementNotams).Concat(eventsNotams)
                 .Where(n => n.Title == null || !excludedTitles.Contains(n.Title.ToUpper()))
                 .OrderByDescending(n => n.Pinned).ToList();
             notamsListBox.ItemsSource = null;
