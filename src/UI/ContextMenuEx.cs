@@ -34,7 +34,7 @@ namespace Alvatec.InfiniteRunway.UI
             infoTextBlock.FontSize = UIResources.FontSizeSmall;
             messageStack.AddChild(infoTextBlock);
 
-            buttonControl.Clicked += infoTextBlock_Clicked;
+            buttonControl.Clicked += buttonControl_Clicked;
         }
 
         protected override void UpdateDataContext()
@@ -43,7 +43,7 @@ namespace Alvatec.InfiniteRunway.UI
             base.UpdateDataContext();
         }
 
-        private void infoTextBlock_Clicked(object sender, EventArgs e)
+        private void buttonControl_Clicked(object sender, EventArgs e)
         {
             // A click sends this row's data up to the parent as its data context.
             Parent.DataContext = DataContext;
