@@ -300,7 +300,7 @@ namespace Alvatec.InfiniteRunway
 
         private void World_MessageSent(object sender, ATCMessageReceivedEventArgs e)
         {
-            e.Message.CallSign = ConnectionSettings.ExternalWatingDelivery ? HttpClient.Instance.Credentials.CredentialName : SessionUser.Current.UserName;
+            e.Message.CallSign = ConnectionSettings.ExternalWaitingDelivery ? HttpClient.Instance.Credentials.CredentialName : SessionUser.Current.UserName;
             this.incomingFlightsControl.AddMessage(e.Message);
         }
 

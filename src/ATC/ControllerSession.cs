@@ -71,7 +71,7 @@ namespace Alvatec.InfiniteRunway.ATC
     public partial class ConnectionSettings
     {
         public static Action<string> ShowErroredMessage;
-        public static bool ExternalWatingDelivery;
+        public static bool ExternalWaitingDelivery;
         public static ConnectionType ConnectionType = ConnectionType.Client;
     }
 
