@@ -12,12 +12,12 @@ namespace Alvatec.InfiniteRunway.ATC
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
 
+    /// <summary>
+    /// Remote aircraft drawn from network position reports, smoothed between the last and
+    /// newest reports and tied to a flight progress strip.
+    /// </summary>
     public partial class NetworkedAircraft
     {
-        /// <summary>
-        /// Remote aircraft drawn from network position reports, smoothed between the last and
-        /// newest reports and tied to a flight progress strip.
-        /// </summary>
         private NetworkedAircraftFlightState state = NetworkedAircraftFlightState.Inbound;
         private AircraftDataModel model;
         protected int airplaneNameFont;
@@ -44,7 +44,7 @@ namespace Alvatec.InfiniteRunway.ATC
         private PositionReport lastState;
         private PositionReport newState;
         private double distanceFromUser;
-        private double currentVelicityKts;
+        private double currentVelocityKts;
         private static Color adminColor = new Color(153, 26, 255, 255);
         private static Color moderatorColor = new Color(26, 179, 255, 255);
         private Color currentTextColor;
@@ -158,9 +158,7 @@ namespace Alvatec.InfiniteRunway.ATC
 
                 // A static lock, so initialisation of aircraft is serialised across all aircraft,
                 // not just this one.
-                object obj = NetworkedAircraft.lockingObject;
-
-                lock (obj)
+                lock (NetworkedAircraft.lockingObject)
                 {
                     // Runs the label and colour setup on first load, after a disconnect, or with
                     // no strip.
@@ -224,7 +222,7 @@ namespace Alvatec.InfiniteRunway.ATC
             set
             {
                 // Stores only the magnitude; e.g. (3,4,0) gives 5.
-                this.currentVelicityKts = new Vector3(value.X, value.Y, value.Z).Length();
+                this.currentVelocityKts = value.Length();
             }
         }
 
@@ -235,33 +233,33 @@ namespace Alvatec.InfiniteRunway.ATC
         public void Update(float dt)
         {
             // Half the timestamp gap; e.g. a gap of 12 gives 6, which marks lag once it is over 5.
-            double num1 = (this.currentTimeStamp - this.startTimeStamp) / 2.0;
+            double halfGap = (this.currentTimeStamp - this.startTimeStamp) / 2.0;
             if (this.updateLag > 1.0)
                 this.isLagging = false;
-            if (num1 > 5.0 && this.updateLag <= 1.0)
+            if (halfGap > 5.0 && this.updateLag <= 1.0)
                 this.isLagging = true;
-            // Gaps under 1 give zero lag; otherwise lag is a tenth of num1, e.g. num1 = 15 gives
+            // Gaps under 1 give zero lag; otherwise lag is a tenth of halfGap, e.g. halfGap = 15 gives
             // 1.5.
-            this.updateLag = num1 >= 1.0 ? (float)(num1 / 10.0) : 0.0f;
+            this.updateLag = halfGap >= 1.0 ? (float)(halfGap / 10.0) : 0.0f;
             this.interpolationTime += dt;
             // interpolationTime is never reset here, so Lerp goes past 1 and extrapolates beyond
             // the new state.
-            Vector3 local1 = Vector3.Lerp(this.lastState.Location, this.newState.Location, interpolationTime);
-            Vector3 local2 = Vector3.Lerp(this.lastState.Velocity, this.newState.Velocity, interpolationTime);
+            Vector3 position = Vector3.Lerp(this.lastState.Location, this.newState.Location, interpolationTime);
+            Vector3 velocity = Vector3.Lerp(this.lastState.Velocity, this.newState.Velocity, interpolationTime);
             if (this.initialStep && this.interpolationTime < this.hermite.length)
             {
-                Vector4 local3 = this.hermite.Interpolate(this.interpolationTime);
-                this.entity.LocalPosition = new Vector3(local3.X, local3.Y, local3.Z);
+                Vector4 hermitePoint = this.hermite.Interpolate(this.interpolationTime);
+                this.entity.LocalPosition = new Vector3(hermitePoint.X, hermitePoint.Y, hermitePoint.Z);
             }
             else
-                this.entity.LocalPosition = local1;
-            this.entity.Velocity = local2;
+                this.entity.LocalPosition = position;
+            this.entity.Velocity = velocity;
             // With low lag, rotation is set directly from 1 − lag; e.g. lag 0.2 puts it 80% of the
             // way toward endOrientation.
             if (this.updateLag < 1.0)
             {
-                double num2 = 1.0 - this.updateLag;
-                this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)num2);
+                double slerpAmount = 1.0 - this.updateLag;
+                this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)slerpAmount);
                 this.entity.LocalRotation = this.currentOrientation;
             }
             // Queued state changes are handed to the multiplayer menu once, then dropped even if
@@ -278,7 +276,7 @@ namespace Alvatec.InfiniteRunway.ATC
                 return;
             ++this.frameTotalTime;
             // Steps per update interval at 15 ms per frame; e.g. 300 ms gives 20 steps.
-            this.orientationSteps = (double)HttpClient.AirplaneUpdateIntervalMilliseconds / 15.0;
+            this.orientationSteps = HttpClient.AirplaneUpdateIntervalMilliseconds / 15.0;
             this.currentOrientation = Quaternion.Slerp(this.startOrientation, this.endOrientation, (float)(this.frameTotalTime / this.orientationSteps));
             this.entity.LocalRotation = this.currentOrientation;
             if (this.airplanePositions == null)
@@ -288,11 +286,11 @@ namespace Alvatec.InfiniteRunway.ATC
                 return;
             // Hands out the shared traffic-model slots in order; once every slot but the last is
             // used, aircraft fall back to Normal.
-            int index1 = MultiplayerPage.CurrentTrafficModelCount;
-            if (index1 < MultiplayerSettings.Models.Length - 1)
+            int modelIndex = MultiplayerPage.CurrentTrafficModelCount;
+            if (modelIndex < MultiplayerSettings.Models.Length - 1)
             {
-                MultiplayerPage.CurrentTrafficModelCount = index1 + 1;
-                this.currentModelState = MultiplayerSettings.Models[index1];
+                MultiplayerPage.CurrentTrafficModelCount = modelIndex + 1;
+                this.currentModelState = MultiplayerSettings.Models[modelIndex];
                 this.DestroyAirplaneModel();
                 this.modelReplaced = true;
                 this.model.ModelState = this.currentModelState;
@@ -363,8 +361,8 @@ namespace Alvatec.InfiniteRunway.ATC
 
         internal void ApplyStateChange(AircraftStateInfo[] aircraftStateInfo)
         {
-            foreach (AircraftStateInfo aircraftStateInfo1 in aircraftStateInfo)
-                this.ApplyStateChange(aircraftStateInfo1);
+            foreach (AircraftStateInfo stateInfo in aircraftStateInfo)
+                this.ApplyStateChange(stateInfo);
         }
 
         /// <summary>
@@ -536,7 +534,7 @@ namespace Alvatec.InfiniteRunway.ATC
                     this.aircraft.UpdateState(HttpClient.AirplaneUpdateIntervalMilliseconds, false);
                 // Throws if InstanceSuffix is not numeric; the suffix picks between the slow and
                 // fast power animations.
-                int num1 = int.Parse(this.aircraft.InstanceSuffix);
+                int instanceSuffix = int.Parse(this.aircraft.InstanceSuffix);
                 switch (this.currentModelState)
                 {
                     case AirplaneModelState.Normal:
@@ -550,14 +548,14 @@ namespace Alvatec.InfiniteRunway.ATC
                         this.aircraft.AircraftModelState = AircraftModelState.EngFire;
                         break;
                     case AirplaneModelState.PowerUp:
-                        if (num1 > 5)
+                        if (instanceSuffix > 5)
                             this.aircraft.AircraftModelState = AircraftModelState.PowerUp;
                         else
                             this.aircraft.AircraftModelState = AircraftModelState.PowerUpFast;
                         this.aircraft.TempState = AircraftModelState.PoweredUp;
                         break;
                     case AirplaneModelState.PowerDown:
-                        if (num1 > 5)
+                        if (instanceSuffix > 5)
                             this.aircraft.AircraftModelState = AircraftModelState.PowerDown;
                         else
                             this.aircraft.AircraftModelState = AircraftModelState.PowerDownFast;

@@ -267,7 +267,7 @@ namespace Alvatec.InfiniteRunway.UI
             base.Render(context);
         }
 
-        public string currentSessionID { get; set; }
+        public string CurrentSessionID { get; set; }
         double timeLimit;
         DateTime lastUpdate;
 
@@ -311,7 +311,7 @@ namespace Alvatec.InfiniteRunway.UI
                     updatePending = true;
                     // Every facility is marked inactive before the fetch; only the session found
                     // below turns one back on.
-                    currentSessionID = null;
+                    CurrentSessionID = null;
 
                     foreach (ActiveATCFacility activeFacility in InfiniteFlightCloudService.ActiveATCFacilities)
                     {
@@ -373,13 +373,13 @@ namespace Alvatec.InfiniteRunway.UI
                                         if (sessionTask.IsCompletedSuccessfully && sessionTask.Result != null && sessionTask.Result.Latitude.HasValue && sessionTask.Result.Longitude.HasValue && sessionTask.Result.StationType.HasValue)
                                         {
                                             // Finds the session's airport by exact coordinate
-                                            // equality after widening to double, so any rounding
-                                            // difference leaves no airport and no active position.
-                                            Place activeAirport = AviationDatabase.Instance.Airports.FirstOrDefault(p => (double)p.Position.Latitude == sessionTask.Result.Latitude.Value && (double)p.Position.Longitude == sessionTask.Result.Longitude.Value);
+                                            // equality, so any rounding difference leaves no
+                                            // airport and no active position.
+                                            Place activeAirport = AviationDatabase.Instance.Airports.FirstOrDefault(p => p.Position.Latitude == sessionTask.Result.Latitude.Value && p.Position.Longitude == sessionTask.Result.Longitude.Value);
 
                                             if (activeAirport != null)
                                             {
-                                                currentSessionID = sessionTask.Result.Id;
+                                                CurrentSessionID = sessionTask.Result.Id;
 
                                                 if (InfiniteFlightCloudService.ActiveATCFacilities != null)
                                                 {
