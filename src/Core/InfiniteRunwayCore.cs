@@ -606,25 +606,25 @@ namespace Alvatec.InfiniteRunway.Core
             commands.CameraZoomIn.Executing = p => this.AdjustCamera(0, 0, 0.05f);
             commands.CameraZoomOut.Executing = p => this.AdjustCamera(0, 0, -0.05f);
             // The aircraft's own commands: brakes while held, the parking brake, flaps, gear, pause.
-            commands.ParkingBrakesCommand.Executing = this.OnCommand1;
-            commands.BrakesCommand.Executing = this.OnCommand2;
+            commands.ParkingBrakesCommand.Executing = this.OnParkingBrakesCommand;
+            commands.BrakesCommand.Executing = this.OnBrakesCommand;
             commands.BrakesCommand.Released = () => { if (this._aircraft != null) this._aircraft.IsBraking = false; };
-            commands.FlapsDown.Executing = this.OnCommand3;
-            commands.FlapsUp.Executing = this.OnCommand4;
-            commands.FlapsFullDown.Executing = this.OnCommand5;
-            commands.FlapsFullUp.Executing = this.OnCommand6;
-            commands.LandingGear.Executing = this.OnCommand7;
-            commands.TogglePause.Executing = this.OnCommand8;
+            commands.FlapsDown.Executing = this.OnFlapsDownCommand;
+            commands.FlapsUp.Executing = this.OnFlapsUpCommand;
+            commands.FlapsFullDown.Executing = this.OnFlapsFullDownCommand;
+            commands.FlapsFullUp.Executing = this.OnFlapsFullUpCommand;
+            commands.LandingGear.Executing = this.OnLandingGearCommand;
+            commands.TogglePause.Executing = this.OnTogglePauseCommand;
             // Spoilers, reversers, the tug, the autopilot and the lights.
-            commands.Spoilers.Executing = this.OnCommand9;
-            commands.ReverseThrust.Executing = this.OnCommand10;
-            commands.PushbackCommand.Executing = this.OnCommand11;
-            commands.AutopilotToggleCommand.Executing = this.OnCommand12;
-            commands.NavLightsCommand.Executing = p => this.OnCommand13(LightType.Navigation);
-            commands.BeaconLightsCommand.Executing = p => this.OnCommand13(LightType.Beacon);
-            commands.StrobeLightsCommand.Executing = p => this.OnCommand13(LightType.Strobe);
-            commands.LandingLightsCommand.Executing = p => this.OnCommand13(LightType.Landing);
-            commands.TaxiLightsCommand.Executing = p => this.OnCommand13(LightType.Taxi);
+            commands.Spoilers.Executing = this.OnSpoilersCommand;
+            commands.ReverseThrust.Executing = this.OnReverseThrustCommand;
+            commands.PushbackCommand.Executing = this.OnPushbackCommand;
+            commands.AutopilotToggleCommand.Executing = this.OnAutopilotToggleCommand;
+            commands.NavLightsCommand.Executing = p => this.OnLightsCommand(LightType.Navigation);
+            commands.BeaconLightsCommand.Executing = p => this.OnLightsCommand(LightType.Beacon);
+            commands.StrobeLightsCommand.Executing = p => this.OnLightsCommand(LightType.Strobe);
+            commands.LandingLightsCommand.Executing = p => this.OnLightsCommand(LightType.Landing);
+            commands.TaxiLightsCommand.Executing = p => this.OnLightsCommand(LightType.Taxi);
             // The flight plan: waypoints by their identifiers, a leg by its number.
             commands.AddWaypointsCommand.Executing = p => this.FlightPlan.AddWaypoints(p.Select(w => FlightPlanWaypoint.Find(w.Value)).Where(w => w != null));
             commands.ClearFlightPlanCommand.Executing = p => this.FlightPlan.Clear();
@@ -1290,7 +1290,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.SetSituation(this._currentSituation);
         }
 
-        private void OnCommand1(CommandParameter[] parameters)
+        private void OnParkingBrakesCommand(CommandParameter[] parameters)
         {
             // The parking brake holds the brakes on until it is set again.
             if (this._aircraft != null) this._aircraft.IsBraking = !this._aircraft.IsBraking;
@@ -1314,33 +1314,33 @@ namespace Alvatec.InfiniteRunway.Core
             this.PreviousCamera();
         }
 
-        private void OnCommand2(CommandParameter[] parameters)
+        private void OnBrakesCommand(CommandParameter[] parameters)
         {
             // The brakes hold while their key is down; its release lets them go.
             if (this._aircraft != null) this._aircraft.IsBraking = true;
         }
 
-        private void OnCommand3(CommandParameter[] parameters)
+        private void OnFlapsDownCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.FlapsIndex++;
         }
 
-        private void OnCommand4(CommandParameter[] parameters)
+        private void OnFlapsUpCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.FlapsIndex--;
         }
 
-        private void OnCommand5(CommandParameter[] parameters)
+        private void OnFlapsFullDownCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.FlapsIndex = int.MaxValue;
         }
 
-        private void OnCommand6(CommandParameter[] parameters)
+        private void OnFlapsFullUpCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.FlapsIndex = 0;
         }
 
-        private void OnCommand7(CommandParameter[] parameters)
+        private void OnLandingGearCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.GearState = this._aircraft.GearState == GearState.Down ? GearState.Up : GearState.Down;
         }
@@ -1355,7 +1355,7 @@ namespace Alvatec.InfiniteRunway.Core
             this.PreviousCameraContainer();
         }
 
-        private void OnCommand8(CommandParameter[] parameters)
+        private void OnTogglePauseCommand(CommandParameter[] parameters)
         {
             this.IsPaused = !this._isPaused;
         }
@@ -1437,14 +1437,14 @@ namespace Alvatec.InfiniteRunway.Core
         /// <summary>
         /// The spoilers go from retracted to armed to extended, and back to retracted.
         /// </summary>
-        private void OnCommand9(CommandParameter[] parameters)
+        private void OnSpoilersCommand(CommandParameter[] parameters)
         {
             if (this._aircraft == null || this._aircraft.Configuration.SpoilerType == SpoilerType.None) return;
             var state = this._aircraft.State;
             state.SpoilersCommandState = (SpoilerCommandState)(((int)state.SpoilersCommandState + 1) % 3);
         }
 
-        private void OnCommand10(CommandParameter[] parameters)
+        private void OnReverseThrustCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null && this._aircraft.Systems.HasReverseThrust) this._aircraft.State.ReverseThrustState = !this._aircraft.State.ReverseThrustState;
         }
@@ -1452,18 +1452,18 @@ namespace Alvatec.InfiniteRunway.Core
         /// <summary>
         /// The tug starts pushing, or is asked to stop.
         /// </summary>
-        private void OnCommand11(CommandParameter[] parameters)
+        private void OnPushbackCommand(CommandParameter[] parameters)
         {
             if (PushbackSystem.PushbackState == PushbackState.Stopped) PushbackSystem.StartPushback();
             else PushbackSystem.RequestPushbackStop();
         }
 
-        private void OnCommand12(CommandParameter[] parameters)
+        private void OnAutopilotToggleCommand(CommandParameter[] parameters)
         {
             if (this._aircraft != null) this._aircraft.Systems.Autopilot.Enabled = !this._aircraft.Systems.Autopilot.Enabled;
         }
 
-        private void OnCommand13(LightType light)
+        private void OnLightsCommand(LightType light)
         {
             if (this._aircraft != null) this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn = !this._aircraft.Systems.LightSwitches[(int)light].IsSwitchOn;
         }
