@@ -12,10 +12,9 @@ namespace Alvatec.InfiniteRunway.Core
 	{
 		#region Private Fields
 		/// <summary>
-		/// Definition data for this engine. The field name is spelled this way, and every reference
-		/// to it has to use the same spelling.
+		/// Definition data for this engine.
 		/// </summary>
-		private EngineDefinition defintion;
+		private EngineDefinition definition;
 		private float rpm;
 		private float maxRPM;
 		/// <summary>
@@ -27,10 +26,10 @@ namespace Alvatec.InfiniteRunway.Core
 		public Engine(IAircraftSystems aircraftSystems, EngineDefinition definition)
 			: base(aircraftSystems)
 		{
-			defintion = definition;
+			this.definition = definition;
 		}
 
-		public EngineDefinition Definition { get { return defintion; } }
+		public EngineDefinition Definition { get { return definition; } }
 
 		public float RPM { get { return rpm; } protected set { rpm = value; } }
 
@@ -68,7 +67,7 @@ namespace Alvatec.InfiniteRunway.Core
 		protected void ApplyThrust(float thrust)
 		{
 			var force = Vector3.Forward * thrust;
-			var position = defintion.Position;
+			var position = definition.Position;
 			AircraftSystems.Aircraft.Physics.AddLocalForceAtLocalPosition(ref force, ref position);
 		}
 	}
