@@ -48,7 +48,7 @@ namespace Alvatec.InfiniteRunway.Core
             _wingDefinition.PropertyChanged += PropertyChanged;
         }
 
-        private void DestroySubdvisions()
+        private void DestroySubdivisions()
         {
             subdivisions = null;
         }
@@ -149,7 +149,7 @@ namespace Alvatec.InfiniteRunway.Core
         public void Dispose()
         {
 			_wingDefinition.PropertyChanged -= PropertyChanged;
-			DestroySubdvisions();
+			DestroySubdivisions();
         }
 
         #endregion
