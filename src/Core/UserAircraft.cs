@@ -57,7 +57,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// The time since the last landing. It can be used to space out repeated landing events.
         /// </summary>
         private float timeSinceLastLanding;
-        private float currentSteeringPrecentage;
+        private float currentSteeringPercentage;
         private Terrain terrainCollidable;
         /// <summary>
         /// The height samples for the terrain collidable. The sampling resolution and sample count
@@ -258,8 +258,8 @@ namespace Alvatec.InfiniteRunway.Core
 			{
 				foreach (var engine in Systems.Engines)
 					engine.ThrottleLeverPosition = commands.ThrottleAxis.Value;
-				currentSteeringPrecentage = commands.YawAxis.Value * 100;
-				_physics.SetSteeringAngle(currentSteeringPrecentage);
+				currentSteeringPercentage = commands.YawAxis.Value * 100;
+				_physics.SetSteeringAngle(currentSteeringPercentage);
 			}
 			ControlSurfaceManager.Update(dt);
 			Systems.Update(dt);
