@@ -29,7 +29,7 @@ namespace Alvatec.InfiniteRunway.Core
             ElectricalLoad = 20;
         }
 
-        #endregion Fields Â»
+        #endregion Fields
 
         #region Properties
 
@@ -39,7 +39,7 @@ namespace Alvatec.InfiniteRunway.Core
         /// <value>The advisory callout.</value>
         public GPWSAdvisoryCallouts AdvisoryCallout { get; private set; }
 
-        #endregion Properties Â»
+        #endregion Properties
 
         #region Methods
 
@@ -63,7 +63,7 @@ namespace Alvatec.InfiniteRunway.Core
                 InfiniteRunwayGame.Instance.DisplayTemporaryMessage(((int)AdvisoryCallout).ToString());
         }
 
-        #endregion Methods Â»
+        #endregion Methods
 
     }
 }
