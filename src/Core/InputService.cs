@@ -180,7 +180,7 @@ namespace Alvatec.InfiniteRunway.Core
 				{
 					if (text.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", "InputSettings.pbf");
+						text = text.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
 				// The old file is deleted before a new one is created, so a failure after this
@@ -218,7 +218,7 @@ namespace Alvatec.InfiniteRunway.Core
 				{
 					if (text.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", "InputSettings.pbf");
+						text = text.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
 				Stream src = File.OpenRead(text);
