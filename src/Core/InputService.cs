@@ -146,24 +146,24 @@ namespace Alvatec.InfiniteRunway.Core
 		public void SaveSettings()
 		{
 			this.inputSettings = new InputSettings();
-			List<CommandSettings> flightCommands = new List<CommandSettings>();
+			List<CommandSettings> settings = new List<CommandSettings>();
 			foreach (SimulatorCommand current in this._commands)
 			{
 				if (current.InputSource == eInputSource.Flight)
 				{
-					flightCommands.Add(current.Save());
+					settings.Add(current.Save());
 				}
 			}
-			this.inputSettings.FlightCommands = flightCommands;
-			flightCommands = new List<CommandSettings>();
-			foreach (SimulatorCommand current2 in this._commands)
+			this.inputSettings.FlightCommands = settings;
+			settings = new List<CommandSettings>();
+			foreach (SimulatorCommand current in this._commands)
 			{
-				if (current2.InputSource == eInputSource.Simulator)
+				if (current.InputSource == eInputSource.Simulator)
 				{
-					flightCommands.Add(current2.Save());
+					settings.Add(current.Save());
 				}
 			}
-			this.inputSettings.SimulatorCommands = flightCommands;
+			this.inputSettings.SimulatorCommands = settings;
 			// Any failure from here on is written to the console and swallowed, so the caller
 			// never learns that the save failed.
 			try
@@ -293,11 +293,11 @@ namespace Alvatec.InfiniteRunway.Core
 					where command.InputSource == eInputSource.Flight
 					select command)
 				{
-					foreach (CommandSettings current2 in this.inputSettings.FlightCommands)
+					foreach (CommandSettings settings in this.inputSettings.FlightCommands)
 					{
-						if (current2.CommandName == current.CommandName)
+						if (settings.CommandName == current.CommandName)
 						{
-							current.Load(this._joystickDevice, current2);
+							current.Load(this._joystickDevice, settings);
 						}
 					}
 				}
@@ -308,16 +308,16 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 			if (this.inputSettings.SimulatorCommands != null)
 			{
-				foreach (SimulatorCommand current3 in
+				foreach (SimulatorCommand current in
 					from command in this.Commands
 					where command.InputSource == eInputSource.Simulator
 					select command)
 				{
-					foreach (CommandSettings current4 in this.inputSettings.SimulatorCommands)
+					foreach (CommandSettings settings in this.inputSettings.SimulatorCommands)
 					{
-						if (current4.CommandName == current3.CommandName)
+						if (settings.CommandName == current.CommandName)
 						{
-							current3.Load(this._joystickDevice, current4);
+							current.Load(this._joystickDevice, settings);
 						}
 					}
 				}
