@@ -171,22 +171,22 @@ namespace Alvatec.InfiniteRunway.Core
 				// The settings file sits beside the command list. For example "…/list.csv" becomes
 				// "…/InputSettings.pbf", and "…/a.csv" becomes "…/aInputSettings.pbf". A path with
 				// no ".csv" is used unchanged.
-				string text = InputService.instance.flightCommands.CommandListPath;
-				if (text.IndexOf("list.csv") != -1)
+				string path = InputService.instance.flightCommands.CommandListPath;
+				if (path.IndexOf("list.csv") != -1)
 				{
-					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+					path = path.Replace("list.csv", InputService.InputSettingsFilename);
 				}
 				else
 				{
-					if (text.IndexOf(".csv") != -1)
+					if (path.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", InputService.InputSettingsFilename);
+						path = path.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
 				// The old file is deleted before a new one is created, so a failure after this
 				// point leaves no settings file at all.
-				File.Delete(text);
-				Stream dest = File.Create(text);
+				File.Delete(path);
+				Stream dest = File.Create(path);
 				// The settings are serialised into memory first and then copied to the file in one
 				// step.
 				Stream source = new MemoryStream();
@@ -209,19 +209,19 @@ namespace Alvatec.InfiniteRunway.Core
 		{
 			try
 			{
-				string text = InputService.instance.flightCommands.CommandListPath;
-				if (text.IndexOf("list.csv") != -1)
+				string path = InputService.instance.flightCommands.CommandListPath;
+				if (path.IndexOf("list.csv") != -1)
 				{
-					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+					path = path.Replace("list.csv", InputService.InputSettingsFilename);
 				}
 				else
 				{
-					if (text.IndexOf(".csv") != -1)
+					if (path.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", InputService.InputSettingsFilename);
+						path = path.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
-				Stream src = File.OpenRead(text);
+				Stream src = File.OpenRead(path);
 				Stream destination = new MemoryStream();
 				SandboxHelper.Copy(src, destination);
 				// The stream is rewound because the copy leaves its position at the end.
