@@ -35,12 +35,12 @@ namespace Alvatec.InfiniteRunway.Core
       _webSocketListener.BeginAcceptTcpClient(WebSocketClientAccepted, _webSocketListener);
     }
 
-    private void WebSocketClientAccepted(IAsyncResult o)
+    private void WebSocketClientAccepted(IAsyncResult ar)
     {
       if (_stopped)
         return;
-      TcpListener listener = (TcpListener)o.AsyncState;
-      var client = listener.EndAcceptTcpClient(o);
+      TcpListener listener = (TcpListener)ar.AsyncState;
+      var client = listener.EndAcceptTcpClient(ar);
 
       listener.BeginAcceptTcpClient(WebSocketClientAccepted, listener);
 
@@ -65,12 +65,12 @@ namespace Alvatec.InfiniteRunway.Core
       state.workStream.BeginRead(state.buffer, 0, state.buffer.Length, Read, state);
     }
 
-    private void TcpClientAccepted(IAsyncResult o)
+    private void TcpClientAccepted(IAsyncResult ar)
     {
       if (_stopped)
         return;
-      TcpListener listener = (TcpListener)o.AsyncState;
-      var client = listener.EndAcceptTcpClient(o);
+      TcpListener listener = (TcpListener)ar.AsyncState;
+      var client = listener.EndAcceptTcpClient(ar);
 
       listener.BeginAcceptTcpClient(TcpClientAccepted, listener);
       Receive(client);
@@ -100,12 +100,12 @@ namespace Alvatec.InfiniteRunway.Core
 
       // A character split between two reads is put together by the decoder.
       char[] chars = new char[read];
-      string str = new string(chars, 0, state.decoder.GetChars(state.buffer, 0, read, chars, 0));
-      state.sb.Append(str);
+      string text = new string(chars, 0, state.decoder.GetChars(state.buffer, 0, read, chars, 0));
+      state.sb.Append(text);
 
       if (!state.readingData)
       {
-        if (str.IndexOf((char)state.StartWrap) >= 0)
+        if (text.IndexOf((char)state.StartWrap) >= 0)
           state.readingData = true;
       }
 
@@ -158,8 +158,8 @@ namespace Alvatec.InfiniteRunway.Core
 
     private void SendCallback(IAsyncResult ar)
     {
-      TcpClient t = (TcpClient)ar.AsyncState;
-      t.GetStream().EndWrite(ar);
+      TcpClient client = (TcpClient)ar.AsyncState;
+      client.GetStream().EndWrite(ar);
     }
   }
 
