@@ -47,8 +47,8 @@ namespace Alvatec.InfiniteRunway.Core
 				if (other.State == AircraftSystems.Aircraft.State) continue;
 				var offset = other.State.Position - own;
 				float distance = new Microsoft.Xna.Framework.Vector2(offset.X, offset.Z).Length(), height = System.Math.Abs(offset.Y);
-				if (distance < 6 * 1852 && height < 1200 / 3.28084f) TrafficCount++;
-				if (distance < 2 * 1852 && height < 600 / 3.28084f) TrafficAdvisory = true;
+				if (distance < 6 * ConversionFactors.MetersPerNauticalMile && height < 1200 / 3.28084f) TrafficCount++;
+				if (distance < 2 * ConversionFactors.MetersPerNauticalMile && height < 600 / 3.28084f) TrafficAdvisory = true;
 			}
 		}
 	}
