@@ -424,17 +424,17 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The devices are updated even when commands are disabled. Only the command updates and
 		/// the mouse events are skipped.
 		/// </summary>
-		public void Update(float p)
+		public void Update(float dt)
 		{
 			this.SetQueuedControllers();
-			this.flightCommands.InputDevices.Update(p);
+			this.flightCommands.InputDevices.Update(dt);
 			if (!this.disableCommands)
 			{
 				foreach (SimulatorCommand current in this._commands)
 				{
 					if (current.InputSource == eInputSource.Flight)
 					{
-						// Every command gets a fixed factor of 1, whatever the value of p.
+						// Every command gets a fixed factor of 1, whatever the value of dt.
 						current.Update(this.flightCommands.InputDevices, 1f);
 					}
 					if (current.InputSource == eInputSource.Simulator)

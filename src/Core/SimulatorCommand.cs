@@ -220,7 +220,7 @@ namespace Alvatec.InfiniteRunway.Core
 		/// <summary>
 		/// Repeats a held command every RepeatFrequency milliseconds.
 		/// </summary>
-		internal void Update(float p)
+		internal void Update(float dt)
 		{
 			if (isPressed && Environment.TickCount64 - lastTime >= repeatFrequency)
 			{
@@ -230,10 +230,10 @@ namespace Alvatec.InfiniteRunway.Core
 		}
 
 		/// <summary>
-		/// Reads the keys, then the axis, which raises AxisValueChanged with the raw value and p
+		/// Reads the keys, then the axis, which raises AxisValueChanged with the raw value and dt
 		/// when it moves, and updates the flight axis of a flight command.
 		/// </summary>
-		internal void Update(InputDevices devices, float p)
+		internal void Update(InputDevices devices, float dt)
 		{
 			keyboard = devices.Keyboard;
 			bool wasDown = keyDown;
@@ -248,11 +248,11 @@ namespace Alvatec.InfiniteRunway.Core
 				if (axisValue != lastAxisValue)
 				{
 					lastAxisValue = axisValue;
-					if (AxisValueChanged != null) AxisValueChanged(axisValue, p);
+					if (AxisValueChanged != null) AxisValueChanged(axisValue, dt);
 				}
 			}
-			if (flightCommandAxis != null) flightCommandAxis.Update(p);
-			Update(p);
+			if (flightCommandAxis != null) flightCommandAxis.Update(dt);
+			Update(dt);
 		}
 
 		internal void UpdateCompleted()
