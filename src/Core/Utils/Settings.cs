@@ -107,9 +107,9 @@ namespace Alvatec.InfiniteRunway.Core.Utils
         /// <summary>
         /// Adds or replaces the value stored under key.
         /// </summary>
-        public static void AddSetting(string key, object obj)
+        public static void AddSetting(string key, object value)
         {
-            _container.Properties[key] = obj;
+            _container.Properties[key] = value;
         }
 
         public static void Save()
