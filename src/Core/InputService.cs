@@ -146,24 +146,24 @@ namespace Alvatec.InfiniteRunway.Core
 		public void SaveSettings()
 		{
 			this.inputSettings = new InputSettings();
-			List<CommandSettings> flightCommands = new List<CommandSettings>();
+			List<CommandSettings> settings = new List<CommandSettings>();
 			foreach (SimulatorCommand current in this._commands)
 			{
 				if (current.InputSource == eInputSource.Flight)
 				{
-					flightCommands.Add(current.Save());
+					settings.Add(current.Save());
 				}
 			}
-			this.inputSettings.FlightCommands = flightCommands;
-			flightCommands = new List<CommandSettings>();
-			foreach (SimulatorCommand current2 in this._commands)
+			this.inputSettings.FlightCommands = settings;
+			settings = new List<CommandSettings>();
+			foreach (SimulatorCommand current in this._commands)
 			{
-				if (current2.InputSource == eInputSource.Simulator)
+				if (current.InputSource == eInputSource.Simulator)
 				{
-					flightCommands.Add(current2.Save());
+					settings.Add(current.Save());
 				}
 			}
-			this.inputSettings.SimulatorCommands = flightCommands;
+			this.inputSettings.SimulatorCommands = settings;
 			// Any failure from here on is written to the console and swallowed, so the caller
 			// never learns that the save failed.
 			try
@@ -171,22 +171,22 @@ namespace Alvatec.InfiniteRunway.Core
 				// The settings file sits beside the command list. For example "…/list.csv" becomes
 				// "…/InputSettings.pbf", and "…/a.csv" becomes "…/aInputSettings.pbf". A path with
 				// no ".csv" is used unchanged.
-				string text = InputService.instance.flightCommands.CommandListPath;
-				if (text.IndexOf("list.csv") != -1)
+				string path = InputService.instance.flightCommands.CommandListPath;
+				if (path.IndexOf("list.csv") != -1)
 				{
-					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+					path = path.Replace("list.csv", InputService.InputSettingsFilename);
 				}
 				else
 				{
-					if (text.IndexOf(".csv") != -1)
+					if (path.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", "InputSettings.pbf");
+						path = path.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
 				// The old file is deleted before a new one is created, so a failure after this
 				// point leaves no settings file at all.
-				File.Delete(text);
-				Stream dest = File.Create(text);
+				File.Delete(path);
+				Stream dest = File.Create(path);
 				// The settings are serialised into memory first and then copied to the file in one
 				// step.
 				Stream source = new MemoryStream();
@@ -209,19 +209,19 @@ namespace Alvatec.InfiniteRunway.Core
 		{
 			try
 			{
-				string text = InputService.instance.flightCommands.CommandListPath;
-				if (text.IndexOf("list.csv") != -1)
+				string path = InputService.instance.flightCommands.CommandListPath;
+				if (path.IndexOf("list.csv") != -1)
 				{
-					text = text.Replace("list.csv", InputService.InputSettingsFilename);
+					path = path.Replace("list.csv", InputService.InputSettingsFilename);
 				}
 				else
 				{
-					if (text.IndexOf(".csv") != -1)
+					if (path.IndexOf(".csv") != -1)
 					{
-						text = text.Replace(".csv", "InputSettings.pbf");
+						path = path.Replace(".csv", InputService.InputSettingsFilename);
 					}
 				}
-				Stream src = File.OpenRead(text);
+				Stream src = File.OpenRead(path);
 				Stream destination = new MemoryStream();
 				SandboxHelper.Copy(src, destination);
 				// The stream is rewound because the copy leaves its position at the end.
@@ -293,11 +293,11 @@ namespace Alvatec.InfiniteRunway.Core
 					where command.InputSource == eInputSource.Flight
 					select command)
 				{
-					foreach (CommandSettings current2 in this.inputSettings.FlightCommands)
+					foreach (CommandSettings settings in this.inputSettings.FlightCommands)
 					{
-						if (current2.CommandName == current.CommandName)
+						if (settings.CommandName == current.CommandName)
 						{
-							current.Load(this._joystickDevice, current2);
+							current.Load(this._joystickDevice, settings);
 						}
 					}
 				}
@@ -308,16 +308,16 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 			if (this.inputSettings.SimulatorCommands != null)
 			{
-				foreach (SimulatorCommand current3 in
+				foreach (SimulatorCommand current in
 					from command in this.Commands
 					where command.InputSource == eInputSource.Simulator
 					select command)
 				{
-					foreach (CommandSettings current4 in this.inputSettings.SimulatorCommands)
+					foreach (CommandSettings settings in this.inputSettings.SimulatorCommands)
 					{
-						if (current4.CommandName == current3.CommandName)
+						if (settings.CommandName == current.CommandName)
 						{
-							current3.Load(this._joystickDevice, current4);
+							current.Load(this._joystickDevice, settings);
 						}
 					}
 				}
@@ -424,17 +424,17 @@ namespace Alvatec.InfiniteRunway.Core
 		/// The devices are updated even when commands are disabled. Only the command updates and
 		/// the mouse events are skipped.
 		/// </summary>
-		public void Update(float p)
+		public void Update(float dt)
 		{
 			this.SetQueuedControllers();
-			this.flightCommands.InputDevices.Update(p);
+			this.flightCommands.InputDevices.Update(dt);
 			if (!this.disableCommands)
 			{
 				foreach (SimulatorCommand current in this._commands)
 				{
 					if (current.InputSource == eInputSource.Flight)
 					{
-						// Every command gets a fixed factor of 1, whatever the value of p.
+						// Every command gets a fixed factor of 1, whatever the value of dt.
 						current.Update(this.flightCommands.InputDevices, 1f);
 					}
 					if (current.InputSource == eInputSource.Simulator)
