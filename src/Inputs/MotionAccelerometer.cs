@@ -44,8 +44,8 @@ namespace Alvatec.InfiniteRunway.Inputs
 			var accelerometerData = CMAccelerometer.Data;
 			if (accelerometerData != null)
 			{
-				Vector3 vecector3 = new Vector3((float)accelerometerData.Acceleration.X, (float)accelerometerData.Acceleration.Y, (float)accelerometerData.Acceleration.Z);
-				this.UpdateAccelerometer(vecector3);
+				Vector3 gravity = new Vector3((float)accelerometerData.Acceleration.X, (float)accelerometerData.Acceleration.Y, (float)accelerometerData.Acceleration.Z);
+				this.UpdateAccelerometer(gravity);
 				// Records the orientation only once per calibration, as the angle of the atan2 of
 				// (x, y) in degrees. Calibrate clears the flag to record it again.
 				if (this.IsCalibrationDataAvailable && !this.calibrated)
@@ -53,7 +53,7 @@ namespace Alvatec.InfiniteRunway.Inputs
 					this.calibrated = true;
 					accelerometerData.Dispose();
 					accelerometerData = null;
-					this.calibrationOrientation = (DisplayOrientation)MathHelper.ToDegrees((float)Math.Atan2(vecector3.X, vecector3.Y));
+					this.calibrationOrientation = (DisplayOrientation)MathHelper.ToDegrees((float)Math.Atan2(gravity.X, gravity.Y));
 				}
 			}
 		}
