@@ -28,7 +28,7 @@ namespace Alvatec.InfiniteRunway.Inputs
 
 		public override void Stop()
 		{
-			UIAccelerometer.SharedAccelerometer.Acceleration -= new EventHandler<UIAccelerometerEventArgs>(this.HandleUIAccelerometerSharedAccelerometerAcceleration);
+			UIAccelerometer.SharedAccelerometer.Acceleration -= this.HandleUIAccelerometerSharedAccelerometerAcceleration;
 		}
 
 		public MotionAccelerometer()
