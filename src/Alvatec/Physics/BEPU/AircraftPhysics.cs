@@ -212,7 +212,7 @@ namespace Alvatec.Physics.BEPU
 			this._mainBody.AngularDamping = 0;
 			this._mainBody.PositionUpdateMode = PositionUpdateMode.Continuous;
 			this._mainBody.Tag = this;
-			this._mainBody.CollisionInformation.InitialCollisionDetected += this.Events_InitialCollisionDetected2;
+			this._mainBody.CollisionInformation.InitialCollisionDetected += this.MainBody_InitialCollisionDetected;
 			this.Engine.Space.Add (this._mainBody);
 		}
 		
@@ -220,7 +220,7 @@ namespace Alvatec.Physics.BEPU
 		/// The body itself (not a wheel) hit something: it crashes when the force that stops its
 		/// approach speed at the contact within one step reaches CrashForce.
 		/// </summary>
-		private void Events_InitialCollisionDetected2 (BEPUphysics.Collidables.MobileCollidables.EntityCollidable sender, BEPUphysics.Collidables.Collidable other, BEPUphysics.NarrowPhaseSystems.Pairs.CollidablePairHandler pair)
+		private void MainBody_InitialCollisionDetected (BEPUphysics.Collidables.MobileCollidables.EntityCollidable sender, BEPUphysics.Collidables.Collidable other, BEPUphysics.NarrowPhaseSystems.Pairs.CollidablePairHandler pair)
 		{
 			foreach (var contact in pair.Contacts)
 			{
