@@ -233,7 +233,7 @@ namespace Alvatec.Physics.BEPU
 			}
 		}
 		
-		private void ConfigurationPropertyChanged (object sender, PropertyChangedEventArgs e)
+		private void WeightPoint_PropertyChanged (object sender, PropertyChangedEventArgs e)
 		{
 			if (!this.disableLiveWeightUpdates)
 				this.Rebuild ();
@@ -361,7 +361,7 @@ namespace Alvatec.Physics.BEPU
 		public void ClearShapes ()
 		{
 			foreach (var weight in this.weightPointDefinitionToBox.Keys)
-				weight.PropertyChanged -= this.ConfigurationPropertyChanged;
+				weight.PropertyChanged -= this.WeightPoint_PropertyChanged;
 			this.weightPointDefinitionToBox.Clear ();
 			this.bodies.Clear ();
 		}
@@ -375,7 +375,7 @@ namespace Alvatec.Physics.BEPU
 			var entry = new CompoundShapeEntry (new BoxShape (weight.Dimensions.X, weight.Dimensions.Y, weight.Dimensions.Z), weight.LocalPosition, weight.Mass);
 			this.bodies.Add (entry);
 			this.weightPointDefinitionToBox[weight] = entry;
-			weight.PropertyChanged += this.ConfigurationPropertyChanged;
+			weight.PropertyChanged += this.WeightPoint_PropertyChanged;
 		}
 		
 		public void Render ()
