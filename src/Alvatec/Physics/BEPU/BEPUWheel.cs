@@ -54,14 +54,14 @@ namespace Alvatec.Physics.BEPU
 		/// of mass. As BEPU's WheelBrake takes them, BrakeTorque (braking) and DefaultWheelTorque
 		/// (rolling) are friction coefficients against the wheel's load.
 		/// </summary>
-		public BEPUWheel(WheelDefinition param, Vector3 attachmentPoint)
+		public BEPUWheel(WheelDefinition definition, Vector3 attachmentPoint)
 		{
-			this.definition = param;
+			this.definition = definition;
 			this.wheel = new BEPUphysics.Vehicle.Wheel(
-				new RaycastWheelShape(param.Radius, Matrix.Identity),
-				new WheelSuspension(param.SuspensionSpring, param.SuspensionDamper, Vector3.Down, param.SuspensionTravel, attachmentPoint),
-				new WheelBrake(param.BrakeTorque, param.DefaultWheelTorque),
-				new WheelSlidingFriction(param.Friction, param.Friction));
+				new RaycastWheelShape(definition.Radius, Matrix.Identity),
+				new WheelSuspension(definition.SuspensionSpring, definition.SuspensionDamper, Vector3.Down, definition.SuspensionTravel, attachmentPoint),
+				new WheelBrake(definition.BrakeTorque, definition.DefaultWheelTorque),
+				new WheelSlidingFriction(definition.Friction, definition.Friction));
         }
 
 		/// <summary>
