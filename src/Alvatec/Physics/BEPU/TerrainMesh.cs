@@ -70,10 +70,10 @@ namespace Alvatec.Physics.BEPU
 		}
 
 		/// <summary>
-		/// GetElevation is sampled at each grid point to fill heights. length gives the sample
+		/// getElevation is sampled at each grid point to fill heights. length gives the sample
 		/// count and size the extent. position is the centre of the grid; its height is not used.
 		/// </summary>
-		public TerrainMesh (int length, float size, Vector3 position, Func<Vector3, float> GetElevation)
+		public TerrainMesh (int length, float size, Vector3 position, Func<Vector3, float> getElevation)
 		{
 			this.count = length;
 			this.spacing = size / (length - 1);
@@ -81,7 +81,7 @@ namespace Alvatec.Physics.BEPU
 			this.heights = new float[length, length];
 			for (int x = 0; x < length; x++)
 				for (int z = 0; z < length; z++)
-					this.heights[x, z] = GetElevation (this.startPosition + new Vector3 (x * this.spacing, 0, z * this.spacing));
+					this.heights[x, z] = getElevation (this.startPosition + new Vector3 (x * this.spacing, 0, z * this.spacing));
 			this.terrain = new Terrain (this.heights, new AffineTransform (new Vector3 (this.spacing, 1, this.spacing), Quaternion.Identity, this.startPosition));
 		}
 	}
