@@ -42,11 +42,11 @@ namespace Alvatec.Inputs
 			this.AddDesktopJoysticks();
 			foreach (GCController current in GCController.Controllers)
 			{
-				iOSGamePadController iOSGamePadController = new iOSGamePadController(current);
-				this.controllers.Add(iOSGamePadController);
+				iOSGamePadController gamePadController = new iOSGamePadController(current);
+				this.controllers.Add(gamePadController);
 				if (current.Gamepad != null)
 				{
-					this.InitializeCommands(iOSGamePadController);
+					this.InitializeCommands(gamePadController);
 				}
 			}
 			AccelerometerController controller = new AccelerometerController();
