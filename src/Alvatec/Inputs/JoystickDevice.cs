@@ -40,11 +40,11 @@ namespace Alvatec.Inputs
 			this.controllers.Clear();
 			this.desktopJoysticks = 0;
 			this.AddDesktopJoysticks();
-			foreach (GCController current in GCController.Controllers)
+			foreach (GCController gcController in GCController.Controllers)
 			{
-				iOSGamePadController gamePadController = new iOSGamePadController(current);
+				iOSGamePadController gamePadController = new iOSGamePadController(gcController);
 				this.controllers.Add(gamePadController);
-				if (current.Gamepad != null)
+				if (gcController.Gamepad != null)
 				{
 					this.InitializeCommands(gamePadController);
 				}
@@ -94,9 +94,9 @@ namespace Alvatec.Inputs
 		public void Update(float dt)
 		{
 			this.AddDesktopJoysticks();
-			foreach (IController current in this.controllers)
+			foreach (IController controller in this.controllers)
 			{
-				current.Update(dt);
+				controller.Update(dt);
 			}
 		}
 		public void Destroy()

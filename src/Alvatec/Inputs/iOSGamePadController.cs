@@ -69,9 +69,9 @@ namespace Alvatec.Inputs
 
 		public void Update(float dt)
 		{
-			foreach (iOSGamePadButton current in this.buttons)
+			foreach (iOSGamePadButton button in this.buttons)
 			{
-				current.SetState(dt);
+				button.SetState(dt);
 			}
 		}
 
