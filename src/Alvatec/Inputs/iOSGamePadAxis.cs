@@ -9,16 +9,16 @@ namespace Alvatec.Inputs
 	public class iOSGamePadAxis : IControllerAxis
 	{
 		iOSGamePadController controller;
-		GameController.GCControllerButtonInput axis1;
-		GameController.GCControllerButtonInput axis2;
+		GameController.GCControllerButtonInput negative;
+		GameController.GCControllerButtonInput positive;
 		string name;
 		JoystickAxisType axisType;
-		public iOSGamePadAxis(iOSGamePadController controller, string name, GameController.GCControllerButtonInput axis1, GameController.GCControllerButtonInput axis2)
+		public iOSGamePadAxis(iOSGamePadController controller, string name, GameController.GCControllerButtonInput negative, GameController.GCControllerButtonInput positive)
 		{
 			this.controller = controller;
 			this.name = name;
-			this.axis1 = axis1;
-			this.axis2 = axis2;
+			this.negative = negative;
+			this.positive = positive;
 		}
 		public event EventHandler ButtonReleased;
 		public event EventHandler ButtonPressed;
@@ -55,14 +55,14 @@ namespace Alvatec.Inputs
 		}
 
 		/// <summary>
-		/// The second input less the first, each pressed from 0 to 1, on the joystick scale. Writes
+		/// The positive input less the negative one, each pressed from 0 to 1, on the joystick scale. Writes
 		/// to Value are ignored.
 		/// </summary>
 		public int Value
 		{
 			get
 			{
-				return (int)((this.axis2.Value - this.axis1.Value) * 32767f);
+				return (int)((this.positive.Value - this.negative.Value) * 32767f);
 			}
 			set
 			{
