@@ -64,21 +64,21 @@ namespace Alvatec.Inputs
 				return "Networked";
 			}
 		}
-		System.Collections.Generic.IEnumerable<IControllerAxis> IController.Axes
+		IEnumerable<IControllerAxis> IController.Axes
 		{
 			get
 			{
 				return this.axes;
 			}
 		}
-		System.Collections.Generic.IEnumerable<IControllerButton> IController.Buttons
+		IEnumerable<IControllerButton> IController.Buttons
 		{
 			get
 			{
 				return this.buttons;
 			}
 		}
-		System.Collections.Generic.IEnumerable<IControllerPOV> IController.PovControllers
+		IEnumerable<IControllerPOV> IController.PovControllers
 		{
 			get
 			{
