@@ -40,13 +40,13 @@ namespace Alvatec.Inputs
 			this.controllers.Clear();
 			this.desktopJoysticks = 0;
 			this.AddDesktopJoysticks();
-			foreach (GCController current in GCController.Controllers)
+			foreach (GCController gcController in GCController.Controllers)
 			{
-				iOSGamePadController iOSGamePadController = new iOSGamePadController(current);
-				this.controllers.Add(iOSGamePadController);
-				if (current.Gamepad != null)
+				iOSGamePadController gamePadController = new iOSGamePadController(gcController);
+				this.controllers.Add(gamePadController);
+				if (gcController.Gamepad != null)
 				{
-					this.InitializeCommands(iOSGamePadController);
+					this.InitializeCommands(gamePadController);
 				}
 			}
 			AccelerometerController controller = new AccelerometerController();
@@ -94,9 +94,9 @@ namespace Alvatec.Inputs
 		public void Update(float dt)
 		{
 			this.AddDesktopJoysticks();
-			foreach (IController current in this.controllers)
+			foreach (IController controller in this.controllers)
 			{
-				current.Update(dt);
+				controller.Update(dt);
 			}
 		}
 		public void Destroy()
