@@ -15,7 +15,7 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// File holding the protobuf-serialised FlightInfoSettings.
 		/// </summary>
-		private const string ATCSettingsFilename = "FlightInfoControlSettings.pbf";
+		private const string SettingsFilename = "FlightInfoControlSettings.pbf";
 
 		private List<FlightDataTextBlock> flightDataSlots;
 
@@ -56,7 +56,7 @@ namespace Alvatec.InfiniteRunway
 
 		static string SettingsPath
 		{
-			get { return Path.Combine(FileSystem.AppDataRoot, ATCSettingsFilename); }
+			get { return Path.Combine(FileSystem.AppDataRoot, SettingsFilename); }
 		}
 
 		void SaveSettings()
