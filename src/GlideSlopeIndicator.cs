@@ -14,7 +14,7 @@ namespace Alvatec.InfiniteRunway
         /// Deviation shown at full scale is 5 degrees, held in radians; overLimit marks readings
         /// past it.
         /// </summary>
-        float maxAngle = (float)MathHelper.ToRadians(5);
+        float maxAngle = MathHelper.ToRadians(5);
 
         bool overLimit;
 
