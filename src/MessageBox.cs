@@ -15,7 +15,7 @@ namespace Alvatec.InfiniteRunway
 
         public static void Show(string message)
         {
-            MessageBox.Show(message, (string)null, MessageBoxButton.OK);
+            MessageBox.Show(message, null, MessageBoxButton.OK);
         }
 
 		public static void Show(string message, string title)
