@@ -221,12 +221,12 @@ namespace Alvatec.InfiniteRunway
             // their shared edges twice.
             foreach (RowDefinition row in this.rowDefinitions)
             {
-                int top = base.TransformedBoundsY + (int)row.Top;
-                int bottom = base.TransformedBoundsY + (int)row.Bottom;
+                int top = base.TransformedBoundsY + row.Top;
+                int bottom = base.TransformedBoundsY + row.Bottom;
                 foreach (ColumnDefinition col in this.columnDefinitions)
                 {
-                    int left = base.TransformedBoundsX + (int)col.Left;
-                    int right = base.TransformedBoundsX + (int)col.Right;
+                    int left = base.TransformedBoundsX + col.Left;
+                    int right = base.TransformedBoundsX + col.Right;
                     context.DrawLine(new Vector2(left, bottom), new Vector2(left, top), AirTrafficControllerPageControl.Background); // left
                     context.DrawLine(new Vector2(left, top), new Vector2(right, top), AirTrafficControllerPageControl.Background); // top
                     context.DrawLine(new Vector2(right, top), new Vector2(right, bottom), AirTrafficControllerPageControl.Background); // right
