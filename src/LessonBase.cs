@@ -95,8 +95,8 @@ namespace Alvatec.InfiniteRunway
             if (InfoBubbleTimeout == -1)
             {
                 // The mask: above, left of, right of and below the control.
-                Rectangle rectangle1 = new Rectangle(0, 0, (int)screenWidth_with_relative_scale, (int)rectangle.Y);
-                Rectangle rectangle2 = new Rectangle(0, rectangle.Y, (int)rectangle.X, rectangle.Height);
+                Rectangle rectangle1 = new Rectangle(0, 0, (int)screenWidth_with_relative_scale, rectangle.Y);
+                Rectangle rectangle2 = new Rectangle(0, rectangle.Y, rectangle.X, rectangle.Height);
                 Rectangle rectangle3 = new Rectangle(rectangle.X + rectangle.Width, rectangle.Y, (int)(screenWidth_with_relative_scale - (rectangle.X + rectangle.Width)), rectangle.Height);
                 Rectangle rectangle4 = new Rectangle(0, rectangle.Y + rectangle.Height, (int)screenWidth_with_relative_scale, (int)(screenHeight_with_relative_scale - (rectangle.Y + rectangle.Height)));
                 InfiniteRunwayGame.Instance.RenderingContext.Highlight.Draw(rectangle1);
