@@ -272,7 +272,7 @@ namespace Alvatec.InfiniteRunway
 				{
 					int m = (int)(layer1.Length * an.Time / 0.1f);
 					int offset = chooseWord.Next(64) + ((int)(totalTime * 8) % 64 + 64) % 64;
-					for (int i = 1 + offset; i <= (int)(layer1.Length) - m + offset && i <= layer1.Length; i++)
+					for (int i = 1 + offset; i <= layer1.Length - m + offset && i <= layer1.Length; i++)
 					{
 						layer1 = layer1.Remove(i - 1, 1);
 					}
