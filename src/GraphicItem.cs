@@ -86,7 +86,7 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// Font size scales with screen width, so a 1500-pixel-wide screen gives 10.
         /// </summary>
-        int font = (int)UiDevice.Instance.ScreenWidth/150;
+        int fontSize = UiDevice.Instance.ScreenWidth/150;
 
         void CalculateMinMax()
         {
@@ -122,9 +122,9 @@ namespace Alvatec.InfiniteRunway
                 Vector2 to = new Vector2(this.bounds.X + i, this.bounds.Bottom - (this.data[i] - this.Min) / range * this.bounds.Height);
                 this.context.DrawLine(from, to, this.color);
             }
-            this.context.DrawString(0, this.font, this.name, this.bounds, HorizontalAlignment.Left, VerticalAlignment.Top, Trimming.CharacterEllipsis, true, Color.White);
-            this.context.DrawString(0, this.font, this.Max.ToString("0.##"), this.bounds, HorizontalAlignment.Right, VerticalAlignment.Top, Trimming.None, true, this.color);
-            this.context.DrawString(0, this.font, this.Min.ToString("0.##"), this.bounds, HorizontalAlignment.Right, VerticalAlignment.Bottom, Trimming.None, true, this.color);
+            this.context.DrawString(0, this.fontSize, this.name, this.bounds, HorizontalAlignment.Left, VerticalAlignment.Top, Trimming.CharacterEllipsis, true, Color.White);
+            this.context.DrawString(0, this.fontSize, this.Max.ToString("0.##"), this.bounds, HorizontalAlignment.Right, VerticalAlignment.Top, Trimming.None, true, this.color);
+            this.context.DrawString(0, this.fontSize, this.Min.ToString("0.##"), this.bounds, HorizontalAlignment.Right, VerticalAlignment.Bottom, Trimming.None, true, this.color);
         }
 
         public GraphicItem(string name, Microsoft.Xna.Framework.Rectangle bounds, Color col)
