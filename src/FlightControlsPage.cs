@@ -36,14 +36,14 @@ namespace Alvatec.InfiniteRunway
 			brakesButton.ButtonClicked += brakesButton_ButtonClicked;
 			controlsPanel.AddChild(0, 3, brakesButton);
 			trimButton = new PopInSlider { Margin = new Margin(8, 8), MinValue = -100, MaxValue = 100, DefaultValue = 0, ShowSidePreview = true };
-			trimButton.ValueChanged += t_ValueChanged;
+			trimButton.ValueChanged += trimButton_ValueChanged;
 			trimButton.FingerReleased += TrimButton_PopoutDismissed;
 			controlsPanel.AddChild(0, 4, trimButton);
 
 			rudderSlider = new Slider { Margin = new Margin(8, 8), Name = "rudderSlider" };
 			rudderSlider.SetTicks(100, -1, 1);
 			rudderSlider.MinimumTrackColor = rudderSlider.MaximumTrackColor;
-			rudderSlider.SliderPositionChanged += t_SliderPositionChanged;
+			rudderSlider.SliderPositionChanged += rudderSlider_SliderPositionChanged;
 			rudderSlider.FingerReleased += rudderSlider_FingerReleased;
 			AddChild(2, 6, rudderSlider);
 			var rudderTextBlock = new TextBlock { Text = Strings.Rudder, Margin = new Margin(8, 8), TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center };
@@ -116,7 +116,7 @@ namespace Alvatec.InfiniteRunway
 		/// Static handlers take the sender and its arguments only and cannot use page instance
 		/// state.
 		/// </summary>
-		private static void t_SliderPositionChanged(object sender, SliderPositionChangedEventArgs args)
+		private static void rudderSlider_SliderPositionChanged(object sender, SliderPositionChangedEventArgs args)
 		{
 			InfiniteRunwayCore.Instance.FlightCommands.YawAxis.OverrideValue = (float)args.Source.Value;
         }
@@ -124,7 +124,7 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// While the trim slider is drawn, it holds the elevator trim.
 		/// </summary>
-		private void t_ValueChanged(object sender, EventArgs e)
+		private void trimButton_ValueChanged(object sender, EventArgs e)
         {
 			InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis.OverrideValue = (float)trimButton.Value / 100;
         }
