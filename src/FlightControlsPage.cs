@@ -133,12 +133,12 @@ namespace Alvatec.InfiniteRunway
 		/// Once the trim slider is let go, the trim stays at its setting and the trim keys move it
 		/// on from there.
 		/// </summary>
-        private static void TrimButton_PopoutDismissed(object param0, EventArgs param1)
+        private static void TrimButton_PopoutDismissed(object sender, EventArgs e)
         {
 			var axis = InfiniteRunwayCore.Instance.FlightCommands.ElevatorTrimAxis;
 			if (!axis.Override)
 				return;
-			axis.AdditionalValue = (float)((PopInSlider)param0).Value / 100 - axis.AxisValue;
+			axis.AdditionalValue = (float)((PopInSlider)sender).Value / 100 - axis.AxisValue;
 			axis.Override = false;
         }
 
