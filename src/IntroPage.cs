@@ -80,9 +80,9 @@ namespace Alvatec.InfiniteRunway
             soloButton.Text = Strings.BtnSolo;
 
 
-            atcButton.ButtonClicked += atcTextBlock_ButtonClicked;
-            multiplayerButton.ButtonClicked += multiplayerTextBlock_ButtonClicked;
-            soloButton.ButtonClicked += soloTextBlock_ButtonClicked;
+            atcButton.ButtonClicked += atcButton_ButtonClicked;
+            multiplayerButton.ButtonClicked += multiplayerButton_ButtonClicked;
+            soloButton.ButtonClicked += soloButton_ButtonClicked;
         }
 
         static bool splashShown;
@@ -106,17 +106,17 @@ namespace Alvatec.InfiniteRunway
             UIManager.Instance.ModalDialog = splash;
         }
 
-        void atcTextBlock_ButtonClicked(object sender, EventArgs e)
+        void atcButton_ButtonClicked(object sender, EventArgs e)
         {
             ATCPage.ShowPromotion();
         }
 
-        void multiplayerTextBlock_ButtonClicked(object sender, EventArgs e)
+        void multiplayerButton_ButtonClicked(object sender, EventArgs e)
         {
             MultiplayerPromotion.ShowPromotion();
         }
 
-        void soloTextBlock_ButtonClicked(object sender, EventArgs e)
+        void soloButton_ButtonClicked(object sender, EventArgs e)
         {
             ElitePromotion.ShowPromotion();
         }
