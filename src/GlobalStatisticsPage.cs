@@ -220,11 +220,11 @@ namespace Alvatec.InfiniteRunway
         }
 
 		/// <summary>
-		/// Draws text p onto the given button.
+		/// Draws the text onto the given button.
 		/// </summary>
-		void RenderText(Button button, RenderingContext context, string p)
+		void RenderText(Button button, RenderingContext context, string text)
 		{
-            context.DrawString(UIResources.NormalFont, p, button.Bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, UIResources.TextForegroundColor);
+            context.DrawString(UIResources.NormalFont, text, button.Bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, UIResources.TextForegroundColor);
         }
 
         /// <summary>
