@@ -124,7 +124,7 @@ namespace Alvatec.InfiniteRunway
             missionsListbox.RenderingItem += missionsListbox_RenderingItem;
             missionsListbox.SelectedIndexChanged += (sender, e) => UpdateLists(null);
             missionsListbox.Populate(DI.Aircraft.missions.Where(m => m.LeaderboardID != Guid.Empty).ToList());
-            missionsScoreListbox = new ListBox { Margin = new Margin(10, 10) };
+            MissionsScoreListbox = new ListBox { Margin = new Margin(10, 10) };
             _missionsScoreListbox.RenderingItem += missionsScoreListbox_RenderingItem;
             missionsControlsGrid = new Grid();
             missionsControlsGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.4f), new ColumnDefinition(0f, 0.6f) });
@@ -305,7 +305,7 @@ namespace Alvatec.InfiniteRunway
             RenderRow(context, entry.Index, entry.Username, entry.LandingCount.ToString(), itemBounds, foreground);
         }
 
-		public ListBox missionsScoreListbox
+		public ListBox MissionsScoreListbox
         {
             set { _missionsScoreListbox = value; }
         }
