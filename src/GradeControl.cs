@@ -190,25 +190,25 @@ namespace Alvatec.InfiniteRunway
         /// Met on the current grade shows accent and met elsewhere shows pass; unmet shows fail on
         /// the current grade, pass below it and inactive above it.
         /// </summary>
-        private void SetColor(TextBlock titleTextBlock, bool pass, bool qualifiedForLevel, int currentGradeLevel, int levelID)
+        private void SetColor(TextBlock textBlock, bool pass, bool isCurrentLevel, int currentGradeLevel, int levelID)
         {
             if (pass)
             {
-                titleTextBlock.Foreground = qualifiedForLevel ? UIResources.AccentColor2 : UIResources.PassColor;
+                textBlock.Foreground = isCurrentLevel ? UIResources.AccentColor2 : UIResources.PassColor;
             }
             else
             {
-                if (qualifiedForLevel)
+                if (isCurrentLevel)
                 {
-                    titleTextBlock.Foreground = UIResources.FailColor;
+                    textBlock.Foreground = UIResources.FailColor;
                 }
                 else if (currentGradeLevel > levelID)
                 {
-                    titleTextBlock.Foreground = UIResources.PassColor;
+                    textBlock.Foreground = UIResources.PassColor;
                 }
                 else
                 {
-                    titleTextBlock.Foreground = UIResources.InactiveForegroundColor;
+                    textBlock.Foreground = UIResources.InactiveForegroundColor;
                 }
             }
         }
