@@ -143,16 +143,16 @@ namespace Alvatec.InfiniteRunway
 
             if (HighlightCanvas1 != null && HighlightCanvas2 != null)
             {
-                InfiniteRunwayGame core = InfiniteRunwayGame.Instance;
-                core.RenderingContext.FocusRectangle.MinimumAlpha = 0;
-                core.RenderingContext.FocusRectangle.MaximumAlpha = 128;
+                InfiniteRunwayGame game = InfiniteRunwayGame.Instance;
+                game.RenderingContext.FocusRectangle.MinimumAlpha = 0;
+                game.RenderingContext.FocusRectangle.MaximumAlpha = 128;
                 // The sensitivity bars are drawn only when one of these two control names is
                 // highlighted.
                 if (name == "controlSurfaceSensitivityVertical" || name == "controlSurfaceSensitivityHorizontal")
                 {
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas1.Bounds);
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas2.Bounds);
-                    core.RenderingContext.Highlight.Draw(HighlightCanvas3.Bounds);
+                    game.RenderingContext.Highlight.Draw(HighlightCanvas1.Bounds);
+                    game.RenderingContext.Highlight.Draw(HighlightCanvas2.Bounds);
+                    game.RenderingContext.Highlight.Draw(HighlightCanvas3.Bounds);
                 }
             }
         }
