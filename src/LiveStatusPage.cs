@@ -102,8 +102,8 @@ namespace Alvatec.InfiniteRunway
 
         void serversDataGrid_CellRendering(DataGrid grid, RenderingContext context, object item, string value, DataGridColumnDefinition column, Rectangle rowBounds, int columnIndex, Rectangle cellBounds, Color foreground)
         {
-            SessionInfo compSession = (SessionInfo)item;
-            if (compSession.Equals(InfiniteFlightCloudService.CurrentSession))
+            SessionInfo session = (SessionInfo)item;
+            if (session.Equals(InfiniteFlightCloudService.CurrentSession))
             {
                 if(selectedSessionIcon == null)
                     selectedSessionIcon = InfiniteRunwayGame.Instance.Content.Load<Texture2D>(@"Content\Textures\Badge\SelectedServerIcon.png");
