@@ -17,7 +17,7 @@ namespace Alvatec.InfiniteRunway
         TextBlock kblinkTextBlock;
 
         UIControl boundUIControl;
-		public UIControl boundControl { set { boundUIControl = value; } get { return boundUIControl; } }
+		public UIControl BoundControl { set { boundUIControl = value; } get { return boundUIControl; } }
 
         string wikipediaUrl;
         string knowledgeBaseUrl;
@@ -63,7 +63,7 @@ namespace Alvatec.InfiniteRunway
             knowledgeBaseUrl = item.KnowledgeBaseUrl;
             wikipediaLinkTextBlock.Text = string.IsNullOrEmpty(wikipediaUrl) ? string.Empty : "Wikipedia: " + item.WikipediaEntry;
             kblinkTextBlock.Text = string.IsNullOrEmpty(knowledgeBaseUrl) ? string.Empty : "Knowledge base";
-            boundControl = control;
+            BoundControl = control;
             IsVisible = true;
             UIManager.Instance.FingerPressed -= UIManager_FingerPressed;
             UIManager.Instance.FingerPressed += UIManager_FingerPressed;
@@ -74,7 +74,7 @@ namespace Alvatec.InfiniteRunway
         {
             base.OnBoundsChanged();
 
-            if (boundControl != null)
+            if (BoundControl != null)
             {
                 // Fixed width of 500, moved left where it would pass the screen's right edge; the
                 // height follows the content text.
@@ -88,9 +88,9 @@ namespace Alvatec.InfiniteRunway
             base.Update(p);
 
             // Follows the bound control each frame so the pop-up moves with it.
-            if (boundControl != null && !Equals(Bounds, boundControl.Bounds))
+            if (BoundControl != null && !Equals(Bounds, BoundControl.Bounds))
             {
-                Bounds = boundControl.Bounds;
+                Bounds = BoundControl.Bounds;
             }
         }
 
