@@ -99,7 +99,7 @@ namespace Alvatec.InfiniteRunway
 			optionsJogControl = new JogControl { PopoutAlignment = Alignment.Center, UseColumns = true, MaxColumns = 2, FontScale = 0.8f, Margin = new Margin(2, 2) };
 			foreach (var type in ShownTypes)
 				optionsJogControl.AddItem(Strings.Get("FlightData" + type)).Tag = type;
-			optionsJogControl.ItemChanged += optionsJogControl_SelectedItemChanged;
+			optionsJogControl.ItemChanged += optionsJogControl_ItemChanged;
 			AddChild(0, 0, optionsJogControl);
 			valueTextBlock = new TextBlock { TextAlignment = HorizontalAlignment.Center, VerticalTextAlignment = VerticalAlignment.Center, FontSize = 22 };
 			AddChild(0, 1, valueTextBlock);
@@ -111,11 +111,11 @@ namespace Alvatec.InfiniteRunway
 
 		public override void Dispose()
 		{
-			optionsJogControl.ItemChanged -= optionsJogControl_SelectedItemChanged;
+			optionsJogControl.ItemChanged -= optionsJogControl_ItemChanged;
 			base.Dispose();
 		}
 
-		private void optionsJogControl_SelectedItemChanged(object sender, JogControlItemChangedEventArgs e)
+		private void optionsJogControl_ItemChanged(object sender, JogControlItemChangedEventArgs e)
 		{
 			var type = (FlightDataType)e.Item.Tag;
 			if (type == dataType)
