@@ -49,7 +49,7 @@ namespace Alvatec.InfiniteRunway
 			
 			// Wired to Tapped, not SelectedIndexChanged, so tapping the row already selected still
 			// updates the description.
-			itemsListbox.Tapped += itemsListbox_SelectedIndexChanged;
+			itemsListbox.Tapped += itemsListbox_Tapped;
 			
 			itemsListbox.RenderingItem += RenderingItem;
 			itemsListbox.Populate(((UIAircraft)DI.Aircraft).missions.Where(m => m.Type == missionType && (aircraftID == Guid.Empty || m.AircraftID == aircraftID)).OrderBy(m => m.Name));
@@ -104,7 +104,7 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// Only Mission items change the description; other items leave it as it was.
 		/// </summary>
-		void itemsListbox_SelectedIndexChanged (object sender, EventArgs e)
+		void itemsListbox_Tapped (object sender, EventArgs e)
 		{
 			var item = itemsListbox.SelectedItem;
 
