@@ -81,7 +81,7 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        public bool landedOutsideRunway { get { return isLandedOutsideRunway; } set { isLandedOutsideRunway = value; } }
+        public bool LandedOutsideRunway { get { return isLandedOutsideRunway; } set { isLandedOutsideRunway = value; } }
         public InformationBubble Bubble { get { return bubble; } set { bubble = value; } }
         public Coordinate NextWaypoint { get; set; }
         public string NextWaypointName { get { return nextWaypointName; } set { nextWaypointName = value; } }
