@@ -14,7 +14,7 @@ namespace Alvatec.InfiniteRunway
 	public class FlightDetailsDialog : Canvas
 	{
 		private LiveMapControl liveMap;
-		private FlightEntry flightList;
+		private FlightEntry flight;
 		private TextBlock flightDetailsTextBlock;
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace Alvatec.InfiniteRunway
 			tbAirlineValue.FontSize = UIResources.FontSizeSmall;
 			tbAirlineValue.TextAlignment = HorizontalAlignment.Left;
 			tbAirlineValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbAirlineValue.Text = flightList.FlightData.AirlineCode;
+			tbAirlineValue.Text = flight.FlightData.AirlineCode;
 			tbAirlineValue.Foreground = UIResources.TextForegroundColor;
 			tbAirlineValue.Height = 22;
 			tbAirlineValue.Margin = new Margin(10, 0, 0, 0);
@@ -108,7 +108,7 @@ namespace Alvatec.InfiniteRunway
 			tbFlightNumberValue.TextAlignment = HorizontalAlignment.Left;
 			tbFlightNumberValue.VerticalTextAlignment = VerticalAlignment.Top;
 			// Number and suffix are joined with no separator, so 123 and "A" give "123A".
-			tbFlightNumberValue.Text = flightList.FlightData.FlightNumber + flightList.FlightData.FlightSuffix;
+			tbFlightNumberValue.Text = flight.FlightData.FlightNumber + flight.FlightData.FlightSuffix;
 			tbFlightNumberValue.Foreground = UIResources.TextForegroundColor;
 			tbFlightNumberValue.Height = 22;
 			tbFlightNumberValue.Margin = new Margin(10, 0, 0, 0);
@@ -129,7 +129,7 @@ namespace Alvatec.InfiniteRunway
 			tbDepAirportValue.FontSize = UIResources.FontSizeSmall;
 			tbDepAirportValue.TextAlignment = HorizontalAlignment.Left;
 			tbDepAirportValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbDepAirportValue.Text = flightList.FlightData.DepartingAirport;
+			tbDepAirportValue.Text = flight.FlightData.DepartingAirport;
 			tbDepAirportValue.Foreground = UIResources.TextForegroundColor;
 			tbDepAirportValue.Height = 22;
 			tbDepAirportValue.Margin = new Margin(10, 0, 0, 0);
@@ -150,7 +150,7 @@ namespace Alvatec.InfiniteRunway
 			tbDestAirportValue.FontSize = UIResources.FontSizeSmall;
 			tbDestAirportValue.TextAlignment = HorizontalAlignment.Left;
 			tbDestAirportValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbDestAirportValue.Text = flightList.FlightData.DestinationAirport;
+			tbDestAirportValue.Text = flight.FlightData.DestinationAirport;
 			tbDestAirportValue.Foreground = UIResources.TextForegroundColor;
 			tbDestAirportValue.Height = 22;
 			tbDestAirportValue.Margin = new Margin(10, 0, 0, 0);
@@ -185,7 +185,7 @@ namespace Alvatec.InfiniteRunway
 			tbEngineOnValue.TextAlignment = HorizontalAlignment.Left;
 			tbEngineOnValue.VerticalTextAlignment = VerticalAlignment.Top;
 			// Times are shown exactly as stored in FlightData, with no formatting.
-			tbEngineOnValue.Text = flightList.FlightData.StartEngineTimeZulu;
+			tbEngineOnValue.Text = flight.FlightData.StartEngineTimeZulu;
 			tbEngineOnValue.Foreground = UIResources.TextForegroundColor;
 			tbEngineOnValue.Height = 22;
 			tbEngineOnValue.Margin = new Margin(10, 0, 0, 0);
@@ -206,7 +206,7 @@ namespace Alvatec.InfiniteRunway
 			tbBlockOutValue.FontSize = UIResources.FontSizeSmall;
 			tbBlockOutValue.TextAlignment = HorizontalAlignment.Left;
 			tbBlockOutValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbBlockOutValue.Text = flightList.FlightData.DepartureGateTimeZulu;
+			tbBlockOutValue.Text = flight.FlightData.DepartureGateTimeZulu;
 			tbBlockOutValue.Foreground = UIResources.TextForegroundColor;
 			tbBlockOutValue.Height = 22;
 			tbBlockOutValue.Margin = new Margin(10, 0, 0, 0);
@@ -227,7 +227,7 @@ namespace Alvatec.InfiniteRunway
 			tbTakeOffValue.FontSize = UIResources.FontSizeSmall;
 			tbTakeOffValue.TextAlignment = HorizontalAlignment.Left;
 			tbTakeOffValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbTakeOffValue.Text = flightList.FlightData.TakeoffTimeZulu;
+			tbTakeOffValue.Text = flight.FlightData.TakeoffTimeZulu;
 			tbTakeOffValue.Foreground = UIResources.TextForegroundColor;
 			tbTakeOffValue.Height = 22;
 			tbTakeOffValue.Margin = new Margin(10, 0, 0, 0);
@@ -248,7 +248,7 @@ namespace Alvatec.InfiniteRunway
 			tbLandingValue.FontSize = UIResources.FontSizeSmall;
 			tbLandingValue.TextAlignment = HorizontalAlignment.Left;
 			tbLandingValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbLandingValue.Text = flightList.FlightData.LandingTimeZulu;
+			tbLandingValue.Text = flight.FlightData.LandingTimeZulu;
 			tbLandingValue.Foreground = UIResources.TextForegroundColor;
 			tbLandingValue.Height = 22;
 			tbLandingValue.Margin = new Margin(10, 0, 0, 0);
@@ -269,7 +269,7 @@ namespace Alvatec.InfiniteRunway
 			tbEngineOffValue.FontSize = UIResources.FontSizeSmall;
 			tbEngineOffValue.TextAlignment = HorizontalAlignment.Left;
 			tbEngineOffValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbEngineOffValue.Text = flightList.FlightData.ShutDownEngineTimeZulu;
+			tbEngineOffValue.Text = flight.FlightData.ShutDownEngineTimeZulu;
 			tbEngineOffValue.Foreground = UIResources.TextForegroundColor;
 			tbEngineOffValue.Height = 22;
 			tbEngineOffValue.Margin = new Margin(10, 0, 0, 0);
@@ -290,7 +290,7 @@ namespace Alvatec.InfiniteRunway
 			tbBlockInValue.FontSize = UIResources.FontSizeSmall;
 			tbBlockInValue.TextAlignment = HorizontalAlignment.Left;
 			tbBlockInValue.VerticalTextAlignment = VerticalAlignment.Top;
-			tbBlockInValue.Text = flightList.FlightData.ArrivalGateTimeZulu;
+			tbBlockInValue.Text = flight.FlightData.ArrivalGateTimeZulu;
 			tbBlockInValue.Foreground = UIResources.TextForegroundColor;
 			tbBlockInValue.Height = 22;
 			tbBlockInValue.Margin = new Margin(10, 0, 0, 0);
@@ -321,12 +321,12 @@ namespace Alvatec.InfiniteRunway
 		/// The flight is kept first, so the layout finds its values, then the map and the text
 		/// are set.
 		/// </summary>
-		public FlightDetailsDialog(FlightEntry flightList)
+		public FlightDetailsDialog(FlightEntry flight)
 		{
-			this.flightList = flightList;
+			this.flight = flight;
 			Layout();
 
-			liveMap.CenterLocation = flightList.FlightData.StartingLocation;
+			liveMap.CenterLocation = flight.FlightData.StartingLocation;
 
 			RefreshFlightDetails();
 		}
@@ -341,37 +341,37 @@ namespace Alvatec.InfiniteRunway
 			sb.AppendLine();
 			sb.Append(Strings.Get("BoardingPass_Aircraft_Label"));
 			sb.Append(" = ");
-			sb.AppendLine(flightList.FlightData.AircraftModel);
+			sb.AppendLine(flight.FlightData.AircraftModel);
 			sb.Append(Strings.Get("BoardingPass_Gate_Label"));
 			sb.Append(" = ");
-			sb.AppendLine(flightList.FlightData.DepartureGate);
+			sb.AppendLine(flight.FlightData.DepartureGate);
 			sb.Append(Strings.Get("BoardingPass_Group_Label"));
 			sb.Append(" = ");
-			sb.AppendLine(flightList.FlightData.Group);
+			sb.AppendLine(flight.FlightData.Group);
 			sb.Append(Strings.Get("Globals_FlightTime_Label"));
 			sb.Append(" = ");
 			// An hour or more shows hours and minutes: 3725 s gives "1h 2m". Less shows minutes
 			// and seconds: 125 s gives "2m 5s".
-			if (flightList.FlightData.FlightTimeSeconds >= 3600)
+			if (flight.FlightData.FlightTimeSeconds >= 3600)
 			{
-				sb.AppendFormat("{0}h {1}m", (int)Math.Floor((float)flightList.FlightData.FlightTimeSeconds / 3600), (int)Math.Floor((float)(flightList.FlightData.FlightTimeSeconds % 3600) / 60));
+				sb.AppendFormat("{0}h {1}m", (int)Math.Floor((float)flight.FlightData.FlightTimeSeconds / 3600), (int)Math.Floor((float)(flight.FlightData.FlightTimeSeconds % 3600) / 60));
 			}
 			else
 			{
-				sb.AppendFormat("{0}m {1}s", (int)Math.Floor((float)flightList.FlightData.FlightTimeSeconds / 60), (int)(flightList.FlightData.FlightTimeSeconds % 60));
+				sb.AppendFormat("{0}m {1}s", (int)Math.Floor((float)flight.FlightData.FlightTimeSeconds / 60), (int)(flight.FlightData.FlightTimeSeconds % 60));
 			}
 			sb.AppendLine();
 			sb.Append(Strings.Get("BoardingPass_Status_Label"));
 			sb.Append(" = ");
 			// The status text is looked up with the condition enum name appended to the key. Each
 			// enum value therefore needs its own localized string.
-			sb.AppendLine(Strings.Get("BoardingPass_Status_Completed_"+flightList.FlightData.Condition.ToString()));
+			sb.AppendLine(Strings.Get("BoardingPass_Status_Completed_"+flight.FlightData.Condition.ToString()));
 			sb.Append(Strings.Get("BoardingPass_Callsign_Label"));
 			sb.Append(" = ");
-			sb.AppendLine(flightList.FlightData.CallSign);
+			sb.AppendLine(flight.FlightData.CallSign);
 			sb.Append(Strings.Get("BoardingPass_Transponder_Code_Label"));
 			sb.Append(" = ");
-			sb.AppendLine(flightList.FlightData.TransponderCodes);
+			sb.AppendLine(flight.FlightData.TransponderCodes);
 
 			flightDetailsTextBlock.Text = sb.ToString();
 		}
