@@ -20,7 +20,7 @@ namespace Alvatec.InfiniteRunway
         TextBlock penaltyTextBlock;
         TextBlock reputationEarnedTextBlock;
         TextBlock currentStandingTextBlock;
-        GradeControl control;
+        GradeControl gradeControl;
 
         #region Ctor
         /// <summary>
@@ -53,9 +53,9 @@ namespace Alvatec.InfiniteRunway
             currentStandingTextBlock = new TextBlock { TextAlignment = HorizontalAlignment.Center };
             currentStandingTextBlock.Clicked += standingTextBlock_Clicked;
             mainGrid.AddChild(0, 5, currentStandingTextBlock);
-            control = new GradeControl { Margin = new Margin(20, 10) };
-            control.Tapped += control_Clicked;
-            mainGrid.AddChild(0, 6, control);
+            gradeControl = new GradeControl { Margin = new Margin(20, 10) };
+            gradeControl.Tapped += gradeControl_Tapped;
+            mainGrid.AddChild(0, 6, gradeControl);
             var buttons = new Grid();
             buttons.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
             buttons.ColumnDefinitions.Add(new ColumnDefinition(0f, 0.5f));
@@ -84,7 +84,7 @@ namespace Alvatec.InfiniteRunway
                 if (details != null)
                     currentStandingTextBlock.Text = string.Format(Strings.StandingFormat, details.Standing);
                 if (settings != null && settings.GradeLevels != null)
-                    control.Levels = settings.GradeLevels;
+                    gradeControl.Levels = settings.GradeLevels;
             }
             catch (Exception)
             {
@@ -104,7 +104,7 @@ namespace Alvatec.InfiniteRunway
             PageManager.ResetPage(new UserAccountPage());
         }
 
-        void control_Clicked(object sender, EventArgs e)
+        void gradeControl_Tapped(object sender, EventArgs e)
         {
             PageManager.ResetPage(new UserAccountPage());
         }
