@@ -55,7 +55,7 @@ namespace Alvatec.InfiniteRunway
 			}
 			eButtonState state = this.currentMouseState.LeftButton == ButtonState.Pressed ? eButtonState.Pressed : eButtonState.Released;
 			this.buttonStates[MouseDeviceButton.Left] = new MouseDeviceButtonState { State = state };
-			this.aButtonPreviousState = state;
+			this.leftButtonPreviousState = state;
 			this.ScrollWheelOffset = this.currentMouseState.ScrollWheelValue - this._lastScrollWheelValue;
 			this._lastScrollWheelValue = this.currentMouseState.ScrollWheelValue;
 		}

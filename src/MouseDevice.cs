@@ -12,7 +12,7 @@ namespace Alvatec.InfiniteRunway
 		int _lastScrollWheelValue;
 		int _scrollWheelOffset;
 		protected Dictionary<MouseDeviceButton, MouseDeviceButtonState> buttonStates;
-		eButtonState aButtonPreviousState = eButtonState.Released;
+		eButtonState leftButtonPreviousState = eButtonState.Released;
 		Dictionary<Type, string> focusedControlByPage;
 		float currentTime;
 		float lastUpdate;
