@@ -124,7 +124,7 @@ namespace Alvatec.InfiniteRunway
             missionsListbox.RenderingItem += missionsListbox_RenderingItem;
             missionsListbox.SelectedIndexChanged += (sender, e) => UpdateLists(null);
             missionsListbox.Populate(DI.Aircraft.missions.Where(m => m.LeaderboardID != Guid.Empty).ToList());
-            missionsScoreListbox = new ListBox { Margin = new Margin(10, 10) };
+            MissionsScoreListbox = new ListBox { Margin = new Margin(10, 10) };
             _missionsScoreListbox.RenderingItem += missionsScoreListbox_RenderingItem;
             missionsControlsGrid = new Grid();
             missionsControlsGrid.ColumnDefinitions.AddRange(new[] { new ColumnDefinition(0f, 0.4f), new ColumnDefinition(0f, 0.6f) });
@@ -220,11 +220,11 @@ namespace Alvatec.InfiniteRunway
         }
 
 		/// <summary>
-		/// Draws text p onto the given button.
+		/// Draws the text onto the given button.
 		/// </summary>
-		void RenderText(Button button, RenderingContext context, string p)
+		void RenderText(Button button, RenderingContext context, string text)
 		{
-            context.DrawString(UIResources.NormalFont, p, button.Bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, UIResources.TextForegroundColor);
+            context.DrawString(UIResources.NormalFont, text, button.Bounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, UIResources.TextForegroundColor);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Alvatec.InfiniteRunway
             RenderRow(context, entry.Index, entry.Username, entry.LandingCount.ToString(), itemBounds, foreground);
         }
 
-		public ListBox missionsScoreListbox
+		public ListBox MissionsScoreListbox
         {
             set { _missionsScoreListbox = value; }
         }
