@@ -45,7 +45,7 @@ namespace Alvatec.InfiniteRunway
 			AddButton("All at nearest airport", AddAllAirplanesAtNearestAirport);
 			AddButton("Wind test", WindTest);
 			AddButton("Test script", () => RunScript(new DebugTestScript(InfiniteRunwayCore.Instance.Aircraft.State.NearestAirport.Coordinate)));
-			AddButton("Edge test script", () => RunScript(new EgdeTestScript()));
+			AddButton("Edge test script", () => RunScript(new EdgeTestScript()));
 			AddButton("Demo", () => RunScript(new AirbuDemoScript()));
 		}
 

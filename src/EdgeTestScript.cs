@@ -5,7 +5,7 @@ using Alvatec.InfiniteRunway.Core;
 
 namespace Alvatec.InfiniteRunway
 {
-	internal class EgdeTestScript : InfiniteFlightScript
+	internal class EdgeTestScript : InfiniteFlightScript
 	{
         protected SituationStartLocation runway;
         public override SituationStartLocation Situation
@@ -15,7 +15,7 @@ namespace Alvatec.InfiniteRunway
 			get { return null; }
 		}
 
-		public EgdeTestScript()
+		public EdgeTestScript()
 		{
 		}
 
