@@ -46,7 +46,7 @@ namespace Alvatec.InfiniteRunway
 			AddButton("Wind test", WindTest);
 			AddButton("Test script", () => RunScript(new DebugTestScript(InfiniteRunwayCore.Instance.Aircraft.State.NearestAirport.Coordinate)));
 			AddButton("Edge test script", () => RunScript(new EdgeTestScript()));
-			AddButton("Demo", () => RunScript(new AirbuDemoScript()));
+			AddButton("Demo", () => RunScript(new AirbusDemoScript()));
 		}
 
 		/// <summary>

@@ -6,9 +6,9 @@ using Alvatec.InfiniteRunway.Core;
 
 namespace Alvatec.InfiniteRunway
 {
-	internal class AirbuDemoScript : Script
+	internal class AirbusDemoScript : Script
 	{
-		public AirbuDemoScript()
+		public AirbusDemoScript()
 		{
 		}
 
