@@ -34,13 +34,13 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// The (advanced, optional) definition for the aircraft control laws (e.g autothrottle, flight management system)
         /// </summary>
-        AdvancedPIDControllerDefinition[] adavancedDefinition;
+        AdvancedPIDControllerDefinition[] advancedDefinition;
 
         [ProtoMember(2)]
         [DataMember]
         public AdvancedPIDControllerDefinition[] AdvancedDefinition
         {
-			get { return adavancedDefinition; } set { adavancedDefinition = value; }
+			get { return advancedDefinition; } set { advancedDefinition = value; }
         }
 
         /// <summary>
