@@ -185,17 +185,13 @@ namespace Alvatec.InfiniteRunway
         /// <value><c>true</c> if is interpolated; otherwise, <c>false</c>.</value>
         public bool IsInterpolated { get { return isInterpolated; } set { isInterpolated = value; } }
 
-        /// <summary>
-        /// The field name is spelled differently from the property name, so search for both
-        /// spellings when renaming.
-        /// </summary>
-        string aircratTypeDesignator;
+        string aircraftTypeDesignator;
 
         /// <summary>
         /// Gets or sets the aircraft type designator.
         /// </summary>
         /// <value>The aircraft type designator.</value>
-        public string AircraftTypeDesignator { get { return aircratTypeDesignator; } set { aircratTypeDesignator = value; } }
+        public string AircraftTypeDesignator { get { return aircraftTypeDesignator; } set { aircraftTypeDesignator = value; } }
 
         /// <summary>
         /// What a networked aircraft of this type shows: its model's look, its TCAS level, the
