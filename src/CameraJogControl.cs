@@ -23,10 +23,10 @@ namespace Alvatec.InfiniteRunway
 			ShowInfoText = true;
 			DragLeftAction = () => InfiniteRunwayCore.Instance.PreviousCamera();
 			DragRightAction = () => InfiniteRunwayCore.Instance.NextCamera();
-			ItemChanged += CameraJogControl_CurrentColumnChanged;
+			ItemChanged += CameraJogControl_ItemChanged;
 		}
 
-		private void CameraJogControl_CurrentColumnChanged(object sender, EventArgs e)
+		private void CameraJogControl_ItemChanged(object sender, EventArgs e)
 		{
 			InfiniteRunwayCore.Instance.SetCurrentCameraContainer(Selected);
 		}
