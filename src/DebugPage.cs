@@ -180,11 +180,11 @@ namespace Alvatec.InfiniteRunway
 				return;
 			}
 			stressTestTimer = new System.Timers.Timer(1000);
-			stressTestTimer.Elapsed += t_Elapsed;
+			stressTestTimer.Elapsed += stressTestTimer_Elapsed;
 			stressTestTimer.Start();
         }
 
-		private void t_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+		private void stressTestTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			pendingAirplanes.Enqueue(() => AddRandomAirplane(Parking(airplaneCount), 0f));
         }
