@@ -269,7 +269,7 @@ namespace Alvatec.InfiniteRunway
             world.Frequencies = new HashSet<Guid>(frequencies);
         }
 
-        public static void UpdateAirlpaneCount()
+        public static void UpdateAirplaneCount()
         {
            
         }
@@ -478,7 +478,7 @@ namespace Alvatec.InfiniteRunway
 
         }
 
-        private void World_DiscplinaryActionNotificationReceived(object sender, DisciplinaryActionNotificationEventArgs e)
+        private void World_DisciplinaryActionNotificationReceived(object sender, DisciplinaryActionNotificationEventArgs e)
         {
 
         }
@@ -723,7 +723,7 @@ namespace Alvatec.InfiniteRunway
                 SendPositionReport();
                 UpdateLightStates(p);
                 UpdateAircraftStates();
-                SendStateUpates();
+                SendStateUpdates();
                 UpdateWeather(p);
             }
             foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())
@@ -928,7 +928,7 @@ namespace Alvatec.InfiniteRunway
             networkStatus.Sent++;
         }
 
-        private void SendStateUpates()
+        private void SendStateUpdates()
         {
             if (stateUpdatesCache.Count == 0)
                 return;
