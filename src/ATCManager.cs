@@ -125,7 +125,7 @@ namespace Alvatec.InfiniteRunway
         private float totalTime;
 
         private float pingUpdateTime;
-        private Random r;
+        private Random random;
 
         /// <summary>
         /// Distances to the other aircraft; read together with SortedAirplaneIndices, which holds
@@ -232,7 +232,7 @@ namespace Alvatec.InfiniteRunway
             messageManager = new ATCMessageManager();
             networkStatus = new NetworkStatusInfo();
             airplaneLoaderQueue = new AirplaneLoaderQueue();
-            r = new Random();
+            random = new Random();
             shortcutMessageManager = new MessageShortcutManager(this);
         }
 
