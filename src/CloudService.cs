@@ -399,7 +399,7 @@ namespace Alvatec.InfiniteRunway
     /// <summary>
     /// This event is raised when the user flight sims flight upload has failed. No value can be obtained.
     /// </summary>
-    public event EventHandler<FlightUploadedEventArgs> FlightuploadFailed
+    public event EventHandler<FlightUploadedEventArgs> FlightUploadFailed
     {
       add
       {
