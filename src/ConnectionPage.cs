@@ -343,7 +343,7 @@ namespace Alvatec.InfiniteRunway
 
         internal void ShowPurchasePage()
         {
-            PageManager.ResetPage(new ConnectionPage(1));
+            PageManager.ResetPage(new ConnectionPage(PurchaseOptions));
         }
         #endregion
 
