@@ -526,16 +526,16 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        private static void askContinueWithoutLoggingIn(object param0, EventArgs param1)
+        private static void askContinueWithoutLoggingIn(object sender, EventArgs e)
         {
         }
 
-        private void showSignInOptions(object param0, EventArgs param1)
+        private void showSignInOptions(object sender, EventArgs e)
         {
             ShowPage(signInPage);
         }
 
-        private static void onSubscriptionStartedSuccessfulButFailedToLogIn(MessageBoxResult a)
+        private static void onSubscriptionStartedSuccessfulButFailedToLogIn(MessageBoxResult result)
         {
         }
         #endregion
