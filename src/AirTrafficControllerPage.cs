@@ -33,12 +33,11 @@ namespace Alvatec.InfiniteRunway
 
         public AirTrafficControllerPage()
         {
-            Grid grid = new Grid();
             // One full-size cell holding layoutRoot, which sits inside a 100-unit margin.
             this.ColumnDefinitions = new List<ColumnDefinition> { new ColumnDefinition(0.0f, 1f, true) };
             this.RowDefinitions = new List<RowDefinition> { new RowDefinition(0.0f, 1f) };
 
-            this.layoutRoot = grid;
+            this.layoutRoot = new Grid();
             this.layoutRoot.Margin = new Margin(100, 100);
             this.AddChild(0, 0, this.layoutRoot);
             this.DisableSmartScaling = true;
