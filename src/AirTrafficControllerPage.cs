@@ -84,24 +84,24 @@ namespace Alvatec.InfiniteRunway
                 GameInteractionModeType.Airport)
             {
                 this.entity = new WorldEntity();
-                Grid grid1 = new Grid();
-                grid1.HorizontalAlignment = HorizontalAlignment.Center;
+                Grid controllerGrid = new Grid();
+                controllerGrid.HorizontalAlignment = HorizontalAlignment.Center;
 
-                grid1.ColumnDefinitions = new List<ColumnDefinition>
+                controllerGrid.ColumnDefinitions = new List<ColumnDefinition>
                 {
                     new ColumnDefinition(80.0f, 0.8f),
                     new ColumnDefinition(80.0f, 0.2f)
                 };
-                grid1.RowDefinitions = new List<RowDefinition> { new RowDefinition(0.0f, 1f) };
+                controllerGrid.RowDefinitions = new List<RowDefinition> { new RowDefinition(0.0f, 1f) };
 
                 this.incomingFlightsControl = new ATCIncomingFlightsControl();
                 this.incomingFlightsControl.FontFamily = "Arial";
                 this.incomingFlightsControl.FontSize = 12;
-                grid1.AddChild(0, 0, this.incomingFlightsControl);
+                controllerGrid.AddChild(0, 0, this.incomingFlightsControl);
 
-                Grid grid2 = new Grid();
-                grid2.ColumnDefinitions = new List<ColumnDefinition> { new ColumnDefinition(0.0f, 0.85f) };
-                grid2.RowDefinitions = new List<RowDefinition>
+                Grid towerTabGrid = new Grid();
+                towerTabGrid.ColumnDefinitions = new List<ColumnDefinition> { new ColumnDefinition(0.0f, 0.85f) };
+                towerTabGrid.RowDefinitions = new List<RowDefinition>
                 {
                     new RowDefinition(80f, 0.05f),
                     new RowDefinition(80f, 0.05f),
@@ -118,18 +118,18 @@ namespace Alvatec.InfiniteRunway
 
                 this.atcStatusControl = new ATCJobBoardControl();
 
-                grid2.AddChild(0, 0, this.atcTabControl);
-                grid2.AddChild(0, 1, new ATCStatusBarControl());
-                grid2.AddChild(0, 2, this.atcStatusControl);
+                towerTabGrid.AddChild(0, 0, this.atcTabControl);
+                towerTabGrid.AddChild(0, 1, new ATCStatusBarControl());
+                towerTabGrid.AddChild(0, 2, this.atcStatusControl);
 
-                // This content is replaced by the tower view further down, so grid2 ends up
+                // This content is replaced by the tower view further down, so towerTabGrid ends up
                 // without a parent.
-                tabTower.Control = grid2;
+                tabTower.Control = towerTabGrid;
 
                 // layoutRoot is reparented into the right-hand column here while it is still a
                 // child of the page.
-                grid1.AddChild(1, 0, this.layoutRoot);
-                base.AddChild(grid1);
+                controllerGrid.AddChild(1, 0, this.layoutRoot);
+                base.AddChild(controllerGrid);
                 this.cameraJog.Margin = new Margin(100, 0, 110, 30);
                 this.towerViewGrid = new Grid();
                 this.towerViewGrid.ColumnDefinitions = new List<ColumnDefinition> { new ColumnDefinition(0.0f, 1f) };
@@ -138,7 +138,7 @@ namespace Alvatec.InfiniteRunway
 
                 this.towerViewGrid.AddChild(0, 0, this.cameraJog);
                 tabTower.Control = this.towerViewGrid;
-                // Added once its content is the tower view: grid2 holds the tab control itself.
+                // Added once its content is the tower view: towerTabGrid holds the tab control itself.
                 this.atcTabControl.AddTab(tabTower);
                 this.atcTabControl.SelectedTabChanged += this.atcTabControl_SelectedTabChanged;
 
