@@ -99,8 +99,7 @@ namespace Alvatec.InfiniteRunway
 					((UIAircraft)DI.Aircraft).missions.RemoveWhere(x => x.Source == Source.CoreBundle3d);
 					var dir = Path.Combine(FileSystem.DocumentsRoot, "Missions");
 					((UIAircraft)DI.Aircraft).missions.UnionWith(LiveIO.FindMissions( dir ));
-					var page2 = new MissionsPage();
-					PageManager.SetNextPage(page2);
+					PageManager.SetNextPage(new MissionsPage());
 				};
 				PageManager.SetNextPage(page);
 			};
@@ -115,8 +114,7 @@ namespace Alvatec.InfiniteRunway
 
             privacyButton.Clicked += delegate
             {
-                var page = new TransparencyPage();
-				PageManager.SetNextPage(page);
+				PageManager.SetNextPage(new TransparencyPage());
             };
 
             var creditsButton = new Button(Localize("Credits"), false) { Margin = new Margin(0, 0, 0, 260), Width = 150, Height = 75, VerticalAlignment = Alvatec.Framework.VerticalAlignment.Bottom, HorizontalAlignment = Alvatec.Framework.HorizontalAlignment.Center };
