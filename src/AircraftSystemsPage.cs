@@ -162,19 +162,19 @@ namespace Alvatec.InfiniteRunway
 		{
 			foreach (var refresh in refreshers)
 				refresh();
-			((CheckBox)navLightCheckbox).Checked = systems.LightSwitches[(int)LightType.Navigation].IsSwitchOn;
-			((CheckBox)beaconLightCheckbox).Checked = systems.LightSwitches[(int)LightType.Beacon].IsSwitchOn;
-			((CheckBox)strobesLightCheckbox).Checked = systems.LightSwitches[(int)LightType.Strobe].IsSwitchOn;
-			((CheckBox)landingLightCheckbox).Checked = systems.LightSwitches[(int)LightType.Landing].IsSwitchOn;
+			navLightCheckbox.Checked = systems.LightSwitches[(int)LightType.Navigation].IsSwitchOn;
+			beaconLightCheckbox.Checked = systems.LightSwitches[(int)LightType.Beacon].IsSwitchOn;
+			strobesLightCheckbox.Checked = systems.LightSwitches[(int)LightType.Strobe].IsSwitchOn;
+			landingLightCheckbox.Checked = systems.LightSwitches[(int)LightType.Landing].IsSwitchOn;
 			pushbackAvailable = aircraft.State.IsOnGround;
 			pushbackButton.IsVisible = pushbackAvailable;
 			base.Render(context);
 		}
 
-		private Button navLightCheckbox;
-		private Button strobesLightCheckbox;
-		private Button landingLightCheckbox;
-		private Button beaconLightCheckbox;
+		private CheckBox navLightCheckbox;
+		private CheckBox strobesLightCheckbox;
+		private CheckBox landingLightCheckbox;
+		private CheckBox beaconLightCheckbox;
 
 		public override void Dispose()
 		{
