@@ -43,7 +43,7 @@ namespace Alvatec.InfiniteRunway
         List<object> internalList;
         object _itemsSource;
         bool showHeader;
-        int height;
+        int headerHeight;
 
         /// <summary>
         /// Both events start with an empty delegate, so raising them needs no null check even with
@@ -76,7 +76,7 @@ namespace Alvatec.InfiniteRunway
 
         public int HeaderHeight
         {
-            set { height = value; OnBoundsChanged(); }
+            set { headerHeight = value; OnBoundsChanged(); }
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Alvatec.InfiniteRunway
         {
             base.OnBoundsChanged();
             Rectangle bounds = Bounds;
-            int header = showHeader ? Math.Min(height, bounds.Height) : 0;
+            int header = showHeader ? Math.Min(headerHeight, bounds.Height) : 0;
             headerGrid.Bounds = new Rectangle(bounds.X, bounds.Y, bounds.Width, header);
             headerGrid.IsVisible = showHeader;
             listBox.Bounds = new Rectangle(bounds.X, bounds.Y + header, bounds.Width, bounds.Height - header);
@@ -167,7 +167,7 @@ namespace Alvatec.InfiniteRunway
             AddChild(headerGrid);
             AddChild(listBox);
             showHeader = true;
-            height = (int)UiDevice.Instance.GetPixels(36);
+            headerHeight = (int)UiDevice.Instance.GetPixels(36);
             Foreground = UIResources.TextForegroundColor;
             HeaderForeground = UIResources.InactiveForegroundColor;
         }
