@@ -884,7 +884,7 @@ namespace Alvatec.InfiniteRunway
             if (core == null || core.Aircraft == null)
                 return;
             Coordinate location = core.ToCoordinate(core.Aircraft.State.Position);
-            DownloadWeatherUpdates(AviationDatabase.Instance.Airports.Where(a => Distance(a, location) < weatherDownloadRange * 1852).Select(a => a.ICAO).ToArray());
+            DownloadWeatherUpdates(AviationDatabase.Instance.Airports.Where(a => Distance(a, location) < weatherDownloadRange * ConversionFactors.MetersPerNauticalMile).Select(a => a.ICAO).ToArray());
         }
         /// <summary>
         /// Downloads reports only for the given filter entries. async void, so the caller cannot
