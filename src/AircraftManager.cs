@@ -40,9 +40,6 @@ namespace Alvatec.InfiniteRunway
         WeightAndBalanceSettings weightAndBalance;
 
         /// <summary>
-        /// Constructing a second manager replaces the shared instance rather than failing.
-        /// </summary>
-        /// <summary>
         /// The live world of the flight, whose disconnections the simulator follows.
         /// </summary>
         public NetworkedATCWorld ConnectionQueue { get; set; }
@@ -55,6 +52,9 @@ namespace Alvatec.InfiniteRunway
             this.ConnectionQueue = null;
         }
 
+        /// <summary>
+        /// Constructing a second manager replaces the shared instance rather than failing.
+        /// </summary>
         public AircraftManager()
         {
             instance = this;
