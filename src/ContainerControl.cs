@@ -85,9 +85,6 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// Depth-first search, with parents added before their descendants.
-        /// </summary>
-        /// <summary>
         /// The control of that name among the children and theirs; null when none has it.
         /// </summary>
         public UIControl FindControl(string name)
@@ -97,6 +94,9 @@ namespace Alvatec.InfiniteRunway
             return found.Find(c => c.Name == name);
         }
 
+        /// <summary>
+        /// Depth-first search, with parents added before their descendants.
+        /// </summary>
         public void FindControls<T>(IEnumerable<UIControl> children, List<T> found) where T : class
         {
             foreach (UIControl child in children)
