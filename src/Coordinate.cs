@@ -41,9 +41,9 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public double Bearing(Coordinate to)
         {
-            double latitude1 = Latitude * System.Math.PI / 180, latitude2 = to.Latitude * System.Math.PI / 180, longitude = (to.Longitude - Longitude) * System.Math.PI / 180;
-            double y = System.Math.Sin(longitude) * System.Math.Cos(latitude2);
-            double x = System.Math.Cos(latitude1) * System.Math.Sin(latitude2) - System.Math.Sin(latitude1) * System.Math.Cos(latitude2) * System.Math.Cos(longitude);
+            double latitude1 = Latitude * System.Math.PI / 180, latitude2 = to.Latitude * System.Math.PI / 180, longitudeDifference = (to.Longitude - Longitude) * System.Math.PI / 180;
+            double y = System.Math.Sin(longitudeDifference) * System.Math.Cos(latitude2);
+            double x = System.Math.Cos(latitude1) * System.Math.Sin(latitude2) - System.Math.Sin(latitude1) * System.Math.Cos(latitude2) * System.Math.Cos(longitudeDifference);
             return (System.Math.Atan2(y, x) * 180 / System.Math.PI + 360) % 360;
         }
     }
