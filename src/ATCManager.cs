@@ -125,7 +125,7 @@ namespace Alvatec.InfiniteRunway
         private float totalTime;
 
         private float pingUpdateTime;
-        private Random r;
+        private Random random;
 
         /// <summary>
         /// Distances to the other aircraft; read together with SortedAirplaneIndices, which holds
@@ -232,7 +232,7 @@ namespace Alvatec.InfiniteRunway
             messageManager = new ATCMessageManager();
             networkStatus = new NetworkStatusInfo();
             airplaneLoaderQueue = new AirplaneLoaderQueue();
-            r = new Random();
+            random = new Random();
             shortcutMessageManager = new MessageShortcutManager(this);
         }
 
@@ -269,7 +269,7 @@ namespace Alvatec.InfiniteRunway
             world.Frequencies = new HashSet<Guid>(frequencies);
         }
 
-        public static void UpdateAirlpaneCount()
+        public static void UpdateAirplaneCount()
         {
            
         }
@@ -478,7 +478,7 @@ namespace Alvatec.InfiniteRunway
 
         }
 
-        private void World_DiscplinaryActionNotificationReceived(object sender, DisciplinaryActionNotificationEventArgs e)
+        private void World_DisciplinaryActionNotificationReceived(object sender, DisciplinaryActionNotificationEventArgs e)
         {
 
         }
@@ -723,7 +723,7 @@ namespace Alvatec.InfiniteRunway
                 SendPositionReport();
                 UpdateLightStates(p);
                 UpdateAircraftStates();
-                SendStateUpates();
+                SendStateUpdates();
                 UpdateWeather(p);
             }
             foreach (NetworkedAircraft aircraft in airplaneLoaderQueue.Update())
@@ -884,7 +884,7 @@ namespace Alvatec.InfiniteRunway
             if (core == null || core.Aircraft == null)
                 return;
             Coordinate location = core.ToCoordinate(core.Aircraft.State.Position);
-            DownloadWeatherUpdates(AviationDatabase.Instance.Airports.Where(a => Distance(a, location) < weatherDownloadRange * 1852).Select(a => a.ICAO).ToArray());
+            DownloadWeatherUpdates(AviationDatabase.Instance.Airports.Where(a => Distance(a, location) < weatherDownloadRange * ConversionFactors.MetersPerNauticalMile).Select(a => a.ICAO).ToArray());
         }
         /// <summary>
         /// Downloads reports only for the given filter entries. async void, so the caller cannot
@@ -928,7 +928,7 @@ namespace Alvatec.InfiniteRunway
             networkStatus.Sent++;
         }
 
-        private void SendStateUpates()
+        private void SendStateUpdates()
         {
             if (stateUpdatesCache.Count == 0)
                 return;

@@ -45,8 +45,8 @@ namespace Alvatec.InfiniteRunway
 			AddButton("All at nearest airport", AddAllAirplanesAtNearestAirport);
 			AddButton("Wind test", WindTest);
 			AddButton("Test script", () => RunScript(new DebugTestScript(InfiniteRunwayCore.Instance.Aircraft.State.NearestAirport.Coordinate)));
-			AddButton("Edge test script", () => RunScript(new EgdeTestScript()));
-			AddButton("Demo", () => RunScript(new AirbuDemoScript()));
+			AddButton("Edge test script", () => RunScript(new EdgeTestScript()));
+			AddButton("Demo", () => RunScript(new AirbusDemoScript()));
 		}
 
 		/// <summary>
@@ -180,11 +180,11 @@ namespace Alvatec.InfiniteRunway
 				return;
 			}
 			stressTestTimer = new System.Timers.Timer(1000);
-			stressTestTimer.Elapsed += t_Elapsed;
+			stressTestTimer.Elapsed += stressTestTimer_Elapsed;
 			stressTestTimer.Start();
         }
 
-		private void t_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+		private void stressTestTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			pendingAirplanes.Enqueue(() => AddRandomAirplane(Parking(airplaneCount), 0f));
         }
