@@ -70,7 +70,7 @@ namespace Alvatec.InfiniteRunway
 		private void SetFocus(UIControl control)
 		{
 		}
-		void UIControl_FocsedControlChanged(object sender, EventArgs e)
+		void UIControl_FocusedControlChanged(object sender, EventArgs e)
 		{
 		}
 		void GetAllFocusableItems(List<UIControl> allControls, List<UIControl> list)

@@ -59,7 +59,7 @@ namespace Alvatec.InfiniteRunway
         public event EventHandler<PinchActionEventArgs> Pinched = delegate { };
         public event EventHandler PinchedCompleted = delegate { };
         public event EventHandler Tapped = delegate { };
-        public static event EventHandler FocsedControlChanged = delegate { };
+        public static event EventHandler FocusedControlChanged = delegate { };
         public event EventHandler Clicked = delegate { };
         public event EventHandler FingerMoved = delegate { };
         public event EventHandler FingerPressed = delegate { };
@@ -249,8 +249,8 @@ namespace Alvatec.InfiniteRunway
                     return;
                 UIControl.focusedControl = value;
 
-                if (UIControl.FocsedControlChanged != null)
-                    UIControl.FocsedControlChanged(uiControl, EventArgs.Empty);
+                if (UIControl.FocusedControlChanged != null)
+                    UIControl.FocusedControlChanged(uiControl, EventArgs.Empty);
             }
         }
 
