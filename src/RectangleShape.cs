@@ -10,7 +10,7 @@ namespace Alvatec.InfiniteRunway
     public abstract class Shape : UIControl
     {
         Color _stroke;
-        int _strokeThinckness;
+        int _strokeThickness;
         Color _fill;
 
         public Color Stroke
