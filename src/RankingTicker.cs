@@ -58,7 +58,7 @@ namespace Alvatec.InfiniteRunway
 
 		void CloudService_FlightRankingRetrieved (object sender, FlightRankingRetrievedEventArgs e)
 		{
-			CleanEntries ();
+			StopListening ();
 			var list = new List<TickerEntry> ();
 			int rank = 1;
 			foreach (ScoreItem item in e.RetrievedScores.FlightTimeEntries)
@@ -68,14 +68,14 @@ namespace Alvatec.InfiniteRunway
 
 		void CloudService_FlightRankingRetrievalFailed (object sender, EventArgs e)
 		{
-			CleanEntries ();
+			StopListening ();
 			Failed ();
 		}
 
 		/// <summary>
 		/// Stops listening for the answer to the last request.
 		/// </summary>
-		void CleanEntries ()
+		void StopListening ()
 		{
 			CloudService.Instance.FlightRankingRetrievedSuccessfully -= CloudService_FlightRankingRetrieved;
 			CloudService.Instance.FlightRankingRetrievalFailed -= CloudService_FlightRankingRetrievalFailed;
