@@ -447,12 +447,12 @@ namespace Alvatec.InfiniteRunway
         /// <summary>
         /// Sets the replay speed.
         /// </summary>
-        /// <param name="p">The p.</param>
-        internal void Play(float p)
+        /// <param name="speed">The speed.</param>
+        internal void Play(float speed)
         {
             if (currentSession == null || currentSession.KeyFrames.Count == 0)
                 return;
-            PlaySpeed = p;
+            PlaySpeed = speed;
             PlayState = PlayState.Replay;
             isPaused = false;
             PlaybackStateChanged(this, EventArgs.Empty);
