@@ -204,11 +204,11 @@ namespace Alvatec.InfiniteRunway
 			}
 		}
 
-		public void SetSelectedTab(int p)
+		public void SetSelectedTab(int index)
 		{
-			if ( p == selectedTabIndex || p < 0 || p >= tabs.Count )
+			if ( index == selectedTabIndex || index < 0 || index >= tabs.Count )
 				return;
-			selectedTabIndex = p;
+			selectedTabIndex = index;
 			ShowSelectedTab ();
 			SelectedTabChanged ( this, EventArgs.Empty );
 		}
