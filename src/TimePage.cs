@@ -90,12 +90,12 @@ namespace Alvatec.InfiniteRunway
 		/// The boxes work as one choice: the one chosen sets the situation's time to its place in
 		/// buttons, and turning it off again goes back to the live time. The situation is kept.
 		/// </summary>
-		void UpdateButtons ( Button b )
+		void UpdateButtons ( Button button )
 		{
-			bool chosen = ((CheckBox)b).Checked;
+			bool chosen = ((CheckBox)button).Checked;
 			foreach (CheckBox box in buttons)
-				box.Checked = chosen && box == b;
-			situation.TimeId = chosen ? buttons.IndexOf(b) : -1;
+				box.Checked = chosen && box == button;
+			situation.TimeId = chosen ? buttons.IndexOf(button) : -1;
 			LocalSettings.Instance.SharedSituation = situation.Serialize();
 		}
 
