@@ -137,10 +137,10 @@ namespace Alvatec.InfiniteRunway
 		/// The reset buttons pass a fraction, e.g. 0.1, 0.5 or 0.75, for the matching button: every
 		/// tank is filled to that share of its capacity.
 		/// </summary>
-		private void ResetWeight (float p)
+		private void ResetWeight (float fraction)
 		{
 			foreach (var weight in allWeights.Where (w => w.IsFuel))
-				weight.Mass = weight.MinMass + p * (weight.MaxMass - weight.MinMass);
+				weight.Mass = weight.MinMass + fraction * (weight.MaxMass - weight.MinMass);
 		}
 
 		/// <summary>
