@@ -28,7 +28,7 @@ namespace Alvatec.InfiniteRunway
         TextBlock callSignTextBlock;
         bool noActiveSubscription;
         TextBlock upgradeSubscriptionTextBlock;
-        GradeControl control;
+        GradeControl gradeControl;
         TextBlock subscriptionInfoText;
 
         #region Constructor
@@ -68,7 +68,7 @@ namespace Alvatec.InfiniteRunway
                 if (details != null && settings != null && details.PilotStats != null)
                 {
                     standingTextBlock.Text = Strings.Standing + ": " + details.Standing.ToString("0.#");
-                    control.Levels = settings.GradeLevels;
+                    gradeControl.Levels = settings.GradeLevels;
                     details.PilotStats.GradeLevel = settings.GradeLevels.Where(l => details.PilotStats.TotalFlightTime >= l.MinFlightTime && details.PilotStats.TotalLandings >= l.MinLandingCount).Select(l => l.Id).DefaultIfEmpty(0).Max();
                     InfiniteFlightCloudService.Stats = details.PilotStats;
                 }
@@ -95,7 +95,7 @@ namespace Alvatec.InfiniteRunway
             PageManager.SetNextPage(new GlobalStatisticsPage());
         }
 
-        void control_Clicked(object sender, EventArgs e)
+        void gradeControl_Clicked(object sender, EventArgs e)
         {
             Abacus.ReportEvent("Ranking: License");
             Abacus.ReportEvent("Handling Rating: License");
@@ -117,8 +117,8 @@ namespace Alvatec.InfiniteRunway
         #region Control Implementations
         void SetupTabControl()
         {
-            control = new GradeControl();
-            control.Clicked += control_Clicked;
+            gradeControl = new GradeControl();
+            gradeControl.Clicked += gradeControl_Clicked;
 
             connectedGrid = new Grid();
 
@@ -132,9 +132,9 @@ namespace Alvatec.InfiniteRunway
             subscriptionInfoText = new TextBlock { VerticalTextAlignment = VerticalAlignment.Center };
             subscriptionInfoText.Clicked += subscriptionInfoTextBlock_Clicked;
             connectedGrid.ColumnDefinitions.Add(new ColumnDefinition(0f, 1f, true));
-            foreach (UIControl part in new UIControl[] { displayNameTextBlock, callSignTextBlock, standingTextBlock, subscriptionInfoText, control, logoutButton })
+            foreach (UIControl part in new UIControl[] { displayNameTextBlock, callSignTextBlock, standingTextBlock, subscriptionInfoText, gradeControl, logoutButton })
             {
-                connectedGrid.RowDefinitions.Add(part == control ? new RowDefinition(0f, 1f) { HasStar = true } : new RowDefinition(60f, 0f));
+                connectedGrid.RowDefinitions.Add(part == gradeControl ? new RowDefinition(0f, 1f) { HasStar = true } : new RowDefinition(60f, 0f));
                 connectedGrid.AddChild(0, connectedGrid.RowDefinitions.Count - 1, part);
             }
 
