@@ -453,10 +453,10 @@ namespace Alvatec.InfiniteRunway
             var inmeters = (double)value / 609.6;
             var flightlevel = (int)Math.Floor(inmeters / 100.0);
             color.R = (byte)flightlevel;
-            inmeters = (float)((inmeters - ((int)flightlevel * 100)) / 100.0);
+            inmeters = (float)((inmeters - (flightlevel * 100)) / 100.0);
             var feet = (int)Math.Floor(inmeters * 100.0);
             color.G = (byte)feet;
-            inmeters = (inmeters - ((int)feet * .01f)) / .001f;
+            inmeters = (inmeters - (feet * .01f)) / .001f;
             color.B = (byte)Math.Floor(inmeters * 10);
 
             color.A = 255;
