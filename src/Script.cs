@@ -211,7 +211,7 @@ namespace Alvatec.InfiniteRunway
                 // the loop.
                 if ((runwayDefinition.Variations & Runway.BestVariationFlag) != 0)
                 {
-                    this.runway = new Runway(airport.ElevationInMeters, new List<RunwayDefinition> { runwayDefinition }.ToArray(), runwayDefinition.Name);
+                    this.runway = new Runway(airport.ElevationInMeters, new[] { runwayDefinition }, runwayDefinition.Name);
 
                     continue;
                 }
