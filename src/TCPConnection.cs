@@ -422,14 +422,8 @@ namespace Alvatec.InfiniteRunway
       if (aircraftName != null)
       {
         apiStatus.AirframeName = aircraftName;
-
-        apiStatus.AirframeName = core.Aircraft.Configuration.FullName;
         apiStatus.AirframeNumberOfEngines =
             core.Aircraft.Systems.Engines.Length;
-
-        apiStatus.AirframeName = aircraftName;
-        apiStatus.AirframeNumberOfEngines = core.Aircraft.Systems.Engines.Length;
-
       }
 
       apiStatus.FlightName = ATCManager.Instance?.Entity?.DisplayName;
