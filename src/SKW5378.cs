@@ -24,7 +24,7 @@ namespace Alvatec.InfiniteRunway
 
         bool landedOutsideRunway;
         bool Landed;
-        protected SituationStartLocation runway;
+        protected SituationStartLocation startLocation;
 
         int ATCMessageTimeout;
         float lastHeading;
@@ -38,9 +38,9 @@ namespace Alvatec.InfiniteRunway
         public string NextWaypointName { get; set; }
 
         /// <summary>
-        /// Returns the start location held in the runway field.
+        /// Returns the start location held in the startLocation field.
         /// </summary>
-        public override SituationStartLocation Situation { get => this.runway; }
+        public override SituationStartLocation Situation { get => this.startLocation; }
 
         #endregion Properties ¥
 
@@ -63,9 +63,9 @@ namespace Alvatec.InfiniteRunway
         {
             var start = FlightPlanWaypoint.Find("DUMBA");
             var airport = FlightPlanWaypoint.Find("KSFO");
-            this.runway = new SituationStartLocation { AirportICAO = "KSFO", Latitude = start.Latitude, Longitude = start.Longitude, Heading = (float)start.Coordinate.Bearing(airport.Coordinate), Altitude = 4000 / 3.28084f - InfiniteRunwayCore.Instance.CurrentScenery.GetElevation(start.Latitude, start.Longitude), Speed = 210 / 1.943844f };
+            this.startLocation = new SituationStartLocation { AirportICAO = "KSFO", Latitude = start.Latitude, Longitude = start.Longitude, Heading = (float)start.Coordinate.Bearing(airport.Coordinate), Altitude = 4000 / 3.28084f - InfiniteRunwayCore.Instance.CurrentScenery.GetElevation(start.Latitude, start.Longitude), Speed = 210 / 1.943844f };
             base.SetStartPosition();
-            this.lastHeading = this.runway.Heading;
+            this.lastHeading = this.startLocation.Heading;
         }
 
         /// <summary>
