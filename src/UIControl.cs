@@ -243,14 +243,14 @@ namespace Alvatec.InfiniteRunway
             set
             {
                 // The event sender is the control that lost focus, not the new one.
-                UIControl uiControl = UIControl.focusedControl;
+                UIControl previousControl = UIControl.focusedControl;
 
                 if (value == UIControl.focusedControl)
                     return;
                 UIControl.focusedControl = value;
 
                 if (UIControl.FocusedControlChanged != null)
-                    UIControl.FocusedControlChanged(uiControl, EventArgs.Empty);
+                    UIControl.FocusedControlChanged(previousControl, EventArgs.Empty);
             }
         }
 
