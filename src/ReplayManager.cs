@@ -403,12 +403,12 @@ namespace Alvatec.InfiniteRunway
 
             // The aircraft goes between this frame and the next by the ratio, its controls with it.
             SavedAircraftState current = currentKeyFrame.AircraftState, next = nextKeyFrame.AircraftState;
-            Vector3 scale, position1, position2;
-            Quaternion rotation1, rotation2;
-            current.Transformation.Decompose(out scale, out rotation1, out position1);
-            next.Transformation.Decompose(out scale, out rotation2, out position2);
-            Matrix transform = Matrix.CreateFromQuaternion(Quaternion.Slerp(rotation1, rotation2, keyFrameRatio));
-            transform.Translation = Vector3.Lerp(position1, position2, keyFrameRatio);
+            Vector3 scale, currentPosition, nextPosition;
+            Quaternion currentRotation, nextRotation;
+            current.Transformation.Decompose(out scale, out currentRotation, out currentPosition);
+            next.Transformation.Decompose(out scale, out nextRotation, out nextPosition);
+            Matrix transform = Matrix.CreateFromQuaternion(Quaternion.Slerp(currentRotation, nextRotation, keyFrameRatio));
+            transform.Translation = Vector3.Lerp(currentPosition, nextPosition, keyFrameRatio);
             var state = new SavedAircraftState
             {
                 Transformation = transform,
