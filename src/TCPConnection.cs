@@ -75,7 +75,7 @@ namespace Alvatec.InfiniteRunway
     private FlightPlan hookedUpFlightPlan;
     private int currentTouchID = 1;
     private bool mouseDown;
-    private NetworkJoystickController networkJoytsickController;
+    private NetworkJoystickController networkJoystickController;
     private NetworkPOVController networkJoystickPOVController;
     
     public TCPConnection(NetworkStream networkStream)
@@ -86,7 +86,7 @@ namespace Alvatec.InfiniteRunway
       bufferLock = new ReaderWriterLockSlim();
       sendBuffer = new StringBuilder();
 
-      networkJoytsickController = new NetworkJoystickController();
+      networkJoystickController = new NetworkJoystickController();
       networkJoystickPOVController = new NetworkPOVController();
 
       SetNetworkJoystickAxisState("X", "0");
@@ -569,23 +569,23 @@ namespace Alvatec.InfiniteRunway
         switch (itemName)
         {
           case "X":
-            networkJoytsickController.XYZAxis.X = (double)angle / short.MaxValue;
+            networkJoystickController.XYZAxis.X = (double)angle / short.MaxValue;
             break;
           case "Y":
-            networkJoytsickController.XYZAxis.Y = (double)angle / short.MaxValue;
+            networkJoystickController.XYZAxis.Y = (double)angle / short.MaxValue;
             break;
           case "Z":
-            networkJoytsickController.XYZAxis.Z = (double)angle / short.MaxValue;
+            networkJoystickController.XYZAxis.Z = (double)angle / short.MaxValue;
             break;
           case "Slider":
-            networkJoytsickController.Slider.X = (double)angle / short.MaxValue;
+            networkJoystickController.Slider.X = (double)angle / short.MaxValue;
             break;
           case "RZ":
-            networkJoytsickController.RXYZ.X = (double)angle / short.MaxValue;
+            networkJoystickController.RXYZ.X = (double)angle / short.MaxValue;
             break;
         }
 
-        InputService.Instance?.SetController(networkJoytsickController);
+        InputService.Instance?.SetController(networkJoystickController);
       }
     }
 
@@ -595,52 +595,52 @@ namespace Alvatec.InfiniteRunway
 
       if (buttonPressed)
       {
-        InputService.Instance?.SetController(networkJoytsickController);
+        InputService.Instance?.SetController(networkJoystickController);
       }
 
       switch (itemName)
       {
         case "0":
-          networkJoytsickController.Buttons.B1 = buttonPressed;
+          networkJoystickController.Buttons.B1 = buttonPressed;
           break;
         case "1":
-          networkJoytsickController.Buttons.B2 = buttonPressed;
+          networkJoystickController.Buttons.B2 = buttonPressed;
           break;
         case "2":
-          networkJoytsickController.Buttons.B3 = buttonPressed;
+          networkJoystickController.Buttons.B3 = buttonPressed;
           break;
         case "3":
-          networkJoytsickController.Buttons.B4 = buttonPressed;
+          networkJoystickController.Buttons.B4 = buttonPressed;
           break;
         case "4":
-          networkJoytsickController.Buttons.B5 = buttonPressed;
+          networkJoystickController.Buttons.B5 = buttonPressed;
           break;
         case "5":
-          networkJoytsickController.Buttons.B6 = buttonPressed;
+          networkJoystickController.Buttons.B6 = buttonPressed;
           break;
         case "6":
-          networkJoytsickController.Buttons.B7 = buttonPressed;
+          networkJoystickController.Buttons.B7 = buttonPressed;
           break;
         case "7":
-          networkJoytsickController.Buttons.B8 = buttonPressed;
+          networkJoystickController.Buttons.B8 = buttonPressed;
           break;
         case "8":
-          networkJoytsickController.Buttons.B9 = buttonPressed;
+          networkJoystickController.Buttons.B9 = buttonPressed;
           break;
         case "9":
-          networkJoytsickController.Buttons.B10 = buttonPressed;
+          networkJoystickController.Buttons.B10 = buttonPressed;
           break;
         case "10":
-          networkJoytsickController.Buttons.B11 = buttonPressed;
+          networkJoystickController.Buttons.B11 = buttonPressed;
           break;
         case "11":
-          networkJoytsickController.Buttons.B12 = buttonPressed;
+          networkJoystickController.Buttons.B12 = buttonPressed;
           break;
         case "12":
-          networkJoytsickController.Buttons.B13 = buttonPressed;
+          networkJoystickController.Buttons.B13 = buttonPressed;
           break;
         case "13":
-          networkJoytsickController.Buttons.B14 = buttonPressed;
+          networkJoystickController.Buttons.B14 = buttonPressed;
           break;
       }
     }
