@@ -182,11 +182,11 @@ namespace Alvatec.InfiniteRunway
                 }
 
                 var results = new List<SceneryFeature>();
-                foreach(var pv in this.features)
+                foreach(var layer in this.features)
                 {
                     // The results list is reused, so it is cleared before each layer is searched.
                     results.Clear();
-                    pv.Value.Find(definition.ExtendedBounds, results);
+                    layer.Value.Find(definition.ExtendedBounds, results);
 
                     cachedFeatures.AddRange(results);
                 }
