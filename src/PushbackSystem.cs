@@ -66,11 +66,10 @@ namespace Alvatec.InfiniteRunway
         }
 
         /// <summary>
-        /// The method is spelled Udpate, and callers must use this exact name. The tug holds the
-        /// aircraft's speed backwards along its nose at the set speed, or brings it to rest once
-        /// asked to stop, and then stops.
+        /// The tug holds the aircraft's speed backwards along its nose at the set speed, or brings
+        /// it to rest once asked to stop, and then stops.
         /// </summary>
-        public static void Udpate(float dt)
+        public static void Update(float dt)
         {
             var aircraft = InfiniteRunwayCore.Instance?.Aircraft;
             if (pushbackState == PushbackState.Stopped || aircraft == null || dt <= 0)

@@ -263,7 +263,7 @@ namespace Alvatec.InfiniteRunway.Core
 			}
 			ControlSurfaceManager.Update(dt);
 			Systems.Update(dt);
-			PushbackSystem.Udpate(dt);
+			PushbackSystem.Update(dt);
 			UpdateSpoilers(dt);
 			foreach (var animation in Animations)
 				UpdateAnimation(animation, dt);
