@@ -514,9 +514,9 @@ namespace Alvatec.InfiniteRunway
         #endregion
 
         #region Updates
-        public override void Udpate(float p)
+        public override void Update(float p)
         {
-            base.Udpate(p);
+            base.Update(p);
         }
 
         public bool IsUsingPlatformPayment

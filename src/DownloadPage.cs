@@ -80,9 +80,9 @@ namespace Alvatec.InfiniteRunway
         /// The end of the download is taken up here, on the game's thread: a failure is shown, a
         /// success raises DownloadingDidComplete.
         /// </summary>
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
-            base.Udpate(dt);
+            base.Update(dt);
             if (download != null && !download.IsCompleted && percentage >= 0)
                 statusText.Text = string.Format(Strings.DownloadingFile, Path.GetFileName(path)) + " " + percentage + " %";
             if (download == null || !download.IsCompleted || finished)

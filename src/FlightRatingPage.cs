@@ -111,9 +111,9 @@ namespace Alvatec.InfiniteRunway
         #endregion
 
         #region Update & Render
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
-            base.Udpate(dt);
+            base.Update(dt);
             // The reputation counts up to what the flight earned in about two seconds.
             currentReputation = Math.Min(targetReputation, currentReputation + Math.Max(targetReputation / 2, 1) * dt);
             currentReputationTextBlock.Text = string.Format(Strings.ReputationFormat, currentReputation);

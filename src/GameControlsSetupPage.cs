@@ -49,11 +49,11 @@ namespace Alvatec.InfiniteRunway
             InputService.Instance.DisableCommands = true;
         }
 
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
             InputService.Instance.Update(dt);
             InputService.Instance.UpdateCompleted();
-            base.Udpate(dt);
+            base.Update(dt);
         }
 
         public override void OnNavigatedFrom(PageBase nextPage)

@@ -269,9 +269,9 @@ namespace Alvatec.InfiniteRunway
 		/// <summary>
 		/// Per-frame step; dt is the time since the previous frame.
 		/// </summary>
-		public override void Udpate(float dt)
+		public override void Update(float dt)
 		{
-            base.Udpate(dt);
+            base.Update(dt);
             time += dt;
             if (time > 0.4f)
             {

@@ -91,9 +91,9 @@ namespace Alvatec.InfiniteRunway
         /// The day's promotion image, once a start when it is on the device, over the home page
         /// until a tap.
         /// </summary>
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
-            base.Udpate(dt);
+            base.Update(dt);
             if (splashShown || !DailySplashscreenDownloader.Available)
                 return;
             splashShown = true;

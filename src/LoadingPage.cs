@@ -107,9 +107,9 @@ namespace Alvatec.InfiniteRunway
             Core.Initialize();
         }
 
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
-            base.Udpate(dt);
+            base.Update(dt);
             if (Core == null)
                 return;
 

@@ -335,9 +335,9 @@ namespace Alvatec.InfiniteRunway
         }
         #endregion
         #region Updates
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
-            base.Udpate(dt);
+            base.Update(dt);
 
             UpdateLiveModeStatus();
         }

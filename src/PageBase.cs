@@ -73,10 +73,7 @@ namespace Alvatec.InfiniteRunway
                 MainBackgroundImage = ContentCache.Load<Texture2D>("Textures/Background");
         }
 
-		/// <summary>
-		/// Overrides must match this spelling, Udpate. A method named Update would not override it.
-		/// </summary>
-		public virtual void Udpate(float dt)
+		public virtual void Update(float dt)
         {
             mainGrid.Update(dt);
         }

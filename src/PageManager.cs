@@ -80,7 +80,7 @@ namespace Alvatec.InfiniteRunway
                 Show(page);
             }
             if (CurrentPage != null)
-                CurrentPage.Udpate(dt);
+                CurrentPage.Update(dt);
         }
 
         public static void Render(RenderingContext context)

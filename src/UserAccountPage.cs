@@ -190,12 +190,12 @@ namespace Alvatec.InfiniteRunway
             noActiveSubscription = InfiniteFlightCloudService.Settings.Purchasestatus.GetValueOrDefault(0) != (int)SubscriptionStatus.Subscribed;
             subscriptionInfoText.Text = noActiveSubscription ? Strings.NoActiveSubscription : Strings.Subscribed;
         }
-        public override void Udpate(float dt)
+        public override void Update(float dt)
         {
             // A sign-in or sign-out made elsewhere (the status bar's dialog) shows here too.
             if (connectedGrid.IsVisible != InfiniteFlightCloudService.UserState.IsAuthenticated)
                 UpdateControls();
-            base.Udpate(dt);
+            base.Update(dt);
         }
 
         public override void Render(RenderingContext context)

@@ -81,7 +81,7 @@ namespace Program.Tests
             {
                 UIKit.UIAlertView.Answer = null;
             }
-            page.Udpate(0);
+            page.Update(0);
 
             var error = TestUi.Find<TextBlock>(page.mainGrid).Single(t => t.Text != null && t.Text.StartsWith(Strings.PurchaseFailed));
             Assert.True(error.Parent.IsVisible);

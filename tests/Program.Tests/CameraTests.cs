@@ -78,7 +78,7 @@ namespace Program.Tests
         public void GesturesOnTheFlightPageTurnZoomAndResetTheView()
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation()));
-            while (!page.Core.Initialized) page.Udpate(Frame);
+            while (!page.Core.Initialized) page.Update(Frame);
             var core = page.Core;
 
             // A drag to the right swings the follow camera round to the aircraft's left.
@@ -86,7 +86,7 @@ namespace Program.Tests
             for (int x = 320; x <= 500; x += 20)
                 Touch(new TouchLocation(1, TouchLocationState.Moved, new Vector2(x, 300)));
             Touch(new TouchLocation(1, TouchLocationState.Released, new Vector2(500, 300)));
-            for (int i = 0; i < 120; i++) page.Udpate(Frame);
+            for (int i = 0; i < 120; i++) page.Update(Frame);
             var transform = core.Aircraft.Physics.Transform;
             Assert.True(Vector3.Dot(core.CurrentCamera.Position - transform.Translation, transform.Right) < -5);
 
@@ -97,13 +97,13 @@ namespace Program.Tests
             for (int d = 10; d <= 300; d += 10)
                 Touch(new TouchLocation(1, TouchLocationState.Moved, new Vector2(400 - d, 300)), new TouchLocation(2, TouchLocationState.Moved, new Vector2(600 + d, 300)));
             Touch(new TouchLocation(1, TouchLocationState.Released, new Vector2(100, 300)), new TouchLocation(2, TouchLocationState.Released, new Vector2(900, 300)));
-            for (int i = 0; i < 120; i++) page.Udpate(Frame);
+            for (int i = 0; i < 120; i++) page.Update(Frame);
             Assert.Equal(20, core.CurrentCamera.FieldOfView, 1);
 
             // A double tap returns it to 60 degrees.
             TestUi.Tap(new Vector2(500, 300));
             TestUi.Tap(new Vector2(500, 300));
-            for (int i = 0; i < 120; i++) page.Udpate(Frame);
+            for (int i = 0; i < 120; i++) page.Update(Frame);
             Assert.Equal(60, core.CurrentCamera.FieldOfView, 1);
             page.Destroy();
         }

@@ -84,9 +84,9 @@ namespace Program.Tests
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation()));
             try
             {
-                while (!page.Core.Initialized) page.Udpate(Frame);
-                page.Udpate(Frame);
-                page.Udpate(Frame);
+                while (!page.Core.Initialized) page.Update(Frame);
+                page.Update(Frame);
+                page.Update(Frame);
                 var buttons = TestUi.Find<Button>(page.mainGrid);
                 Button wind = buttons.Single(b => b.Text == "Wind test");
                 Assert.True(wind.IsVisible && wind.Bounds.Width > 0);

@@ -107,9 +107,9 @@ namespace Program.Tests
         public void EndedFlightReturnsToTheMenuAndTheNextLoadsCleanly()
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation()));
-            while (!page.Core.Initialized) page.Udpate(Frame);
-            page.Udpate(Frame);
-            page.Udpate(Frame);
+            while (!page.Core.Initialized) page.Update(Frame);
+            page.Update(Frame);
+            page.Update(Frame);
             var first = page.Core.Aircraft;
             var buttons = TestUi.Find<Button>(page.mainGrid);
             TestUi.Tap(buttons.Single(b => b.Text == "End flight"));

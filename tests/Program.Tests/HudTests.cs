@@ -19,14 +19,14 @@ namespace Program.Tests
         static LoadingPage Load(Situation situation)
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, situation));
-            while (!page.Core.Initialized) page.Udpate(Frame);
+            while (!page.Core.Initialized) page.Update(Frame);
             Fly(page, 2);
             return page;
         }
 
         static void Fly(LoadingPage page, int frames)
         {
-            for (int i = 0; i < frames; i++) page.Udpate(Frame);
+            for (int i = 0; i < frames; i++) page.Update(Frame);
         }
 
         static void TapItem(JogControl jog, int index)

@@ -124,8 +124,8 @@ namespace Program.Tests
             TestUi.Tap(Strings.OK);
             TestUi.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
             var flight = (LoadingPage)PageManager.CurrentPage;
-            while (!flight.Core.Initialized) flight.Udpate(Frame);
-            flight.Udpate(Frame);
+            while (!flight.Core.Initialized) flight.Update(Frame);
+            flight.Update(Frame);
             ATCManager mine = ATCManager.Instance;
             TestUi.WaitUntil(() => mine.World.IsConnected && live.Sessions[0].Members.Count == 2, mine, other);
 
@@ -143,7 +143,7 @@ namespace Program.Tests
             // The other sees the flight's landing lights come on.
             InputService.Instance.CommandsManager.LandingLightsCommand.Executing(null);
             float lights = 0;
-            TestUi.WaitUntil(() => { flight.Udpate(Frame); return other.Airplanes[0].States.TryGetValue(AircraftStateType.Lights, out lights) && ((int)lights & 4) != 0; }, other);
+            TestUi.WaitUntil(() => { flight.Update(Frame); return other.Airplanes[0].States.TryGetValue(AircraftStateType.Lights, out lights) && ((int)lights & 4) != 0; }, other);
 
             // Gone from the world, the other stays for the removal time, then goes.
             other.Destroy();
@@ -158,7 +158,7 @@ namespace Program.Tests
             try
             {
                 server.Dispose();
-                TestUi.WaitUntil(() => { flight.Udpate(Frame); return PageManager.CurrentPage is MultiplayerMenuPage; });
+                TestUi.WaitUntil(() => { flight.Update(Frame); return PageManager.CurrentPage is MultiplayerMenuPage; });
                 Assert.Null(flight.Core);
             }
             finally
@@ -326,7 +326,7 @@ namespace Program.Tests
             ChooseSession(0);
             var menu = new MultiplayerMenuPage("Live", PlayMode.Multiplayer);
             TestUi.Navigate(menu);
-            menu.Udpate(0);
+            menu.Update(0);
             Assert.False(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
             var program = new ATCManager();
             program.Connect(new WorldEntity());

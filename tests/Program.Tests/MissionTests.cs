@@ -63,9 +63,9 @@ namespace Program.Tests
             TestUi.Tap(TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == "Fly"));
             PageManager.Update(Frame);
             var loading = Assert.IsType<LoadingPage>(PageManager.CurrentPage);
-            while (!loading.Core.Initialized) loading.Udpate(Frame);
-            loading.Udpate(Frame);
-            loading.Udpate(Frame);
+            while (!loading.Core.Initialized) loading.Update(Frame);
+            loading.Update(Frame);
+            loading.Update(Frame);
             var script = Assert.IsType<SmoothLandingcriptEasy>(InfiniteRunwayGame.Script);
             var state = loading.Core.Aircraft.State;
             // 1.5 km out on the runway's centreline, 80 m up, lined up with it, the gear down.

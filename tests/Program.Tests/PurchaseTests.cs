@@ -104,7 +104,7 @@ namespace Program.Tests
             TestUi.Tap("Multiplayer");
             TestUi.WaitUntil(() => PageManager.CurrentPage is MultiplayerMenuPage);
             var menu = PageManager.CurrentPage;
-            menu.Udpate(0);
+            menu.Update(0);
             Assert.True(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
         }
 

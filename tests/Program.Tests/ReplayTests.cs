@@ -99,8 +99,8 @@ namespace Program.Tests
                 game.LoadAppState("Solo");
                 PageManager.Update(0);
                 var page = Assert.IsType<LoadingPage>(PageManager.CurrentPage);
-                while (!page.Core.Initialized) page.Udpate(Frame);
-                page.Udpate(Frame);
+                while (!page.Core.Initialized) page.Update(Frame);
+                page.Update(Frame);
                 var state = page.Core.Aircraft.State;
                 Assert.Equal(90f, state.HeadingTrue, 0);
                 Assert.InRange(state.AltitudeAGL, 299f, 301f);

@@ -132,7 +132,7 @@ namespace Program.Tests
             FlightCommandAxis pitch = input.FlightCommands.PitchAxis;
             GameControlsAxisSetup row = TestUi.Find<GameControlsAxisSetup>(page.mainGrid).Single(r => r.DataContext == pitch.SimulatorCommand);
             Drag(new Vector2(300, 600), new Vector2(300, -20000));
-            page.Udpate(0);
+            page.Update(0);
 
             Settings.ButtonEnableMotions = true;
             Accelerometer.Current.IsSupported = true;
@@ -141,7 +141,7 @@ namespace Program.Tests
                 UIAccelerometer.SharedAccelerometer.Feed(0, -1, 0);
                 TestUi.Tap(TestUi.Find<TextBlock>(row)[1]);
                 UIAccelerometer.SharedAccelerometer.Feed(0.7, -0.7, 0);
-                page.Udpate(0);
+                page.Update(0);
                 Assert.Equal("Accelerometer Roll", TestUi.Find<TextBlock>(row)[1].Text);
             }
             finally

@@ -159,14 +159,14 @@ namespace Program.Tests
             server.Area<Status>().State["Message"] = "Back at 10:00 UTC";
             InfiniteFlightCloudService.CheckSystemState().Wait();
             var menu = TestUi.Show(new MultiplayerMenuPage("Live", PlayMode.Multiplayer));
-            menu.Udpate(0);
+            menu.Update(0);
             Assert.Contains("Back at 10:00 UTC", TestUi.Find<TextBlock>(menu.mainGrid).Where(t => t.IsVisible).Select(t => t.Text));
             Assert.False(TestUi.Find<Button>(menu.mainGrid).First(b => b.Text == Strings.OK).IsEnabled);
 
             server.Area<Status>().State["IsAvailable"] = true;
             server.Area<Status>().State["MinVersion"] = "99.0";
             InfiniteFlightCloudService.CheckSystemState().Wait();
-            menu.Udpate(0);
+            menu.Update(0);
             Assert.Contains(Strings.NewVersionRequired, TestUi.Find<TextBlock>(menu.mainGrid).Where(t => t.IsVisible).Select(t => t.Text));
         }
 

@@ -172,19 +172,19 @@ namespace Program.Tests
         public void FlightControlsOpenTheAutopilotAndSystemsPages()
         {
             var page = TestUi.Show(new LoadingPage(PlayMode.SinglePlayer, new Situation { StartAltitude = 1000, StartSpeed = 50 }));
-            while (!page.Core.Initialized) page.Udpate(Frame);
-            page.Udpate(Frame);
-            page.Udpate(Frame);
+            while (!page.Core.Initialized) page.Update(Frame);
+            page.Update(Frame);
+            page.Update(Frame);
             Func<string, Button> button = text => TestUi.Find<Button>(page.mainGrid).Single(b => b.Text == text);
             TestUi.Tap(button("Autopilot"));
-            page.Udpate(Frame);
+            page.Update(Frame);
             Assert.Single(TestUi.Find<AutopilotPage>(page.mainGrid));
             TestUi.Tap(button("Autopilot OFF"));
             Assert.True(page.Core.Aircraft.Systems.Autopilot.Enabled);
             TestUi.Tap(button("Back"));
-            page.Udpate(Frame);
+            page.Update(Frame);
             TestUi.Tap(button("Systems"));
-            page.Udpate(Frame);
+            page.Update(Frame);
             Assert.Empty(TestUi.Find<FlightControlsPageBase>(page.mainGrid));
             TestUi.Tap(button("Landing lights"));
             Assert.True(page.Core.Aircraft.Systems.LightSwitches[(int)LightType.Landing].IsSwitchOn);

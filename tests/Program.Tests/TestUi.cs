@@ -48,7 +48,7 @@ namespace Program.Tests
             new UIManager(null).Root = page.mainGrid;
             page.Bounds = new Rectangle(0, 0, 1024, 768);
             page.OnNavigatedTo();
-            page.Udpate(0);
+            page.Update(0);
             return page;
         }
 

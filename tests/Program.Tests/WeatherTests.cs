@@ -180,12 +180,12 @@ namespace Program.Tests
             TestUi.Tap(Strings.OK);
             TestUi.WaitUntil(() => PageManager.CurrentPage is LoadingPage);
             var flight = (LoadingPage)PageManager.CurrentPage;
-            while (!flight.Core.Initialized) flight.Udpate(Frame);
+            while (!flight.Core.Initialized) flight.Update(Frame);
             Atmosphere atmosphere = flight.Core.Atmosphere;
             Assert.Equal(0, atmosphere.WindSpeed);
 
             // KSFO's report, 180° at 30 kt (15.4 m/s), is the one the wind eases toward.
-            TestUi.WaitUntil(() => { flight.Udpate(Frame); return atmosphere.WindSpeed > 1; });
+            TestUi.WaitUntil(() => { flight.Update(Frame); return atmosphere.WindSpeed > 1; });
             Assert.InRange(atmosphere.WindDirection, 180, 269);
             Assert.InRange(atmosphere.WindSpeed, 1, 15);
             // Signed out first: the logbook's upload waits for a signed-in flight's.
