@@ -450,7 +450,7 @@ namespace Alvatec.InfiniteRunway
         {
             color.R = 0; color.G = 0; color.B = 0; color.A = 0;
 
-            var inmeters = (double)value / 609.6;
+            var inmeters = value / 609.6;
             var flightlevel = (int)Math.Floor(inmeters / 100.0);
             color.R = (byte)flightlevel;
             inmeters = (float)((inmeters - (flightlevel * 100)) / 100.0);
