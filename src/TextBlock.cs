@@ -73,9 +73,7 @@ namespace Alvatec.InfiniteRunway
 				paragraphs = new List<String> ( text.Split ( new char [] {'\n'} ) );
 			else
 			{
-				var singleParagraph = new List<string>();
-				singleParagraph.Add(text);
-				paragraphs = singleParagraph;
+				paragraphs = new List<string> { text };
 			}
 
 			foreach ( var p in paragraphs )
