@@ -182,11 +182,11 @@ namespace Alvatec.InfiniteRunway
                 }
 
                 var results = new List<SceneryFeature>();
-                foreach(var pv in this.features)
+                foreach(var layer in this.features)
                 {
                     // The results list is reused, so it is cleared before each layer is searched.
                     results.Clear();
-                    pv.Value.Find(definition.ExtendedBounds, results);
+                    layer.Value.Find(definition.ExtendedBounds, results);
 
                     cachedFeatures.AddRange(results);
                 }
@@ -450,13 +450,13 @@ namespace Alvatec.InfiniteRunway
         {
             color.R = 0; color.G = 0; color.B = 0; color.A = 0;
 
-            var inmeters = (double)value / 609.6;
+            var inmeters = value / 609.6;
             var flightlevel = (int)Math.Floor(inmeters / 100.0);
             color.R = (byte)flightlevel;
-            inmeters = (float)((inmeters - ((int)flightlevel * 100)) / 100.0);
+            inmeters = (float)((inmeters - (flightlevel * 100)) / 100.0);
             var feet = (int)Math.Floor(inmeters * 100.0);
             color.G = (byte)feet;
-            inmeters = (inmeters - ((int)feet * .01f)) / .001f;
+            inmeters = (inmeters - (feet * .01f)) / .001f;
             color.B = (byte)Math.Floor(inmeters * 10);
 
             color.A = 255;

@@ -59,7 +59,7 @@ namespace Alvatec.InfiniteRunway
         public event EventHandler<PinchActionEventArgs> Pinched = delegate { };
         public event EventHandler PinchedCompleted = delegate { };
         public event EventHandler Tapped = delegate { };
-        public static event EventHandler FocsedControlChanged = delegate { };
+        public static event EventHandler FocusedControlChanged = delegate { };
         public event EventHandler Clicked = delegate { };
         public event EventHandler FingerMoved = delegate { };
         public event EventHandler FingerPressed = delegate { };
@@ -243,14 +243,14 @@ namespace Alvatec.InfiniteRunway
             set
             {
                 // The event sender is the control that lost focus, not the new one.
-                UIControl uiControl = UIControl.focusedControl;
+                UIControl previousControl = UIControl.focusedControl;
 
                 if (value == UIControl.focusedControl)
                     return;
                 UIControl.focusedControl = value;
 
-                if (UIControl.FocsedControlChanged != null)
-                    UIControl.FocsedControlChanged(uiControl, EventArgs.Empty);
+                if (UIControl.FocusedControlChanged != null)
+                    UIControl.FocusedControlChanged(previousControl, EventArgs.Empty);
             }
         }
 
