@@ -179,8 +179,16 @@ namespace GameServer
             var call = new Call { Method = request.HttpMethod, Request = request };
             foreach (string key in request.QueryString.AllKeys.Where(k => k != null))
                 call.Query[key] = request.QueryString[key];
-            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-                call.Text = reader.ReadToEnd();
+            try
+            {
+                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                    call.Text = reader.ReadToEnd();
+            }
+            catch (Exception)
+            {
+                // The server was closed while the request was read.
+                return;
+            }
             int status = 200;
             object answer;
             try
