@@ -14,7 +14,7 @@ namespace Alvatec.InfiniteRunway
         static Alvatec.InfiniteRunway.GLESVersion glesVersion;
         static bool fragmentPrecisionHigh;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Properties
 
@@ -42,7 +42,7 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Methods
 
@@ -55,6 +55,6 @@ namespace Alvatec.InfiniteRunway
             profileType = device != null && device.GraphicsProfile == GraphicsProfile.Reach ? ProfileType.Reach : ProfileType.High;
         }
 
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

@@ -11,7 +11,7 @@ namespace Alvatec.InfiniteRunway
     {
         #region Fields
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Constructors
 
@@ -19,6 +19,6 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
-        #endregion Constructors ¥
+        #endregion Constructors
     }
 }

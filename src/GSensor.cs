@@ -54,6 +54,6 @@ namespace Alvatec.InfiniteRunway
         public float TotalGForces { set { this.totalGForces = value; } get { return this.totalGForces; } }
 
         public float SideForceTotal { set { this.sideForcesTotal = value; } get { return this.sideForcesTotal; } }
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

@@ -33,7 +33,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public event EventHandler<TouchActionEventArgs> FingerReleased;
 
-        #endregion Events ¥
+        #endregion Events
 
         #region Fields
 
@@ -46,7 +46,7 @@ namespace Alvatec.InfiniteRunway
 
         private static JoystickPanningArea instance;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Properties
 
@@ -67,7 +67,7 @@ namespace Alvatec.InfiniteRunway
 
         public Vector2 Pinch2 { get; set; }
 
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Constructors
 
@@ -76,7 +76,7 @@ namespace Alvatec.InfiniteRunway
             Instance = this;
         }
 
-        #endregion Constructors ¥
+        #endregion Constructors
 
         #region Methods
 
@@ -139,6 +139,6 @@ namespace Alvatec.InfiniteRunway
                 this.Pinch2 = fingers[1].Position;
             }
         }
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

@@ -42,7 +42,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public override SituationStartLocation Situation { get => this.startLocation; }
 
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Constructors
 
@@ -52,7 +52,7 @@ namespace Alvatec.InfiniteRunway
             this.gSensor = new GSensor { Name = "CG" };
         }
 
-        #endregion Constructors ¥
+        #endregion Constructors
 
         #region Methods
 
@@ -157,6 +157,6 @@ namespace Alvatec.InfiniteRunway
             this.flightPlan.CreateNavigationAction((FlightPlanWaypoint)waypoint, altitude, recommendedSpeed, distanceToSwitch, windVelocity, gusts, showMessage);
         }
 
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

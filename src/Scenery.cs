@@ -28,7 +28,7 @@ namespace Alvatec.InfiniteRunway
         /// first scenery file name.
         /// </summary>
         public const string SceneryRoot = "Content/Scenery/1.0/";
-        #endregion Constants ¥
+        #endregion Constants
 
         #region Fields
 
@@ -64,7 +64,7 @@ namespace Alvatec.InfiniteRunway
 
         List<SceneryFeature> elevationsFeatures;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Properties
 
@@ -153,7 +153,7 @@ namespace Alvatec.InfiniteRunway
                 return definition.DefaultAirport;
             }
         }
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Methods
 
@@ -483,6 +483,6 @@ namespace Alvatec.InfiniteRunway
             this.terrainLayerEffect = null;
         }
 
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

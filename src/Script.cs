@@ -51,7 +51,7 @@ namespace Alvatec.InfiniteRunway
         Color okColor;
         Color errorColor;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Properties
 
@@ -77,7 +77,7 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Constructors
 
@@ -90,7 +90,7 @@ namespace Alvatec.InfiniteRunway
             this.firstRun = true;
         }
 
-        #endregion Constructors ¥
+        #endregion Constructors
 
         #region Methods
 
@@ -299,7 +299,7 @@ namespace Alvatec.InfiniteRunway
                 this.gSensors[i].Update(dt);
             }
         }
-        #endregion Methods ¥
+        #endregion Methods
     }
 }
 

@@ -20,7 +20,7 @@ namespace Alvatec.InfiniteRunway
         /// </summary>
         public const float SectionMaxDistance = 1500;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Properties
 
@@ -32,7 +32,7 @@ namespace Alvatec.InfiniteRunway
             }
         }
 
-        #endregion Properties ¥
+        #endregion Properties
 
         #region Constructors
 
@@ -40,7 +40,7 @@ namespace Alvatec.InfiniteRunway
         {
         }
 
-        #endregion Constructors ¥
+        #endregion Constructors
 
         #region Methods
 
@@ -95,6 +95,6 @@ namespace Alvatec.InfiniteRunway
             base.Start();
         }
 
-        #endregion Methods ¥
+        #endregion Methods
     }
 }

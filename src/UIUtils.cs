@@ -39,9 +39,9 @@ namespace Alvatec.InfiniteRunway
 
         public static Color HighlightColor;
 
-        #endregion Colors ¥
+        #endregion Colors
 
-        #endregion Constants ¥
+        #endregion Constants
 
         #region Fields
 
@@ -54,7 +54,7 @@ namespace Alvatec.InfiniteRunway
 
         private static ScalingType usedScalingType = ScalingType.ScalingX;
 
-        #endregion Fields ¥
+        #endregion Fields
 
         #region Methods
 
@@ -71,7 +71,7 @@ namespace Alvatec.InfiniteRunway
             ratioXY = (float)Math.Sqrt((GraphicsContext.Current.GraphicsDevice.Viewport.Width * GraphicsContext.Current.GraphicsDevice.Viewport.Width) + (GraphicsContext.Current.GraphicsDevice.Viewport.Height * GraphicsContext.Current.GraphicsDevice.Viewport.Height))
                   / (float)Math.Sqrt((1024 * 1024) + (768 * 768));
         }
-        #endregion Methods ¥
+        #endregion Methods
 
         /// <summary>
         /// Draws the image into the bounds and picks a shader pass from the enabled, checked and
