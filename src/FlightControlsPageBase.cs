@@ -179,7 +179,7 @@ namespace Alvatec.InfiniteRunway
 			throttleTextBlock.Text = string.Format(Strings.ThrottleFormat, lastThrottlePos * 100);
 			flapsSlider.Selected = aircraft.FlapsIndex;
 			cache.Clear().Append(Strings.Flaps).Append(' ').Append((int)Math.Round(flapSurface != null ? flapSurface.AileronAngle : aircraft.FlapsAngle)).Append('\u00B0');
-			flapsSlider.Control1 = cache.ToString();
+			flapsSlider.HeaderText = cache.ToString();
 			landingGearButton.Checked = aircraft.GearState == GearState.Down;
 			UpdateSpoilerButton();
 

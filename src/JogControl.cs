@@ -89,7 +89,7 @@ namespace Alvatec.Framework
     }
 
     /// <summary>
-    /// A control that steps through a list of items. It shows the selected item (or Control1);
+    /// A control that steps through a list of items. It shows the selected item (or HeaderText);
     /// a drag up or down steps to the next or previous item (or runs the drag action set for that
     /// direction), repeating while held when EnableRepeat is set; a tap opens the popout, a grid
     /// of all the items next to the control and over the page, where a tap picks one. ItemChanged
@@ -175,8 +175,8 @@ namespace Alvatec.Framework
         /// Text shown on the control instead of the selected item's, and the colour that marks
         /// the item showing it.
         /// </summary>
-        public string Control1 { get; set; }
-        public uint Control1Background { get; set; }
+        public string HeaderText { get; set; }
+        public uint HeaderBackground { get; set; }
 
         /// <summary>
         /// Set by a subclass while a finger changes the current value rather than the items.
@@ -474,13 +474,13 @@ namespace Alvatec.Framework
         }
 
         /// <summary>
-        /// Control1, or else the selected item's text, with the item's short text under it when
+        /// HeaderText, or else the selected item's text, with the item's short text under it when
         /// ShowInfoText is set and arrows when the items can be stepped.
         /// </summary>
         protected virtual void DrawText(RenderingContext context, ref Rectangle localBounds, ref Color foreground)
         {
             JogControlItem item = SelectedItem;
-            string text = Control1 ?? (item == null ? null : item.Text);
+            string text = HeaderText ?? (item == null ? null : item.Text);
             context.DrawString(Font, FontSize * FontScale, text, localBounds, HorizontalAlignment.Center, VerticalAlignment.Center, Trimming.CharacterEllipsis, true, foreground);
             if (ShowInfoText && item != null && !string.IsNullOrEmpty(item.ShortText))
                 context.DrawString(Font, FontSize * 0.6f, item.ShortText, localBounds, HorizontalAlignment.Center, VerticalAlignment.Bottom, Trimming.CharacterEllipsis, true, foreground);

@@ -133,15 +133,15 @@ namespace Alvatec.InfiniteRunway
             popoutBackgroundColor.G = 0x88;
             popoutBackgroundColor.B = 0x88;
 
-            this.Control1Background = Color.White.AsOpaqueColor();
+            this.HeaderBackground = Color.White.AsOpaqueColor();
         }
 
         protected override void DrawText(RenderingContext context, ref Rectangle localBounds, ref Color foreground)
         {
-            this.Control1Background = Color.White.AsOpaqueColor();
+            this.HeaderBackground = Color.White.AsOpaqueColor();
             // The header always shows the first item's value, or 0 when there are no items,
             // whatever item is selected.
-            this.Control1 = this.FormatText(this.Items.Count > 0 ? this.Items[0].Value : 0f);
+            this.HeaderText = this.FormatText(this.Items.Count > 0 ? this.Items[0].Value : 0f);
 
             base.DrawText(context, ref localBounds, ref foreground);
         }
@@ -272,13 +272,13 @@ namespace Alvatec.InfiniteRunway
                     // so two different strings with equal hashes would both be highlighted.
                     if (this.StopValues.IsNullOrEmptyOrDefault())
                     {
-                        // The item whose text matches the header gets Control1Background; every
+                        // The item whose text matches the header gets HeaderBackground; every
                         // other item gets the fixed tint.
-                        item.BackColor = this.FormatText(item.Value).GetHashCode() == this.Control1.GetHashCode() ? this.Control1Background : 0xeebd93ff;
+                        item.BackColor = this.FormatText(item.Value).GetHashCode() == this.HeaderText.GetHashCode() ? this.HeaderBackground : 0xeebd93ff;
                     }
                     else
                     {
-                        item.BackColor = item.Text == Control1 ? this.Control1Background : 0xeebd93ff;
+                        item.BackColor = item.Text == HeaderText ? this.HeaderBackground : 0xeebd93ff;
                     }
 
                     item.Draw(context, ref rectangle, this, false, false);

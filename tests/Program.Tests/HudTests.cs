@@ -61,7 +61,7 @@ namespace Program.Tests
             Fly(page, 1);
             Assert.Equal(GearState.Down, aircraft.GearState);
 
-            TapItem(TestUi.Find<JogControl>(page.mainGrid).First(j => j.Control1.StartsWith("Flaps")), 2);
+            TapItem(TestUi.Find<JogControl>(page.mainGrid).First(j => j.HeaderText.StartsWith("Flaps")), 2);
             Fly(page, 1);
             Assert.Equal(2, aircraft.FlapsIndex);
 
